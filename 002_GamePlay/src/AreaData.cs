@@ -1,0 +1,541 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds one area's config, its sequence config and its server data, and works out unlock state,
+/// costs and rewards for each mode in the area.
+/// </summary>
+public class AreaData
+{
+	private Dictionary<string, object> _config;
+
+	private Dictionary<string, object> _sequenceConfig;
+
+	private Dictionary<string, object> _data;
+
+	private List<object> _exploreRewards;
+
+	private int _areaId;
+
+	private string _name;
+
+	private bool _comingSoon;
+
+	public Dictionary<string, object> Config
+	{
+		get
+		{
+			return _config;
+		}
+		set
+		{
+			_config = value;
+		}
+	}
+
+	public Dictionary<string, object> Data
+	{
+		get
+		{
+			return _data;
+		}
+		set
+		{
+			_data = value;
+		}
+	}
+
+	public List<object> ExploreRewards
+	{
+		get
+		{
+			return _exploreRewards;
+		}
+	}
+
+	public int AreaId
+	{
+		get
+		{
+			return _areaId;
+		}
+		set
+		{
+			_areaId = value;
+		}
+	}
+
+	public string Name
+	{
+		get
+		{
+			return _name;
+		}
+	}
+
+	public bool ComingSoon
+	{
+		get
+		{
+			return _comingSoon;
+		}
+	}
+
+	/// <summary>
+	/// "friendBoss" does not depend on the area config; any other mode counts as unlocked only when
+	/// its key in the config is a dictionary.
+	/// </summary>
+	public UnlockStatus HasUnlockMode(string mode)
+	{
+		Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(_config, mode);
+		if (mode.Equals("friendBoss"))
+		{
+			return GetUnlockStatus("friendBoss");
+		}
+		if (dictionary == null)
+		{
+			return UnlockStatus.Locked;
+		}
+		return UnlockStatus.Unlocked;
+	}
+
+	/// <summary>
+	/// Compares the area of the spaceship that unlocks the system with this area. A later area is
+	/// Locked. Once the system is unlocked, any area not past that one is Unlocked. If it is still
+	/// locked, the same area is ThisArea, and earlier areas also report Unlocked.
+	/// </summary>
+	public UnlockStatus GetUnlockStatus(string system)
+	{
+		Dictionary<string, object> unlockConfig = DataHandler<UnlockSystemDataHandler>.Instance.GetUnlockConfig(system);
+		int num = DictionaryConvert.intValue(unlockConfig, "spaceShipId");
+		SpaceShipData spaceShipDataById = DataHandler<SpaceShipDataHandler>.Instance.GetSpaceShipDataById(num);
+		if (spaceShipDataById.AreaId > AreaId)
+		{
+			return UnlockStatus.Locked;
+		}
+		bool flag = DataHandler<UnlockSystemDataHandler>.Instance.IsSystemUnlocked(system);
+		if (flag)
+		{
+			return UnlockStatus.Unlocked;
+		}
+		if (spaceShipDataById.AreaId == AreaId)
+		{
+			return UnlockStatus.ThisArea;
+		}
+		return UnlockStatus.Unlocked;
+	}
+
+	public Dictionary<string, object> GetModeConfig(string mode)
+	{
+		return DictionaryConvert.dictionaryValue(_config, mode);
+	}
+
+	/// <summary>
+	/// Only the first entry of the "enterCost" list is returned, so any other cost entries are
+	/// ignored here.
+	/// </summary>
+	public Dictionary<string, object> GetModeEnterCostConfig(string mode)
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig(mode);
+		List<object> value = DictionaryConvert.listValue(modeConfig, "enterCost");
+		return ListConvert.dictionaryValue(value, 0);
+	}
+
+	public Dictionary<string, object> GetModeOpenCostConfig(string mode)
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig(mode);
+		List<object> value = DictionaryConvert.listValue(modeConfig, "openCost");
+		return ListConvert.dictionaryValue(value, 0);
+	}
+
+	public Dictionary<string, object> GetModeData(string mode)
+	{
+		return DictionaryConvert.dictionaryValue(_data, mode);
+	}
+
+	public bool GetCanOpen(string mode)
+	{
+		bool flag = GetCanOpenErrorCode(mode) == ServerErrorCode.NoError;
+		return flag;
+	}
+
+	/// <summary>
+	/// A mode with no "openCost" list gives Unknown, so GetCanOpen is false for it instead of true.
+	/// </summary>
+	public ServerErrorCode GetCanOpenErrorCode(string mode)
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig(mode);
+		List<object> value = DictionaryConvert.listValue(modeConfig, "openCost");
+		if (value == null)
+		{
+			return ServerErrorCode.Unknown;
+		}
+		ServerErrorCode serverErrorCode = DataHandler<ObjectDataHandler>.Instance.CheckEnough(value);
+		return serverErrorCode;
+	}
+
+	/// <summary>
+	/// Returns 0 when there is no stage data for the friend boss.
+	/// </summary>
+	public int GetFriendBossId()
+	{
+		StageData modeStageData = GetModeStageData("friendBoss");
+		if (modeStageData == null)
+		{
+			return 0;
+		}
+		return modeStageData.FirstEnemy;
+	}
+
+	public StageData GetModeStageData(string mode)
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig(mode);
+		int stageId = DictionaryConvert.intValue(modeConfig, "stageId");
+		return DataHandler<StageDataHandler>.Instance.getStageData(stageId);
+	}
+
+	/// <summary>
+	/// Collects rewards from the sequence ranges [start, end) and then [loopStart, loopEnd). Both
+	/// calls share one key list, so a reward that shows up in both ranges is added only once.
+	/// </summary>
+	public List<object> GetExploreRewards()
+	{
+		Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(DictionaryConvert.dictionaryValue(_config, "mode"), "sequence");
+		int value = DictionaryConvert.intValue(dictionary, "start");
+		int value2 = DictionaryConvert.intValue(dictionary, "end");
+		int value3 = DictionaryConvert.intValue(dictionary, "loopStart");
+		int value4 = DictionaryConvert.intValue(dictionary, "loopEnd");
+		List<object> list = new List<object>();
+		List<string> list2 = new List<string>();
+		LoadExploreRewards(list, list2, value, value2);
+		LoadExploreRewards(list, list2, value3, value4);
+		return list;
+	}
+
+	/// <summary>
+	/// Returns the largest single gold count among the explore rewards, not their sum. It is 0 if
+	/// there is no gold reward. ExploreRewards must already be loaded by ReloadSequenceConfig.
+	/// </summary>
+	public int GetExploreMaxCount()
+	{
+		int num = 0;
+		List<object> exploreRewards = ExploreRewards;
+		for (int i = 0; i < exploreRewards.Count; i++)
+		{
+			Dictionary<string, object> dictionary = ObjectConvert.toDictionary(exploreRewards[i]);
+			int value = DictionaryConvert.intValue(dictionary, "count");
+			string text = DictionaryConvert.stringValue(dictionary, "key");
+			Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler>.Instance.GetObjectConfig(text);
+			if (objectConfig != null)
+			{
+				string a = DictionaryConvert.stringValue(objectConfig, "type");
+				string a2 = DictionaryConvert.stringValue(objectConfig, "fid");
+				if (a.Equals("resource") && a2.Equals("gold"))
+				{
+					num = Mathf.Max(num, value);
+				}
+			}
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// end is exclusive; for example start 1 and end 4 reads sequence keys "1", "2" and "3". Only
+	/// the part of each entry before '|' is used as its key.
+	/// </summary>
+	public void LoadExploreRewards(List<object> rewards, List<string> rewardModes, int start, int end)
+	{
+		for (int i = start; i < end; i++)
+		{
+			List<object> value = DictionaryConvert.listValue(_sequenceConfig, ObjectConvert.toString(i));
+			for (int j = 0; j < value.Count; j++)
+			{
+				string text = ListConvert.stringValue(value, j).Split('|')[0];
+				if (rewardModes.Contains(text))
+				{
+					continue;
+				}
+				rewardModes.Add(text);
+				if (text.StartsWith("surprise"))
+				{
+					rewards.Add(new Dictionary<string, object> { 
+					{
+						"key",
+						text
+					} });
+					continue;
+				}
+				if (text.StartsWith("spaceShipDash"))
+				{
+					rewards.Add(new Dictionary<string, object> { 
+					{
+						"key",
+						text
+					} });
+					continue;
+				}
+				// A key that is not numeric, or that fails to convert, is skipped without a
+				// message. It stays in rewardModes, so later copies of it are skipped as well.
+				try
+				{
+					int @int = ObjectConvert.toInt(text);
+					Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(@int);
+					if (rewardConfig != null)
+					{
+						Dictionary<string, object> dictionary = ListConvert.dictionaryValue(DictionaryConvert.listValue(rewardConfig, "list"), 0);
+						if (dictionary != null)
+						{
+							rewards.Add(DictionaryConvert.copy(dictionary));
+						}
+					}
+				}
+				catch
+				{
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Rewards from each id in the mode's "rewards" list are merged in order. With no list, the
+	/// result is empty, not null.
+	/// </summary>
+	public List<object> GetModeReward(string mode)
+	{
+		Dictionary<string, object> config = Config;
+		Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(config, mode);
+		List<object> list = new List<object>();
+		List<object> list2 = DictionaryConvert.listValue(dictionary, "rewards");
+		if (list2 == null)
+		{
+			return list;
+		}
+		foreach (object item in list2)
+		{
+			int @int = ObjectConvert.toInt(item);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(@int);
+			List<object> list3 = DictionaryConvert.listValue(rewardConfig, "list");
+			list = DataHandler<RewardDataHandler>.Instance.MergeRewardList(list, list3);
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// Modes not handled here return null.
+	/// </summary>
+	public List<object> GetModeMostReward(string mode)
+	{
+		if (mode.Equals("friendBoss"))
+		{
+			return GetFriendBossEnterGoldReward();
+		}
+		if (mode.Equals("spaceShipDash"))
+		{
+			return GetSpaceShipReward();
+		}
+		if (mode.Equals("reward"))
+		{
+			Dictionary<string, object> dictionary = null;
+			for (int i = 0; i < _exploreRewards.Count; i++)
+			{
+				Dictionary<string, object> dictionary2 = ListConvert.dictionaryValue(_exploreRewards, i);
+				Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler>.Instance.GetObjectConfig(DictionaryConvert.stringValue(dictionary2, "key"));
+				if (objectConfig == null)
+				{
+					continue;
+				}
+				string a = DictionaryConvert.stringValue(objectConfig, "type");
+				string a2 = DictionaryConvert.stringValue(objectConfig, "fid");
+				if (!a.Equals("resource") || !a2.Equals("gold"))
+				{
+					continue;
+				}
+				// dictionary starts as null, so the first gold entry with a count above 0 (the
+				// value read from null) is chosen. After that, only a larger count replaces it;
+				// when counts are equal the first one stays.
+				if (DictionaryConvert.intValue(dictionary, "count") < DictionaryConvert.intValue(dictionary2, "count"))
+				{
+					dictionary = dictionary2;
+				}
+			}
+			return new List<object> { DictionaryConvert.copy(dictionary) };
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Ids that have a calculate config are skipped. Hero and monster experience entries are left
+	/// out of the result.
+	/// </summary>
+	public List<object> GetFriendBossEnterReward()
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
+		List<object> value = DictionaryConvert.listValue(modeConfig, "enterRewardId");
+		List<object> list = new List<object>();
+		for (int i = 0; i < value.Count; i++)
+		{
+			int num = ListConvert.intValue(value, i);
+			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler>.Instance.GetCalculateConfig(num);
+			if (calculateConfig != null)
+			{
+				continue;
+			}
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
+			for (int j = 0; j < value2.Count; j++)
+			{
+				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(value2[j]);
+				string text = DictionaryConvert.stringValue(dictionary, "key");
+				if (!text.Equals("resourceHeroExp") && !text.Equals("resourceMonsterExp"))
+				{
+					list.Add(dictionary);
+				}
+			}
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// Only the first matching entry is taken. Once the list holds one item, every later entry is
+	/// ignored, so the order in the config decides which of honour, egg or gold is shown.
+	/// </summary>
+	public List<object> GetFriendBossEnterGoldReward()
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
+		List<object> value = DictionaryConvert.listValue(modeConfig, "enterRewardId");
+		List<object> list = new List<object>();
+		for (int i = 0; i < value.Count; i++)
+		{
+			int num = ListConvert.intValue(value, i);
+			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler>.Instance.GetCalculateConfig(num);
+			if (calculateConfig != null)
+			{
+				continue;
+			}
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
+			for (int j = 0; j < value2.Count; j++)
+			{
+				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(value2[j]);
+				string text = DictionaryConvert.stringValue(dictionary, "key");
+				if (list.Count == 0)
+				{
+					if (text.Equals("resourceUniqueHonour"))
+					{
+						list.Add(dictionary);
+					}
+					else if (text.Equals("monsterEgg1"))
+					{
+						list.Add(dictionary);
+					}
+					else if (text.Equals("resourceGold"))
+					{
+						list.Add(dictionary);
+					}
+				}
+			}
+		}
+		return list;
+	}
+
+	public List<object> GetFriendBossMateBonusReward()
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
+		int num = DictionaryConvert.intValue(modeConfig, "mateBonusRewardId");
+		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+		return DictionaryConvert.listValue(rewardConfig, "list");
+	}
+
+	public List<object> GetFriendBossHelpReward()
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
+		int num = DictionaryConvert.intValue(modeConfig, "helpRewardId");
+		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+		return DictionaryConvert.listValue(rewardConfig, "list");
+	}
+
+	public List<object> GetFriendBossKillBossReward()
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
+		List<object> value = DictionaryConvert.listValue(modeConfig, "killBossReward");
+		return value;
+	}
+
+	/// <summary>
+	/// Sums the gold counts from every reward id into a single "resourceGold" entry. For example,
+	/// ids giving 100 and 50 gold yield count 150. An id with no config is logged and then
+	/// contributes nothing.
+	/// </summary>
+	public List<object> GetSpaceShipReward()
+	{
+		Dictionary<string, object> modeConfig = GetModeConfig("spaceShipDash");
+		List<object> value = DictionaryConvert.listValue(modeConfig, "rewardId");
+		List<object> list = new List<object>();
+		int num = 0;
+		for (int i = 0; i < value.Count; i++)
+		{
+			int num2 = ListConvert.intValue(value, i);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num2);
+			if (rewardConfig == null)
+			{
+				Debug.LogError("奖励id 没有找到配置 " + num2);
+			}
+			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
+			for (int j = 0; j < value2.Count; j++)
+			{
+				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(value2[j]);
+				string text = DictionaryConvert.stringValue(dictionary, "key");
+				if (text.Equals("resourceGold"))
+				{
+					num += DictionaryConvert.intValue(dictionary, "count");
+				}
+			}
+		}
+		Dictionary<string, object> item = new Dictionary<string, object>
+		{
+			{ "key", "resourceGold" },
+			{
+				"count",
+				num
+			}
+		};
+		list.Add(item);
+		return list;
+	}
+
+	public void ReloadConfig(Dictionary<string, object> config)
+	{
+		if (config == null)
+		{
+			return;
+		}
+		// The config is copied here, which the sequence config is not.
+		_config = DictionaryConvert.copy(config);
+		_areaId = DictionaryConvert.intValue(_config, "areaId");
+		_name = DictionaryConvert.stringValue(_config, "name");
+		_comingSoon = DictionaryConvert.boolValue(_config, "comingSoon");
+	}
+
+	public void ReloadSequenceConfig(Dictionary<string, object> config)
+	{
+		if (config == null)
+		{
+			return;
+		}
+		_sequenceConfig = config;
+		_exploreRewards = GetExploreRewards();
+	}
+
+	/// <summary>
+	/// null clears the stored data instead of keeping the previous data.
+	/// </summary>
+	public void ReloadData(Dictionary<string, object> data)
+	{
+		if (data == null)
+		{
+			_data = null;
+			return;
+		}
+		_data = DictionaryConvert.copy(data);
+	}
+}

@@ -1,0 +1,29 @@
+/// <summary>
+/// 选择区域地图上的功能按钮
+/// </summary>
+public class AreaMapSelectFunctionButtonStep : NPCGuideStep {
+	public AreaMapSelectFunctionButtonStep() {}
+
+	public override void StepProcess() {
+		base.StepProcess();
+        // Ends the step unless the area map window is on top and config names a button.
+        AreaMapWindow window = GetTopWindow<AreaMapWindow>();
+		if (window == null) {
+			StepEnd();
+			return;
+		}
+        string button = DictionaryConvert.stringValue(Config, "button");
+        if (button == null) {
+            StepEnd();
+            return;
+        }
+        Desc_AreaMap.AreaMapNode node = window.GetAreaMapNode();
+        FairyGUI.GObject obj = null;
+        // Only "friendBoss" maps to a node. Any other name leaves obj null, and null is then
+        // passed to SetGestures.
+        if (button.Equals("friendBoss")) {
+            obj = node.m_friendBoss;
+        }
+		SetGestures(obj, obj);
+	}
+}

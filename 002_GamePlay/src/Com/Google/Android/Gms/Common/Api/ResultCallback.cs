@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    /// <summary>
+    /// The constraint limits R to Result types, so onResult can always read a status from its
+    /// argument.
+    /// </summary>
+    public interface ResultCallback<R> where R : Result
+    {
+        void onResult(R arg_Result_1);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using FairyGUI;
+using DG.Tweening;
+
+namespace Desc_SpaceShipBattle
+{
+	public class ShipAttackNode : UI_ShipAttackNode
+	{
+		public ShipAttackNode ()
+		{
+		}
+
+	}
+}

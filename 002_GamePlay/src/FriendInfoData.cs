@@ -1,0 +1,9 @@
+/// <summary>
+/// Placeholder type with no fields.
+/// </summary>
+public class FriendInfoData
+{
+    public FriendInfoData()
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Spine;
+using Spine.Unity;
+using Spine.Unity.MeshGeneration;
+using Facebook.Unity;
+
+using CodeStage.AntiCheat.ObscuredTypes;
+
+namespace GamePlay
+{
+	public class BoarSkill : StageCounter
+	{
+		/// <summary>
+		/// Shot bullets for the boar: no angle correction, with a looping spine animation.
+		/// </summary>
+		public override void updateShotBulletProperty(Dictionary<string, object> parameters)
+		{
+			parameters["nodeFixAngle"] = 0;
+			parameters["bodyFixRadian"] = 0;
+            parameters["spineKey"] = "eft_ammo_83";
+            parameters["track"] = "ammo1";
+            parameters["loop"] = true;
+		}
+	}
+}

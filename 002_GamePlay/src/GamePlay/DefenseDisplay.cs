@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace GamePlay
+{
+	/// <summary>
+	/// Makes the boss intangible while the state is active; unit must be a Boss.
+	/// </summary>
+	public class DefenseDisplay:StateDisplay
+	{
+		public DefenseDisplay ()
+		{
+
+		}
+
+		protected override void addStateDisplay ()
+		{
+			Boss boss = (Boss)unit;
+			boss.updateOption (BossOption.Intangible);
+		}
+
+		protected override void removeStateDisplay ()
+		{
+			Boss boss = (Boss)unit;
+			boss.updateOption (BossOption.ClearIntangible);
+		}
+	}
+}

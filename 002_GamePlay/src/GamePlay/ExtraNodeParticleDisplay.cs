@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace GamePlay {
+    /// <summary>
+    /// Has no behaviour of its own beyond SkillInterval.
+    /// </summary>
+    public class ExtraNodeParticleDisplay : SkillInterval {
+	    public ExtraNodeParticleDisplay() {
+		    
+	    }
+	    
+    }
+}

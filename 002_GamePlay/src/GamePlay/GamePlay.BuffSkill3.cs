@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GamePlay
+{
+	/// <summary>
+	/// Poison card: fires one bullet as soon as Stay starts and ends at once.
+	/// </summary>
+	public class BuffSkill3 : BuffSkill
+	{
+		protected override void playSkillStayAction()
+		{
+			base.playSkillStayAction();
+			createBullet();
+			skillStatus = BuffSkillStatus.Over;
+		}
+		
+		private void createBullet()
+		{
+			Dictionary<string, object> config = _config;
+			config["sourceUnit"] = unit;
+			config["skillId"] = skillId;
+			unit.unitMgr.createUnit(UnitGroup.Bullet, "HeroBuffPoisonBullet", config);
+		}
+	}
+}

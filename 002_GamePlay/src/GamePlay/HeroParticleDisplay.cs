@@ -1,0 +1,17 @@
+using UnityEngine;
+using Spine;
+using Spine.Unity;
+using CCLib;
+
+namespace GamePlay
+{
+	/// <summary>
+	/// Adds no behaviour beyond SkillInterval.
+	/// </summary>
+	public class HeroParticleDisplay: SkillInterval
+	{
+		public HeroParticleDisplay ()
+		{
+		}
+	}
+}

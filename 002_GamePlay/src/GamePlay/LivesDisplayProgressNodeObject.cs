@@ -1,0 +1,64 @@
+using FairyGUI;
+using UnityEngine;
+using GarrevikMathExtendLib;
+
+namespace GamePlay {
+	/// <summary>
+	/// Animates a bar towards its target by moving each started entry at its own speed until its
+	/// duration runs out.
+	/// </summary>
+	public class LivesDisplayProgressNodeObject {
+		public GProgressBar bar;
+		private ExtendList<UnitBloodProgressObject> objs;
+		public float startPercentage;
+		public float totalPercentage;
+
+		public LivesDisplayProgressNodeObject() {
+			objs = new ExtendList<UnitBloodProgressObject>();
+		}
+
+		public void update(float dt) {
+			if (objs.Count == 0) return;
+			var _list = objs;
+			var _bar = bar;
+			float tmp = 0f;
+			var result = false;
+			foreach (UnitBloodProgressObject _obj in _list.ToArray) {
+				if (!_obj.start) continue;
+				var duration = _obj.duration;
+				// When an entry's time is up, whatever percentage remains is added in one step, so
+				// rounding never leaves it short.
+				if (duration <= dt) {
+					tmp += _obj.percentage;
+					result = true;
+				} else {
+					var deltaPercent = _obj.speed * dt;
+					tmp += deltaPercent;
+					_obj.duration = duration - dt;
+					_obj.percentage -= deltaPercent;
+				}
+			}
+
+			if (result) {
+				// Only entries with duration below dt are removed, so one that ends exactly on dt
+				// is added in full and stays listed; nothing is applied twice only when durations
+				// stay below dt.
+				_list.RemoveAll((x) => {
+					return x.duration < dt;
+				});
+			}
+			
+			float _percentage = ObjectConvert.toFloat(_bar.value) + tmp;
+			// The value stays between startPercentage and startPercentage plus totalPercentage.
+			_bar.value = Mathf.Clamp(_percentage, startPercentage, totalPercentage + startPercentage);
+		}
+
+		public void add(UnitBloodProgressObject obj) {
+			objs.Add(obj);
+		}
+
+		public void clear() {
+			objs.Clear();
+		}
+	}
+}

@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using Spine.Unity;
+using UnityEngine;
+namespace GamePlay
+{
+	/// <summary>
+	/// Channelled pet skill: it stays and fires a round of shots until the timer or the round ends,
+	/// then finishes on an animation cycle boundary.
+	/// </summary>
+	public class MonsterSkill108 : MonsterFollower
+	{
+		private float _currentDelay;
+		private float _delay;
+		private float _currentEffectTime;
+		private MonsterSkill108Status _status;
+		public MonsterSkill108()
+		{
+		}
+		
+		private MonsterSkill108Status status
+		{
+			get
+			{
+				return _status;
+			}
+			// This setter has no same-value check, so entry effects run again on every assignment.
+			set
+			{
+				_status = value;
+				Monster monster = (Monster)(object)unit;
+				if (_status == MonsterSkill108Status.Prepare)
+				{
+					monster.track = MonsterTrack.PetCombineFloat;
+					// Prepare immediately chains into Stay.
+					status = MonsterSkill108Status.Stay;
+				}
+				else if (_status == MonsterSkill108Status.Stay)
+				{
+					monster.track = MonsterTrack.PetSkill1;
+					SkeletonAnimation skeletonAnimation = cacheMgr.getSkeletonAnimationForKey(monster.spineKey, false);
+					monster.node.addChild(skeletonAnimation, monster.sa.zOrder);
+					skeletonAnimation.position = monster.sa.getBonePosition(skeletonAnimation.parent, "eft");
+					skeletonAnimation.runRemoveActionByAnimation("heromode_eft");
+					_roundObject.loop = true;
+					_roundObject.start();
+					_currentEffectTime = 0f;
+					_delay = DictionaryConvert.floatValue<string, object>(DictionaryConvert.dictionaryValue<string, object>(_config, "stop", null), "effectTime", 0f);
+				}
+				else if (_status == MonsterSkill108Status.WaitOver)
+				{
+					float trackAnimateDelay = monster.getTrackAnimateDelay(monster.track);
+					// Waits until the next full track loop. With 0.5 s loops and 1.2 s elapsed, it
+					// waits 1.5 − 1.2 = 0.3 s.
+					_delay = Mathf.Ceil(_currentEffectTime / trackAnimateDelay) * trackAnimateDelay - _currentEffectTime;
+					// Over is set straight away here, and the WaitOver timer branch is then never
+					// reached.
+					status = MonsterSkill108Status.Over;
+				}
+				else if (_status == MonsterSkill108Status.Over)
+				{
+					monster.setTrack(MonsterTrack.PetCombineFloat, false, false);
+					_normalOver = true;
+				}
+				// The timer is reset after the nested transitions, so it ends at 0 whatever the
+				// final state is.
+				_currentDelay = 0f;
+			}
+		}
+		
+		public override void startWithUnit(Unit unit)
+		{
+			base.startWithUnit(unit);
+			skillBox.updateSkillBoxOption(SkillBoxOption.CRV | SkillBoxOption.III);
+			status = MonsterSkill108Status.Prepare;
+		}
+		
+		public override void update(float dt)
+		{
+			base.update(dt);
+			if (_status == MonsterSkill108Status.Stay)
+			{
+				_currentEffectTime += dt;
+				_roundObject.update(dt);
+				_currentDelay += dt;
+				if (_currentDelay >= _delay)
+				{
+					status = MonsterSkill108Status.Wait;
+				}
+			}
+			else if (_status == MonsterSkill108Status.Wait)
+			{
+				_currentEffectTime += dt;
+				// Wait lasts exactly one frame, which adds that frame to the effect time before
+				// rounding.
+				status = MonsterSkill108Status.WaitOver;
+			}
+			else if (_status == MonsterSkill108Status.WaitOver)
+			{
+				_currentDelay += dt;
+				if (_currentDelay >= _delay)
+				{
+					status = MonsterSkill108Status.Over;
+				}
+			}
+		}
+		
+		public override void stop()
+		{
+			skillBox.updateSkillBoxOption(SkillBoxOption.CRVI | SkillBoxOption.II);
+			base.stop();
+		}
+		
+		public override void roundStop(RoundObject roundObject)
+		{
+			status = MonsterSkill108Status.Wait;
+		}
+		
+		public override void createOtherBullet(Dictionary<string, object> bulletObj, string key)
+		{
+			if (key == "shot")
+			{
+				createShotBullet(bulletObj);
+			}
+		}
+		
+		private void createShotBullet(Dictionary<string, object> bulletObj)
+		{
+			string text = DictionaryConvert.stringValue<string, object>(bulletObj, "shoot", null);
+			Monster monster = (Monster)(object)unit;
+			UnityEngine.Vector3 bonePosition = monster.sa.getBonePosition(monster.baseNode, text);
+			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(bulletObj);
+			dictionary["point"] = bonePosition;
+			dictionary["spineKey"] = "eft_ammo_155";
+			dictionary["track"] = "ammo1";
+			dictionary["loop"] = true;
+			dictionary["sourceUnit"] = unit;
+			dictionary["skillId"] = skillId;
+			dictionary["number"] = numberConfig;
+			dictionary["targetRadian"] = FloatConvert.toRadian(getCurrentAngle(bulletObj));
+			dictionary["needUpdateFixture"] = true;
+			dictionary["deleteAnimate"] = ((FloatConvert.toCCRandomMINUS11(1f) <= 0f) ? "eft_impact_80.impact2" : "eft_impact_80.impact1");
+			unitMgr.createUnit(UnitGroup.BULLET, "MonsterSLineBullet", dictionary, -1);
+		}
+		
+		private float getCurrentAngle(Dictionary<string, object> bulletObj)
+		{
+			float num = DictionaryConvert.floatValue<string, object>(bulletObj, "angleSpeed", 0f);
+			Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue<string, object>(bulletObj, "angle", null);
+			float num2 = DictionaryConvert.floatValue<string, object>(dictionary, "max", 0f);
+			float num3 = DictionaryConvert.floatValue<string, object>(dictionary, "min", 0f);
+			float num4 = DictionaryConvert.floatValue<string, object>(bulletObj, "startAngle", 0f);
+			// The angle sweeps back and forth between min and max. num5 is the time for one sweep,
+			// and the phase is the fraction of the range, starting from startAngle.
+			float num5 = (num2 - num3) / Mathf.Abs(num);
+			float num6 = _currentEffectTime / num5;
+			float num7 = (num4 - num3) / (num2 - num3);
+			float num8 = ((!(num > 0f)) ? (-1f) : 1f) * num6 + num7;
+			// The phase is folded into [0, 2), then mirrored into [0, 1] to give the ping-pong
+			// motion. For example, 1.3 becomes 0.7.
+			num8 -= (int)(num8 / 2f) * 2;
+			num8 = ((!(num8 < 0f)) ? num8 : (num8 + 2f));
+			num8 = ((!(num8 > 1f)) ? num8 : (2f - num8));
+			return num8 * (num2 - num3) + num3;
+		}
+	}
+}

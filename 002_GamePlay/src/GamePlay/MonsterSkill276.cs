@@ -1,0 +1,96 @@
+using Hashtable = System.Collections.Hashtable;
+using UnitGroup = global::UnitGroup;
+using MonsterTrack = global::MonsterTrack;
+using Vector3 = UnityEngine.Vector3;
+using Rect = UnityEngine.Rect;
+using Mathf = UnityEngine.Mathf;
+using DictionaryConvert = global::DictionaryConvert;
+using FloatConvert = global::FloatConvert;
+using FC = global::FC;
+using DataUtils = global::DataUtils;
+using Dictionary = System.Collections.Generic.Dictionary<string, object>;
+
+namespace GamePlay
+{
+	/// <summary>
+	/// Drives a looping round object during the effect phase, and that object calls back into
+	/// createOtherBullet to make parabola bullets.
+	/// </summary>
+	public class MonsterSkill276 : MonsterToHeroSkill
+	{
+		public MonsterSkill276()
+		{
+		}
+
+		protected override void playAnimateAction()
+		{
+			this._effectDelay = 0f;
+		}
+
+		protected override void playEffectAction()
+		{
+			Monster monster = (Monster)this.unit;
+			monster.track = MonsterTrack.PetSkill1;
+			this._skillDelay = DictionaryConvert.floatValue<string, object>(DictionaryConvert.dictionaryValue<string, object>(this._config, "stop", null), "effectTime", 0f);
+			// Looping keeps the rounds repeating for the whole effect phase rather than running
+			// once.
+			this._roundObject.loop = true;
+			this._roundObject.start();
+		}
+
+		protected override void updateEffect(float dt)
+		{
+			base.updateEffect(dt);
+			this._roundObject.update(dt);
+		}
+
+		private Vector3 bulletFollowPoint()
+		{
+			Monster monster = (Monster)this.unit;
+			return monster.sa.getBonePosition(monster.baseNode, "shoot");
+		}
+
+		private void createBullet(Dictionary bulletObj)
+		{
+			Monster monster = (Monster)this.unit;
+			Dictionary dictionary = DictionaryConvert.copy<string, object>(bulletObj);
+			dictionary["nodeFixAngle"] = 0;
+			dictionary["bodyFixRadian"] = 0;
+			Vector3 vector = this.bulletFollowPoint();
+			dictionary["point"] = vector;
+			dictionary["sourceUnit"] = this.unit;
+			dictionary["skillId"] = this.skillId;
+			dictionary["spineKey"] = "eft_ammo_73";
+			dictionary["collisionBox"] = DataUtils.bulletNormalCollisionBox;
+			if (this._config.ContainsKey("number"))
+			{
+				dictionary["number"] = this._config["number"];
+			}
+			// Gives +1 or -1 from facing. A zero scaleX would divide by zero.
+			float num = monster.node.scaleX / Mathf.Abs(monster.node.scaleX);
+			BattleData battleData = (BattleData)monster.baseNode.baseData;
+			Rect spaceBox = battleData.spaceBox;
+			Vector3 vector2 = vector;
+			// Length and height are fractions of the battle space box. For example, a length of
+			// 0.5 on a 1000-wide box travels 500 units, with the vertex placed at half that
+			// distance.
+			float num2 = DictionaryConvert.floatValue<string, object>(bulletObj, "length", 0f) * spaceBox.width;
+			float x = vector2.x + num * (num2 * 0.5f);
+			float y = vector2.y + DictionaryConvert.floatValue<string, object>(bulletObj, "distance", 0f) * spaceBox.height;
+			dictionary["radian"] = FC.PI_2;
+			dictionary["startVec"] = vector2;
+			dictionary["vertex"] = new Vector3(x, y);
+			// The landing point keeps the start height, so the arc is symmetric about the vertex.
+			dictionary["targetVec"] = new Vector3(vector2.x + num * num2, vector2.y);
+			base.unitMgr.createUnit(UnitGroup.EnemyNet, "MonsterParabolaBullet", dictionary, -1);
+		}
+
+		public override void createOtherBullet(Dictionary bulletObj, string key)
+		{
+			if (key == "parabola")
+			{
+				this.createBullet(bulletObj);
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace GamePlay {
+    /// <summary>
+    /// Has no behaviour of its own beyond SkillInterval.
+    /// </summary>
+    public class TextDisplay : SkillInterval {
+	    public TextDisplay() {
+		    
+	    }
+    }
+}

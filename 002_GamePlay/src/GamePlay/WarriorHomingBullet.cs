@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+using _Spine = Spine;
+using Spine.Unity;
+
+
+namespace GamePlay
+{
+    /// <summary>
+    /// Homing bullet that plays ammo1 and then ammo2 as a series on the "eft_ammo_18" skeleton.
+    /// </summary>
+    public class WarriorHomingBullet : BossHomingFollowBullet
+    {
+		public WarriorHomingBullet() : base()
+        {
+		}
+
+		override protected void prepareCreate()
+		{
+			base.prepareCreate();
+			_animeType = UnitAnimeType.Single;
+			_animeSkeletonName = "eft_ammo_18";
+		}
+		
+		override protected void createNode()
+		{
+			base.createNode();
+
+			//动画持续
+			string[] seriesAni = new string[] { "ammo1" , "ammo2" };			//创建序列动画
+			sa.runSeriesAnimation(seriesAni);
+			
+		}
+    }
+}

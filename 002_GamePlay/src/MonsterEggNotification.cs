@@ -1,0 +1,14 @@
+using UnityEngine;
+using MiviZo;
+using QuavoLin;
+using QuavoLin.NotificationCenter;
+using Kakera;
+
+/// <summary>
+/// Holds the notification names used for monster egg events.
+/// </summary>
+public class MonsterEggNotification {
+
+    public const string ReloadMonsterEggDataNotification = "ReloadMonsterEggDataNotification";
+    public const string OpenMonsterEggCompleteNotification = "OpenMonsterEggCompleteNotification";
+}

@@ -1,0 +1,28 @@
+public partial class ScriptDailyReward
+{
+	protected override void OnShown()
+	{
+		// A set MainNode means setup already ran, so later shows skip setup and do not add event
+		// handlers twice.
+		if (MainNode != null)
+			return;
+
+		ResetState();
+
+		MainNode = (Desc_DailyReward.UI_DailyRewardMainNode)contentPane;
+		MainNode.process();
+
+		// Each cell controller is fixed to one reward type by that type's enum value.
+		MainNode.m_dailyCellCtrl.SelectedIndex = (int)DailyRewardType.Normal;
+		MainNode.m_viptimeCellCtrl.SelectedIndex = (int)DailyRewardType.VipTime;
+		MainNode.m_monthlyCellCtrl.SelectedIndex = (int)DailyRewardType.Monthly;
+
+		AssignEvents();
+
+		UpdateAll();
+	}
+
+	protected override void OnHide()
+	{
+	}
+}

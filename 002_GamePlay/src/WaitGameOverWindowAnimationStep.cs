@@ -1,0 +1,11 @@
+using UnityEngine;using System.Collections;using System.Collections.Generic;
+using QuavoLin.DataTable;
+
+/// <summary>
+/// Waits for the game over window animation. All behaviour is inherited.
+/// </summary>
+public class WaitGameOverWindowAnimationStep : NPCGuideStep {
+    public WaitGameOverWindowAnimationStep() : base() {
+
+    }
+}
