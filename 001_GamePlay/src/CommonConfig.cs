@@ -61,7 +61,7 @@ public class CommonConfig
 	/// </summary>
 	public static void InitServerUrl()
 	{
-		ServerUrl = "https://game-server.example/json";
+		ServerUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://game-server.example/json";
 		WebSocketUrl = "wss://game-server.example/socket";
 		AvatarUrl = "https://game-server.example/image/avatar/";
 	}

@@ -85,6 +85,9 @@ public sealed class CommonDefine {
     //镭射相关动画
     //英雄射出子弹的火
     public static string HeroShootFire = "HeroShootFire";
+    public static string SkeletonAnimationName_LaserSlot = "LaserSlot";
+    public static string SkeletonAnimationAction_LaserSlot = "LaserSlot";
+    public static float HeroLaserFrequency = 0.1f;
 
     //小怪
     public static string MonsterFollowMaster = "MonsterFollowMaster";
@@ -94,6 +97,12 @@ public sealed class CommonDefine {
     public static string MonsterQualitySkill = "MonsterQualitySkill";
     public static string MonsterFollowAttack = "MonsterFollowAttack";
     public static string MonsterPropSkill = "MonsterPropSkill";
+
+    // skill parameter keys
+    public static string className = "className";
+    public static string tag = "tag";
+    public static string isCommonSkill = "isCommonSkill";
+    public static string trigger = "trigger";
 
     public static string Survive = "Survive";
     public static string Dot = "Dot";

@@ -406,7 +406,7 @@ public class ProtocolUtils: SingletonData<ProtocolUtils>
         protocol.boolObject = boolObject;
     }
 
-    public void addUIOperatorByte(byte operatorId, byte byteObject)
+    public void addUIOperatorByte(byte operatorId, byte byteObject = 0)
     {
         if(!checkOperator()){
             return;

@@ -34,6 +34,25 @@ public static class Lowercase
 	public static string ExtraTop = "extraTop";
 	public static string ExtraBottom = "extraBottom";
     public static string None = "none";
+    /// <summary>
+    /// Config keys read by the boss code.
+    /// </summary>
+    public static string Count = "count";
+    public static string Min = "min";
+    public static string Max = "max";
+    public static string Void = "void";
+    public static string DisableEnergy = "disableEnergy";
+    public static string PrepareChase = "prepareChase";
+    public static string TransformChase = "transformChase";
+    public static string RetransformChase = "retransformChase";
+    public static string Chase = "chase";
+    public static string UpdateChangeFixtureSensor = "updateChangeFixtureSensor";
+    public static string BoomAnime = "boomAnime";
+    public static string BossData = "bossData";
+    public static string ResetScale = "resetScale";
+    public static string BossIndex = "bossIndex";
+    public static string RobotIndex = "robotIndex";
+    public static string CommunityControl = "communityControl";
 
     /// <summary>
     /// Static initializers run in textual order, so each string must be declared above its hash, or

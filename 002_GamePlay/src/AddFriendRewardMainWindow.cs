@@ -200,7 +200,7 @@ public class AddFriendRewardMainWindow : PopupWindow
         NotificationCenter.Default.Register("ClaimAddRewardResult", this, (msg) =>
         {
             var msgs = msg.UserInfo as HTTPMessage;
-            if (msgs.ErrorCode == ServerErrorCode.SEC_OK)
+            if (msgs.ErrorCode == ServerErrorCode.NoError)
             {
                 var alertWindow = new AlertWindow(string.Empty, Common.LocalizedStringForKey("Gifts grabbed are sent to mailbox."),
                     AlertWindowStatus.OkTitle);

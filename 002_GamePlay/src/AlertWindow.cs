@@ -27,7 +27,7 @@ public class AlertWindow : PopupWindow
     /// <param name="status">左右两个按钮的状态（左+中+右）</param>
     /// <param name="okEvent">确认</param>
     /// <param name="cancelEvent">取消</param>
-    public AlertWindow(string title,string content, AlertWindowStatus status, AlertWindowOkEvent okEvent = null, AlertWindowCancelEvent cancelEvent = null)
+    public AlertWindow(string title,string content, AlertWindowStatus status = AlertWindowStatus.OkTitle, AlertWindowOkEvent okEvent = null, AlertWindowCancelEvent cancelEvent = null)
     {
         PackageName = "Desc_Base";
         ResourceName = "AlertNode";
@@ -287,7 +287,7 @@ public class IAPAlertWindow : PopupWindow
                 PopupDataHandler.Instance.ShowWindow(error);
             }
             ServerErrorCode serErrCode = (ServerErrorCode)DictionaryConvert.intValue(dict, "serverErrorCode");
-            if (serErrCode != ServerErrorCode.SEC_OK)
+            if (serErrCode != ServerErrorCode.NoError)
             {
                 UnityEngine.Debug.Log("serverErrorCode:" + serErrCode);
             }

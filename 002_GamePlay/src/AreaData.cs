@@ -106,14 +106,14 @@ public class AreaData
 	/// </summary>
 	public UnlockStatus GetUnlockStatus(string system)
 	{
-		Dictionary<string, object> unlockConfig = DataHandler<UnlockSystemDataHandler>.Instance.GetUnlockConfig(system);
+		Dictionary<string, object> unlockConfig = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.GetUnlockConfig(system);
 		int num = DictionaryConvert.intValue(unlockConfig, "spaceShipId");
-		SpaceShipData spaceShipDataById = DataHandler<SpaceShipDataHandler>.Instance.GetSpaceShipDataById(num);
+		SpaceShipData spaceShipDataById = DataHandler<SpaceShipDataHandler, Dictionary<string, object>>.Instance.GetSpaceShipDataById(num);
 		if (spaceShipDataById.AreaId > AreaId)
 		{
 			return UnlockStatus.Locked;
 		}
-		bool flag = DataHandler<UnlockSystemDataHandler>.Instance.IsSystemUnlocked(system);
+		bool flag = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.IsSystemUnlocked(system);
 		if (flag)
 		{
 			return UnlockStatus.Unlocked;
@@ -170,7 +170,7 @@ public class AreaData
 		{
 			return ServerErrorCode.Unknown;
 		}
-		ServerErrorCode serverErrorCode = DataHandler<ObjectDataHandler>.Instance.CheckEnough(value);
+		ServerErrorCode serverErrorCode = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.CheckEnough(value);
 		return serverErrorCode;
 	}
 
@@ -191,7 +191,7 @@ public class AreaData
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig(mode);
 		int stageId = DictionaryConvert.intValue(modeConfig, "stageId");
-		return DataHandler<StageDataHandler>.Instance.getStageData(stageId);
+		return DataHandler<StageDataHandler, Dictionary<string, object>>.Instance.getStageData(stageId);
 	}
 
 	/// <summary>
@@ -225,7 +225,7 @@ public class AreaData
 			Dictionary<string, object> dictionary = ObjectConvert.toDictionary(exploreRewards[i]);
 			int value = DictionaryConvert.intValue(dictionary, "count");
 			string text = DictionaryConvert.stringValue(dictionary, "key");
-			Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler>.Instance.GetObjectConfig(text);
+			Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectConfig(text);
 			if (objectConfig != null)
 			{
 				string a = DictionaryConvert.stringValue(objectConfig, "type");
@@ -279,7 +279,7 @@ public class AreaData
 				try
 				{
 					int @int = ObjectConvert.toInt(text);
-					Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(@int);
+					Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(@int);
 					if (rewardConfig != null)
 					{
 						Dictionary<string, object> dictionary = ListConvert.dictionaryValue(DictionaryConvert.listValue(rewardConfig, "list"), 0);
@@ -313,9 +313,9 @@ public class AreaData
 		foreach (object item in list2)
 		{
 			int @int = ObjectConvert.toInt(item);
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(@int);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(@int);
 			List<object> list3 = DictionaryConvert.listValue(rewardConfig, "list");
-			list = DataHandler<RewardDataHandler>.Instance.MergeRewardList(list, list3);
+			list = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.MergeRewardList(list, list3);
 		}
 		return list;
 	}
@@ -339,7 +339,7 @@ public class AreaData
 			for (int i = 0; i < _exploreRewards.Count; i++)
 			{
 				Dictionary<string, object> dictionary2 = ListConvert.dictionaryValue(_exploreRewards, i);
-				Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler>.Instance.GetObjectConfig(DictionaryConvert.stringValue(dictionary2, "key"));
+				Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectConfig(DictionaryConvert.stringValue(dictionary2, "key"));
 				if (objectConfig == null)
 				{
 					continue;
@@ -375,12 +375,12 @@ public class AreaData
 		for (int i = 0; i < value.Count; i++)
 		{
 			int num = ListConvert.intValue(value, i);
-			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler>.Instance.GetCalculateConfig(num);
+			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetCalculateConfig(num);
 			if (calculateConfig != null)
 			{
 				continue;
 			}
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
 			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
 			for (int j = 0; j < value2.Count; j++)
 			{
@@ -407,12 +407,12 @@ public class AreaData
 		for (int i = 0; i < value.Count; i++)
 		{
 			int num = ListConvert.intValue(value, i);
-			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler>.Instance.GetCalculateConfig(num);
+			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetCalculateConfig(num);
 			if (calculateConfig != null)
 			{
 				continue;
 			}
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
 			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
 			for (int j = 0; j < value2.Count; j++)
 			{
@@ -442,7 +442,7 @@ public class AreaData
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
 		int num = DictionaryConvert.intValue(modeConfig, "mateBonusRewardId");
-		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
 		return DictionaryConvert.listValue(rewardConfig, "list");
 	}
 
@@ -450,7 +450,7 @@ public class AreaData
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
 		int num = DictionaryConvert.intValue(modeConfig, "helpRewardId");
-		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num);
+		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
 		return DictionaryConvert.listValue(rewardConfig, "list");
 	}
 
@@ -475,7 +475,7 @@ public class AreaData
 		for (int i = 0; i < value.Count; i++)
 		{
 			int num2 = ListConvert.intValue(value, i);
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler>.Instance.GetRewardConfig(num2);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num2);
 			if (rewardConfig == null)
 			{
 				Debug.LogError("奖励id 没有找到配置 " + num2);

@@ -1,7 +1,5 @@
-using QuavoLin.Utilities;
 using System.Collections.Generic;
 using System;
-using QuavoLin.FrameWork;
 using QuavoLin.DataBase;
 using UnityEngine;
 

@@ -1,12 +1,9 @@
 using DG.Tweening;
 using FairyGUI;
-using Garrevik;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
 using Desc_Base;
-using Desc_SpaceCore;
 using Desc_SpaceShip;
-using AreaMap;
 using AreaMapUI;
 
 /// <summary>

@@ -2,7 +2,6 @@
 /// 探测请求返回后提示自动探测链接
 /// </summary>
 using UnityEngine;using System.Collections;using System.Collections.Generic;
-using QuavoLin.DataTable;
 using FairyGUI;
 
 /// <summary>

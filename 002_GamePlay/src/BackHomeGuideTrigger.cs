@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 回到主页面引导触发器

@@ -805,7 +805,7 @@ internal sealed class BattlePrepareDataHandler
     public void HandlerLendTeamGetFriendTeam(HTTPRequest request, HTTPMessage response)
     {
         bool result = true;
-        if (response.ErrorCode == ErrorCode.NoError)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
             var data = ObjectConvert.toDictionary(response.Data);
             if (data != null)
@@ -1026,17 +1026,17 @@ internal sealed class BattlePrepareDataHandler
                 heros[2] = 0;
                 for (int i = 0; i < 3; i++)
                 {
-                    foreach (var heroData2 in teamHeros)
+                    foreach (var heroData21 in teamHeros)
                     {
-                        if (heroData2.isUnlock)
+                        if (heroData21.isUnlock)
                         {
                             int tempIndex = heros.FindIndex(delegate(System.Object s)
                                     {
-                                return ObjectConvert.toInt(s) == heroData2.heroId;
+                                return ObjectConvert.toInt(s) == heroData21.heroId;
                             });
                             if (tempIndex == -1)
                             {
-                                heros[i] = heroData2.heroId;
+                                heros[i] = heroData21.heroId;
                                 break;
                             }
                         }

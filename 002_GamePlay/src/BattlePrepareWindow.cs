@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Garrevik;
 using FairyGUI;
 using QuavoLin.NotificationCenter;
 using UnityEngine;
 using Desc_AreaMap;
-using Desc_SpaceCore;
 using Desc_Base;
-using Desc_Units;
-using Desc_Audio;
 using Desc_BattlePrepare;
+using FriendBossInfoNode = Desc_BattlePrepare.FriendBossInfoNode;
 
 /// <summary>
 /// Loader for the battle-prepare package.
@@ -118,7 +115,7 @@ public class FriendBattlePrepareWindow : PopupWindow
         // _bossUserId for assistFriendBoss.
         if (BattleDataHandler.Instance.stageType.Equals("friendBoss")) {
             ServerErrorCode code = BattleDataHandler.Instance.FriendBossStart(UserDataHandler.Instance.GetUserId());
-            if (code != ServerErrorCode.Success) {
+            if (code != ServerErrorCode.NoError) {
                 AlertWindow alertWindow = new AlertWindow(
                     null,
                     Common.LocalizedStringForKey(ObjectConvert.toString(code, null)),
@@ -129,7 +126,7 @@ public class FriendBattlePrepareWindow : PopupWindow
         } else if (BattleDataHandler.Instance.stageType.Equals("assistFriendBoss")) {
             int bossUserId = _bossUserId;
             ServerErrorCode code = BattleDataHandler.Instance.FriendBossStart(bossUserId);
-            if (code != ServerErrorCode.Success) {
+            if (code != ServerErrorCode.NoError) {
                 AlertWindow alertWindow = new AlertWindow(
                     null,
                     Common.LocalizedStringForKey(ObjectConvert.toString(code, null)),

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using QuavoLin;
-using QuavoLin.SQLite;
 
 /// <summary>
 /// Info popup for a monster egg, a hero piece pack, or a plain title and text. The constructor used

@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查是否可以自动探索
@@ -7,7 +6,7 @@ using QuavoLinCommon;
 public class CheckAutoExploreTrigger : GuideTrigger
 {
     public CheckAutoExploreTrigger() {
-        NotificationCenter.Default.Register(GuideController.GuideStepInWaitExploreRewardAnimationNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.GuideStepInWaitExploreRewardAnimationNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查箱子数量触发器

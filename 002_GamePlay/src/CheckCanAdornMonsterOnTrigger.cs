@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查是否可以装备怪物触发器
@@ -8,10 +7,10 @@ using QuavoLinCommon;
 public class CheckCanAdornMonsterOnTrigger : GuideTrigger
 {
     public CheckCanAdornMonsterOnTrigger() {
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查是否能输入用户名的触发器
@@ -7,10 +6,10 @@ using QuavoLinCommon;
 public class CheckCanInputUserNameTrigger : GuideTrigger
 {
     public CheckCanInputUserNameTrigger() {
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }
@@ -23,7 +22,7 @@ public class CheckCanInputUserNameTrigger : GuideTrigger
             return;
         }
         // The animation flag in user defaults must be set before name entry is offered.
-        bool canPlay = Common.BoolFromUserDefaults(AreaInfoSpaceShipNode.PlaySpaceShipAnimation);
+        bool canPlay = Common.BoolFromUserDefaults(GuideDataHandler.PlaySpaceShipAnimation);
         if (!canPlay) {
             Triggered = false;
             return;

@@ -1,5 +1,4 @@
 using UnityEngine;using System.Collections;using System.Collections.Generic;
-using QuavoLin.DataTable;
 
 /// <summary>
 /// Branches the guide on whether the hero stored in ExtraData can be upgraded.

@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查探索获得防护罩
@@ -7,7 +6,7 @@ using QuavoLinCommon;
 public class CheckExploreGetShieldsTrigger : GuideTrigger
 {
     public CheckExploreGetShieldsTrigger() {
-        NotificationCenter.Default.Register(ExploreController.ExploreGetShieldsCheckNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.ExploreGetShieldsCheckNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查第一次战斗后进入复仇界面
@@ -7,10 +6,10 @@ using QuavoLinCommon;
 public class CheckFirstGoToBattleRevengeTrigger : GuideTrigger
 {
     public CheckFirstGoToBattleRevengeTrigger() {
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 using FyberPlugin;
 
 /// <summary>
@@ -10,10 +9,10 @@ public class CheckFriendsBossUnlockTrigger : GuideTrigger
 {
 
     public CheckFriendsBossUnlockTrigger() {
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
         NotificationCenter.Default.Register("GuideInDashEndMoveFinishNotification", this, delegate(NotificationMessage message) {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 using UnityEngine;
 
 /// <summary>
@@ -10,10 +9,10 @@ using UnityEngine;
 public class CheckGetMonsterPopupWindowOnTrigger : GuideTrigger
 {
     public CheckGetMonsterPopupWindowOnTrigger() {
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

@@ -3,7 +3,6 @@
 /// </summary>
 using UnityEngine;
 using System.Collections.Generic;
-using QuavoLin.DataTable;
 using FairyGUI;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查英雄交接棒
@@ -7,7 +6,7 @@ using QuavoLinCommon;
 public class CheckHeroRelayTrigger : GuideTrigger 
 {
     public CheckHeroRelayTrigger() {
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

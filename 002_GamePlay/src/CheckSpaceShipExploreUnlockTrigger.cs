@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 
 /// <summary>
 /// 检查已经解锁SpaceShip探索Trigger
@@ -7,13 +6,13 @@ using QuavoLinCommon;
 public class CheckSpaceShipExploreUnlockTrigger : GuideTrigger
 {
     public CheckSpaceShipExploreUnlockTrigger() {
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnShowNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
-        NotificationCenter.Default.Register(PopupDataHandler.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.PopupWindowOnHideNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
-        NotificationCenter.Default.Register(DataHandlerController.ReloadData, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(UnlockSystemNotification.ReloadData, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 using UnityEngine;
 
 /// <summary>
@@ -9,7 +8,7 @@ using UnityEngine;
 public class CheckUseHeroExpTrigger : GuideTrigger
 {
     public CheckUseHeroExpTrigger() {
-        NotificationCenter.Default.Register(GuideController.BackHomeGuideCheckNotification, this, delegate(NotificationMessage message) {
+        NotificationCenter.Default.Register(GuideNotification.BackHomeGuideCheckNotification, this, delegate(NotificationMessage message) {
             CheckCanOperation();
         });
     }

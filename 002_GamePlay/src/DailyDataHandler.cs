@@ -178,7 +178,7 @@ internal sealed class DailyDataHandler : DataHandler<DailyDataHandler, Dictionar
     public void WebAddRewardGrade(MiviZo.HTTPRequest request, MiviZo.HTTPMessage response)
     {
         //服务器返回错误提示
-        if (MiviZo.HTTPStatusCode.OK != response.ErrorCode)
+        if (ServerErrorCode.NoError != response.ErrorCode)
         {
             return;
         }

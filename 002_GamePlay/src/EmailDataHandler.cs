@@ -257,13 +257,13 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
     public void WebCheckMailBox(bool ChrysanthemumTurn = true)
     {
         MiviZo.WebSocketRequest request = new MiviZo.WebSocketRequest(WebSocketModuleMail, "checkMailBox", WebHandlerCheckMailBox);
-        request.IndicatorType = ChrysanthemumTurn ? MiviZo.ActivityIndicatorType.CHRYSANTHEMUM : MiviZo.ActivityIndicatorType.APPLY_NONE;
+        request.IndicatorType = ChrysanthemumTurn ? MiviZo.ActivityIndicatorType.Always : MiviZo.ActivityIndicatorType.None;
         request.RequestStart();
     }
     private void WebHandlerCheckMailBox(MiviZo.HTTPRequest request, MiviZo.HTTPMessage response)
     {
         //服务器返回错误提示
-        if (MiviZo.HTTPStatusCode.OK != response.ErrorCode)
+        if (ServerErrorCode.NoError != response.ErrorCode)
         {
             return;
         }
@@ -293,7 +293,7 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
     private void WebHandlerGetMailReward(MiviZo.HTTPRequest request, MiviZo.HTTPMessage response)
     {
         //服务器返回错误提示
-        if (MiviZo.HTTPStatusCode.OK != response.ErrorCode)
+        if (ServerErrorCode.NoError != response.ErrorCode)
         {
             return;
         }
@@ -335,7 +335,7 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
     private void WebHandlerDelMail(MiviZo.HTTPRequest request, MiviZo.HTTPMessage response)
     {
         //服务器返回错误提示
-        if (MiviZo.HTTPStatusCode.OK != response.ErrorCode)
+        if (ServerErrorCode.NoError != response.ErrorCode)
         {
             return;
         }

@@ -231,7 +231,7 @@ public class EnergyPackageMainWindow : PopupWindow
             DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(alertWindow);
         }
         ServerErrorCode serverErrorCode = (ServerErrorCode)DictionaryConvert.intValue(data, "serverErrorCode");
-        if (serverErrorCode != ServerErrorCode.ExecutionSuccess)
+        if (serverErrorCode != ServerErrorCode.NoError)
         { 
             UnityEngine.Debug.Log("serverErrorCode:"+serverErrorCode);
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using QuavoLin.UI;
 
 using System;
 using System.Collections.Generic;

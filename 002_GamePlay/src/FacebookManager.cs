@@ -586,7 +586,7 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
     {
         // A missing-user reply is handled like success, so those requests are still marked
         // completed and then deleted.
-        if (response.ErrorCode != ServerErrorCode.SUCCESS && response.ErrorCode != ServerErrorCode.GAME_ERR_USER_NOT_FOUND)
+        if (response.ErrorCode != ServerErrorCode.NoError && response.ErrorCode != ServerErrorCode.GAME_ERR_USER_NOT_FOUND)
         {
             return;
         }
@@ -878,7 +878,7 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
 
     private void AddRequestHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode == ServerErrorCode.SUCCESS)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
             string requestId = DictionaryConvert.stringValue(request.Params, "requestId");
             FacebookRequestData requestData = GetRequestData(requestId);

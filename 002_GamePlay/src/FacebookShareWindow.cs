@@ -128,12 +128,12 @@ public class FacebookShareWindow : PopupWindow
 			_shareButton.m_showRewardStatus.selectedPage = "NO";
 		}
 
-		NotificationCenter.NotificationCenter.Default.Register("FacebookShareNotification", this, (msg) =>
+		QuavoLin.NotificationCenter.NotificationCenter.Default.Register("FacebookShareNotification", this, (msg) =>
 		{
 			FacebookShareEarnRewards();
 		});
 
-		NotificationCenter.NotificationCenter.Default.Register(ScreenshotsNotification, this, (msg) =>
+		QuavoLin.NotificationCenter.NotificationCenter.Default.Register(ScreenshotsNotification, this, (msg) =>
 		{
 			CanShareFacebook();
 		});

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FairyGUI;
-using FairyGUI.Dynamic;
 using FlightShootUI;
 using System.Collections.Generic;
 using UnityEngine;

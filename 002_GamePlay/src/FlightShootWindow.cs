@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FairyGUI;
-using FairyGUI.Dynamic;
 using FlightShootUI;
 using System.Collections.Generic;
 using UnityEngine;
@@ -166,14 +165,14 @@ public class FlightShootWindow : PopupWindow
         // Resources are checked on the client first so the request is not sent when the player
         // clearly cannot pay.
         ServerErrorCode code = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.CheckEnough(costList);
-        if (code != ServerErrorCode.SUCCESS)
+        if (code != ServerErrorCode.NoError)
         {
             AlertWindow alert = new AlertWindow(null, Common.LocalizedStringForKey(ObjectConvert.toString(code)), AlertWindowStatus.OkTitle);
             DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(alert);
             return;
         }
         code = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.WebFlightShootStart();
-        if (code != ServerErrorCode.SUCCESS)
+        if (code != ServerErrorCode.NoError)
         {
             AlertWindow alert = new AlertWindow(null, Common.LocalizedStringForKey(ObjectConvert.toString(code)), AlertWindowStatus.OkTitle);
             DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(alert);

@@ -409,7 +409,7 @@ internal sealed class FosterageDataHandler : DataHandler<FosterageDataHandler, D
     }
 
     private void WebFosterMonsterHandler(HTTPRequest request, HTTPMessage response) {
-        if(response.ErrorCode == StatusCode.OK) {
+        if(response.ErrorCode == ServerErrorCode.NoError) {
             Dictionary<string, object> data = response.Data.toDictionary();
             AddFosteringData(data);
 
@@ -431,7 +431,7 @@ internal sealed class FosterageDataHandler : DataHandler<FosterageDataHandler, D
     }
 
     private void WebRemoveMonsterHandler(HTTPRequest request, HTTPMessage response) {
-        if(response.ErrorCode == StatusCode.OK) {
+        if(response.ErrorCode == ServerErrorCode.NoError) {
             Dictionary<string, object> responseData = response.Data.toDictionary();
             Dictionary<string, object> changeObject = responseData.dictionaryValue<string, object>("changeObject");
             if(changeObject != null) {
@@ -463,7 +463,7 @@ internal sealed class FosterageDataHandler : DataHandler<FosterageDataHandler, D
 
     private void WebSettleHandler(HTTPRequest request, HTTPMessage response) {
         _isSettling = false;
-        if(response.ErrorCode == StatusCode.OK) {
+        if(response.ErrorCode == ServerErrorCode.NoError) {
             Dictionary<string, object> responseData = response.Data.toDictionary();
             SettleHandler(responseData);
         }
@@ -496,7 +496,7 @@ internal sealed class FosterageDataHandler : DataHandler<FosterageDataHandler, D
     }
 
     private void WebExpandSlotHandler(HTTPRequest request, HTTPMessage response) {
-        if(response.ErrorCode == StatusCode.OK) {
+        if(response.ErrorCode == ServerErrorCode.NoError) {
             Dictionary<string, object> responseData = response.Data.toDictionary();
             Dictionary<string, object> changeObject = responseData.dictionaryValue<string, object>("changeObject");
             if(changeObject != null) {
@@ -521,7 +521,7 @@ internal sealed class FosterageDataHandler : DataHandler<FosterageDataHandler, D
     }
 
     private void WebGetFosteringHandler(HTTPRequest request, HTTPMessage response) {
-        if(response.ErrorCode == StatusCode.OK) {
+        if(response.ErrorCode == ServerErrorCode.NoError) {
             Dictionary<string, object> responseData = response.Data.toDictionary();
             ReloadFosteringCache(responseData);
         }
@@ -540,7 +540,7 @@ internal sealed class FosterageDataHandler : DataHandler<FosterageDataHandler, D
     }
 
     private void WebGetFosterageSlotHandler(HTTPRequest request, HTTPMessage response) {
-        if(response.ErrorCode == StatusCode.OK) {
+        if(response.ErrorCode == ServerErrorCode.NoError) {
             Dictionary<string, object> responseData = response.Data.toDictionary();
             ReloadFosterageDataCache(responseData);
         }

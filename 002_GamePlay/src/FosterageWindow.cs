@@ -246,7 +246,7 @@ public class FosterageWindow : PopupWindow
 		FriendData requestData = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.GetRequestById (_userId);
 		// An incoming request from this user is accepted rather than answered with a new request.
 		if (requestData != null) {
-			DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.ConfirmFriend (_userId);
+			DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.ConfirmFriend (_userId, true);
 		} else {
 			bool canAddPending = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.CanAddToPending(_userId);
 			if (!canAddPending) {

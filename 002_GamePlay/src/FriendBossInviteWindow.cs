@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
-using Garrevik;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
 using Desc_AreaMap;
-using Desc_SpaceCore;
 using Desc_Base;
 using Desc_Icon;
 using Desc_SpaceShip;
-using Desc_MonsterTracking;
 using Desc_Reward;
 
 /// <summary>

@@ -65,7 +65,7 @@ public class FriendBossModeData
         get
         {
             AreaData areaData = DataHandler<AreaDataHandler, Dictionary<string, object>>.Instance.GetCurrentAreaData();
-            if (!areaData.HasUnlockMode("friendBoss"))
+            if (areaData.HasUnlockMode("friendBoss") != UnlockStatus.Unlocked)
             {
                 return FriendBossModeStatus.None;
             }

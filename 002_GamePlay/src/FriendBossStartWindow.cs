@@ -62,7 +62,7 @@ public class FriendBossStartWindow : PopupWindow {
         // "assistFriendBoss"; any other value sends nothing.
         if (DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.stageType.Equals("friendBoss")) {
             ServerErrorCode errorCode = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.FriendBossStart(DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.GetUserId());
-            if (errorCode != ServerErrorCode.Nothing) {
+            if (errorCode != ServerErrorCode.NoError) {
                 AlertWindow alert = new AlertWindow(null, Common.LocalizedStringForKey(errorCode.toString()), AlertWindowStatus.OkTitle, null, null);
                 DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(alert);
                 return;
@@ -70,7 +70,7 @@ public class FriendBossStartWindow : PopupWindow {
         } else if (DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.stageType.Equals("assistFriendBoss")) {
 			int bossUserId = _bossUserId;
             ServerErrorCode errorCode = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.FriendBossStart(bossUserId);
-            if (errorCode != ServerErrorCode.Nothing) {
+            if (errorCode != ServerErrorCode.NoError) {
                 AlertWindow alert = new AlertWindow(null, Common.LocalizedStringForKey(errorCode.toString()), AlertWindowStatus.OkTitle, null, null);
                 DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(alert);
                 return;

@@ -167,9 +167,9 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 				// below.
 				if(null == oldData)
 				{
-					FriendBossData data = new FriendBossData();
-					data.ReloadData(updateDic);				
-					_friendBossOfMyFriendList.Add(data);
+					FriendBossData newData = new FriendBossData();
+					newData.ReloadData(updateDic);				
+					_friendBossOfMyFriendList.Add(newData);
 					// The key uses closeTime from the payload, so a changed close time creates a
 					// fresh invite message for the same friend.
 					string messageKey = ObjectConvert.toString(userId) + "-" + ObjectConvert.toString(closeTime);
@@ -797,7 +797,7 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 		Dictionary<string, FriendData>	retFriends;
 		retFriends = new Dictionary<string, FriendData>();
 
-		if(response.ErrorCode == kHTTPErrorCode.tSUCCESS)
+		if(response.ErrorCode == ServerErrorCode.NoError)
 		{
 			var responseList = ObjectConvert.toList(response.Data);
 
@@ -842,7 +842,7 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	public void AddFriendHandler(HTTPRequest request, HTTPMessage response)
 	{
 		var responseDic = ObjectConvert.toDictionary(response.Data);
-		if(response.ErrorCode == kHTTPErrorCode.tSUCCESS)
+		if(response.ErrorCode == ServerErrorCode.NoError)
 		{
 			var changeObject = DictionaryConvert.dictionaryValue(responseDic, "changeObject");
 
@@ -868,7 +868,7 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	public void ClaimAddRewardHandler(HTTPRequest request, HTTPMessage response)
 	{
 		var responseDic = ObjectConvert.toDictionary(response.Data);
-		if(response.ErrorCode == kHTTPErrorCode.tSUCCESS)
+		if(response.ErrorCode == ServerErrorCode.NoError)
 		{
 			var changeObject = DictionaryConvert.dictionaryValue(responseDic, "changeObject");
 
@@ -958,8 +958,8 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
             if(agree)
 			{
 				var window = new AlertWindow(
-					"好友请求".LocalizedString(),
-					"添加成功！".LocalizedString(),
+					Common.LocalizedStringForKey("好友请求"),
+					Common.LocalizedStringForKey("添加成功！"),
 					AlertWindowStatus.OkTitle,
 					null
 					);
@@ -969,8 +969,8 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 			else
 			{
 				var window = new AlertWindow(
-					"好友请求".LocalizedString(),
-					"拒绝成功！".LocalizedString(),
+					Common.LocalizedStringForKey("好友请求"),
+					Common.LocalizedStringForKey("拒绝成功！"),
 					AlertWindowStatus.OkTitle,
 					null
 					);
@@ -1028,7 +1028,7 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 
 	public void RecommendFriendHandler(HTTPRequest request, HTTPMessage response)
 	{
-		if(response.ErrorCode == kHTTPErrorCode.tSUCCESS)
+		if(response.ErrorCode == ServerErrorCode.NoError)
 		{
 			var responseList = ObjectConvert.toList(response.Data);
 
@@ -1058,7 +1058,7 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 			);
 	}
 
-	public void ClaimInviteReward(List<int> counts, bool countReward)
+	public void ClaimInviteReward(List<int> counts, bool countReward = true)
 	{
 		var req = new WebSocketRequest(WebSocketModuleFriend, "claimInviteReward", ClaimInviteRewardHandler);
 		req.SetParams("count"		, JsonParse.SerializeObject	(counts));
@@ -1068,7 +1068,7 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 
 	public void ClaimInviteRewardHandler(HTTPRequest request, HTTPMessage response)
 	{
-		if(response.ErrorCode == kHTTPErrorCode.tSUCCESS)
+		if(response.ErrorCode == ServerErrorCode.NoError)
 		{
 			var responseDic = ObjectConvert.toDictionary(response.Data);
 			var changeObject = DictionaryConvert.dictionaryValue(responseDic, "changeObject");

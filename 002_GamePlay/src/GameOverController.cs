@@ -4,17 +4,12 @@ using System.Collections.Generic;
 
 using FairyGUI;
 using QuavoLin;
-using FairyGUISound;
-using QuavoLin.FairyGUIAnimation;
 using QuavoLin.NotificationCenter;
 
 using Desc_Base;
 using Desc_EduMain;
-using Desc_DesignMain;
 using Desc_Reward;
 using Desc_SpaceShip;
-using Desc_BattleInSpace;
-using Reward;
 using Desc_GameOver;
 using Hashtable = System.Collections.Generic.Dictionary<string, object>;
 

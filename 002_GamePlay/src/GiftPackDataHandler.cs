@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CAS;
 using MiviZo;
-using QuavoLin.Foundation;
-using QuavoLin.Foundation.Encoding;
-using QuavoLin.Foundation.Text;
 using QuavoLin.NotificationCenter;
 
 /// <summary>
@@ -47,16 +43,16 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
     {
         // Rebuilt from scratch each load so removed bundles do not linger.
         this._giftList.Clear();      
-        var tmpGiftPackList = _config.DictionaryValue<string, object>("config");
+        var tmpGiftPackList = _config.dictionaryValue<string, object>("config");
         foreach (var item in tmpGiftPackList)
         {
             var tmpGiftPackData = new GiftPackData();            
-            tmpGiftPackData.ReloadConfig(item.Value.ToDictionary());
+            tmpGiftPackData.ReloadConfig(item.Value.toDictionary());
             // User state is keyed by the bundle id as a string; a bundle with no entry keeps its
             // config defaults.
             if (_userData.ContainsKey(tmpGiftPackData.GiftPackId.ToString()))
             {
-                tmpGiftPackData.ReloadUserData(_userData.DictionaryValue<string, object>(tmpGiftPackData.GiftPackId.ToString()));
+                tmpGiftPackData.ReloadUserData(_userData.dictionaryValue<string, object>(tmpGiftPackData.GiftPackId.ToString()));
 
                 //特別處理VIP禮包，假如禮包已經購買就設置可在一年之後購買。
                 if (tmpGiftPackData.GiftPackId == 4)
@@ -244,11 +240,11 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
         //設置檢索日期區間
         var yesterday = NTPManger.Instance.NowTime.ToString("yyyy/MM/dd 00:00:00");
         DateTime yesterdayDateTime = DateTime.Parse(yesterday);
-        var yesterdatTimeStamp = (CommonSingleton.DateTimeToGreenwichTimestamp(yesterdayDateTime, NTPManger.Instance.UnixDateTime)).ToInt();
+        var yesterdatTimeStamp = (CommonSingleton.DateTimeToGreenwichTimestamp(yesterdayDateTime, NTPManger.Instance.UnixDateTime)).toInt();
 
         var today = NTPManger.Instance.NowTime.ToString("yyyy/MM/dd 23:59:59");
         DateTime todayDateTime = DateTime.Parse(today);
-        var todayTimeStamp = (CommonSingleton.DateTimeToGreenwichTimestamp(todayDateTime, NTPManger.Instance.UnixDateTime)).ToInt();
+        var todayTimeStamp = (CommonSingleton.DateTimeToGreenwichTimestamp(todayDateTime, NTPManger.Instance.UnixDateTime)).toInt();
 
         //記錄次數來源資料
         var userIdApperTimes = new Dictionary<string, RevengeStruct>();
@@ -257,10 +253,10 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
         bool revengeItemCondition = false;
         foreach (var recordData in recordList)
         {
-            var record = recordData.ToDictionary();
-            var type = record.StringValue("type");
-            var time = record.IntValue("time");
-            var userId = record.IntValue("userId");
+            var record = recordData.toDictionary();
+            var type = record.stringValue("type");
+            var time = record.intValue("time");
+            var userId = record.intValue("userId");
 
             //1.禮包條件1：是遇襲資料且，出現時間大於今天0點
             if (type.Equals("surprise") && time >= yesterdatTimeStamp && time <= todayTimeStamp)
@@ -316,7 +312,7 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
     public void WebSellGiftPack(List<object> giftPackList, bool ChrysanthemumTurn = true)
     {
         var request = new WebSocketRequest(WebSocketModuleGiftPack, "sellGiftPack", WebHandlerSellGiftPack);
-        request.IndicatorType = ChrysanthemumTurn ? ActivityIndicatorType.Default : ActivityIndicatorType.None;
+        request.IndicatorType = ChrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
         // Ids are sent as one JSON string; the reply handler parses the same parameter back to
         // find out what was sold.
         request.SetParams("giftPackId", JsonParse.SerializeObject(giftPackList));
@@ -334,21 +330,21 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
         }
 
         //先處理call回來的changeObject
-        var responseDictionaryData = response.Data.ToDictionary();
-        var changeObject = responseDictionaryData.DictionaryValue<string, object>("changeObject");
+        var responseDictionaryData = response.Data.toDictionary();
+        var changeObject = responseDictionaryData.dictionaryValue<string, object>("changeObject");
         if (changeObject != null)
         {
             ObjectDataHandler.Instance.SetObjects(changeObject);
         }
 
         //檢查出售的是否為復仇禮包，如果是就設定生效時間
-        var giftPackParam = request.Params.StringValue("giftPackId");
+        var giftPackParam = request.Params.stringValue("giftPackId");
         if (giftPackParam != null)
         {
             var paramList = JsonParse.DeserializeObject<List<object>>(giftPackParam);
             foreach (var param in paramList)
             {
-                var giftPackId = param.ToInt();
+                var giftPackId = param.toInt();
                 // Either revenge pack restarts the 12-hour cooldown; one save is enough, hence the
                 // break.
                 if (giftPackId == 2 || giftPackId == 3)
@@ -379,8 +375,8 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
         }
 
         //先處理call回來的changeObject
-        var responseDictionaryData = response.Data.ToDictionary();
-        var changeObject = responseDictionaryData.DictionaryValue<string, object>("changeObject");
+        var responseDictionaryData = response.Data.toDictionary();
+        var changeObject = responseDictionaryData.dictionaryValue<string, object>("changeObject");
         // Unlike the sell handler, changeObject is passed on even when null.
         ObjectDataHandler.Instance.SetObjects(changeObject);
     }

@@ -427,7 +427,7 @@ public class GiftPackMainWindow : PopupWindow
 		}
 
 		ServerErrorCode serverError = (ServerErrorCode)error.intValue("serverErrorCode");
-		if (serverError != ServerErrorCode.None) {
+		if (serverError != ServerErrorCode.NoError) {
 			Debug.Log ("serverErrorCode:" + serverError);
 		}
 	}
@@ -631,7 +631,7 @@ public class GiftPackMainWindow : PopupWindow
 		string type =  DictionaryConvert.stringValue(_giftPackData.Config,"type");
 		if(type.Equals("gem")){
 			ServerErrorCode result = DataHandler<ShopDataHandler,Dictionary<string,object>>.Instance.BuyProduct(ShopId.Normal, productData.ProductId, "item");
-			if (result == ServerErrorCode.None) {
+			if (result == ServerErrorCode.NoError) {
 				// Buy and close buttons stay locked until a purchase success or failure
 				// notification re-enables them.
 				_node.m_buyButton.touchable = false;

@@ -6,7 +6,6 @@ using FairyGUI;
 using QuavoLin;
 using Spine.Unity;
 using QuavoLin.NotificationCenter;
-using Garrevik.Data.Service;
 using DG.Tweening;
 using Desc_Base;
 using Desc_EduMain;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
+using QuavoLin.DataBase;
 
 /// <summary>
 /// Singleton handler for guide progress; _userData holds local per-guide records keyed by guide id
@@ -472,7 +473,7 @@ public class GuideDataHandler : DataHandler<GuideDataHandler, Dictionary<string,
 	{
 		// On failure the flag is cleared but isUpload stays true, so these guides are not retried
 		// until changed again.
-		if (response.ErrorCode != MiviZo.Error.Success) {
+		if (response.ErrorCode != ServerErrorCode.NoError) {
 			_isUploading = false;
 			return;
 		}

@@ -30,17 +30,17 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 	/// Maps a rarity to a fixed hero id; any rarity other than S, A or B falls back to hero 1, the
 	/// same as S.
 	/// </summary>
-	public int GetRelayHeroId(HeroRarityNumber number)
+	public int GetRelayHeroId(string number)
 	{
-		if (number == HeroRarityNumber.HeroRarityS)
+		if (number == HeroRarity.HeroRarityS)
 		{
 			return 1;
 		}
-		if (number == HeroRarityNumber.HeroRarityA)
+		if (number == HeroRarity.HeroRarityA)
 		{
 			return 2;
 		}
-		if (number == HeroRarityNumber.HeroRarityB)
+		if (number == HeroRarity.HeroRarityB)
 		{
 			return 5;
 		}
@@ -722,7 +722,7 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 	/// </summary>
 	public void WebHandlerUnlockHero(HTTPRequest request, HTTPMessage response)
 	{
-		if (response.ErrorCode != ResultCode.NO_ERROR)
+		if (response.ErrorCode != ServerErrorCode.NoError)
 			return;
 
 		Dictionary<string, object> dataDict = response.Data.toDictionary();
@@ -740,7 +740,7 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 
 	public void WebHandlerUsedItemAddExp(HTTPRequest request, HTTPMessage response)
 	{
-		if (response.ErrorCode != ResultCode.NO_ERROR)
+		if (response.ErrorCode != ServerErrorCode.NoError)
 			return;
 
 		Dictionary<string, object> dataDict = response.Data.toDictionary();
@@ -759,7 +759,7 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 
 	public void WebHandlerUpgradeGrade(HTTPRequest request, HTTPMessage response)
 	{
-		if (response.ErrorCode != ResultCode.NO_ERROR)
+		if (response.ErrorCode != ServerErrorCode.NoError)
 			return;
 
 		Dictionary<string, object> dataDict = response.Data.toDictionary();

@@ -1,11 +1,7 @@
 using UnityEngine;
-using UnityEngine.UI;
 using QuavoLin;
-using QuavoLin.LoadingSystem;
 using FairyGUI;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 /// <summary>
 /// Makes the hero and monster UI packages available to the loading system.

@@ -174,7 +174,7 @@ public class HeroPiecePackDataHandler : DataHandler<HeroPiecePackDataHandler, Di
     {
         // On failure nothing is posted, so listeners waiting for the completion notification get
         // no reply.
-        if (response.ErrorCode != MiviZo.ErrorCode.Success)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }

@@ -227,7 +227,7 @@ public class HeroRelayWindow : PopupWindow {
             // When resources fall short, the first cost entry's count is offered in the purchase
             // alert; declining resumes the countdown.
             ServerErrorCode errorCode = ObjectDataHandler.Instance.CheckEnough(new List<object>() { _costButton.CostConfig });
-            if (errorCode == ServerErrorCode.Success) {
+            if (errorCode == ServerErrorCode.NoError) {
                 WebCostEvent();
             } else {
                 Dictionary<string, object> Resource = ListConvert.dictionaryValue<object>(DictionaryConvert.listValue<string, object>(_costButton.CostConfig, "cost", null), 0);
@@ -314,7 +314,7 @@ public class HeroRelayWindow : PopupWindow {
     private void FinishWatchingAdsEvent(NotificationMessage msg) {
         WebSocketMessage webMsg = msg.UserInfo as WebSocketMessage;
 
-        if (webMsg.ErrorCode != ServerErrorCode.Success) {
+        if (webMsg.ErrorCode != ServerErrorCode.NoError) {
             RecoverPlay();
         }
         else {

@@ -1,11 +1,9 @@
 using UnityEngine;
 using FairyGUI;
 using QuavoLin;
-using QuavoLin.LoadingSystem;
 using DG.Tweening;
 using QuavoLin.NotificationCenter;
 
-using Desc_EduHeroMonster = PackageDescriptions.Desc_EduHeroMonster;
 
 /// <summary>
 /// Popup for upgrading one hero. _status picks the view: lock, grade or level, and every refresh

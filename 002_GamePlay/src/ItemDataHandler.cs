@@ -274,7 +274,7 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 					// 添加新消息
 					DataHandler<MessageDataHandler, Dictionary<string, object>>.Instance.AddViewMessage("item", itemId.ToString("D"));
 				}
-                if (data.ItemId == (int)ItemId.VIPGift && data.IsEnabled)
+                if (data.ItemId == (int)ItemId.VIP && data.IsEnabled)
                 {
                     // Clears the VIP gift popup flag in user defaults once the gift item is
                     // enabled.
@@ -333,13 +333,13 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 		request.SetParams("mode", itemType);
 		request.SetParams("itemId", itemId);
 		// chrysanthemumTurn picks between the Up activity indicator and none.
-		request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Up : ActivityIndicatorType.None;
+		request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
 		request.RequestStart();
 	}
 
 	public void SetSelectedHander(HTTPRequest request, HTTPMessage response)
 	{
-		if (response.ErrorCode == ErrorCode.Success)
+		if (response.ErrorCode == ServerErrorCode.NoError)
 		{
 			var responseData = ObjectConvert.toDictionary(response.Data, null);
 			var changeObject = DictionaryConvert.dictionaryValue<string, object>(responseData, "changeObject", null);

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using MiviZo;
 using QuavoLin.NotificationCenter;
+using QuavoLin.DataBase;
 
 public class LoadController : MonoBehaviour
 {
@@ -161,7 +162,7 @@ public class LoadController : MonoBehaviour
 								if (webSocketResponse == null) {
 										return;
 								}
-								if (webSocketResponse.ErrorCode == WebSocketError.kWebSocketErrorNone) {
+								if (webSocketResponse.ErrorCode == ServerErrorCode.NoError) {
 										StepComplete ();
 								}
 						}
@@ -178,7 +179,7 @@ public class LoadController : MonoBehaviour
 								if (webSocketResponse == null) {
 										return;
 								}
-								if (webSocketResponse.ErrorCode == WebSocketError.kWebSocketErrorNone) {
+								if (webSocketResponse.ErrorCode == ServerErrorCode.NoError) {
 										StepComplete ();
 								}
 						}
@@ -210,7 +211,7 @@ public class LoadController : MonoBehaviour
 						if (webSocketResponse == null)
 								return;
 
-						if (webSocketResponse.ErrorCode == WebSocketError.kWebSocketErrorNone) {
+						if (webSocketResponse.ErrorCode == ServerErrorCode.NoError) {
 								if (_loadingStep == LoadingStep.StepGetFriendSummary) {
 										StepComplete ();
 								}
@@ -623,7 +624,7 @@ public class LoadController : MonoBehaviour
 				// On an error the step is never completed and loading stays waiting. The URLs are
 				// stored before completing, because later steps run with CommonConfig already
 				// filled in.
-				if (response.ErrorCode == HTTPError.kHTTPErrorNone) {
+				if (response.ErrorCode == ServerErrorCode.NoError) {
 						Dictionary<string, object> recordDictData = response.Data.toDictionary ();
 
 						CommonConfig.ServerUrl = recordDictData.stringValue ("ServerUrl");
@@ -767,7 +768,7 @@ public class LoadController : MonoBehaviour
 		/// </summary>
 		private void GetFackbookLikeStatus ()
 		{
-				FacebookLikeRewardStatus facebookLikeStatus = DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.GetFacebookLikeRewardStatus ();
+				FacebookLikeRewardStatus facebookLikeStatus = (FacebookLikeRewardStatus)DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.GetFacebookLikeRewardStatus ();
 				if (facebookLikeStatus == FacebookLikeRewardStatus.GetReward
 						|| facebookLikeStatus == FacebookLikeRewardStatus.Finish) {
 						StepComplete ();

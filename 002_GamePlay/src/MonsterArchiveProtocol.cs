@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using QuavoLin.Database;
-using QuavoLin.Network;
 using Desc_Icon;
 using Desc_EduHeroMonster;
 

@@ -4,7 +4,6 @@ using MiviZo;
 using QuavoLin;
 using QuavoLin.NotificationCenter;
 using System.Collections.Generic;
-using Kakera;
 
 /**
  * 怪物数据

@@ -2,7 +2,6 @@ using UnityEngine;
 using MiviZo;
 using QuavoLin;
 using QuavoLin.NotificationCenter;
-using Kakera;
 
 /// <summary>
 /// Holds the notification names used for monster egg events.

@@ -2,7 +2,6 @@
 /// NPC基本步骤，这个会显示NPC对话框和显示文字
 /// </summary>
 using UnityEngine;using System.Collections;
-using QuavoLin.DataTable;
 using FairyGUI;
 
 /// <summary>

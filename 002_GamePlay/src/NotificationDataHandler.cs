@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GarrevikNet;
 using System.Text;
 using System.Security.Cryptography;
 using QuavoLin;
 using MiviZo;
-using QuavoLin.Localization;
 using QuavoLin.NotificationCenter;
 
 /// <summary>
@@ -469,7 +467,7 @@ public sealed class NotificationDataHandler : SingletonData<NotificationDataHand
 	/// keeps offering the prompt.
 	/// </summary>
 	public void BindPushTokenHander(HTTPRequest request, HTTPMessage response) {		
-		if (response.ErrorCode == HTTPErrorCode.NONE) {
+		if (response.ErrorCode == ServerErrorCode.NoError) {
 			Common.SetBoolToUserDefaults(true, HasRegisterRemoteNotificationKey());
 		}
 	}

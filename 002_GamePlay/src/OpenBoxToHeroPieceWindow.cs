@@ -2,7 +2,6 @@ using Spine;
 using Spine.Unity;
 using DG.Tweening;
 using FairyGUI;
-using OpenPackage;
 using UnityEngine;
 
 public class OpenBoxToHeroPieceWindow : PopupWindow
@@ -46,7 +45,7 @@ public class OpenBoxToHeroPieceWindow : PopupWindow
         var _uiConfig = ObjectDataHandler.Instance.GetObjectUIConfig("heroPiece", _heroPieceId.toString());
         var title = _uiConfig.stringValue("title");
         var url = _uiConfig.stringValue("url");
-        _mainNode.m_title.text = title.LocalizedStringForKey();
+        _mainNode.m_title.text = Common.LocalizedStringForKey(title);
         _mainNode.m_pieceIcon.url = url;
         _mainNode.m_countLabel.text = "+" + _count.toString();
         _heroPieceData = HeroPieceDataHandler.Instance.GetHeroPieceData(_heroPieceId);
@@ -67,7 +66,7 @@ public class OpenBoxToHeroPieceWindow : PopupWindow
             var grade = "ui" + _heroData.grade + "_2";
             _starSa.setAnimationForTrack(0, grade, false);
 
-            var levelStr = "Lv.{0}".LocalizedStringForKey();
+            var levelStr = Common.LocalizedStringForKey("Lv.{0}");
             levelStr = string.Format(levelStr, _heroData.level);
             _mainNode.m_levelLabel.text = levelStr;
             var heroUrl = FileUtils.Instance.GetFullPath("HeroBigIcon" + _heroData.skinId + ".png");
@@ -335,7 +334,7 @@ public class OpenBoxToHeroPieceWindow : PopupWindow
         {
             if (_heroData != null)
             {
-                _mainNode.m_title.text = _heroData.config.stringValue("name").LocalizedStringForKey();
+                _mainNode.m_title.text = Common.LocalizedStringForKey(_heroData.config.stringValue("name"));
             }
         })
         .Append(_mainNode.m_title.TweenScale(new Vector2(1, 1), 0.1f).SetEase(Ease.InOutSine));

@@ -4,17 +4,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using QuavoLin.NotificationCenter;
-using QuavoLin.InputAssociation;
 using System.Linq;
 using Spine;
 using Spine.Unity;
-using Sfs2X.Entities;
-using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
 using Desc_Icon;
-using Desc_OutPointWindow;
-using Desc_UpDateResView;
-using Desc_PowerUp;
 using Desc_EmotionUI;
 using Desc_SpaceShipBattle;
 

@@ -4,14 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using FairyGUI;
-using QuavoLin.Action;
 using QuavoLin.NotificationCenter;
 using MiviZo;
-using QuavoLin.HttpFunctionService;
-using GiftPack;
-using Account;
-using DialogueSystem;
-using SimpleJSON;
 
 sealed class PopupDataHandler : DataHandler<PopupDataHandler, Dictionary<string, System.Object>>
 {
@@ -531,7 +525,7 @@ sealed class PopupDataHandler : DataHandler<PopupDataHandler, Dictionary<string,
 	/// <summary>
 	/// Resumes refreshes, and the world map reload is told to animate.
 	/// </summary>
-	public void RecoverUpdateResource(string windowResourceName, List<System.Object> resourceKeys, List<System.Object> adUpdateDatas)
+	public void RecoverUpdateResource(string windowResourceName, List<System.Object> resourceKeys, List<System.Object> adUpdateDatas = null)
 	{
 		UpdateResource(false, true, windowResourceName, resourceKeys, adUpdateDatas);
     }

@@ -215,7 +215,7 @@ public class PopupWindow : Window
         root.HideWindowImmediately(this, true);
     }
 
-    public void ShowInformation(string content, int fontSize, bool hadBackground = true)
+    public void ShowInformation(string content, int fontSize = 50, bool hadBackground = true)
     {
         _ShowInformation(content, fontSize, hadBackground);
     }

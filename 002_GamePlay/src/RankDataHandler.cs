@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GarrevikGame;
-using GarrevikConstant;
-using GarrevikCommon;
 using MiviZo;
 using QuavoLin.NotificationCenter;
 
@@ -145,7 +142,7 @@ internal sealed class RankDataHandler : DataHandler<RankDataHandler, Dictionary<
         // Cleared before the error check so a failed request does not block later fetches; on
         // error the cache time is left alone and the next call retries.
         _webUploading = false;
-        if (response.ErrorCode != EnumErrorCode.NONE) {
+        if (response.ErrorCode != ServerErrorCode.NoError) {
             return;
         }
 
@@ -185,7 +182,7 @@ internal sealed class RankDataHandler : DataHandler<RankDataHandler, Dictionary<
     }
 
     private void WebHandlerLoadGetRankInfo(HTTPRequest request, HTTPMessage response) {
-        if (response.ErrorCode != EnumErrorCode.NONE) {
+        if (response.ErrorCode != ServerErrorCode.NoError) {
             // Posted on failure too, so anyone waiting on this notification is not left hanging.
             NotificationCenter.Default.Post("LoadGetRankInfoNotification");
             return;
@@ -213,7 +210,7 @@ internal sealed class RankDataHandler : DataHandler<RankDataHandler, Dictionary<
     /// On failure nothing is posted and NewRank keeps its previous value.
     /// </summary>
     private void WebHandlerGameOverGetRankInfo(HTTPRequest request, HTTPMessage response) {
-        if (response.ErrorCode != EnumErrorCode.NONE) {
+        if (response.ErrorCode != ServerErrorCode.NoError) {
             return;
         }
 

@@ -70,7 +70,7 @@ public class ReceiveShipExploreTrigger : GuideTrigger
 
         ServerErrorCode check = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.CheckEnough(cost);
 
-        if (check == ServerErrorCode.SUCCESS && shipExploreUnlock)
+        if (check == ServerErrorCode.NoError && shipExploreUnlock)
         {
             Triggered = true;
 

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarrevikGame;
-using GarrevikCommon;
-using GarrevikConstant;
-using GarrevikExtension;
 using MiviZo;
 using QuavoLin.NotificationCenter;
 
@@ -238,7 +234,7 @@ internal sealed class ResourceDataHandler : DataHandler<ResourceDataHandler, Dic
 		}
 		_checkResource = true;
 		WebSocketRequest request = new WebSocketRequest(WebSocketModuleResource, "checkResource", CheckResourceHandler);
-		request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Chrysanthemum : ActivityIndicatorType.None;
+		request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
 		request.RequestStart();
 		// Always true at this point, because the flag was just set.
 		return _checkResource;
@@ -246,7 +242,7 @@ internal sealed class ResourceDataHandler : DataHandler<ResourceDataHandler, Dic
 	public void CheckResourceHandler(HTTPRequest request, HTTPMessage response) {
 		// Cleared before the error check so a failed request still allows the next check.
 		_checkResource = false;
-		if (response.ErrorCode != EnumErrorCode.NONE) {
+		if (response.ErrorCode != ServerErrorCode.NoError) {
 			return;
 		}
 		Dictionary<string, object> responseDict = ObjectConvert.toDictionary(response.Data);
@@ -267,7 +263,7 @@ internal sealed class ResourceDataHandler : DataHandler<ResourceDataHandler, Dic
 	}
     
 	public void GetHonourStatusHandler(HTTPRequest request, HTTPMessage response) {
-		if (response.ErrorCode != EnumErrorCode.NONE) {
+		if (response.ErrorCode != ServerErrorCode.NoError) {
 			return;
 		}
 		Dictionary<string, object> responseDict = ObjectConvert.toDictionary(response.Data);
@@ -289,7 +285,7 @@ internal sealed class ResourceDataHandler : DataHandler<ResourceDataHandler, Dic
 	}
     
 	public void HandselHonourHandler(HTTPRequest request, HTTPMessage response) {
-		if (response.ErrorCode == EnumErrorCode.NONE) {
+		if (response.ErrorCode == ServerErrorCode.NoError) {
 			Dictionary<string, object> responseDict = ObjectConvert.toDictionary(response.Data);
 			DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.ReloadDonateData(DictionaryConvert.dictionaryValue(responseDict, "status"));
 		}
@@ -312,7 +308,7 @@ internal sealed class ResourceDataHandler : DataHandler<ResourceDataHandler, Dic
 	/// already current when it shows.
 	/// </summary>
 	public void AcceptHonourHandler(HTTPRequest request, HTTPMessage response) {
-		if (response.ErrorCode == EnumErrorCode.NONE) {
+		if (response.ErrorCode == ServerErrorCode.NoError) {
 			Dictionary<string, object> responseDict = ObjectConvert.toDictionary(response.Data);
             Dictionary<string, object> changeObjects = DictionaryConvert.dictionaryValue(responseDict, "changeObject");
             DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.SetObjects(changeObjects);
@@ -335,7 +331,7 @@ internal sealed class ResourceDataHandler : DataHandler<ResourceDataHandler, Dic
     /// </summary>
     private void FinishWatchingAdsHandler(HTTPRequest request, HTTPMessage response) {
         var responseDict = ObjectConvert.toDictionary(response.Data);
-        if (response.ErrorCode == EnumErrorCode.NONE) {
+        if (response.ErrorCode == ServerErrorCode.NoError) {
             Dictionary<string, object> changeObjects = DictionaryConvert.dictionaryValue(responseDict, "changeObject");
             if (changeObjects != null) {
                 DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.SetObjects(changeObjects);

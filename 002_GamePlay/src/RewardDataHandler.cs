@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using GarrevikGame;
-using GarrevikCommon;
-using GarrevikExtension;
 
 /// <summary>
 /// Reads reward lists from reward config and dispatches on the calculation type found in

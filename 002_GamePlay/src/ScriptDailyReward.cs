@@ -9,13 +9,13 @@ public partial class ScriptDailyReward
 
 		ResetState();
 
-		MainNode = (Desc_DailyReward.UI_DailyRewardMainNode)contentPane;
+		MainNode = (DailyReward.UI_DailyRewardMainNode)contentPane;
 		MainNode.process();
 
 		// Each cell controller is fixed to one reward type by that type's enum value.
-		MainNode.m_dailyCellCtrl.SelectedIndex = (int)DailyRewardType.Normal;
-		MainNode.m_viptimeCellCtrl.SelectedIndex = (int)DailyRewardType.VipTime;
-		MainNode.m_monthlyCellCtrl.SelectedIndex = (int)DailyRewardType.Monthly;
+		MainNode.m_dailyCellCtrl.selectedIndex = (int)DailyRewardType.Normal;
+		MainNode.m_viptimeCellCtrl.selectedIndex = (int)DailyRewardType.VipTime;
+		MainNode.m_monthlyCellCtrl.selectedIndex = (int)DailyRewardType.Monthly;
 
 		AssignEvents();
 

@@ -3,7 +3,6 @@
 /// </summary>
 using UnityEngine;using System.Collections;
 using FairyGUI;
-using QuavoLin.DataTable;
 
 /// <summary>
 /// Walks the player through every exp item the window reports as usable, one at a time, before the

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
+using Desc_SpaceShip;
 /// <summary>
 /// Points at the repair button of each broken part in turn. The step stays active until no part is
 /// broken.

@@ -3,7 +3,6 @@
 /// </summary>
 using UnityEngine;using System.Collections;
 using FairyGUI;
-using QuavoLin.DataTable;
 
 /// <summary>
 /// Points the finger at the friend boss button on the area map node.

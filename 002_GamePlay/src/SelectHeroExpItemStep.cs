@@ -3,7 +3,6 @@
 /// </summary>
 using UnityEngine;using System.Collections;
 using FairyGUI;
-using QuavoLin.DataTable;
 
 /// <summary>
 /// Points the finger at the hero exp item that the window returns, and keeps the exp list from

@@ -3,7 +3,6 @@
 /// </summary>
 using UnityEngine;using System.Collections;
 using FairyGUI;
-using QuavoLin.DataTable;
 
 /// <summary>
 /// A dialogue step. Touch input is refused until the text has finished showing, and then the finger

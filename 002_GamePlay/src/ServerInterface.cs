@@ -119,7 +119,7 @@ sealed class ServerInterface : SingletonData<ServerInterface>
 
 				// Only an OK result advances; on any other error code the chain stays on this step
 				// and goes no further.
-				if (message.ErrorCode == MiviZo.ErrorCode.OK)
+				if (message.ErrorCode == ServerErrorCode.NoError)
 				{
 					StepIn();
 				}
@@ -136,7 +136,7 @@ sealed class ServerInterface : SingletonData<ServerInterface>
 					return;
 				}
 
-				if (message.ErrorCode == MiviZo.ErrorCode.OK)
+				if (message.ErrorCode == ServerErrorCode.NoError)
 				{
 					StepIn();
 				}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using QuavoLin;
 using QuavoLin.NotificationCenter;
 using MiviZo;
-using Standard;
 
 /// <summary>
 /// Holds shop, product and slot state built from the shop config plus user data, keeps honour shop
@@ -663,7 +662,7 @@ internal sealed class ShopDataHandler : DataHandler<ShopDataHandler,Dictionary<s
 		);
 		// A silent refresh shows no spinner and no error popup; a visible one asks for a restart
 		// on error.
-		request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Chrysanthemum : ActivityIndicatorType.None;
+		request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
 		request.PopupType = ErrorPopupType.Restart;
 		if (!chrysanthemumTurn)
 			request.PopupType = ErrorPopupType.None;

@@ -306,7 +306,7 @@ public class SpaceShipData{
     public int GetMaxLevelPartCount(){
         int count = 0;
         foreach(KeyValuePair<string, SpaceShipPartData> pair in this._parts){
-            if(pair.Value.IsMaxLevel() && pair.Value.Status == SpaceShipPartStatus.NORMAL){
+            if(pair.Value.IsMaxLevel() && pair.Value.Status == Desc_SpaceShip.SpaceShipPartDataStatus.Normal){
                 count++;
             }
         }

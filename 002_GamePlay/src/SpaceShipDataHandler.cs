@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
-using QuavoLin.Utils;
 using MiviZo;
 using Facebook.Unity;
 using System;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Desc_SpaceShip;
 
 /// <summary>
 /// Wraps one spaceship part: server state in Data, static level table in Config, and a sparse

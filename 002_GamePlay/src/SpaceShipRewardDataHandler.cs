@@ -188,7 +188,7 @@ public class SpaceShipRewardDataHandler : DataHandler<SpaceShipRewardDataHandler
         // The claim-finished event is only posted on an OK response; on error nothing is posted,
         // so screens waiting for it get no signal.
         Dictionary<string, System.Object> data = response.Data.toDictionary();
-        if(response.ErrorCode != HTTPStatusCode.OK)
+        if(response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }

@@ -1,5 +1,5 @@
 using UnityEngine;using System.Collections;using System.Collections.Generic;
-using QuavoLin.DataTable;using System;using FairyGUI;
+using System;using FairyGUI;
 using QuavoLin.NotificationCenter;
 
 /// <summary>

@@ -163,7 +163,7 @@ sealed class StageDataHandler : DataHandler<StageDataHandler, Dictionary<string,
     {
         // Returns null only when the option bit is set; otherwise a missing key throws from the
         // indexer below.
-        if(!_groupConfig.ContainsKey(groupId) && ((int)BattleDataHandler.Instance.option & (int)BattleOption.ThrowExceptionOnConfigNull) > 0)
+        if(!_groupConfig.ContainsKey(groupId) && ((int)BattleDataHandler.Instance.option & (int)BattleOption.DebugMode) > 0)
         { 
             Debug.Log("not found group:" + groupId);
             return null; 
@@ -172,7 +172,7 @@ sealed class StageDataHandler : DataHandler<StageDataHandler, Dictionary<string,
     }
     public List<object> getStageLevelConfig(string levelId)
     {
-        if(!_stageLevelConfig.ContainsKey(levelId) && ((int)BattleDataHandler.Instance.option & (int)BattleOption.ThrowExceptionOnConfigNull) > 0)
+        if(!_stageLevelConfig.ContainsKey(levelId) && ((int)BattleDataHandler.Instance.option & (int)BattleOption.DebugMode) > 0)
         { 
             Debug.Log("not found level:" + levelId);
             return null; 

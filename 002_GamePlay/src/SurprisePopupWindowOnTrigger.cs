@@ -1,5 +1,4 @@
 using QuavoLin.NotificationCenter;
-using GarrevikGame;
 
 /// <summary>
 /// Fires when the top window is a ship attack window that is not in revenge mode.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WorldDominationAdventure.Proto;
 using FairyGUI;
 using DG.Tweening;
 using QuavoLin;

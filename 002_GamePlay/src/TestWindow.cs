@@ -6,6 +6,7 @@ using GamePlay;
 using UnityEngine;
 using MiviZo;
 using QuavoLin.NotificationCenter;
+using QuavoLin.DataBase;
 
 public class TestWindow : PopupWindow
 {

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Timers;
 using QuavoLin.NotificationCenter;
-using QuavoLinCommon;
 using FyberPlugin;
 using BestHTTP;
 using QuavoLin;
-using Timer = QuavoLin.Timer;
-using Fairy_GUI_Wrapper;
 using FairyGUI;
 
 /// <summary>

@@ -2,7 +2,6 @@
 /// 碎片窗口手指提示升级伙伴按钮步骤
 /// </summary>
 using UnityEngine;
-using QuavoLin.DataTable;
 using FairyGUI;
 
 /// <summary>

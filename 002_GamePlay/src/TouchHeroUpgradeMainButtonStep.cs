@@ -3,7 +3,6 @@
 /// </summary>
 using UnityEngine;using System.Collections;
 using FairyGUI;
-using QuavoLin.DataTable;
 
 /// <summary>
 /// Points the finger at the main upgrade button of the hero upgrade window. It ends the step if

@@ -3,6 +3,7 @@ using FairyGUI;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
 using QuavoLin;
+using QuavoLin.DataBase;
 
 /// <summary>
 /// Debug pop-up that logs in under a typed user id.
@@ -107,7 +108,7 @@ public class UserCustomMainWindow : PopupWindow
         // 0 is treated as no id: an alert is shown and no login request is sent.
         if (_userId == 0)
 		{
-			var window = new AlertWindow(null, "请输入正确的用户id".LocalizedStringForKey(), AlertWindowStatus.OnlyOkBtn, null, null);
+			var window = new AlertWindow(null, Common.LocalizedStringForKey("请输入正确的用户id"), AlertWindowStatus.OnlyOkBtn, null, null);
 			PopupDataHandler.Instance.ShowWindow(window);
 			return;
 		}

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
 using UnityEngine;
 using MiviZo;
+using QuavoLin.DataBase;
 
 /// <summary>
 /// Holds the signed-in player's account record. It drives register and login, links social
@@ -503,7 +504,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     
     private void WebUserRegisterHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode == ServerErrorCode.SUCCEED)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
             UserRegisterHandler(ObjectConvert.toDictionary(response.Data));
         }
@@ -528,7 +529,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
         string platformId = DictionaryConvert.stringValue(data, "platformId");
         
         HTTPRequest request = new HTTPRequest(WebSocketModuleUser, "login", WebUserLoginHandler);
-        request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Chrysanthemum : ActivityIndicatorType.None;
+        request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
         request.PopupType = ErrorPopupType.None;
         
         request.SetParams("timeZone", CommonConfig.TimeZone);
@@ -548,7 +549,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     
     private void WebUserLoginHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode == ServerErrorCode.SUCCEED)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
             UserLoginHandler(ObjectConvert.toDictionary(response.Data));
         }
@@ -583,7 +584,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     {
         string imageValue = DictionaryConvert.stringValue(request.Params, "image");
         bool success = false;
-        if (response.ErrorCode == ServerErrorCode.SUCCEED)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
             string userId = ObjectConvert.toString(GetUserId());
             string darkAvatarPath = GlobalController.Instance.GetUserAvatarPath(userId);
@@ -629,7 +630,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
         
         
         WebSocketRequest request = new WebSocketRequest(WebSocketModuleUser, "bindThirdId", BindThirdIdHandler);
-        request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Chrysanthemum : ActivityIndicatorType.None;
+        request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
         request.PopupType = ErrorPopupType.Confirm;
         
         request.SetParams("type", type);
@@ -661,7 +662,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
         string type = DictionaryConvert.stringValue(request.Params, "type");
         string thirdId = DictionaryConvert.stringValue(request.Params, "thirdId");
 
-        if (response.ErrorCode == ServerErrorCode.SUCCEED)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
             Dictionary<string, object> responseDataObject = (Dictionary<string,object>)ObjectConvert.toDictionary(response.Data);
             Dictionary<string, object> changeObject = DictionaryConvert.dictionaryValue(responseDataObject, "changeObject");
@@ -728,7 +729,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     public void FindMyFriendsHandler(HTTPRequest request, HTTPMessage response)
     {
         string friendIds = DictionaryConvert.stringValue(request.Params, "friendThirdId");
-        if (response.ErrorCode == ServerErrorCode.SUCCEED)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
             // The friend list is only used for Facebook and only when Facebook is the current
             // platform. A reply for any other type is ignored.
@@ -753,7 +754,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     /// </summary>
     private void VisitHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -811,7 +812,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
         if (playerIdArray.Count > 0)
         {
             WebSocketRequest request = new WebSocketRequest (WebSocketModuleUser, "summary", SummaryHandler);
-            request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Chrysanthemum : ActivityIndicatorType.None;
+            request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
             request.SetParams ("playerId", JsonParse.SerializeObject (playerIdArray));
             request.RequestStart ();
         } else
@@ -822,7 +823,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     
     private void SummaryHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -893,7 +894,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     
     private void SyncServerDataHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -966,7 +967,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     
     private void WebHandlerFinishOpenCG(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -999,7 +1000,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     private void WebHandlerUpgradeAvatar(HTTPRequest request, HTTPMessage response)
     {
         bool success = false;
-        if (response.ErrorCode == ServerErrorCode.SUCCEED)
+        if (response.ErrorCode == ServerErrorCode.NoError)
         {
 
             string avatar = DictionaryConvert.stringValue(request.Params,"avatar");
@@ -1025,7 +1026,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
 
     public void WebHandlerAcceptOfflineReward(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -1059,7 +1060,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     /// <param name="response">Response.</param>
     public void WebHandlerAcceptAttackedReward(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -1178,7 +1179,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     
     public void StatisticAddHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             Debug.LogWarningFormat("Statistic.add error, ret={0}, key={1}", response.ErrorCode, DictionaryConvert.stringValue(request.Params, "statisticKey"));
         }
@@ -1241,7 +1242,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     /// <param name="response"></param>
     public void WebHandlerAcceptBindThirdIdReward(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -1272,12 +1273,12 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     public void WebChangeFacebookLikeRewardStatus(bool chrysanthemumTurn = true)
     {
         WebSocketRequest request = new WebSocketRequest(WebSocketModuleUser, "changeFacebookLikeRewardStatus", WebHandlerChangeFacebookLikeRewardStatus);
-        request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Chrysanthemum : ActivityIndicatorType.None;
+        request.IndicatorType = chrysanthemumTurn ? ActivityIndicatorType.Always : ActivityIndicatorType.None;
         request.RequestStart();
     }
     public void WebHandlerChangeFacebookLikeRewardStatus(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -1301,7 +1302,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     }
     public void WebHandlerClaimFacebookLikeReward(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -1328,7 +1329,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     }
     public void UploadIpInfoHandler(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != ServerErrorCode.SUCCEED)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }

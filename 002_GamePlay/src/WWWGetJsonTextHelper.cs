@@ -1,8 +1,6 @@
 using System;
-using Data;
 using DG.Tweening;
 using FairyGUI;
-using Game;
 using UnityEngine;
 
 public class WWWGetJsonTextHelper

@@ -1,5 +1,4 @@
 using UnityEngine;using System.Collections;using System.Collections.Generic;
-using QuavoLin.DataTable;
 
 /// <summary>
 /// Waits for battle prepare. All behaviour is inherited.

@@ -2,7 +2,6 @@
 /// 等待加载某个窗口
 /// </summary>
 using UnityEngine;using System.Collections;
-using QuavoLin.DataTable;
 using FairyGUI;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Desc_Base;
-using Desc_Info;
 using FairyGUI;
 using FairyGUI.Utils;
 using Spine.Unity;

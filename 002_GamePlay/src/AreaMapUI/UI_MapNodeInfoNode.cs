@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Desc_Base;
 using Desc_Icon;
-using Desc_Info;
 using FairyGUI;
 using FairyGUI.Utils;
 using Spine.Unity;

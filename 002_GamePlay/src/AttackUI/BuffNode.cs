@@ -234,7 +234,7 @@ namespace AttackUI
 
 		public void					battleBegin()
 		{
-			_buffHero					= baseNode.unitMgr.getFirstUnit(UnitGroup.Hero);
+			_buffHero					= baseNode.unitMgr.getFirstUnit(UnitGroup.BuffHero);
 			
 			if(Director.Instance.operateMode == OperateMode.MixedNetwork)
 			{

@@ -58,9 +58,9 @@ namespace AttackUI
                     MonsterSkillData monsterSkillData = monsterData.propSkillData;
                     MonsterSkillData monsterSkillDataAttack = monsterData.attackSkillData;
 
-                    // For active monsters only the prop skill is used. Other monsters fall back to
-                    // the attack skill when there is no prop skill.
-                    if ((monsterData.getSkillDataType() & MonsterSkillData.SkillDataType.MonsterData_Active) > 0)
+                    // For monsters with an active combiner attack only the prop skill is used. Other
+                    // monsters fall back to the attack skill when there is no prop skill.
+                    if ((monsterData.getSkillDataType() & MonsterSkillDataType.Combiner) > 0)
                     {
                         if (monsterSkillData != null)
                         {

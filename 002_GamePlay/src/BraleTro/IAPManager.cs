@@ -272,7 +272,7 @@ namespace BraleTro {
             var product = GetProduct(iapData.storeProductID);
             // VERIFIED_IAP, a receipt already validated, counts as success too, so a replayed
             // purchase still gets confirmed.
-            if (response.ErrorCode == ServerErrorCode.NONE || response.ErrorCode == ServerErrorCode.VERIFIED_IAP) {
+            if (response.ErrorCode == ServerErrorCode.NoError || response.ErrorCode == ServerErrorCode.VERIFIED_IAP) {
                 // 验证成功
 				var data = response.Data.toDictionary();
 				var changeObject = data.dictionaryValue("changeObject");

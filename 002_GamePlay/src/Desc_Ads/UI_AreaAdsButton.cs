@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
 using FairyGUI.Utils;
-using GameEngine;
 using UnityEngine;
 using Spine.Unity;
 using QuavoLin.NotificationCenter;

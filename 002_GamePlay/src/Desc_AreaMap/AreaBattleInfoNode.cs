@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FairyGUI;
-using PureMVC.Interfaces;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 
 namespace Desc_AreaMap

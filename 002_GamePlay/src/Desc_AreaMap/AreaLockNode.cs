@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using FairyGUI;
 using Spine.Unity;
-using DarkTonic.MasterAudio;
 
 namespace Desc_AreaMap
 {

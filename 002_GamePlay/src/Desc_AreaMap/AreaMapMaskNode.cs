@@ -131,7 +131,7 @@ namespace Desc_AreaMap {
 
 			// slogan特效
 			ItemId myItemId = DataHandler<ItemDataHandler,Dictionary<string, object>>.Instance.GetSelectedItem("item.slogan");
-			if(myItemId != ItemId.NULL){
+			if(myItemId != ItemId.None){
 				EmotionNode mySlogan = m_myEmotion as EmotionNode;
 				mySlogan.ItemId = myItemId;
 				PlayEmotionAnimation(mySlogan, -30, -1118 );
@@ -141,9 +141,9 @@ namespace Desc_AreaMap {
 			Dictionary<string, object> opponentSelectData = DictionaryConvert.dictionaryValue(opponentData, "selected");
 			int itemId = DictionaryConvert.intValue (DictionaryConvert.dictionaryValue(opponentSelectData, "item.slogan"), "itemId");
 			// A missing opponent selection yields itemId 0 from intValue. The slogan plays only if
-			// the converted value differs from ItemId.NULL.
+			// the converted value differs from ItemId.None.
 			ItemId opponentItemId = (ItemId)System.Enum.ToObject (typeof(ItemId), itemId);
-			if(opponentItemId != ItemId.NULL){ 
+			if(opponentItemId != ItemId.None){ 
 				EmotionNode opponentSlogan = m_opponentEmtion as EmotionNode;
 				opponentSlogan.Location = "right";
 				opponentSlogan.ItemId = opponentItemId;
@@ -366,7 +366,7 @@ namespace Desc_AreaMap {
 			}).SetTarget ( this );
 		}
 		void PlayGoldBuffAnimation(){
-			FairyGUI_Animation.runGoldBuffAnimation(m_moveTitle, this, Direction.ArrowRight, new Vector2(1.5f, 1.5f), new Vector2(1.4f, 1.4f), "ui1" ,PlayGoldBuffCount, _buffItemId);
+			FairyGUI_Animation.runGoldBuffAnimation(m_moveTitle, this, Desc_SplitUI.ArrowDirection.Right, new Vector2(1.5f, 1.5f), new Vector2(1.4f, 1.4f), "ui1" ,PlayGoldBuffCount, _buffItemId);
 		}
 		void PlayGoldBuffCount( ){
 			Dictionary<string, object> objData = DictionaryConvert.dictionaryValue(_showData, "data");

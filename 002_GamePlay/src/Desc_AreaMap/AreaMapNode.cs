@@ -628,7 +628,7 @@ namespace Desc_AreaMap
 
 				DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.TriggerMapOption();
 				return;
-			} else if (code != ServerErrorCode.SUCCESS) {
+			} else if (code != ServerErrorCode.NoError) {
 				RecoverUpdateResource();
 				DataHandler<AreaDataHandler, Dictionary<string, object>>.Instance.IsAutoExplore = false;
 				

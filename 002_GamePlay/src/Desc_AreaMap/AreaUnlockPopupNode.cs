@@ -68,7 +68,7 @@ namespace Desc_AreaMap
 			for (int i = 0; i < _exploreList.Count; ++i)
 			{
 				string mode = _exploreList.stringValue(i);
-				if (preAreaData.HasUnlockMode(mode) == UnlockMode.Hide && _areaData.HasUnlockMode(mode) != UnlockMode.Hide)
+				if (preAreaData.HasUnlockMode(mode) == UnlockStatus.Locked && _areaData.HasUnlockMode(mode) != UnlockStatus.Locked)
 				{
 					modeList.Add(new Dictionary<string, object>
 						{
@@ -94,11 +94,11 @@ namespace Desc_AreaMap
 			for (int i = 0; i < _modeList.Count; ++i)
 			{
 				string mode = _modeList.stringValue(i);
-				if (_areaData.HasUnlockMode(mode) != UnlockMode.Hide)
+				if (_areaData.HasUnlockMode(mode) != UnlockStatus.Locked)
 				{
 					// A mode already visible in the previous area is listed only if its best
 					// reward grew; unchanged modes are left out.
-					if (preAreaData.HasUnlockMode(mode) == UnlockMode.Hide)
+					if (preAreaData.HasUnlockMode(mode) == UnlockStatus.Locked)
 					{
 						modeList.Add(new Dictionary<string, object>
 							{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31;
 using Desc_Ads;
 
 namespace Desc_AreaMap

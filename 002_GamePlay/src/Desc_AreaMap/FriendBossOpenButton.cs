@@ -62,7 +62,7 @@ namespace Desc_AreaMap
 		private void GotoOpen()
 		{
 			ServerErrorCode serverErrorCode = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.FriendBossOpen();
-			if (serverErrorCode != ServerErrorCode.Success)
+			if (serverErrorCode != ServerErrorCode.NoError)
 			{
 				AlertWindow window = new AlertWindow(null, Common.LocalizedStringForKey(ObjectConvert.toString(serverErrorCode, null), true), AlertWindowStatus.OkTitle, null, null);
 				DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(window);

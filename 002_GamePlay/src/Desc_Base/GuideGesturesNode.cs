@@ -49,7 +49,7 @@ namespace Desc_Base
         /// PointToTarget in GuideNodeLayer reads this to pick its offsets. Only the Play* methods
         /// change it, so play a direction before pointing.
         /// </summary>
-        public GesturesType gesturesType = GesturesType.Left;
+        public string gesturesType = GesturesTypeString.Left;
 
         public GuideGesturesNode()
         {
@@ -174,7 +174,7 @@ namespace Desc_Base
         public void PlayLeftAnimation()
         {
             StopGestures();
-            this.gesturesType = GesturesType.Left;
+            this.gesturesType = GesturesTypeString.Left;
             // The container rotates -90 for left, 90 for right, 0 for top and 180 for down. The
             // icon's own motion is the same in every direction.
             m_gesturesNode.rotation = -90f;
@@ -186,7 +186,7 @@ namespace Desc_Base
         public void PlayRightAnimation()
         {
             StopGestures();
-            this.gesturesType = GesturesType.Right;
+            this.gesturesType = GesturesTypeString.Right;
             m_gesturesNode.rotation = 90f;
             // Right is the only direction that mirrors the hand, and the extra 30 keeps the
             // mirrored hand lined up with the others.
@@ -198,7 +198,7 @@ namespace Desc_Base
         public void PlayTopAnimation()
         {
             StopGestures();
-            this.gesturesType = GesturesType.Top;
+            this.gesturesType = GesturesTypeString.Top;
             m_gesturesNode.rotation = 0f;
             m_gesturesNode.m_gestureIcon.xy = _curXY;
             m_gesturesNode.m_gestureIcon.flip = FlipType.None;
@@ -208,7 +208,7 @@ namespace Desc_Base
         public void PlayDownAnimation()
         {
             StopGestures();
-            this.gesturesType = GesturesType.Down;
+            this.gesturesType = GesturesTypeString.Down;
             m_gesturesNode.rotation = 180f;
             m_gesturesNode.m_gestureIcon.xy = _curXY;
             m_gesturesNode.m_gestureIcon.flip = FlipType.None;

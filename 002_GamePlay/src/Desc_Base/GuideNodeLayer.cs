@@ -2,8 +2,6 @@ using System;
 using DG.Tweening;
 using FairyGUI;
 using UnityEngine;
-using GarrevikDataCenter;
-using QuavoLin.Common;
 using QuavoLin.NotificationCenter;
 
 namespace Desc_Base
@@ -228,22 +226,22 @@ namespace Desc_Base
             // 276.
             if (targetObj._pivotAsAnchor)
             {
-                if (this.GesturesNode.gesturesType == GesturesType.Left)
+                if (this.GesturesNode.gesturesType == GesturesTypeString.Left)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x + 47f;
                     targetObjLocalPoint.y = targetObjLocalPoint.y + GesturesNode.actualWidth / 2 + 35;
                 }
-                else if (this.GesturesNode.gesturesType == GesturesType.Right)
+                else if (this.GesturesNode.gesturesType == GesturesTypeString.Right)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x - GesturesNode.actualWidth / 2 + 36;
                     targetObjLocalPoint.y = targetObjLocalPoint.y - GesturesNode.actualWidth / 2 - 20;
                 }
-                else if (this.GesturesNode.gesturesType == GesturesType.Top)
+                else if (this.GesturesNode.gesturesType == GesturesTypeString.Top)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x - GesturesNode.actualWidth / 2 - 10;
                     targetObjLocalPoint.y = targetObjLocalPoint.y + 45f;
                 }
-                else if (this.GesturesNode.gesturesType == GesturesType.Down)
+                else if (this.GesturesNode.gesturesType == GesturesTypeString.Down)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x + GesturesNode.actualWidth / 2 + 15;
                     targetObjLocalPoint.y = targetObjLocalPoint.y - 55f;
@@ -251,26 +249,26 @@ namespace Desc_Base
             }
             else
             {
-                if (this.GesturesNode.gesturesType == GesturesType.Left)
+                if (this.GesturesNode.gesturesType == GesturesTypeString.Left)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x + targetObjW / 2 + 47;
                     targetObjLocalPoint.y = targetObjLocalPoint.y + targetObjH / 2 + GesturesNode.actualWidth / 2 +
                                             26;
                 }
-                else if (this.GesturesNode.gesturesType == GesturesType.Right)
+                else if (this.GesturesNode.gesturesType == GesturesTypeString.Right)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x + targetObjW / 2 -
                                             GesturesNode.actualWidth / 2 + 36;
                     targetObjLocalPoint.y = targetObjLocalPoint.y + targetObjH / 2 -
                                             GesturesNode.actualWidth / 2 - 20;
                 }
-                else if (this.GesturesNode.gesturesType == GesturesType.Top)
+                else if (this.GesturesNode.gesturesType == GesturesTypeString.Top)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x + targetObjW / 2 -
                                             GesturesNode.actualWidth / 2 - 10;
                     targetObjLocalPoint.y = targetObjLocalPoint.y + targetObjH / 2 + 45f;
                 }
-                else if (this.GesturesNode.gesturesType == GesturesType.Down)
+                else if (this.GesturesNode.gesturesType == GesturesTypeString.Down)
                 {
                     targetObjLocalPoint.x = targetObjLocalPoint.x + targetObjW / 2 + GesturesNode.actualWidth / 2 +
                                             15;

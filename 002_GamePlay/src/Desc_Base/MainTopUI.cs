@@ -222,7 +222,7 @@ namespace Desc_Base
             ReloadUI(option);
         }
 
-        public void ReloadUI(ResourceReloadOption option)
+        public void ReloadUI(ResourceReloadOption option = ResourceReloadOption.Resource | ResourceReloadOption.Gold | ResourceReloadOption.Diamond)
         {
             _option = option;
             // None hides the whole bar. Otherwise each part checks its own flag bits.

@@ -3,6 +3,7 @@ using FairyGUI;
 using QuavoLin.NotificationCenter;
 using System.Collections.Generic;
 using UnityEngine;
+using Object = System.Object;
 using Random = UnityEngine.Random;
 using DG.Tweening;
 using Desc_Base;
@@ -320,7 +321,7 @@ namespace Desc_BattleRevenge
 			String content = Common.LocalizedStringForKey(
 				 "偷袭时使用, 可以获得[color=#7051af]大量的英雄经验药膏[/color]。该道具可以在[color=#7051af]荣誉商店[/color]中购买。");
 
-			BoxGotoShopMainWindow window = new BoxGotoShopMainWindow(title, content, BoxGotoShopMainWindow.BoxGotoStatusOnlyHonour, "chests");
+			BoxGotoShopMainWindow window = new BoxGotoShopMainWindow(title, content, BoxGotoShopMainWindow.BoxGotoStatusOnlyHonour, "chests", "normal");
 			PopupDataHandler.Instance.ShowWindow(window);
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
+using Object = System.Object;
 using DG.Tweening;
 using QuavoLin.NotificationCenter;
 
@@ -77,7 +78,7 @@ namespace Desc_Common
 			{ _costConfig });
 			// White when affordable, otherwise the colour (255, 67, 30) scaled into the 0 to 1
 			// range.
-			if(result == ServerErrorCode.OK)
+			if(result == ServerErrorCode.NoError)
 			{
 				m_title.color = Color.white;
 				m_costLabel.color = Color.white;

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
-using QuavoLin.Log;
 using DG.Tweening;
-using RSG;
-using UnityEngine.UI;
 using Desc_Icon;
 
-using Utils.Compatibility;
 
 namespace Desc_Common
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
-using QuavoLin.Log;
 using Desc_Icon;
 
 namespace Desc_Common
@@ -168,7 +167,7 @@ public class ItemCellNode2 : UI_ItemCellNode2
             {
                 this.m_effect.selectedPage = "text";
             }
-            if (itemData.ItemId == ItemId.ItemIdVip)
+            if (itemData.ItemId == (int)ItemId.VIP)
             {
                 m_productStatus.selectedPage = "vip";
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using DG.Tweening;
-using FairyGUIPlugin;
 using QuavoLin.NotificationCenter;
 
 namespace Desc_EduHeroMonster

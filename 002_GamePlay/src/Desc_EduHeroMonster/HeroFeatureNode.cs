@@ -1,4 +1,3 @@
-using FairyGUIPlugin;
 using FairyGUI;
 using UnityEngine;
 using DG.Tweening;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
-using Norvivo.Common;
 
 namespace Desc_EduHeroMonster
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
-using Norvivo.Common;
 using QuavoLin.NotificationCenter;
-using QuavoLin.General;
 
 namespace Desc_EduHeroMonster
 {

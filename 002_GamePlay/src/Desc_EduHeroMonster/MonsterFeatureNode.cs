@@ -1,7 +1,6 @@
 using FairyGUI;
 using UnityEngine;
 using DG.Tweening;
-using Norvivo.Common;
 using QuavoLin.NotificationCenter;
 
 namespace Desc_EduHeroMonster

@@ -97,7 +97,7 @@ namespace Desc_EduMain {
 			bool has = false;
 			foreach(var part in spaceShipData.Parts)
 			{
-				if(part.Value.Status == SpaceShipPartDataStatus.Broken)
+				if(part.Value.Status == Desc_SpaceShip.SpaceShipPartDataStatus.Broken)
 				{
 					isBroken = true;
 				}

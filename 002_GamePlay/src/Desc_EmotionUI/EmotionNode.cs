@@ -2,6 +2,7 @@ namespace Desc_EmotionUI
 {
 	using FairyGUI;
 	using FairyGUI.Utils;
+	using DG.Tweening;
 
 	public class EmotionNode : UI_EmotionNode{
 		

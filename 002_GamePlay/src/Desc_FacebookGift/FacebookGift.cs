@@ -2,6 +2,7 @@ namespace Desc_FacebookGift
 {
 	using FairyGUI;
 	using FairyGUI.Utils;
+	using DG.Tweening;
 
 	using QuavoLin.NotificationCenter;
 

@@ -1,4 +1,3 @@
-using Prime31;
 
 namespace Desc_Fosterage
 {

@@ -101,7 +101,7 @@ namespace Desc_Fosterage
 			NotificationCenter.Default.Register ("ExpandSlotResult", this, (msg)=>{
 				var messageData = msg.UserInfo as WebSocketMessage;
 				if(messageData==null){return;}
-				if(messageData.ErrorCode==ErrorCode.Ok)
+				if(messageData.ErrorCode==ServerErrorCode.NoError)
 				{
 					DataHandler<UserDataHandler,Dictionary<string,object>>.Instance.WebVisit(_userId);
 				}
@@ -110,7 +110,7 @@ namespace Desc_Fosterage
 			NotificationCenter.Default.Register ("FosterMonsterResult", this, (msg)=>{
 				var messageData = msg.UserInfo as WebSocketMessage;
 				if(messageData==null){return;}
-				if(messageData.ErrorCode==ErrorCode.Ok)
+				if(messageData.ErrorCode==ServerErrorCode.NoError)
 				{
 					DataHandler<UserDataHandler,Dictionary<string,object>>.Instance.WebVisit(_userId);
 				}
@@ -119,7 +119,7 @@ namespace Desc_Fosterage
 			NotificationCenter.Default.Register ("RemoveMonsterResult", this, (msg)=>{
 				var messageData = msg.UserInfo as WebSocketMessage;
 				if(messageData==null){return;}
-				if(messageData.ErrorCode==ErrorCode.Ok)
+				if(messageData.ErrorCode==ServerErrorCode.NoError)
 				{
 					DataHandler<UserDataHandler,Dictionary<string,object>>.Instance.WebVisit(_userId);
 					// The overview window opens only when the remove result left at least one
@@ -137,7 +137,7 @@ namespace Desc_Fosterage
 				var messageData = msg.UserInfo as WebSocketMessage ;
 				if(messageData==null){return;}
 				// Re-enables touch after it was switched off while a foster request was in flight.
-				if(messageData.ErrorCode==ErrorCode.Ok)
+				if(messageData.ErrorCode==ServerErrorCode.NoError)
 				{
 					this.TouchEnabled = true;
 				}

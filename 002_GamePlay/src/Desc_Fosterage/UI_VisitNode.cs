@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
-using Taltevia.UI;
 using FairyGUI;
 using FairyGUI.Utils;
 

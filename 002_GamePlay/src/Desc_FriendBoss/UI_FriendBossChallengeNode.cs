@@ -98,9 +98,9 @@ namespace Desc_FriendBoss
 			
 			ServerErrorCode result =DataHandler<BattleDataHandler,Dictionary<string,object>>.Instance.FriendBossOpen();
 			
-			// Any result other than ERR_OK shows an alert holding the localized error code text
+			// Any result other than NoError shows an alert holding the localized error code text
 			// and stops here.
-			if(result != ServerErrorCode.ERR_OK)
+			if(result != ServerErrorCode.NoError)
 			{
 				AlertWindow win = new AlertWindow(null,Common.LocalizedStringForKey(result.toString()),AlertWindowStatus.OkTitle);
 				DataHandler<PopupDataHandler,Dictionary<string,object>>.Instance.ShowWindow(win);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
+using Object = System.Object;
 using DG.Tweening;
 using QuavoLin.NotificationCenter;
 using Desc_Common;
@@ -439,7 +440,7 @@ public  class GameOverDetailNode : UI_GameOverDetailNode
 			var itemNode = _rewardListNode.GetChildAt(0) as PVPGoldItemNode;
 			if(_goldBuffCount > 0)
 			{
-				FairyGUI_Animation.runGoldBuffAnimation(itemNode.m_countLabel, itemNode, Direction.ArrowTop, new Vector2(1.2f,1.2f), new Vector2(1,1), "ui2", ReloadGoldItemNode, _buffItemId);
+				FairyGUI_Animation.runGoldBuffAnimation(itemNode.m_countLabel, itemNode, Desc_SplitUI.ArrowDirection.Top, new Vector2(1.2f,1.2f), new Vector2(1,1), "ui2", ReloadGoldItemNode, _buffItemId);
 			}
 			else
 			{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
+using Object = System.Object;
 
 namespace Desc_Icon
 {

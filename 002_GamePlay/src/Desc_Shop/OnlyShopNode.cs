@@ -234,9 +234,9 @@ namespace Desc_Shop
                 DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(window);
             }
             // A missing "serverErrorCode" reads as 0 and is cast to ServerErrorCode. Only values
-            // other than None are logged.
+            // other than NoError are logged.
             ServerErrorCode serverErrorCode = (ServerErrorCode)DictionaryConvert.intValue(errorInfo, "serverErrorCode", 0);
-            if (serverErrorCode != ServerErrorCode.None)
+            if (serverErrorCode != ServerErrorCode.NoError)
             {
                 UnityEngine.Debug.Log("serverErrorCode:" + serverErrorCode);
             }

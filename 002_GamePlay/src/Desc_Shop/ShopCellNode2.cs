@@ -323,7 +323,7 @@ namespace Desc_Shop
                 // One-day VIP overrides the generic timed-item handling. It always stays buyable
                 // and shows whole days left, rounded up. For example, 90000 seconds left / 86400
                 // rounds up to 2 days.
-                if (itemData.ItemId == ItemId.OneDayVip)
+                if (itemData.ItemId == (int)ItemId.VIP)
                 {
                     m_effectStatus.selectedPage = "NO";
                     m_purchaseButton.m_status.selectedPage = "buy";
@@ -339,7 +339,7 @@ namespace Desc_Shop
                     }
                 }
 
-                if (itemData.ItemId == ItemId.Stimulant_Speed || itemData.ItemId == ItemId.Stimulant)
+                if (itemData.ItemId == (int)ItemId.Stimulant_Speed || itemData.ItemId == (int)ItemId.Stimulant)
                 {
                     // This shows the total duration gained from the purchase. For example, an
                     // EffectiveTime of 3600 with count 3 shows 10800 seconds.
@@ -667,7 +667,7 @@ namespace Desc_Shop
             if (m_status.selectedPage.Equals("slotLock"))
             {
                 ServerErrorCode result = DataHandler<ShopDataHandler, Dictionary<string, object>>.Instance.WebUnlockHonourSlot(_shopSlotData.slotId);
-                if (result == ServerErrorCode.OK)
+                if (result == ServerErrorCode.NoError)
                 {
                     m_purchaseButton.touchable = false;
                 }
@@ -735,7 +735,7 @@ namespace Desc_Shop
             if (temporaryProductData.ProductIdentifier == null)
             {
                 ServerErrorCode result = DataHandler<ShopDataHandler, Dictionary<string, object>>.Instance.BuyProduct(_shopData.ShopId, temporaryProductData.ProductId, _shopSubName);
-                if (result == ServerErrorCode.OK)
+                if (result == ServerErrorCode.NoError)
                 {
                     m_purchaseButton.touchable = false;
                 }

@@ -106,7 +106,7 @@ namespace Desc_Shop
             }
 
             ServerErrorCode levelResult = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.CheckEnough(this._costConfig);
-            this.m_resourceEnough.selectedPage = (levelResult == ServerErrorCode.OK ? "YES" : "NO");
+            this.m_resourceEnough.selectedPage = (levelResult == ServerErrorCode.NoError ? "YES" : "NO");
         }
     }
 }

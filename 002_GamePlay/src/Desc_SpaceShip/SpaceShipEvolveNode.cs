@@ -1,8 +1,6 @@
-using FairyGUI.Animeation;
 using Spine.Unity;
 using QuavoLin.NotificationCenter;
 using System.Collections.Generic;
-using QuavoLin.MVCModule;
 using Desc_Base;
 using DG.Tweening;
 using Spine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using QuavoLin.MVCModule;
 using System;
 using QuavoLin.NotificationCenter;
 using FairyGUI;
@@ -56,7 +55,7 @@ namespace Desc_SpaceShip
 
             // Any result other than Success, whatever the reason, is shown as not enough.
             ServerErrorCode result = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.CheckEnough(new List<object>() { _costConfig });
-            if (result == ServerErrorCode.Success)
+            if (result == ServerErrorCode.NoError)
             {
                 
                 m_title.color = Color.white;

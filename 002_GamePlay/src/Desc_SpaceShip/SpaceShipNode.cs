@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using FairyGUI;
-using FairyGUI.Animeation;
 using Spine;
 using Spine.Unity;
+using DG.Tweening;
 using UnityEngine;
-using QuavoLin.MVCModule;
 using QuavoLin.NotificationCenter;
 using Desc_Icon;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
-using QuavoLin.MVCModule;
 using QuavoLin.NotificationCenter;
 
 namespace Desc_SpaceShip

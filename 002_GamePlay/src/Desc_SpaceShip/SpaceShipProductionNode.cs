@@ -6,8 +6,6 @@ using Desc_Common;
 using Desc_Icon;
 using QuavoLin.NotificationCenter;
 using Spine.Unity;
-using Assembly_CSharp;
-using Garrevik.EmbedPrefabGG;
 
 namespace Desc_SpaceShip
 {

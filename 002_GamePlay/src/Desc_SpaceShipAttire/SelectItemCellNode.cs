@@ -4,7 +4,6 @@ using DG.Tweening;
 using System.Collections.Generic;
 using QuavoLin.NotificationCenter;
 using System;
-using CircusGame;
 using Desc_Common;
 
 namespace Desc_SpaceShipAttire

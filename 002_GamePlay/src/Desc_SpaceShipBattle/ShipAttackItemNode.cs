@@ -1,7 +1,6 @@
 using UnityEngine;
 using FairyGUI;
 using System.Collections.Generic;
-using CircusGame;
 using QuavoLin.NotificationCenter;
 using DG.Tweening;
 

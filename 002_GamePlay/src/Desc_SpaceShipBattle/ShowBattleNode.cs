@@ -2,7 +2,6 @@ using UnityEngine;
 using FairyGUI;
 using DG.Tweening;
 using System.Collections.Generic;
-using CircusGame;
 using Desc_Common;
 using QuavoLin.NotificationCenter;
 

@@ -337,7 +337,7 @@ namespace Desc_SpaceShipBattle
             var goldBuffPlaceholder = m_destroyNode.m_goldText;
             // Plays the buff effect over the gold text. Only in its completion handler is the gold
             // text set to the buffed total and the buff label shown.
-            FairyGUI_Animation.runGoldBuffAnimation(goldBuffPlaceholder, m_destroyNode, Direction.ArrowTop, new UnityEngine.Vector2(1.2f, 1.2f), new UnityEngine.Vector2(1, 1), "ui2", () =>
+            FairyGUI_Animation.runGoldBuffAnimation(goldBuffPlaceholder, m_destroyNode, Desc_SplitUI.ArrowDirection.Top, new UnityEngine.Vector2(1.2f, 1.2f), new UnityEngine.Vector2(1, 1), "ui2", () =>
             {
                 m_destroyNode.m_goldText.text = (_goldCount + _goldBuffCount).ToString();
                 m_destroyNode.m_goldBuffLabel.visible = true;

@@ -15,7 +15,7 @@ namespace FairyGUI
         public static void runGoldBuffAnimation(
             this GTextField textField,
             GComponent parent,
-            global::Direction direction,
+            Desc_SplitUI.ArrowDirection direction,
             Vector2 startScale,
             Vector2 endScale,
             string animationName,
@@ -45,7 +45,7 @@ namespace FairyGUI
             image.SetPivot(0.5f, 0.5f, true);
 
             Vector2 imageShowPos, imageMovePos, imageEndPos;
-            if (direction == global::Direction.ArrowRight)
+            if (direction == Desc_SplitUI.ArrowDirection.Right)
             {
 				// Example: label x=100, width 80, icon width 40 gives a show x of
 				// 100+40+20+10=170, a move to 200, then back to 100.
@@ -55,7 +55,7 @@ namespace FairyGUI
             }
             else
             {
-                // Any direction other than ArrowRight stacks the icon above the label. It rises 30
+                // Any direction other than Right stacks the icon above the label. It rises 30
                 // and then drops to the label's y.
                 imageShowPos = new Vector2(textField.x, textField.y - textField.size.y / 2f - image.size.y / 2f);
                 imageMovePos = new Vector2(imageShowPos.x, imageShowPos.y - 30);

@@ -9,13 +9,6 @@ using FairyGUI;
 
 namespace GamePlay
 {
-    public enum ActivateStatus
-    {
-        Prepare,
-        Animate,
-        Over
-    }
-
     /// <summary>
     /// Boss entrance driven by status: Prepare waits, Animate plays, Over restores the battle and
     /// marks the skill done.
@@ -53,7 +46,7 @@ namespace GamePlay
             Boss bossUnit = (Boss)this.unit;
             BossData bossData = (BossData)bossUnit.data;
             // reduceMusicGain is read before reduceBGMusicGain, which checks it.
-            this.reduceMusicGain = ((BossActivate)bossData.activateObj).reduceMusicGain;
+            this.reduceMusicGain = ((BossOtherActivateObject)bossData.activateObj).reduceMusicGain;
             this.reduceBGMusicGain();
             // Setting Prepare here runs setPrepareStatus at once.
             this.status = ActivateStatus.Prepare;
@@ -76,7 +69,7 @@ namespace GamePlay
                 return;
             }
             Boss bossUnit = (Boss)this.unit;
-            if (bossUnit.getBasicType() != BossType.Grade0) {
+            if (bossUnit.getBasicType() != BossType.Boss) {
                 return;
             }
         }
@@ -85,7 +78,7 @@ namespace GamePlay
                 return;
             }
             Boss bossUnit = (Boss)this.unit;
-            if (bossUnit.getBasicType() != BossType.Grade0) {
+            if (bossUnit.getBasicType() != BossType.Boss) {
                 return;
             }
         }
@@ -114,21 +107,21 @@ namespace GamePlay
                 bossUnit.visible = false;
             }
 
-            bossUnit.updateOption(BossOption.NodeNoneUpdatePosition);
+            bossUnit.updateOption(BossOption.IgAf);
             // This count is matched by the decrement in setOverStatus.
             bossUnit.presolveContactEnemyCount += 1;
 
             BossType bossType = bossUnit.getBasicType();
             BossData bossData = (BossData)bossUnit.data;
-            bool controlUI = ((BossActivate)bossData.activateObj).controlUI;
-            // Grade0 bosses, or those flagged controlUI, pause timers and block touch. Every step
+            bool controlUI = ((BossOtherActivateObject)bossData.activateObj).controlUI;
+            // Boss-type bosses, or those flagged controlUI, pause timers and block touch. Every step
             // in this block is undone in setOverStatus under the same flag.
-            if (bossType == BossType.Grade0 || controlUI==true) {
+            if (bossType == BossType.Boss || controlUI==true) {
                 this._postNotification = true;
             }
 
             if (this._postNotification == true) {
-                this.skillBox.updateSkillBoxOption(SkillBoxOption.ShowCooldown | SkillBoxOption.BlockTouch);
+                this.skillBox.updateSkillBoxOption(SkillBoxOption.None | SkillBoxOption.HideOperation);
                 // The resume post in setOverStatus uses the same payload.
                 this.noticeCenter.Post(TimeRule.TimeRulePauseNotification, null, new Dictionary<string, object> { { "controlUI", true }, { "key", "bossActivate" } });
                 this.noticeCenter.Post(PropRule.PropRulePauseUpdateTimeNotification);
@@ -139,15 +132,15 @@ namespace GamePlay
                 battleData.fuelData.increaseScore();
             }
 
-            // The whole UI is hidden only for a Grade0 boss in a Reward room.
-            if (bossType == BossType.Grade0 && this.battleData.roomData.type == EnemySceneType.Reward) {
+            // The whole UI is hidden only for a Boss-type boss in a Reward room.
+            if (bossType == BossType.Boss && this.battleData.roomData.type == EnemySceneType.Reward) {
                 this._hideUI = true;
             }
             if (this._hideUI) {
                 this.battleUI.uiNode.visible = false;
             }
 
-            if (bossType == BossType.Grade0) {
+            if (bossType == BossType.Boss) {
                 SkeletonAnimation tmpSpine = this.cacheMgr.getSkeletonAnimationGGraph("eft_ui_118");
                 this.battleUI.uiExtraNode.AddChild(tmpSpine.graph);
                 // Centred on screen and removed when its animation ends. The animation name
@@ -171,7 +164,7 @@ namespace GamePlay
 
             // Mirrors the pause block in setPrepareStatus. Both are keyed on _postNotification.
             if (this._postNotification == true) {
-                this.skillBox.updateSkillBoxOption(SkillBoxOption.ShowCooldown | SkillBoxOption.OpenTouch);
+                this.skillBox.updateSkillBoxOption(SkillBoxOption.None | SkillBoxOption.ShowOperation);
                 this.noticeCenter.Post(TimeRule.TimeRuleResumeNotification, null, new Dictionary<string, object> { { "controlUI", true }, { "key", "bossActivate" } });
                 this.noticeCenter.Post(PropRule.PropRuleResumeUpdateTimeNotification);
 
@@ -185,7 +178,7 @@ namespace GamePlay
 
             // Undoes the increment from setPrepareStatus.
             bossUnit.presolveContactEnemyCount -= 1;
-            bossUnit.updateOption(BossOption.NodeUpdatePosition);
+            bossUnit.updateOption(BossOption.IgDi);
             this.unit.addFixNextFunc("loadDisplay");
             bossUnit.bodyType = this.unit.bodyType;
             bossUnit.nextAction = BossAction.PrepareChase;
@@ -193,7 +186,7 @@ namespace GamePlay
         }
         public override void runAnimationEvent(Spine.Event eventObject) {
             Boss bossUnit = (Boss)this.unit;
-            if (bossUnit.getBasicType() != BossType.Grade0) {
+            if (bossUnit.getBasicType() != BossType.Boss) {
                 return;
             }
             String eventName = eventObject.Data.Name;
@@ -201,7 +194,7 @@ namespace GamePlay
             // name, and the last is the action.
             string[] eventData = eventName.Split('.');
             string eventType = eventData[0];
-            // Only Grade0 bosses get here, because of the early return above.
+            // Only Boss-type bosses get here, because of the early return above.
             if (eventType == SpineEventType.Sfx) {
                 string musicIndex=eventData[eventData.Length - 1];
                 if (musicIndex == SpineEventType.SfxActionPlay) {
@@ -233,7 +226,7 @@ namespace GamePlay
             BossData bossData = (BossData)bossUnit.data;
             string spliceKey = bossData.getSpliceKey("activate");
             BossUnitData unitData = (BossUnitData)bossUnit.unitData;
-            BossActivate bossActivate = (BossActivate)unitData.activateObj;
+            BossActivateObject bossActivate = unitData.activateObj;
             string animeType = bossActivate.animeType;
             // Splice info is applied only when both the key and the anime type exist.
             if (spliceKey != null && animeType != null) {
@@ -329,7 +322,7 @@ namespace GamePlay
             spine.position = this.unit.position;
             // scaleX of -1 mirrors the effect horizontally.
             spine.scaleX = -1;
-            // Forwarded events only play sound for Grade0 bosses.
+            // Forwarded events only play sound for Boss-type bosses.
             spine.state.Event += (TrackEntry trackEntry, Spine.Event e) => {
                 this.runAnimationEvent(e);
             };

@@ -50,12 +50,12 @@ namespace GamePlay
             _reboundObject.unit = this;
             _reboundObject.listener = this;
 
-            _animeType = UnitAnimeType.Other;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = ((Boss)sourceUnit).isRage ? "eft_ammo_148" : "eft_ammo_96";
-            _deleteAnimeType = BulletDeleteAnimeType.Animate;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             // Picks impact animation 1, 2 or 3.
             _triggerDamageAnimeString = "eft_impact_43.impact" + (IntConvert.toCCRandomIndex(3) + 1);
-            maskType = BulletMaskType.Half;
+            maskType = BulletMaskType.BgLessHero;
 
             // The child spawn interval defaults to 0.12 seconds.
             _delay = DictionaryConvert.floatValue(_config, "cooldown", 0.12f);
@@ -74,7 +74,7 @@ namespace GamePlay
             _reboundObject.start();
 
             //造成魔法伤害
-            _damageObject.damageType = DamageType.Magic;
+            _damageObject.damageType = DamageType.Single;
 
             // Status is set after the rebound object starts so the line locus begins with it
             // ready.

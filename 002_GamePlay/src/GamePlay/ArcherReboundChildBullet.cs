@@ -13,10 +13,10 @@ namespace GamePlay
         {
             base.prepareCreate();
 
-            _animeType = UnitAnimeType.Other;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = ((Boss)sourceUnit).isRage ? "eft_ammo_148" : "eft_ammo_96";
-            _deleteAnimeType = BulletDeleteAnimeType.Animate;
-            maskType = BulletMaskType.Half;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
+            maskType = BulletMaskType.BgLessHero;
         }
 
         protected override void createNode()

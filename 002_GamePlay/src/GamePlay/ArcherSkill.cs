@@ -212,7 +212,7 @@ namespace GamePlay
 
             param["child"] = childBulletExtorInfo;
 
-            unitMgr.createUnit(UnitGroup.EnemyWeapon, "ArcherReboundBullet", param);
+            unitMgr.createUnit(UnitGroup.Bullet, "ArcherReboundBullet", param);
         }
 
         /// <summary>

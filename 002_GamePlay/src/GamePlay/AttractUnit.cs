@@ -1,6 +1,4 @@
 using System;
-using CocosSharp;
-using CocosPhysics;
 using UnityEngine;
 #pragma warning disable 0612
 

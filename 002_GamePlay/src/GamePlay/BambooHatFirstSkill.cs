@@ -116,7 +116,7 @@ namespace GamePlay
             param["point"] = getBonePointByOtherConfig();
             updateBulletProperty(param, "protect");
 
-            _bullet = unitMgr.createUnit(UnitGroup.EnemyWeapon, "BambooHatProtectBullet", param);
+            _bullet = unitMgr.createUnit(UnitGroup.Bullet, "BambooHatProtectBullet", param);
         }
     }
 }

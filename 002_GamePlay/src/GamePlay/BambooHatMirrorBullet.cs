@@ -104,7 +104,7 @@ PathObjectDelegate {
 				_delay = trackEntry.Animation.Duration;
 				// After this the mirror no longer uses the layer of DisableAllBulletMask set in
 				// prepareCreate.
-				this.maskType = BulletMaskType.DisableForBulletMask;
+				this.maskType = BulletMaskType.None;
 
 			}
 			// Every status change restarts the timer, including re-entering Move from Stay.
@@ -122,7 +122,7 @@ PathObjectDelegate {
 		Boss boss = (Boss)sourceUnit;
 		_animeSkeletonName = boss.spineKey;
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 
 		// 竹帽不受子弹攻击
 		this.maskType = BulletMaskType.DisableAllBulletMask;
@@ -131,13 +131,13 @@ PathObjectDelegate {
 		// 镜子不受墙壁限制干扰
 		_checkContactSpaceStrings = null;
 
-		this.fixAngleType = FixAngleType.CustomAngle;
+		this.fixAngleType = FixAngleType.Sprite;
 
 		// 动画播放完成后删除
-		_deleteAnimeType = BulletDeleteAnimeType.Normal;
+		_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 
-		_damageObject.damageType = DamageType.Locus;
+		_damageObject.damageType = DamageType.Single;
 
 		// 剧情对象
 		_pathObject = new PathObject (_config);

@@ -43,9 +43,9 @@ namespace GamePlay
         {
             base.prepareCreate();
             _animeSkeletonName = "eft_ammo_116";
-            maskType = BulletMaskType.Normal;
+            maskType = BulletMaskType.None;
             _checkContactSpaceStrings = null;
-            _deleteAnimeType = BulletDeleteAnimeType.Animate;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
 
             _mixHurtEffect = true;
 

@@ -11,7 +11,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _fixAngleType = FixAngleType.MoveAngle;
+            _fixAngleType = FixAngleType.Sprite;
         }
 
         public override void triggerTargetDamageByContact(Unit unit, Contact contact)

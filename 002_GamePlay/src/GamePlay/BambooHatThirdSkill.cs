@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.MeshGeneration;
 using Facebook.Unity;
 using System.Linq;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace GamePlay
 {
@@ -58,7 +56,7 @@ namespace GamePlay
                 }
                 else if (_status == BambooHatThirdSkillStatus.Stay)
                 {
-                    boss.updateOption(BossOption.Fixation);
+                    boss.updateOption(BossOption.Lv1Af);
                     // Bullets are created once on entering Stay; afterwards only bullets that were
                     // destroyed are respawned, from their saved config.
                     createBullet();
@@ -77,7 +75,7 @@ namespace GamePlay
                 else if (_status == BambooHatThirdSkillStatus.Over)
                 {
                     _delay = boss.setTrack(BossTrackBambooHatThirdSkillOver);
-                    boss.updateOption(BossOption.Fight);
+                    boss.updateOption(BossOption.Lv1Di);
                     // Clearing here means updateStayOver, which reads _bullets, must have finished
                     // before Over is set.
                     _bullets.Clear();
@@ -245,7 +243,7 @@ namespace GamePlay
 
         private void createBullet(Dictionary<string, object> parameters)
         {
-            Unit unit = unitMgr.createUnit(UnitGroup.Enemy, "BambooHatMirrorBullet", parameters);
+            Unit unit = unitMgr.createUnit(UnitGroup.Bullet, "BambooHatMirrorBullet", parameters);
             _bullets.Add(unit);
         }
 	}

@@ -1,7 +1,5 @@
 using System;
 using DG.Tweening;
-using Foundation;
-using LeoECS;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
 using FairyGUI;

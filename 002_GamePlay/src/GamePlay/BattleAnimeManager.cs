@@ -226,7 +226,7 @@ namespace GamePlay
 			}
 		}
 
-		public void addSpineData(List<object> spineConfigs, float skeletonScale, bool prefab = false)
+		public void addSpineData(List<object> spineConfigs, float skeletonScale = 0.5f, bool prefab = false)
 		{
 			foreach (Dictionary<string, object> dictionary in spineConfigs)
 			{

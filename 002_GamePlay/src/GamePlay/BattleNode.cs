@@ -62,7 +62,7 @@ namespace GamePlay
 				}
 				else if(this._status == BattleStatus.Stop)
 				{
-					// Stop decides how the battle ends: at once when stopCause has a NowForFail
+					// Stop decides how the battle ends: at once when stopCause has the Default
 					// bit, otherwise through the win or fail animation.
 					stopGame();
 				}
@@ -222,7 +222,7 @@ namespace GamePlay
 		//初始化单位
 		private void initUnit()
 		{
-			this.unitMgr.createUnit(UnitGroup.Time, "Space");
+			this.unitMgr.createUnit(UnitGroup.Space, "Space", new Dictionary<string, object>());
 			this.unitMgr.createUnit(UnitGroup.BuffHero, "BuffHero", new Dictionary<string, object>());
 		}
 		
@@ -364,10 +364,10 @@ namespace GamePlay
 			BattleData parent = (BattleData)baseData;
 			StageData stageData = parent.stageData;
 
-			// In guide stages whose boss exits with a win, the battle waits until every Warning
+			// In guide stages whose boss exits with a win, the battle waits until every Boss
 			// unit is gone, then plays the hero's outcome through StopOver.
 			if (StringConvert.equals(stageData.stageType, StageType.Guide)&&StringConvert.equals(stageData.stageSubType, StageSubType.Guide)&&bossExitTypeWin) {
-				var warnings = this.unitMgr.getUnits(UnitGroup.Warning);
+				var warnings = this.unitMgr.getUnits(UnitGroup.Boss);
 				if (warnings.Count == 0) {
 					this.status = BattleStatus.StopOver;
 				}
@@ -440,7 +440,7 @@ namespace GamePlay
 		
 		private void stopGame()
 		{
-			if((this.stopCause & BattleStopCause.NowForFail) > 0)
+			if((this.stopCause & BattleStopCause.Default) > 0)
 			{
 				this.stopGameNow();
 			}
@@ -465,7 +465,7 @@ namespace GamePlay
 			StageData stageData = battleData.stageData;
 			if(StringConvert.equals(stageData.stageType, StageType.Event) || StringConvert.equals(stageData.stageType, StageType.Guide))
 			{
-				List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.Warning);
+				List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.Boss);
 				bossExitTypeWin = false;
 				// Bosses leave the opposite way to the player's outcome: a player win makes them
 				// exit by fail, a loss by win.

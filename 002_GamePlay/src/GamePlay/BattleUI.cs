@@ -10,13 +10,8 @@ using Spine.Unity;
 using QuavoLin.NotificationCenter;
 using DG.Tweening;
 using AttackUI;
-using DG.Tweening.Core.Easing;
-using DG.Tweening.Core;
-using DG.Tweening.Core.Enums;
 
 
-using DG.Tweening.Plugins.Options;
-using DG.Tweening.Plugins.Core.PathCore;
 
 using GamePlay;
 
@@ -32,7 +27,7 @@ namespace GamePlay
 	public class BattleUI : BaseUI
 	{
 		public global::BoolObject canStopGame = new BoolObject(true);
-		public global::SkillBox skillBox{ get; private set; }
+		public SkillBox skillBox{ get; private set; }
 		public GTextField waveLabel;
 		public FairyGUI.GButton controlBtn{ get ; private set;}
 
@@ -129,7 +124,7 @@ namespace GamePlay
 			rewardNode.stopByEvent();
 		}
 
-		public void eventRewardReward(byte id, float count)
+		public void eventRewardReward(byte id, float count = 0)
 		{
 			ProtocolUtils.Instance.addUIOperatorByte(17, id);
 			AttackUI.EventRewardNode rewardNode = (AttackUI.EventRewardNode)uiNode.m_eventRewardNode;
@@ -386,9 +381,9 @@ namespace GamePlay
 			uiNode.runMoveOutAction();
 		}
 
-		static NotificationCenter.NotificationDelegate syncConnectDelegate;
+		static QuavoLin.NotificationCenter.NotificationDelegate syncConnectDelegate;
 
-		static NotificationCenter.NotificationDelegate syncDisconnectDelegate;
+		static QuavoLin.NotificationCenter.NotificationDelegate syncDisconnectDelegate;
 
 		public override void initUI()
 		{
@@ -436,9 +431,9 @@ namespace GamePlay
 
 			Vector3 screenSize = Director.Instance.viewSize;
 
-			// The wave label exists only when the Debug option bit is set, so waveLabel stays null
+			// The wave label exists only when the WaveDisplay option bit is set, so waveLabel stays null
 			// otherwise and callers must check it.
-			Boolean isDebug = ((int)BattleDataHandler.Instance.option & (int)Option.Debug) > 0;
+			Boolean isDebug = ((int)BattleDataHandler.Instance.option & (int)BattleOption.WaveDisplay) > 0;
 			if(isDebug)
 			{
 				GTextField label = new GTextField();

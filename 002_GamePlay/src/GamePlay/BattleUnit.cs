@@ -47,7 +47,7 @@ namespace GamePlay
 			parameters["track"] = "resource1";
 			parameters["loop"] = false;
 			
-			unitMgr.createUnit(UnitGroup.SPECIAL, "HeroCleanBullet", parameters);
+			unitMgr.createUnit(UnitGroup.Bullet, "HeroCleanBullet", parameters);
 			
 			INode spaceForground = baseNode.getChild(ShowTag.BattleSpaceForegroundNode);
 			SkeletonAnimation sa = cacheMgr.getSkeletonAnimationForKey("eft_resource_17");

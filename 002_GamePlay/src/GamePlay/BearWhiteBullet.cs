@@ -62,9 +62,9 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Repel;
+            _damageObject.damageType = DamageType.Single;
             _checkContactSpaceStrings = DataUtils.bulletCheckContactSpaceLRStrings;
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             status = BearWhiteBulletStatus.Move;
         }
 

@@ -50,7 +50,7 @@ namespace GamePlay
             _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_petskills_16";
             canResistEnemyBullet = true;
-            maskType = BulletMaskType.Attack;
+            maskType = BulletMaskType.None;
         }
 
         protected override void createFixture()
@@ -72,9 +72,9 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Repel;
+            _damageObject.damageType = DamageType.Single;
             _checkContactSpaceStrings = null;
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             _triggerDamageAnimeString = "eft_impact_57.impact1";
             status = BearWhiteRoarBulletStatus.Bomb;
         }

@@ -946,7 +946,7 @@ namespace GamePlay
     /// <summary>
     /// 掌机一技能状态
     /// </summary>
-    enum GameBoyFirstSkillStatus
+    public enum GameBoyFirstSkillStatus
     {
         /// <summary>
         /// Fail is 1 and comes before Prepare, so Prepare here is 2, unlike the other skill lists
@@ -1569,7 +1569,7 @@ namespace GamePlay
     /// <summary>
     /// 法师一技能状态
     /// </summary>
-    enum MageFirstSkillStatus
+    public enum MageFirstSkillStatus
     {
         None = 0,
         Prepare,        //准备状态

@@ -100,7 +100,7 @@ namespace GamePlay
 			base.startWithUnit(unit);
 			if (this.unit.group != UnitGroup.Monster)
 			{
-				this.unit.fixAngleType = _needRotate ? FixAngleType.Body : FixAngleType.FltOnly;
+				this.unit.fixAngleType = _needRotate ? FixAngleType.Skeleton : FixAngleType.BehindShoulder;
 			}
 			// Curves are sampled from the current body centre, so this must run after the unit is
 			// attached.

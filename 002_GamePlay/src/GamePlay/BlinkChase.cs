@@ -2,8 +2,6 @@ using UnityEngine;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;
-using SpaceCannon.CommonLibrary;
-using SpaceCannon.Math;
 
 namespace GamePlay
 {
@@ -11,12 +9,6 @@ namespace GamePlay
     /// Teleport cycle: play Disappear, stay hidden for stayTime, then reappear at the next path
     /// location.
     /// </summary>
-    public enum BlinkChaseStatus
-    {
-        Disappear,
-        Stay,
-        Appear
-    }
     public class BlinkChase : StageChase
     {
         private int _pathIndex;
@@ -53,7 +45,7 @@ namespace GamePlay
                 }else if (_status == BlinkChaseStatus.Stay)
                 {
                     // The boss stays invincible while hidden.
-                    boss.updateOption(BossOption.CanInvincible);
+                    boss.updateOption(BossOption.IgAf);
                     _delay = _config.floatValue("stayTime", 0.0f);
                 }else if (_status == BlinkChaseStatus.Appear)
                 {
@@ -61,7 +53,7 @@ namespace GamePlay
                     // through ignoreDisappear leaves it untouched.
                     if (oldValue == BlinkChaseStatus.Stay)
                     {
-                        boss.updateOption(BossOption.CannotInvincible);
+                        boss.updateOption(BossOption.IgDi);
                     }
                     _delay = boss.setTrackByStatus(BossTrack.Appear);
                     object locationObj = _pathObj.objectValue("location");
@@ -157,7 +149,7 @@ namespace GamePlay
             Boss boss = (Boss)unit;
             if (_needIgnoreBullet)
             {
-                boss.updateOption(BossOption.IgnoreBullet);
+                boss.updateOption(BossOption.IgAf);
             }
             List<object> template_0 = _config.listValue("path");
             // The modulo keeps a stored index inside the path list even if the list is shorter.
@@ -187,7 +179,7 @@ namespace GamePlay
             Boss boss = (Boss)unit;
             if (_needIgnoreBullet)
             {
-                boss.updateOption(BossOption.CanIgnoreBullet);
+                boss.updateOption(BossOption.IgDi);
             }
             updatePathIndex();
             // A pending transform takes precedence over any skill set on the path step.

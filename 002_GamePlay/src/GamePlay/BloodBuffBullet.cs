@@ -11,12 +11,12 @@ public class BloodBuffBullet : BossBullet {
 	override protected void prepareCreate () {
 		base.prepareCreate ();
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 		_animeSkeletonName = "eft_buff_13";
 
-		_fixAngleType = FixAngleType.NOFix;
+		_fixAngleType = FixAngleType.None;
 		// 动画播放完成后删除
-		_deleteAnimeType = BulletDeleteAnimeType.Normal;
+		_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 		_animeAddSpineData = true;
 

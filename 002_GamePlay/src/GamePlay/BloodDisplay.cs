@@ -42,8 +42,8 @@ namespace GamePlay
 			// Queued numbers appear 0.3 s apart. Either pass option sets this to 0, which still
 			// shows at most one entry per update.
 			this._interval = 0.3f;
-			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & DataConvert.WaveOption.FastForwardPass) > 0 ||
-				(DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & DataConvert.WaveOption.QuicklyPass) > 0)
+			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.FastForwardPass) > 0 ||
+				(DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.QuicklyPass) > 0)
 			{
 				this._interval = 0;
 			}
@@ -249,8 +249,8 @@ namespace GamePlay
 				label.text = text;
 				label.scale = new Vector2(beginScale, beginScale);
 
-				if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & DataConvert.WaveOption.FastForwardPass) > 0 &&
-					(DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & DataConvert.WaveOption.QuicklyPass) > 0)
+				if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.FastForwardPass) > 0 &&
+					(DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.QuicklyPass) > 0)
 				{
 					label.position = new Vector2(position.x + -50f, position.y);
 				}

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.MeshGeneration;
 using Facebook.Unity;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace GamePlay
 {

@@ -3,11 +3,9 @@ using System;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.MeshGeneration;
 using Facebook.Unity;
 using System.Linq;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace GamePlay
 {
@@ -69,7 +67,7 @@ namespace GamePlay
             _attackUnits = new List<Unit>();
             // Contact damage is triggered by hand in update, so the automatic trigger on contact
             // is switched off.
-            _damageObject.damageType = DamageType.Contact;
+            _damageObject.damageType = DamageType.Continue;
             _damageObject.triggerDamageWhenContact = false;
 		}
 

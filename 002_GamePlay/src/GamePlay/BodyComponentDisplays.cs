@@ -67,9 +67,9 @@ namespace GamePlay {
 				// 41.67, which is 66.67. With a total of 0 only the start and extra parts remain.
 				_livesProgressNodeObj.percentage = _totalPercentage * _currentLives / maxLives + _startPercentage + _extraPercentage;
 			}
-			// The numeric label exists only when the shiva battle option bit is set; it shows the
+			// The numeric label exists only when the LivesDisplay battle option bit is set; it shows the
 			// current lives truncated to an int.
-			if ((BattleDataHandler.Instance.option & BattleOption.shiva) > 0) {
+			if ((BattleDataHandler.Instance.option & BattleOption.LivesDisplay) > 0) {
 				FairyGUI.GTextField gTextField = new FairyGUI.GTextField();
 				gTextField.singleLine = true;
 				gTextField.textFormat.size = 60;

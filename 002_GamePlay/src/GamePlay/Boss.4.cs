@@ -81,7 +81,7 @@ namespace GamePlay {
 		}
 		public void dropOutScore() {
 			// Score is given only by units that are still monsters and were created as monsters.
-			if(!UnitGroup.Monster.Equals(group) || !UnitGroup.Monster.Equals(sourceGroup)) {
+			if(!UnitGroup.Boss.Equals(group) || !UnitGroup.Boss.Equals(sourceGroup)) {
 				return;
 			}
 			var unitData = (BossUnitData)this.unitData;
@@ -89,11 +89,11 @@ namespace GamePlay {
 				return;
 			}
 			var basicType = getBasicType();
-			// Small units score once. Other types score per time.
-			var perTime = !BossType.Small.Equals(basicType);
+			// Minion units score once. Other types score per time.
+			var perTime = !BossType.Minion.Equals(basicType);
 			var duration = 0f;
 			
-			dropOutScore(getScore(unitData.scoreObj), perTime, duration);
+			dropOutScore(getScore(unitData.scoreObj), perTime, duration, true, 1);
 		}
 
 		public void dropOutItem() {
@@ -140,8 +140,8 @@ namespace GamePlay {
 			dropOutEnergy(unitData.energyConfig, false);
 		}
 		public void dropOutEnergy(Dictionary<string, object> energyConfig, bool light) {
-			if(!BossType.Special.Equals(getBasicType())) {
-				// Energy drops can be turned off per stage for every type except Special.
+			if(!BossType.BoxBoss.Equals(getBasicType())) {
+				// Energy drops can be turned off per stage for every type except BoxBoss.
 				var disableEnergy = DictionaryConvert.boolValue(battleData.stageData.redefineObj, Lowercase.DisableEnergy);
 				if(disableEnergy) {
 					return;

@@ -59,15 +59,15 @@ namespace GamePlay {
 			skillManager.updateStage(_stage);
 		}}
 		/// <summary>
-		/// Type tier times the floor base, plus three slots per index. For example, a Big unit with
+		/// Type tier times the floor base, plus three slots per index. For example, a MiniBoss unit with
 		/// index 5 gives 3 * BaseFloor + 15, so units of one type stack by index.
 		/// </summary>
 		protected override int sortingOrder { get {
 			var index = 1;
 			var basicType = getBasicType();
-			if(basicType == BossType.Small) {
+			if(basicType == BossType.Minion) {
 				index = 4;
-			} else if(basicType == BossType.Big) {
+			} else if(basicType == BossType.MiniBoss) {
 				index = 3;
 			} else if(basicType == BossType.Boss) {
 				index = 2;
@@ -158,14 +158,14 @@ namespace GamePlay {
 			return UnitMass.Boss;
 		}}
 		protected override bool sensor { get {
-			// Every type except Main uses sensor colliders.
-			return !BossType.Main.Equals(data.basicType);
+			// Every type except Boss uses sensor colliders.
+			return !BossType.Boss.Equals(data.basicType);
 		}}
 		public override RigidbodyType2D bodyType{ get {
 			return RigidbodyType2D.Dynamic;
 		}}
 		public override UnitLayer originLayer { get {
-			return UnitLayer.HeroAim;
+			return UnitLayer.Boss;
 		}}
 		protected override string parentName { get {
 			return data.getStringFromOtherConfig("parent", ShowTag.BattleForeSkeletonNode);
@@ -266,7 +266,7 @@ namespace GamePlay {
 			var scale = DictionaryConvert.floatValue(config, CCD.Str_Scale, 1f);
 			var free = DictionaryConvert.boolValue(config, CCD.Str_Free);
 			var boomDic = SingletonData<DataUtils>.Instance.bossBoomAnimes;
-			BossBoomAnimeObject boomAnimeObj = null;
+			BossBoomAnimeObject boomAnimeObj;
 			if(!boomDic.TryGetValue(name, out boomAnimeObj)) {
 				return;
 			}
@@ -494,7 +494,7 @@ namespace GamePlay {
 			if(obj.hasSoundEffect) {
 				soundManager.addSound(new SoundInfo(SoundDefine.EnemyHit, 0.9f));
 			}
-			if(obj.hasBloodDisplay && (BattleDataHandler.Instance.option & OptionType.FigureText) > 0) {
+			if(obj.hasBloodDisplay && (BattleDataHandler.Instance.option & BattleOption.DamageDisplay) > 0) {
 				var displayObj = new TextDisplayObject();
 				displayObj.change = obj.actualChange;
 				displayObj.mode = ComputeMode.Sub;
@@ -745,7 +745,7 @@ namespace GamePlay {
 		protected override void Awake() {
 			base.Awake();
 			
-			group = UnitGroup.Monster;
+			group = UnitGroup.Boss;
 			sourceGroup = group;
 			_stage = 1;
 			stageString = ObjectConvert.toString(_stage);
@@ -756,7 +756,7 @@ namespace GamePlay {
 			_fixtureSensor = false;
 			_lv1DefenseCount = 0;
 			_lv2DefenseCount = 0;
-			_fixAngleType = FixAngleType.UseSeriesAnimation;
+			_fixAngleType = FixAngleType.BehindShoulder;
 			currentDelay = 0f;
 		}
 		
@@ -870,9 +870,9 @@ namespace GamePlay {
 			}
 			
 			presolveContactEnemyCount = 0;
-			// For every type except Main, collisions with other units are turned off through this
+			// For every type except Boss, collisions with other units are turned off through this
 			// counter.
-			if(!BossType.Main.Equals(getBasicType())) {
+			if(!BossType.Boss.Equals(getBasicType())) {
 				presolveContactEnemyCount = 1;
 			}
 			

@@ -30,7 +30,7 @@ namespace GamePlay
 		{
 			base.createExtraParts ();
 			
-			_damageObject.damageType = DamageType.BossRound;
+			_damageObject.damageType = DamageType.Continue;
 			_checkContactSpaceStrings = null;
 			
 			triggerSurvive (0.1f);

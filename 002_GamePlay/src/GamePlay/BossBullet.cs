@@ -20,29 +20,29 @@ public class BossBullet : Bullet {
 	override public UnitLayer originLayer {
 		get {
 			BulletMaskType maskType = this.maskType;
-			UnitLayer unitLayer = UnitLayer.Boss;
+			UnitLayer unitLayer = UnitLayer.DefenseBullet;
 			// 不同类型的处理
 			switch (maskType) {
 				case BulletMaskType.BgLessHero:
-					unitLayer = UnitLayer.NearDynamicObstructNoMask;
+					unitLayer = UnitLayer.DefenseBulletIgnoreSpecial;
 					break;
 				case BulletMaskType.BgLessEnemy:
-					unitLayer = UnitLayer.BgLessEnemyBullet;
+					unitLayer = UnitLayer.SpecialDefenseBullet;
 					break;
 				case BulletMaskType.LessHero:
-					unitLayer = UnitLayer.LessHeroBullet;
+					unitLayer = UnitLayer.SpecialDefenseBulletIgnoreSpecial;
 					break;
 				case BulletMaskType.LessEnemy:
-					unitLayer = UnitLayer.LessEnemyBullet;
+					unitLayer = UnitLayer.SpecialDefenseBullet;
 					break;
 				case BulletMaskType.DisableAllBulletMask:
-					unitLayer = UnitLayer.GoodBullet;
+					unitLayer = UnitLayer.DefenseBulletIgnoreSpecial;
 					break;
 				case BulletMaskType.Forbid:
-					unitLayer = UnitLayer.NearDynamicObstructNoMask;
+					unitLayer = UnitLayer.DefenseBulletIgnoreSpecial;
 					break;
-				case BulletMaskType.DisableForBulletMask:
-					unitLayer = UnitLayer.Boss;
+				case BulletMaskType.None:
+					unitLayer = UnitLayer.DefenseBullet;
 					break;
 				default:
 					unitLayer = base.originLayer;
@@ -95,14 +95,14 @@ public class BossBullet : Bullet {
 			Boss boss = (Boss)unit;
 
 			// 无视Boss子弹判定,并且处于锁定状态
-			BulletHandleState handle = boss.checkBulletHandle (BulletOption.Dy);
+			BulletHandleState handle = boss.checkBulletHandle (BulletOption.None);
 			// A locked unit is not damaged: the lock is broken, the bullet plays its break
 			// animation, and the contact is refused.
-			if (handle == BulletHandleState.Lock) {
+			if (handle == BulletHandleState.Block) {
 				// 解除锁定
 				contactResistByUnit (boss);
 				// 攻击转换成痛点
-				_deleteAnimeType = BulletDeleteAnimeType.PlayBreakAnimeForSkeleton;
+				_deleteAnimeType = BulletDeleteAnimeType.Invalid;
 				return false;
 			}
 		} else if (unit.group == UnitGroup.Monster) {
@@ -110,12 +110,12 @@ public class BossBullet : Bullet {
 			Monster monster = (Monster)unit;
 
 			// 无视Boss子弹判定,并且处于锁定状态
-			BulletHandleState handle = monster.checkBulletHandle (BulletOption.Dy);
-			if (handle == BulletHandleState.Lock) {
+			BulletHandleState handle = monster.checkBulletHandle (BulletOption.None);
+			if (handle == BulletHandleState.Block) {
 				// 解除锁定
 				contactResistByUnit (monster);
 				// 攻击转换成痛点
-				_deleteAnimeType = BulletDeleteAnimeType.PlayBreakAnimeForSkeleton;
+				_deleteAnimeType = BulletDeleteAnimeType.Invalid;
 				return false;
 			}
 		}
@@ -133,7 +133,7 @@ public class BossBullet : Bullet {
 		_hasDeleteContactFollow = true;
 
 		// 删除
-		if (_needDeleteContactFollow || this._damageObject.damageType == DamageType.Direct) {
+		if (_needDeleteContactFollow || this._damageObject.damageType == DamageType.Single) {
 			if (deleteLater) {
 				return;
 			}

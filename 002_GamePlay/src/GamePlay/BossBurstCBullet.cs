@@ -34,7 +34,7 @@ namespace GamePlay
 		{
 			base.prepareCreate ();
 			
-			_animeType = UnitAnimeType.Unit_Spine;
+			_animeType = UnitAnimeType.Skeleton;
 		}
 		
 		protected override void createNode()

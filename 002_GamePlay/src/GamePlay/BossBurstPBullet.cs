@@ -40,7 +40,7 @@ namespace GamePlay
 		{
 			base.prepareCreate ();
 			
-			_animeType = UnitAnimeType.Unit_Spine;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_13";
 		}
 		
@@ -56,7 +56,7 @@ namespace GamePlay
 			base.createExtraParts ();
 			
 			_checkContactSpaceStrings = null;
-			_deleteAnimeType = BulletDeleteAnimeType.Shake;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			
 			Vector3 sv = this.bodyCenter;
 			Vector3 sv2 = DictionaryConvert.vector3Value (_config, "targetVec");
@@ -124,11 +124,11 @@ namespace GamePlay
 						newChildConfig ["track"] = "ammo2";
 						newChildConfig ["loop"] = true;
 						
-						unitMgr.createUnit (UnitGroup.ChildBullet, "BossBurstCBullet", newChildConfig);
+						unitMgr.createUnit (UnitGroup.Bullet, "BossBurstCBullet", newChildConfig);
 					}
 				}
 				
-				_deleteAnimeType = BulletDeleteAnimeType.Shake;
+				_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			}
 			
 			base.presolveDelete ();

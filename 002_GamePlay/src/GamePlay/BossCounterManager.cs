@@ -172,7 +172,7 @@ namespace GamePlay {
 				// The start index chosen at random here is used as the first group in getSkill,
 				// since indexObj.group begins from it.
 				var index = IntConvert.toWDRandomIndex(skills.Count);
-				_settingIndexes[stage] = new BossCounterSetIndexObject(index);
+				_settingIndexes[stage] = new BossCounterSetIndexObject(index, 0);
 			} else {
 				_settingSkills.Remove(stage);
 				_settingIndexes.Remove(stage);

@@ -53,7 +53,7 @@ namespace GamePlay {
 			var data = node.baseData as BattleData;
 			var size = data.spaceBox;
 
-			var unit = node.unitMgr.getFirstUnit(UnitGroup.EnemyCommander);
+			var unit = node.unitMgr.getFirstUnit(UnitGroup.Space);
 			var location = unit.getActivateLocationVec(unitData.activateObj.location, false, size);
 			if(unitData.extraGroupObj != null) {
 				var x1 = unitData.extraGroupObj.x * size.width;

@@ -52,9 +52,9 @@ namespace GamePlay
                 }
                 _groupId = value;
                 var groupConfig = StageDataHandler.Instance.getGroupConfigWithGroupId (_groupId);
-                // In boss-only battles a missing group config leaves every week list empty instead
+                // In debug battles a missing group config leaves every week list empty instead
                 // of failing.
-                if ((BattleDataHandler.Instance.option & BattleOptions.OnlyBoss) != 0 && groupConfig == null) {					
+                if ((BattleDataHandler.Instance.option & BattleOption.DebugMode) != 0 && groupConfig == null) {					
                     return;
                 }
                 // A null or "scatter" type uses scatter layout; an unknown type adds nothing for
@@ -205,9 +205,9 @@ namespace GamePlay
 
             List<Dictionary<string, object>> _bossConfigList = new List<Dictionary<string, object>> ();
             for (int z = 0; z < totalCount; z++) {
-                // In boss-only battles an empty source list skips spawning, since getObj would
+                // In debug battles an empty source list skips spawning, since getObj would
                 // divide by zero.
-                if ((BattleDataHandler.Instance.option & BattleOptions.OnlyBoss) != 0 && sourceConfigs.Count == 0) {
+                if ((BattleDataHandler.Instance.option & BattleOption.DebugMode) != 0 && sourceConfigs.Count == 0) {
                     continue;
                 }
 
@@ -364,9 +364,9 @@ namespace GamePlay
             List<Dictionary<string, object>> list = new List<Dictionary<string, object>> ();
             foreach (string bId in bossIds) {
                 Dictionary<string, object> obj = StageDataHandler.Instance.luaCallGetBossConfig (bId, _week);
-                // Only boss-only battles skip a missing config; otherwise the copy below is made
+                // Only debug battles skip a missing config; otherwise the copy below is made
                 // from null.
-                if ((BattleDataHandler.Instance.option & BattleOptions.OnlyBoss) != 0 && obj == null) {	
+                if ((BattleDataHandler.Instance.option & BattleOption.DebugMode) != 0 && obj == null) {	
                     Debug.Log ("not getSourceConfigs,bIdObj:" + bId);
                     continue;
                 }

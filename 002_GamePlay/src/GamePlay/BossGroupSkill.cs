@@ -1,5 +1,4 @@
 using UnityEngine;
-using GarrevikBase;
 using QuavoLin;
 using System.Collections.Generic;
 
@@ -204,9 +203,9 @@ namespace GamePlay
 				unitKey = "BossMissileSkeletonBullet";
 			}
 
-			// Missiles go into the other group, the same group that triggerTargetDamageByContact
+			// Missiles go into the Bullet group, the same group that triggerTargetDamageByContact
 			// casts to Bullet.
-			unitMgr.createUnit(UnitGroup.other, unitKey, parameters, -1);
+			unitMgr.createUnit(UnitGroup.Bullet, unitKey, parameters, -1);
 		}
 
 		public void startRotate(float delay, Vector3 targetVec)
@@ -259,7 +258,7 @@ namespace GamePlay
 			_hasLv1Defense = true;
 
 			Boss boss = (Boss)unit;
-			boss.updateOption(BossOption.canAddLv1Defense);
+			boss.updateOption(BossOption.Lv1Af);
 		}
 
 		public void removeLv1Defense()
@@ -270,7 +269,7 @@ namespace GamePlay
 			_hasLv1Defense = false;
 
 			Boss boss = (Boss)unit;
-			boss.updateOption(BossOption.noAddLv1Defense);
+			boss.updateOption(BossOption.Lv1Di);
 		}
 
 		protected virtual Vector3 getBonePointByOtherConfig()

@@ -8,10 +8,10 @@ public class BossHomingMissileSkeletonBullet : BossHomingMissileBullet {
 	override protected void prepareCreate () {
 		base.prepareCreate ();
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 
 		// 跟随
-		_fixAngleType = FixAngleType.FollowTargetDirect;
+		_fixAngleType = FixAngleType.Sprite;
 	}
 
 	override protected void createNode () {

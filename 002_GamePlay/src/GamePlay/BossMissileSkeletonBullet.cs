@@ -7,7 +7,7 @@ public class BossMissileSkeletonBullet : BossBullet {
 	override protected void prepareCreate () {
 		base.prepareCreate ();
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 	}
 
 	override protected void createNode () {

@@ -360,8 +360,8 @@ namespace GamePlay
 			// basicConfig is read after base.loadData, which is expected to have filled it from
 			// config.
 			isRage = basicConfig.boolValue("rage", false);
-			ignoreContactSpace = config.tryGetBoolValue("ignoreContactSpace");
-			ignoreBullet = config.tryGetBoolValue("ignoreBullet");
+			ignoreContactSpace = config.boolValue("ignoreContactSpace");
+			ignoreBullet = config.boolValue("ignoreBullet");
 			basicObj = new BossBasicObject(config);
 			activateObj = new BossActivateObject(config);
 			deathObj = new BossDeathObject(config);

@@ -123,9 +123,9 @@ namespace GamePlay {
 		public float getScoreScale() {
 			var rate = 0.25f;
 			var basicType = getBasicType();
-			if(BossType.Small.Equals(basicType)) {
+			if(BossType.Minion.Equals(basicType)) {
 				rate *= 1f;
-			} else if(BossType.Big.Equals(basicType)) {
+			} else if(BossType.MiniBoss.Equals(basicType)) {
 				rate *= 1f;
 			} else if(BossType.Boss.Equals(basicType)) {
 				rate *= 2f;

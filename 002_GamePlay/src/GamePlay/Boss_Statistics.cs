@@ -5,7 +5,7 @@ namespace GamePlay {
 		
 		protected void statDeath() {
 			// Only a Main boss that reached zero lives is counted, not one that left alive.
-			if(BossType.Main.Equals(data.basicType) && FloatConvert.isZero(currentLives)) {
+			if(BossType.Boss.Equals(data.basicType) && FloatConvert.isZero(currentLives)) {
 				statMgr.statBossDeath();
 			}
 		}

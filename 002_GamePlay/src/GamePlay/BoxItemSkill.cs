@@ -1,4 +1,3 @@
-using GarrevikMathExtendLib;
 
 namespace GamePlay {
 	/// <summary>

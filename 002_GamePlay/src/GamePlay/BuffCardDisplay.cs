@@ -39,7 +39,7 @@ namespace GamePlay
 			if (unitMgr.heroExist) {
 				_followUnit = unitMgr.hero;
 			} else {
-				_followUnit = unitMgr.getFirstUnit(UnitGroup.HeroSkill);
+				_followUnit = unitMgr.getFirstUnit(UnitGroup.Hero);
 			}
 			// With nothing to follow, the skill finishes at once and never creates the animation.
 			if (_followUnit == null) {

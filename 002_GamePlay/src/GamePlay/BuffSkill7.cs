@@ -56,7 +56,7 @@ namespace GamePlay
 			_config ["sourceUnit"] = unit;
 			_config ["skillId"] = skillId;
 			_config ["targetRadian"] = _config.floatValue ("angle", 0).toRadian ();
-			unitMgr.createUnit (UnitGroup.BattleSpaceBullet, "HeroBuffSkill7Bullet", _config);
+			unitMgr.createUnit (UnitGroup.Bullet, "HeroBuffSkill7Bullet", _config);
 			_currentCount++;
 			// Once the last bullet is made the skill ends; until then it stays in Stay for the
 			// next tick.

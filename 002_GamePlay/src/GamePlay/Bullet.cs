@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Box2D.Dynamics;
-using Box2D.Collision.Shapes;
 using UnityEngine;
 using Spine.Unity;
-using Box2D.Common;
 
 namespace GamePlay
 {
@@ -129,10 +126,10 @@ namespace GamePlay
 			ignoreContactCount = 0;
 			currentContactCount = 0;
 
-			_animeType = UnitAnimeType.Award;
+			_animeType = UnitAnimeType.Skeleton;
 			onePunchType = BulletOnePunchType.None;
 			_checkContactSpaceStrings = DataUtils.bulletCheckContactSpaceStrings;
-			_fixAngleType = FixAngleType.LeftDown;
+			_fixAngleType = FixAngleType.Sprite;
 			_maskType = BulletMaskType.None;
 
 			_damageObject = new DamageObject();
@@ -225,10 +222,10 @@ namespace GamePlay
 			{
 				return;
 			}
-			// Only DamageAndDelete bullets count wall contacts; the first ignoreContactCount of
+			// Only Single bullets count wall contacts; the first ignoreContactCount of
 			// them are passed through, e.g. with 2, the third wall hit is the first that can
 			// delete the bullet.
-			if(_damageObject.damageType == DamageType.DamageAndDelete)
+			if(_damageObject.damageType == DamageType.Single)
 			{
 				currentContactCount ++;
 				if(currentContactCount <= ignoreContactCount)
@@ -372,7 +369,7 @@ namespace GamePlay
 			_damageObject.listener = this;
 			_damageObject.unit = this;
 			// Default damage type; subclasses may change it after calling this.
-			_damageObject.damageType = DamageType.DamageAndDelete;
+			_damageObject.damageType = DamageType.Single;
 			_damageObject.ignorePresolveContact = true;
 
 			_numberObject.listener = this;
@@ -835,9 +832,9 @@ namespace GamePlay
 				{
 					UnitOnAttackObject onAttackObject = new UnitOnAttackObject(sourceUnit, skillId);
 					noticeCenter.Post(GamePlayNoticeDefine.UnitOnAttackNotification, unit, onAttackObject);
-					// Single-hit damage types report only the first attack; later hits still deal
+					// Continue and multiple report only the first attack; later hits still deal
 					// damage but post no notice.
-					if(_damageObject.damageType == DamageType.DamageAndSingle || _damageObject.damageType == DamageType.SingleAndDelete)
+					if(_damageObject.damageType == DamageType.Continue || _damageObject.damageType == DamageType.multiple)
 					{
 						sendNotice = false;
 					}

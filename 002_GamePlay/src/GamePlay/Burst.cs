@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Spine;
-using DragonBones;
-using DB = DragonBones;
 
 namespace GamePlay
 {

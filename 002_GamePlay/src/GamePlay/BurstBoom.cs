@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Spine;
-using DragonBones;
 
 namespace GamePlay
 {
@@ -45,7 +44,7 @@ namespace GamePlay
                     createBullet();
                     // From this point the boss holds its pose and no other action changes its
                     // animation.
-                    boss.updateOption(BossOption.Pose);
+                    boss.updateOption(BossOption.DiAf);
                 }
             }
         }
@@ -71,7 +70,7 @@ namespace GamePlay
                 if (_currentDelay >= _delay)
                 {
                     Boss boss = (Boss)unit;
-                    boss.updateOption(BossOption.Visible);
+                    boss.updateOption(BossOption.AfDi);
                     boss.visible = false;
                     // The boss is hidden before suicide so no body stays visible for a frame.
                     boss.suicide();

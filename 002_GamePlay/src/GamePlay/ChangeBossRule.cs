@@ -508,13 +508,13 @@ namespace GamePlay
 			{
 				return;
 			}
-			// Fixed and Destroyer bosses are never chosen as the monitored unit. Only the first
+			// Minion and EliteMinion bosses are never chosen as the monitored unit. Only the first
 			// other boss after initEvent is chosen.
-			if (boss.getBasicType() == BossType.Fixed)
+			if (boss.getBasicType() == BossType.Minion)
 			{
 				return;
 			}
-			if (boss.getBasicType() == BossType.Destroyer)
+			if (boss.getBasicType() == BossType.EliteMinion)
 			{
 				return;
 			}

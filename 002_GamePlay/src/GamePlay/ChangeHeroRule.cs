@@ -16,7 +16,7 @@ namespace GamePlay
 		private ChangeHeroRuleStatus _status;
 		private ChangeHeroRuleState _state;
 
-		public ChangeHeroRule(Dictionary<string, object> parameters) : base(parameters)
+		public ChangeHeroRule(Dictionary<string, object> parameters = null) : base(parameters)
 		{
 			this._pausedRules = new List<Rule>();
 			return;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CocosSharp;
 
 namespace GamePlay {
 	/// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
+using DG.Tweening;
 using UnityEngine;
 
 namespace GamePlay {

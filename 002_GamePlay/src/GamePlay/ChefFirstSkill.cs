@@ -1,10 +1,8 @@
 using UnityEngine;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.MeshGeneration;
 using Facebook.Unity;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace GamePlay
 {

@@ -9,7 +9,7 @@ public class ChefHomingBullet : BossHomingFollowBullet {
 		base.prepareCreate ();
 
 		// Rotation comes from the body spin set below, not from the heading.
-		_fixAngleType = FixAngleType.NOFix;
+		_fixAngleType = FixAngleType.None;
 
 	}
 	override protected void createExtraParts () {

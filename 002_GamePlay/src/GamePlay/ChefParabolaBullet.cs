@@ -16,7 +16,7 @@ public class ChefParabolaBullet : BossBullet {
 
 		_hasChangeLocus = false;
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 		_animeSkeletonName = "eft_ammo_71";
 
 	}

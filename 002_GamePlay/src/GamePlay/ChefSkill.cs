@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.MeshGeneration;
 using Facebook.Unity;
 using System.Linq;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace GamePlay
 {
@@ -62,7 +60,7 @@ namespace GamePlay
 			// The landing point mirrors the start across the vertex on x, at the start height.
 			// Example: start x 0, vertex x 3 gives target (6,2).
 			parameters["targetVec"] = new Vector3(mePos.x - (mePos.x - inertiaPos.x) * 2f, mePos.y);
-            unitMgr.createUnit(UnitGroup.Enemy, "ChefParabolaBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "ChefParabolaBullet", parameters);
 		}
 
         private void createSunlightBullet(Dictionary<string, object> bulletObj)
@@ -72,7 +70,7 @@ namespace GamePlay
             parameters["point"] = vector3;
 			parameters["parent"] = ShowTag.BattleBackAnimateNode;
             updateBulletProperty(parameters, "sunlight");
-            Unit unit = unitMgr.createUnit(UnitGroup.Enemy, "ChefSunlightBullet", parameters);
+            Unit unit = unitMgr.createUnit(UnitGroup.Bullet, "ChefSunlightBullet", parameters);
 			_sunlights.Add(unit);
         }
 

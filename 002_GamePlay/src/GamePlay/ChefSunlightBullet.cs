@@ -64,7 +64,7 @@ public class ChefSunlightBullet : BossBullet {
 			if (_status == ChefSunlightBulletStatus.Prepare) {
 				// Prepare defaults to 2 seconds; beams ignore bullet masks during it.
 				_delay = DictionaryConvert.floatValue (_config, "prepareTime", 2f);
-				this.maskType = BulletMaskType.DisableForBulletMask;
+				this.maskType = BulletMaskType.None;
 			} else if (_status == ChefSunlightBulletStatus.Stay) {
 				// 停止状态,文理能力伤害
 				this.maskType = BulletMaskType.BgLessEnemy;
@@ -94,7 +94,7 @@ public class ChefSunlightBullet : BossBullet {
 				
 			} else if (_status == ChefSunlightBulletStatus.Over) {
 				// 发动消失状态
-				this.maskType = BulletMaskType.DisableForBulletMask;
+				this.maskType = BulletMaskType.None;
 				foreach (SkeletonAnimation sa in _lightSas) {
 					TrackEntry trackEntry = sa.setAnimationForTrack (0, "ammo7");
 					// All beams use the same animation, so the last duration serves as the wait
@@ -115,7 +115,7 @@ public class ChefSunlightBullet : BossBullet {
 		_height = FloatConvert.toMP (1f);
 		_sas = new List<ChefSunlightSaObject> ();
 
-		_deleteAnimeType = BulletDeleteAnimeType.Normal;
+		_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 		_moveDelay = 2f;
 
@@ -181,7 +181,7 @@ public class ChefSunlightBullet : BossBullet {
 		_checkContactSpaceStrings = null;
 
 		// 全屏
-		this._damageObject.damageType = DamageType.WeakLocus;
+		this._damageObject.damageType = DamageType.multiple;
 
 
 

@@ -21,7 +21,7 @@ namespace GamePlay
 		public override void initialize(Dictionary<string, object> parameters)
 		{
             base.initialize(parameters);
-		    _locusConfig = parameters.getList("locus");
+		    _locusConfig = parameters.listValue("locus");
 		    _currentIndex = 0;
 		    _normalOver = false;
 		}
@@ -44,7 +44,7 @@ namespace GamePlay
 		public override void resetElapsed(Dictionary<string, object> parameters)
         {
 		    base.resetElapsed(parameters);
-		    _locusConfig = parameters.getList("locus");
+		    _locusConfig = parameters.listValue("locus");
 		    _currentIndex = 0;
 
 		    if(_locusConfig == null)
@@ -75,14 +75,14 @@ namespace GamePlay
 		    Dictionary<string, object> originConfig = _locusConfig.dictionaryValue(_currentIndex);
 		    // The config is copied so that the injected keys never change the shared config.
 		    Dictionary<string, object> config = originConfig.copy();
-		    string locusType = config.getString("type");
+		    string locusType = config.stringValue("type");
 		    if(locusType == LocusType.Z)
 		    {
 		        config["continuousUpdate"] = true;
             }
 		    else if(locusType == LocusType.Line)
 		    {
-		        config["targetVec"] = unit.getRoomLocationVec(config.getDICT("location"));
+		        config["targetVec"] = unit.getRoomLocationVec(config.dictionaryValue("location"));
 		    }
 		    else if(locusType == LocusType.Stay)
 		    {

@@ -41,7 +41,7 @@ namespace GamePlay
 				HeroDirect d = value;
 				// _combineHero is read here before the null check below, so this setter needs a
 				// bound hero.
-				if (_combineHero.fixDirect != HeroDirect.none)
+				if (_combineHero.fixDirect != HeroDirect.None)
 					d = _combineHero.fixDirect;
 				_direct = d;
 				if (_combineHero != null) {
@@ -79,7 +79,7 @@ namespace GamePlay
 					monster.removeLinearVelocity();
 					monster.createCombineFixture();
 					_combineHero.stopInitiativeSkill();
-					_combineHero.direct = monster.scaleX > 0f ? HeroDirect.right : HeroDirect.left;
+					_combineHero.direct = monster.scaleX > 0f ? HeroDirect.Right : HeroDirect.Left;
 					monster.needUpdateFixture = true;
 					// Paired with the increment in Over; both run in the same order, so the sensor
 					// count returns to its earlier value after the ride.
@@ -99,7 +99,7 @@ namespace GamePlay
 					_originCooldown = _combineHero.data.attackCooldownData.cooldown;
 					if (!FloatConvert.isZero(_attackCooldown))
 						_combineHero.data.attackCooldownData.cooldown = _attackCooldown;
-					_direct = monster.scaleX > 0f ? HeroDirect.right : HeroDirect.left;
+					_direct = monster.scaleX > 0f ? HeroDirect.Right : HeroDirect.Left;
 
 					Vector3 point = monster.bodyCenter;
 					Rect space = battleData.spaceBox;
@@ -361,9 +361,9 @@ namespace GamePlay
 			// above or below.
 			if (Mathf.Abs(targetVec.x - sc.x) > 0.5f) {
 				if (targetVec.x > sc.x) {
-					direct = HeroDirect.right;
+					direct = HeroDirect.Right;
 				} else if (targetVec.x < sc.x) {
-					direct = HeroDirect.left;
+					direct = HeroDirect.Left;
 				}
 			}
 		}
@@ -396,7 +396,7 @@ namespace GamePlay
 			BattleUI battleUi = (BattleUI)battleNode.baseUI;
 			// The skill box is disabled before the stage change and re-enabled in
 			// playTransformOverAction.
-			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.Disabled);
+			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack);
 			soundManager.addSound("BossFatal");
 
 			monster.isFollow = false;
@@ -411,8 +411,8 @@ namespace GamePlay
 			// The hero is invincible during the transform; playTransformOverAction decrements this
 			// count.
 			_combineHero.invincibleCount++;
-			monster.updateOption(MonsterOption.Activate);
-			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.Count | SkillBoxOption.ItemConsume);
+			monster.updateOption(MonsterOption.optAddIgnoreBullet);
+			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.HideItem | SkillBoxOption.DisableItem);
 			combinerStatus = MonsterCombinerStatus.Transform;
 		}
 
@@ -468,11 +468,11 @@ namespace GamePlay
 			INodeChild.removeFromParent(ref _effectNode);
 			BattleNode battleNode = (BattleNode)monster.baseNode;
 			BattleUI battleUi = (BattleUI)battleNode.baseUI;
-			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.Enabled);
-			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.Full | SkillBoxOption.ItemActivated);
+			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack);
+			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.ShowItem | SkillBoxOption.EnableItem);
 
 			_combineHero.invincibleCount--;
-			monster.updateOption(MonsterOption.ActivateOver);
+			monster.updateOption(MonsterOption.optRemoveIgnoreBullet);
 			monster.removeLinearVelocity();
 			monster.setTrack(MonsterTrack.PetCombineFloat, true, false);
 
@@ -482,7 +482,7 @@ namespace GamePlay
 			ruleMgr.updateSpace(spaceRuleUpdateObject);
 			// The skill box is stored here so stop can give the listener back to the hero.
 			_skillBox = battleUi.skillBox;
-			_skillBox.updateSkillBoxOption(SkillBoxOption.ItemConsume);
+			_skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 			_skillBox.listener = this;
 			attackBox = _skillBox.attackBox;
 

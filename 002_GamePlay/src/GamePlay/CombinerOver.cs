@@ -81,7 +81,7 @@ namespace GamePlay
 			Monster monster = (Monster)unit;
 			monster.setBodyPositionByHero();
 			// The monster mirrors the hero's facing while it stays glued to the hero.
-			if (monster.hero.direct == HeroDirect.left) {
+			if (monster.hero.direct == HeroDirect.Left) {
 				monster.updateScaleX(-1f);
 			} else {
 				monster.updateScaleX(1f);
@@ -115,9 +115,9 @@ namespace GamePlay
 			_combineHero = monster.hero;
 			// Matched by the decrement in playOverAction.
 			_combineHero.invincibleCount++;
-			monster.updateOption(MonsterOption.Activate);
+			monster.updateOption(MonsterOption.optAddIgnoreBullet);
 			BattleUI battleUi = (BattleUI)battleNode.baseUI;
-			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.Count | SkillBoxOption.ItemConsume);
+			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.HideItem | SkillBoxOption.DisableItem);
 			status = CombinerOverStatus.CombinerRetransform;
 		}
 
@@ -162,9 +162,9 @@ namespace GamePlay
 
 			_combineHero.addFixNextFunc("triggerFlyFloat", null);
 			_combineHero.invincibleCount--;
-			monster.updateOption(MonsterOption.ActivateOver);
+			monster.updateOption(MonsterOption.optRemoveIgnoreBullet);
 			BattleUI battleUi = (BattleUI)battleNode.baseUI;
-			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.Full | SkillBoxOption.ItemActivated);
+			battleUi.skillBox.updateSkillBoxOption(SkillBoxOption.ShowItem | SkillBoxOption.EnableItem);
 			// 恢复摄像头速度
 			SpaceRuleUpdateObject spaceRuleUpdateObject = new SpaceRuleUpdateObject();
 			spaceRuleUpdateObject.centerUnit = _combineHero;
@@ -172,7 +172,7 @@ namespace GamePlay
 			ruleMgr.updateSpace(spaceRuleUpdateObject);
 
 			SkillBox skillBox = battleUi.skillBox;
-			skillBox.updateSkillBoxOption(SkillBoxOption.ItemActivated);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 
 			_combineHero = null;
 		}

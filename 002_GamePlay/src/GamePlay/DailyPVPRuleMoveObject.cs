@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using com.talkingdata.sdk;
 using Spine;
 using Spine.Unity;
 using FairyGUI;
@@ -183,12 +182,12 @@ namespace GamePlay {
 		}
 		protected virtual void updateCollision(float dt) {
 			Vector3 point = Vector3.zero;
-			// With no hero the first Role unit is used; with neither, no collision is tested.
+			// With no hero the first Ship unit is used; with neither, no collision is tested.
 			if (baseNode.unitMgr.heroExist) {
 				Unit hero = baseNode.unitMgr.hero;
 				point = hero.position;
 			} else {
-				Unit tmpUnit = baseNode.unitMgr.getFirstUnit (UnitGroup.Role);
+				Unit tmpUnit = baseNode.unitMgr.getFirstUnit (UnitGroup.Ship);
 				if (tmpUnit != null) {
 					point = tmpUnit.position;
 				} else {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using com.talkingdata.sdk;
 using Spine;
 using Spine.Unity;
 

@@ -129,9 +129,9 @@ namespace GamePlay
             bool target = unit is BattleUnit;
             bool pet = false;
 
-            // Other-group units are taken to be Bullet; any other type in that group makes the
+            // Bullet-group units are taken to be Bullet; any other type in that group makes the
             // cast throw.
-            if (unit.group == UnitGroup.other) {
+            if (unit.group == UnitGroup.Bullet) {
                 Bullet bullet = (Bullet)unit;
                 // Bullets that resist enemy bullets take no damage and get no notice.
                 if (bullet.canResistEnemyBullet) {
@@ -155,7 +155,7 @@ namespace GamePlay
                     beAttackUnit = (BattleUnit)bullet.sourceUnit;
                 }
 
-                BattleHurtObj hurtObj = new BattleHurtObj(attackUnit, beAttackUnit);
+                BattleHurtObj hurtObj = new BattleHurtObj(attackUnit, beAttackUnit, 0);
                 hurtObj.source = _hurtSource;
                 hurtObj.contact = contact;
 
@@ -167,15 +167,15 @@ namespace GamePlay
                 if (target) {
                     // Only the private onePunchType is compared here; it is never assigned in
                     // these files, while the protected _onePunchType is a separate field.
-                    if ((unit.group == UnitGroup.hero && onePunchType == BulletOnePunchType.toEnemy) || 
-                        (unit.group == UnitGroup.enemy && onePunchType == BulletOnePunchType.toHero)) {
+                    if ((unit.group == UnitGroup.Hero && onePunchType == BulletOnePunchType.Hero) || 
+                        (unit.group == UnitGroup.Boss && onePunchType == BulletOnePunchType.Boss)) {
                         hurtObj.onePunch = true;
                     }
                 }
 
                 unit.hurtWithObj(hurtObj);
             } else {
-                HurtObj attackObj = new HurtObj(unit);
+                HurtObj attackObj = new HurtObj(unit, 0);
                 attackObj.source = _hurtSource;
                 attackObj.contact = contact;
 
@@ -188,7 +188,7 @@ namespace GamePlay
             // so repeat ticks do not flood the notification; other types announce every hit.
             if (!_forceSendNotice) {
                 if (_sendNoticeUnits.Contains(unit)) {
-                    if (_damageObject.damageType == DamageType.continu || _damageObject.damageType == DamageType.multiple) {
+                    if (_damageObject.damageType == DamageType.Continue || _damageObject.damageType == DamageType.multiple) {
                         sendNotice = false;
                     }
                 } else {

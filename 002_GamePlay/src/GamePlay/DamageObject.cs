@@ -1,4 +1,3 @@
-using GarrevikBase;
 using QuavoLin;
 
 namespace GamePlay
@@ -20,7 +19,7 @@ namespace GamePlay
 
         public DamageObject()
         {
-            damageType = DamageType.none;
+            damageType = DamageType.None;
             damageUnits = new ExtendList<DamageUnitObject>();
             damageFrequency = 1.0f;
             triggerDamageWhenContact = true;
@@ -159,7 +158,7 @@ namespace GamePlay
                 contact.setEnabled(false);
             }
 
-            if (damageType == DamageType.none) {
+            if (damageType == DamageType.None) {
                 return;
             }
 
@@ -167,15 +166,15 @@ namespace GamePlay
 
             Unit unit = contact.otherUnit;
             // Multiple is not checked here because its hits are checked on each tick instead.
-            if (damageType == DamageType.single || 
-                damageType == DamageType.continu || 
+            if (damageType == DamageType.Single || 
+                damageType == DamageType.Continue || 
                 damageType == DamageType.multipleSingle) {
                     if (!checkContact(contact)) {
                         return;
                     }
             }
 
-            if (damageType == DamageType.single) {
+            if (damageType == DamageType.Single) {
                 // Single damages a unit once per touch; it is forgotten on endContact, so touching
                 // again hits again.
                 int index = damageUnits.FindIndex((DamageUnitObject x) => {
@@ -193,7 +192,7 @@ namespace GamePlay
                 // during the hit sees it as untracked.
                 damageUnits.Add(new DamageUnitObject(unit));
                 beginContactBySingle(contact);
-            } else if (damageType == DamageType.continu || 
+            } else if (damageType == DamageType.Continue || 
                 damageType == DamageType.multipleSingle || 
                 damageType == DamageType.multiple) {
                     int index = damageUnits.FindIndex((DamageUnitObject s) => {
@@ -213,7 +212,7 @@ namespace GamePlay
 
                     // Continu and multipleSingle hit once on first touch; later overlapping
                     // contacts only raise the count.
-                    if (damageType == DamageType.continu || damageType == DamageType.multipleSingle) {
+                    if (damageType == DamageType.Continue || damageType == DamageType.multipleSingle) {
                         if (triggerDamageWhenContact) {
                             triggerTargetDamageByContact(unit, contact);
                         }
@@ -241,17 +240,17 @@ namespace GamePlay
                 contact.setEnabled(false);
             }
 
-            if (damageType == DamageType.none) {
+            if (damageType == DamageType.None) {
                 return;
             }
 
             // Multiple is not matched here, so its units are never removed by endContact.
-            if (damageType == DamageType.single) {
+            if (damageType == DamageType.Single) {
                 Unit unit = contact.otherUnit;
                 damageUnits.RemoveAll((DamageUnitObject s) => {
                     return s.unit == unit;
                 });
-            } else if (damageType == DamageType.continu || damageType == DamageType.multiple) {
+            } else if (damageType == DamageType.Continue || damageType == DamageType.multiple) {
                 Unit unit = contact.otherUnit;
 
                 int index = damageUnits.FindIndex((DamageUnitObject s) => {
@@ -265,7 +264,7 @@ namespace GamePlay
                     if (contactCount == 0) {
                         removeDamageUnit(unitObj);
 
-                        if (damageType == DamageType.continu) {
+                        if (damageType == DamageType.Continue) {
                             damageUnits.RemoveAt(index);
                         } else if (damageType == DamageType.multiple) {
                             unitObj.contacts = contactCount;

@@ -1,4 +1,3 @@
-using BattleData;
 
 namespace GamePlay
 {

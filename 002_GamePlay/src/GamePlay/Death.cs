@@ -30,7 +30,7 @@ namespace GamePlay
 			base.startWithUnit(unit);
 			Boss boss = this.unit as Boss;
 			boss.bodyType = RigidbodyType2D.Kinematic;
-			boss.currentLayer = UnitLayer.Layer8;
+			boss.currentLayer = UnitLayer.ControlBody;
 			boss.removeLinearVelocity();
 			_otherConfig = boss.data.getOtherConfig("break").toDictionary();
 			if (boss.communityExist) {
@@ -99,10 +99,10 @@ namespace GamePlay
 			boss.track = BossTrack.Die;
 			bool isReward = false;
 			BossType basicType = boss.getBasicType();
-			if (basicType != BossType.Normal) {
+			if (basicType != BossType.Boss) {
 				isReward = true;
 			}
-			_needUpdateLinearVel = _otherConfig.tryGetBoolValue("needUpdateLinearVel");
+			_needUpdateLinearVel = _otherConfig.boolValue("needUpdateLinearVel");
 			// Only indices of 1000 and above drift, at speed 7.5 and angle PI, and only when the
 			// break config asks for it.
 			if ((boss.index >= 0x3e8 && _needUpdateLinearVel)) {
@@ -208,7 +208,7 @@ namespace GamePlay
 			config["extraGold"] = boss.getIntFromOtherInfo("billCoinCount");
 			config["collisionBox"] = boss.data.getBulletCollisionBox("trap");
 			config["number"] = Unit.getNumberObject();
-			unitMgr.createUnit(UnitGroup.G2, "WaiterTrayBullet", config);
+			unitMgr.createUnit(UnitGroup.Bullet, "WaiterTrayBullet", config);
 		}
 
 		private void createBurstBullet()
@@ -238,7 +238,7 @@ namespace GamePlay
 				config["spineKey"] = "eft_ammo_115";
 				config["track"] = "ammo1";
 				config["loop"] = true;
-				unitMgr.createUnit(UnitGroup.G2, "BossMissileSkeletonBullet", config);
+				unitMgr.createUnit(UnitGroup.Bullet, "BossMissileSkeletonBullet", config);
 			}
 		}
 

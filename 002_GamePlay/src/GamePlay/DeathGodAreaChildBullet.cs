@@ -34,9 +34,9 @@ namespace GamePlay
 		protected override void createExtraParts()
 		{
 			base.createExtraParts();
-			_damageObject.damageType = DamageType.Interval;
+			_damageObject.damageType = DamageType.multiple;
 			_checkContactSpaceStrings = null;
-			_deleteAnimeType = BulletDeleteAnimeType.Anime;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			_checkContactSpaceStrings = null;
 
 			if(_config.ContainsKey("track"))

@@ -51,9 +51,9 @@ namespace GamePlay
 		{
 			base.prepareCreate();
 			_needUpdateFixture = true;
-			_animeType = UnitAnimeType.Node;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_petskills_26";
-			_deleteAnimeType = BulletDeleteAnimeType.Anime;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			_damageObject.damageType = DamageType.Continue;
 			_checkContactSpaceStrings = null;
 			canResistEnemyBullet = true;

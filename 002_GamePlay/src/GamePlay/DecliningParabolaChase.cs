@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SpaceCannon.CommonLibrary;
-using MathEx;
 
 namespace GamePlay
 {

@@ -15,13 +15,13 @@ namespace GamePlay
 		protected override void addStateDisplay ()
 		{
 			Boss boss = (Boss)unit;
-			boss.updateOption (BossOption.Intangible);
+			boss.updateOption (BossOption.Lv1Af);
 		}
 
 		protected override void removeStateDisplay ()
 		{
 			Boss boss = (Boss)unit;
-			boss.updateOption (BossOption.ClearIntangible);
+			boss.updateOption (BossOption.Lv1Di);
 		}
 	}
 }

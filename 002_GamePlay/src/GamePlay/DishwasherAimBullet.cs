@@ -90,10 +90,10 @@ namespace GamePlay
 		{
 			base.prepareCreate ();
 			
-			this._animeType = UnitAnimeType.Unit_Spine;
+			this._animeType = UnitAnimeType.Skeleton;
 			this._animeSkeletonName = "eft_ammo_92";
 			this._checkContactSpaceStrings = null;
-			this._deleteAnimeType = BulletDeleteAnimeType.Shake;
+			this._deleteAnimeType = BulletDeleteAnimeType.Valid;
 			this._needUpdateFixture = true;
 		}
 		

@@ -108,7 +108,7 @@ namespace GamePlay
 			
 			updateBulletProperty(bullet, "sunlight");
 			
-			Unit sunlight = unitMgr.createUnit(UnitGroup.UnitGroupBullet, "DishwasherSunlightBullet", bullet);
+			Unit sunlight = unitMgr.createUnit(UnitGroup.Bullet, "DishwasherSunlightBullet", bullet);
 			// Tracked so the Wait phase can see when every sunlight bullet is waiting for
 			// deletion.
 			_sunlights.Add(sunlight);

@@ -60,15 +60,15 @@ namespace GamePlay
 			base.prepareCreate ();
 			
 			_animeSkeletonName = "eft_ammo_90";
-			_animeType = UnitAnimeType.Unit_Spine;
-			_damageObject.damageType = DamageType.BossMove;
+			_animeType = UnitAnimeType.Skeleton;
+			_damageObject.damageType = DamageType.multiple;
 			_checkContactSpaceStrings = null;
 			_fixAngleType = FixAngleType.None;
-			_deleteAnimeType = BulletDeleteAnimeType.Shake;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			
 			_triggerDamageAnimeString = "eft_impact_41.impact1";
 
-			this.maskType = BulletMaskType.One;
+			this.maskType = BulletMaskType.BgLessHero;
 		}
 		
 		protected override void createNode()

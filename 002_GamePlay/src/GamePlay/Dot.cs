@@ -31,9 +31,9 @@ namespace GamePlay {
 			    Boss boss = (Boss)this.unit;
 			    BossType type = boss.getBasicType();
 			    var result = true;
-			    // Wasp and Display bosses get no dot icon. Other units get it from updateParams
+			    // Minion and EliteMinion bosses get no dot icon. Other units get it from updateParams
 			    // only when parameters are reset.
-			    if (type == BossType.Wasp || type == BossType.Display) {
+			    if (type == BossType.Minion || type == BossType.EliteMinion) {
 				    result = false;
 			    }
 

@@ -35,14 +35,14 @@ namespace GamePlay
 
             Boss boss = (Boss)this.unit;
             boss.status = BossStatus.Dull;
-            float rate = _config.getFloat("dullDamageRate");
+            float rate = _config.floatValue("dullDamageRate");
             this.unit.skillManager.changeState(StateDisplay.StateDull);
             // The stun breaks once the damage taken reaches rate times max lives. For example, 0.1
             // with 5000 lives gives 500; a value of 0 or less disables the break.
             _dullDamage = (int)(rate*boss.maxLives);
 
             boss.removeLinearVelocity();
-            _duration = _config.getFloat("dullTime");
+            _duration = _config.floatValue("dullTime");
             updateTrack();
 
             if(FloatConvert.isZero(_duration) == true)

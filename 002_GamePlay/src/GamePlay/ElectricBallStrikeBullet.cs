@@ -254,8 +254,8 @@ namespace GamePlay
 		protected override void prepareCreate()
 		{
 			base.prepareCreate();
-			_animeType = UnitAnimeType.Spine;
-			_deleteAnimeType = BulletDeleteAnimeType.Anime;
+			_animeType = UnitAnimeType.Skeleton;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			_strikeCount = _config.intValue("strikeCount");
 			_minAngle = _config.floatValue("minAngle").toRadian();
 			_maxAngle = _config.floatValue("maxAngle").toRadian();

@@ -10,12 +10,12 @@ public class ElectricBuffBullet : BossBullet {
 	override protected void prepareCreate () {
 		base.prepareCreate ();
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 		_animeSkeletonName = "eft_buff_10";
 
-		_fixAngleType = FixAngleType.NOFix;
+		_fixAngleType = FixAngleType.None;
 		// 动画播放完成后删除
-		_deleteAnimeType = BulletDeleteAnimeType.Normal;
+		_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 		_animeAddSpineData = true;
 	}
@@ -29,7 +29,7 @@ public class ElectricBuffBullet : BossBullet {
 	}
 	override protected void createExtraParts () {
 		base.createExtraParts ();
-		_damageObject.damageType = DamageType.WeakLocus;
+		_damageObject.damageType = DamageType.multiple;
 
 		// 移除碰撞起，使碰撞事件监听不到位置检测不到
 		_checkContactSpaceStrings = null;

@@ -56,7 +56,7 @@ namespace GamePlay
 		public override void initialize(Dictionary<string, object> parameters)
 		{
 			base.initialize(parameters);
-			this._spineKey = DataConvert.stringValue(parameters, "spineKey", "eft_impact_46");
+			this._spineKey = DictionaryConvert.stringValue(parameters, "spineKey", "eft_impact_46");
 		}
 		public override void startWithUnit(Unit unit)
 		{

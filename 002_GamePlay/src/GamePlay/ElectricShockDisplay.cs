@@ -115,7 +115,7 @@ namespace GamePlay
 		{
 			this._sa.visible = visible;
 		}
-		void displayStop(NotificationCenter.NotificationMessage msg)
+		void displayStop(QuavoLin.NotificationCenter.NotificationMessage msg)
 		{
 			var fromUnit = msg.Source as Unit;
 			// Only a stop posted for this same unit ends the effect.

@@ -131,7 +131,7 @@ namespace GamePlay
 		/// <summary>
 		/// Every posted notification shifts this count, whatever its source.
 		/// </summary>
-		void electricStayDisplay(NotificationCenter.NotificationMessage msg)
+		void electricStayDisplay(QuavoLin.NotificationCenter.NotificationMessage msg)
 		{
 			Dictionary<string, object> info = msg.UserInfo.toDictionary();
 			var show = info.boolValue("show");

@@ -124,9 +124,9 @@ namespace GamePlay
                     // rules stay paused until the Sprint notification arrives.
                     _sprintChangeBossRule.initialize();
                     _sprintChangeBossRule.startChangeWave();
-                    // Assumes the first ally unit is a Ship; the cast throws if another unit type
+                    // Assumes the first Ship-group unit is a Ship; the cast throws if another unit type
                     // is first.
-                    Ship currentShip = (Ship)this.baseNode.unitMgr.getFirstUnit(UnitGroup.ally);
+                    Ship currentShip = (Ship)this.baseNode.unitMgr.getFirstUnit(UnitGroup.Ship);
                     currentShip.triggerSprint();
                 }
                 //一關加速
@@ -280,18 +280,18 @@ namespace GamePlay
             this._rewardPropRule.paused = true;
             this._sprintChangeBossRule.paused = true;
             this._sprintPropRule.paused = true;
-            this.noticeCenter.Register(GamePlayNoticeDefine.ShipBattleBeginNotification, this, (NotificationCenter.NotificationMessage msg) =>
+            this.noticeCenter.Register(GamePlayNoticeDefine.ShipBattleBeginNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 this.status = EnemyRuleStatus.SprintStart;
             });
-            this.noticeCenter.Register(GamePlayNoticeDefine.HeroBattleBeginNotification, this, (NotificationCenter.NotificationMessage msg) =>
+            this.noticeCenter.Register(GamePlayNoticeDefine.HeroBattleBeginNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 // Normal waves are started here, before NormalStart, which only refreshes and
                 // unpauses them.
                 this._changeBossRule.startChangeWave();//第一步直接开始
                 this.status = EnemyRuleStatus.NormalStart;
             });
-            this.noticeCenter.Register(EnemyRule.SprintNotification, this, (NotificationCenter.NotificationMessage msg) =>
+            this.noticeCenter.Register(EnemyRule.SprintNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 // Each of these guards moves the phase forward only from the one phase before it,
                 // so late or repeated notifications are ignored.
@@ -300,7 +300,7 @@ namespace GamePlay
                     this.status = EnemyRuleStatus.Sprint;
                 }
             });
-            this.noticeCenter.Register(EnemyRule.SprintStopNotification, this, (NotificationCenter.NotificationMessage msg) =>
+            this.noticeCenter.Register(EnemyRule.SprintStopNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 if (this.status == EnemyRuleStatus.Sprint)
                 {
@@ -309,18 +309,18 @@ namespace GamePlay
             });
 
             // Not guarded, so this notification can restart normal play from any phase.
-            this.noticeCenter.Register(EnemyRule.NormalStartNotification, this, (NotificationCenter.NotificationMessage msg) =>
+            this.noticeCenter.Register(EnemyRule.NormalStartNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 this.status = EnemyRuleStatus.NormalStart;
             });
-            this.noticeCenter.Register(EnemyRule.RewardNotification, this, (NotificationCenter.NotificationMessage msg) =>
+            this.noticeCenter.Register(EnemyRule.RewardNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 if (this.status == EnemyRuleStatus.RewardStart)
                 {
                     this.status = EnemyRuleStatus.Reward;
                 }
             });
-            this.noticeCenter.Register(EnemyRule.RewardStopNotification, this, (NotificationCenter.NotificationMessage msg) =>
+            this.noticeCenter.Register(EnemyRule.RewardStopNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 if (this.status == EnemyRuleStatus.Reward)
                 {

@@ -1,4 +1,3 @@
-using CocosSharp;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -69,7 +68,7 @@ namespace GamePlay {
 
         public override UnitLayer originLayer {
             get {
-                return UnitLayer.UnitLayer16;
+                return UnitLayer.Item;
             }
         }
 

@@ -28,7 +28,7 @@ namespace GamePlay {
 
         	attractType = AttractType.Energy;
 
-        	_animeType = UnitAnimeType.Spine;
+        	_animeType = UnitAnimeType.Skeleton;
 		}
 
 		override protected void createNode() {

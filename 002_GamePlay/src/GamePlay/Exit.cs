@@ -20,12 +20,12 @@ namespace GamePlay
 			boss.visible = true;
 			boss.resetFixDirection();
 			boss.bodyType = RigidbodyType2D.Kinematic;
-			boss.currentLayer = UnitLayer.Layer8;
+			boss.currentLayer = UnitLayer.ControlBody;
 			boss.removeLinearVelocity();
 			BossType basicType = boss.getBasicType();
 			BossData data = boss.data;
 			bool controlUI = data.activateObj.controlUI;
-			if (((basicType == BossType.Normal) || controlUI)) {
+			if (((basicType == BossType.Boss) || controlUI)) {
 				_postNotification = true;
 			}
 			if (_postNotification) {

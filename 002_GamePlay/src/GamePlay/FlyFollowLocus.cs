@@ -156,7 +156,7 @@ namespace GamePlay
 			{
 				if (targetExist)
 				{
-					if (targetUnit.group == UnitGroup.BOSS)
+					if (targetUnit.group == UnitGroup.Boss)
 					{
 						Boss boss = (Boss)(object)targetUnit;
 						if (boss.getAssailable())
@@ -170,10 +170,10 @@ namespace GamePlay
 					}
 				}
 			}
-			else if (targetUnit.group == UnitGroup.HERO)
+			else if (targetUnit.group == UnitGroup.Hero)
 			{
 				Hero hero = (Hero)(object)targetUnit;
-				if (hero.direct == HeroDirect.LEFT)
+				if (hero.direct == HeroDirect.Left)
 				{
 					unit.updateScaleX(-1f);
 				}
@@ -192,7 +192,7 @@ namespace GamePlay
 			if (_updateTargetVec)
 			{
 				bool flag = true;
-				if (unit.group == UnitGroup.BOSS)
+				if (unit.group == UnitGroup.Boss)
 				{
 					Boss boss = (Boss)(object)unit;
 					// The null check comes after unit.group has already been read, so a null

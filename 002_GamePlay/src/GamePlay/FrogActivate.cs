@@ -123,7 +123,7 @@ namespace GamePlay {
             // Every bullet is configured as a FrogHomingBullet with the frog sprite, whatever the
             // config says.
             object1["ignoreContactCount"] = 1;
-            var bullet = boss.unitMgr.createUnit(UnitGroup.EnemyBullet, DictionaryConvert.stringValue(object1, "className"), object1);
+            var bullet = boss.unitMgr.createUnit(UnitGroup.Bullet, DictionaryConvert.stringValue(object1, "className"), object1);
             _bullets.Add(bullet);
         }
 

@@ -44,7 +44,7 @@ namespace GamePlay
 					var ts = sa.setAnimationForTrack (0, animateString, false, 0);
 					_delay = ts.Animation.Duration;
 					
-					this.maskType = BulletMaskType.Six;
+					this.maskType = BulletMaskType.Forbid;
 				}
 				
 				else if (_status == FrogAimBulletStatus.Stay)
@@ -55,7 +55,7 @@ namespace GamePlay
 					var animateString = "ammo5_" + itemString;
 					sa.setAnimationForTrack (0, animateString, true, 0);
 
-					this.maskType = BulletMaskType.Six;
+					this.maskType = BulletMaskType.Forbid;
 				}
 				
 				else if (_status == FrogAimBulletStatus.Move)
@@ -83,7 +83,7 @@ namespace GamePlay
 		protected override void prepareCreate()
 		{
 			base.prepareCreate ();
-			_animeType = UnitAnimeType.Unit_Spine;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_66";
 		}
 		

@@ -186,7 +186,7 @@ namespace GamePlay
 				parameters["enemy"] = enemys;
 				parameters["sound"] = i == 0;
 				updateAimBulletProperty(parameters);
-				unitMgr.createUnit(UnitGroup.UnitGroupBullet, parameters.stringValue("className"), parameters);
+				unitMgr.createUnit(UnitGroup.Bullet, parameters.stringValue("className"), parameters);
 			}
 		}
 		

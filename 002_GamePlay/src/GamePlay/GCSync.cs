@@ -1,5 +1,4 @@
 using UnityEngine;
-using QuavoLin.FrameWork;
 namespace GamePlay
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Spine.Unity;
+using DG.Tweening;
 
 namespace GamePlay
 {
@@ -258,7 +259,7 @@ namespace GamePlay
 			BattleNode battleNode = this.battleNode;
 			battleNode.commandManager.cleanupAllCommand();
 			
-			skillBox.updateSkillBoxOption(SkillBoxOption.Result | SkillBoxOption.DragNode | SkillBoxOption.OperateTips);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack | SkillBoxOption.HideOperation | SkillBoxOption.DisableItem);
 			UnitLivesDisplayObject displayObject = new UnitLivesDisplayObject();
 			displayObject.visible = false;
 			this.unit.skillManager.refreshLives(displayObject);
@@ -292,7 +293,7 @@ namespace GamePlay
 			this.unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
 			if (StringConvert.equals(stageType, StageType.Guide))
 			{
-				List<Unit> warriors = this.unit.baseNode.unitMgr.getUnits(UnitGroup.HeroBuff);
+				List<Unit> warriors = this.unit.baseNode.unitMgr.getUnits(UnitGroup.Resource);
 				foreach (Unit objectData in warriors)
 				{
 					// Guide stages keep coins and energy and pull them in with an unlimited-range
@@ -312,12 +313,12 @@ namespace GamePlay
 				
 				Dictionary<string, object> config = new Dictionary<string, object>();
 				config["range"] = new Dictionary<string, object>() { { "resource", float.MaxValue }, {"energy", float.MaxValue} };
-				config["type"] = AttractType.Buff;
+				config["type"] = AttractType.Resource | AttractType.Energy;
 				curHero.triggerAttract(config);
 			}
 			else
 			{
-				this.unit.baseNode.unitMgr.deleteUnits(UnitGroup.HeroBuff);
+				this.unit.baseNode.unitMgr.deleteUnits(UnitGroup.Resource);
 			}
 			
 			// Set last, as the Prepare setter needs _goldKing, _targetVec and _speed already in
@@ -360,7 +361,7 @@ namespace GamePlay
 			{
 				if (_goldKing)
 				{
-					List<Unit> bosss = unit.baseNode.unitMgr.getUnits(UnitGroup.EnemyUnit);
+					List<Unit> bosss = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
 					if (bosss.Count == 0)
 					{
 						status = HeroWinStatus.Over;
@@ -429,14 +430,14 @@ namespace GamePlay
 		
 		private bool canFinishWaiting()
 		{
-			List<Unit> enemys = unit.baseNode.unitMgr.getUnits(UnitGroup.EnemyUnit);
+			List<Unit> enemys = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
 			if (enemys.Count != 0)
 			{
 				return false;
 			}
 			if (StringConvert.equals(stageType, StageType.Guide))
 			{
-				List<Unit> buffs = unit.baseNode.unitMgr.getUnits(UnitGroup.HeroBuff);
+				List<Unit> buffs = unit.baseNode.unitMgr.getUnits(UnitGroup.Resource);
 				if (buffs.Count != 0)
 				{
 					return false;
@@ -450,7 +451,7 @@ namespace GamePlay
 			BaseUI baseUI = unit.baseNode.baseUI;
 			baseUI.uiExtraNode.visible = false;
 			unit.setBodyPosition(_targetVec);
-			List<Unit> bosss = unit.baseNode.unitMgr.getUnits(UnitGroup.EnemyUnit);
+			List<Unit> bosss = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
 			// The foreach casts every enemy to Boss, so the enemy group holds only Boss units
 			// here.
 			foreach (Boss boss in bosss)

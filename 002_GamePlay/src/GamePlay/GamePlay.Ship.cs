@@ -5,7 +5,6 @@ using Spine.Unity;
 
 using UnityEngine;
 
-using Candy;
 
 namespace GamePlay
 {
@@ -94,9 +93,9 @@ namespace GamePlay
 		{
 			base.Awake();
 
-			group = UnitGroup.Friendly;
+			group = UnitGroup.Ship;
 			sourceGroup = group;
-			fixDirect = HeroDirect.RIGHT;
+			fixDirect = HeroDirect.Right;
 			beAttackedObject = new BoolObject(true);
 			ignoreHurtObject = new BoolObject(false);
 		}
@@ -114,7 +113,7 @@ namespace GamePlay
 				HeroDirect result = value;
 				// Any fixed direction other than NONE overrides the requested one. Awake fixes it
 				// to RIGHT, so the ship keeps facing right until fixDirect is set to NONE.
-				if(_fixDirect != HeroDirect.NONE)
+				if(_fixDirect != HeroDirect.None)
 				{
 					result = _fixDirect;
 				}
@@ -122,7 +121,7 @@ namespace GamePlay
 				// Equal directions return early so updateScaleX runs only on a real flip: RIGHT
 				// gives scale 1, every other value gives -1.
 				if(_direct == result) return;
-				updateScaleX(result == HeroDirect.RIGHT ? 1 : -1);
+				updateScaleX(result == HeroDirect.Right ? 1 : -1);
 				_direct = result;
 			}
 		}
@@ -244,7 +243,7 @@ namespace GamePlay
 
 		public override UnitLayer			originLayer
 		{
-			get {return UnitLayer.Ship;}
+			get {return UnitLayer.Hero;}
 		}
 
 		///////////////////////////create data///////////////////////////

@@ -1,7 +1,4 @@
 using UnityEngine;
-using CnControls;
-using Game;
-using TrunkPackaSpace;
 
 namespace GamePlay
 {
@@ -1259,7 +1256,7 @@ namespace GamePlay
 		None,
 		Stay
 	}
-	internal enum NinjaFirstSkillStatus
+	public enum NinjaFirstSkillStatus
 	{
 		None,
 		Prepare,
@@ -1267,7 +1264,7 @@ namespace GamePlay
 		StayOver,
 		Over
 	}
-	internal enum NinjaSecondSkillStatus
+	public enum NinjaSecondSkillStatus
 	{
 		None,
 		Prepare,
@@ -1281,7 +1278,7 @@ namespace GamePlay
 		Stay,
 		Over
 	}
-	internal enum NinjaThirdSkillStatus
+	public enum NinjaThirdSkillStatus
 	{
 		None,
 		Prepare,
@@ -1313,7 +1310,7 @@ namespace GamePlay
 		Stay,
 		Over
 	}
-	internal enum OldDaddyFirstSkillStatus
+	public enum OldDaddyFirstSkillStatus
 	{
 		None,
 		Prepare,

@@ -1,4 +1,3 @@
-using CocosSharp;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -36,7 +35,7 @@ namespace GamePlay {
                     _dropDelay = 1.33333337f;
                 }
                 else if (_status == GiftBoxStatus.Drop) {
-                    unitMgr.createUnit(UnitGroup.UX, "GoldCoin", _config);
+                    unitMgr.createUnit(UnitGroup.Resource, "GoldCoin", _config);
                 }
                 else if (_status == GiftBoxStatus.Over) {
                     deleteLater = true;

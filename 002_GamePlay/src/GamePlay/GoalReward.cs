@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using com.talkingdata.sdk;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
@@ -279,7 +278,7 @@ namespace GamePlay {
 				config ["multiple"] = multiple;
 				// The animation variant cycles through 0, 1, 2.
 				config ["animateIndex"] = (index % 3);
-				baseNode.unitMgr.createUnit (UnitGroup.Energy, "Energy", config);
+				baseNode.unitMgr.createUnit (UnitGroup.Resource, "Energy", config);
 			}
 		}
 		#endregion

@@ -83,7 +83,7 @@ namespace GamePlay
         /// 展示信息
         /// </summary>
         /// <param name="msg">msg</param>
-        private void show(NotificationCenter.NotificationMessage msg)
+        private void show(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             //已有的显示接口中有未准备删除的，直接返回
             foreach (GoalShow x in this._shows.ToArray)
@@ -130,7 +130,7 @@ namespace GamePlay
         /// 显示奖励
         /// </summary>
         /// <param name="msg">msg</param>
-        private void reward(NotificationCenter.NotificationMessage msg)
+        private void reward(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             // Reward prompts have no limit on how many run at once, unlike show, which keeps only
             // one live prompt.

@@ -74,7 +74,7 @@ namespace GamePlay
 			BattleNode node = (BattleNode)baseNode;
 			// Registered with this as the owner so that stop() can drop it with
 			// RemoveRegister(this).
-			node.noticeCenter.Register(GamePlayNoticeDefine.BattleCompleteUpdateWaveNotification, this, (NotificationCenter.NotificationMessage msg) => {
+			node.noticeCenter.Register(GamePlayNoticeDefine.BattleCompleteUpdateWaveNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg) => {
 				completeUpdateWave(msg);
 			});
 		}
@@ -131,7 +131,7 @@ namespace GamePlay
 		/**
 		 * 完成更新波回调
 		 */
-		protected virtual void completeUpdateWave(NotificationCenter.NotificationMessage msg)
+		protected virtual void completeUpdateWave(QuavoLin.NotificationCenter.NotificationMessage msg)
 		{
 			RoomInfo roomInfo = msg.UserInfo as RoomInfo;
 

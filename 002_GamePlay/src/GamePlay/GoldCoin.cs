@@ -1,4 +1,3 @@
-using CocosSharp;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

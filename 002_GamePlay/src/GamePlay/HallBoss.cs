@@ -142,7 +142,7 @@ namespace GamePlay
 					Bullet bullet = obj.contact.ownUnit as Bullet;
 					if (bullet != null)
 					{
-						bullet.deleteAnimeType = BulletDeleteAnimeType.Static;
+						bullet.deleteAnimeType = BulletDeleteAnimeType.Invalid;
 					}
 					return false;
 				}

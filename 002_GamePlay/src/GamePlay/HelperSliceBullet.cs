@@ -15,7 +15,7 @@ namespace GamePlay
 		{
 			base.prepareCreate();
 
-			_animeType = UnitAnimeType.Node;
+			_animeType = UnitAnimeType.Skeleton;
 			_damageObject.damageType = DamageType.Continue;
 			_needUpdateFixture = true;
 		}

@@ -45,7 +45,7 @@ namespace GamePlay
 				}
 				else if(_status == HelperSunlightBulletStatus.Stay)
 				{
-					maskType = BulletMaskType.Fifth;
+					maskType = BulletMaskType.DisableAllBulletMask;
 					// Stay is a one-step passage into Rotate; the "rotate" list must not be empty.
 					_count = _config.listValue("rotate").Count;
 
@@ -65,7 +65,7 @@ namespace GamePlay
 				}
 				else if(_status == HelperSunlightBulletStatus.Over)
 				{
-					maskType = BulletMaskType.Seventh;
+					maskType = BulletMaskType.None;
 					foreach(SkeletonAnimation each in _lightSas)
 					{
 						var trackEntry = each.setAnimationForTrack(0, "petskills6", false);
@@ -83,14 +83,14 @@ namespace GamePlay
 			base.prepareCreate();
 
 			_animeSkeletonName = "eft_petskills_27";
-			_animeType = UnitAnimeType.Node;
+			_animeType = UnitAnimeType.Skeleton;
 			_width = Space.OriginSize.x;
 			_height = FloatConvert.toMP(1);
-			_deleteAnimeType = BulletDeleteAnimeType.Anime;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			_triggerDamageAnimeString = "eft_impact_70.impact1";
 			_lightSas = new List<SkeletonAnimation>();
 			_needUpdateFixture = false;
-			maskType = BulletMaskType.Fifth;
+			maskType = BulletMaskType.DisableAllBulletMask;
 			canResistEnemyBullet = true;
 		}
 
@@ -115,7 +115,7 @@ namespace GamePlay
 			// A centre of mass at the origin makes the body spin about the wheel's centre rather
 			// than around the beams' average.
 			body.centerOfMass = Vector3.zero;
-			maskType = BulletMaskType.Seventh;
+			maskType = BulletMaskType.None;
 		}
 
 		protected override void createNode()
@@ -145,7 +145,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 			_checkContactSpaceStrings = null;
-			_damageObject.damageType = DamageType.Interval;
+			_damageObject.damageType = DamageType.multiple;
 			status = HelperSunlightBulletStatus.Prepare;
 		}
 

@@ -1275,7 +1275,7 @@ namespace GamePlay
 		{
 			get
 			{
-				return global::UnitLayer.Three;
+				return global::UnitLayer.Hero;
 			}
 		}
 
@@ -1383,7 +1383,7 @@ namespace GamePlay
 			// modified. The "params" dictionary must contain "attract", or the indexer throws.
 			dictionary = ObjectConvert.toDictionary(dictionary["attract"], null);
 			dictionary = DictionaryConvert.copy<string, object>(dictionary);
-			dictionary["type"] = AttractType.Boss;
+			dictionary["type"] = AttractType.Resource | AttractType.Monster | AttractType.Energy;
 			this.triggerAttract(dictionary);
 			global::System.Collections.Generic.List<object> list = ObjectConvert.toList(this.data.getOtherConfig("initSkills", null), null);
 			// Each entry in the initSkills list is scheduled by name for the next frame.
@@ -1478,11 +1478,11 @@ namespace GamePlay
 			base.createExtraParts();
 			// Battle options can each add one invincibility count. Invincible-until-over also
 			// hides the hero.
-			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::GamePlay.BattleOption.InvincibleMonster) > (global::GamePlay.BattleOption)0)
+			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::BattleOption.InvincibleMonster) > (global::BattleOption)0)
 			{
 				this.invincibleCount++;
 			}
-			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::GamePlay.BattleOption.InvincibleUntilBattleOver) > (global::GamePlay.BattleOption)0)
+			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::BattleOption.InvincibleUntilBattleOver) > (global::BattleOption)0)
 			{
 				this.invincibleCount++;
 				this.visible = false;

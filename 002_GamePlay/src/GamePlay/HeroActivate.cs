@@ -35,7 +35,7 @@ namespace GamePlay
 			Hero hero = (Hero)unit;
 			hero.data.disableCharge = false;
 			BattleUI battleUI = this.battleUI;
-			AttackUI attackUI = battleUI.skillBox;
+			SkillBox attackUI = battleUI.skillBox;
 			attackUI.heroSkillBox.start();
 			battleUI.canStopGame.result = true;
 			hero.triggerShowBodyDisplay();

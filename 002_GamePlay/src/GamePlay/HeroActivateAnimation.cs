@@ -149,9 +149,9 @@ namespace GamePlay
 			hero.limitInSpace = false;
 			BattleUI battleUI = this.battleUI;
 			battleUI.skillBox.hero = hero;
-			// Open and Shop are disabled during the entrance, and stop switches to disabling Skill
-			// and Shop.
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.Open | SkillBoxOption.Shop));
+			// Attack, hero skill and items are disabled during the entrance, and stop enables them
+			// again.
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.Open | SkillBoxOption.None));
 			hero.invincibleCount ++;
 			BattleData data = (BattleData)unit.baseNode.baseData;
 			Rect box = data.spaceBox;
@@ -164,11 +164,11 @@ namespace GamePlay
 			if(pos.x > box.x+box.width/2)
 			{
 				start = new Vector3(box.x + box.width + size.x / 2 + 1.5f.toMP(), pos.y);
-				hero.setBodyDirect(HeroDirect.OPPOSITE);
+				hero.setBodyDirect(HeroDirect.Left);
 			}else
 			{
 				start = new Vector3(box.x - size.x / 2 - 1.5f.toMP(), pos.y);
-				hero.setBodyDirect(HeroDirect.POSITIVE);
+				hero.setBodyDirect(HeroDirect.Right);
 			}
 			hero.setBodyPosition(start);
 		}
@@ -185,7 +185,7 @@ namespace GamePlay
 			hero.limitInSpace = true;
 			BattleUI battleUI = this.battleUI;
 			battleUI.skillBox.hero = hero;
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.Skill | SkillBoxOption.Shop));
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.None | SkillBoxOption.None));
 			hero.invincibleCount --;
 			base.stop();
 		}

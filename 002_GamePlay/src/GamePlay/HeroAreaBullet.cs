@@ -11,7 +11,7 @@ namespace GamePlay
             _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_boom_6";
             _fixAngleType = FixAngleType.None;
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             _needUpdateFixture = true;
         }
 
@@ -31,7 +31,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Repel;
+            _damageObject.damageType = DamageType.Single;
             _checkContactSpaceStrings = null;
             // Kept alive for 0.5 s no matter how long the animation lasts.
             triggerSurvive(0.5f);

@@ -22,7 +22,7 @@ namespace GamePlay
 
             // Hit effect and delete effect stay the same animation.
             _triggerDamageAnimeString = _deleteAnimeString;
-            _damageObject.damageType = DamageType.Repel;
+            _damageObject.damageType = DamageType.Single;
         }
     }
 }

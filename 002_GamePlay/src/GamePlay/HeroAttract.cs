@@ -41,7 +41,7 @@ namespace GamePlay
 			// This default (4, converted with toMP) is used for any range key left out and for
 			// unknown attract types.
 			_defaultRange = 4;
-			_type = AttractType.BigEnergy;
+			_type = AttractType.Energy;
 			object ret = null;
 			if(parameters.TryGetValue("range", out ret))
 			{
@@ -124,7 +124,7 @@ namespace GamePlay
 		{
 			Rect testVec = getMagnetBox();
 			Vector3 pos = unit.bodyCenter;
-			Unit[] array = unitMgr.getUs(UnitGroup.GameResource).ToArray;
+			Unit[] array = unitMgr.getUs(UnitGroup.Resource).ToArray;
 			foreach (Unit element in array)
 			{
 				AttractUnit item = element as AttractUnit;
@@ -146,7 +146,7 @@ namespace GamePlay
 		
 		private void disattractResource()
 		{
-			Unit[] array = unitMgr.getUs(UnitGroup.GameResource).ToArray;
+			Unit[] array = unitMgr.getUs(UnitGroup.Resource).ToArray;
 			foreach (Unit element in array)
 			{
 				AttractUnit item = element as AttractUnit;

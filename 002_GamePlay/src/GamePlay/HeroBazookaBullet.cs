@@ -26,7 +26,7 @@ namespace GamePlay
             // The blast gets a copy of the config with the removal point as its position.
             Dictionary<string, object> config = DictionaryConvert.copy(_config);
             config["point"] = position;
-            baseNode.unitMgr.prepareCreateUnit(UnitGroup.Hero, "HeroAreaBullet", config);
+            baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "HeroAreaBullet", config);
         }
 
         public override void triggerTargetDamageByContact(Unit unit, Contact contact)

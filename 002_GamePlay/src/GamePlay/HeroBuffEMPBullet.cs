@@ -42,7 +42,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Electric;
+            _damageObject.damageType = DamageType.Continue;
             _deleteAnimeType = BulletDeleteAnimeType.None;
             _checkContactSpaceStrings = null;
             sa.setAnimationForTrack(0, "ammo1", true);

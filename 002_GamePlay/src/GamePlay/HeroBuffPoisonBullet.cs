@@ -4,7 +4,7 @@ using UnityEngine;
 namespace GamePlay
 {
     /// <summary>
-    /// Stationary poison pool whose radius comes from config. Damage is ContactPoison, and the
+    /// Stationary poison pool whose radius comes from config. Damage is multiple, and the
     /// lifetime comes from triggerSurvive.
     /// </summary>
     public class HeroBuffPoisonBullet : HeroBuffBullet
@@ -44,7 +44,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.ContactPoison;
+            _damageObject.damageType = DamageType.multiple;
             _deleteAnimeType = BulletDeleteAnimeType.None;
             _checkContactSpaceStrings = null;
             sa.setAnimationForTrack(0, "ammo1", true);

@@ -73,7 +73,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Electric;
+            _damageObject.damageType = DamageType.Continue;
             _deleteAnimeType = BulletDeleteAnimeType.None;
             _checkContactSpaceStrings = null;
             // Defaults to Epsilon, so with no effectTime the bomb plays once: Epsilon minus the

@@ -65,7 +65,7 @@ namespace GamePlay
             // hero and skill.
             config["parent"] = ShowTag.BattleForeSkeletonNode;
             config["skillId"] = skillId;
-            unitMgr.createUnit(UnitGroup.Null, "HeroBuffSkill7BombBullet", config);
+            unitMgr.createUnit(UnitGroup.Bullet, "HeroBuffSkill7BombBullet", config);
         }
     }
 }

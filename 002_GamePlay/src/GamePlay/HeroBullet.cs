@@ -20,29 +20,29 @@ namespace GamePlay
             get
             {
                 var temp = maskType;
-                var layer = UnitLayer.HeroBullet;
+                var layer = UnitLayer.AttackBullet;
                 switch (temp)
                 {
-                    case (BulletMaskType.One):
-                        layer = UnitLayer.HeroBulletNoMaskOne;
+                    case (BulletMaskType.BgLessHero):
+                        layer = UnitLayer.AttackBulletIgnoreSpecial;
                         break;
-                    case (BulletMaskType.Two):
-                        layer = UnitLayer.HeroBulletNoMaskTwo;
+                    case (BulletMaskType.BgLessEnemy):
+                        layer = UnitLayer.SpecialAttackBullet;
                         break;
-                    case (BulletMaskType.Three):
-                        layer = UnitLayer.HeroBulletNoMaskThree;
+                    case (BulletMaskType.LessHero):
+                        layer = UnitLayer.SpecialAttackBulletIgnoreSpecial;
                         break;
-                    case (BulletMaskType.Four):
-                        layer = UnitLayer.HeroBulletNoMaskFour;
+                    case (BulletMaskType.LessEnemy):
+                        layer = UnitLayer.SpecialAttackBullet;
                         break;
-                    case (BulletMaskType.Five):
-                        layer = UnitLayer.HeroBomb;
+                    case (BulletMaskType.DisableAllBulletMask):
+                        layer = UnitLayer.SpecialAttackBulletOnlyBullet;
                         break;
-                    case (BulletMaskType.Six):
-                        layer = UnitLayer.HeroNoAuxBullet;
+                    case (BulletMaskType.Forbid):
+                        layer = UnitLayer.AttackBulletIgnoreSpecial;
                         break;
-                    case (BulletMaskType.Seven):
-                        layer = UnitLayer.HeroBullet;
+                    case (BulletMaskType.None):
+                        layer = UnitLayer.AttackBullet;
                         break;
                     default:
                         layer = base.originLayer;
@@ -71,9 +71,9 @@ namespace GamePlay
         }
 
         /// <summary>
-        /// Bosses decide per bullet. CantBeInvalid blocks the bullet and plays the blocked
-        /// feedback, while Deny lets it pass through without any effect. The IgnoreShield option is
-        /// always sent; ignoreShield adds the wind-shield discard.
+        /// Bosses decide per bullet. Block blocks the bullet and plays the blocked
+        /// feedback, while Pass lets it pass through without any effect. No option is sent by
+        /// default; ignoreShield adds IgnoreDefense.
         /// </summary>
         public override bool checkContactUnit(Unit unit)
         {
@@ -81,20 +81,20 @@ namespace GamePlay
             if (unit.group == UnitGroup.Boss)
             {
                 var boss = (Boss)unit;
-                var option = BulletOption.IgnoreShield;
+                var option = BulletOption.None;
                 if (ignoreShield)
                 {
-                    option = option | BulletOption.DiscardBoosWindShield;
+                    option = option | BulletOption.IgnoreDefense;
                 }
                 var handle = boss.checkBulletHandle(option);
-                if (handle == BulletHandleState.CantBeInvalid)
+                if (handle == BulletHandleState.Block)
                 {
                     //删除子弹
                     contactResistByUnit(boss);
-                    _deleteAnimeType = BulletDeleteAnimeType.Fail;
+                    _deleteAnimeType = BulletDeleteAnimeType.Invalid;
                     allowContact = false;
                 }
-                else if (handle == BulletHandleState.Deny)
+                else if (handle == BulletHandleState.Pass)
                 {
                     //不删除子弹，直接穿过
                     allowContact = false;
@@ -120,7 +120,7 @@ namespace GamePlay
                 deleteLater = true;
             }
             soundManager.addSound("ShieldBlock1");
-            if (_damageObject.damageType == DamageType.ContactPoison || _damageObject.damageType == DamageType.Electric)
+            if (_damageObject.damageType == DamageType.multiple || _damageObject.damageType == DamageType.Continue)
             {
                 playInvalidDeleteAnimate();
             }

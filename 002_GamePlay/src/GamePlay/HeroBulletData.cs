@@ -359,7 +359,7 @@ namespace GamePlay
             HeroChargeUnitObject chose = null;
             foreach (var i in targets)
             {
-                if (i.group != UnitGroup.Enemy) continue;
+                if (i.group != UnitGroup.Boss) continue;
                 var index = sharedUnits.FindIndex(s => s.unit == i);
                 if (IntConvert.isNotFound(index))
                 {

@@ -50,7 +50,7 @@ namespace GamePlay
         protected override void prepareCreate()
         {
             base.prepareCreate();
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             _checkContactSpaceStrings = null;
             // Picks one of two hit effects at random, once per bullet.
             _triggerDamageAnimeString = FloatConvert.toCCRandomMINUS11(1f) > 0 ? "eft_impact_55.impact1" : "eft_impact_55.impact2";
@@ -61,7 +61,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Repel;
+            _damageObject.damageType = DamageType.Single;
             status = HeroChainBulletStatus.Attack;
         }
 

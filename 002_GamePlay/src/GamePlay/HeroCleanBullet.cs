@@ -49,7 +49,7 @@ namespace GamePlay
             _needUpdateFixture = true;
             _animeType = UnitAnimeType.Skeleton;
             canResistEnemyBullet = true;
-            maskType = BulletMaskType.Three;
+            maskType = BulletMaskType.LessHero;
         }
 
         protected override void createNode()
@@ -63,7 +63,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Electric;
+            _damageObject.damageType = DamageType.Continue;
             _checkContactSpaceStrings = null;
             _deleteAnimeType = BulletDeleteAnimeType.None;
             status = HeroCleanBulletStatus.Bomb;

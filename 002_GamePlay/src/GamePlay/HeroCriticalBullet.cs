@@ -16,7 +16,7 @@ namespace GamePlay
             }
 
             _triggerDamageAnimeString = _deleteAnimeString;
-            _damageObject.damageType = DamageType.Repel;
+            _damageObject.damageType = DamageType.Single;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace GamePlay
 		{
 			base.startWithUnit (unit);
 			noticeCenter.Post(ElectricStayDisplay.ElectricStayDisplayNotification,new Dictionary<string, object>(){{"show",false}});
-			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.Item | SkillBoxOption.Open | SkillBoxOption.Shop));
+			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.DisableItem | SkillBoxOption.Open | SkillBoxOption.None));
 			Hero hero = (Hero)this.unit;
 			hero.status = HeroStatus.HDecelerate;
 			hero.track = HeroDecelerateAnimate;
@@ -47,7 +47,7 @@ namespace GamePlay
 				parameters["sourceUnit"] = unit;
 				parameters["skillId"] = Skill.UnknownId;
 				parameters["point"] = unit.position;
-				_decelerateUnit = unitMgr.createUnit(UnitGroup.BattleSpaceBullet, "HeroDecelerateBullet", parameters);
+				_decelerateUnit = unitMgr.createUnit(UnitGroup.Bullet, "HeroDecelerateBullet", parameters);
 			}
 			// The skill also ends early if the zone is deleted from elsewhere.
 			if(_decelerateUnit.waitingDelete)
@@ -70,7 +70,7 @@ namespace GamePlay
 			hero.removeDecelerateCount();
 			hero.setTrack(HeroTrack.FlyFloat, false, false);
 			noticeCenter.Post(ElectricStayDisplay.ElectricStayDisplayNotification,new Dictionary<string, object>(){{"show",true}});
-			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.Shop));
+			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.None));
 			base.stop ();
 		}
 		

@@ -13,9 +13,9 @@ namespace GamePlay
             _animeSkeletonName = "eft_ammo_92";
             // Null disables the space-boundary contact checks for this bullet.
             _checkContactSpaceStrings = null;
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             _needUpdateFixture = true;
-            maskType = BulletMaskType.Attack;
+            maskType = BulletMaskType.None;
         }
 
         protected override void createNode()

@@ -66,7 +66,7 @@ namespace GamePlay
 			// Clears queued commands so that no input is replayed during the sequence.
 			battleNode.commandManager.cleanupAllCommand();
 
-			skillBox.updateSkillBoxOption(SkillBoxOption.Hide | SkillBoxOption.Click | SkillBoxOption.Scroll | SkillBoxOption.InitiativeSkillRed | SkillBoxOption.InitiativeSkillGreen);
+			skillBox.updateSkillBoxOption(SkillBoxOption.HideHeroSkill | SkillBoxOption.DisableAttack | SkillBoxOption.DisableItem | SkillBoxOption.DisableHeroSkill | SkillBoxOption.HideHeroSkill);
 
 			noticeCenter.Post(HeroDefeatedBeginNotification);
 			status = HeroDefeatedStatus.Anime;
@@ -97,7 +97,7 @@ namespace GamePlay
 		{
 			// Restores the skill box with the "-able" counterparts of the flags hidden in
 			// startWithUnit.
-			skillBox.updateSkillBoxOption(SkillBoxOption.Displayed | SkillBoxOption.Clickable | SkillBoxOption.Scrollable | SkillBoxOption.InitiativeSkillRedable | SkillBoxOption.InitiativeSkillGreenable);
+			skillBox.updateSkillBoxOption(SkillBoxOption.ShowHeroSkill | SkillBoxOption.EnableAttack | SkillBoxOption.EnableItem | SkillBoxOption.EnableHeroSkill | SkillBoxOption.ShowHeroSkill);
 
 			Hero hero = (Hero)this.unit;
 			hero.invincibleCount -= 1;

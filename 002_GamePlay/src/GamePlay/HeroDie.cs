@@ -79,13 +79,13 @@ namespace GamePlay
 				}
 				else if(_status == HeroDieStatus.Animate3)
 				{
-					List<Unit> bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.EnemyGroup);
+					List<Unit> bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
 					foreach(Boss boss in bosses)
 					{
 						boss.suicide();
 					}
 
-					unit.baseNode.unitMgr.deleteUnits(UnitGroup.EnemyBullet);
+					unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
 					unit.baseNode.unitMgr.deleteUnits(UnitGroup.Resource);
 
 					// What remains of the longer clip after 100 frames, e.g. 2.5 s gives about
@@ -124,8 +124,8 @@ namespace GamePlay
 			battleNode.commandManager.cleanupAllCommand();
 
 			BattleUI battleUI = (BattleUI)battleNode.baseUI;
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.InitiativeSkillGreen | SkillBoxOption.Click | SkillBoxOption.Scroll);
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.InitiativeSkillRed);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.HideHeroSkill | SkillBoxOption.DisableAttack | SkillBoxOption.DisableItem);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.DisableHeroSkill);
 
 			// Ends the active skill and any attraction so that neither continues during death.
 			hero.stopInitiativeSkill();
@@ -148,8 +148,8 @@ namespace GamePlay
 
 			BattleNode battleNode = this.battleNode;
 			BattleUI battleUI = (BattleUI)battleNode.baseUI;
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.Displayed | SkillBoxOption.Clickable | SkillBoxOption.Scrollable);
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.InitiativeSkillDisplayed);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.ShowHeroSkill | SkillBoxOption.EnableAttack | SkillBoxOption.EnableItem);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.EnableHeroSkill);
 
 			battleUI.skillBox.listener = null;
 

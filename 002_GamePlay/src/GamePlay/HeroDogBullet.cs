@@ -191,9 +191,9 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _fixAngleType = FixAngleType.LineMove;
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
-            _damageObject.damageType = DamageType.Repel;
+            _fixAngleType = FixAngleType.Sprite;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
+            _damageObject.damageType = DamageType.Single;
             _checkContactSpaceStrings = DataUtils.bulletCheckContactSpaceLRStrings;
             // Set last so the state setup sees the config set above.
             status = HeroDogBulletStatus.Prepare;

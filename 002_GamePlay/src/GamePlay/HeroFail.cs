@@ -61,7 +61,7 @@ namespace GamePlay
 			BattleNode battleNode = this.battleNode;
 			battleNode.commandManager.cleanupAllCommand();
 
-			skillBox.updateSkillBoxOption(SkillBoxOption.Hide | SkillBoxOption.Click | SkillBoxOption.Scroll | SkillBoxOption.InitiativeSkillRed | SkillBoxOption.InitiativeSkillGreen);
+			skillBox.updateSkillBoxOption(SkillBoxOption.HideHeroSkill | SkillBoxOption.DisableAttack | SkillBoxOption.DisableItem | SkillBoxOption.DisableHeroSkill | SkillBoxOption.HideHeroSkill);
 
 			noticeCenter.Post(HeroFailBeginNotification);
 
@@ -100,7 +100,7 @@ namespace GamePlay
 					{"resource", float.MaxValue},
 					{"energy", float.MaxValue}
 				};
-				parameters["type"] = AttractType.Cannon;
+				parameters["type"] = AttractType.Resource | AttractType.Energy;
 
 				hero.triggerAttract(parameters);
 			}
@@ -140,7 +140,7 @@ namespace GamePlay
 					}
 
 					// Checked every tick, so it can end before the clip finishes.
-					List<Unit> bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.EnemyGroup);
+					List<Unit> bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
 					if(bosses.Count == 0)
 					{
 						status = HeroFailStatus.Over;

@@ -81,7 +81,7 @@ namespace GamePlay
 		public override void startWithUnit (Unit unit)
 		{
 			base.startWithUnit (unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.Item | SkillBoxOption.Open | SkillBoxOption.Shop));
+			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.DisableItem | SkillBoxOption.Open | SkillBoxOption.None));
 			noticeCenter.Post(ElectricStayDisplay.ElectricStayDisplayNotification,new Dictionary<string, object>(){{"show",false}});
 			// A death mid-transform skips to Over early. The handler is unregistered in stop.
 			noticeCenter.Register(HeroDie.HeroDieBeginNotification, this, (msg)=>{
@@ -130,7 +130,7 @@ namespace GamePlay
 			hero.status = HeroStatus.None;
 			_normalOver = true;
 			status = HeroFrogStatus.Over;
-			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.Shop));
+			skillBox.updateSkillBoxOption(SkillBoxOption.All ^ (SkillBoxOption.None));
 			noticeCenter.Post(ElectricStayDisplay.ElectricStayDisplayNotification,new Dictionary<string, object>(){{"show",true}});
 			noticeCenter.RemoveRegister(HeroDie.HeroDieBeginNotification, this);
 			base.stop ();

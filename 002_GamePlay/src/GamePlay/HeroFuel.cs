@@ -44,7 +44,7 @@ namespace GamePlay
 			base.startWithUnit (unit);
 
 			// 测试数据
-			_labelExist = (BattleDataHandler.Instance.option & 0x2000) > 0;
+			_labelExist = ((int)BattleDataHandler.Instance.option & 0x2000) > 0;
 			if(_labelExist)
 			{
 				GTextField label = new GTextField();
@@ -74,13 +74,13 @@ namespace GamePlay
 			// 10, checked in that order.
 			_fuelRate = 1;
 			//耐力消耗倍率
-			if((BattleDataHandler.Instance.option & 0x0080) > 0)
+			if(((int)BattleDataHandler.Instance.option & 0x0080) > 0)
 			{
 				_fuelRate = 0;
-			}else if((BattleDataHandler.Instance.option & 0x0100) > 0)
+			}else if(((int)BattleDataHandler.Instance.option & 0x0100) > 0)
 			{
 				_fuelRate = 2f;
-			}else if((BattleDataHandler.Instance.option & 0x0200) > 0)
+			}else if(((int)BattleDataHandler.Instance.option & 0x0200) > 0)
 			{
 				_fuelRate = 10;
 			}

@@ -7,12 +7,6 @@ using QuavoLin.NotificationCenter;
 
 namespace GamePlay
 {
-    public enum HeroLaserBulletStatus {
-        Prepare,
-        Attack,
-        Over
-    }
-
     /// <summary>
     /// Beam pinned to the hero's shoot bone: plays a prepare animation, sweeps through the
     /// "time"/"angle" segments, then plays an end animation.
@@ -53,7 +47,7 @@ namespace GamePlay
                 _currentDelay = 0f;
 
                 if (_status == HeroLaserBulletStatus.Prepare) {
-                    _damageObject.damageType = DamageType.Player;
+                    _damageObject.damageType = DamageType.None;
 
                     List<object> animations = DictionaryConvert.listValue (_config, "track");
                     // Track list must hold three names, for prepare, attack and end, used in that
@@ -76,7 +70,7 @@ namespace GamePlay
                     // The slot effect only shows during prepare and is removed once the beam
                     // fires.
                     INodeChild.removeFromParent (ref _effectSa);
-                    _damageObject.damageType = DamageType.Laser;
+                    _damageObject.damageType = DamageType.multiple;
                     _damageObject.damageFrequency = CommonDefine.HeroLaserFrequency;
                     // Fixtures are built only when the beam fires; createFixture is left empty so
                     // nothing collides during prepare.
@@ -91,7 +85,7 @@ namespace GamePlay
                     forceDestroyAllFixtures();
                     updateAnglularState ();
 
-                    _damageObject.damageType = DamageType.Player;
+                    _damageObject.damageType = DamageType.None;
 
                     List<object> animations = DictionaryConvert.listValue (_config, "track");
                     _delay = sa.setAnimation (ObjectConvert.toString (animations [2]), false);
@@ -104,7 +98,7 @@ namespace GamePlay
             base.prepareCreate ();
             canResistEnemyBullet = true;
 
-            maskType = BulletMaskType.CutMask;
+            maskType = BulletMaskType.BgLessEnemy;
             _soundInterval = 0.1f;
             _soundDelay = _soundInterval;
         }

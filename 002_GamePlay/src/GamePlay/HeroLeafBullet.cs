@@ -56,7 +56,7 @@ namespace GamePlay
                     // The hit area is created only on arriving, because createFixture is left
                     // empty.
                     createFixtureByCollisionBox();
-                    _damageObject.damageType = DamageType.Repel;
+                    _damageObject.damageType = DamageType.Single;
                     // A missing stayTime gives 0, so the shield ends on the next update.
                     _delay = DictionaryConvert.floatValue(_config, "stayTime", 0f);
                     hurtStatus = HeroLeafBulletHurtStatus.Stay;
@@ -105,7 +105,7 @@ namespace GamePlay
             base.prepareCreate();
             // Health comes from config, letting the shield absorb hits until it runs out.
             _currentLives = DictionaryConvert.floatValue(_config, "health");
-            maskType = BulletMaskType.Attack;
+            maskType = BulletMaskType.None;
             // Lifetime is tied to the source unit.
             dependSource = true;
         }

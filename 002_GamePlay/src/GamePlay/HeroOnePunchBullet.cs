@@ -19,10 +19,10 @@ namespace GamePlay
             // The hit body is the hero skeleton's "punch" part, attached to the hero node.
             _skeletonBody.unitNode = sourceUnit.node;
             _skeletonBody.name = "punch";
-            _animeType = UnitAnimeType.Normal;
+            _animeType = UnitAnimeType.None;
             Hero hero = sourceUnit as Hero;
             sa = hero.sa;
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             _checkContactSpaceStrings = null;
             canResistEnemyBullet = true;
         }
@@ -31,7 +31,7 @@ namespace GamePlay
         {
             base.createExtraParts();
             setBodyPosition(sourceUnit.bodyCenter); //固定身体位置
-            _damageObject.damageType = DamageType.Repel;
+            _damageObject.damageType = DamageType.Single;
             _numberObject.numberType = NumberType.Multistage;
         }
 

@@ -28,7 +28,7 @@ namespace GamePlay
             // A copied config keeps the blast from changing this bullet's config.
             Dictionary<string, object> config = DictionaryConvert.copy(_config);
             config["point"] = position;
-            baseNode.unitMgr.prepareCreateUnit(UnitGroup.Hero, "HeroAreaBullet", config);
+            baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "HeroAreaBullet", config);
         }
 
         /// <summary>

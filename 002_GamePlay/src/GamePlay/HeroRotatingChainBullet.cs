@@ -18,12 +18,12 @@ namespace GamePlay
         protected override void prepareCreate()
         {
             base.prepareCreate();
-            _animeType = UnitAnimeType.Normal;
-            _deleteAnimeType = BulletDeleteAnimeType.Default;
+            _animeType = UnitAnimeType.None;
+            _deleteAnimeType = BulletDeleteAnimeType.Valid;
             _triggerDamageAnimeString = "eft_impact_55.impact3";
             _checkContactSpaceStrings = null;
             canResistEnemyBullet = true;
-            maskType = BulletMaskType.Attack;
+            maskType = BulletMaskType.None;
 
             // Needs sourceUnit to be a Hero; any other type leaves hero null and throws here.
             Hero hero = sourceUnit as Hero;
@@ -67,7 +67,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _damageObject.damageType = DamageType.HeroRepelSpecial;
+            _damageObject.damageType = DamageType.Continue;
         }
 
         protected override void deleteBody()

@@ -68,7 +68,7 @@ namespace GamePlay
                 {
                     _currentDelay = 0;
                     _delay = DictionaryConvert.floatValue(_config, "strikeTime");
-                    _damageObject.damageType = DamageType.ContactPoison;
+                    _damageObject.damageType = DamageType.multiple;
                     // Damage ticks every 1/30 s while a unit stays in damageUnits, e.g. about 30
                     // ticks per second of contact.
                     _damageObject.damageFrequency = 1 / 30f;
@@ -422,7 +422,7 @@ namespace GamePlay
             }
         }
 
-        private void unitDelete(NotificationCenter.NotificationMessage msg)
+        private void unitDelete(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             foreach (var node in _strikes)
             {

@@ -89,7 +89,7 @@ namespace GamePlay
         {
             base.startWithUnit(unit);
 
-            skillBox.updateSkillBoxOption(SkillBoxOption.DisableAircraft);
+            skillBox.updateSkillBoxOption(SkillBoxOption.DisableShip);
 
             startSkinWeapon();
 
@@ -167,7 +167,7 @@ namespace GamePlay
             // The listener is cleared first so the round cannot call back into a stopping skill.
             status = HeroSkinWeaponStatus.Over;
 
-            skillBox.updateSkillBoxOption(SkillBoxOption.EnableAircraft);
+            skillBox.updateSkillBoxOption(SkillBoxOption.EnableShip);
             base.stop();
         }
 

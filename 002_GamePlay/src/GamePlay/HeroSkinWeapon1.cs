@@ -237,7 +237,7 @@ namespace GamePlay
                     status = HeroSkinWeaponStatus.Attack;
                 }
 
-                if (laserStatus == HeroSkinLaserStatus.Ready)
+                if (laserStatus == HeroSkinLaserStatus.None)
                 {
                     if (_currentDelay >= _laserDelay)
                     {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Engine.Utility;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -388,7 +387,7 @@ namespace GamePlay
 
             // While effects run, they follow the shoot bone, converted from skeleton space through
             // world space into the parent's space.
-            if (effectStatus != HeroSkin2EffectStatus.Ready && _shootBone != null )
+            if (effectStatus != HeroSkin2EffectStatus.None && _shootBone != null )
             {
                 var shootPosition = new Vector3(_shootBone.WorldX, _shootBone.WorldY);
                 shootPosition = _sa.convertToWorldSpace(shootPosition);

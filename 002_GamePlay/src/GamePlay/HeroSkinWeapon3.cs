@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Engine.Utility;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
-using CCLib;
 
 namespace GamePlay
 {

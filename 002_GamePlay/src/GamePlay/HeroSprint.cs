@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
 using DG.Tweening;
-using CCLib;
 using QuavoLin.NotificationCenter;
 
 namespace GamePlay
@@ -218,7 +217,7 @@ namespace GamePlay
 				_needDashOver = true;
 			});
 
-            skillBox.updateSkillBoxOption(SkillBoxOption.LimitTime | SkillBoxOption.BaseCoolDown);
+            skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack | SkillBoxOption.None);
 
             var pHero = (Hero)this.unit;
             pHero.status = HeroStatus.DashMove;
@@ -229,12 +228,12 @@ namespace GamePlay
             bData.fuelData.increaseSpeedRate();
             bData.fuelData.increaseScore();
 
-            var bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.CoopBoss);
+            var bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
             foreach (Boss boss in bosses)
             {
                 boss.suicide();
             }
-            unit.baseNode.unitMgr.deleteUnits(UnitGroup.EnemyBullet);
+            unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
 
             _birdSa = cacheMgr.getSkeletonAnimationForKey("bird");
             pHero.node.parent.addChild(_birdSa, pHero.node.zOrder - 1);
@@ -328,7 +327,7 @@ namespace GamePlay
 
 		override public void stop ()
 		{
-            skillBox.updateSkillBoxOption(SkillBoxOption.Default);
+            skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack);
             noticeCenter.Post(GamePlayNoticeDefine.HeroShowBodyNotification, true);
             noticeCenter.Post(ElectricStayDisplay.ElectricStayDisplayNotification, new Dictionary<string, object> { 
                 {"show", true}
@@ -343,12 +342,12 @@ namespace GamePlay
 			INodeChild.removeFromParent(ref _birdSa);
             var hero = (Hero)unit;
             hero.status = HeroStatus.Live;
-            var bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.CoopBoss);
+            var bosses = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
             foreach (Boss boss in bosses)
             {
                 boss.suicide();
             }
-            unit.baseNode.unitMgr.deleteUnits(UnitGroup.EnemyBullet);
+            unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
 
             var battleData = this.battleData;
             battleData.fuelData.decreaseSpeedRate();

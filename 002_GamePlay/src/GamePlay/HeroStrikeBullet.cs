@@ -83,7 +83,7 @@ namespace GamePlay
                     }
                     // Set here rather than in prepareCreate so it is in force before AttackOver
                     // deals damage.
-                    _damageObject.damageType = DamageType.Electric;
+                    _damageObject.damageType = DamageType.Continue;
                     
                 }
                 else if (_status == HeroStrikeBulletStatus.Attack)
@@ -282,7 +282,7 @@ namespace GamePlay
         /// <summary>
         /// Clears any node aimed at a unit about to be deleted. update then drops that node.
         /// </summary>
-        private void unitDelete(NotificationCenter.NotificationMessage msg)
+        private void unitDelete(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             foreach (var node in _strikes)
             {

@@ -6,14 +6,6 @@ using Spine;
 
 namespace GamePlay
 {
-    internal enum HeroStrikeNodeStatus
-    {
-        Prepare,
-        Attack,
-        AttackOver,
-        Over
-    }
-
     /// <summary>
     /// Strike effect that stretches from its position toward a target, playing prepare, looping
     /// attack and end animations.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SpaceCannon.Math;
-using SpaceCannon.CommonLibrary;
 
 namespace GamePlay
 {

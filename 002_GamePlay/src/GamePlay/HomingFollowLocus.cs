@@ -127,7 +127,7 @@ namespace GamePlay
 				Bullet bullet = (Bullet)this.unit;
 				updateLinearVelocityWithAngle(bullet.sourceUnit.scaleX > 0 ? 0 : FC.PI);
 			}
-			else if(this.unit.group == UnitGroup.Army)
+			else if(this.unit.group == UnitGroup.Boss)
 			{
 				updateLinearVelocityWithAngle(this.unit.scaleX > 0 ? 0 : FC.PI);
 			}
@@ -270,7 +270,7 @@ namespace GamePlay
 				Bullet bullet = (Bullet)unit;
 				bullet.fixAngleByLinearVelocity();
 			}
-			else if(unit.group == UnitGroup.Army && _needRotate)
+			else if(unit.group == UnitGroup.Boss && _needRotate)
 			{
 				unit.updateScaleXByLinearVelocity();
 				Vector3 handVec=unit.bodyCenter;

@@ -21,7 +21,7 @@ namespace GamePlay
 				base.status = value;
 				if(status == HuskyLineBulletStatus.Attack)
 				{
-					_damageObject.damageType = DamageType.Interval;
+					_damageObject.damageType = DamageType.multiple;
 					// Deals damage every 0.5 s.
 					_damageObject.damageFrequency = 0.5f;
 				}

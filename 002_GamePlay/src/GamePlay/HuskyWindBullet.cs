@@ -22,7 +22,7 @@ namespace GamePlay
 				base.status = value;
 				if(status == HuskyLineBulletStatus.Attack)
 				{
-					_damageObject.damageType = DamageType.Interval;
+					_damageObject.damageType = DamageType.multiple;
 					// Deals damage every 0.1 s while in contact.
 					_damageObject.damageFrequency = 0.1f;
 				}

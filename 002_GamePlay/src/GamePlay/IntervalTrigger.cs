@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameLib.Log;
-
 namespace GamePlay
 {
     public class IntervalTrigger : SkillTrigger

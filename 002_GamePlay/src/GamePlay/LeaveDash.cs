@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Spine;
-using DragonBones;
 
 namespace GamePlay
 {
@@ -76,7 +75,7 @@ namespace GamePlay
 
             _attackUnits = new List<Unit>();
 
-            _damageObject.damageType = DamageType.Skill;
+            _damageObject.damageType = DamageType.Continue;
             _damageObject.triggerDamageWhenContact = false;
         }
 

@@ -7,10 +7,10 @@ public class LightningBuffBullet : BossBullet {
 	override protected void prepareCreate () {
 		base.prepareCreate ();
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 		_animeSkeletonName = "eft_ammo_124";
 
-		_deleteAnimeType = BulletDeleteAnimeType.Normal;
+		_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 		_animeAddSpineData = true;
 	}
@@ -22,7 +22,7 @@ public class LightningBuffBullet : BossBullet {
 	override protected void createExtraParts () {
 		base.createExtraParts ();
 		// Damage applies at once on contact rather than along the path.
-		_damageObject.damageType = DamageType.ImmediatelyEfficacy;
+		_damageObject.damageType = DamageType.Single;
 
 		// 离散轨迹
 		triggerLocus (_config, LocusType.Line);

@@ -1,6 +1,5 @@
 using FairyGUI;
 using UnityEngine;
-using GarrevikMathExtendLib;
 
 namespace GamePlay {
 	/// <summary>

@@ -194,7 +194,7 @@ namespace GamePlay
         override public void getSkillInfo(Unit unit)
         {
             skillInfo = null;
-            if (unit.group == UnitGroup.Army)
+            if (unit.group == UnitGroup.Boss)
             {
                 skillInfo = SingletonData<DataUtils>.Instance.bossNormalSkillInfo;
             }

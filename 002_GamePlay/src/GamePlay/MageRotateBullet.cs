@@ -59,7 +59,7 @@ namespace GamePlay
 				}
 
 				else if (_status == MageRotateBulletStatus.Stay) {
-					this.maskType = BulletMaskType.Three;
+					this.maskType = BulletMaskType.LessHero;
 
 					float startAngle = FloatConvert.toRadian (DictionaryConvert.floatValue (_config, "startAngle"));
 					float rotateSpeed = FloatConvert.toRadian (DictionaryConvert.floatValue (_config, "rotateSpeed"));
@@ -96,10 +96,10 @@ namespace GamePlay
 		protected override void prepareCreate()
 		{
 			base.prepareCreate ();
-			this.maskType = BulletMaskType.Six;
+			this.maskType = BulletMaskType.Forbid;
 			this.canResistEnemyBullet = true;
 
-			_animeType = UnitAnimeType.Unit_Spine;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_112";
 
 			var battleData = (BattleData)(baseNode.baseData);
@@ -140,9 +140,9 @@ namespace GamePlay
 		{
 			base.createExtraParts ();
 
-			_damageObject.damageType = DamageType.BossMove;
+			_damageObject.damageType = DamageType.multiple;
 			_checkContactSpaceStrings = null;
-			_deleteAnimeType = BulletDeleteAnimeType.Shake;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			
  			float startAngle = FloatConvert.toRadian (DictionaryConvert.floatValue (_config, "startAngle"));
 

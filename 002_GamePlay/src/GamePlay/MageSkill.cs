@@ -39,7 +39,7 @@ namespace GamePlay
             Dictionary<string, object> parameters = bulletObj.copy();
             updateBulletProperty(parameters, "rotate");
 
-            unitMgr.createUnit(UnitGroup.BOSSBULLET, "MageRotateBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MageRotateBullet", parameters);
         }
         void createSplitMiddileBullet(Dictionary<string, object> bulletObj)
         {
@@ -48,21 +48,21 @@ namespace GamePlay
             // class.
             updateBulletProperty(parameters, "split");
 
-            unitMgr.createUnit(UnitGroup.BOSSBULLET, "MageSplitMiddleBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MageSplitMiddleBullet", parameters);
         }
         void createSplitUpBullet(Dictionary<string, object> bulletObj)
         {
             Dictionary<string, object> parameters = bulletObj.copy();
             updateBulletProperty(parameters, "split");
 
-            unitMgr.createUnit(UnitGroup.BOSSBULLET, "MageSplitUpBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MageSplitUpBullet", parameters);
         }
         void createSplitDownBullet(Dictionary<string, object> bulletObj)
         {
             Dictionary<string, object> parameters = bulletObj.copy();
             updateBulletProperty(parameters, "split");
 
-            unitMgr.createUnit(UnitGroup.BOSSBULLET, "MageSplitDownBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MageSplitDownBullet", parameters);
         }
         void createSplitBullet(Dictionary<string, object> bulletObj)
         {
@@ -70,7 +70,7 @@ namespace GamePlay
             updateBulletProperty(parameters, "split");
 
             // The "split" key creates the stretch bullet class.
-            unitMgr.createUnit(UnitGroup.BOSSBULLET, "MageStretchBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MageStretchBullet", parameters);
         }
     }
 }

@@ -149,7 +149,7 @@ namespace GamePlay
 		{
 			base.prepareCreate();
 
-			maskType = BulletMaskType.All;
+			maskType = BulletMaskType.BgLessEnemy;
 			canResistEnemyBullet = true;
 
 			_animeType = UnitAnimeType.None;
@@ -211,9 +211,9 @@ namespace GamePlay
 		protected override void createExtraParts()
 		{
 			base.createExtraParts();
-			_damageObject.damageType = DamageType.MagicEnemy;
+			_damageObject.damageType = DamageType.Continue;
 			_checkContactSpaceStrings = null;
-			_deleteAnimeType = BulletDeleteAnimeType.Disappear;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 			// Turns the beam vertical; the status is set last because Prepare needs the heads
 			// built in createNode.

@@ -112,7 +112,7 @@ namespace GamePlay
 		{
 			base.prepareCreate();
 
-			maskType = BulletMaskType.All;
+			maskType = BulletMaskType.BgLessEnemy;
 			canResistEnemyBullet = true;
 
 			_animeType = UnitAnimeType.None;
@@ -161,9 +161,9 @@ namespace GamePlay
 		protected override void createExtraParts()
 		{
 			base.createExtraParts();
-			_damageObject.damageType = DamageType.MagicEnemy;
+			_damageObject.damageType = DamageType.Continue;
 			_checkContactSpaceStrings = null;
-			_deleteAnimeType = BulletDeleteAnimeType.Disappear;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 			fixAngle(FC.PI_2);
 			status = MageStretchBulletStatus.Prepare;

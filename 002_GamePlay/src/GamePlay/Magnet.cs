@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CocosSharp;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

@@ -34,7 +34,7 @@ namespace GamePlay
 		{
 			base.prepareCreate();
 
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_77";
 
 			_needUpdateFixture = false;

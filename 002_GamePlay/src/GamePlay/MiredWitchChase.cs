@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 namespace GamePlay {
-	using cc = ConstantConvert;
 	public class MiredWitchChase : PathChase {
 		private bool _needJump = false;
 		public override void initialize(Dictionary<string, object> parameters) {

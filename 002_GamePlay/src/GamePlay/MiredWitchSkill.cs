@@ -71,7 +71,7 @@ namespace GamePlay
                 // Aims along the direction the boss faces, given by the sign of its scale.
                 parameters["targetRadian"] = boss.node.scaleX > 0 ? 0 : FC.PI;
 
-                Unit bulletUnit = boss.unitMgr.createUnit(UnitGroup.BOSSBULLET, bulletKey, parameters);
+                Unit bulletUnit = boss.unitMgr.createUnit(UnitGroup.Bullet, bulletKey, parameters);
                 bullets.Add(bulletUnit as MiredWitchBullet);
             }
             foreach (var item in bullets)

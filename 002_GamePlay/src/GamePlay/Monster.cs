@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using GarrevikEngine;
 using QuavoLin;
-using CronyEngine;
 
 namespace GamePlay
 {
@@ -272,7 +270,7 @@ namespace GamePlay
 		}
 		public override UnitLayer originLayer
 		{
-			get{ return UnitLayer.Layer11; }
+			get{ return UnitLayer.HeroCenter; }
 		}
 
 		public bool checkCanBeAttacked()
@@ -288,19 +286,19 @@ namespace GamePlay
 		public BulletHandleState checkBulletHandle(BulletOption option)
 		{
 			// Order matters: stealth is checked first, so a stealthed monster makes a bullet miss
-			// even when it also has a shield, unless the bullet carries optRemoveStealth.
-			if ((option & BulletOption.optRemoveStealth) ==  0 && stealthCount > 0) { 
-				return BulletHandleState.BulletMiss;
+			// even when it also has a shield, unless the bullet carries IgnoreStealth.
+			if ((option & BulletOption.IgnoreStealth) ==  0 && stealthCount > 0) { 
+				return BulletHandleState.Pass;
 			}
 			// A level 2 shield reflects every bullet; no option bypasses it.
 			if (lv2DefenseCount > 0) {
-				return BulletHandleState.BulletReflect;
+				return BulletHandleState.Block;
 			}
-			// A level 1 shield reflects only bullets without optIgnoreLv1Defense.
-			if ((option & BulletOption.optIgnoreLv1Defense) == 0 && lv1DefenseCount > 0) {
-				return BulletHandleState.BulletReflect;
+			// A level 1 shield reflects only bullets without IgnoreDefense.
+			if ((option & BulletOption.IgnoreDefense) == 0 && lv1DefenseCount > 0) {
+				return BulletHandleState.Block;
 			}
-			return BulletHandleState.BulletAttack;
+			return BulletHandleState.Hit;
 		}
 		public bool checkInsideLeaveBox()
 		{
@@ -866,7 +864,7 @@ namespace GamePlay
 		{
 			base.Awake ();
 			// unit basic
-			sourceGroup = UnitGroup.Enemy;
+			sourceGroup = UnitGroup.Hero;
 			// The field is set directly here, and stageString is filled in by hand to match the
 			// stage setter.
 			_stage = 1;
@@ -939,23 +937,23 @@ namespace GamePlay
 		{
 			base.createExtraParts ();
             // 监听消息 forceStopSkill
-            noticeCenter.Register(HeroWin.HeroWinBeginNotification, this, delegate (NotificationCenter.NotificationMessage msg) {
+            noticeCenter.Register(HeroWin.HeroWinBeginNotification, this, delegate (QuavoLin.NotificationCenter.NotificationMessage msg) {
                 forceStopSkill();
             });
-            noticeCenter.Register(HeroFail.HeroFailBeginNotification, this, delegate (NotificationCenter.NotificationMessage msg) {
+            noticeCenter.Register(HeroFail.HeroFailBeginNotification, this, delegate (QuavoLin.NotificationCenter.NotificationMessage msg) {
                 forceStopSkill();
             });
-            noticeCenter.Register(HeroDefeated.HeroDefeatedBeginNotification, this, delegate (NotificationCenter.NotificationMessage msg) {
+            noticeCenter.Register(HeroDefeated.HeroDefeatedBeginNotification, this, delegate (QuavoLin.NotificationCenter.NotificationMessage msg) {
                 forceStopSkill();
             });
-            noticeCenter.Register(HeroDie.HeroDieBeginNotification, this, delegate (NotificationCenter.NotificationMessage msg) {
+            noticeCenter.Register(HeroDie.HeroDieBeginNotification, this, delegate (QuavoLin.NotificationCenter.NotificationMessage msg) {
                 forceStopSkill();
             });
-            noticeCenter.Register (GamePlayNoticeDefine.MonsterSkillInterruptNotification, this, delegate (NotificationCenter.NotificationMessage msg) {
+            noticeCenter.Register (GamePlayNoticeDefine.MonsterSkillInterruptNotification, this, delegate (QuavoLin.NotificationCenter.NotificationMessage msg) {
                 forceStopSkill();
             });
             // 技能释放按钮按下
-            noticeCenter.Register (PlayerInput.SkillBoxOperationNodeTouchEndNotification, this, delegate(NotificationCenter.NotificationMessage msg) {
+            noticeCenter.Register (PlayerInput.SkillBoxOperationNodeTouchEndNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg) {
 				triggerQualityPrepare ();
 			});
 			loadDisplay ();
@@ -964,7 +962,7 @@ namespace GamePlay
 		public void createNormalFixture()
 		{
 			destroyAllFixtures (true);
-			currentLayer = UnitLayer.Layer17;
+			currentLayer = UnitLayer.Monster;
 			// The box is passed its half extents, so it matches collisionSize in full.
 			PolygonCollider2DShape shape = new PolygonCollider2DShape (data.collisionSize.x * 0.5f, data.collisionSize.y * 0.5f);
             createFixture (shape, Lowercase.Body, gameObject);

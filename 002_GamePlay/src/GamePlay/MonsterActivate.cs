@@ -154,7 +154,7 @@ namespace GamePlay
 		{
 			Monster monster = (Monster)unit;
 			
-			monster.activateStatus = MonsterActivateStatus.Prepare;
+			monster.activateStatus = MonsterActivateStatus.Activiting;
 			
 			monster.status = MonsterStatus.MoveCannotReposition;
 
@@ -162,7 +162,7 @@ namespace GamePlay
 			
 			BattleUI battleUI = (BattleUI)battleNode.baseUI;
 
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.MonsterActivate);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 
 			soundManager.addSound("BossFatal");
 
@@ -188,9 +188,9 @@ namespace GamePlay
 				// one increment.
 				_combineHero.invincibleCount++;
 				
-				monster.updateOption(MonsterOption.Untouchable);
+				monster.updateOption(MonsterOption.optAddIgnoreBullet);
 				
-				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.Combine);
+				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.DisableHeroSkill);
 			}
 
 			// This comes after the setup above because setting status runs the next phase at once,
@@ -313,15 +313,15 @@ namespace GamePlay
 			
 			BattleUI battleUI = (BattleUI)battleNode.baseUI;
 
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.MonsterActivateOver);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 
 			if(_type == SkillEffect.EffectCombiner)
 			{
-				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.Untouch);
+				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.EnableHeroSkill);
 
 				_combineHero.invincibleCount--;
 				
-				monster.updateOption(MonsterOption.Touchable);
+				monster.updateOption(MonsterOption.optRemoveIgnoreBullet);
 				
 				monster.removeLinearVelocity();
 				
@@ -340,9 +340,9 @@ namespace GamePlay
 
 			// On the normal path the monster goes on to chase. Reaching Over any other way forces
 			// a deactivate.
-			if(monster.activateStatus == MonsterActivateStatus.Prepare)
+			if(monster.activateStatus == MonsterActivateStatus.Activiting)
 			{
-				monster.activateStatus = MonsterActivateStatus.Appear;
+				monster.activateStatus = MonsterActivateStatus.Actived;
 				
 				monster.addFixNextFunc("triggerChase", null, false, 0);
 			}

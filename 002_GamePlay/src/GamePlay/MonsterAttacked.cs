@@ -18,7 +18,7 @@ namespace GamePlay
 			_duration = 0.5f;
 
 			Monster monster = this.unit as Monster;
-			monster.updateOption(MonsterOption.Attacked);
+			monster.updateOption(MonsterOption.optAddIgnoreBullet);
 			// This is a counter rather than a flag, so overlapping hits nest, and stop() must
 			// decrement exactly once for each increment.
 			monster.fixtureSensorCount++;
@@ -26,7 +26,7 @@ namespace GamePlay
 		public override void stop()
 		{
 			Monster monster = this.unit as Monster;
-			monster.updateOption(MonsterOption.NoAttacked);
+			monster.updateOption(MonsterOption.optRemoveIgnoreBullet);
 			monster.fixtureSensorCount--;
 			base.stop();
 		}

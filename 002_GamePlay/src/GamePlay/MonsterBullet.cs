@@ -11,39 +11,39 @@ namespace GamePlay {
         protected bool _needDeleteContactFollow;
         public BulletOption option;
         /// <summary>
-        /// Unit maps to the same layer as the default MonsterBullet. Any mask type not listed falls
+        /// None maps to the same layer as the default AttackBullet. Any mask type not listed falls
         /// back to the base class layer.
         /// </summary>
         public override UnitLayer originLayer {
             get {
-                var maskLayer = UnitLayer.MonsterBullet;
+                var maskLayer = UnitLayer.AttackBullet;
                 switch (this.maskType) {
-                    case BulletMaskType.Ground: {
-                        maskLayer = UnitLayer.MonsterGroundBullet;
+                    case BulletMaskType.BgLessHero: {
+                        maskLayer = UnitLayer.AttackBulletIgnoreSpecial;
                         break;
                     }
-                    case BulletMaskType.Air: {
-                        maskLayer = UnitLayer.MonsterAirBullet;
+                    case BulletMaskType.BgLessEnemy: {
+                        maskLayer = UnitLayer.SpecialAttackBullet;
                         break;
                     }
-                    case BulletMaskType.Tower: {
-                        maskLayer = UnitLayer.MonsterTowerBullet;
+                    case BulletMaskType.LessHero: {
+                        maskLayer = UnitLayer.SpecialAttackBulletIgnoreSpecial;
                         break;
                     }
-                    case BulletMaskType.Trap: {
-                        maskLayer = UnitLayer.MonsterTrapBullet;
+                    case BulletMaskType.LessEnemy: {
+                        maskLayer = UnitLayer.SpecialAttackBullet;
                         break;
                     }
-                    case BulletMaskType.MasterZone: {
-                        maskLayer = UnitLayer.AppearBullet;
+                    case BulletMaskType.DisableAllBulletMask: {
+                        maskLayer = UnitLayer.SpecialAttackBulletOnlyBullet;
                         break;
                     }
-                    case BulletMaskType.Petskills: {
-                        maskLayer = UnitLayer.PlayerPetBullet;
+                    case BulletMaskType.Forbid: {
+                        maskLayer = UnitLayer.AttackBulletIgnoreSpecial;
                         break;
                     }
-                    case BulletMaskType.Unit: {
-                        maskLayer = UnitLayer.MonsterBullet;
+                    case BulletMaskType.None: {
+                        maskLayer = UnitLayer.AttackBullet;
                         break;
                     }
                     default:{
@@ -61,9 +61,9 @@ namespace GamePlay {
 
             // Starts as Enemy. prepareCreate replaces this with the source unit's group when there
             // is one.
-            this.sourceGroup = UnitGroup.Enemy;
+            this.sourceGroup = UnitGroup.Hero;
             this._needDeleteContactFollow = true;
-	       this._animeType = UnitAnimeType.PosOnly;
+	       this._animeType = UnitAnimeType.Skeleton;
         }
 
         protected override void prepareCreate() {
@@ -76,7 +76,7 @@ namespace GamePlay {
             // "ignoreStealth" adds to the option flags, so boss shields can react to it in
             // checkContactUnit.
             if (this._config.boolValue<string, object>("ignoreStealth", false)) {
-                this.option |= BulletOption.IgnoreStealthState;
+                this.option |= BulletOption.IgnoreStealth;
             }
         }
 
@@ -94,14 +94,14 @@ namespace GamePlay {
 
                 var bulletHanlde = boss.checkBulletHandle(this.option);
 
-                if (bulletHanlde == BulletHandleState.ResistAttack) {
+                if (bulletHanlde == BulletHandleState.Block) {
                     this.contactResistByUnit(boss);
 
                     this._deleteAnimeType = BulletDeleteAnimeType.Invalid;
 
                     flag = false;
                 }
-                else if (bulletHanlde == BulletHandleState.Ignore) {
+                else if (bulletHanlde == BulletHandleState.Pass) {
                     flag = false;
                 }
             }
@@ -128,7 +128,7 @@ namespace GamePlay {
 
             // Area-type bullets are not deleted here, so they only show the invalid-delete
             // animation.
-            if (this._damageObject.damageType == DamageType.Idol || this._damageObject.damageType == DamageType.Repair) {
+            if (this._damageObject.damageType == DamageType.Continue || this._damageObject.damageType == DamageType.multiple) {
                 this.playInvalidDeleteAnimate();
             }
         }

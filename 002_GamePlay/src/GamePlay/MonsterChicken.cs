@@ -1,4 +1,3 @@
-using Spine.TrackEntryExtension;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -79,7 +78,7 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.Count | SkillBoxOption.Disabled);
+			skillBox.updateSkillBoxOption(SkillBoxOption.HideItem | SkillBoxOption.DisableAttack);
 
 			Monster monster = (Monster)this.unit;
 			monster.status = MonsterStatus.AnimateEffect;
@@ -116,7 +115,7 @@ namespace GamePlay
 			// hands back to the ride.
 			monster.status = MonsterStatus.Combiner;
 			status = MonsterChickenStatus.Over;
-			skillBox.updateSkillBoxOption(SkillBoxOption.Enabled | SkillBoxOption.Full);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack | SkillBoxOption.ShowItem);
 			base.stop();
 		}
 

@@ -71,7 +71,7 @@ namespace GamePlay {
         protected override void createExtraParts() {
             base.createExtraParts();
 
-            this._damageObject.damageType = DamageType.Repair;
+            this._damageObject.damageType = DamageType.multiple;
             this._deleteAnimeType = BulletDeleteAnimeType.None;
             this._checkContactSpaceStrings = null;
 

@@ -102,7 +102,7 @@ namespace GamePlay {
 
             newconfig["spineKey"] = "eft_petskills_2";
 
-            this.unitMgr.createUnit(UnitGroup.Monster, "MonsterChookBombBullet", newconfig);
+            this.unitMgr.createUnit(UnitGroup.Bullet, "MonsterChookBombBullet", newconfig);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace GamePlay {
         protected override void createExtraParts() {
             base.createExtraParts();
 
-            this._damageObject.damageType = DamageType.Repair;
+            this._damageObject.damageType = DamageType.multiple;
             this._deleteAnimeType = BulletDeleteAnimeType.None;
             // Picks one of three impact animations at random for the whole bullet.
             this._triggerDamageAnimeString = "eft_impact_59.impact" + (IntConvert.toWDRandomIndex(3) + 1);

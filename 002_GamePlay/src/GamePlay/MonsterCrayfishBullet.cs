@@ -71,7 +71,7 @@ namespace GamePlay {
                     // the body centre (distance goes through toMP).
                     newConfig["targetVec"] = this.bodyCenter + distance * angle.toV3();
                     newConfig["deleteAnimate"] = "eft_impact_51.impact1";
-                    this.unitMgr.createUnit(UnitGroup.Monster, "MonsterCrayfishCrackBullet", newConfig);
+                    this.unitMgr.createUnit(UnitGroup.Bullet, "MonsterCrayfishCrackBullet", newConfig);
                 }
                 this.soundManager.addSound("MonsterCounterCrayfishBomb");
             }

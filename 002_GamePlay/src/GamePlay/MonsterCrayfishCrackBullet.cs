@@ -23,7 +23,7 @@ namespace GamePlay {
             // Cleared after the base setup, so the space check is always turned off.
             this._checkContactSpaceStrings = null;
 
-            this._damageObject.damageType = DamageType.Repair;
+            this._damageObject.damageType = DamageType.multiple;
             this._triggerDamageAnimeString = this._deleteAnimeString;
         }
 

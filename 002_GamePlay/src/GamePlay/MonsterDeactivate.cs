@@ -152,7 +152,7 @@ namespace GamePlay
 			monster.setBodyPositionByHero();
 			
 			// The monster faces the hero's direction while it stays attached.
-			if(monster.hero.direct == HeroDirect.left)
+			if(monster.hero.direct == HeroDirect.Left)
 			{
 				monster.updateScaleX(-1);
 			}
@@ -181,7 +181,7 @@ namespace GamePlay
 		{
 			Monster monster = (Monster)unit;
 			
-			monster.activateStatus = MonsterActivateStatus.Inactive;
+			monster.activateStatus = MonsterActivateStatus.Deactiviting;
 			
 			monster.status = MonsterStatus.DieCannotReposition;
 			
@@ -197,11 +197,11 @@ namespace GamePlay
 
 				_combineHero.invincibleCount++;
 				
-				monster.updateOption(MonsterOption.Untouchable);
+				monster.updateOption(MonsterOption.optAddIgnoreBullet);
 				
 				BattleUI battleUI = (BattleUI)battleNode.baseUI;
 				
-				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.Combine);
+				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.DisableHeroSkill);
 			}
 			else
 			{
@@ -345,7 +345,7 @@ namespace GamePlay
 			
 			Monster monster = (Monster)unit;
 
-			monster.activateStatus = MonsterActivateStatus.Deactivated;
+			monster.activateStatus = MonsterActivateStatus.NotActivated;
 
 			monster.removeLinearVelocity();
 
@@ -369,11 +369,11 @@ namespace GamePlay
 				
 				_combineHero.invincibleCount--;
 				
-				monster.updateOption(MonsterOption.Touchable);
+				monster.updateOption(MonsterOption.optRemoveIgnoreBullet);
 				
 				BattleUI battleUI = (BattleUI)battleNode.baseUI;
 				
-				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.Untouch);
+				battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.EnableHeroSkill);
 
 				SpaceRuleUpdateObject updateObject = new SpaceRuleUpdateObject();
 

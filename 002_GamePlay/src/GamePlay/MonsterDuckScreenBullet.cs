@@ -4,7 +4,7 @@ namespace GamePlay {
     using Spine;
 
     /// <summary>
-    /// Screen-wide effect that lasts exactly one "petskills1" play and deals Idol-type damage.
+    /// Screen-wide effect that lasts exactly one "petskills1" play and deals Continue-type damage.
     /// </summary>
     public class MonsterDuckScreenBullet : MonsterBullet {
         public MonsterDuckScreenBullet() {
@@ -20,7 +20,7 @@ namespace GamePlay {
             base.prepareCreate();
             this._deleteAnimeType = BulletDeleteAnimeType.None;
 
-            this._damageObject.damageType = DamageType.Idol;
+            this._damageObject.damageType = DamageType.Continue;
             this._checkContactSpaceStrings = null;
 
             // Set in prepareCreate, before createExtraParts uses sa.

@@ -20,7 +20,7 @@ namespace GamePlay {
             base.prepareCreate();
 
             this._deleteAnimeType = BulletDeleteAnimeType.None;
-            this._damageObject.damageType = DamageType.Repair;
+            this._damageObject.damageType = DamageType.multiple;
             this._numberObject.numberType = NumberType.Multistage;
             this._animeSkeletonName = "eft_ammo_143";
             this._triggerDamageAnimeString = FloatConvert.toCCRandomMINUS11(1f) > 0 ? "eft_impact_73.impact1" : "eft_impact_73.impact2";

@@ -40,9 +40,9 @@ namespace GamePlay {
         protected override void prepareCreate() {
             base.prepareCreate();
 
-            this._animeType = UnitAnimeType.PosOnly;
+            this._animeType = UnitAnimeType.Skeleton;
             this._animeSkeletonName = "eft_ammo_89";
-            this._fixAngleType = FixAngleType.Local;
+            this._fixAngleType = FixAngleType.Sprite;
             this._needUpdateFixture = true;
             this._triggerDamageAnimeString = "eft_impact_38.impact1";
         }
@@ -59,7 +59,7 @@ namespace GamePlay {
         protected override void createExtraParts() {
             base.createExtraParts();
 
-            this._damageObject.damageType = DamageType.Repair;
+            this._damageObject.damageType = DamageType.multiple;
             this._checkContactSpaceStrings = null;
             this._numberObject.numberType = NumberType.Multistage;
             this.status = MonsterElectricBulletStatus.Prepare;

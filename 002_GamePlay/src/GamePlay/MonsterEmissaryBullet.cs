@@ -71,12 +71,12 @@ namespace GamePlay{
             base.prepareCreate();
 
             this._deleteAnimeType = BulletDeleteAnimeType.None;
-            this._damageObject.damageType = DamageType.Repair;
+            this._damageObject.damageType = DamageType.multiple;
 
             // Health comes from the config. dependSource ties the bullet's lifetime to its source.
             this._currentLives = this._config.floatValue("health");
 
-            this.maskType = BulletMaskType.Tower;
+            this.maskType = BulletMaskType.LessHero;
             this.dependSource = true;
         }
 

@@ -18,7 +18,7 @@ namespace GamePlay
 			monster.status = MonsterStatus.Die;
 			
 			// The skill box stays in this option for the event and is switched back in stop.
-			skillBox.updateSkillBoxOption(SkillBoxOption.MCTouchAndInvincible);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 
 		public override void stop ()
@@ -27,7 +27,7 @@ namespace GamePlay
 			
 			monster.status = MonsterStatus.Move;
 			
-			skillBox.updateSkillBoxOption(SkillBoxOption.MCNoTouchAndInvincible);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			
 			base.stop ();
 		}

@@ -40,11 +40,11 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.Suicide);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 
 			Monster monster = this.unit as Monster;
 			monster.status = MonsterStatus.Suicide;
-			monster.updateOption(MonsterOption.Suicide);
+			monster.updateOption(MonsterOption.optAddDisappear);
 
 			BattleNode _battleNode = battleNode;
 			// All pending commands are cleared before the deactivate animation starts, so nothing

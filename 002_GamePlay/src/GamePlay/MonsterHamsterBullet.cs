@@ -35,7 +35,7 @@ namespace GamePlay {
         protected override void prepareCreate() {
             base.prepareCreate();
 
-            this._animeType = UnitAnimeType.PosOnly;
+            this._animeType = UnitAnimeType.Skeleton;
             this._animeSkeletonName = "eft_ammo_25";
             this._deleteAnimeString = "eft_impact_108.impact1";
             this._needUpdateFixture = true;

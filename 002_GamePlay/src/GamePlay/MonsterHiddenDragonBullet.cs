@@ -43,7 +43,7 @@ namespace GamePlay {
             base.prepareCreate();
 
             this._needUpdateFixture = true;
-            this._animeType = UnitAnimeType.PosOnly;
+            this._animeType = UnitAnimeType.Skeleton;
             this._animeSkeletonName = "eft_ammo_27";
             this._checkContactSpaceStrings = null;
 

@@ -66,7 +66,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-            _damageObject.damageType = DamageType.Rapid;
+            _damageObject.damageType = DamageType.Single;
             _checkContactSpaceStrings = null;
             _deleteAnimeType = BulletDeleteAnimeType.None;
 

@@ -104,7 +104,7 @@ namespace GamePlay
 
             canResistEnemyBullet = true;
 
-            maskType = BulletMaskType.HeroBullet | BulletMaskType.HeroAddBullet;
+            maskType = BulletMaskType.DisableAllBulletMask | BulletMaskType.DisableAllBulletMask;
 
             _length = DictionaryConvert.floatValue(_config, "length").toMP();
             _angle = DictionaryConvert.floatValue(_config, "angle").toRadian();
@@ -130,7 +130,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-            _damageObject.damageType = DamageType.Rapid;
+            _damageObject.damageType = DamageType.Single;
             _checkContactSpaceStrings = null;
             _deleteAnimeType = BulletDeleteAnimeType.None;
             _numberObject.numberType = NumberType.Multistage;
@@ -149,7 +149,7 @@ namespace GamePlay
             // already marked for deletion, are ignored so each shot counts once.
             if(_status == MonsterHippoSuckBulletStatus.Defense)
             {
-                if(unit.group != UnitGroup.HeroBullet)
+                if(unit.group != UnitGroup.Bullet)
                 {
                     return;
                 }
@@ -164,10 +164,10 @@ namespace GamePlay
 
             // A shot that the base contact handling has just marked for deletion counts as
             // absorbed and plays its suck animation toward this bullet's position.
-            if(_status == MonsterHippoSuckBulletStatus.Defense && unit.group == UnitGroup.HeroBullet && unit.deleteLater)
+            if(_status == MonsterHippoSuckBulletStatus.Defense && unit.group == UnitGroup.Bullet && unit.deleteLater)
             {
                 Bullet fBullet = (Bullet)unit;
-                fBullet.deleteAnimeType = BulletDeleteAnimeType.SuckByBoss;
+                fBullet.deleteAnimeType = BulletDeleteAnimeType.Suck;
                 fBullet.suckPoint = position;
 
                 ++_currentCount;

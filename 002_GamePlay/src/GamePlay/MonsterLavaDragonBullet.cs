@@ -146,7 +146,7 @@ namespace GamePlay
 
             canResistEnemyBullet = true;
 
-            maskType = BulletMaskType.HeroBullet;
+            maskType = BulletMaskType.None;
 
             // Seconds between hits on the same target, defaulting to 1; used as the Each damage
             // frequency.
@@ -157,7 +157,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-            _damageObject.damageType = DamageType.Each;
+            _damageObject.damageType = DamageType.multiple;
             _damageObject.damageFrequency = _damageDelay;
             _checkContactSpaceStrings = null;
             _deleteAnimeType = BulletDeleteAnimeType.None;

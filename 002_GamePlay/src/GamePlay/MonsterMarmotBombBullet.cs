@@ -72,7 +72,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-            _damageObject.damageType = DamageType.Rapid;
+            _damageObject.damageType = DamageType.Single;
             _deleteAnimeType = BulletDeleteAnimeType.None;
             _checkContactSpaceStrings = null;
 

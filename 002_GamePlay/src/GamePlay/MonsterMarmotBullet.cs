@@ -23,7 +23,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-            _damageObject.damageType = DamageType.Rapid;
+            _damageObject.damageType = DamageType.Single;
 			
 			triggerLocus(_config, LocusType.HomingFollow);
 			
@@ -60,7 +60,7 @@ namespace GamePlay
 			fBombData["skillId"] = skillId;
 			fBombData["spineKey"] = "eft_boom_21";
 			// The blast is created in the HeroBullet group with the "eft_boom_21" skeleton.
-			unitMgr.createUnit(UnitGroup.HeroBullet, "MonsterMarmotBombBullet", fBombData);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterMarmotBombBullet", fBombData);
 			
 			soundManager.addSound("MonsterCounterMarmotBomb");
 			

@@ -23,7 +23,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-            _damageObject.damageType = DamageType.Normal;
+            _damageObject.damageType = DamageType.Single;
 			
 			triggerLocus(_config, LocusType.HomingFollow);
 			

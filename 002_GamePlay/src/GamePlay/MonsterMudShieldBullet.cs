@@ -111,11 +111,11 @@ namespace GamePlay
 			base.prepareCreate();
 
             _deleteAnimeType = BulletDeleteAnimeType.None;
-            _damageObject.damageType = DamageType.Rapid;
+            _damageObject.damageType = DamageType.Single;
 			
 			// Health comes from config "health".
 			_currentLives = DictionaryConvert.floatValue(_config, "health");
-            maskType = BulletMaskType.HeroSkillBullet;
+            maskType = BulletMaskType.DisableAllBulletMask;
 
             dependSource = true;
 		}

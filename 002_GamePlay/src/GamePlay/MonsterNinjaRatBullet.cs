@@ -87,7 +87,7 @@ namespace GamePlay
 		{
 			base.prepareCreate();
 
-            _animeType = UnitAnimeType.Spine;
+            _animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_142";
 			
             _triggerDamageAnimeString = "eft_impact_74.impact1";
@@ -99,7 +99,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-            _damageObject.damageType = DamageType.Rapid;
+            _damageObject.damageType = DamageType.Single;
 			
 			status = MonsterNinjaRatBulletStatus.Prepare;
 		}

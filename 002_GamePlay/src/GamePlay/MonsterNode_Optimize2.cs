@@ -1,7 +1,4 @@
 using UnityEngine;
-using TrunkPackaSpace;
-using TrunkAnimateSpace;
-using TrunkMinigameSpace;
 
 namespace GamePlay
 {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TrunkPackaSpace;
-using TrunkAnimateSpace;
-using TrunkMinigameSpace;
 
 namespace GamePlay
 {

@@ -24,7 +24,7 @@ namespace GamePlay
             base.prepareCreate();
 
 			_deleteAnimeType = BulletDeleteAnimeType.None;
-			_damageObject.damageType = DamageType.Rapid;
+			_damageObject.damageType = DamageType.Single;
 			
             _checkContactSpaceStrings = null;
 

@@ -113,12 +113,12 @@ namespace GamePlay
 			base.prepareCreate();
 
             _deleteAnimeType = BulletDeleteAnimeType.None;
-            _damageObject.damageType = DamageType.Rapid;
+            _damageObject.damageType = DamageType.Single;
 			
             _triggerDamageAnimeString = "eft_impact_83.impact1";
 			
 			_currentLives = DictionaryConvert.floatValue(_config, "health");
-            maskType = BulletMaskType.HeroSkillBullet;
+            maskType = BulletMaskType.DisableAllBulletMask;
 
             dependSource = true;
 		}

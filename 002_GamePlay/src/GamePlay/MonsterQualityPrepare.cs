@@ -73,7 +73,7 @@ namespace GamePlay
                     {
                         if(followAttackSkillData.combinerSkill)
                         {
-                            this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableCombineTrigger);
+                            this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
                         }
                         else if (!followAttackSkillData.propSkill)
                         {
@@ -178,7 +178,7 @@ namespace GamePlay
                     {
                         if (prepareSkillData.combinerSkill)
                         {
-                            this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableCombineTrigger);
+                            this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
                         }
                         else if (!prepareSkillData.propSkill)
                         {

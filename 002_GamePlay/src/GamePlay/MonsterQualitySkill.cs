@@ -50,7 +50,7 @@ namespace GamePlay
                     {
                         if(followAttackSkillData.combinerSkill)
                         {
-                            this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableCombineTrigger);
+                            this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
                         }
                         else if (!followAttackSkillData.propSkill)
                         {
@@ -66,7 +66,7 @@ namespace GamePlay
                     {
                         if(followAttackSkillData.combinerSkill)
                         {
-                            this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableCombineTrigger);
+                            this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
                         }
                         else if (!followAttackSkillData.propSkill)
                         {
@@ -100,7 +100,7 @@ namespace GamePlay
 
             this.disableAttack = true;
 
-            this.skillBox.updateSkillBoxOption(SkillBoxOption.DisablePrepareTrigger);
+            this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableHeroSkill);
             
         }
 
@@ -122,7 +122,7 @@ namespace GamePlay
                 proxiedMonster.status = MonsterStatus.Counter;
             }
 
-            this.skillBox.updateSkillBoxOption(SkillBoxOption.EnablePrepareTrigger);
+            this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableHeroSkill);
 
             base.stop();
         }

@@ -53,15 +53,15 @@ namespace GamePlay {
 			base.prepareCreate();
 
 			_needUpdateFixture = true;
-			_damageObject.damageType = DamageType.TrueThrough;
+			_damageObject.damageType = DamageType.multiple;
 			// Cleared so contacts are not limited to particular spaces.
 			_checkContactSpaceStrings = null;
 
-			_animeType = UnitAnimeType.Spine;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_152";
-			_deleteAnimeType = BulletDeleteAnimeType.NoneAnime;
+			_deleteAnimeType = BulletDeleteAnimeType.None;
 
-			maskType = BulletMaskType.HeroTrack;
+			maskType = BulletMaskType.LessEnemy;
 			canResistEnemyBullet = true;
 		}
 
@@ -97,11 +97,11 @@ namespace GamePlay {
 		override public void triggerTargetDamageByContact(Unit unit, Contact contact) {
 			base.triggerTargetDamageByContact(unit, contact);
 
-			if (unit.group == UnitGroup.Magic && unit.deleteLater) {
+			if (unit.group == UnitGroup.Bullet && unit.deleteLater) {
 				Dictionary<string, object> config = new Dictionary<string, object>();
 				config["gold"] = 1;
 				config["point"] = unit.position;
-				baseNode.unitMgr.prepareCreateUnit(UnitGroup.Prop, "GiftBox", config, 0, -1);
+				baseNode.unitMgr.prepareCreateUnit(UnitGroup.Resource, "GiftBox", config, 0, -1);
 			}
 		}
 

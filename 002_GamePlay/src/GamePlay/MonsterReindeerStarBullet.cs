@@ -19,13 +19,13 @@ namespace GamePlay {
 			base.prepareCreate();
 
 			_needUpdateFixture = true;
-			_animeType = UnitAnimeType.Spine;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_152";
             _deleteAnimeString = "eft_ammo_152.ammo4";
 
-			_damageObject.damageType = DamageType.Ignore;
+			_damageObject.damageType = DamageType.Continue;
 			
-			maskType = BulletMaskType.HeroTrack;
+			maskType = BulletMaskType.LessEnemy;
 			canResistEnemyBullet = true;
 		}
 
@@ -73,7 +73,7 @@ namespace GamePlay {
 
 		override public bool checkContactUnit(Unit unit) {
 			bool result = base.checkContactUnit(unit);
-			if (result && unit.group == UnitGroup.Enemy) {
+			if (result && unit.group == UnitGroup.Boss) {
 				contactEnemy = true;
 			}
 
@@ -88,7 +88,7 @@ namespace GamePlay {
 				return;
 			}
 
-			if (unit.group == UnitGroup.Enemy) {
+			if (unit.group == UnitGroup.Boss) {
                 contactEnemy = true;
 				deleteLater = true;
 			}
@@ -102,7 +102,7 @@ namespace GamePlay {
 			if (contactEnemy) {
 				Dictionary<string, object> config = DictionaryConvert.copy(_config);
 				config["point"] = position;
-				unitMgr.createUnit(UnitGroup.Magic, "MonsterReindeerAreaBullet", config);
+				unitMgr.createUnit(UnitGroup.Bullet, "MonsterReindeerAreaBullet", config);
 			}
 
 			base.presolveDelete();
@@ -113,14 +113,14 @@ namespace GamePlay {
 
 			// A Magic unit already marked for deletion by this contact drops a one-gold GiftBox
 			// where it was.
-			if (unit.group == UnitGroup.Magic && unit.deleteLater) {
+			if (unit.group == UnitGroup.Bullet && unit.deleteLater) {
 				Dictionary<string, object> config = new Dictionary<string, object>();
 				config["gold"] = 1;
 				config["point"] = unit.position;
-				baseNode.unitMgr.prepareCreateUnit(UnitGroup.Prop, "GiftBox", config, 0, -1);
+				baseNode.unitMgr.prepareCreateUnit(UnitGroup.Resource, "GiftBox", config, 0, -1);
 			}
 
-			if (unit.group == UnitGroup.Enemy) {
+			if (unit.group == UnitGroup.Boss) {
 				deleteLater = true;
 			}
 		}

@@ -74,7 +74,7 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.Idle | SkillBoxOption.SenseBuff);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack | SkillBoxOption.DisableItem);
 			status = MonsterSkill100Status.Prepare;
 
 
@@ -90,7 +90,7 @@ namespace GamePlay
 			// a sound that has already been dropped.
 			status = MonsterSkill100Status.Over;
 
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.NoIdle | SkillBoxOption.NoSenseBuff);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack | SkillBoxOption.EnableItem);
 			base.stop();
 		}
 
@@ -132,7 +132,7 @@ namespace GamePlay
 			config["track"] = "ammo1";
 			config["loop"] = true;
 			config["bone"] = _point;
-			this._bullet = monster.unitMgr.createUnit(UnitGroup.monster, "DeathGodRotateBullet", config);
+			this._bullet = monster.unitMgr.createUnit(UnitGroup.Bullet, "DeathGodRotateBullet", config);
 		}
     }
 }

@@ -103,7 +103,7 @@ namespace GamePlay
 			config["skillId"] = skillId;
 			config["spineKey"] = "Monster2086";
 			config["track"] = "heromode_skill4";
-			this._bullet = unitMgr.createUnit(UnitGroup.monster, "HuskyShadowBullet", config) as Bullet;
+			this._bullet = unitMgr.createUnit(UnitGroup.Bullet, "HuskyShadowBullet", config) as Bullet;
 		}
     }
 }

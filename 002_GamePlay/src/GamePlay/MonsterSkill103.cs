@@ -65,12 +65,12 @@ namespace GamePlay
 		{
 			base.startWithUnit(unit);
             status = MonsterSkill103Status.Prepare;
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.Idle | SkillBoxOption.SenseBuff);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack | SkillBoxOption.DisableItem);
 		}
 		public override void stop()
 		{
 			status = MonsterSkill103Status.Over;
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.NoIdle | SkillBoxOption.NoSenseBuff);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack | SkillBoxOption.EnableItem);
 			base.stop();
 		}
 
@@ -103,7 +103,7 @@ namespace GamePlay
 			config["sourceUnit"] = this.unit;
 			config["skillId"] = skillId;
 
-			unitMgr.createUnit(UnitGroup.monster, "BearWhiteRoarBullet", config);
+			unitMgr.createUnit(UnitGroup.Bullet, "BearWhiteRoarBullet", config);
 		}
     }
 }

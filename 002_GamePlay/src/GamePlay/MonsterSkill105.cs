@@ -134,11 +134,11 @@ namespace GamePlay
 				_disableMonsterSkill = value;
 				if (_disableMonsterSkill)
 				{
-					skillBox.updateSkillBoxOption(SkillBoxOption.CRV);
+					skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 				}
 				else
 				{
-					skillBox.updateSkillBoxOption(SkillBoxOption.CRVI);
+					skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 				}
 			}
 		}
@@ -153,7 +153,7 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.III);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack);
 			noticeCenter.Register(Combiner.ItemBoxDisabledTouchNotification, this, delegate(NotificationMessage msg)
 			{
 				itemBoxDisabledTouch(msg);
@@ -166,7 +166,7 @@ namespace GamePlay
 			// Over has to be entered before unregistering and base.stop, because it still uses the
 			// unit and the effect.
 			status = MonsterSkill105Status.Over;
-			skillBox.updateSkillBoxOption(SkillBoxOption.II);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack);
 			noticeCenter.RemoveRegister(Combiner.ItemBoxDisabledTouchNotification, this, null);
 			base.stop();
 		}
@@ -218,7 +218,7 @@ namespace GamePlay
 			dictionary["loop"] = false;
 			dictionary["skeletonNode"] = skeletonAnimation;
 			dictionary["bone"] = text;
-			monster.unitMgr.createUnit(UnitGroup.BULLET, "MonsterCockWarriorBladeBullet", dictionary, -1);
+			monster.unitMgr.createUnit(UnitGroup.Bullet, "MonsterCockWarriorBladeBullet", dictionary, -1);
 		}
 		
 		private void itemBoxDisabledTouch(NotificationMessage msg)

@@ -57,12 +57,12 @@ namespace GamePlay
 		{
 			base.startWithUnit(unit);
 			status = MonsterSkill106Status.Prepare;
-			skillBox.updateSkillBoxOption(SkillBoxOption.CRV);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 		
 		public override void stop()
 		{
-			skillBox.updateSkillBoxOption(SkillBoxOption.CRVI);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			status = MonsterSkill106Status.Over;
 			base.stop();
 		}
@@ -101,7 +101,7 @@ namespace GamePlay
 			dictionary["sourceUnit"] = unit;
 			dictionary["skillId"] = skillId;
 			dictionary["spineKey"] = "eft_ammo_129";
-			unitMgr.createUnit(UnitGroup.BULLET, "MonsterEmissaryBullet", dictionary, -1);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterEmissaryBullet", dictionary, -1);
 		}
 	}
 }

@@ -61,7 +61,7 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.CRV);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 			status = MonsterSkill107Status.Prepare;
 		}
 		
@@ -102,7 +102,7 @@ namespace GamePlay
 		
 		public override void stop()
 		{
-			skillBox.updateSkillBoxOption(SkillBoxOption.CRVI);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			// stop runs playOverAction only when Over was not reached, so the counters are never
 			// restored twice.
 			if (status != MonsterSkill107Status.Over)
@@ -114,7 +114,7 @@ namespace GamePlay
 		
 		private void playPrepareAction()
 		{
-			_damageObject.damageType = DamageType.ONLY_HURT_HERO;
+			_damageObject.damageType = DamageType.Continue;
 			_damageObject.triggerDamageWhenContact = false;
 			VaryMonster varyMonster = (VaryMonster)(object)unit;
 			varyMonster.colorIndex = VaryColorIndex.Red;
@@ -181,13 +181,13 @@ namespace GamePlay
 			dictionary["spineKey"] = "eft_boom_18";
 			dictionary["birdSpineKey"] = monster.spineKey;
 			dictionary["birdTrack"] = "petmode_atk2";
-			bullet = unitMgr.createUnit(UnitGroup.BULLET, "PomponBombBullet", dictionary, -1) as Bullet;
+			bullet = unitMgr.createUnit(UnitGroup.Bullet, "PomponBombBullet", dictionary, -1) as Bullet;
 		}
 		
 		public override bool checkContactUnit(Unit unit)
 		{
 			// The hero is excluded, so only contact with other units can cut the dash short.
-			if (unit.group == UnitGroup.HERO)
+			if (unit.group == UnitGroup.Hero)
 			{
 				return false;
 			}

@@ -70,7 +70,7 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.CRV | SkillBoxOption.III);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem | SkillBoxOption.DisableAttack);
 			status = MonsterSkill108Status.Prepare;
 		}
 		
@@ -106,7 +106,7 @@ namespace GamePlay
 		
 		public override void stop()
 		{
-			skillBox.updateSkillBoxOption(SkillBoxOption.CRVI | SkillBoxOption.II);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem | SkillBoxOption.EnableAttack);
 			base.stop();
 		}
 		
@@ -139,7 +139,7 @@ namespace GamePlay
 			dictionary["targetRadian"] = FloatConvert.toRadian(getCurrentAngle(bulletObj));
 			dictionary["needUpdateFixture"] = true;
 			dictionary["deleteAnimate"] = ((FloatConvert.toCCRandomMINUS11(1f) <= 0f) ? "eft_impact_80.impact2" : "eft_impact_80.impact1");
-			unitMgr.createUnit(UnitGroup.BULLET, "MonsterSLineBullet", dictionary, -1);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", dictionary, -1);
 		}
 		
 		private float getCurrentAngle(Dictionary<string, object> bulletObj)

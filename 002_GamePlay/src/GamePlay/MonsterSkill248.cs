@@ -1,14 +1,7 @@
 using System.Collections.Generic;
-using ObjectConvert = global::ObjectConvert;
-using DictionaryConvert = global::DictionaryConvert;
-using FloatConvert = global::FloatConvert;
 using Mathf = UnityEngine.Mathf;
 using Vector3 = UnityEngine.Vector3;
 using Rect = UnityEngine.Rect;
-using BulletDeleteAnimeType = global::BulletDeleteAnimeType;
-using UnitGroup = global::UnitGroup;
-using MonsterTrack = global::MonsterTrack;
-using DataUtils = global::DataUtils;
 
 namespace GamePlay
 {
@@ -110,9 +103,9 @@ namespace GamePlay
 			dictionary["loop"] = true;
 			dictionary["collisionBox"] = DataUtils.bulletNormalCollisionBox1;
 			dictionary["deleteAnimate"] = this.deleteAnimationName();
-			dictionary["deleteAnimeType"] = BulletDeleteAnimeType.Rotate;
+			dictionary["deleteAnimeType"] = BulletDeleteAnimeType.Valid;
 			dictionary["targetRadian"] = FloatConvert.toRadian(angle);
-			base.unitMgr.createUnit(UnitGroup.EnemyNet, "MonsterSLineBullet", dictionary, -1);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", dictionary, -1);
 			this.soundManager.addSound("MonsterCounterFish");
 		}
 

@@ -1,4 +1,3 @@
-using Spine.TrackEntryExtension;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -121,7 +120,7 @@ namespace GamePlay
 			bulletConfig["collisionBox"] = DataUtils.bulletNormalCollisionBox;
 			// Fires to the right when facing right, otherwise to the left at an angle of π.
 			bulletConfig["targetRadian"] = unit.node.scaleX > 0 ? 0 : FC.PI;
-			unitMgr.createUnit(UnitGroup.enemyBullet, "MonsterSLineBullet", bulletConfig);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", bulletConfig);
 		}
 	}
 }

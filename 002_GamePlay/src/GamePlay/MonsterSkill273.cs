@@ -52,7 +52,7 @@ namespace GamePlay
                         _bullet = null;
                     }
 
-                    if (monster.status == MonsterStatus.NORMAL)
+                    if (monster.status == MonsterStatus.Normal)
                     {
                         if (attackBox.enable)
                         {
@@ -140,7 +140,7 @@ namespace GamePlay
             param["track"] = "ammo1";
             param["loop"] = true;
             param["bone"] = bone;
-            _bullet = monster.unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "DeathGodAreaBullet", param);
+            _bullet = monster.unitMgr.createUnit(UnitGroup.Bullet, "DeathGodAreaBullet", param);
             soundManager.addSound(new SoundInfo("MonsterCounterThanatos", 0.9f));
         }
 

@@ -57,7 +57,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill274Status.AttackOver)
                 {
-                    if (monster.status == MonsterStatus.NORMAL)
+                    if (monster.status == MonsterStatus.Normal)
                     {
                         if (attackBox.enable)
                         {
@@ -147,7 +147,7 @@ namespace GamePlay
                 param["number"] = numberConfig;
             // Aim along the facing: right when scaleX is positive, otherwise pi radians.
             param["targetRadian"] = unit.node.scaleX > 0 ? 0 : FC.PI;
-            unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "BearWhiteBullet", param);
+            unitMgr.createUnit(UnitGroup.Bullet, "BearWhiteBullet", param);
         }
     }
 }

@@ -1,8 +1,5 @@
 using Hashtable = System.Collections.Hashtable;
-using UnitGroup = global::UnitGroup;
-using MonsterTrack = global::MonsterTrack;
 using Vector3 = UnityEngine.Vector3;
-using DictionaryConvert = global::DictionaryConvert;
 using Dictionary = System.Collections.Generic.Dictionary<string, object>;
 
 namespace GamePlay
@@ -51,7 +48,7 @@ namespace GamePlay
 			dictionary["sourceUnit"] = this.unit;
 			dictionary["skillId"] = this.skillId;
 			dictionary["loop"] = true;
-			base.unitMgr.createUnit(UnitGroup.EnemyNet, "MonsterRayBullet", dictionary, -1);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterRayBullet", dictionary, -1);
 		}
 	}
 }

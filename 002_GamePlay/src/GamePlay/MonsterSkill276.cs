@@ -1,13 +1,7 @@
 using Hashtable = System.Collections.Hashtable;
-using UnitGroup = global::UnitGroup;
-using MonsterTrack = global::MonsterTrack;
 using Vector3 = UnityEngine.Vector3;
 using Rect = UnityEngine.Rect;
 using Mathf = UnityEngine.Mathf;
-using DictionaryConvert = global::DictionaryConvert;
-using FloatConvert = global::FloatConvert;
-using FC = global::FC;
-using DataUtils = global::DataUtils;
 using Dictionary = System.Collections.Generic.Dictionary<string, object>;
 
 namespace GamePlay
@@ -82,7 +76,7 @@ namespace GamePlay
 			dictionary["vertex"] = new Vector3(x, y);
 			// The landing point keeps the start height, so the arc is symmetric about the vertex.
 			dictionary["targetVec"] = new Vector3(vector2.x + num * num2, vector2.y);
-			base.unitMgr.createUnit(UnitGroup.EnemyNet, "MonsterParabolaBullet", dictionary, -1);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterParabolaBullet", dictionary, -1);
 		}
 
 		public override void createOtherBullet(Dictionary bulletObj, string key)

@@ -1,25 +1,11 @@
 using Hashtable = System.Collections.Hashtable;
 using Array = System.Array;
-using UnitGroup = global::UnitGroup;
-using MonsterTrack = global::MonsterTrack;
 using Vector3 = UnityEngine.Vector3;
 using Vector2 = UnityEngine.Vector2;
 using Rect = UnityEngine.Rect;
 using Mathf = UnityEngine.Mathf;
-using ObjectConvert = global::ObjectConvert;
-using IntConvert = global::IntConvert;
-using FloatConvert = global::FloatConvert;
-using Vector3Convert = global::Vector3Convert;
-using DictionaryConvert = global::DictionaryConvert;
-using FixAngleType = global::FixAngleType;
-using FC = global::FC;
-using ShowTag = global::ShowTag;
-using DataUtils = global::DataUtils;
-using CommonDefine = global::CommonDefine;
-using Lowercase = global::Lowercase;
 using Int = global::IntConvert;
 using Float = global::FloatConvert;
-using DamageType = global::DamageType;
 using Dictionary = System.Collections.Generic.Dictionary<string, object>;
 using DG.Tweening;
 using Spine.Unity;
@@ -122,7 +108,7 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			this._damageObject.damageType = DamageType.Contact;
+			this._damageObject.damageType = DamageType.Continue;
 			this._numberObject.numberType = NumberType.Multistage;
 			// Starts in None so the Stay setup does not run until the effect phase begins.
 			this.status = MonsterSkill277Status.None;
@@ -153,9 +139,9 @@ namespace GamePlay
 			monster.increaseContactSpace();
 			monster.hero.presolveMonsterContactBossCount++;
 			monster.node.rotation = 0f;
-			monster.fixAngleType = FixAngleType.Fixed;
+			monster.fixAngleType = FixAngleType.Sprite;
 			this.faceHeroDirect = false;
-			// Must come after fixAngleType is set to Fixed, because the Stay setter fixes the body
+			// Must come after fixAngleType is set to Sprite, because the Stay setter fixes the body
 			// angle straight away.
 			this.status = MonsterSkill277Status.Stay;
 			Tween tween = monster.node.rotateTo(monster.node.rotation, 0.5f);
@@ -168,7 +154,7 @@ namespace GamePlay
 			this.unit.removeLinearVelocity();
 			Monster monster = (Monster)this.unit;
 			monster.node.rotation = 0f;
-			monster.currentLayer = UnitLayer.EnemyBase;
+			monster.currentLayer = UnitLayer.Monster;
 			this._skillDelay = monster.setTrack(MonsterTrack.PetSkill5);
 			this._currentSkillDelay = 0f;
 		}
@@ -261,17 +247,17 @@ namespace GamePlay
 			for (int i = 0; i < currentEnemys.Count; i++)
 			{
 				Unit unit2 = currentEnemys[i];
-				// Only enemies on the hero's facing side are kept: left of the hero for Positive,
-				// right for Reverse. If none remain, the monster heads directly away from the
+				// Only enemies on the hero's facing side are kept: left of the hero for Left,
+				// right for Right. If none remain, the monster heads directly away from the
 				// hero.
-				if (hero.direct == HeroDirect.Positive)
+				if (hero.direct == HeroDirect.Left)
 				{
 					if (unit2.damageCenter.x > hero.damageCenter.x)
 					{
 						continue;
 					}
 				}
-				if (hero.direct == HeroDirect.Reverse)
+				if (hero.direct == HeroDirect.Right)
 				{
 					if (unit2.damageCenter.x < hero.damageCenter.x)
 					{

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using UnitGroup = global::UnitGroup;
-using MonsterTrack = global::MonsterTrack;
 using Vector3 = UnityEngine.Vector3;
 using Object = System.Object;
-using DictionaryConvert = global::DictionaryConvert;
 
 namespace GamePlay
 {
@@ -33,7 +30,7 @@ namespace GamePlay
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			List<Unit> units = this.unit.baseNode.unitMgr.getUnits(UnitGroup.Enemy);
+			List<Unit> units = this.unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
 			foreach (Unit current in units)
 			{
 				// Resets the damage counter that electric bullets keep on every current enemy.
@@ -114,7 +111,7 @@ namespace GamePlay
 			dictionary["point"] = vector;
 			dictionary["sourceUnit"] = this.unit;
 			dictionary["skillId"] = this.skillId;
-			base.unitMgr.createUnit(UnitGroup.EnemyNet, "MonsterElectricBullet", dictionary, -1);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterElectricBullet", dictionary, -1);
 			this.soundManager.addSound("MonsterCounterRedTailShoot");
 		}
 	}

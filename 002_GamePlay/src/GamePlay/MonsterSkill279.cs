@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using Hashtable = System.Collections.Hashtable;
-using UnitGroup = global::UnitGroup;
-using MonsterTrack = global::MonsterTrack;
 using Vector3 = UnityEngine.Vector3;
-using DictionaryConvert = global::DictionaryConvert;
-using FixAngleType = global::FixAngleType;
-using SkillBoxOption = global::SkillBoxOption;
-using FC = global::FC;
 
 namespace GamePlay
 {
@@ -36,12 +30,12 @@ namespace GamePlay
 			base.startWithUnit(unit);
 			// Switches to the travel skill box for this skill's lifetime, and stop restores the
 			// normal box.
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.TravelllBox);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 
 		public override void stop()
 		{
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.NormalBox);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			base.stop();
 		}
 
@@ -111,7 +105,7 @@ namespace GamePlay
 			// Throws left, at PI, when scaleX is zero or negative, and right otherwise.
 			dictionary["targetRadian"] = ((monster.node.scaleX <= 0f) ? FC.PI : 0f);
 			dictionary["bulletIndex"] = this._numberObject.numberIndex;
-			base.unitMgr.createUnit(UnitGroup.EnemyNet, "MonsterSpearBullet", dictionary, -1);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSpearBullet", dictionary, -1);
 			this.soundManager.addSound("MonsterCounterToadKnight");
 		}
 
@@ -129,7 +123,7 @@ namespace GamePlay
 			dictionary["skillId"] = this.skillId;
 			dictionary["targetRadian"] = ((monster.node.scaleX <= 0f) ? FC.PI : 0f);
 			dictionary["bulletIndex"] = this._numberObject.numberIndex;
-			base.unitMgr.createUnit(UnitGroup.EnemyNet, "MonsterSpearBullet", dictionary, -1);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSpearBullet", dictionary, -1);
 			this.soundManager.addSound("MonsterCounterToadKnight");
 		}
 	}

@@ -20,7 +20,7 @@ namespace GamePlay
 
 		public void start(string track)
 		{
-			TrackEntry entry = this.setAnimationForTrack(0, track, false);
+			Spine.TrackEntry entry = this.setAnimationForTrack(0, track, false);
 			_delay = entry.Animation.Duration;
 		}
 
@@ -126,7 +126,7 @@ namespace GamePlay
 		{
 			base.startWithUnit(unit);
 			this.loadResourceData();
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.AllResource);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 
 		/// <summary>
@@ -213,7 +213,7 @@ namespace GamePlay
 				node.removeFromParent();
 			}
 			_nodes.Clear();
-			this.skillBox.updateSkillBoxOption(SkillBoxOption.NoneResource);
+			this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			base.stop();
 		}
 
@@ -336,7 +336,7 @@ namespace GamePlay
 			// another take different paths.
 			goldObj["locus"] = (_locusIndex % 6) + 1;
 			goldObj["point"] = this.targetUnit.position;
-			this.unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.EnergyProp, "PigKingGoldCoin", goldObj);
+			this.unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Resource, "PigKingGoldCoin", goldObj);
 			this.targetUnit.triggerSkillEffectDisplay("ratContact4");
 			_locusIndex++;
 		}

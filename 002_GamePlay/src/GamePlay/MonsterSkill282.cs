@@ -37,7 +37,7 @@ namespace GamePlay {
 		
 		public override void startWithUnit(Unit unit) {
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.SkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 		
 		private Vector3 _targetVec;
@@ -163,7 +163,7 @@ namespace GamePlay {
 				bullet.deleteLater = true;
 				bullet = null;
 			}
-			skillBox.updateSkillBoxOption(SkillBoxOption.StopSkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			base.stop();
 		}
 		
@@ -239,7 +239,7 @@ namespace GamePlay {
 			parameters["loop"] = false;
 			// The reference is kept so AttackPrepare can end the suck through triggerOver, and
 			// stop or Over can delete it.
-			bullet = unitMgr.createUnit(UnitGroup.Skill, "MonsterHippoSuckBullet", parameters);
+			bullet = unitMgr.createUnit(UnitGroup.Bullet, "MonsterHippoSuckBullet", parameters);
 		}
 		
 		private void playMonsterAttackPrepareAction() {
@@ -266,7 +266,7 @@ namespace GamePlay {
 			parameters["spineKey"] = "eft_petskills_18";
 			parameters["track"] = "petskills1";
 			parameters["loop"] = false;
-			unitMgr.createUnit(UnitGroup.Skill, "MonsterHippoSprayBullet", parameters);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterHippoSprayBullet", parameters);
 		}
 		
 		private void playMonsterFollowMoveAction() {

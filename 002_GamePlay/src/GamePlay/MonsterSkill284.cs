@@ -70,17 +70,17 @@ namespace GamePlay {
 	            }
 	            _disableMonsterBox = value;
 	            if(_disableMonsterBox) {
-	                skillBox.updateSkillBoxOption(SkillBoxOption.BoxCollision);
+	                skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 	            }else{
-	                skillBox.updateSkillBoxOption(SkillBoxOption.MonsterBoxCollision);
+	                skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 	            }
 	        }
 	    }
 
         private int _enableMonsterBoxCount;
 	    /// <summary>
-	    /// Counts live bullets. A positive count enables monster collision, and zero falls back to
-	    /// the plain box collision.
+	    /// Counts live bullets. A positive count enables the monster skill box, and zero disables
+	    /// it.
 	    /// </summary>
 	    private int enableMonsterBoxCount {
 	        get {

@@ -36,12 +36,12 @@ namespace GamePlay {
 
         public override void startWithUnit(Unit unit) {
             base.startWithUnit(unit);
-            // Uses plain box collision for the whole skill and restores monster collision on stop.
-            skillBox.updateSkillBoxOption(SkillBoxOption.BoxCollision);
+            // Disables the monster skill box for the whole skill and enables it again on stop.
+            skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
         }
 
         public override void stop() {
-            skillBox.updateSkillBoxOption(SkillBoxOption.MonsterBoxCollision);
+            skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
             base.stop();
         }
 

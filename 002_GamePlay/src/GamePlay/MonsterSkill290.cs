@@ -42,11 +42,11 @@ namespace GamePlay {
 		
 		public override void startWithUnit(Unit unit) {
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.SkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 
 		public override void stop() {
-			skillBox.updateSkillBoxOption(SkillBoxOption.StopSkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			if (bullet != null) {
 				bullet.deleteLater = true;
 				bullet = null;
@@ -120,7 +120,7 @@ namespace GamePlay {
 			parameters["sourceUnit"] = unit;
 			parameters["skillId"] = skillId;
 			parameters["spineKey"] = "eft_petskills_19";
-			bullet = unitMgr.createUnit(UnitGroup.Skill, "MonsterLavaDragonBullet", parameters) as Bullet;
+			bullet = unitMgr.createUnit(UnitGroup.Bullet, "MonsterLavaDragonBullet", parameters) as Bullet;
 		}
 	}
 }

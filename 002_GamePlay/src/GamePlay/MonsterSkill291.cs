@@ -47,7 +47,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill291Status.AttackOver)
                 {
-                    if (monster.status == MonsterStatus.NORMAL)
+                    if (monster.status == MonsterStatus.Normal)
                     {
                         if (!attackBox.enable)
                         {
@@ -149,7 +149,7 @@ namespace GamePlay
             param["targetRadian"] = FloatConvert.toRadian(angle);
             // Picks one of three impact animations at random.
             param["deleteAnimate"] = "eft_impact_59.impact" + (IntConvert.toWDRandomIndex(3)+1);
-            unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "MonsterCockWarriorBullet", param);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterCockWarriorBullet", param);
         }
     }
 }

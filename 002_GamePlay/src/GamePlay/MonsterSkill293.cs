@@ -68,7 +68,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill293Status.AttackOver)
                 {
-                    if (monster.status == MonsterStatus.NORMAL)
+                    if (monster.status == MonsterStatus.Normal)
                     {
                         if (attackBox.enable)
                         {
@@ -195,7 +195,7 @@ namespace GamePlay
             param["targetRadian"] = unit.node.scaleX > 0 ? 0 : FC.PI;
             param["deleteAnimate"] = FloatConvert.toCCRandomMINUS11(1) > 0 ? "eft_impact_62.impact1" : "eft_impact_62.impact2";
             param["needUpdateFixture"] = true;
-            unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "MonsterSLineBullet", param);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", param);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace GamePlay
         {
             // Removes the looping effect if the skill is stopped early as well as on normal
             // finish.
-            _effectSa.removeFromParent(ref _effectSa);
+            INodeChild.removeFromParent(ref _effectSa);
             base.stop();
         }
 
@@ -68,7 +68,7 @@ namespace GamePlay
 
         protected override void playOverAction()
         {
-            _effectSa.removeFromParent(ref _effectSa);
+            INodeChild.removeFromParent(ref _effectSa);
             base.playOverAction();
         }
 
@@ -117,7 +117,7 @@ namespace GamePlay
             bulletObj["needUpdateFixture"] = true;
             bulletObj["targetRadian"] = _currentAngle.toRadian();
             
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterSLineBullet", bulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", bulletObj);
         }
     }
 }

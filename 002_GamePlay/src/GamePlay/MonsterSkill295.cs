@@ -34,11 +34,11 @@ namespace GamePlay {
 		
 		public override void startWithUnit(Unit unit) {
 			base.startWithUnit(unit);
-			skillBox.updateSkillBoxOption(SkillBoxOption.SkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 
 		public override void stop() {
-			skillBox.updateSkillBoxOption(SkillBoxOption.StopSkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			base.stop();
 		}
 		
@@ -94,7 +94,7 @@ namespace GamePlay {
 			parameters["skillId"] = skillId;
 			parameters["spineKey"] = monster.spineKey;
 			parameters["track"] = "petmode_atk1_2";
-			unitMgr.createUnit(UnitGroup.Skill, "MonsterReindeerBullet", parameters);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterReindeerBullet", parameters);
 		}
 	}
 }

@@ -121,7 +121,7 @@ namespace GamePlay
             bulletObj["loop"] = true;
             bulletObj["deleteAnimate"] = "eft_impact_61.impact1";
             
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterMilkCowBullet", bulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterMilkCowBullet", bulletObj);
             
             _currentCount++;
         }

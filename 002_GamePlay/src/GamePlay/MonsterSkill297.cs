@@ -179,7 +179,7 @@ namespace GamePlay
             bulletConfigParam["skillId"] = this.skillId;
             bulletConfigParam["number"] = this._config["number"];
 
-            var bulletObject = this.unitMgr.createUnit(UnitGroup.Sundry,"HelperSunlightBullet",bulletConfigParam);
+            var bulletObject = this.unitMgr.createUnit(UnitGroup.Bullet,"HelperSunlightBullet",bulletConfigParam);
             this._sunlights.Add(bulletObject);
         }
 

@@ -179,7 +179,7 @@ namespace GamePlay
             bulletConfigParam["track"] = bulletChange ? "heromode_atk2_3" : "heromode_atk2_1";
             bulletChange = !bulletChange;
 
-            var bulletObject = this.unitMgr.createUnit(UnitGroup.Sundry,"HelperSliceBullet",bulletConfigParam);
+            var bulletObject = this.unitMgr.createUnit(UnitGroup.Bullet,"HelperSliceBullet",bulletConfigParam);
             this._sunlights.Add(bulletObject);
         }
 

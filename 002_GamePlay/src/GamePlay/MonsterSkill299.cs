@@ -115,7 +115,7 @@ namespace GamePlay
             bulletConfigParam["skillId"] = this.skillId;
             bulletConfigParam["number"] = this._config["number"];
 
-            this.unitMgr.createUnit(UnitGroup.Sundry,"DeathGodRoarBullet",bulletConfigParam);
+            this.unitMgr.createUnit(UnitGroup.Bullet,"DeathGodRoarBullet",bulletConfigParam);
         }
 
         #endregion

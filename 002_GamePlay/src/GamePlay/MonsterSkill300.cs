@@ -157,7 +157,7 @@ namespace GamePlay
                 var radian = proxiedMonster.getRadianByStraightUp(angle);
                 bulletConfigParam["targetRadian"] = radian;
 
-                this.unitMgr.createUnit(UnitGroup.Sundry,"DeathGodShotBullet",bulletConfigParam);
+                this.unitMgr.createUnit(UnitGroup.Bullet,"DeathGodShotBullet",bulletConfigParam);
             }
         }
 

@@ -406,7 +406,7 @@ namespace GamePlay
 			objData["speed"] = data.speed;
 			objData["targetRadian"] = FloatConvert.toRadian(data.angle);
 			objData["collisionBox"] = DataUtils.bulletNormalCollisionBox2;
-			unitMgr.createUnit(UnitGroup.MonsterSkill, "MonsterSLineBullet", objData);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", objData);
 		}
 	}
 }

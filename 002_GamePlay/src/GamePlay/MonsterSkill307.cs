@@ -185,7 +185,7 @@ namespace GamePlay
 			objData["sourceUnit"] = unit;
 			objData["skillId"] = skillId;
 			objData["number"] = _config["number"];
-			unitMgr.createUnit(UnitGroup.MonsterSkill, "MonsterNinjaRatBullet", objData);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterNinjaRatBullet", objData);
 		}
 
 		#endregion

@@ -203,7 +203,7 @@ namespace GamePlay
 			objData["sourceUnit"] = unit;
 			objData["skillId"] = skillId;
 			objData["spineKey"] = "eft_petskills_30";
-			bullet = unitMgr.createUnit(UnitGroup.MonsterSkill, "MonsterOctopusShieldBullet", objData) as Bullet;
+			bullet = unitMgr.createUnit(UnitGroup.Bullet, "MonsterOctopusShieldBullet", objData) as Bullet;
 		}
 	}
 }

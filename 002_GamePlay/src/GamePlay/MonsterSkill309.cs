@@ -197,7 +197,7 @@ namespace GamePlay
 			objData["sourceUnit"] = unit;
 			objData["skillId"] = skillId;
 			objData["number"] = _config["number"];
-			unitMgr.createUnit(UnitGroup.MonsterSkill, "MonsterOctopusInkBullet", objData);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterOctopusInkBullet", objData);
 		}
 
 		#endregion

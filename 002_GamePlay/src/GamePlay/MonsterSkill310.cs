@@ -202,7 +202,7 @@ namespace GamePlay
 			objData["sourceUnit"] = unit;
 			objData["skillId"] = skillId;
 			objData["number"] = _config["number"];
-			bullet = unitMgr.createUnit(UnitGroup.MonsterSkill, "MonsterDuckScreenBullet", objData) as Bullet;
+			bullet = unitMgr.createUnit(UnitGroup.Bullet, "MonsterDuckScreenBullet", objData) as Bullet;
 		}
 	}
 }

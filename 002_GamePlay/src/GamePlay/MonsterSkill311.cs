@@ -176,7 +176,7 @@ namespace GamePlay
 			objData["sourceUnit"] = unit;
 			objData["skillId"] = skillId;
 			objData["number"] = _config["number"];
-			unitMgr.createUnit(UnitGroup.MonsterSkill, "MonsterDuckShotBullet", objData);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterDuckShotBullet", objData);
 		}
 
 		#endregion

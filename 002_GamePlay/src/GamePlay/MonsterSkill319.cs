@@ -70,7 +70,7 @@ namespace GamePlay
 				} else if ( _status == MonsterSkill319Status.Disappear ) {
 					{
 						foreach (SkeletonAnimation sa in this._nodes) {
-							TrackEntry animationEntry = sa.setAnimationForTrack(0,  "heromode_atk3_5", false);
+							Spine.TrackEntry animationEntry = sa.setAnimationForTrack(0,  "heromode_atk3_5", false);
 							// Every clone plays the same exit animation, so the last clone's
 							// duration becomes the Disappear wait.
 							_delay = animationEntry.Animation.Duration;

@@ -31,7 +31,7 @@ namespace GamePlay
 					_effectSa = cacheMgr.getSkeletonAnimationForKey("eft_petskills_21", false);
 					var parent = unit.baseNode.getChild(ShowTag.BattleSpaceForegroundNode);
 					parent.addChild(_effectSa, Floor.TwelfthFloor);
-					TrackEntry a1 = _effectSa.setAnimationForTrack(0, "petskills1", false);
+					Spine.TrackEntry a1 = _effectSa.setAnimationForTrack(0, "petskills1", false);
 					// The intro animation is followed by a looping animation that is queued to
 					// start once the intro's duration has passed.
 					_effectSa.state.AddAnimation(0, "petskills2", true, a1.Animation.Duration);

@@ -26,7 +26,7 @@ namespace GamePlay
                 var monster = (Monster)unit;
                 if (_status == MonsterSkill321Status.Prepare)
                 {
-                    if (monster.status == MonsterStatus.NORMAL)
+                    if (monster.status == MonsterStatus.Normal)
                     {
                         monster.setTrack(MonsterTrack.PetCombineFloat,false,false);
                     }
@@ -40,7 +40,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill321Status.Stay)
                 {
-                    if (monster.status == MonsterStatus.NORMAL)
+                    if (monster.status == MonsterStatus.Normal)
                     {
                         monster.track = MonsterTrack.PetAttack;
                     }
@@ -62,7 +62,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill321Status.Over)
                 {
-                    if (monster.status == MonsterStatus.NORMAL)
+                    if (monster.status == MonsterStatus.Normal)
                     {
                         _delay = monster.setTrack(MonsterTrack.PetAttackOver);
                     }
@@ -97,10 +97,10 @@ namespace GamePlay
             else if (_status == MonsterSkill321Status.Stay)
             {
                 var monster = (Monster)unit;
-                if (monster.status == MonsterStatus.NORMAL)
+                if (monster.status == MonsterStatus.Normal)
                 {
                     monster.track = MonsterTrack.PetAttack;
-                    // Effect time and the round object advance only while the monster is NORMAL,
+                    // Effect time and the round object advance only while the monster is Normal,
                     // which pauses the sweep otherwise.
                     _currentEffectTime += dt;
                     _roundObject.update(dt);
@@ -172,7 +172,7 @@ namespace GamePlay
             param["targetRadian"] = FloatConvert.toRadian(getCurrentAngle(bulletObj));
             param["needUpdateFixture"] = true;
             param["deleteAnimate"] = FloatConvert.toCCRandomMINUS11(1) > 0 ? "eft_impact_80.impact1" : "eft_impact_80.impact2";
-            unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "MonsterSLineBullet", param);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", param);
         }
 
         /// <summary>

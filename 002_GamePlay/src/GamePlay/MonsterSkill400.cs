@@ -57,7 +57,7 @@ namespace GamePlay
 
         protected override void playOverAction()
         {
-            _effectSa.removeFromParent(ref _effectSa);
+            INodeChild.removeFromParent(ref _effectSa);
             base.playOverAction();
         }
 
@@ -106,7 +106,7 @@ namespace GamePlay
             // the monster.
             bulletObj["targetVec"] = locationVec + point;
             
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterChookBullet", bulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterChookBullet", bulletObj);
             soundManager.addSound("MonsterCounterSnailShoot");
             
             Monster monster = (Monster)unit;

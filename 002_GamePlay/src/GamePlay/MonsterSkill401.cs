@@ -83,7 +83,7 @@ namespace GamePlay
             {
                 bObj["targetUnit"] = targetUnit;
             }
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterMudBullet", bObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterMudBullet", bObj);
             soundManager.addSound("MonsterCounterMudMasterShoot");
         }
     }

@@ -71,7 +71,7 @@ namespace GamePlay
             // Replaces the crack key from the round entry with the matching crack config.
             bObj["crack"] = _config["crack"].toDictionary()[crack];
             
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterRabbitBullet", bObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterRabbitBullet", bObj);
             soundManager.addSound("MonsterCounterRabbitShoot");
         }
 

@@ -95,7 +95,7 @@ namespace GamePlay
             bulletObj["loop"] = true;
             bulletObj["targetRadian"] = angle;
             bulletObj["needUpdateFixture"] = true;
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterSLineBullet", bulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", bulletObj);
         }
     }
 }

@@ -103,7 +103,7 @@ namespace GamePlay
             param["point"] = unit.bodyCenter;
             param["sourceUnit"] = unit;
             param["skillId"] = skillId;
-            unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "BearWhiteRoarBullet", param);
+            unitMgr.createUnit(UnitGroup.Bullet, "BearWhiteRoarBullet", param);
         }
     }
 }

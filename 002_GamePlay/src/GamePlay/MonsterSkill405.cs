@@ -73,7 +73,7 @@ namespace GamePlay
         protected override void playTransformOverAction()
         {
             base.playTransformOverAction();
-            skillBox.updateSkillBoxOption(SkillBoxOption.SKILL_BOX_OPTION__MONSTER_COUNTER_DEATH_GOD);
+            skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
             status = MonsterSkill405Status.Prepare;
         }
 
@@ -87,7 +87,7 @@ namespace GamePlay
             }
             status = MonsterSkill405Status.Over;
             // Restore the skill box option that was switched on in playTransformOverAction.
-            skillBox.updateSkillBoxOption(SkillBoxOption.SKILL_BOX_OPTION__CAPTURE_SKILL_CAN_MOVE);
+            skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
             base.stop();
         }
 
@@ -133,7 +133,7 @@ namespace GamePlay
             param["track"] = "ammo1";
             param["loop"] = true;
             param["bone"] = bone;
-            _bullet = monster.unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "DeathGodRotateBullet", param);
+            _bullet = monster.unitMgr.createUnit(UnitGroup.Bullet, "DeathGodRotateBullet", param);
         }
 
         protected override bool checkUncombine()

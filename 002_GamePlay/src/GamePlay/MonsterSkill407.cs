@@ -62,7 +62,7 @@ namespace GamePlay
             bObj["sourceUnit"] = unit;
             bObj["skillId"] = skillId;
             bObj["targetRadian"] = bulletObj.floatValue("angle").toRadian();
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterHamsterBullet", bObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterHamsterBullet", bObj);
             soundManager.addSound("MonsterCounterMudMasterShoot");
         }
     }

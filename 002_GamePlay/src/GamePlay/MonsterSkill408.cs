@@ -127,10 +127,10 @@ namespace GamePlay
             bObj["collisionBox"] = DataUtils.bulletNormalCollisionBox1;
             
             bObj["deleteAnimate"] = deleteAnimationName();
-            bObj["deleteAnimeType"] = BulletDeleteAnimeType.BULLET_RANDOM_ANGLE;
+            bObj["deleteAnimeType"] = BulletDeleteAnimeType.Valid;
             bObj["targetRadian"] = angle.toRadian();
             
-            unitMgr.createUnit(UnitGroup.MONSTER_BULLET, "MonsterSLineBullet", bObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", bObj);
             soundManager.addSound("MonsterCounterFish");
         }
         

@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -151,9 +150,9 @@ namespace GamePlay
                 parameters["loop"] = true;
                 parameters["collisionBox"] = DataUtils.bulletNormalCollisionBox1;
                 parameters["deleteAnimate"] = deleteAnimationName();
-                parameters["deleteAnimeType"] = BulletDeleteAnimeType.Move;
+                parameters["deleteAnimeType"] = BulletDeleteAnimeType.Valid;
                 parameters["targetRadian"] = firstRandom + angle * i;
-                unitMgr.createUnit(UnitGroup.Sprite, "MonkeyLineBullet", parameters);
+                unitMgr.createUnit(UnitGroup.Bullet, "MonkeyLineBullet", parameters);
             }
             soundManager.addSound("MonsterCounterFish");
         }

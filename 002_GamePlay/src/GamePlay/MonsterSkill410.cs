@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -124,9 +123,9 @@ namespace GamePlay
             parameters["loop"] = true;
             parameters["collisionBox"] = DataUtils.bulletNormalCollisionBox1;
             parameters["deleteAnimate"] = deleteAnimationName();
-            parameters["deleteAnimeType"] = BulletDeleteAnimeType.Move;
+            parameters["deleteAnimeType"] = BulletDeleteAnimeType.Valid;
             parameters["targetRadian"] = angle.toRadian();
-            unitMgr.createUnit(UnitGroup.Sprite, "MonsterSLineBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", parameters);
             soundManager.addSound("MonsterCounterFish");
         }
 

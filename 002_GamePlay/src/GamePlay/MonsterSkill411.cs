@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -99,7 +98,7 @@ namespace GamePlay
             parameters["point"] = p;
             parameters["sourceUnit"] = unit;
             parameters["skillId"] = skillId;
-            unitMgr.createUnit(UnitGroup.Sprite, "ElectricBallStrikeBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "ElectricBallStrikeBullet", parameters);
             soundManager.addSound("MonsterCounterFish");
         }
     }

@@ -49,8 +49,8 @@ namespace GamePlay
             _skillDelay = _config.dictionaryValue("stop").floatValue("effectTime", 0.0f);
 
             // Damage is only live between the effect and over phases; the over phase sets it back
-            // to Empty and removes the locus.
-            _damageObject.damageType = DamageType.P2M_Contact;
+            // to None and removes the locus.
+            _damageObject.damageType = DamageType.multiple;
             _damageObject.damageFrequency = _config.floatValue("damageDelay", 1.0f);
             // These flags go into the shared _config before the locus is triggered, and they stay
             // set for later uses.
@@ -64,7 +64,7 @@ namespace GamePlay
             Monster monster = (Monster)unit;
             _skillDelay = monster.setTrack(MonsterTrack.PetSkill3);
 
-            _damageObject.damageType = DamageType.Empty;
+            _damageObject.damageType = DamageType.None;
             monster.removeFixNextFuncLocus();
         }
 

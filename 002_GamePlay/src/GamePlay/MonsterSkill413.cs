@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -74,7 +73,7 @@ namespace GamePlay
             INodeChild.removeFromParent(ref _effectSa);
             Monster monster = (Monster)unit;
             _skillDelay = monster.setTrack(MonsterTrack.PetSkill3);
-            _damageObject.damageType = DamageType.Empty;
+            _damageObject.damageType = DamageType.None;
             monster.removeFixNextFuncLocus();
         }
 
@@ -119,7 +118,7 @@ namespace GamePlay
             parameters["deleteAnimate"] = "eft_impact_60.impact1";
             parameters["needUpdateFixture"] = true;
             parameters["targetRadian"] = _currentAngle.toRadian();
-            unitMgr.createUnit(UnitGroup.Sprite, "MonsterSLineBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", parameters);
         }
     }
 }

@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -104,9 +103,9 @@ namespace GamePlay
             parameters["loop"] = true;
             parameters["collisionBox"] = DataUtils.bulletNormalCollisionBox1;
             parameters["deleteAnimate"] = deleteAnimationName();
-            parameters["deleteAnimeType"] = BulletDeleteAnimeType.Move;
+            parameters["deleteAnimeType"] = BulletDeleteAnimeType.Valid;
             parameters["targetRadian"] = angle.toRadian();
-            unitMgr.createUnit(UnitGroup.Sprite, "HuskySLineWindBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "HuskySLineWindBullet", parameters);
             soundManager.addSound("MonsterCounterFish");
         }
 

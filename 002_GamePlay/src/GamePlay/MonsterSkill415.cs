@@ -36,7 +36,7 @@ namespace GamePlay
                     var param = DictionaryConvert.copy<string, object>(_config);
                     param["sourceUnit"] = unit;
                     param["skillId"] = skillId;
-                    _bulletUnit = unitMgr.createUnit(UnitGroup.BULLET_ENEMY, "ToadWarriorOnePunchBullet", param);
+                    _bulletUnit = unitMgr.createUnit(UnitGroup.Bullet, "ToadWarriorOnePunchBullet", param);
                 }
                 else if(_status == MonsterSkill415Status.Over)
                 {
@@ -56,7 +56,7 @@ namespace GamePlay
         protected override void playTransformOverAction()
         {
             base.playTransformOverAction();
-            skillBox.updateSkillBoxOption(SkillBoxOption.SKILL_BOX_OPTION__MONSTER_COUNTER_DEATH_GOD);
+            skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
             status = MonsterSkill415Status.Attack;
         }
 
@@ -64,7 +64,7 @@ namespace GamePlay
         {
             status = MonsterSkill415Status.Over;
             // Undo the skill box option set when the transform finished.
-            skillBox.updateSkillBoxOption(SkillBoxOption.SKILL_BOX_OPTION__CAPTURE_SKILL_CAN_MOVE);
+            skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
             base.stop();
         }
 

@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -36,7 +35,7 @@ namespace GamePlay
             // The animate phase has no timeout. It ends only on contact, which moves to Effect, or
             // on leaving the leave box, which moves to Over.
             _effectDelay = float.MaxValue;
-            _damageObject.damageType = DamageType.M2P_Skill;
+            _damageObject.damageType = DamageType.multiple;
             _damageObject.damageFrequency = _config.floatValue("damageDelay", 1.0f);
             // targetRadian 0 sets the line direction to 0 radians in the shared config.
             _config["targetRadian"] = 0;
@@ -47,7 +46,7 @@ namespace GamePlay
         {
             Monster monster = (Monster)unit;
             _skillDelay = monster.setTrack(MonsterTrack.PetSkill1);
-            _damageObject.damageType = DamageType.Empty;
+            _damageObject.damageType = DamageType.None;
             // Dash damage and movement stop before the slash bullet is created, so the dash cannot
             // hit again during the slash.
             unit.removeFixNextFuncLocus();
@@ -56,13 +55,13 @@ namespace GamePlay
             parameters["number"] = numberConfig.dictionaryValue("slash");
             parameters["sourceUnit"] = unit;
             parameters["skillId"] = skillId;
-            _bulletUnit = unitMgr.createUnit(UnitGroup.Sprite, "ToadWarriorOnePunchBullet", parameters);
+            _bulletUnit = unitMgr.createUnit(UnitGroup.Bullet, "ToadWarriorOnePunchBullet", parameters);
         }
 
         protected override void playOverAction()
         {
             base.playOverAction();
-            _damageObject.damageType = DamageType.Empty;
+            _damageObject.damageType = DamageType.None;
             unit.removeFixNextFuncLocus();
             if (_bulletUnit != null)
             {

@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -50,7 +49,7 @@ namespace GamePlay
             monster.track = MonsterTrack.PetSkill2;
             // The effect phase has no timeout; only the check in updateEffect ends it.
             _skillDelay = float.MaxValue;
-            _damageObject.damageType = DamageType.M2P_Skill;
+            _damageObject.damageType = DamageType.multiple;
 
             Rect box = battleData.spaceBox;
             Vector3 sp = unit.bodyCenter;
@@ -80,7 +79,7 @@ namespace GamePlay
         {
             Monster monster = (Monster)unit;
             _skillDelay = monster.setTrack(MonsterTrack.PetSkill3);
-            _damageObject.damageType = DamageType.Empty;
+            _damageObject.damageType = DamageType.None;
             monster.removeFixNextFuncLocus();
         }
 

@@ -1,4 +1,3 @@
-using VarTypes;
 using UnityEngine;
 using System.Collections.Generic;
 namespace GamePlay
@@ -58,7 +57,7 @@ namespace GamePlay
             parameters["sourceUnit"] = unit;
             parameters["skillId"] = skillId;
             parameters["deleteAnimate"] = "eft_impact_110.impact1";
-            unitMgr.createUnit(UnitGroup.Sprite, "MonsterHiddenDragonBullet", parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, "MonsterHiddenDragonBullet", parameters);
         }
     }
 }

@@ -66,8 +66,8 @@ namespace GamePlay {
 		override protected void createExtraParts() {
 			base.createExtraParts();
 
-			_damageObject.damageType = DamageType.TrueThrough;
-			_deleteAnimeType = BulletDeleteAnimeType.NoneAnime;
+			_damageObject.damageType = DamageType.multiple;
+			_deleteAnimeType = BulletDeleteAnimeType.None;
 			_checkContactSpaceStrings = null;
 
 			// The Epsilon default means a missing value still plays one animation before the bomb

@@ -85,7 +85,7 @@ namespace GamePlay {
 			config["parent"] = ShowTag.BattleForeSkeletonNode;
 			config["skillId"] = skillId;
 			config["spineKey"] = "eft_petskills_2";
-			unitMgr.createUnit(UnitGroup.Magic, "MonsterSnailBombBullet", config);
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterSnailBombBullet", config);
 		}
 	}
 }

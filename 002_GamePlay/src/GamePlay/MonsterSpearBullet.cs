@@ -51,7 +51,7 @@ namespace GamePlay {
 			base.prepareCreate();
 
 			_needUpdateFixture = true;
-			_animeType = UnitAnimeType.Spine;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_88";
 			// Angle is not matched to the direction of travel.
 			_fixAngleType = FixAngleType.None;
@@ -64,9 +64,9 @@ namespace GamePlay {
 			base.createExtraParts();
 
 			if (_prepareShoot && _bulletIndex == 0) {
-				_damageObject.damageType = DamageType.AOE;
+				_damageObject.damageType = DamageType.Single;
 			} else {
-				_damageObject.damageType = DamageType.Ignore;
+				_damageObject.damageType = DamageType.Continue;
 			}
 			
 			triggerLocus(_config, LocusType.Line);

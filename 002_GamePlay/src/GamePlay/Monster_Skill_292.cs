@@ -28,7 +28,7 @@ namespace GamePlay {
 			noticeCenter.Register(GamePlayNoticeDefine.PrepareDeleteUnitNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg) {
 				prepareDeleteUnit(msg);
 			});
-			skillBox.updateSkillBoxOption(SkillBoxOption.SkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.DisableItem);
 		}
 		
 		private MonsterSkill292Status _status;
@@ -88,7 +88,7 @@ namespace GamePlay {
 				node.removeFromParent();
 			}
 			_nodes.Clear();
-			skillBox.updateSkillBoxOption(SkillBoxOption.StopSkillRush);
+			skillBox.updateSkillBoxOption(SkillBoxOption.EnableItem);
 			noticeCenter.RemoveRegister(GamePlayNoticeDefine.PrepareDeleteUnitNotification, this);
 			base.stop();
 		}

@@ -68,11 +68,11 @@ namespace GamePlay
 
             _needUpdateFixture = true;
 
-            _animeType = UnitAnimeType.Spine;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_petskills_28";
 
             _deleteAnimeType = BulletDeleteAnimeType.None;
-            _damageObject.damageType = DamageType.Each;
+            _damageObject.damageType = DamageType.multiple;
 
             canResistEnemyBullet = true;
 

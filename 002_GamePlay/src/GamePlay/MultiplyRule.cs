@@ -257,7 +257,7 @@ namespace GamePlay
                 return;
             }
             MultiplyRule.speedMultiply = multiply;
-            ExtendList<Unit> bossUnits = this.unitMgr.getUs(UnitGroup.boss);
+            ExtendList<Unit> bossUnits = this.unitMgr.getUs(UnitGroup.Boss);
             // Assumes every unit in the boss group is a Boss; the cast throws otherwise.
             foreach (Boss x in bossUnits.ToArray)
             {

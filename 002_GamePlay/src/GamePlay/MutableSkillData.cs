@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using QuavoLin.Data;
 
 namespace GamePlay
 {

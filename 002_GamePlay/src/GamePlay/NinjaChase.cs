@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 namespace GamePlay {
-	using cc = ConstantConvert;
 	public class NinjaChase : PathChase {
 		public override void initialize(Dictionary<string, object> parameters) {
 			base.initialize(parameters);

@@ -42,9 +42,9 @@ namespace GamePlay
 		protected override void prepareCreate()
 		{
 			base.prepareCreate();
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_76";
-			_fixAngleType = FixAngleType.Speed;
+			_fixAngleType = FixAngleType.Sprite;
 		}
 
 		protected override void createNode()
@@ -109,7 +109,7 @@ namespace GamePlay
 		public override void arriveTarget(Skill skill)
 		{
 			// Reaching the target ends the disc with the disappear animation.
-			_deleteAnimeType = BulletDeleteAnimeType.Disappear;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			deleteLater = true;
 		}
 	}

@@ -43,10 +43,10 @@ namespace GamePlay
                 var boss = (Boss)unit;
                 if (_isStealth) {
                     boss.visible = false;
-                    boss.updateOption(BossOption.BossFrozenResume);
+                    boss.updateOption(BossOption.IgAf);
                 } else {
                     boss.visible = true;
-                    boss.updateOption(BossOption.BossFrozenPause);
+                    boss.updateOption(BossOption.IgDi);
                     createEffectAnimation();
                     if (_config != null) {
                         var skillId = DictionaryConvert.stringValue(_config, "skill");
@@ -117,7 +117,7 @@ namespace GamePlay
             if (isStealth) {
                 var boss = (Boss)unit;
                 boss.visible = true;
-                boss.updateOption(BossOption.BossFrozenPause);
+                boss.updateOption(BossOption.IgDi);
             }
             // Forcing Over removes any cloak still shown and posts the stop-change notice.
             cloakStatus = NinjaCloakStatus.Over;
@@ -157,13 +157,13 @@ namespace GamePlay
             p1["point"] = boss.position;
             p1["sourceUnit"] = unit;
             p1["skillId"] = Skill.UnknownId;
-            boss.baseNode.unitMgr.prepareCreateUnit(UnitGroup.NormalBullet, "NinjaStandInBullet", p1);
+            boss.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "NinjaStandInBullet", p1);
             noticeCenter.Post("UnitFinishSkillNotification", unit);
             // Stealth lasts until the next stop-move notice from this unit.
             isStealth = true;
         }
 
-        void startMove(NotificationCenter.NotificationMessage msg)
+        void startMove(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             // Notices are broadcast, so each handler ignores ones from other units.
             if (msg.Source as Unit != unit) {
@@ -172,7 +172,7 @@ namespace GamePlay
             status = NinjaDisplayStatus.None;
         }
         
-        void stopMove(NotificationCenter.NotificationMessage msg)
+        void stopMove(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             if (msg.Source as Unit != unit) {
                 return;
@@ -183,7 +183,7 @@ namespace GamePlay
             status = flag ? NinjaDisplayStatus.Stay : NinjaDisplayStatus.None;
         }
 
-        void cloakPrepare(NotificationCenter.NotificationMessage msg)
+        void cloakPrepare(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             if (msg.Source as Unit != unit) {
                 return;
@@ -191,7 +191,7 @@ namespace GamePlay
             cloakStatus = NinjaCloakStatus.Prepare;
         }
 
-        void cloakOver(NotificationCenter.NotificationMessage msg)
+        void cloakOver(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             if (msg.Source as Unit != unit) {
                 return;
@@ -199,7 +199,7 @@ namespace GamePlay
             cloakStatus = NinjaCloakStatus.Over;
         }
 
-        void addSmoke(NotificationCenter.NotificationMessage msg)
+        void addSmoke(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             if (msg.Source as Unit != unit) {
                 return;
@@ -269,7 +269,7 @@ namespace GamePlay
                 INodeChild.removeFromParent(ref _cloakSa);
             } else if (prevStatus == NinjaCloakStatus.Prepare) {
                 var delay = _cloakDelay - _currentCloakDelay;
-                _cloakSa.runRemoveActionByAnimation("pifeng3", delay);
+                _cloakSa.runRemoveActionByAnimation("pifeng3", delay, false);
                 _cloakSa = null;
             } else if (prevStatus == NinjaCloakStatus.Stay) {
                 _cloakDelay = _cloakSa.runRemoveActionByAnimation("pifeng3");

@@ -1,5 +1,4 @@
 namespace GamePlay {
-	using cc = ConstantConvert;
 	public class NinjaPrepareChase : PrepareChase {
 		private int _actualStage = 0;
 
@@ -41,7 +40,7 @@ namespace GamePlay {
 			// 二阶段 准备完毕 释放烟雾
 			Boss aiBoss = (Boss)unit;
 			if (this._actualStage == 2 && !aiBoss.isRage) {
-				aiBoss.updateOption(BossOption.ParticleSmoke);
+				aiBoss.updateOption(BossOption.StAf);
 				noticeCenter.Post("NinjaDisplayAddSmokeNotification", aiBoss);
 			}
 			base.stop();

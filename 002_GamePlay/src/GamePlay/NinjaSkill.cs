@@ -93,7 +93,7 @@ namespace GamePlay
                 parameters["className"] = "BossMissileSkeletonBullet";
                 updateAimBulletProperty(parameters);
 
-                unitMgr.createUnit(UnitGroup.BOSSBULLET, parameters.stringValue("className"), parameters);
+                unitMgr.createUnit(UnitGroup.Bullet, parameters.stringValue("className"), parameters);
             }
 
             if (count > 2)
@@ -121,7 +121,7 @@ namespace GamePlay
             parameters["targetRadian"] = radian;
 
             parameters["className"] = "NinjaCircleRoundBullet";
-            unitMgr.createUnit(UnitGroup.BOSSBULLET, parameters.stringValue("className"), parameters);
+            unitMgr.createUnit(UnitGroup.Bullet, parameters.stringValue("className"), parameters);
         }
 
         void finishSkill(QuavoLin.NotificationCenter.NotificationMessage msg)

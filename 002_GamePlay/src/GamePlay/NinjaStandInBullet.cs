@@ -76,12 +76,12 @@ namespace GamePlay
         {
 
             base.prepareCreate();
-            _animeType = UnitAnimeType.SERIES;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "Boss56";
-            _fixAngleType = FixAngleType.NONE;
-            _deleteAnimeType = BulletDeleteAnimeType.WITHOUT_ANIME;
-            _damageObject.damageType = DamageType.NONE;
-            maskType = BulletMaskType.DISAPPEAR_8;
+            _fixAngleType = FixAngleType.None;
+            _deleteAnimeType = BulletDeleteAnimeType.None;
+            _damageObject.damageType = DamageType.None;
+            maskType = BulletMaskType.None;
         }
 
         protected override void createNode()
@@ -102,7 +102,7 @@ namespace GamePlay
 
             // Every instance hears this notification, so stopMove filters by sender; unregistered
             // in deleteExtraParts so a deleted bullet is never called back.
-            noticeCenter.Register("NinjaChaseStopMoveNotification", this, (NotificationCenter.NotificationMessage msg) =>
+            noticeCenter.Register("NinjaChaseStopMoveNotification", this, (QuavoLin.NotificationCenter.NotificationMessage msg) =>
             {
                 stopMove(msg);
             });
@@ -146,7 +146,7 @@ namespace GamePlay
 
         }
 
-        private void stopMove(NotificationCenter.NotificationMessage msg)
+        private void stopMove(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
 
             if (sourceUnit != msg.Source as Unit)

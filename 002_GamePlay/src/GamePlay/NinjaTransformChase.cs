@@ -3,7 +3,6 @@ using Spine.Unity;
 using UnityEngine;
 
 namespace GamePlay {
-	using cc = ConstantConvert;
 	/// <summary>
 	/// Runs the cloak sequence: stage 1 fades out into invisibility, and stage 2 reappears with an
 	/// effect.
@@ -33,7 +32,7 @@ namespace GamePlay {
 						noticeCenter.Post("NinjaCloakPrepareNotification", unit);
 						_delay = aiBoss.getTrackAnimateDelay(aiBoss.track) - _delay;
 					} else if (_status == NinjaTranformChaseStatus.Over) {
-						aiBoss.updateOption(BossOption.ParticleCloak);
+						aiBoss.updateOption(BossOption.StDi);
 
 						aiBoss.visible = false;
 						// The cloak delay is shortened by the time already spent in Stay, and

@@ -10,7 +10,7 @@ namespace GamePlay
 
     public class ObserverRule : Rule, PhotonClientDelegate
     {
-        public ObserverRule(Dictionary<string, object> parameters)
+        public ObserverRule(Dictionary<string, object> parameters = null)
             : base(parameters)
         {
             initNode();

@@ -18,7 +18,7 @@ namespace GamePlay
 
             base.prepareCreate();
             _animeSkeletonName = "eft_ammo_103";
-            _animeType = UnitAnimeType.SERIES;
+            _animeType = UnitAnimeType.Skeleton;
         }
 
         protected override void createNode()

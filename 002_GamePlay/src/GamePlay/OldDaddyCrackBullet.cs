@@ -64,19 +64,19 @@ namespace GamePlay
         {
 
             base.prepareCreate();
-            _animeType = UnitAnimeType.SERIES;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_ammo_102";
             _roundObject = new RoundObject(_config);
             _roundObject.listener = this;
-            maskType = BulletMaskType.DISAPPEAR_2;
+            maskType = BulletMaskType.BgLessEnemy;
         }
 
         protected override void createExtraParts()
         {
             base.createExtraParts();
-            _deleteAnimeType = BulletDeleteAnimeType.WITHOUT_ANIME;
-            _fixAngleType = FixAngleType.NONE;
-            _damageObject.damageType = DamageType.MAGIC_BROKEN;
+            _deleteAnimeType = BulletDeleteAnimeType.None;
+            _fixAngleType = FixAngleType.None;
+            _damageObject.damageType = DamageType.multiple;
             _checkContactSpaceStrings = null;
 
             status = OldDaddyCrackBulletStatus.Prepare;
@@ -192,7 +192,7 @@ namespace GamePlay
                 // right, PI to the left.
                 d["startRadian"] = (vec.x < enemyVec.x)?0f:FC.PI;
             }
-            unitMgr.createUnit(UnitGroup.BULLET, "OldDaddyHomingFollowBullet", d);
+            unitMgr.createUnit(UnitGroup.Bullet, "OldDaddyHomingFollowBullet", d);
         }
 
         private void createAimBullet(Dictionary<string,object> bulletObj)
@@ -208,7 +208,7 @@ namespace GamePlay
             Vector3 p = sa.getBonePosition(baseNode, bone);
             d["point"] = p;
 
-            unitMgr.createUnit(UnitGroup.BULLET, "OldDaddyAimBullet", d);
+            unitMgr.createUnit(UnitGroup.Bullet, "OldDaddyAimBullet", d);
         }
 
     }

@@ -244,7 +244,7 @@ public class OldDaddySecondSkill : OldDaddySkill
 					float radian = unit.getRadianByStraightUp(angle);
 					
 					Vector3 stopPos = Vector3.zero;
-					GameLib.GeometryHelper.rayCast(shootPos, radian.toV3(), rect, ref stopPos);
+					GameLib.GeometryHelper.rayCast(shootPos, radian.toV3(), rect, out stopPos);
 					
 					CCNode node = CCNode.node("Node");
 					unit.baseNode.getChild(ShowTag.BattleBackAnimateNode).addChild(node, 1);

@@ -55,7 +55,7 @@ public class OldDaddySkill : StageCounter
 		updateBulletProperty(parameters, "crack");
 		
 		this.unitMgr.createUnit(
-			UnitGroup.ENEMY_BULLET,
+			UnitGroup.Bullet,
 			"OldDaddyCrackBullet",
 			parameters
 			);
@@ -83,7 +83,7 @@ public class OldDaddySkill : StageCounter
 			parameters["radian"] = radian;
 			updateBulletProperty(parameters, "sunlight");
 			Unit ray = this.unitMgr.createUnit(
-				UnitGroup.ENEMY_BULLET,
+				UnitGroup.Bullet,
 				"OldDaddySunlightBullet",
 				parameters
 				);
@@ -124,7 +124,7 @@ public class OldDaddySkill : StageCounter
 		parameters["point"] = point;
 		updateBulletProperty(parameters, "aim");
 		this.unitMgr.createUnit(
-			UnitGroup.ENEMY_BULLET,
+			UnitGroup.Bullet,
 			"OldDaddyAimBullet",
 			parameters
 			);

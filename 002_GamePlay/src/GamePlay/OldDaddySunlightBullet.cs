@@ -47,7 +47,7 @@ namespace GamePlay
                     // The end point is where a ray from the body center at the configured angle
                     // leaves the space box; it stays fixed for the bullet's life.
                     GeometryHelper.rayCast(center, FloatConvert.toV3(radian), rect, out _stopPoint);
-                    maskType = BulletMaskType.DISAPPEAR_6;
+                    maskType = BulletMaskType.Forbid;
                 }
                 else if (_status == OldDaddySunlightBulletStatus.Prepare)
                 {
@@ -62,7 +62,7 @@ namespace GamePlay
                     string ani = "ammo" +(IntConvert.toWDRandomIndex(4) + 2);
                     sa.setAnimationForTrack(0, ani, true);
                     _delay = DictionaryConvert.floatValue(_config, NC.K_DURATION);
-                    maskType = BulletMaskType.NONE;
+                    maskType = BulletMaskType.None;
                     // The impact effect appears at the beam's end only once the beam is active.
                     _effectSa.visible = true;
                     _effectSa.position = _stopPoint;
@@ -79,10 +79,10 @@ namespace GamePlay
         {
 
             base.prepareCreate();
-            _deleteAnimeType = BulletDeleteAnimeType.WITHOUT_ANIME;
+            _deleteAnimeType = BulletDeleteAnimeType.None;
             _animeSkeletonName = "eft_ammo_100";
-            _animeType = UnitAnimeType.SERIES;
-            maskType = BulletMaskType.DISAPPEAR_2;
+            _animeType = UnitAnimeType.Skeleton;
+            maskType = BulletMaskType.BgLessEnemy;
         }
 
         protected override void createNode()
@@ -105,7 +105,7 @@ namespace GamePlay
         {
 
             base.createExtraParts();
-            _damageObject.damageType = DamageType.MAGIC_BROKEN;
+            _damageObject.damageType = DamageType.multiple;
             _checkContactSpaceStrings = null;
             status = OldDaddySunlightBulletStatus.Wait;
         }
@@ -188,7 +188,7 @@ namespace GamePlay
 
             // The impact effect sits in the parent, not under this node, so it has to be removed
             // separately.
-            removeFromParent(ref _effectSa);
+            INodeChild.removeFromParent(ref _effectSa);
             base.deleteNode();
         }
     }

@@ -7,7 +7,7 @@ namespace GamePlay
 {
     public class OperatorRule : Rule
     {
-        public OperatorRule(Dictionary<string, object> parameters)
+        public OperatorRule(Dictionary<string, object> parameters = null)
             : base(parameters) 
         {
             initNode();

@@ -78,7 +78,7 @@ namespace GamePlay
                 _enemyScoreList.RemoveAt(0);
             }
 
-            noticeCenter.Register(PrepareStopGameNotification, this, delegate(NotificationCenter.NotificationMessage msg)
+            noticeCenter.Register(PrepareStopGameNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
             {
                 prepareStopGame();
             });

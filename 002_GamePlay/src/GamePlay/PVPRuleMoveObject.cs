@@ -1,5 +1,6 @@
 using UnityEngine;
 using FairyGUI;
+using Spine;
 using Spine.Unity;
 using QuavoLin;
 
@@ -205,7 +206,7 @@ namespace GamePlay
 		protected virtual void updateCollision(float dt)
 		{
 			Vector3 pos1 = Vector3.zero;
-			// Uses the hero's position, else the first enemy's. With neither present, no collision
+			// Uses the hero's position, else the first ship's. With neither present, no collision
 			// check happens.
 			if (baseNode.unitMgr.heroExist)
 			{
@@ -214,7 +215,7 @@ namespace GamePlay
 			}
 			else
 			{
-				Unit unit = baseNode.unitMgr.getFirstUnit(UnitGroup.Enemy);
+				Unit unit = baseNode.unitMgr.getFirstUnit(UnitGroup.Ship);
 				if (unit != null)
 				{
 					pos1 = unit.position;

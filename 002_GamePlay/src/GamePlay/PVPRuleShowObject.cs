@@ -1,5 +1,6 @@
 using FairyGUI;
 using UnityEngine;
+using Spine;
 using Spine.Unity;
 using QuavoLin;
 

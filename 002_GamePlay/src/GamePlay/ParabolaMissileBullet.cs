@@ -25,7 +25,7 @@ namespace GamePlay
 			this._changeLocusByVertex = DictionaryConvert.boolValue (_config, "changeLocusByVertex", false);
 			this._hasChangeLocus = false;
 
-			this._animeType = UnitAnimeType.Unit_Spine;
+			this._animeType = UnitAnimeType.Skeleton;
 			this._animeSkeletonName = "eft_ammo_73";
 		}
 

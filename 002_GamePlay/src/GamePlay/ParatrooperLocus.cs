@@ -81,7 +81,7 @@ namespace GamePlay
 		{
 			// A zero backSpeed disables the knockback, which also keeps the division above from
 			// running with zero.
-			if (obj.type == UnitHurtType.Player && !_backSpeed.isZero())
+			if (obj.type == UnitHurtType.Normal && !_backSpeed.isZero())
 			{
 				status = ParatrooperLocusStatus.Back;
 			}

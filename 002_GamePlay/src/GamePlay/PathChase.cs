@@ -1,18 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SpaceCannon.CommonLibrary;
-using SpaceCannon.Math;
-using MathEx;
 
 namespace GamePlay
 {
-    public enum PathChaseStatus
-    {
-        Move,
-        Stay,
-        Over
-    }
     /// <summary>
     /// Walks through each path's locations in order, then pads time so the walk animation ends on a
     /// full cycle, plays the walk-over track, and hands over to the step's skill.

@@ -18,10 +18,10 @@ namespace GamePlay
 
 
             base.prepareCreate();
-            _animeType = UnitAnimeType.SERIES;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_boom_16";
-            _fixAngleType = FixAngleType.NONE;
-            _deleteAnimeType = BulletDeleteAnimeType.WITHOUT_ANIME;
+            _fixAngleType = FixAngleType.None;
+            _deleteAnimeType = BulletDeleteAnimeType.None;
             _needUpdateFixture = true;
 
         }
@@ -42,7 +42,7 @@ namespace GamePlay
 
 
             base.createExtraParts();
-            _damageObject.damageType = DamageType.MAGIC;
+            _damageObject.damageType = DamageType.Continue;
             _checkContactSpaceStrings = null;
 
             Spine.TrackEntry te = sa.setAnimationForTrack(0, "boom1", false);

@@ -63,10 +63,10 @@ namespace GamePlay
         {
 
             base.prepareCreate();
-            _animeType = UnitAnimeType.SERIES;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_ammo_94";
-            _fixAngleType = FixAngleType.NONE;
-            _deleteAnimeType = BulletDeleteAnimeType.WITHOUT_ANIME;
+            _fixAngleType = FixAngleType.None;
+            _deleteAnimeType = BulletDeleteAnimeType.None;
         }
         
         protected override void createExtraParts()
@@ -112,7 +112,7 @@ namespace GamePlay
             Dictionary<string, object> d = DictionaryConvert.copy(_config);
             d["point"] = position;
             // Queued rather than created at once, at the shell's final position.
-            baseNode.unitMgr.prepareCreateUnit(UnitGroup.BULLET, "PigKingAreaBullet", d);
+            baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "PigKingAreaBullet", d);
         }
 
         public override void arriveTarget(Skill skill)

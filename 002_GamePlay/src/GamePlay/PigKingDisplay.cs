@@ -64,7 +64,7 @@ namespace GamePlay
             if (_gold == 0) {
                 return;
             }
-            if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.IgnoreTextDisplay) > 0) {
+            if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.DamageDisplay) > 0) {
                 var p1 = new TextDisplayObject();
                 p1.change = gold;
                 p1.mode = ComputeMode.Add;
@@ -92,7 +92,7 @@ namespace GamePlay
                 // Cycles the six coin paths so consecutive coins spread out.
                 p2["locus"] = _locusIndex % 6 + 1;
                 p2["point"] = unit.position;
-                unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.PickUp, "PigKingGoldCoin", p2);
+                unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Resource, "PigKingGoldCoin", p2);
                 _locusIndex++;
                 gold -= n1;
                 div--;

@@ -1,4 +1,3 @@
-using CocosSharp;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -27,7 +26,7 @@ namespace GamePlay {
                 // There is no same-value check; every assignment resets _currentDelay1 at the end.
                 _status = value;
                 if (_status == PigKingGoldCoinStatus.Locus) {
-                    currentLayer = UnitLayer.UnitLayer08;
+                    currentLayer = UnitLayer.ControlBody;
 
                     SkeletonAnimation sa = cacheMgr.getSkeletonAnimationForKey("eft_coin", false);
                     // The locus animation lives apart from this unit's node, so deleteExtraParts
@@ -50,7 +49,7 @@ namespace GamePlay {
                 }
                 else if (_status == PigKingGoldCoinStatus.Stay) {
                     _delay = _config.floatValue("stayTime", 0f);
-                    currentLayer = UnitLayer.UnitLayer08;
+                    currentLayer = UnitLayer.ControlBody;
                 }
                 else if (_status == PigKingGoldCoinStatus.Move) {
                     sa.setAnimationForTrack(0, "coin2", true);

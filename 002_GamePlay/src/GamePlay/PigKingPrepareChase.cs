@@ -14,8 +14,8 @@ namespace GamePlay
             base.startWithUnit(unit);
 
             Boss boss = (Boss)this.unit;
-            // The boss passes through the role while it prepares and collides again in stop.
-            boss.updateOption(BossOption.NoCollideWithRole);
+            // The boss ignores bullets while it prepares and is hittable again in stop.
+            boss.updateOption(BossOption.IgAf);
 
             // The prepare track plays only once per transform; the flag is cleared so a later
             // prepare uses the base behaviour.
@@ -44,7 +44,7 @@ namespace GamePlay
 		public override void stop()
         {
             Boss boss = (Boss)unit;
-            boss.updateOption(BossOption.CollideWithRole);
+            boss.updateOption(BossOption.IgDi);
             base.stop();
         }
 	}

@@ -56,7 +56,7 @@ public class PigKingSkill : StageCounter
 		parameters["point"] = point;
 		updateBulletProperty(parameters, "parabola");
 		this.unitMgr.createUnit(
-			UnitGroup.ENEMY_BULLET,
+			UnitGroup.Bullet,
 			"PigKingParabolaBullet",
 			parameters
 			);

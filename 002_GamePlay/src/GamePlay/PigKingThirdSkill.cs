@@ -64,7 +64,7 @@ public class PigKingThirdSkill : PigKingSkill
 			_originDirection = boss.fixDirection;
 			
 			// The boss stays immortal from Prepare until Over restores the normal option.
-			boss.updateOption(BossOption.ImmortalBoss);
+			boss.updateOption(BossOption.Lv2Af);
 		}
 		else if (_status == PigKingThirdSkillStatus.Out)
 		{
@@ -123,7 +123,7 @@ public class PigKingThirdSkill : PigKingSkill
 		}
 		else if (_status == PigKingThirdSkillStatus.Over)
 		{
-			boss.updateOption(BossOption.NormalBoss);
+			boss.updateOption(BossOption.Lv2Di);
 			
 			_normalOver = true;
 		}

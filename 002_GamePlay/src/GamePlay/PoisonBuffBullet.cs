@@ -9,12 +9,12 @@ public class PoisonBuffBullet : BossBullet {
 	override protected void prepareCreate () {
 		base.prepareCreate ();
 
-		_animeType = UnitAnimeType.SkeletonAnimation;
+		_animeType = UnitAnimeType.Skeleton;
 		_animeSkeletonName = "eft_buff_11";
 
-		_fixAngleType = FixAngleType.NOFix;
+		_fixAngleType = FixAngleType.None;
 		// 动画播放完成后删除
-		_deleteAnimeType = BulletDeleteAnimeType.Normal;
+		_deleteAnimeType = BulletDeleteAnimeType.Valid;
 
 		_animeAddSpineData = true;
 	}
@@ -28,7 +28,7 @@ public class PoisonBuffBullet : BossBullet {
 	}
 	override protected void createExtraParts () {
 		base.createExtraParts ();
-		_damageObject.damageType = DamageType.WeakLocus;
+		_damageObject.damageType = DamageType.multiple;
 
 		// Plays buff2 then buff3 in sequence.
 		string[] animationNames = {"buff2", "buff3"};

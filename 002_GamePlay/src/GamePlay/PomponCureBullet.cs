@@ -22,10 +22,10 @@ namespace GamePlay
 
 
             base.prepareCreate();
-            _animeType = UnitAnimeType.SERIES;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "Boss2103";
-            _fixAngleType = FixAngleType.NONE;
-            _deleteAnimeType = BulletDeleteAnimeType.WITHOUT_ANIME;
+            _fixAngleType = FixAngleType.None;
+            _deleteAnimeType = BulletDeleteAnimeType.None;
             _checkContactSpaceStrings = null;
         }
 

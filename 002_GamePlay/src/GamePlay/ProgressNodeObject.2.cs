@@ -1,4 +1,5 @@
 using FairyGUI;
+using DG.Tweening;
 
 namespace GamePlay
 {

@@ -19,7 +19,7 @@ namespace GamePlay
         {
             get
             {
-                return UnitLayer.Block;
+                return UnitLayer.Boss;
             }
         }
 

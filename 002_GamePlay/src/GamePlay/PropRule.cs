@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Battle;
 using FairyGUI;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
@@ -180,7 +179,7 @@ namespace GamePlay
             {
                 return;
             }
-            if (boss.getBasicType()!=BossType.Normal)
+            if (boss.getBasicType()!=BossType.Boss)
             {
                 return;
             }
@@ -230,7 +229,7 @@ namespace GamePlay
                 }                
                 bosSSaveData["superBattleBox"] = superBattleBox;
                 var obj = new UnitCreateObject();
-                obj.unitGroup = UnitGroup.Enemy;
+                obj.unitGroup = UnitGroup.Boss;
                 obj.className = classStr;
                 obj.parameters = bosSSaveData;
                 obj.delay = delay;
@@ -424,12 +423,12 @@ namespace GamePlay
                 return;
             }
             var unit = msg.Source as Unit;
-            if (unit.group != UnitGroup.Enemy)
+            if (unit.group != UnitGroup.Boss)
             {
                 return;
             }
             var boss = (Boss)unit;
-            if (boss.getBasicType()!=BossType.Normal)
+            if (boss.getBasicType()!=BossType.Boss)
             {
                 return;
             }

@@ -135,16 +135,16 @@ namespace GamePlay
 		private int _userId;
 		private int _headId;
 		private bool _vip;
-		public void updateAvatar(int headId, int userId, bool vip)
+		public void updateAvatar(int headId, int userId, bool hasVIP)
 		{
 			// The avatar reloads only when head, user or vip changes.
-			if(this._headId == headId && this._userId == userId && this._vip == vip)
+			if(this._headId == headId && this._userId == userId && this._vip == hasVIP)
 			{
 				return;
 			}
 			this._headId = headId;
 			this._userId = userId;
-			this._vip = vip;
+			this._vip = hasVIP;
 			this._avatarNode.Reload(this._userId, ObjectConvert.toString(this._headId),this._vip,false);
 		}
 		

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using CocosSharp;
 using Spine;
 using Spine.Unity;
-using CocosPhysics;
 using UnityEngine;
 
 namespace GamePlay {
@@ -38,7 +36,7 @@ namespace GamePlay {
 
         protected override void prepareCreate() {
             base.prepareCreate();
-            group = UnitGroup.UX;
+            group = UnitGroup.Resource;
             _type = _config.stringValue("type");
         }
 

@@ -56,14 +56,14 @@ namespace GamePlay
 
         public override UnitLayer originLayer
         {
-            get { return UnitLayer.BattleLayer; }
+            get { return UnitLayer.Item; }
         }
 
         protected override void prepareCreate()
         {
             base.prepareCreate();
 
-            group = UnitGroup.Item;
+            group = UnitGroup.Resource;
             _size = new Vector2(FloatConvert.toMP(1.5f), FloatConvert.toMP(1.5f));
 
             _contactUnit = null;

@@ -36,7 +36,7 @@ namespace GamePlay
 		{
 			base.startWithUnit(unit);
 			Boss boss = this.unit as Boss;
-			boss.updateOption(BossOption.AniDefault);
+			boss.updateOption(BossOption.IgAf);
 			status = RetransformStatus.Retransform;
 		}
 
@@ -56,7 +56,7 @@ namespace GamePlay
 			Boss boss = this.unit as Boss;
 			// The next action is set before the stage is reset to 1.
 			boss.nextAction = boss.getRetransformNextAction();
-			boss.updateOption(BossOption.AniSkill);
+			boss.updateOption(BossOption.IgDi);
 			boss.stage = 0x1;
 			base.stop();
 		}

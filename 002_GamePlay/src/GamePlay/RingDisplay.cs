@@ -10,7 +10,7 @@ namespace GamePlay
         {
             base.startWithUnit(unit);
             _normalOver = false;
-            _damageObject.damageType = DamageType.Climb;
+            _damageObject.damageType = DamageType.Single;
             var boss = (Boss)this.unit;
             _sa = cacheMgr.getSkeletonAnimationForKey(boss.spineKey);
             // The main ring follows the unit each update; _sa1 rides on it and _sa2 on the boss,
@@ -43,7 +43,7 @@ namespace GamePlay
 
         public override void triggerTargetDamageByContact(Unit unit, Contact contact)
         {
-            if (unit.group != UnitGroup.Target) {
+            if (unit.group != UnitGroup.Boss) {
                 return;
             }
             var boss = (Boss)this.unit;

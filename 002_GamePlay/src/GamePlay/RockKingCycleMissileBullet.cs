@@ -24,7 +24,7 @@ namespace GamePlay
             float targetRadian = DictionaryConvert.floatValue(_config, "targetRadian");
             // Faces right when the target direction has a positive cosine, left otherwise.
             _scaleX = (Mathf.Cos(targetRadian) > 0) ? 1 : -1;
-            _animeType = UnitAnimeType.S;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = (((Boss)sourceUnit).isRage) ? "eft_ammo_147" : "eft_ammo_2";
             // Picks one of four animations, ammo1 to ammo4, by random index plus one.
             int index = IntConvert.toWDRandomIndex(4) + 1;
@@ -47,7 +47,7 @@ namespace GamePlay
             // does not matter.
             _radius = Mathf.Abs(collisionBox.x);
             // 需要矫正角度
-            _fixAngleType = FixAngleType.Fixed;
+            _fixAngleType = FixAngleType.Sprite;
             // 添加轨迹
             float startRadian = DictionaryConvert.floatValue(_config, "startRadian");
             Vector3 position = this.position;

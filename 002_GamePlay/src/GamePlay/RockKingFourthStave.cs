@@ -51,7 +51,7 @@ namespace GamePlay
 					// Saves position and facing so the In state can bring the boss back to them.
 					_originVec = boss.bodyCenter;
 					_originDirection = boss.fixDirection;
-					boss.updateOption(BossOption.Forward);
+					boss.updateOption(BossOption.IgAf);
 				}
 				else if (_status == RockKingFourthStaveStatus.Out)
 				{
@@ -107,7 +107,7 @@ namespace GamePlay
 				}
 				else if (_status == RockKingFourthStaveStatus.Over)
 				{
-					boss.updateOption(BossOption.Back);
+					boss.updateOption(BossOption.IgDi);
 					_normalOver = true;
 				}
 			}

@@ -10,8 +10,8 @@ namespace GamePlay
         {//override
             // Straight-line missile that faces its direction of travel.
             base.prepareCreate();
-            _fixAngleType = FixAngleType.MoveDirection;
-            _animeType = UnitAnimeType.S;
+            _fixAngleType = FixAngleType.Sprite;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = (((Boss)sourceUnit).isRage) ? "eft_ammo_147" : "eft_ammo_2";
         }
 

@@ -49,7 +49,7 @@ namespace GamePlay
                 if (_status == RockKingZoneControlBulletStatus.Move)
                 {
                     triggerLocus(_config, LocusType.Line);
-                    _damageObject.damageType = DamageType.ATTACK;
+                    _damageObject.damageType = DamageType.Single;
                     sa.setAnimationForTrack(0, "ammo1", true);
                 }
                 else if (_status == RockKingZoneControlBulletStatus.Stretch)
@@ -58,8 +58,8 @@ namespace GamePlay
                     skillManager.removeSkillByTag(CommonDefine.Locus);
                     // Old fixtures are destroyed; the growing collider is created again in Pull.
                     forceDestroyAllFixtures();
-                    maskType = BulletMaskType.DISAPPEAR_2;
-                    _damageObject.damageType = DamageType.MAGIC_BROKEN;
+                    maskType = BulletMaskType.BgLessEnemy;
+                    _damageObject.damageType = DamageType.multiple;
                     TrackEntry te = sa.setAnimationForTrack(0, "ammo2", false);
                     _delay = te.Animation.Duration;
                     // A zero-length animation leaves the speed at MaxValue, so growth is immediate
@@ -120,9 +120,9 @@ namespace GamePlay
             _widthRate = 0.05f;
             _targetType = DictionaryConvert.stringValue(_config, "target");
             _deleteBySource = DictionaryConvert.boolValue(_config, "deleteBySource");
-            _animeType = UnitAnimeType.SERIES;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = ((Boss)sourceUnit).isRage?"eft_ammo_146":"eft_ammo_59";
-            _fixAngleType = FixAngleType.WITHOUT_Y;
+            _fixAngleType = FixAngleType.Sprite;
             _soundDelay = 0.4f;
             // With no soundName configured, the sound counts as already played and is skipped.
             _soundPlayed = !DictionaryConvert.containsKey(_config, "soundName");
@@ -142,7 +142,7 @@ namespace GamePlay
 
             base.createExtraParts();
             _checkContactSpaceStrings = null;
-            _deleteAnimeType = BulletDeleteAnimeType.WITHOUT_ANIME;
+            _deleteAnimeType = BulletDeleteAnimeType.None;
 
             Dictionary<string, object> d = DictionaryConvert.dictionaryValue(_config, "laser");
             _stretchHeight = FloatConvert.toMP(DictionaryConvert.floatValue(d, "height"));

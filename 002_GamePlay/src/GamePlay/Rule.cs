@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Battle;
 using FairyGUI;
-using GameLogic;
 using UnityEngine;
 using NotificationCenter = QuavoLin.NotificationCenter.NotificationCenter;
 using Rect = UnityEngine.Rect;

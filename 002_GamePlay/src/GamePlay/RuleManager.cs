@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Battle;
-using GameLogic;
 
 namespace GamePlay
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SpaceCannon.CommonLibrary;
 
 namespace GamePlay
 {
@@ -20,7 +19,7 @@ namespace GamePlay
         /// </summary>
         protected override bool checkTriggerCounter(float dt)
         {
-            if ((int)status > (int)StageMoveChaseStatus.PassFirstPosition)
+            if ((int)status > (int)StageMoveChaseStatus.Move)
             {
                 return false;
             }

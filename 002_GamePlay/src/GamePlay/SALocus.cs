@@ -64,11 +64,11 @@ namespace GamePlay
 
 			if (unit.group != UnitGroup.Bullet)
 			{
-				this.unit.fixAngleType = _needRotate ? FixAngleType.B : FixAngleType.C;
+				this.unit.fixAngleType = _needRotate ? FixAngleType.Skeleton : FixAngleType.BehindShoulder;
 			}
 
 			SkeletonAnimation sa = cacheMgr.getSkeletonAnimationForKey(skeletonKey);
-            Node node = this.unit.baseNode.getChild(ShowTag.BattleBackSkeletonNode);
+            INode node = this.unit.baseNode.getChild(ShowTag.BattleBackSkeletonNode);
             node.addChild(sa);
 
             // Only the end of track 0, the path animation itself, counts as arrival. Ends on other

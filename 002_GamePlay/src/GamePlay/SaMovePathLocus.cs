@@ -52,7 +52,7 @@ namespace GamePlay
 			_stopSaBone = _stopSa.skeleton.FindBone(_config.stringValue("stopSaBone"));
 
 			SkeletonAnimation sa = cacheMgr.getSkeletonAnimationForKey(_config.stringValue("sa"));
-            Node node = this.unit.baseNode.getChild(ShowTag.BattleBackAnimateNode);
+            INode node = this.unit.baseNode.getChild(ShowTag.BattleBackAnimateNode);
             node.addChild(sa);
 
             sa.setAnimationForTrack(0, _config.stringValue("animation"), false);

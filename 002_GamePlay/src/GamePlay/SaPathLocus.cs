@@ -34,7 +34,7 @@ namespace GamePlay
 			
 			SkeletonAnimation sa = cacheMgr.getSkeletonAnimationForKey(_config.stringValue("sa"));
 			
-            Node node = this.unit.baseNode.getChild(ShowTag.BattleBackAnimateNode);
+            INode node = this.unit.baseNode.getChild(ShowTag.BattleBackAnimateNode);
             node.addChild(sa);
 
             sa.setAnimationForTrack(0, _config.stringValue("animation"), false);

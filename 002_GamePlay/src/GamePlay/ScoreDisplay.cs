@@ -25,10 +25,10 @@ namespace GamePlay
 			var boss = this.unit as Boss;
 			var bossData = boss.unitData as BossUnitData;
 
-			// Clears the Healthy resource flag so this display handles the score drops.
-			if ((bossData.resourceType & BossResourceType.Healthy) > 0) 
+			// Clears the Score resource flag so this display handles the score drops.
+			if ((bossData.resourceType & BossResourceType.Score) > 0) 
 			{
-				bossData.resourceType &= ~BossResourceType.Healthy;
+				bossData.resourceType &= ~BossResourceType.Score;
 			}
 
 			float scoreValue = bossData.scoreObj.baseValue;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Battle;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
 

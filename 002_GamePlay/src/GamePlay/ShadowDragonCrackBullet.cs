@@ -38,19 +38,19 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
+            _animeType = UnitAnimeType.Skeleton;
             Boss boss = (Boss)sourceUnit;
             _animeSkeletonName = boss.isRage ? "eft_ammo_160" : "eft_ammo_110";
             _deleteAnimeType = BulletDeleteAnimeType.None;
             // Null contact space strings mean this crack is not stopped by terrain.
             _checkContactSpaceStrings = null;
-            maskType = BulletMaskType.P;
+            maskType = BulletMaskType.None;
         }
 
         protected override void createExtraParts()
         {//override
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Poison;
+            _damageObject.damageType = DamageType.multiple;
             status = ShadowDragonCrackBulletStatus.Stay;
         }
 

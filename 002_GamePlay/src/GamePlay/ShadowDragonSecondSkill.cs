@@ -84,7 +84,7 @@ namespace GamePlay
 			
 			Boss boss = (Boss)this.unit;
 			// 关闭自动隐身
-			boss.updateOption(BossOption.ActiveCloaking);
+			boss.updateOption(BossOption.StAf);
 			status = ShadowDragonSecondSkillStatus.DisAppear;
 		}
 		
@@ -137,7 +137,7 @@ namespace GamePlay
 		{
 			Boss boss = (Boss)unit;
 			// 打开自动隐身
-			boss.updateOption(BossOption.RemoveActiveCloaking);
+			boss.updateOption(BossOption.StDi);
 			base.stop();
 		}
 		
@@ -149,7 +149,7 @@ namespace GamePlay
 			updateBulletProperty(bulletObj, "crack");
 			bulletObj["parent"] = unit.node.parent.title;
 			bulletObj["zOrder"] = unit.node.zOrder + 1;
-			unitMgr.createUnit(UnitGroup.EnemyBullet, "ShadowDragonCrackBullet", bulletObj);
+			unitMgr.createUnit(UnitGroup.Bullet, "ShadowDragonCrackBullet", bulletObj);
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {//override
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Fix;
+            _damageObject.damageType = DamageType.Continue;
         }
 
     }

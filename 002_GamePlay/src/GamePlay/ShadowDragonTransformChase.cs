@@ -23,7 +23,7 @@ namespace GamePlay
             boss.setTrackByStatus(BossTrack.Walk);
             // 策划需求: the config key is stage+1, so stage 1 reads the chase config named "2".
             Dictionary<string, object> chaseConfig = boss.chaseMgr.getChaseConfig(ObjectConvert.toString(boss.stage+1));// 策划需求，配置的1-1代表final，实际化为floor=stage+1
-            Dictionary<string, object> targetLocation = chaseConfig.getDICT("targetLocation");
+            Dictionary<string, object> targetLocation = chaseConfig.dictionaryValue("targetLocation");
             if(targetLocation == null)
             {
                 return;

@@ -106,7 +106,7 @@ namespace GamePlay {
 			ship.presolveContactCSRCount++;
 			BattleUI battleUI = this.battleUI;
 			battleUI.skillBox.listener = ship;
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.Ban);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.DisableShip);
 			battleUI.canStopGame.result = false;
 			ship.invincibleCount++;
 			
@@ -138,7 +138,7 @@ namespace GamePlay {
 			BattleUI battleUI = this.battleUI;
 			battleUI.skillBox.listener = ship;
 			battleUI.canStopGame.result = true;
-			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.Ready);
+			battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.EnableShip);
 			ship.invincibleCount--;
 			
 			BattleNode battleNode = this.battleNode;

@@ -14,20 +14,20 @@ namespace GamePlay {
 		override public UnitLayer originLayer {
 			get {
 				switch (maskType) {
-				case BulletMaskType.Enemy:
-					return UnitLayer.EnemyBullet;
-				case BulletMaskType.Magic:
-					return UnitLayer.MagicBullet;
-				case BulletMaskType.Monster:
-					return UnitLayer.MonsterBullet;
-				case BulletMaskType.HeroTrack:
-					return UnitLayer.ShipTrackBullet;
-				case BulletMaskType.Prop:
-					return UnitLayer.PropBullet;
-				case BulletMaskType.Energy:
-					return UnitLayer.EnergyBullet;
-				case BulletMaskType.Hero:
-					return UnitLayer.HeroBullet;
+				case BulletMaskType.BgLessHero:
+					return UnitLayer.AttackBulletIgnoreSpecial;
+				case BulletMaskType.BgLessEnemy:
+					return UnitLayer.SpecialAttackBullet;
+				case BulletMaskType.LessHero:
+					return UnitLayer.SpecialAttackBulletIgnoreSpecial;
+				case BulletMaskType.LessEnemy:
+					return UnitLayer.SpecialAttackBullet;
+				case BulletMaskType.DisableAllBulletMask:
+					return UnitLayer.SpecialAttackBulletOnlyBullet;
+				case BulletMaskType.Forbid:
+					return UnitLayer.AttackBulletIgnoreSpecial;
+				case BulletMaskType.None:
+					return UnitLayer.AttackBullet;
 				default:
 					return base.originLayer;
 				}
@@ -52,21 +52,21 @@ namespace GamePlay {
 
 		override public bool checkContactUnit(Unit unit) {
 			bool res = true;
-			if (unit.group == UnitGroup.Enemy) {
-				// Every Enemy-group unit is treated as a Boss; anything else in that group makes
+			if (unit.group == UnitGroup.Boss) {
+				// Every Boss-group unit is treated as a Boss; anything else in that group makes
 				// this cast throw.
 				var boss = (Boss)unit;
-				var options = BulletOption.PenetrateShipDefenseValue;
+				var options = BulletOption.None;
 				if (ignoreShield) {
-					options |= BulletOption.IgnoreShield;
+					options |= BulletOption.IgnoreDefense;
 				}
 				var state = boss.checkBulletHandle(options);
-				if (state == BulletHandleState.BlockResist) {
+				if (state == BulletHandleState.Block) {
 					contactResistByUnit(boss);
 					// A resisted bullet plays the block animation when deleted.
-					this._deleteAnimeType = BulletDeleteAnimeType.BlockAnime;
+					this._deleteAnimeType = BulletDeleteAnimeType.Invalid;
 					res = false;
-				} else if (state == BulletHandleState.BlockInvalid) {
+				} else if (state == BulletHandleState.Pass) {
 					res = false;
 				}
 			}
@@ -80,7 +80,7 @@ namespace GamePlay {
 
 			// An AOE bullet handles a resist only once: later calls return after deleteLater is
 			// set and play no sound.
-			if (_damageObject.damageType == DamageType.AOE) {
+			if (_damageObject.damageType == DamageType.Single) {
 				if (deleteLater) {
 					return;
 				}
@@ -91,7 +91,7 @@ namespace GamePlay {
 
 			// Bullets that pass through or ignore damage are not deleted by the hit, so an invalid
 			// effect is shown instead.
-			if (_damageObject.damageType == DamageType.TrueThrough || _damageObject.damageType == DamageType.Ignore) {
+			if (_damageObject.damageType == DamageType.multiple || _damageObject.damageType == DamageType.Continue) {
 				playInvalidDeleteAnimate();
 			}
 		}

@@ -87,7 +87,7 @@ namespace GamePlay {
             // Pending commands are cleared so no player input acts on the dying ship.
             _battleNode.commandManager.cleanupAllCommand();
             var battleUI = (BattleUI)_battleNode.baseUI;
-            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.AlwaysDisabled);
+            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.DisableShip);
             var ownerData = owner.data;
             var fuelData = ownerData.fuelData;
             fuelData.increaseSpeedRate();
@@ -104,9 +104,9 @@ namespace GamePlay {
 
             var _battleNode = battleNode;
             var battleUI = (BattleUI)_battleNode.baseUI;
-            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.AlwaysActivity);
-            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.AlwaysCooldown);
-            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.AlwaysCooldownImmediate);
+            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.EnableShip);
+            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.None);
+            battleUI.skillBox.updateSkillBoxOption(SkillBoxOption.None);
             battleUI.skillBox.listener = null;
             noticeCenter.Post(ChangeHeroRule.ChangeNotification);
             owner.deleteLater = true;
@@ -120,7 +120,7 @@ namespace GamePlay {
             // parent.
             updateDieAnime();
             if (_status == ShipDieStatus.Wait) {
-                var _ships = unit.baseNode.unitMgr.getUs(UnitGroup.SpaceEnemy);
+                var _ships = unit.baseNode.unitMgr.getUs(UnitGroup.Boss);
                 // Enemies are slowed to half speed every frame while waiting. The loop iterates
                 // over a ToArray snapshot.
                 foreach (Unit u in _ships.ToArray) {

@@ -76,7 +76,7 @@ namespace GamePlay {
             if (unit.group == UnitGroup.Ship) {
                 var owner = (Ship)unit;
                 var currentPoint = owner.bodyCenter;
-                owner.direct = HeroDirect.Down;
+                owner.direct = HeroDirect.Right;
                 bool hasDeleteLaterTargets = false;
                 // Targets are handled in queue order. A target counts as done once the ship is
                 // farther from the start than the target is, or sits on the target; the ship is

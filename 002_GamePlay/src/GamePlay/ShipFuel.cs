@@ -35,8 +35,8 @@ namespace GamePlay {
         public override void startWithUnit(Unit unit) {
             base.startWithUnit(unit);
             var option = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option;
-            // option is a bit-flag set of StageOption values.
-            _labelExist = ((int)option & (int)StageOption.FuelLabel) > 0;
+            // option is a bit-flag set of BattleOption values.
+            _labelExist = ((int)option & (int)BattleOption.FuelDisplay) > 0;
             if (_labelExist) {
                 var label = new GTextField();
                 label.singleLine = true;
@@ -51,13 +51,13 @@ namespace GamePlay {
             var ownerData = owner.data;
             _fuelData = ownerData.fuelData;
             _fuelRate = 1f;
-            // The flags are checked in order of precedence: FuelEmpty (no drain at all), then 2x,
+            // The flags are checked in order of precedence: DebugShipFuelMax (no drain at all), then 2x,
             // then 10x.
-            if (((int)option & (int)StageOption.FuelEmpty) > 0) {
+            if (((int)option & (int)BattleOption.DebugShipFuelMax) > 0) {
                 _fuelRate = 0f;
-            } else if (((int)option & (int)StageOption.FuelRate2) > 0) {
+            } else if (((int)option & (int)BattleOption.DebugShipFuelTwice) > 0) {
                 _fuelRate = 2f;
-            } else if (((int)option & (int)StageOption.FuelRate10) > 0) {
+            } else if (((int)option & (int)BattleOption.DebugShipFuelTenfold) > 0) {
                 _fuelRate = 10f;
             }
             startBgChange();

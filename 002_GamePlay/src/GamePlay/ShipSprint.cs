@@ -93,7 +93,7 @@ namespace GamePlay {
 			foreach (Boss boss in bosses) {
 				boss.suicide();
 			}
-			this.unit.baseNode.unitMgr.deleteUnits(UnitGroup.ShipBullet);
+			this.unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
 			this.unit.baseNode.unitMgr.deleteUnits(UnitGroup.Resource);
 
 			// These steps run in one call. Together with the chaining in the setter, the skill
@@ -158,7 +158,7 @@ namespace GamePlay {
 				}
 				boss.suicide();
 			}
-			unit.baseNode.unitMgr.deleteUnits(UnitGroup.ShipBullet);
+			unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
 			var resources = unit.baseNode.unitMgr.getUnits(UnitGroup.Resource);
 			foreach (Unit res in resources) {
 				if (res is ResourceUnit resUnit) {

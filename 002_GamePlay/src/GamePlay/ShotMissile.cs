@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Spine;
 using Spine.Unity;
-using DragonBones;
 
 namespace GamePlay
 {

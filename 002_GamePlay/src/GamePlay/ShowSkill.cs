@@ -1,5 +1,4 @@
 using System;
-using DragonBones;
 using UnityEngine;
 
 namespace GamePlay

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SpaceCannon.Math;
-using SpaceCannon.CommonLibrary;
 
 namespace GamePlay
 {

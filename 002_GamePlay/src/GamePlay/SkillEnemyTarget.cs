@@ -20,7 +20,7 @@ namespace GamePlay
                 List<Unit> enemyUnits = new List<Unit>();
 
                 //可变化印记
-                enemyUnits.AddRange(unit.baseNode.unitMgr.getUnits(UnitGroup.Mark));
+                enemyUnits.AddRange(unit.baseNode.unitMgr.getUnits(UnitGroup.Monster));
                 
                 //Hero在牛魔和九尾狐变身期间会在boss列表中无法选取人类就会死掉
                 var allHeros = unit.baseNode.unitMgr.getUnits(UnitGroup.Hero);
@@ -33,21 +33,21 @@ namespace GamePlay
                 enemyUnits.RemoveAll(x => x.waitingDelete);
 
                 //按距离排序
-                Vector3 pos = unit.damageCenter;
+                Vector3 casterPos = unit.damageCenter;
 
                 // Units waiting for deletion are removed first. The rest are sorted nearest first
                 // by distance to the caster's damageCenter.
                 enemyUnits.Sort((u1, u2) =>
                 {
-                    float d1 = Vector3.Distance(u1.damageCenter, pos);
-                    float d2 = Vector3.Distance(u2.damageCenter, pos);
+                    float d1 = Vector3.Distance(u1.damageCenter, casterPos);
+                    float d2 = Vector3.Distance(u2.damageCenter, casterPos);
                     return d1.CompareTo(d2);
                 });
 
-                // When no enemy is left, the first Prop unit is added so the list is not empty.
+                // When no enemy is left, the first Resource unit is added so the list is not empty.
                 if (enemyUnits.Count == 0)//  召唤守护剑中第二段伤害无任何鸡boss碰撞ondredarea系统默认伤害系统没有碰撞目标，要等下次碰撞时，这个目标才生效
                 {
-                    enemyUnits.Add(unit.unitMgr.getFirstUnit(UnitGroup.Prop));
+                    enemyUnits.Add(unit.unitMgr.getFirstUnit(UnitGroup.Resource));
                 }
                 return enemyUnits;
             }

@@ -648,7 +648,7 @@ namespace GamePlay
 
 		/// <summary>
 		/// Under the lock this only marks the skill. Otherwise it stops only skills whose state
-		/// lies strictly between ToAdd and StopRemove, so a skill is never stopped twice.
+		/// lies strictly between ToAdd and Remove, so a skill is never stopped twice.
 		/// </summary>
 		private void removeSkill(Skill skill, bool autoRemove = true)
 		{
@@ -658,7 +658,7 @@ namespace GamePlay
 				}
 				return;
 			}
-			if ((skill.state > SkillState.ToAdd) && (skill.state < SkillState.StopRemove)) {
+			if ((skill.state > SkillState.ToAdd) && (skill.state < SkillState.Remove)) {
 				skill.state = SkillState.Remove;
 				skill.stop ();
 				if (autoRemove) {

@@ -35,7 +35,7 @@ namespace GamePlay
             {
                 // Boss bullets that cannot resist enemy bullets and carry the boss bullet mask are
                 // also added as targets.
-                if (bullet.sourceGroup == UnitGroup.Boss && !bullet.canResistEnemyBullet && bullet.maskType== BulletMaskType.boss_bullet)
+                if (bullet.sourceGroup == UnitGroup.Boss && !bullet.canResistEnemyBullet && bullet.maskType== BulletMaskType.None)
                 {
                     enemys2.Add(bullet);
                 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using GarrevikBase;
 using QuavoLin;
 
 namespace GamePlay
@@ -172,16 +171,16 @@ namespace GamePlay
             _currentCount = 0;
         }
 
-        void eventStop(NotificationCenter.NotificationMessage msg)
+        void eventStop(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             if (_stopped) {
                 return;
             }
 
             Unit targetUnit = msg.Source as Unit;
-            UnitUnderAttackObject infoObj = msg.UserInfo as UnitUnderAttackObject;
+            UnitUnderAttackObject infoObj = (UnitUnderAttackObject)msg.UserInfo;
             // Only normal hurt types count toward the limit.
-            if (infoObj.type != UnitHurtType.normal) {
+            if (infoObj.type != UnitHurtType.Normal) {
                 return;
             }
 
@@ -205,7 +204,7 @@ namespace GamePlay
             base.loadConfig(config);
         }
 
-        void eventStop(NotificationCenter.NotificationMessage msg)
+        void eventStop(QuavoLin.NotificationCenter.NotificationMessage msg)
         {
             if (_stopped) {
                 return;

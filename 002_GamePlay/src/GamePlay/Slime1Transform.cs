@@ -98,7 +98,7 @@ namespace GamePlay
                     // changes to its param do not touch the main config.
                     Dictionary<string, object> param = unit.config.copy();
                     param["mainBoss"] = unit;
-                    Boss subBoss = (Boss)unitMgr.createUnit(UnitGroup.Enemy, "SlimeSplitBoss", param);
+                    Boss subBoss = (Boss)unitMgr.createUnit(UnitGroup.Boss, "SlimeSplitBoss", param);
                     Vector3 smallTargetVec = smallBonePoint;
                     subBoss.setBodyPosition(smallTargetVec);
                     subBoss.track = SlimeSecondStage.BossTrackSlimeSecondStageSmallAtkPrepare;

@@ -1,18 +1,11 @@
 using UnityEngine;
 using Spine.Unity;
 using Spine;
-using Spine.Unity.Examples;
 using System.Collections.Generic;
-using SpaceCannon.CommonLibrary;
 using System;
 
 namespace GamePlay
 {
-    public enum SlimeActivateAnimateStatus
-    {
-        Stay,
-        Over
-    }
     /// <summary>
     /// Entrance for the slime boss. It spawns a series of effect animations, each with a word
     /// sprite pinned to one of its bones, then hands over to the Animate phase.

@@ -8,8 +8,8 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
-            _fixAngleType = FixAngleType.Default;
+            _animeType = UnitAnimeType.Skeleton;
+            _fixAngleType = FixAngleType.Sprite;
         }
 
         protected override void createExtraParts()

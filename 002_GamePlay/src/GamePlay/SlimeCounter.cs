@@ -50,7 +50,7 @@ namespace GamePlay
 			if (obj != null) {
 				parameters["collisionBox"] = obj;
 			}
-			unitMgr.createUnit(UnitGroup.EnemyBullet, "SlimeBossBullet", parameters);
+			unitMgr.createUnit(UnitGroup.Bullet, "SlimeBossBullet", parameters);
 		}
 
 		protected void createHomingBullets(Dictionary<string, object> bulletObj)
@@ -83,7 +83,7 @@ namespace GamePlay
 			if (obj != null) {
 				parameters["collisionBox"] = obj;
 			}
-			unitMgr.createUnit(UnitGroup.EnemyBullet, "BossHomingMissileSkeletonBullet", parameters);
+			unitMgr.createUnit(UnitGroup.Bullet, "BossHomingMissileSkeletonBullet", parameters);
 		}
 	}
 }

@@ -119,7 +119,7 @@ namespace GamePlay
 			if (obj != null) {
 				parameters["collisionBox"] = obj;
 			}
-			unitMgr.createUnit(UnitGroup.EnemyBullet, "SlimeBossBullet", parameters);
+			unitMgr.createUnit(UnitGroup.Bullet, "SlimeBossBullet", parameters);
 		}
 	}
 }

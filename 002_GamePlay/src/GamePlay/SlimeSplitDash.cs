@@ -176,7 +176,7 @@ namespace GamePlay
             // The wind-up lasts at least as long as the prepare animation, even if stayTime is
             // shorter or missing.
             this._delay = Mathf.Max(DictionaryConvert.floatValue(config, "stayTime", 0f), delay);
-            this._damageObject.damageType = DamageType.Invalid;
+            this._damageObject.damageType = DamageType.None;
             boss.status = BossStatus.Normal;
         }
 
@@ -193,7 +193,7 @@ namespace GamePlay
             boss.track = SlimeSecondStage.BossTrackSlimeSecondStageSmallAtk;
             float speed = DictionaryConvert.floatValue(config, "speed", 0f);
             boss.updateLinearVelocity(speed, _targetVec);
-            this._damageObject.damageType = DamageType.Normal;
+            this._damageObject.damageType = DamageType.Single;
             boss.status = BossStatus.Hit;
         }
 
@@ -203,7 +203,7 @@ namespace GamePlay
             float delay = boss.setTrack(SlimeSecondStage.BossTrackSlimeSecondStageSmallAtkOver);
             this._delay = Mathf.Max(DictionaryConvert.floatValue(config, "delayTime", 0f), delay);
             boss.removeLinearVelocity();
-            this._damageObject.damageType = DamageType.Invalid;
+            this._damageObject.damageType = DamageType.None;
             boss.status = BossStatus.Normal;
             // The phase ends only after the dash that was in flight when the rounds ran out, never
             // by cutting a dash short.

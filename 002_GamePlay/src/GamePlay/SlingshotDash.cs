@@ -72,7 +72,7 @@ namespace GamePlay
                     param["skillId"] = this.skillId;
                     param["sourceUnit"] = this.unit;
                     param["point"] = this.unit.position;
-                    this.unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.BossBullet, "BossAreaBullet", param);
+                    this.unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "BossAreaBullet", param);
                     (this.unit as Boss).suicide();
                 }
             }
@@ -81,7 +81,7 @@ namespace GamePlay
         public override void initialize(Dictionary<string, object> parameters)
         {
             base.initialize(parameters);
-            this._damageObject.damageType = DamageType.Normal;
+            this._damageObject.damageType = DamageType.Single;
         }
 
         public override void startWithUnit(Unit unit)

@@ -147,7 +147,7 @@ namespace GamePlay
 		{
 			base.updateTrack(track);
 			// Only the main unit can end the smoke by track.
-			if (unit.group != UnitGroup.UnitMain) return;
+			if (unit.group != UnitGroup.Boss) return;
 			string trackValue = _config.stringValue("track");
 			if (trackValue == track)
 			{

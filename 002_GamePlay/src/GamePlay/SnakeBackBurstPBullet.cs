@@ -9,7 +9,7 @@ namespace GamePlay
         /// </summary>
         public override BulletMaskType maskType
         {
-            get { return BulletMaskType.BPE; }
+            get { return BulletMaskType.BgLessEnemy; }
             set { base.maskType = value; }
         }
 

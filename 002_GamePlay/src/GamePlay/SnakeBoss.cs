@@ -176,7 +176,7 @@ namespace GamePlay
             set
             {
                 //固定类型
-                base.fixAngleType = FixAngleType.MoveAngle;
+                base.fixAngleType = FixAngleType.Sprite;
             }
         }
 
@@ -185,7 +185,7 @@ namespace GamePlay
             base.Awake();
             _points = new ExtendList<SnakePointObject>();
             _joints = new ExtendList<SnakeJointObject>();
-            _fixAngleType = FixAngleType.MoveAngle;
+            _fixAngleType = FixAngleType.Sprite;
         }
 
 
@@ -480,7 +480,7 @@ namespace GamePlay
             // Removal starts at the front, so the head is among the segments dropped.
             _joints.RemoveRange(0, deleteCount);
 
-            boomAnimate(null);
+            boomAnimate(null, null);
 
 
             // The first remaining segment takes over as the boss's node and skeleton.

@@ -12,11 +12,11 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = ((Boss)sourceUnit).isRage ? "eft_ammo_150" : "eft_ammo_13";
             _fixAngleType = FixAngleType.None;
             // 需要添加碰撞掩码
-            maskType = BulletMaskType.P;
+            maskType = BulletMaskType.None;
         }
 
         protected override void createExtraParts()
@@ -112,7 +112,7 @@ namespace GamePlay
                     var track = sa.setAnimationForTrack(0, "ammo2", loop: false);
                     _delay = track.Animation.Duration;
                     // While bursting, the hit mask widens to BPE.
-                    maskType = BulletMaskType.BPE;
+                    maskType = BulletMaskType.BgLessEnemy;
                     if (DictionaryConvert.containsKey(_config, "soundIndex"))
                     {
                         soundManager.addSound("BossCounterSnakeFireWork" + ObjectConvert.toInt(_config["soundIndex"]));
@@ -158,7 +158,7 @@ namespace GamePlay
                             // Children are drawn one layer below the parent.
                             aConfig["zOrder"] = node.zOrder - 1;
                             aConfig["deleteAnimate"] = "eft_impact_10.impact1";
-                            unitMgr.createUnit(UnitGroup.NeutralBullet, "BossBurstCBullet", aConfig, -1);
+                            unitMgr.createUnit(UnitGroup.Bullet, "BossBurstCBullet", aConfig, -1);
                         }
 
                     }

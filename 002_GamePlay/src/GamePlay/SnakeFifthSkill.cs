@@ -54,7 +54,7 @@ namespace GamePlay
 
             Boss boss = this.unit as Boss;
 
-            boss.updateOption(BossOption.PressolveOutsideLeaveBoxOnce);
+            boss.updateOption(BossOption.IgAf);
             boss.presolveContactEnemyCount++;
             this.status = SnakeFifthSkillStatus.Stay;
         }
@@ -83,7 +83,7 @@ namespace GamePlay
         {
             Boss boss = this.unit as Boss;
             boss.setOtherInfo(SnakeBoss.SnakeTrackExtraKey, string.Empty);
-            boss.updateOption(BossOption.PressolveInsideLeaveBoxOnce);
+            boss.updateOption(BossOption.IgDi);
             boss.presolveContactEnemyCount--;
 
             base.stop();
@@ -109,7 +109,7 @@ namespace GamePlay
             float br01 = FloatConvert.toWDRandom01(1f);
             // Picks one of two shot sounds with even odds.
             param["soundIndex"] = br01 < 0.5f ? 3 : 4;
-            this.unitMgr.createUnit(UnitGroup.BossBullet, "SnakeBackBurstPBullet", param);
+            this.unitMgr.createUnit(UnitGroup.Bullet, "SnakeBackBurstPBullet", param);
         }
 
         public override void roundCreateBullet(List<Object> bulletObjs, RoundObject roundObject)

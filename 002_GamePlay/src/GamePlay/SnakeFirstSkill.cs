@@ -117,7 +117,7 @@ namespace GamePlay
                 param["targetVec"] = enemy.damageCenter;
                 updateBulletProperty(param, "shot");
                 updateShotBulletProperty(param);
-                this.unitMgr.createUnit(UnitGroup.BossBullet, ObjectConvert.toString(param["className"]), param);
+                this.unitMgr.createUnit(UnitGroup.Bullet, ObjectConvert.toString(param["className"]), param);
                 joints.RemoveAt(index);
             }
         }

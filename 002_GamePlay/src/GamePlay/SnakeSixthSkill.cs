@@ -119,7 +119,7 @@ namespace GamePlay {
             sourceBulletObj["enemy"] = enemy;
             // Picks one of two sounds, each with equal odds.
             sourceBulletObj["soundIndex"] = FloatConvert.toWDRandom01(1) < 0.5f ? 3 : 4;
-            unitMgr.createUnit(UnitGroup.UnitBullet, "SnakeBurstPBullet", sourceBulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "SnakeBurstPBullet", sourceBulletObj);
         }
         public override void createShotBullet(Dictionary<string, object> bulletObj) {
             // The first and last joints are dropped, so only inner body joints can fire. At least
@@ -148,7 +148,7 @@ namespace GamePlay {
                 sourceBulletObj["targetVec"] = targetUnit.damageCenter;
                 updateBulletProperty(sourceBulletObj, "shot");
                 updateShotBulletProperty(sourceBulletObj);
-                unitMgr.createUnit(UnitGroup.UnitBullet, sourceBulletObj["className"].toString(), sourceBulletObj);
+                unitMgr.createUnit(UnitGroup.Bullet, sourceBulletObj["className"].toString(), sourceBulletObj);
                 joints.RemoveAt(jointsIndex);
             }
         }

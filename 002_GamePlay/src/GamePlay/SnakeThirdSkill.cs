@@ -110,7 +110,7 @@ namespace GamePlay {
             sourceBulletObj["targetVec"] = destinationVec;
             sourceBulletObj["enemy"] = enemy;
             sourceBulletObj["soundIndex"] = 2;
-            unitMgr.createUnit(UnitGroup.UnitBullet, "SnakeBurstPBullet", sourceBulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, "SnakeBurstPBullet", sourceBulletObj);
         }
         
         public override void roundCreateBullet(List<object> bulletObjs, RoundObject roundObject) {

@@ -55,7 +55,7 @@ namespace GamePlay
                 parameters["loop"] = true;
 		        
 		        string locusType = LocusType.Path;
-		        object pathObj = _config.getOBJ("path");
+		        object pathObj = _config.objectValue("path");
 		        if(pathObj is List<object>)
 		        {
 		            locusType = LocusType.MultiPath;
@@ -78,7 +78,7 @@ namespace GamePlay
 
             // A missing exit type means "1", and every other value is changed to "3", so only the
             // values "1" and "3" ever reach the spliced key.
-            _exitAnimeType = _config.getString("exitAnimeType");
+            _exitAnimeType = _config.stringValue("exitAnimeType");
 
             if(_exitAnimeType == null)
             {
@@ -92,8 +92,8 @@ namespace GamePlay
             boss.setOtherInfo(key, _exitAnimeType);
             _delay = boss.setTrack(getExitPrepareTrack);
 
-            // The boss stops colliding with the role while it prepares to leave.
-            boss.updateOption(BossOption.NoCollideWithRole);
+            // The boss ignores bullets while it prepares to leave.
+            boss.updateOption(BossOption.IgAf);
         }
 
 		protected override void playExitAction()

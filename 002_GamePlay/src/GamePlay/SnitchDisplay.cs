@@ -59,7 +59,7 @@ namespace GamePlay
                 var f4 = p1.y + f1 * FloatConvert.toWDRandom01(Mathf.Sin(f2));
                 // Each drop lands at a random angle a fixed distance from the boss.
                 boss.otherData.UnitDropResourcePoint = new Vector3(f3, f4);
-                boss.dropOutGold(_getGold);
+                boss.dropOutGold(_getGold, 0f);
             }
         }
 

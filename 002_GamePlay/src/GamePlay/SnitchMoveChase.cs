@@ -35,9 +35,9 @@ namespace GamePlay
                     // The shared index in other info selects which path entry the boss enters at.
                     // It is placed at the first location of that path.
                     int index = unit.getIntFromOtherInfo("SnitchMoveChaseIndex");
-                    Dictionary<string, object> pathObj = _config.getList("path").dictionaryValue(index);
-                    string locationName = pathObj.getList("location").stringValue(0);
-                    Dictionary<string, object> locationDic = _config.getDICT("location").dictionaryValue(locationName);
+                    Dictionary<string, object> pathObj = _config.listValue("path").dictionaryValue(index);
+                    string locationName = pathObj.listValue("location").stringValue(0);
+                    Dictionary<string, object> locationDic = _config.dictionaryValue("location").dictionaryValue(locationName);
                     Vector3 locationVec = boss.getRoomLocationVec(locationDic);
                     boss.setBodyPosition(locationVec); 
                 }
@@ -51,7 +51,7 @@ namespace GamePlay
                     {
                         int index = unit.getIntFromOtherInfo("SnitchMoveChaseIndex");
                         Dictionary<string, object> parameters = _config.copy();
-                        parameters["path"] = parameters.getList("path").dictionaryValue(index);
+                        parameters["path"] = parameters.listValue("path").dictionaryValue(index);
 		                parameters["speed"] = _speed;
                         parameters["continuousUpdate"] = true;
 		                unit.triggerFixNextFuncLocus(parameters, LocusType.Path, false, "Locus");
@@ -161,7 +161,7 @@ namespace GamePlay
 		            // Once every configured path has been used, the boss leaves by hiding itself.
 		            // Otherwise it enters again at the next path.
 		            int index = unit.getIntFromOtherInfo("SnitchMoveChaseIndex");
-                    if(index >= _config.getList("path").Count)
+                    if(index >= _config.listValue("path").Count)
                     {
                         Boss boss = (Boss)unit;
                         boss.suicideByVisible(false);

@@ -1,4 +1,3 @@
-using DRLib;
 using System;
 using QuavoLin.NotificationCenter;
 

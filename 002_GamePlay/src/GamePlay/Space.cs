@@ -23,7 +23,7 @@ namespace GamePlay
 
         public override UnitLayer originLayer
         {
-            get { return UnitLayer.BattleBackgroundLayer; }
+            get { return UnitLayer.Space; }
         }
 
         protected override string parentName

@@ -26,7 +26,7 @@ namespace GamePlay
 				if(baseNode is BattleNode) {
 					BattleNode battleNode = baseNode as BattleNode;
 					// The listener stays registered until clean takes it off the notice center.
-					battleNode.noticeCenter.Register("Space57ExtraNodeUpdateNotification", this, (NotificationCenter.NotificationMessage msg)=>{
+					battleNode.noticeCenter.Register("Space57ExtraNodeUpdateNotification", this, (QuavoLin.NotificationCenter.NotificationMessage msg)=>{
 						// 更新背景动画
 						updateAnime(msg);
 					});
@@ -84,7 +84,7 @@ namespace GamePlay
 		/// <summary>
 		/// Finds the skeleton again if it was not found at create time.
 		/// </summary>
-		private void updateAnime(NotificationCenter.NotificationMessage msg){
+		private void updateAnime(QuavoLin.NotificationCenter.NotificationMessage msg){
 			if (_sa == null){
 				INode node = parentNodes [1];
 				foreach(INode child in node.childrenArray){

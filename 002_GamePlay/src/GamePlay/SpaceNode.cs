@@ -242,7 +242,7 @@ namespace GamePlay
 			}
 		}
 
-		private void onShipSprint(NotificationCenter.NotificationMessage msg)
+		private void onShipSprint(QuavoLin.NotificationCenter.NotificationMessage msg)
 		{
 			// A sprint triples the background speed, holds it for about 1.67 s, then eases down to
 			// 1.5 over about 1.33 s, ignoring Unity's time scale.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Battle;
 using FairyGUI;
 using UnityEngine;
 using QuavoLin.NotificationCenter;
@@ -150,7 +149,7 @@ namespace GamePlay
         private Vector3 targetPoint;
         private float speed;
         
-        public SpaceRule(Dictionary<string, object> parameters) : base(parameters)
+        public SpaceRule(Dictionary<string, object> parameters = null) : base(parameters)
         {
             this.mapInset = new RectOffset(0, 0, 0, 0);
             _maxSpeed = 10.0f;

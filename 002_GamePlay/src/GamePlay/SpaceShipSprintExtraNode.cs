@@ -7,8 +7,8 @@ using QuavoLin.NotificationCenter;
 using Random = System.Random;
 
 using StringDictionary = System.Collections.Generic.Dictionary<string, object>;
-using TransversalList = System.Collections.Generic.List<SpaceFlyMoveGroup>;
-using TransversalDictionary = System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SpaceFlyMoveGroup>>;
+using TransversalList = System.Collections.Generic.List<GamePlay.SpaceFlyMoveGroup>;
+using TransversalDictionary = System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<GamePlay.SpaceFlyMoveGroup>>;
 
 namespace GamePlay
 {

@@ -278,7 +278,7 @@ namespace GamePlay
             if (_suicideSwitch || _damageSwitch)
             {
                 // Contact damage is turned on only when a kill or damage switch is set.
-                _damageObject.damageType = DamageType.BossNormal;
+                _damageObject.damageType = DamageType.Single;
             }
 
             updateChaseParamsEveryTime();

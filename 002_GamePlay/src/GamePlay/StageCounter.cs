@@ -138,7 +138,7 @@ namespace GamePlay {
                 // className is set before the shot update so an override can replace it.
                 sourceBulletObj["className"] = "BossMissileSkeletonBullet";
                 updateShotBulletProperty(sourceBulletObj);
-                unitMgr.createUnit(UnitGroup.UnitBullet, sourceBulletObj["className"].toString(), sourceBulletObj);
+                unitMgr.createUnit(UnitGroup.Bullet, sourceBulletObj["className"].toString(), sourceBulletObj);
             }
         }
         public virtual void createAimBullet(Dictionary<string, object> bulletObj) {
@@ -153,7 +153,7 @@ namespace GamePlay {
             sourceBulletObj["targetRadian"] = radian;
             sourceBulletObj["className"] = "BossMissileSkeletonBullet";
             updateAimBulletProperty(sourceBulletObj);
-            unitMgr.createUnit(UnitGroup.UnitBullet, sourceBulletObj["className"].toString(), sourceBulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, sourceBulletObj["className"].toString(), sourceBulletObj);
         }
         public virtual void createHomingBullet(Dictionary<string, object> bulletObj) {
             var sourceBulletObj = bulletObj.copy();
@@ -174,7 +174,7 @@ namespace GamePlay {
             }
             sourceBulletObj["className"] = "ChefHomingBullet";
             updateHomingBulletProperty(sourceBulletObj);
-            unitMgr.createUnit(UnitGroup.UnitBullet, sourceBulletObj["className"].toString(), sourceBulletObj);
+            unitMgr.createUnit(UnitGroup.Bullet, sourceBulletObj["className"].toString(), sourceBulletObj);
         }
         public virtual void createOtherBullet(Dictionary<string, object> bulletObj, string key) {
         }

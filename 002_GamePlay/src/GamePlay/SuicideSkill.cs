@@ -1,6 +1,5 @@
 using UnityEngine;
 using Spine;
-using DragonBones;
 
 namespace GamePlay
 {

@@ -29,8 +29,8 @@ namespace GamePlay
             _duration = te.Animation.Duration;
 
             Boss boss = (Boss)this.unit;
-            // Blocks other track changes during the roar. `stop` must restore NotTrack.
-            boss.updateOption(BossOption.Track);
+            // The boss ignores bullets during the roar; `stop` must release it with IgDi.
+            boss.updateOption(BossOption.IgAf);
             boss.setTrackByStatus(BossTrack.BasePose);
 
             Dictionary<string, object> bulletObj = DictionaryConvert.copy(_config);
@@ -56,7 +56,7 @@ namespace GamePlay
             _sa.removeFromParent();
 
             Boss boss = (Boss)unit;
-            boss.updateOption(BossOption.NotTrack);
+            boss.updateOption(BossOption.IgDi);
             base.stop();
         }
     }

@@ -19,7 +19,7 @@ namespace GamePlay
 			base.prepareCreate ();
 
 			this.canResistEnemyBullet = true;
-			this.maskType = BulletMaskType.Two;
+			this.maskType = BulletMaskType.BgLessEnemy;
 		}
 
 		protected override void createFixture()
@@ -37,10 +37,10 @@ namespace GamePlay
 		{
 			base.createExtraParts ();
 
-			_damageObject.damageType = DamageType.BossRound;
+			_damageObject.damageType = DamageType.Continue;
 
 			_checkContactSpaceStrings = null;
-			_deleteAnimeType = BulletDeleteAnimeType.Shake;
+			_deleteAnimeType = BulletDeleteAnimeType.Valid;
 			
 			triggerSurvive (0.1f);
 		}

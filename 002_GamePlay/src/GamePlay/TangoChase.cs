@@ -21,7 +21,7 @@ namespace GamePlay
                 return false;
             }
 
-            string skillId = _pathObj.getString("skill");
+            string skillId = _pathObj.stringValue("skill");
             if(skillId == null)
             {
                 return false;

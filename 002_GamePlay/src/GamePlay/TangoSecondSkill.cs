@@ -70,7 +70,7 @@ namespace GamePlay {
 					parameters["point"] = point;
 					updateBulletProperty(parameters, "drop");
 					parameters["prepareTime"] = delay;
-					unitMgr.createUnit(UnitGroup.EnemyBullet, "TangoZBullet", parameters);
+					unitMgr.createUnit(UnitGroup.Bullet, "TangoZBullet", parameters);
 				}
 			}
 		}

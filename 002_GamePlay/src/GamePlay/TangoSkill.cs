@@ -33,7 +33,7 @@ namespace GamePlay {
 			
 			parameters["point"] = point;
 			updateBulletProperty(parameters, "drop");
-			unitMgr.createUnit(UnitGroup.EnemyBullet, "TangoZBullet", parameters);
+			unitMgr.createUnit(UnitGroup.Bullet, "TangoZBullet", parameters);
 		}
 
 		public override void createShotBullet(Dictionary<string, object> bulletObj)

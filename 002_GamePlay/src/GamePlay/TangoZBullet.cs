@@ -32,7 +32,7 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
+            _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = ((Boss)sourceUnit).isRage ? "eft_ammo_169" : "eft_ammo_82";
             _fixAngleType = FixAngleType.None;
         }

@@ -20,7 +20,7 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
+            _animeType = UnitAnimeType.Skeleton;
         }
 
         protected override void createNode()
@@ -58,7 +58,7 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
+            _animeType = UnitAnimeType.Skeleton;
         }
 
         protected override void createNode()
@@ -95,7 +95,7 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
+            _animeType = UnitAnimeType.Skeleton;
         }
 
         protected override void createNode()
@@ -190,8 +190,8 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _animeType = UnitAnimeType.S;
-            _fixAngleType = FixAngleType.MoveDirection;
+            _animeType = UnitAnimeType.Skeleton;
+            _fixAngleType = FixAngleType.Sprite;
             _deleteAnimeType = BulletDeleteAnimeType.None;
         }
 
@@ -293,7 +293,7 @@ namespace GamePlay
         protected override void prepareCreate()
         {//override
             base.prepareCreate();
-            _fixAngleType = FixAngleType.Fixed;
+            _fixAngleType = FixAngleType.Sprite;
             _animeSkeletonName = "Boss59_pattern_1";
         }
 

@@ -214,7 +214,7 @@ namespace GamePlay
 			CacheManager.AddPackage("CloseSpaceTheSinger");
 
 			// When the singer rect disappears the boss music is switched in.
-			noticeCenter.Register(TheSingerBullet.TheSingerRectDisappearNotification, this, (NotificationCenter.NotificationMessage msg)=>
+			noticeCenter.Register(TheSingerBullet.TheSingerRectDisappearNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg)=>
 				{
 					singerRectDisappear(msg);
 				});
@@ -498,7 +498,7 @@ namespace GamePlay
 			}
 		}
 
-		private void singerRectDisappear(NotificationCenter.NotificationMessage msg)
+		private void singerRectDisappear(QuavoLin.NotificationCenter.NotificationMessage msg)
 		{
 			addSoundChanged();
 		}

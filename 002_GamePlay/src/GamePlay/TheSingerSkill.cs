@@ -199,7 +199,7 @@ namespace GamePlay {
 			parameters["zOrder"] = Floor.EleventhFloor;
 			updateBulletProperty(parameters, "pattern");
 			
-			Unit patternUnit = unitMgr.createUnit(UnitGroup.EnemyBullet, DictionaryConvert.stringValue(parameters, "className", null), parameters);
+			Unit patternUnit = unitMgr.createUnit(UnitGroup.Bullet, DictionaryConvert.stringValue(parameters, "className", null), parameters);
 			// Kept so the zone test can read its areas each frame.
 			_patterns.Add(patternUnit);
 		}

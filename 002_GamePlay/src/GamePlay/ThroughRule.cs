@@ -45,8 +45,8 @@ namespace GamePlay
                 if(_status == ThroughRuleStatus.Start){
                     _currentHero = this.unitMgr.hero;
                     _needDashOver = false;
-                    this.skillBox.updateSkillBoxOption(SkillBoxOption.Through);
-                    List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.EnemyBoss);
+                    this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack);
+                    List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.Boss);
                     // The foreach casts each element to Boss, so every unit in the EnemyBoss group
                     // must be a Boss or the loop throws an InvalidCastException.
                     foreach(Boss cell in bosses){
@@ -74,7 +74,7 @@ namespace GamePlay
                     data.fuelData.increaseScore();
                 }
                 else if(_status == ThroughRuleStatus.DashBegin){
-                    this.skillBox.updateSkillBoxOption(SkillBoxOption.AddOne);
+                    this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack);
                     this.noticeCenter.Post(EnemyRule.RewardNotification);
                     this.noticeCenter.Post(HeroSprint.HeroSprintSpaceDashNotification, new Dictionary<string, object>{{"stage", 1}});
                     _currentHero.invincibleCount --;
@@ -89,12 +89,12 @@ namespace GamePlay
 
                 }
                 else if(_status == ThroughRuleStatus.DashOver){
-                    List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.EnemyBoss);
+                    List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.Boss);
                     foreach(Boss cell in bosses){
                         cell.suicide();
                     }
                     this.unitMgr.deleteAllBullet(false);
-                    this.skillBox.updateSkillBoxOption(SkillBoxOption.Through);
+                    this.skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack);
                     // Can be null if there is no hero; EndPrepare and EndOver check for that
                     // before touching invincibleCount.
                     _currentHero = this.unitMgr.hero;
@@ -130,7 +130,7 @@ namespace GamePlay
                     this.status = ThroughRuleStatus.Stop;
                 }
                 else if(_status == ThroughRuleStatus.Stop){
-                    this.skillBox.updateSkillBoxOption(SkillBoxOption.AddOne);
+                    this.skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack);
                     this.noticeCenter.Post(ElectricStayDisplay.ElectricStayDisplayNotification, new Dictionary<string, object>{{"show", true}});
                     _currentHero = null;
                     this.noticeCenter.Post(EnemyRule.NormalStartNotification);
@@ -171,7 +171,7 @@ namespace GamePlay
             else if(_status == ThroughRuleStatus.DashOver){
                 // The dash does not end until every boss killed on entry to DashOver has left the
                 // unit list.
-                List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.EnemyBoss);
+                List<Unit> bosses = this.unitMgr.getUnits(UnitGroup.Boss);
                 if(bosses.Count == 0){
                     this.status = ThroughRuleStatus.EndPrepare;
                 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CocosSharp;
 
 namespace GamePlay
 {
@@ -52,7 +51,7 @@ namespace GamePlay
 			float width = 0;
 			float height = 0;
 			Vector3 vec = Vector3.zero;
-			if (_type == ChangeShapeType.Near)
+			if (_type == ChangeShapeType.All)
 			{
 				float radian = this.unit.radian;
 				// The size is capped at the configured size projected on the facing. For example,

@@ -19,7 +19,7 @@ namespace GamePlay
             _skeletonBody.name = _attachmentName;
             Boss boss = (Boss)sourceUnit;
             _skeletonBody.addGroup(boss.sa);
-            _damageObject.damageType = DamageType.Fix;
+            _damageObject.damageType = DamageType.Continue;
             _checkContactSpaceStrings = null;
             // 不比修正
             _fixAngleType = FixAngleType.None;

@@ -17,7 +17,7 @@ namespace GamePlay {
 			Dictionary<string, object> parameters = new Dictionary<string, object> ();
 			parameters ["point"] = unit.position;
 			updateBulletProperty (parameters);
-			_bullet = unitMgr.createUnit (UnitGroup.GameBullet, "ToadKnightAttachBullet", parameters);
+			_bullet = unitMgr.createUnit (UnitGroup.Bullet, "ToadKnightAttachBullet", parameters);
 		}
 
 		protected virtual void removeAttachBullet() {

@@ -64,7 +64,7 @@ namespace GamePlay
 					_delay = te.Animation.Duration;
 					
 					// Once the mirror starts leaving, walls no longer block it.
-					maskType = BulletMaskType.NoWall;
+					maskType = BulletMaskType.Forbid;
 				}
 				
 				_currentDelay = 0;
@@ -78,12 +78,12 @@ namespace GamePlay
 			
 			//创建属性赋值
 			_animeSkeletonName = "Boss2119";
-			_animeType = UnitAnimeType.Single;
-			maskType = BulletMaskType.NoEnemyProjectileWall;
+			_animeType = UnitAnimeType.Skeleton;
+			maskType = BulletMaskType.BgLessHero;
 			_checkContactSpaceStrings = null;
 			_deleteAnimeType = BulletDeleteAnimeType.None;
-			fixAngleType = FixAngleType.Body;
-			_damageObject.damageType = DamageType.Default;
+			fixAngleType = FixAngleType.Sprite;
+			_damageObject.damageType = DamageType.Single;
 			
 			dependSource = true;
 		}

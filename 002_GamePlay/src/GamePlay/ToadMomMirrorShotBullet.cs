@@ -76,7 +76,7 @@ namespace GamePlay
 			
 			//创建属性赋值
 			_animeSkeletonName = "Boss2119";
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_checkContactSpaceStrings = null;
 		}
 		

@@ -11,12 +11,12 @@ namespace GamePlay
         {//override
             base.prepareCreate();
             _animeSkeletonName = "eft_ammo_118";
-            maskType = BulletMaskType.BP;
+            maskType = BulletMaskType.BgLessEnemy;
             _checkContactSpaceStrings = null;
             // Tied to its source unit through dependSource.
             dependSource = true;
             _deleteAnimeType = BulletDeleteAnimeType.None;
-            _fixAngleType = FixAngleType.Fixed;
+            _fixAngleType = FixAngleType.BehindShoulder;
         }
         protected override void createNode()
         {//override
@@ -27,7 +27,7 @@ namespace GamePlay
         protected override void createExtraParts()
         {//override
             base.createExtraParts();
-            _damageObject.damageType = DamageType.Normal;
+            _damageObject.damageType = DamageType.Single;
             // Faces the boss's direction: 0 radians when the boss faces right, PI when it faces
             // left.
             fixAngle((sourceUnit.scaleX > 0) ? 0 : FC.PI);

@@ -146,7 +146,7 @@ namespace GamePlay {
 				parameters ["point"] = new Vector3 (bossPoint.x + x, bossPoint.y + y);
 				parameters ["index"] = i;
 				updateBulletProperty (parameters);
-				Unit u = unitMgr.createUnit (UnitGroup.GameBullet, "ToadMomMirrorBullet", parameters);
+				Unit u = unitMgr.createUnit (UnitGroup.Bullet, "ToadMomMirrorBullet", parameters);
 				us.Add (u);
 			}
 		}
@@ -166,7 +166,7 @@ namespace GamePlay {
 				Dictionary<string, object> parameters = bulletObj [i % bulletObj.Count].toDictionary ().copy ();
 				parameters ["point"] = bulletPoint;
 				updateBulletProperty (parameters);
-				unitMgr.createUnit (UnitGroup.GameBullet, "ToadMomMirrorShotBullet", parameters);
+				unitMgr.createUnit (UnitGroup.Bullet, "ToadMomMirrorShotBullet", parameters);
 			}
 		}
 	}

@@ -15,7 +15,7 @@ namespace GamePlay {
 			Vector3 point = getBonePointByOtherConfig ();
 			parameters ["point"] = point;
 			updateBulletProperty (parameters, "protect");
-			unitMgr.createUnit (UnitGroup.GameBullet, "ToadMomProtectBullet", parameters);
+			unitMgr.createUnit (UnitGroup.Bullet, "ToadMomProtectBullet", parameters);
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace GamePlay {
 
 			sa = sourceUnit.sa;
 
-			_deleteAnimeType = BulletDeleteAnimeType.NoneAnime;
+			_deleteAnimeType = BulletDeleteAnimeType.None;
 			_checkContactSpaceStrings = null;
 
 			canResistEnemyBullet = true;
@@ -36,7 +36,7 @@ namespace GamePlay {
 
 			setBodyPosition(sourceUnit.bodyCenter);
 
-			_damageObject.damageType = DamageType.Ignore;
+			_damageObject.damageType = DamageType.Continue;
 			_numberObject.numberType = NumberType.Multistage;
 		}
 

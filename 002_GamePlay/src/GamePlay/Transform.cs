@@ -30,7 +30,7 @@ namespace GamePlay
 				_isRage = true;
 			}
 			_duration = boss.setTrackByStatus(Transform.BossTrackTransform);
-			boss.updateOption(BossOption.AniDefault);
+			boss.updateOption(BossOption.IgAf);
 			boss.removeLinearVelocity();
 			boss.updateFaceToEnemy();
 			// The stage changes only after the transform track is set, so the track is chosen
@@ -50,7 +50,7 @@ namespace GamePlay
 		public override void stop()
 		{
 			Boss boss = this.unit as Boss;
-			boss.updateOption(BossOption.AniSkill);
+			boss.updateOption(BossOption.IgDi);
 			// The next action is chosen only on normal completion. An interrupted transform leaves
 			// it as it was.
 			if (_normalOver) {

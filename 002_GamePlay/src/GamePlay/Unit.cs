@@ -456,7 +456,7 @@ namespace GamePlay
 		/// When valueType is FC.Type, x and y are fractions of the arena space box. Otherwise they
 		/// are converted with toMP and used directly.
 		/// </summary>
-		public Vector3 getRoomLocationVec(Dictionary<string, object> loc, bool available)
+		public Vector3 getRoomLocationVec(Dictionary<string, object> loc, bool available = false)
 		{
 			var x = loc.floatValue("x", 0.0f);
 			var y = loc.floatValue("y", 0.0f);
@@ -469,7 +469,7 @@ namespace GamePlay
 			return new Vector3(x.toMP(), y.toMP());
 		}
 		
-		public Vector3 getRoomVec(float x, float y, bool available)
+		public Vector3 getRoomVec(float x, float y, bool available = false)
 		{
 			var stageData = ((BattleData)baseNode.baseData).spaceBox;
 			return getVec(x, y, available, stageData);
@@ -782,7 +782,7 @@ namespace GamePlay
 			skillManager.triggerSkillInterval(pObj.className, pObj.tag, pObj.needReset, pObj.parameters, pObj.order, pObj.needRemove);
 		}
 		
-		public void triggerSkillInterval(string t, string tag, bool needReset, Dictionary<string, object> parameters)
+		public void triggerSkillInterval(string t, string tag, bool needReset = false, Dictionary<string, object> parameters = null)
 		{
 			skillManager.triggerSkillInterval(t, tag, needReset, parameters);
 		}
@@ -1296,7 +1296,7 @@ namespace GamePlay
 		
 		public virtual UnitLayer originLayer
 		{
-			get { return UnitLayer.Unit;  }
+			get { return UnitLayer.ControlBody;  }
 		}
 		
 		public UnitLayer currentLayer
@@ -1306,7 +1306,7 @@ namespace GamePlay
 				return _currentLayer;
 			}
 			// The layer is written to the GameObject only while the unit is visible. Hidden units
-			// stay on the Shield layer until updateLayer runs.
+			// stay on the ControlBody layer until updateLayer runs.
 			set
 			{
 				_currentLayer = value;
@@ -2084,9 +2084,9 @@ namespace GamePlay
 			{
 				return ;
 			}
-			// Invisible units are moved to the Shield layer. The remembered layer is restored when
+			// Invisible units are moved to the ControlBody layer. The remembered layer is restored when
 			// they become visible.
-			gameObject.layer = _visible ? (int)currentLayer : (int)UnitLayer.Shield;
+			gameObject.layer = _visible ? (int)currentLayer : (int)UnitLayer.ControlBody;
 		}
 		
 		protected virtual void presolveDelete() 

@@ -398,7 +398,7 @@ namespace GamePlay
 
         public bool checkExistBoss()
         {
-            ExtendList<Unit> list = getUs(UnitGroup.Enemy);
+            ExtendList<Unit> list = getUs(UnitGroup.Boss);
             // True only when some enemy is a Boss whose basic type is BossType.Boss; other Boss
             // subtypes do not count.
             foreach (Unit u in list.ToArray)

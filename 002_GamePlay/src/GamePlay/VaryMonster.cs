@@ -1,4 +1,3 @@
-using CocosSharp;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -21,7 +20,7 @@ namespace GamePlay {
 
         public override UnitLayer originLayer {
             get {
-                return UnitLayer.UnitLayer17;
+                return UnitLayer.Monster;
             }
         }
 

@@ -143,11 +143,11 @@ namespace GamePlay
 				runShipAnimationEvent(e);
 			};
 			_shipSa = sa;
-			noticeCenter.Register(VikingDisplayShipInNotification, this, (NotificationCenter.NotificationMessage msg)=>
+			noticeCenter.Register(VikingDisplayShipInNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg)=>
 				{
 					shipIn(msg);
 				});
-			noticeCenter.Register(VikingDisplayShipOutNotification, this, (NotificationCenter.NotificationMessage msg)=>
+			noticeCenter.Register(VikingDisplayShipOutNotification, this, (QuavoLin.NotificationCenter.NotificationMessage msg)=>
 				{
 					shipOut(msg);
 				});
@@ -205,7 +205,7 @@ namespace GamePlay
 		}
 
 		// 进场
-		private void shipIn(NotificationCenter.NotificationMessage msg)
+		private void shipIn(QuavoLin.NotificationCenter.NotificationMessage msg)
 		{
 			if (unit != msg.Source as Unit)
 			{
@@ -237,7 +237,7 @@ namespace GamePlay
 		}
 
 		// 离场
-		private void shipOut(NotificationCenter.NotificationMessage msg)
+		private void shipOut(QuavoLin.NotificationCenter.NotificationMessage msg)
 		{
 			if (unit != msg.Source as Unit)
 			{

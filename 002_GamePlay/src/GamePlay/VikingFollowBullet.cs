@@ -54,7 +54,7 @@ namespace GamePlay
 					_Spine.TrackEntry te = sa.setAnimationForTrack(0, "fishammo2", false);
 					_delay = te.Animation.Duration;
 					
-					maskType = BulletMaskType.NoWall;
+					maskType = BulletMaskType.Forbid;
 					
 					// Removing the locus ends the follow movement.
 					skillManager.removeSkillByTag(CommonDefine.Locus);
@@ -66,12 +66,12 @@ namespace GamePlay
         {
             base.prepareCreate();
 			
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = ((Boss)sourceUnit).isRage? "eft_ammo_167" : "eft_ammo_74";
 			
-			_fixAngleType = FixAngleType.OnlyNode;
+			_fixAngleType = FixAngleType.Sprite;
 			
-			maskType = BulletMaskType.NoEnemyProjectileWall;
+			maskType = BulletMaskType.BgLessHero;
 			
 			dependSource = true;
 			
@@ -139,7 +139,7 @@ namespace GamePlay
 		public override bool checkContactUnit(Unit unit)
         {
             // The fish ignores other enemy units except other fish.
-            if(unit.group == UnitGroup.Enemy && !(unit is VikingFollowBullet))
+            if(unit.group == UnitGroup.Bullet && !(unit is VikingFollowBullet))
             {
                 return false;
             }
@@ -162,7 +162,7 @@ namespace GamePlay
 		{
             get
             {
-                return UnitLayer.BossBullet;
+                return UnitLayer.VikingFollowBullet;
             }
         }
     }

@@ -102,12 +102,12 @@ namespace GamePlay
 			_reboundObject.unit = this;
 			_reboundObject.listener = this;
 			
-            _animeType = UnitAnimeType.Single;
+            _animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = ((Boss)sourceUnit).isRage? "eft_ammo_167" : "eft_ammo_74";
 			
-			_fixAngleType = FixAngleType.Default;
+			_fixAngleType = FixAngleType.Sprite;
 			
-			maskType = BulletMaskType.NoEnemy;
+			maskType = BulletMaskType.LessHero;
         }
 		
 		override protected void createNode()
@@ -124,7 +124,7 @@ namespace GamePlay
 			//创建弹射对象
 			_reboundObject.start();
 
-			_damageObject.damageType = DamageType.Penetration;
+			_damageObject.damageType = DamageType.multipleSingle;
 			
             triggerLocus(_config, LocusType.Line);
 
@@ -228,7 +228,7 @@ namespace GamePlay
 				    config["startRadian"] = mAngle;
                 }
 				
-				unitMgr.createUnit(UnitGroup.Enemy, "VikingReboundChildBullet", config);
+				unitMgr.createUnit(UnitGroup.Bullet, "VikingReboundChildBullet", config);
 			}
 		}
     }

@@ -21,10 +21,10 @@ namespace GamePlay
 		{
 			base.prepareCreate();
 			
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = ((Boss)sourceUnit).isRage? "eft_ammo_167" : "eft_ammo_74";
 			
-			_fixAngleType = FixAngleType.Default;
+			_fixAngleType = FixAngleType.Sprite;
 		}
 		
 		override protected void createNode()

@@ -98,7 +98,7 @@ namespace GamePlay
 			tDic["child"] = tChildBullet;
 
 			// 创建reboundBullet
-			unitMgr.createUnit(UnitGroup.BULLET,
+			unitMgr.createUnit(UnitGroup.Bullet,
 				ObjectConvert.toString(tDic["className"]),
 				tDic);
 		}
@@ -122,7 +122,7 @@ namespace GamePlay
 			tDic["className"] = "VikingDropBullet";
 
 			// 创建dropBullet
-			unitMgr.createUnit(UnitGroup.BULLET,
+			unitMgr.createUnit(UnitGroup.Bullet,
 				ObjectConvert.toString(tDic["className"]),
 				tDic);
 		}
@@ -154,7 +154,7 @@ namespace GamePlay
 			tDic["targetUnit"] = tTargetUnit;
 
 			// 创建followBullet
-			unitMgr.createUnit(UnitGroup.BULLET,
+			unitMgr.createUnit(UnitGroup.Bullet,
 				ObjectConvert.toString(tDic["className"]),
 				tDic);
 		}

@@ -21,7 +21,7 @@ namespace GamePlay
 			if(sourceUnit.waitingDelete) return;
 			
             //如果是敌方单位，不产生伤害
-            if(unit.group == UnitGroup.Enemy)
+            if(unit.group == UnitGroup.Boss)
             {
                 return;
             }
@@ -54,7 +54,7 @@ namespace GamePlay
 				
 				// prepareCreateUnit defers creation rather than creating the unit inside contact
 				// handling.
-				baseNode.unitMgr.prepareCreateUnit(UnitGroup.Enemy, "WaiterBillGoldBullet", config);
+				baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "WaiterBillGoldBullet", config);
 			}
         }
     }

@@ -26,10 +26,10 @@ namespace GamePlay
         {
             base.prepareCreate();
 			
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_resource_motionstreak";
 			
-			_fixAngleType = FixAngleType.Default;
+			_fixAngleType = FixAngleType.Sprite;
 			
 			_deleteAnimeType = BulletDeleteAnimeType.None;
         }
@@ -62,7 +62,7 @@ namespace GamePlay
 			
 			_checkContactSpaceStrings = null;
 			
-			_damageObject.damageType = DamageType.Penetration;
+			_damageObject.damageType = DamageType.multipleSingle;
         }
 		
 		public override void update(float dt)

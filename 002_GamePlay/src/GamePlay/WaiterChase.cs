@@ -38,14 +38,14 @@ namespace GamePlay
             _needCreateTray = false;
             Boss boss = (Boss)unit;
             boss.setOtherInfo("waiterTray", true);
-		    Dictionary<string, object> parameters = _config.getDICT("trap").copy();
+		    Dictionary<string, object> parameters = _config.dictionaryValue("trap").copy();
             parameters["point"] = boss.sa.getBonePosition(boss.baseNode,  "p1");
 		    parameters["sourceUnit"] = unit;
 		    parameters["skillId"] = Skill.UnknownId;
             parameters["extraGold"] = boss.getIntFromOtherInfo("billCoinCount");
             parameters["collisionBox"] = boss.data.getBulletCollisionBox("trap");
 		    parameters["number"] = Unit.getNumberObject();
-		    unitMgr.createUnit(UnitGroup.EnemyBullet, "WaiterTrayBullet", parameters);
+		    unitMgr.createUnit(UnitGroup.Bullet, "WaiterTrayBullet", parameters);
         }
 
 		protected override void playChaseAction()
@@ -60,7 +60,7 @@ namespace GamePlay
                 parameters["loop"] = true;
 		        
 		        string locusType = LocusType.Path;
-		        object pathObj = _config.getOBJ("path");
+		        object pathObj = _config.objectValue("path");
 		        if(pathObj is List<object>)
 		        {
 		            locusType = LocusType.MultiPath;
@@ -97,7 +97,7 @@ namespace GamePlay
 
             _delay = boss.setTrack(getExitPrepareTrack);
 
-            boss.updateOption(BossOption.NoCollideWithRole);
+            boss.updateOption(BossOption.IgAf);
         }
 
         protected override void playExitAction()

@@ -91,7 +91,7 @@ namespace GamePlay
 				tDic["loop"] = true;
 
 				// 创建子弹
-				unitMgr.createUnit(UnitGroup.BULLET,
+				unitMgr.createUnit(UnitGroup.Bullet,
 					ObjectConvert.toString(tDic["className"]),
 					tDic);
 			}

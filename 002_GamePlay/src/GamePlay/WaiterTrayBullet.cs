@@ -82,7 +82,7 @@ namespace GamePlay
 					_Spine.TrackEntry te = sa.setAnimationForTrack(0, "panzi_atk", false);
 					_delay = te.Animation.Duration;
 					
-					maskType = BulletMaskType.NoWall;
+					maskType = BulletMaskType.Forbid;
 					
 					skillManager.removeSkillByTag(CommonDefine.Locus);
                 }
@@ -93,14 +93,14 @@ namespace GamePlay
         {
             base.prepareCreate();
 			
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "Boss2087";
 			
-			_fixAngleType = FixAngleType.OnlyNode;
+			_fixAngleType = FixAngleType.Sprite;
 			
 			ignoreContactCount = 1;
 			
-			maskType = BulletMaskType.NoEnemyProjectileWall;
+			maskType = BulletMaskType.BgLessHero;
 			
 			dependSource = true;
 			
@@ -224,7 +224,7 @@ namespace GamePlay
 					config["targetRadian"] = generateAngle;
 					config["gold"] = generateNum;
 					
-					baseNode.unitMgr.prepareCreateUnit(UnitGroup.Drop, "ScatterGoldCoin", config);
+					baseNode.unitMgr.prepareCreateUnit(UnitGroup.Resource, "ScatterGoldCoin", config);
 				
 					gold -= generateNum;
 					if(gold <= 0) break;

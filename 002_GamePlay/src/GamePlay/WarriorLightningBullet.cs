@@ -99,16 +99,16 @@ namespace GamePlay
         {
             base.prepareCreate();
 			
-			_fixAngleType = FixAngleType.Default;
+			_fixAngleType = FixAngleType.Sprite;
 			_deleteAnimeType = BulletDeleteAnimeType.None;
 			
 			_animeSkeletonName = "eft_ammo_19";
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			
 			_checkContactSpaceStrings = null;
 			
-			_damageObject.damageType = DamageType.Exterior;
-			maskType = BulletMaskType.NoEnemy;
+			_damageObject.damageType = DamageType.Continue;
+			maskType = BulletMaskType.LessHero;
 			
             _warnTime = _config.floatValue("warnTime");
             _traceTime = _config.floatValue("traceTime");

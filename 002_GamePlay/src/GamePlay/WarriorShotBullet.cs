@@ -17,7 +17,7 @@ namespace GamePlay
 		override protected void prepareCreate()
         {
             base.prepareCreate();
-			_animeType = UnitAnimeType.Single;
+			_animeType = UnitAnimeType.Skeleton;
 			_animeSkeletonName = "eft_ammo_18";
         }
 

@@ -41,7 +41,7 @@ namespace GamePlay
 			updateBulletProperty(tDic, "lightning");
 
 			// 创建闪电子弹
-			unitMgr.createUnit(UnitGroup.BULLET,
+			unitMgr.createUnit(UnitGroup.Bullet,
 				"WarriorLightningBullet",
 				tDic);
 		}

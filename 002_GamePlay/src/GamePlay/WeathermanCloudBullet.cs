@@ -142,7 +142,7 @@ namespace GamePlay
             _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_ammo_104";
             _prepareAnimeTime = 0.3f;
-            maskType = BulletMaskType.BloodMask;
+            maskType = BulletMaskType.BgLessHero;
         }
 
         protected override void createExtraParts ()
@@ -152,7 +152,7 @@ namespace GamePlay
             _deleteAnimeType = BulletDeleteAnimeType.None;
 
             _fixAngleType = FixAngleType.None;
-            _damageObject.damageType = DamageType.Laser;
+            _damageObject.damageType = DamageType.multiple;
             _damageObject.ignorePresolveContact = false;
 
             _checkContactSpaceStrings = null;

@@ -18,7 +18,7 @@ namespace GamePlay
         {
             base.prepareCreate ();
 
-            _fixAngleType = FixAngleType.Body;
+            _fixAngleType = FixAngleType.Sprite;
             _animeType = UnitAnimeType.Skeleton;
             _animeSkeletonName = "eft_ammo_106";
         }

@@ -54,8 +54,8 @@ namespace GamePlay
             _animeType = UnitAnimeType.Skeleton;
 
             _checkContactSpaceStrings = null;
-            _damageObject.damageType = DamageType.WeathermanLightning;
-            maskType = BulletMaskType.BloodMask;
+            _damageObject.damageType = DamageType.Continue;
+            maskType = BulletMaskType.BgLessHero;
         }
 
         protected override void createExtraParts ()

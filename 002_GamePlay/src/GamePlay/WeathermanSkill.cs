@@ -41,7 +41,7 @@ namespace GamePlay
 			updateBulletProperty(tDic, "cloud");
 
 			// 创建云朵子弹
-			unitMgr.createUnit(UnitGroup.BULLET,
+			unitMgr.createUnit(UnitGroup.Bullet,
 				"WeathermanCloudBullet",
 				tDic);
 		}

@@ -108,7 +108,7 @@ namespace GamePlay
 			Boss boss = this.unit as Boss;
 			if ((boss.index == 0x3a)) {
 				_type = WinType.Move;
-			} else if ((boss.getBasicType() == BossType.Normal)) {
+			} else if ((boss.getBasicType() == BossType.Boss)) {
 				_type = WinType.Anime;
 			} else {
 				_type = WinType.None;
@@ -159,20 +159,20 @@ namespace GamePlay
 
 		private void startAnime()
 		{
-			// Clears G2 and G5 units and kills every other boss in G3 so only this boss and the
+			// Clears bullets and resources and kills every other boss so only this boss and the
 			// hero stay on screen.
-			unit.baseNode.unitMgr.deleteUnits(UnitGroup.G2);
-			unit.baseNode.unitMgr.deleteUnits(UnitGroup.G5);
+			unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
+			unit.baseNode.unitMgr.deleteUnits(UnitGroup.Resource);
 			BaseUI baseUI = unit.baseNode.baseUI;
 			baseUI.uiExtraNode.visible = false;
-			skillBox.updateSkillBoxOption(SkillBoxOption.BossWin);
+			skillBox.updateSkillBoxOption(SkillBoxOption.HideOperation);
 			Boss boss = this.unit as Boss;
 			boss.resetBodyPosition(new Vector3(0x1ec, 0xce));
 			boss.resetRadian(FC.PI);
 			Hero hero = boss.baseNode.unitMgr.hero;
 			hero.setBodyPosition(new Vector3(0x7b, 0xce));
 			hero.triggerDefeated();
-			List<Unit> bossUnits = unit.baseNode.unitMgr.getUnits(UnitGroup.G3);
+			List<Unit> bossUnits = unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
 			foreach (Boss otherBoss in bossUnits) {
 				if ((otherBoss == boss)) {
 					continue;
@@ -185,7 +185,7 @@ namespace GamePlay
 		{
 			BaseUI baseUI = unit.baseNode.baseUI;
 			baseUI.uiExtraNode.visible = true;
-			skillBox.updateSkillBoxOption(SkillBoxOption.HeroRetransform);
+			skillBox.updateSkillBoxOption(SkillBoxOption.ShowOperation);
 		}
 
 		private float _currentDelay;

@@ -2,7 +2,6 @@ namespace MiviZo
 {
     using System.Collections.Generic;
     using UnityEngine;
-    using WWWExtensions;
 
     public class WebSocketNotification
     {

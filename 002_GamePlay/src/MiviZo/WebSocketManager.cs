@@ -348,7 +348,7 @@ namespace MiviZo
 
         private void GetSocketTokenHandler(HTTPRequest request, HTTPMessage response)
         {
-            if (response.ErrorCode == ServerErrorCode.SUCCESS)
+            if (response.ErrorCode == ServerErrorCode.NoError)
             {
                 var data = response.Data.toDictionary();
                 _socketToken = data.stringValue("socketToken");
@@ -405,7 +405,7 @@ namespace MiviZo
 
         private void WebSocketDispatchMessage(WebSocketMessage wsMsg)
         {
-            if (wsMsg.ErrorCode != ServerErrorCode.SUCCESS)
+            if (wsMsg.ErrorCode != ServerErrorCode.NoError)
             {
                 Debug.LogWarning("WebSocket receive errMsg from server push");
                 // A reset signal means the account is in use elsewhere, so the player is signed
@@ -566,7 +566,7 @@ namespace MiviZo
         {
             // Cleared on every outcome so a rejected token is never sent again.
             _socketToken = null;
-            if (response.ErrorCode == ServerErrorCode.SUCCESS)
+            if (response.ErrorCode == ServerErrorCode.NoError)
             {
                 WebSocketEstablish();
             }
@@ -585,7 +585,7 @@ namespace MiviZo
 
         private void OnWebSocketHeartBeat(HTTPRequest request, HTTPMessage response)
         {
-            if (response.ErrorCode != ServerErrorCode.SUCCESS)
+            if (response.ErrorCode != ServerErrorCode.NoError)
             {
                 WebSocketDelayReconnect();
             }
@@ -765,7 +765,7 @@ namespace MiviZo
             message1.Action = request.Action;
             Debug.LogFormat("http response received from server:module:{0}, action:{1}, message:{2}", message1.Module,
                 message1.Action, JsonParse.SerializeObject(message1.Data));
-            if (message1.ErrorCode != ServerErrorCode.SUCCESS)
+            if (message1.ErrorCode != ServerErrorCode.NoError)
             {
                 Debug.LogWarning(String.Format("ret:{0}, Error:{1}", message1.ErrorCode, message1.ErrorMsg));
                 request.RequestError(message1);
@@ -830,7 +830,7 @@ namespace MiviZo
             message.Action = request.Action;
             Debug.LogFormat("Websocket response received from server:module:{0}, action:{1}, message:{2}",
                 message.Module, message.Action, JsonParse.SerializeObject(message.Data));
-            if (message.ErrorCode != ServerErrorCode.SUCCESS)
+            if (message.ErrorCode != ServerErrorCode.NoError)
             {
                 Debug.LogWarning(String.Format("ret:{0}, Error:{1}", message.ErrorCode, message.ErrorMsg));
                 request.RequestError(message);

@@ -7,7 +7,7 @@ namespace MiviZo
     /// </summary>
     public class WebSocketRequest : HTTPRequest
     {
-        public WebSocketRequest(string module, string action, OnResponse callback)
+        public WebSocketRequest(string module, string action, OnResponse callback = null)
         {
             this.Module = module;
             this.Action = action;

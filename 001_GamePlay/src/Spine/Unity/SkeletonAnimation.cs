@@ -1,10 +1,10 @@
 using FairyGUI;
 using GamePlay;
 using DG.Tweening;
-using DG.Tweening.Core;
 using Spine;
 using System.Collections.Generic;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 
 namespace Spine.Unity {
 	[ExecuteInEditMode]
@@ -72,7 +72,7 @@ namespace Spine.Unity {
 
 		#region NodeAction
 
-		public void runSeriesAnimation(string[] list) {
+		public void runSeriesAnimation(params string[] list) {
 			runSeriesAnimation(list, 0, false);
 		}
 
@@ -121,7 +121,7 @@ namespace Spine.Unity {
 		/// is scheduled. For example, a delay of 0.3 and a duration of 1.2 return 1.5. The show
 		/// callback adds no time.
 		/// </summary>
-		public float runRemoveActionByAnimation(string name, float delay, bool show) {
+		public float runRemoveActionByAnimation(string name, float delay, bool show = true) {
 			var item = skeleton.Data.FindAnimation(name);
 			if (item == null) {
 				return 0;
@@ -791,8 +791,8 @@ namespace Spine.Unity {
 		public void addChild(INode child) {
 			addChild(child, zLayer, child.zOrder);
 		}
-		public void addChild(INode child, int z) {
-			addChild(child, zLayer, z);
+		public void addChild(INode child, int floor) {
+			addChild(child, zLayer, floor);
 		}
 		public void addChild(INode child, string layer, int z) {
 			addChild(child, layer, z, child.title);
@@ -1482,7 +1482,7 @@ namespace Spine.Unity {
 		/// The animation is applied at once, advanced by time, so bone queries right after the call
 		/// see the new pose. Only an operator with a protocol sends the change.
 		/// </summary>
-		public TrackEntry setAnimationForTrack(int trackIndex, string name, bool loop, float time = 0) {
+		public TrackEntry setAnimationForTrack(int trackIndex, string name, bool loop = false, float time = 0) {
 			var entry = state.SetAnimation(trackIndex, name, loop);
 			if (entry == null) {
 				return null;

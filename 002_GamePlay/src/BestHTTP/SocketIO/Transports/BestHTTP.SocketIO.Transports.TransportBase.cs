@@ -1,4 +1,3 @@
-using BestHTTP.Extensions;
 
 using BestHTTP.SocketIO.Events;
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// Build environment; its name is compared with the user's "env".
+/// </summary>
+public enum ClientEnv
+{
+    test = 0,
+    Production,
+}

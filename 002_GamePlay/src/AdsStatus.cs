@@ -1,0 +1,7 @@
+public enum AdsStatus
+{
+    Init = 0,
+    Request,
+    Success,
+    Failed,
+}

@@ -1,0 +1,7 @@
+namespace AttackUI
+{
+    public interface BuffSelectIconNodeDelegate
+    {
+        void BuffSelectIconNodeChangeBuff(BuffSelectIconNode iconNode);
+    }
+}

@@ -1,0 +1,8 @@
+public enum DailyPVPDataStatus
+{
+    None = 0,
+    Matching,
+    Playing,
+    Ending,
+    Ended,
+}

@@ -1,0 +1,6 @@
+namespace Desc_SpaceShip
+{
+    public class SpaceShipAbilityIconNode : UI_SpaceShipAbilityIconNode
+    {
+    }
+}

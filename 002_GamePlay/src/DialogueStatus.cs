@@ -1,0 +1,9 @@
+public enum DialogueStatus
+{
+    None = 0,
+    Appear,
+    AppearEnd,
+    Standby,
+    Disappear,
+    DisappearEnd,
+}

@@ -1,0 +1,6 @@
+public enum FriendInviteStatus
+{
+    None = 0,
+    Invited,    //已邀请
+    Helped,     //已帮助
+}

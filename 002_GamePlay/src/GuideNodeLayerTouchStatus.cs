@@ -1,0 +1,5 @@
+public enum GuideNodeLayerTouchStatus
+{
+    Normal = 0,     //可点击
+    Block,          //屏蔽点击
+}

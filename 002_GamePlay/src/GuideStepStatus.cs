@@ -1,0 +1,8 @@
+public enum GuideStepStatus
+{
+    None = 0,
+    Start,
+    Prepare,
+    Process,
+    Complete,
+}

@@ -1,0 +1,8 @@
+namespace MiviZo
+{
+    public enum ProtocolType
+    {
+        HTTP = 0,
+        WebSocket,
+    }
+}

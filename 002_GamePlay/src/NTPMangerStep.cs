@@ -1,0 +1,5 @@
+public enum NTPMangerStep
+{
+    StepNone = 0,
+    StepCheckTime,
+}

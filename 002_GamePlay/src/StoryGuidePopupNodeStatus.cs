@@ -1,0 +1,7 @@
+public enum StoryGuidePopupNodeStatus
+{
+    StoryGuidePopupNodeStatusPrepare = 0,
+    StoryGuidePopupNodeStatusRun,
+    StoryGuidePopupNodeStatusStay,
+    StoryGuidePopupNodeStatusOver,
+}

@@ -1,0 +1,8 @@
+public enum TextStatus
+{
+    None = 0,
+    StartText,
+    UndoText,
+    IgnoreText,
+    SaveText,
+}

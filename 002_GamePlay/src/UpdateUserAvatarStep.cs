@@ -1,0 +1,13 @@
+public enum UpdateUserAvatarStep
+{
+    None = 0,
+    CheckPlatformUserPictureStep,
+    DoPlatformDownUserPictureStep,
+    CheckUserPictureUploadStep,
+    DoUserPictureUploadStep,
+    CheckCanUpdateAvatarStep,
+    DoUpdateAvatarStep,
+    LoadUserPictureStep,
+    RetryLoadUserPictureStep,
+    HanderCompleteStep,
+}

@@ -1,0 +1,112 @@
+// Stands in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security): a Google Play
+// receipt passes only when its signature checks out against the Google Play public key and it is
+// for this app; a receipt of any other store cannot be checked here and is refused.
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine.Purchasing.Security
+{
+    public class IAPSecurityException : Exception
+    {
+        public IAPSecurityException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    public interface IPurchaseReceipt
+    {
+        string productID { get; }
+        DateTime purchaseDate { get; }
+        string transactionID { get; }
+    }
+
+    public class GooglePlayReceipt : IPurchaseReceipt
+    {
+        internal GooglePlayReceipt(string productID, string transactionID, DateTime purchaseDate, int purchaseState, string purchaseToken)
+        {
+            this.productID = productID;
+            this.transactionID = transactionID;
+            this.purchaseDate = purchaseDate;
+            this.purchaseState = purchaseState;
+            this.purchaseToken = purchaseToken;
+        }
+
+        public string productID { get; private set; }
+        public DateTime purchaseDate { get; private set; }
+        public string transactionID { get; private set; }
+        public int purchaseState { get; private set; }
+        public string purchaseToken { get; private set; }
+    }
+
+    public class UnityChannelReceipt : IPurchaseReceipt
+    {
+        public string productID { get; private set; }
+        public DateTime purchaseDate { get; private set; }
+        public string transactionID { get; private set; }
+    }
+
+    public class AppleInAppPurchaseReceipt : IPurchaseReceipt
+    {
+        public string productID { get; private set; }
+        public DateTime purchaseDate { get; private set; }
+        public string transactionID { get; private set; }
+        public string originalTransactionIdentifier { get; private set; }
+        public DateTime subscriptionExpirationDate { get; private set; }
+        public DateTime cancellationDate { get; private set; }
+        public int quantity { get; private set; }
+    }
+
+    public class CrossPlatformValidator
+    {
+        private readonly byte[] _googlePublicKey;
+        private readonly string _appBundleId;
+
+        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, byte[] unityChannelPublicKey, string appBundleId)
+        {
+            _googlePublicKey = googlePublicKey;
+            _appBundleId = appBundleId;
+        }
+
+        // The receipt is Unity IAP's {"Store", "TransactionID", "Payload"}; a Google Play payload
+        // holds the purchase "json" and its base64 "signature" (RSA, SHA-1).
+        public IPurchaseReceipt[] Validate(string unityIAPReceipt)
+        {
+            JObject receipt = JObject.Parse(unityIAPReceipt);
+            string store = (string)receipt["Store"];
+            if (store != GooglePlay.Name)
+            {
+                throw new IAPSecurityException("Cannot validate a receipt of store " + store);
+            }
+            if (_googlePublicKey == null || _googlePublicKey.Length == 0)
+            {
+                throw new IAPSecurityException("No Google Play public key to validate with");
+            }
+            JObject payload = JObject.Parse((string)receipt["Payload"]);
+            string json = (string)payload["json"];
+            string signature = (string)payload["signature"];
+            using (RSA rsa = RSA.Create())
+            {
+                int read;
+                rsa.ImportSubjectPublicKeyInfo(_googlePublicKey, out read);
+                if (!rsa.VerifyData(Encoding.UTF8.GetBytes(json), Convert.FromBase64String(signature), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1))
+                {
+                    throw new IAPSecurityException("Receipt signature is not valid");
+                }
+            }
+            JObject purchase = JObject.Parse(json);
+            if ((string)purchase["packageName"] != _appBundleId)
+            {
+                throw new IAPSecurityException("Receipt is for another app");
+            }
+            return new IPurchaseReceipt[]
+            {
+                new GooglePlayReceipt((string)purchase["productId"], (string)purchase["orderId"],
+                    DateTimeOffset.FromUnixTimeMilliseconds((long)purchase["purchaseTime"]).UtcDateTime,
+                    (int?)purchase["purchaseState"] ?? 0, (string)purchase["purchaseToken"])
+            };
+        }
+    }
+}
