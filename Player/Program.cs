@@ -9,7 +9,8 @@ using UnityEngine;
 /// The start: does the engine host's part and no more. It says what each scene holds (build
 /// index, root objects, their MonoBehaviours, a UIPanel's package and component), loads scene 0
 /// and runs frames until it is stopped, or for the frames or seconds given on the command line
-/// (--frames N, --seconds S).
+/// (--frames N, --seconds S). With --guest it also stands in for a new user's finger: it taps
+/// Guest once the login window shows, and Save once the opening cutscene offers it.
 /// </summary>
 public static class Program
 {
@@ -17,6 +18,7 @@ public static class Program
 	{
 		long frames = long.MaxValue;
 		double seconds = double.MaxValue;
+		bool guest = Array.IndexOf(args, "--guest") >= 0;
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--frames") frames = long.Parse(args[i + 1]);
@@ -24,6 +26,7 @@ public static class Program
 		}
 
 		RegisterScenes();
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.buildIndex + " " + scene.name);
 		SceneManagerLoadFirst();
 
 		Stopwatch clock = Stopwatch.StartNew();
@@ -33,9 +36,30 @@ public static class Program
 			double now = clock.Elapsed.TotalSeconds;
 			EngineHost.Frame((float)Math.Min(now - last, 0.1));
 			last = now;
+			if (guest)
+			{
+				LoginWindow login = GRoot.inst.GetTopWindow() as LoginWindow;
+				TapOnce(login == null ? null : ((Desc_Login.UI_LoginRegisteredMain)login.contentPane).m_registeredNode.m_guestsButton);
+				UIPanel cutscene = GameObject.Find("OpenCGController")?.GetComponent<UIPanel>();
+				TapOnce(cutscene == null ? null : ((Desc_OpenCG.UI_OpenCGMain)cutscene.ui).m_saveButton);
+			}
 			Thread.Sleep(15);
 		}
 		return 0;
+	}
+
+	private static GObject s_Tapped;
+
+	/// <summary>
+	/// A tap on the button, when a tap can reach it (shown and touchable), once.
+	/// </summary>
+	private static void TapOnce(GObject button)
+	{
+		if (button != null && button != s_Tapped && button.onClick.Call())
+		{
+			Console.WriteLine("[Player] taps " + button.name);
+			s_Tapped = button;
+		}
 	}
 
 	/// <summary>

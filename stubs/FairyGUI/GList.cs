@@ -1,9 +1,10 @@
 // Stands in for FairyGUI's GList: a component whose children are items, laid out in one column
 // (or one row with layout="row" in the view) with columnGap/lineGap between them, created from
-// defaultItem (or the URL itemProvider gives) and reused through a pool. Setting numItems makes
-// that many items and calls itemRenderer for each. A virtual list makes all its items too. A tap
-// on an item fires onClickItem with the item as data; tapping a Check or Radio button item
-// unselects the other items.
+// defaultItem (or the URL itemProvider gives) and reused through a pool. The items placed in the
+// view (<item url=".." name=".."/>) are made from their url (else defaultItem), named, in order.
+// Setting numItems makes that many items and calls itemRenderer for each. A virtual list makes
+// all its items too. A tap on an item fires onClickItem with the item as data; tapping a Check or
+// Radio button item unselects the other items.
 using System.Collections.Generic;
 using FairyGUI.Utils;
 
@@ -53,6 +54,8 @@ namespace FairyGUI
 			_horizontal = xml.GetAttribute("layout") == "row";
 			_columnGap = (int)FloatAttribute(xml, "columnGap", 0);
 			_lineGap = (int)FloatAttribute(xml, "lineGap", 0);
+			foreach (XML item in xml.Elements("item"))
+				AddItemFromPool(item.GetAttribute("url")).name = item.GetAttribute("name") ?? string.Empty;
 		}
 
 		// ---- items ----
