@@ -73,6 +73,7 @@ public static class Program
 		{
 			Root("GamePlayMain", typeof(GamePlayMain));
 			Root("BattleController", typeof(BattleController));
+			Root("UIPanel", typeof(UIPanel), "AttackUI", "Node");
 		});
 		EngineHost.RegisterScene(3, "OpenCG", () => Root("OpenCGController", typeof(OpenCGController), typeof(UIPanel), "Desc_OpenCG", "OpenCGMain"));
 		EngineHost.RegisterScene(4, "GameOver", () => Root("GameOverController", typeof(GameOverController)));

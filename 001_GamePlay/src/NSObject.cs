@@ -1,9 +1,12 @@
 using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Base of the copyable data objects. The constructor runs init, so a subclass creates its
-/// containers there. copy makes a fresh instance through the constructor, to which an override
-/// copies its fields; shallowCopy duplicates every field as it is.
+/// containers there. A class with its own copy gets a fresh instance from base.copy (through its
+/// parameterless constructor, or with only init run when it has none), to which the override
+/// copies its fields; a class without one is copied field by field, as shallowCopy does.
 /// </summary>
 public abstract class NSObject{
 	
@@ -15,7 +18,16 @@ public abstract class NSObject{
 	}
 	
 	public virtual object copy(){
-		return Activator.CreateInstance (GetType ());
+		if (GetType ().GetMethod ("copy", Type.EmptyTypes).DeclaringType == typeof(NSObject)) {
+			return MemberwiseClone ();
+		}
+		ConstructorInfo constructor = GetType ().GetConstructor (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		if (constructor != null) {
+			return constructor.Invoke (null);
+		}
+		NSObject instance = (NSObject)RuntimeHelpers.GetUninitializedObject (GetType ());
+		instance.init ();
+		return instance;
 	}
 	
 	public virtual object shallowCopy(){

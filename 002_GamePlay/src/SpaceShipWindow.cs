@@ -136,9 +136,9 @@ public class SpaceShipWindow : PopupWindow
         bool bSuccess = DictionaryConvert.boolValue(userInfo, "bSuccess", false);
         MiviZo.HTTPRequest request = DictionaryConvert.objectValue(userInfo, "request", null) as MiviZo.HTTPRequest;
         MiviZo.HTTPMessage response = DictionaryConvert.objectValue(userInfo, "response", null) as MiviZo.HTTPMessage;
-        // Any nonzero error code drops the result, and input stays enabled since touchable has not
-        // been turned off yet.
-        if ((int)response.ErrorCode != 0) { return; }
+        // Any nonzero error code drops the result and gives back the input the part's cost button
+        // took away.
+        if ((int)response.ErrorCode != 0) { _mainNode.touchable = true; return; }
         Dictionary<string, System.Object> parms = request.Params;
 
         int partId = DictionaryConvert.intValue(parms, "partId", 0);

@@ -258,7 +258,9 @@ namespace DG.Tweening
 					if (to < item.start || from >= item.start + Span(t)) {
 						continue;
 					}
-					float local = to - item.start - t.delay;
+					// Past its span by the sequence's own sums, a tween is at its end, whatever the
+					// rounding of to - start (so a tween ending with the sequence completes).
+					float local = to >= item.start + Span(t) ? float.PositiveInfinity : to - item.start - t.delay;
 					if (local >= 0) {
 						t.Goto(local, fire);
 					}

@@ -51,7 +51,7 @@ namespace FairyGUI
 
 		public Camera GetRenderCamera()
 		{
-			return Camera.main;
+			return StageCamera.main;
 		}
 	}
 
@@ -72,6 +72,27 @@ namespace FairyGUI
 
 	public class StageCamera
 	{
+		static Camera _main;
+
+		/// <summary>
+		/// The camera the UI is drawn with: the library makes its own ("Stage Camera", kept across
+		/// scenes) the first time it is asked for.
+		/// </summary>
+		public static Camera main
+		{
+			get
+			{
+				if (_main == null)
+				{
+					GameObject go = new GameObject("Stage Camera");
+					UnityEngine.Object.DontDestroyOnLoad(go);
+					_main = go.AddComponent<Camera>();
+					_main.orthographic = true;
+				}
+				return _main;
+			}
+		}
+
 		/// <summary>
 		/// Would take the camera tagged MainCamera as the one the UI is drawn with; nothing draws
 		/// the UI here.

@@ -181,6 +181,8 @@ namespace GameServer
                     JObject row = User.Row("heroPiece")["list"]?[fid] as JObject ?? new JObject { ["heroPieceId"] = Game.ToInt(fid) };
                     row["count"] = Game.Int(row, "count") + count;
                     Set("heroPiece", "list", fid, row);
+                    if (count > 0)
+                        UnlockHeroes();
                     break;
                 }
                 case "monster":
@@ -200,6 +202,23 @@ namespace GameServer
                 default:
                     Console.WriteLine("[GameServer] no rule for the reward " + key);
                     break;
+            }
+        }
+
+        // A locked hero whose unlock cost (hero.json unlockConfig: its shards) the player now holds
+        // is unlocked for that cost, as the client tells a player (HeroMonsterItemNode.
+        // UnlockHeroEvent: collect the hero's shards to unlock it).
+        private void UnlockHeroes()
+        {
+            foreach (JProperty config in GameData.Section("hero.json", "heroConfig")?.Properties() ?? Enumerable.Empty<JProperty>())
+            {
+                JObject hero = Game.Hero(User, Game.ToInt(config.Name));
+                JArray cost = config.Value["unlockConfig"]?["cost"] as JArray;
+                if ((bool)hero["unlock"] || cost == null || cost.Any(x => Count((string)x["key"]) < Game.Int(x, "count")))
+                    continue;
+                Spend(cost);
+                hero["unlock"] = true;
+                Set("hero", "heros", config.Name, hero);
             }
         }
 
@@ -281,7 +300,7 @@ namespace GameServer
         // unlock rule (unlock.<unlockId>) is met: a later ship than spaceShipId, or that ship with
         // fullLevelPartCount parts at their top level and each specifyPartLevel part (partId 0 =
         // any part) at partLevel, and the explore sequence at mode.sequenceIndex. Products and
-        // ship rewards without a rule are open.
+        // ship rewards without a rule are open. Ship production starts counting when it opens.
         public void UnlockSystems()
         {
             JObject config = GameData.Section("unlockSystem.json", "config");
@@ -290,7 +309,11 @@ namespace GameServer
                 if (entry.Value["unlockId"] != null)
                 {
                     if (!(bool)(User.Row("unlockSystem")[entry.Name] ?? false) && Met(Game.Int(entry.Value, "unlockId")))
+                    {
                         Set("unlockSystem", entry.Name, true);
+                        if (entry.Name == "spaceShipProduce")
+                            Set("spaceShip", "production", new JObject { ["current"] = 0, ["settleTime"] = Now });
+                    }
                 }
             }
             foreach (JProperty product in GameData.Section("shop.json", "products")?.Properties() ?? Enumerable.Empty<JProperty>())

@@ -31,6 +31,9 @@ namespace GameServer
         public int NextInstanceId = 1;
         public int NextMailId = 1;
         public int DailyRewardTime;
+        public List<JObject> Pushes = new List<JObject>(); // {mod, act, data} waiting for the player's socket
+        public JObject OfflineReward = new JObject();   // {descKey, rewardId} owed for the time away, until accepted
+        public JArray AttackedReward = new JArray();    // [{rewardId, userId, time}] owed for raids suffered, until accepted
 
         public JObject Row(string table)
         {
@@ -72,6 +75,26 @@ namespace GameServer
                 return _avatars.TryGetValue(name, out byte[] image) ? image : null;
         }
 
+        // The pushes waiting for a player, taken: they go out after the reply to the player's next
+        // socket request (a heartbeat at the latest).
+        public static List<JObject> TakePushes(int userId)
+        {
+            lock (_lock)
+            {
+                if (!_users.TryGetValue(userId, out User user))
+                    return new List<JObject>();
+                List<JObject> pushes = user.Pushes;
+                user.Pushes = new List<JObject>();
+                return pushes;
+            }
+        }
+
+        public static void Arrange(int userId, Action<JObject> tables)
+        {
+            lock (_lock)
+                tables(_users[userId].Tables);
+        }
+
         // ---------------------------------------------------------------- dispatch
 
         public static (int ret, JToken data) Handle(string mod, string act, JObject p, Connection connection)
@@ -104,7 +127,8 @@ namespace GameServer
                 switch (command)
                 {
                     case "user.getSocketToken":
-                        return Ok(new JObject { ["socketToken"] = NewToken(user), ["offlineReward"] = new JObject(), ["attackedReward"] = new JArray() });
+                        OweOfflineReward(user);
+                        return Ok(new JObject { ["socketToken"] = NewToken(user), ["offlineReward"] = user.OfflineReward.DeepClone(), ["attackedReward"] = user.AttackedReward.DeepClone() });
                     case "user.syncData": return Ok(SyncData(user, p));
                     case "user.summary": return Ok(new JArray(Ids(p, "playerId").Where(_users.ContainsKey).Select(id => Player(_users[id]))));
                     case "user.visit": return Visit(user, Int(p, "playerId"));
@@ -114,9 +138,13 @@ namespace GameServer
                         return Ok(new JObject());
                     case "user.bindThirdId": return BindThirdId(c, p);
                     case "user.acceptOfflineReward":
+                        c.Give(GameData.RewardList(Int(user.OfflineReward, "rewardId")));
+                        user.OfflineReward = new JObject();
+                        return c.Reply();
                     case "user.acceptAttackedReward":
-                        // The stand-in gives no offline or raid compensation at log-in, so there is
-                        // nothing to accept.
+                        foreach (JToken owed in user.AttackedReward)
+                            c.Give(GameData.RewardList(Int(owed, "rewardId")));
+                        user.AttackedReward = new JArray();
                         return c.Reply();
                     case "user.acceptBindThirdIdReward":
                         return UserReward(c, "bindRewardStatus", 1, 2, "bindFacebookReward");
@@ -144,18 +172,19 @@ namespace GameServer
                     case "FlightShoot.begin": return EnterMode(c, "flightShoot");
                     case "FlightShoot.end": return FlightShootEnd(c, p);
                     case "Battle.relay": return Relay(c, p);
-                    case "spaceShip.revengeList": return Ok(user.Records.DeepClone());
+                    case "spaceShip.revengeList": return Ok(RecordList(user));
                     case "spaceShip.surpriseFriendList":
-                        return Ok(new JArray(Friends(user).Select(id => new JObject { ["userId"] = id, ["time"] = _users[id].LastLoginTime })));
+                        return Ok(new JArray(Friends(user).Select(id => Target(user, _users[id], _users[id].LastLoginTime))));
                     case "spaceShip.surpriseRevengeList":
-                        return Ok(new JArray(user.Records.Properties().Select(r => r.Value).Where(r => !(bool)r["attacked"]).Select(r => new JObject { ["userId"] = r["userId"], ["time"] = r["time"] })));
+                        return Ok(new JArray(user.Records.Properties().Select(r => r.Value).Where(r => _users.ContainsKey(Int(r, "userId")))
+                            .GroupBy(r => Int(r, "userId")).Select(g => Target(user, _users[g.Key], g.Max(r => Int(r, "time"))))));
                     case "spaceShip.surpriseAttack": return SurpriseAttack(c, p);
                     case "spaceShip.upgradePart": return UpgradePart(c, Int(p, "spaceShipId").ToString(), Int(p, "partId"), true);
                     case "spaceShip.fixPart": return FixPart(c, p);
                     case "spaceShip.claimProduction": return ClaimProduction(c);
                     case "spaceShip.claimSpaceShipShareReward":
                         // Plain rule: each share gives the share reward.
-                        c.Give(GameData.RewardList(Int(GameData.Section("user.json", "config"), "facebookShareRewardId")));
+                        c.Give(GameData.RewardList(Int(GameData.Config("user.json"), "facebookShareRewardId")));
                         return c.Reply();
                     case "spaceShip.claimSpaceShipReward": return ClaimSpaceShipReward(c, Int(p, "spaceShipRewardId"));
                     case "hero.usedItemAddExp": return HeroAddExp(c, p);
@@ -166,7 +195,8 @@ namespace GameServer
                     case "monsterEgg.open": return OpenEgg(c, Int(p, "eggId"));
                     case "heroPiecePack.open": return OpenPack(c, Int(p, "packId"));
                     case "item.setSelected":
-                        c.Set("item", "selected", (string)p["mode"], Int(p, "itemId"));
+                        // {itemId} per mode; itemId -1 takes the item off, which leaves no itemId.
+                        c.Set("item", "selected", (string)p["mode"], Int(p, "itemId") < 0 ? new JObject() : new JObject { ["itemId"] = Int(p, "itemId") });
                         return c.Reply();
                     case "resource.checkResource":
                         foreach (var pair in user.Row("resource").Properties().ToList())
@@ -330,16 +360,23 @@ namespace GameServer
                 if (p[key] != null)
                     row[key] = (string)p[key];
             }
-            // A welcome mail, so a new player's mail box has something to read and claim; its
-            // attachment (a list of reward ids) is the first reward of reward.json.
+            // Two welcome mails, so a new player's mail box has one to claim and one to read and
+            // delete; the attachment (a list of reward ids) is the first reward of reward.json. A
+            // system mail has no sender name: the client colours the sender's name where the text
+            // holds it.
             JProperty firstReward = GameData.Section("reward.json", "config")?.Properties().FirstOrDefault();
             user.Mails["1"] = new JObject
             {
                 ["mailId"] = 1, ["isNew"] = true, ["title"] = "Welcome", ["content"] = "Welcome aboard, captain.", ["mailType"] = "system",
-                ["userId"] = 0, ["userName"] = "", ["userAvatar"] = 0, ["hadVIP"] = false, ["time"] = Now, ["expireTime"] = Now + 30 * 86400,
+                ["userId"] = 0, ["userAvatar"] = 0, ["hadVIP"] = false, ["time"] = Now, ["expireTime"] = Now + 30 * 86400,
                 ["rewards"] = firstReward == null ? new JArray() : new JArray(ToInt(firstReward.Name)),
             };
-            user.NextMailId = 2;
+            user.Mails["2"] = new JObject
+            {
+                ["mailId"] = 2, ["isNew"] = true, ["title"] = "Flight rules", ["content"] = "Explore the map, raid ships and keep your own repaired.", ["mailType"] = "system",
+                ["userId"] = 0, ["userAvatar"] = 0, ["hadVIP"] = false, ["time"] = Now, ["expireTime"] = Now + 30 * 86400, ["rewards"] = new JArray(),
+            };
+            user.NextMailId = 3;
             _users[user.Id] = user;
             new Change(user).UnlockSystems();
             return user;
@@ -372,17 +409,31 @@ namespace GameServer
 
         private static JObject LoginData(User user, bool login)
         {
+            if (login)
+                OweOfflineReward(user);
             user.LastLoginTime = Now;
+            user.Row("user")["lastLoginTime"] = Now;
             var data = new JObject
             {
                 ["socketToken"] = NewToken(user),
                 ["userGameData"] = user.Tables.DeepClone(),
                 // Signed up = today's daily reward already claimed.
                 ["isSignUp"] = login && user.DailyRewardTime / 86400 == Now / 86400,
-                ["offlineReward"] = new JObject(),
-                ["attackedReward"] = new JArray(),
+                ["offlineReward"] = user.OfflineReward.DeepClone(),
+                ["attackedReward"] = user.AttackedReward.DeepClone(),
             };
             return data;
+        }
+
+        // Plain rule (the real one can't be known from the client): coming back (a log-in, or a new
+        // socket token) at least an hour after the last log-in (user.lastLoginTime) owes the
+        // offline reward, the first reward of reward.json, until it is accepted.
+        private static void OweOfflineReward(User user)
+        {
+            JObject row = user.Row("user");
+            if (user.OfflineReward.Count == 0 && Now - Int(row, "lastLoginTime", Now) >= 3600)
+                user.OfflineReward = new JObject { ["descKey"] = "Welcome back! Your crew kept working while you were away.", ["rewardId"] = ToInt(GameData.Section("reward.json", "config")?.Properties().FirstOrDefault()?.Name) };
+            row["lastLoginTime"] = Now;
         }
 
         private static string NewToken(User user)
@@ -431,7 +482,7 @@ namespace GameServer
                 ["userId"] = u.Id, ["name"] = row["name"], ["userName"] = row["name"], ["avatar"] = row["avatar"], ["userAvatar"] = row["avatar"],
                 ["hadVIP"] = false, ["cup"] = 0, ["spaceShipId"] = shipId, ["spaceShip"] = new JObject { ["spaceShipId"] = shipId },
                 ["lastLoginTime"] = u.LastLoginTime, ["canFoster"] = true, ["usingTeam"] = u.UsingTeam?.DeepClone() ?? new JObject(),
-                ["status"] = false, ["time"] = u.LastLoginTime, ["areaId"] = Int(u.Row("area"), "areaId"),
+                ["time"] = u.LastLoginTime, ["areaId"] = Int(u.Row("area"), "areaId"),
             };
         }
 
@@ -478,13 +529,13 @@ namespace GameServer
             return c.Reply();
         }
 
-        // A one-time reward of the user row: status from -> to, reward id from user.json config.
+        // A one-time reward of the user row: status from -> to, reward id from user.json.
         private static (int, JToken) UserReward(Change c, string status, int from, int to, string rewardKey)
         {
             if (Int(c.User.Row("user"), status) != from)
                 return (ErrorCode.Unknown, new JObject());
             c.Set("user", status, to);
-            c.Give(GameData.RewardList(Int(GameData.Section("user.json", "config"), rewardKey)));
+            c.Give(GameData.RewardList(Int(GameData.Config("user.json"), rewardKey)));
             return c.Reply();
         }
 
@@ -630,11 +681,11 @@ namespace GameServer
         // ---------------------------------------------------------------- PVP ship attack
 
         // The target of a raid: the player asked for; when none is asked for (an explore landing
-        // on "surprise"), the first other player; else, or for id 0, a robot with user id 0
-        // standing in the player's own area.
+        // on "surprise"), the other player who logged in last; else, or for id 0, a robot with
+        // user id 0 standing in the player's own area.
         private static JObject Opponent(User me, int? opponentId, bool revenge)
         {
-            User u = opponentId == null ? _users.Values.FirstOrDefault(x => x != me) : _users.TryGetValue(opponentId.Value, out User found) ? found : null;
+            User u = opponentId == null ? _users.Values.Where(x => x != me).OrderByDescending(x => x.LastLoginTime).ThenByDescending(x => x.Id).FirstOrDefault() : _users.TryGetValue(opponentId.Value, out User found) ? found : null;
             if (u == null)
                 return new JObject { ["userId"] = 0, ["userName"] = "Raider Bot", ["userAvatar"] = 1, ["hadVIP"] = false, ["attacked"] = false, ["areaId"] = Int(me.Row("area"), "areaId"), ["selected"] = new JObject(), ["isFriend"] = false };
             JObject o = Player(u);
@@ -645,13 +696,48 @@ namespace GameServer
             return o;
         }
 
-        // The raid: the mode's rewards (area config surprise.rewards) go to the attacker. A real
-        // opponent's ship loses its highest unbroken part unless a shield item (itemShield)
-        // protects it, and the opponent gets a battle record for revenge.
+        // The part a raid breaks: the player's highest part above level 0 that is not broken;
+        // none left means the ship is all down ("allLevelOne") and can't be attacked.
+        private static JProperty RaidablePart(User u)
+        {
+            return (CurrentShip(u).row["parts"] as JObject)?.Properties().Where(x => Int(x.Value, "level") > 0 && Int(x.Value, "status") == 0).OrderByDescending(x => Int(x.Value, "level")).FirstOrDefault();
+        }
+
+        // A raid target of the friend or revenge list: the player, whether his ship can be
+        // attacked, and how often he raided me.
+        private static JObject Target(User me, User u, int time)
+        {
+            JObject o = Player(u);
+            o["time"] = time;
+            o["attack"] = RaidablePart(u) != null;
+            o["count"] = me.Records.Properties().Count(r => Int(r.Value, "userId") == u.Id);
+            return o;
+        }
+
+        // My battle records, each with whether its raider's ship can be attacked back.
+        private static JObject RecordList(User me)
+        {
+            var records = (JObject)me.Records.DeepClone();
+            foreach (JProperty record in records.Properties())
+                record.Value["attack"] = _users.TryGetValue(Int(record.Value, "userId"), out User raider) && RaidablePart(raider) != null;
+            return records;
+        }
+
+        // The raid: the mode's rewards (area config surprise.rewards) go to the attacker; a revenge
+        // on a record costs the revenge item (battle.json itemRevengeCost). A real opponent's ship
+        // loses its highest unbroken part unless a shield item (itemShield) protects it; the
+        // opponent gets a battle record for revenge and, as a plain rule, for a broken part is
+        // owed his own area's raid reward as compensation (attackedReward); all is pushed to him.
         private static (int, JToken) SurpriseAttack(Change c, JObject p)
         {
             int opponentId = Int(p, "opponentId"), recordId = Int(p, "revengeListId");
             bool revenge = recordId != 0;
+            if (revenge)
+            {
+                int err = c.Spend(new JArray(new JObject { ["key"] = "itemRevenge", ["count"] = Int(GameData.Section("battle.json", "config"), "itemRevengeCost", 1) }));
+                if (err != ErrorCode.SUCCESS)
+                    return (err, new JObject());
+            }
             JObject opponent = Opponent(c.User, opponentId, revenge);
             JObject areaConfig = AreaConfig(Int(c.User.Row("area"), "areaId"));
             var reward = new JArray();
@@ -661,17 +747,14 @@ namespace GameServer
                     reward.Add(r.DeepClone());
             }
             c.Give(reward);
-            if (revenge && c.User.Records[recordId.ToString()] is JObject record)
-            {
-                record["attacked"] = true;
-                record["isNew"] = false;
-            }
+            if (revenge)
+                c.User.Records.Remove(recordId.ToString());
             if (_users.TryGetValue(Int(opponent, "userId"), out User target) && target != c.User)
             {
                 var hit = new Change(target);
                 (string shieldKey, string shieldId) = GameData.ObjectOf("itemShield");
-                var (shipId, ship) = CurrentShip(target);
-                JProperty part = (ship["parts"] as JObject)?.Properties().Where(x => Int(x.Value, "level") > 0 && Int(x.Value, "status") == 0).OrderByDescending(x => Int(x.Value, "level")).FirstOrDefault();
+                string shipId = CurrentShip(target).id;
+                JProperty part = RaidablePart(target);
                 if (shieldKey == "item" && Int(target.Row("item")["items"]?[shieldId], "count") > 0)
                 {
                     hit.Add("itemShield", -1);
@@ -683,21 +766,27 @@ namespace GameServer
                     hit.Set("spaceShip", "spaceShips", shipId, "parts", part.Name, "status", 1);
                     opponent["attackedPartId"] = Int(part.Value, "partId");
                     opponent["attackedPartLevel"] = Int(part.Value, "level");
+                    opponent["attacked"] = true;
                 }
                 else
                 {
                     opponent["protectedBy"] = "allLevelOne";
                 }
-                opponent["attacked"] = true;
                 int id = _nextRecordId++;
                 JObject me = Player(c.User);
                 target.Records[id.ToString()] = new JObject
                 {
                     ["recordListId"] = id, ["time"] = Now, ["isNew"] = true, ["type"] = "surprise", ["userId"] = c.User.Id, ["userName"] = me["userName"],
-                    ["userAvatar"] = me["userAvatar"], ["hadVIP"] = false, ["attacked"] = false, ["protectedBy"] = opponent["protectedBy"] ?? "",
+                    ["userAvatar"] = me["userAvatar"], ["hadVIP"] = false, ["attacked"] = opponent["attacked"], ["protectedBy"] = opponent["protectedBy"] ?? "",
                     ["attackedPartId"] = opponent["attackedPartId"] ?? 0, ["attackedPartLevel"] = opponent["attackedPartLevel"] ?? 0,
-                    ["useItemId"] = 0, ["expireTime"] = Now + 86400,
+                    ["useItemId"] = new JArray(), ["expireTime"] = Now + 86400,
                 };
+                JToken compensation = (AreaConfig(Int(target.Row("area"), "areaId"))?["surprise"]?["rewards"] as JArray)?.FirstOrDefault();
+                if (compensation != null && (bool)opponent["attacked"])
+                    target.AttackedReward.Add(new JObject { ["rewardId"] = ToInt(compensation), ["userId"] = c.User.Id, ["time"] = Now });
+                target.Pushes.Add(new JObject { ["mod"] = "spaceShip", ["act"] = "surpriseAttack", ["data"] = new JObject { ["changeObject"] = hit.Patch() } });
+                target.Pushes.Add(new JObject { ["mod"] = "spaceShip", ["act"] = "revengeList", ["data"] = new JObject { [id.ToString()] = RecordList(target)[id.ToString()] } });
+                target.Pushes.Add(new JObject { ["mod"] = "user", ["act"] = "attackedReward", ["data"] = new JObject { ["attackedReward"] = target.AttackedReward.DeepClone() } });
             }
             return Ok(new JObject { ["changeObject"] = c.Patch(), ["opponent"] = opponent, ["reward"] = reward, ["itemPowerSurpriseReward"] = new JArray() });
         }
@@ -823,7 +912,8 @@ namespace GameServer
         }
 
         // Production as the client counts it (SpaceShipProductionData): whole cycles since the
-        // last settle, basicCount plus additionCount per top-level part each, up to the storage.
+        // last settle, basicCount plus additionCount per top-level part each, up to the storage;
+        // the reply's reward {key, count} is what was collected.
         private static (int, JToken) ClaimProduction(Change c)
         {
             var (shipId, ship) = CurrentShip(c.User);
@@ -837,7 +927,10 @@ namespace GameServer
             if (config?["objectName"] != null && count > 0)
                 c.Add((string)config["objectName"], count);
             c.Set("spaceShip", "production", new JObject { ["current"] = 0, ["settleTime"] = settleTime + cycles * produceTime });
-            return c.Reply();
+            JObject data = (JObject)c.Reply().Item2;
+            if (config?["objectName"] != null && count > 0)
+                data["reward"] = new JObject { ["key"] = config["objectName"], ["count"] = count };
+            return Ok(data);
         }
 
         private static (int, JToken) ClaimSpaceShipReward(Change c, int id)
@@ -950,8 +1043,9 @@ namespace GameServer
         }
 
         // Feeding: each eaten monster gives the exp of expConfig for its grade and level and costs
-        // that entry's gold; the target levels up through its levelConfig. Grade up: the grade's
-        // cost (gradeConfig), the grade rises and the level starts again at 1.
+        // that entry's gold; the target levels up through its levelConfig. Grade up: the cost of the
+        // grade reached (gradeConfig, by that grade, as the client shows it: MonsterDataHandler.
+        // DataBaseGetUpgradeCostGold), the grade rises and the level starts again at 1.
         private static (int, JToken) MonsterUpgrade(Change c, JObject p, bool grade)
         {
             JObject monsters = (JObject)c.User.Row("monster")["monsters"];
@@ -964,7 +1058,7 @@ namespace GameServer
             string goldKey = GameData.KeyOf("resource", "gold");
             if (grade)
             {
-                cost.Add(new JObject { ["key"] = goldKey, ["count"] = Int(MonsterExpConfig("gradeConfig", Int(target, "grade"), 0)?["cost"], "count") });
+                cost.Add(new JObject { ["key"] = goldKey, ["count"] = Int(MonsterExpConfig("gradeConfig", Int(target, "grade") + 1, 0)?["cost"], "count") });
             }
             else
             {
@@ -1070,7 +1164,8 @@ namespace GameServer
             return team;
         }
 
-        // A friend request: it waits in my pendings and in the other player's requests.
+        // A friend request: it waits in my pendings (status true while it stands) and in the other
+        // player's requests, and is pushed to the other player.
         private static (int, JToken) AddFriend(Change c, int friendId)
         {
             if (!_users.TryGetValue(friendId, out User friend) || friend == c.User)
@@ -1079,7 +1174,7 @@ namespace GameServer
                 return (ErrorCode.HAS_ALREADY_BEEN_FRIEND, new JObject());
             if (c.User.Row("friend")["pendings"]?[friendId.ToString()] != null)
                 return (ErrorCode.HAS_ALREADY_APPLIED, new JObject());
-            c.Set("friend", "pendings", friendId.ToString(), new JObject { ["userId"] = friendId, ["time"] = Now });
+            c.Set("friend", "pendings", friendId.ToString(), new JObject { ["userId"] = friendId, ["time"] = Now, ["status"] = true });
             // Requests sent count towards the pendingReward tiers of friend.json (free energy).
             int sent = Int(c.User.Row("friend"), "pendingCount") + 1;
             c.Set("friend", "pendingCount", sent);
@@ -1092,6 +1187,9 @@ namespace GameServer
             if (!(friendRow["requests"] is JObject requests))
                 friendRow["requests"] = requests = new JObject();
             requests[c.User.Id.ToString()] = new JObject { ["userId"] = c.User.Id, ["time"] = Now };
+            JObject request = Player(c.User);
+            request["time"] = Now;
+            friend.Pushes.Add(new JObject { ["mod"] = "friend", ["act"] = "addFriend", ["data"] = new JObject { ["request"] = request } });
             return c.Reply();
         }
 
@@ -1155,7 +1253,8 @@ namespace GameServer
         }
 
         // friend.json config.<kind> tiers {count, rewardId}: each tier asked for whose countReward
-        // is set is claimed once and gives its reward.
+        // is set is claimed once and gives its reward; a pendingReward tier (free energy for
+        // friend requests) sends it to the mailbox, as the client tells the player.
         private static (int, JToken) ClaimFriendReward(Change c, JObject p, string kind)
         {
             JObject tiers = GameData.Section("friend.json", "config")?[kind] as JObject;
@@ -1166,7 +1265,17 @@ namespace GameServer
                     continue;
                 c.Set("friend", kind, count.ToString(), "countReward", false);
                 JToken tier = tiers?.Properties().Select(t => t.Value).FirstOrDefault(t => Int(t, "count") == count);
-                c.Give(GameData.RewardList(Int(tier, "rewardId")));
+                if (kind != "pendingReward")
+                {
+                    c.Give(GameData.RewardList(Int(tier, "rewardId")));
+                    continue;
+                }
+                int mailId = c.User.NextMailId++;
+                c.User.Mails[mailId.ToString()] = new JObject
+                {
+                    ["mailId"] = mailId, ["isNew"] = true, ["title"] = "Free energy", ["content"] = "For " + count + " friend requests sent.", ["mailType"] = "system",
+                    ["userId"] = 0, ["userAvatar"] = 0, ["hadVIP"] = false, ["time"] = Now, ["expireTime"] = Now + 30 * 86400, ["rewards"] = new JArray(Int(tier, "rewardId")),
+                };
             }
             return c.Reply();
         }
@@ -1186,8 +1295,18 @@ namespace GameServer
                 ["grade"] = monster["grade"], ["level"] = monster["level"], ["exp"] = monster["exp"], ["userId"] = u.Id,
             };
             u.Fostering[instanceId.ToString()] = fostering;
-            friend.FosterageSlot[slot.ToString()] = fostering.DeepClone();
+            friend.FosterageSlot[slot.ToString()] = InSlot(fostering, u);
             return Ok(fostering.DeepClone());
+        }
+
+        // A fostering as the base it stays in holds it: there the "friend" is the monster's owner.
+        private static JObject InSlot(JObject fostering, User owner)
+        {
+            JObject slot = (JObject)fostering.DeepClone();
+            slot["friendId"] = owner.Id;
+            slot["friendName"] = owner.Row("user")["name"];
+            slot["friendAvatar"] = owner.Row("user")["avatar"];
+            return slot;
         }
 
         private static (int, JToken) RemoveFostered(Change c, int friendId, int slot)
@@ -1239,7 +1358,7 @@ namespace GameServer
                         fostering[key] = m[key];
                 }
                 if (_users.TryGetValue(Int(fostering, "friendId"), out User friend))
-                    friend.FosterageSlot[Int(fostering, "slot").ToString()] = fostering.DeepClone();
+                    friend.FosterageSlot[Int(fostering, "slot").ToString()] = InSlot(fostering, c.User);
                 if (Now >= end)
                 {
                     c.User.Fostering.Remove(f.Name);
@@ -1297,7 +1416,7 @@ namespace GameServer
         private static (int, JToken) BuyProduct(Change c, int productId, string honourCount)
         {
             JObject product = Product(productId);
-            if (product == null || !(product["cost"] is JArray cost) || cost.Count == 0)
+            if (product == null || product["productIdentifier"] != null || !(product["cost"] is JArray cost) || cost.Count == 0)
                 return (ErrorCode.Unknown, new JObject()); // a store (IAP) product is bought through pay.iapValidating
             int err = c.Spend(cost);
             if (err != ErrorCode.SUCCESS)
@@ -1306,6 +1425,9 @@ namespace GameServer
             int bought = Int(c.User.Row("shop")["shops"]?["products"]?[productId.ToString()], "boughtCount") + 1;
             c.Set("shop", "shops", "products", productId.ToString(), "productId", productId);
             c.Set("shop", "shops", "products", productId.ToString(), "boughtCount", bought);
+            // A gift pack sold for gems counts as bought.
+            foreach (JObject pack in GameData.Section("giftPack.json", "config")?.Properties().Select(g => g.Value as JObject).Where(g => Int(g, "productId") == productId) ?? Enumerable.Empty<JObject>())
+                c.Set("giftPack", Int(pack, "giftPackId").ToString(), "boughtCount", Int(c.User.Row("giftPack")[Int(pack, "giftPackId").ToString()], "boughtCount") + 1);
             JObject data = c.Patch();
             data = new JObject { ["changeObject"] = data, ["productId"] = productId, ["boughtCount"] = bought };
             if (honourCount != null)
@@ -1351,7 +1473,8 @@ namespace GameServer
             return c.Reply();
         }
 
-        // The league board: every player by best flight-shoot score; the league week ends on Monday 00:00 UTC.
+        // The league board: every player by best flight-shoot score; ranks count from 0 (the client
+        // shows rank + 1); the league week ends on Monday 00:00 UTC.
         private static (int, JToken) RankInfo(User me, int start, int end)
         {
             var board = _users.Values.OrderByDescending(u => Int(u.Row("battle")["flightShoot"], "highestScore")).ThenBy(u => u.Id).ToList();
@@ -1366,10 +1489,10 @@ namespace GameServer
             }
             var list = new JArray();
             for (int i = Math.Max(0, start); i <= end && i < board.Count; i++)
-                list.Add(Entry(board[i], i + 1));
+                list.Add(Entry(board[i], i));
             int days = ((int)DayOfWeek.Monday - (int)DateTime.UtcNow.DayOfWeek + 7) % 7;
             int endTime = (int)new DateTimeOffset(DateTime.UtcNow.Date.AddDays(days == 0 ? 7 : days)).ToUnixTimeSeconds();
-            return Ok(new JObject { ["list"] = list, ["myUserData"] = Entry(me, board.IndexOf(me) + 1), ["endTime"] = endTime });
+            return Ok(new JObject { ["list"] = list, ["myUserData"] = Entry(me, board.IndexOf(me)), ["endTime"] = endTime });
         }
     }
 }

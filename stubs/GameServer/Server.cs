@@ -58,9 +58,12 @@ namespace GameServer
         }
 
         // For the notices/maintenance job only: "appVersion" and "maintenance" answer every
-        // request with that error; "reset" and "notice" push a forced log-out or a notice list
-        // after each socket log-in. Read from GAME_SERVER_FAULT at Start.
+        // request with that error; "reset", "notice" and "closing" push a forced log-out, the
+        // notice list (one notice, published at Start) or a maintenance countdown (closing 5 s
+        // later) after each socket log-in. Read from GAME_SERVER_FAULT at Start.
         public static string Fault { get; set; }
+
+        private static int _noticeTime;
 
         // Starts on 127.0.0.1 (port 0 picks a free one) with a fresh state; returns the bound port.
         public static int Start(int port)
@@ -70,6 +73,7 @@ namespace GameServer
             {
                 _requests.Clear();
                 Fault = Environment.GetEnvironmentVariable("GAME_SERVER_FAULT");
+                _noticeTime = Game.Now;
                 GameData.Reset();
                 Game.Reset();
                 _stop = new CancellationTokenSource();
@@ -106,6 +110,13 @@ namespace GameServer
                 lock (_lock)
                     return _requests.ToList();
             }
+        }
+
+        // For a test's arrangement: changes a player's tables as the client imports them (user,
+        // resource, item, hero, monster, ...); the client learns the change by user.syncData.
+        public static void Arrange(int userId, Action<JObject> tables)
+        {
+            Game.Arrange(userId, tables);
         }
 
         private static async Task AcceptLoop(TcpListener listener, CancellationToken token)
@@ -332,7 +343,7 @@ namespace GameServer
         }
 
         // The frames that answer one request frame: the reply matched by the MD5 of the request
-        // text, then any push the fault setting asks for.
+        // text, the pushes waiting for the player, then any push the fault setting asks for.
         private static List<string> Frames(string text, Connection connection)
         {
             var frames = new List<string>();
@@ -344,13 +355,17 @@ namespace GameServer
                 return frames;
             string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
             frames.Add(new JObject { ["requestDataMd5"] = md5, ["time"] = Game.Now, ["message"] = reply.ToString(Formatting.None) }.ToString(Formatting.None));
+            foreach (JObject push in Game.TakePushes(connection.UserId))
+                frames.Add(Push(ErrorCode.SUCCESS, (string)push["mod"], (string)push["act"], push["data"]));
             if ((string)param["mod"] == "checkToken" && (int)reply["ret"] == ErrorCode.SUCCESS)
             {
                 string fault = (Fault ?? "").ToLowerInvariant();
                 if (fault == "reset")
                     frames.Add(Push(ErrorCode.RESET_USER_SOCKET_CONNECTION, "system", "resetUserSocketConnection", new JObject()));
                 else if (fault == "notice")
-                    frames.Add(Push(ErrorCode.SUCCESS, "system", "notice", new JArray(new JObject { ["time"] = Game.Now, ["title"] = "Notice", ["content"] = "A notice from the game-server stand-in." })));
+                    frames.Add(Push(ErrorCode.SUCCESS, "system", "notice", new JArray(new JObject { ["time"] = _noticeTime, ["title"] = "Notice", ["content"] = "A notice from the game-server stand-in." })));
+                else if (fault == "closing")
+                    frames.Add(Push(ErrorCode.SUCCESS, "system", "serverStatus", new JObject { ["status"] = 1, ["closeTime"] = Game.Now + 5 }));
             }
             return frames;
         }
@@ -400,7 +415,9 @@ namespace GameServer
                     errMsg = e.Message;
                 }
             }
-            return new JObject { ["ret"] = ret, ["errMsg"] = errMsg, ["mod"] = mod, ["act"] = act, ["data"] = data ?? new JObject(), ["restoreTime"] = restoreTime };
+            // A refused request carries no data: the client takes a null payload for the failure
+            // (FlightShootWindow.FlightShootStartResult, BattleDataHandler's end handlers).
+            return new JObject { ["ret"] = ret, ["errMsg"] = errMsg, ["mod"] = mod, ["act"] = act, ["data"] = ret == ErrorCode.SUCCESS ? data ?? new JObject() : null, ["restoreTime"] = restoreTime };
         }
 
         private static readonly HashSet<string> _baseParams = new HashSet<string> { "ver", "appId", "appVer", "lang", "device", "mod", "act", "requestTime" };

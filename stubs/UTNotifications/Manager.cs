@@ -1,9 +1,12 @@
 // Stands in for the UTNotifications asset (local and push notifications): there is no device
-// here. It keeps the scheduled local notifications and cancels them on request; no push service
-// registers, and nothing is shown or received.
+// here. It keeps the scheduled local notifications and cancels them on request. Initialize
+// registers with a push service, which issues a registration id for this run: it arrives through
+// OnSendRegistrationId on the main thread in the next frame, from a hidden DontDestroyOnLoad
+// MonoBehaviour, as the asset's own callbacks do. Nothing is shown or received.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace UTNotifications
 {
@@ -30,6 +33,7 @@ namespace UTNotifications
         private static readonly Manager _instance = new Manager();
 
         private readonly List<ScheduledNotification> _scheduled = new List<ScheduledNotification>();
+        private readonly string _registrationId = Guid.NewGuid().ToString("N");
         private bool _enabled = true;
 
         public static Manager Instance
@@ -49,6 +53,13 @@ namespace UTNotifications
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
         {
+            NotificationCallbacks.Deliver(() =>
+            {
+                if (OnSendRegistrationId != null)
+                {
+                    OnSendRegistrationId("FCM", _registrationId);
+                }
+            });
             return true;
         }
 
@@ -92,6 +103,34 @@ namespace UTNotifications
         public void CancelAllNotifications()
         {
             _scheduled.Clear();
+        }
+    }
+
+    // The hidden object whose Update runs the asset's callbacks a frame after the call.
+    internal sealed class NotificationCallbacks : MonoBehaviour
+    {
+        private static NotificationCallbacks _instance;
+        private static readonly Queue<Action> _pending = new Queue<Action>();
+
+        internal static void Deliver(Action callback)
+        {
+            if (_instance == null)
+            {
+                var go = new GameObject("UTNotificationsManager");
+                go.hideFlags = HideFlags.HideInHierarchy;
+                DontDestroyOnLoad(go);
+                _instance = go.AddComponent<NotificationCallbacks>();
+            }
+            _pending.Enqueue(callback);
+        }
+
+        private void Update()
+        {
+            int count = _pending.Count;
+            for (int i = 0; i < count; i++)
+            {
+                _pending.Dequeue()();
+            }
         }
     }
 }

@@ -331,6 +331,10 @@ namespace UnityEngine
 						SendMessage(behaviour, "OnDestroy");
 					}
 				}
+				if (component is Collider2D collider)
+				{
+					Physics2D.EndContacts(collider);
+				}
 				component.m_Destroyed = true;
 				component.m_GameObject.m_Components.Remove(component);
 			}

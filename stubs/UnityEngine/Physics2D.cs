@@ -151,9 +151,12 @@ namespace UnityEngine
 	{
 		private readonly List<Vector2[]> m_Paths = new List<Vector2[]> { new Vector2[0] };
 
+		/// <summary>
+		/// No points (null) leave the path empty, as in the engine.
+		/// </summary>
 		public void SetPath(int index, Vector2[] points)
 		{
-			m_Paths[index] = (Vector2[])points.Clone();
+			m_Paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
 		}
 
 		public Vector2[] GetPath(int index)
@@ -371,6 +374,35 @@ namespace UnityEngine
 			int layerA = a.collider.gameObject.layer;
 			int layerB = b.collider.gameObject.layer;
 			return moves && !s_IgnoredLayers.Contains(Math.Min(layerA, layerB) * 32 + Math.Max(layerA, layerB));
+		}
+
+		/// <summary>
+		/// A collider destroyed by itself ends its contacts at once, as the engine does: the other
+		/// collider of each pair gets its Exit while the destroyed one's object is still whole.
+		/// </summary>
+		internal static void EndContacts(Collider2D collider)
+		{
+			List<KeyValuePair<(Collider2D, Collider2D), Touch>> ended = new List<KeyValuePair<(Collider2D, Collider2D), Touch>>();
+			foreach (KeyValuePair<(Collider2D, Collider2D), Touch> pair in s_Touching)
+			{
+				if (pair.Key.Item1 == collider || pair.Key.Item2 == collider)
+				{
+					ended.Add(pair);
+				}
+			}
+			foreach (KeyValuePair<(Collider2D, Collider2D), Touch> pair in ended)
+			{
+				s_Touching.Remove(pair.Key);
+				Collider2D other = pair.Key.Item1 == collider ? pair.Key.Item2 : pair.Key.Item1;
+				if (pair.Value.trigger)
+				{
+					Deliver(other, "OnTriggerExit2D", collider);
+				}
+				else
+				{
+					Deliver(other, "OnCollisionExit2D", new Collision2D { m_Collider = collider, m_Contacts = new ContactPoint2D[0] });
+				}
+			}
 		}
 
 		private static void Send(Collider2D a, Collider2D b, Touch touch, string phase)

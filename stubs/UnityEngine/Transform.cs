@@ -64,9 +64,20 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// As the engine does, a scale of zero on an axis inverts to zero there, so a flat node
+		/// (z scale 0, as 2D code leaves it) still maps x and y back.
+		/// </summary>
 		public Matrix4x4 worldToLocalMatrix
 		{
-			get { return localToWorldMatrix.inverse; }
+			get
+			{
+				Vector3 s = m_LocalScale;
+				Quaternion r = Quaternion.Inverse(m_LocalRotation);
+				Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(s.x == 0f ? 0f : 1f / s.x, s.y == 0f ? 0f : 1f / s.y, s.z == 0f ? 0f : 1f / s.z))
+					* Matrix4x4.TRS(-(r * m_LocalPosition), r, Vector3.one);
+				return m_Parent == null ? local : local * m_Parent.worldToLocalMatrix;
+			}
 		}
 
 		public Transform parent

@@ -118,10 +118,15 @@ public enum HeroDirect
     Right
 }
 
+/// <summary>
+/// None and Normal are one state: the effects that end with None (HeroActivateAnimation,
+/// HeroDecelerate, HeroFrog) leave the hero free to act, which checkCanTriggerSkill tests as
+/// Normal; HeroFuel and HeroCarry start on any other status (above 0).
+/// </summary>
 public enum HeroStatus
 {
     None = 0,
-    Normal,
+    Normal = None,
     Enter,
     HeroActivateBegin,
     Live,

@@ -1,0 +1,325 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Desc_EduMain;
+using FairyGUI;
+using FlightShootUI;
+using GamePlay;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using QuavoLin.NotificationCenter;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J8 ship dash, J9 flight shoot, J10 in-battle play and pause: from the area map through the
+/// battle scene (scene 2) to the end windows (scene 4) and back home. In battle the player's drag
+/// is given to the battle's skill box as its touch layer (OperationNode) gives it, in node space.
+/// </summary>
+public class BattleTests
+{
+	static int Me { get { return UserDataHandler.Instance.GetUserId(); } }
+
+	/// <summary>
+	/// Changes my tables on the server and syncs the named ones to the client.
+	/// </summary>
+	static void Arrange(Action<JObject> tables, params string[] names)
+	{
+		Server.Arrange(Me, tables);
+		object observer = new object();
+		int synced = 0;
+		NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
+		UserDataHandler.Instance.WebSyncServerData(names.Select(n => new List<string> { n }).ToList());
+		Assert.True(Game.RunUntil(() => synced == names.Length), "no sync");
+		NotificationCenter.Default.RemoveRegister(observer);
+	}
+
+	static List<GObject> Windows()
+	{
+		return Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).Where(w => w is PopupWindow).ToList();
+	}
+
+	/// <summary>
+	/// Closes the windows opened since, top first, as a player closes them.
+	/// </summary>
+	static void Close(List<GObject> before)
+	{
+		for (int i = 0; i < 20; i++)
+		{
+			Game.Run(0.5f);
+			PopupWindow top = Windows().Except(before).Cast<PopupWindow>().LastOrDefault();
+			if (top == null)
+				return;
+			top.CloseBtnEvent();
+		}
+	}
+
+	static T Opens<T>(GObject button) where T : PopupWindow
+	{
+		Assert.True(Game.Tap(button));
+		Assert.True(Game.RunUntil(() => Game.Top<T>() != null), "no " + typeof(T).Name);
+		return Game.Top<T>();
+	}
+
+	static AreaMapWindow OpenMap()
+	{
+		AreaMapWindow map = Opens<AreaMapWindow>(((UI_EduMainNode)Game.Find<UIPanel>().ui).m_battleButton);
+		Assert.True(Game.RunUntil(() => map.AreasList.touchable && map.GetAreaMapNode().m_exploreButton.touchable), "map not ready");
+		return map;
+	}
+
+	static BattleNode Battle()
+	{
+		return (BattleNode)GameObject.Find("BattleScene")?.GetComponent<BattleScene>()?.baseNode;
+	}
+
+	/// <summary>
+	/// A drag from a point of the battle by vector, as the touch layer reports it to its
+	/// listener, the skill box: a start with no move, the move, the end (while the layer still has
+	/// its listener, which the battle's end takes away).
+	/// </summary>
+	static void Drag(BattleNode battle, Vector3 vector)
+	{
+		OperationNode layer = ((BattleUI)battle.baseUI).skillBox.operationNode;
+		Vector3 start = new Vector3(400, 300);
+		layer.listener?.operationMoveStart(start, Vector3.zero);
+		Game.Run(0.1f);
+		layer.listener?.operationMove(start + vector, vector);
+		Game.Run(0.6f);
+		layer.listener?.operationMoveEnd();
+	}
+
+	/// <summary>
+	/// Plays the battle to its end: every second the player's unit is dragged in line with the
+	/// first boss (level with it for the hero's shots, onto it for the ship). The battle's upload
+	/// data is kept as the battle computed it.
+	/// </summary>
+	static Dictionary<string, object> PlayToTheEnd(bool onto)
+	{
+		Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true && Battle().unitMgr.getUnits(UnitGroup.Boss).Count > 0), "no battle");
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		while (Game.Scenes.Last() == 2 && Battle()?.getBattleOver() == false)
+		{
+			Assert.True(clock.Elapsed.TotalSeconds < 120, "the battle does not end");
+			BattleNode battle = Battle();
+			Unit player = battle.unitMgr.getUnits(UnitGroup.Hero).Concat(battle.unitMgr.getUnits(UnitGroup.Ship)).FirstOrDefault();
+			Unit boss = battle.unitMgr.getUnits(UnitGroup.Boss).FirstOrDefault();
+			if (player != null && boss != null)
+			{
+				Vector3 gap = boss.bodyCenter - player.bodyCenter;
+				Drag(battle, new Vector3(onto ? gap.x / OtherDataHandler.Instance.xMoveRate : 0, gap.y / OtherDataHandler.Instance.yMoveRate));
+			}
+			Game.Run(0.5f);
+		}
+		Assert.True(Game.RunUntil(() => Game.Scenes.Last() == 4, 40), "no game over scene");
+		return BattleDataHandler.Instance.battleUploadData;
+	}
+
+	/// <summary>
+	/// The end window's Home button, once its show-in animation lets it be tapped: the home scene.
+	/// Returns the windows the home screen brings up there (its pop-up queue, then the tutorial),
+	/// which the test leaves as it finds them.
+	/// </summary>
+	static List<GObject> GoHome(GButton home)
+	{
+		Assert.True(Game.RunUntil(() => home.touchable && Game.Tap(home), 30), "no home button");
+		Assert.True(Game.RunUntil(() => Game.Scenes.Last() == 1 && Game.Find<EduController>() != null, 30), "not home");
+		Game.Run(1);
+		return Windows();
+	}
+
+	/// <summary>
+	/// The player's unit follows the drag: it goes by the drag's vector scaled by the move
+	/// sensitivity (OtherDataHandler's move rates, 1.2 by default), here in line with a boss.
+	/// </summary>
+	static void AssertFollowsTheDrag()
+	{
+		Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true && Battle().unitMgr.getUnits(UnitGroup.Boss).Count > 0), "no battle");
+		BattleNode battle = Battle();
+		Unit player = battle.unitMgr.getUnits(UnitGroup.Hero).Concat(battle.unitMgr.getUnits(UnitGroup.Ship)).First();
+		Vector3 target = battle.unitMgr.getUnits(UnitGroup.Boss).First().bodyCenter;
+		Vector3 from = player.bodyCenter;
+		Drag(battle, new Vector3((target.x - from.x) / OtherDataHandler.Instance.xMoveRate, (target.y - from.y) / OtherDataHandler.Instance.yMoveRate));
+		Assert.True(Vector3.Distance(player.bodyCenter, target) < 1f, player.bodyCenter + " is not at " + target);
+	}
+
+	[Fact]
+	public void AnExploreLandingOnTheShipDashRunsTheDashAndTheGoldItCollectsComesHome()
+	{
+		Game.Home();
+		List<GObject> before = Windows();
+		// The explore's next landing: step 2 of the area's sequence, whose first slot is the dash.
+		Arrange(t =>
+		{
+			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 2, ["sequenceId"] = 0 };
+			t["resource"]["energy"]["count"] = 99;
+		}, "resource", "area");
+		try
+		{
+			int gold = ResourceDataHandler.Instance.GetResourceData("gold").Count, enters = Game.Sent("Dash.enter").Count, ends = Game.Sent("Dash.end").Count;
+			AreaMapWindow map = OpenMap();
+			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
+			Assert.True(Game.RunUntil(() => Game.Top<ShipDashWindow>() != null), "no dash window");
+			Assert.True(Game.Tap(Game.Top<ShipDashWindow>().MainNode.m_playButton));
+			Assert.True(Game.RunUntil(() => Game.Sent("Dash.enter").Count == enters + 1));
+
+			AssertFollowsTheDrag();
+			Dictionary<string, object> battle = PlayToTheEnd(true);
+			Assert.Equal(ends + 1, Game.Sent("Dash.end").Count);
+			ReceivedRequest end = Game.Sent("Dash.end").Last();
+			int score = battle.intValue("score"), dashGold = battle.intValue("gold");
+			// The gold of the bosses the ship was on when its fuel ran out, over the team's
+			// addition.
+			Assert.True(score > 0 && dashGold > BattlePrepareDataHandler.Instance.GetTeamDataAddition("spaceShipDash").addGold);
+			Assert.Equal(score.ToString(), end.Params["score"]);
+			Assert.Equal(dashGold.ToString(), end.Params["gold"]);
+
+			ShipDashGameOverWindow over = null;
+			Assert.True(Game.RunUntil(() => (over = Game.Top<ShipDashGameOverWindow>()) != null), "no end window");
+			Assert.Equal(score.ToString(), over.MainNode.m_scoreLabel.text);
+			Assert.Equal(gold + dashGold, ResourceDataHandler.Instance.GetResourceData("gold").Count);
+			before = GoHome(over.MainNode.m_homeButton);
+		}
+		finally
+		{
+			Close(before);
+		}
+	}
+
+	[Fact]
+	public void AFlightShootFromTheAreaMapPlaysItsStageToTheEndWindowWithTheScoreAndBossesKilled()
+	{
+		Game.Home();
+		List<GObject> before = Windows();
+		int area = 0;
+		// The flight shoot button stands on the map from the second area on (the friendBoss
+		// system's area).
+		Arrange(t =>
+		{
+			area = (int)t["area"]["areaId"];
+			t["area"]["areaId"] = 2;
+			t["resource"]["energy"]["count"] = 99;
+		}, "area", "resource");
+		try
+		{
+			int begins = Game.Sent("FlightShoot.begin").Count, ends = Game.Sent("FlightShoot.end").Count;
+			AreaMapWindow map = OpenMap();
+			Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
+			Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
+			FlightShootWindow window = Game.Top<FlightShootWindow>();
+			FlightShootStartWindow start = Opens<FlightShootStartWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
+			Assert.Equal(begins + 1, Game.Sent("FlightShoot.begin").Count);
+			Assert.True(Game.Tap(((UI_FlightShootPrepareMainNode)start.contentPane).m_squadNode.m_goBtn));
+
+			AssertFollowsTheDrag();
+			Dictionary<string, object> battle = PlayToTheEnd(false);
+			Assert.Equal(ends + 1, Game.Sent("FlightShoot.end").Count);
+			ReceivedRequest end = Game.Sent("FlightShoot.end").Last();
+			int score = battle.intValue("score"), kills = battle.intValue("killBossCount");
+			Assert.True(score > 0 && kills > 0);
+			Assert.Equal(score.ToString(), end.Params["score"]);
+			Assert.Equal(kills.ToString(), end.Params["killBossCount"]);
+
+			FlightShootEndWindow over = null;
+			Assert.True(Game.RunUntil(() => (over = Game.Top<FlightShootEndWindow>()) != null), "no end window");
+			UI_FlightShootEndMainNode node = (UI_FlightShootEndMainNode)over.contentPane;
+			Assert.Equal(score.ToString(), node.m_scoreLabel.text);
+			// The area's kill rewards for the bosses killed, as the server answered them.
+			Assert.NotEmpty(BattleDataHandler.Instance.battleOverData.listValue("rewards"));
+			Assert.Equal(BattleDataHandler.Instance.battleOverData.listValue("rewards").Count, node.m_rewardList.numItems);
+			before = GoHome(node.m_homeButton);
+		}
+		finally
+		{
+			Close(before);
+			Arrange(t => t["area"]["areaId"] = area, "area");
+		}
+	}
+
+	[Fact]
+	public void ThePauseWindowResumesTheDashAndItsEndButtonEndsItWithTheScoreSoFar()
+	{
+		Game.Home();
+		List<GObject> before = Windows();
+		Arrange(t =>
+		{
+			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 2, ["sequenceId"] = 0 };
+			t["resource"]["energy"]["count"] = 99;
+		}, "resource", "area");
+		try
+		{
+			int ends = Game.Sent("Dash.end").Count;
+			AreaMapWindow map = OpenMap();
+			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
+			Assert.True(Game.RunUntil(() => Game.Top<ShipDashWindow>() != null), "no dash window");
+			Assert.True(Game.Tap(Game.Top<ShipDashWindow>().MainNode.m_playButton));
+			Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true), "no battle");
+			BattleUI ui = (BattleUI)Battle().baseUI;
+
+			// Resume closes the window and the dash goes on.
+			BattleSettingWindow pause = Opens<BattleSettingWindow>(ui.controlBtn);
+			Assert.False(ui.controlBtn.touchable);
+			Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_resumeButton));
+			Assert.True(Game.RunUntil(() => Game.Top<BattleSettingWindow>() == null && ui.controlBtn.touchable));
+			int score = Battle().statMgr.statScoreInt;
+			Game.Run(2);
+			Assert.True(Battle().statMgr.statScoreInt > score);
+			Assert.False(Battle().getBattleOver());
+
+			// End stops the dash at once and uploads what it has scored so far.
+			pause = Opens<BattleSettingWindow>(ui.controlBtn);
+			Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_endButton));
+			Assert.True(Game.RunUntil(() => Game.Sent("Dash.end").Count == ends + 1), "no Dash.end");
+			Assert.Equal(BattleDataHandler.Instance.battleUploadData.intValue("score").ToString(), Game.Sent("Dash.end").Last().Params["score"]);
+			ShipDashGameOverWindow over = null;
+			Assert.True(Game.RunUntil(() => (over = Game.Top<ShipDashGameOverWindow>()) != null), "no end window");
+			before = GoHome(over.MainNode.m_homeButton);
+		}
+		finally
+		{
+			Close(before);
+		}
+	}
+
+	[Fact]
+	public void WhenTheClientOrTheServerFindsTooLittleEnergyForAFlightShootAnAlertSaysSoAndNoStageOpens()
+	{
+		Game.Home();
+		List<GObject> before = Windows();
+		int area = 0;
+		Arrange(t =>
+		{
+			area = (int)t["area"]["areaId"];
+			t["area"]["areaId"] = 2;
+			t["resource"]["energy"]["count"] = 4;
+		}, "area", "resource");
+		try
+		{
+			// The area's flight shoot costs 5 energy: with 4 the window's own check refuses.
+			int begins = Game.Sent("FlightShoot.begin").Count;
+			AreaMapWindow map = OpenMap();
+			Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
+			Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
+			FlightShootWindow window = Game.Top<FlightShootWindow>();
+			AlertWindow alert = Opens<AlertWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
+			Assert.Equal(begins, Game.Sent("FlightShoot.begin").Count);
+			Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.ENERGY_NOT_ENOUGH.toString()), ((Desc_Base.UI_AlertNode)alert.contentPane).m_contentLabel.text);
+			alert.CloseBtnEvent();
+
+			// The client has 99, the server only 2 (spent elsewhere): the server refuses.
+			Arrange(t => t["resource"]["energy"]["count"] = 99, "resource");
+			Server.Arrange(Me, t => t["resource"]["energy"] = new JObject { ["count"] = 2, ["fullTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400 });
+			alert = Opens<AlertWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
+			Assert.Equal(begins + 1, Game.Sent("FlightShoot.begin").Count);
+			Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.ENERGY_NOT_ENOUGH.toString()), ((Desc_Base.UI_AlertNode)alert.contentPane).m_contentLabel.text);
+			Game.Run(2);
+			Assert.Null(Game.Top<FlightShootStartWindow>());
+			Assert.True(window.MainNode.touchable);
+		}
+		finally
+		{
+			Close(before);
+			Arrange(t => { t["area"]["areaId"] = area; t["resource"]["energy"]["count"] = 99; }, "area", "resource");
+		}
+	}
+}

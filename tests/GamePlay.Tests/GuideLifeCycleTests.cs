@@ -1,0 +1,407 @@
+using System.Collections.Generic;
+using System.Linq;
+using Desc_Base;
+using Desc_EduMain;
+using FairyGUI;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using QuavoLin.DataBase;
+using QuavoLin.NotificationCenter;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J3 name, avatar and flag and J34 tutorial guide (the guides of guide.json as a new user meets
+/// them, once: Tutorial), J37 server notices, maintenance and forced update (the server
+/// stand-in's fault setting, set for the test's own requests), J40 resume after background.
+/// </summary>
+public class GuideLifeCycleTests
+{
+	static readonly List<string> Steps = new List<string>();
+
+	static readonly List<string> Texts = new List<string>();
+
+	static List<string> Avatars;
+
+	static string Refusal;
+
+	static int SentOnRefusal;
+
+	static ReceivedRequest Named;
+
+	static bool TutorialDone;
+
+	/// <summary>
+	/// The pop-ups of the start that the tutorial closed before the name window, in order.
+	/// </summary>
+	public static readonly List<string> StartPopups = new List<string>();
+
+	/// <summary>
+	/// The guide step running now, or null; each step that becomes current is kept in Steps as
+	/// "guide.step Class".
+	/// </summary>
+	static GuideStep Step()
+	{
+		GuideData guide = GuideDataHandler.Instance.CurrentGuideData;
+		GuideStep step = GuideDataHandler.Instance.IsGuiding ? guide?.GuideCurrentStep : null;
+		string name = step == null ? null : guide.GuideId + "." + step.StepId + " " + step.GetType().Name;
+		if (name != null && name != Steps.LastOrDefault())
+			Steps.Add(name);
+		return step;
+	}
+
+	static bool At(int guideId, int stepId)
+	{
+		GuideStep step = Step();
+		return step != null && GuideDataHandler.Instance.CurrentGuideData.GuideId == guideId && step.StepId == stepId && step.Status == GuideStepStatus.Process;
+	}
+
+	static UI_EduMainNode HomeView()
+	{
+		return (UI_EduMainNode)Game.Find<UIPanel>().ui;
+	}
+
+	/// <summary>
+	/// Closes the top pop-up by its close button (or as the code closes it); false when none.
+	/// </summary>
+	static bool CloseTop()
+	{
+		PopupWindow top = Game.Top<PopupWindow>();
+		if (top == null)
+			return false;
+		GObject close = top.contentPane.GetChild("closeButton");
+		if (close == null || !Game.Tap(close))
+			top.CloseBtnEvent();
+		Game.Run(0.5f);
+		return true;
+	}
+
+	/// <summary>
+	/// A dialogue step: waits until its text is typed out, keeps it, taps the guide layer.
+	/// </summary>
+	static void Dialogue(int guideId)
+	{
+		for (int i = 0; i < 10 && Step() == null && CloseTop(); i++)
+		{
+		}
+		Assert.True(Game.RunUntil(() => At(guideId, 1) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue of guide " + guideId + ": " + string.Join(",", Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i).GetType().Name)) + " " + string.Join(",", Steps));
+		GuideNodeLayer layer = GlobalController.Instance.GuideLayer;
+		Assert.True(layer.m_npcDialogBoxNode.visible);
+		Texts.Add(layer.GetNpcDialogNode().m_npcText.text);
+		Assert.True(Game.Tap(layer.m_touchGuideNode));
+	}
+
+	/// <summary>
+	/// A pointing step: waits until the hand shows, then taps the button it points at.
+	/// </summary>
+	static void TapPointed(int guideId, int stepId, GObject button)
+	{
+		Assert.True(Game.RunUntil(() => At(guideId, stepId)), "no step " + guideId + "." + stepId);
+		Assert.True(GlobalController.Instance.GuideLayer.GesturesNode.HadGestures);
+		Assert.True(Game.Tap(button));
+	}
+
+	/// <summary>
+	/// The tutorial as a new user goes through it, once. After the start's pop-ups the name guide
+	/// opens its window: a name too long first, then Nova with the second avatar and flag. Then
+	/// the explore guide (its dialogue, the battle button, the explore button) and the ship guide
+	/// (its dialogue, the ship's upgrade button). What it saw is kept for the tests.
+	/// </summary>
+	public static void Tutorial()
+	{
+		Game.Home();
+		if (TutorialDone)
+			return;
+		TutorialDone = true;
+		try
+		{
+			GoThroughTheGuides();
+		}
+		catch (System.Exception e)
+		{
+			TutorialFailure = e.Message;
+			throw;
+		}
+	}
+
+	static string TutorialFailure;
+
+	static void GoThroughTheGuides()
+	{
+		for (int i = 0; i < 10 && Game.Top<PopupWindow>() is PopupWindow top && !(top is UserSetNameMainWindow); i++)
+		{
+			StartPopups.Add(top.GetType().Name);
+			CloseTop();
+		}
+		UserSetNameMainWindow window = Game.Top<PopupWindow>() as UserSetNameMainWindow;
+		GuideDataHandler guides = GuideDataHandler.Instance;
+		Assert.True(window != null, "no name window: guiding " + guides.IsGuiding + " guide " + guides.CurrentGuideData?.GuideId + ", complete " + string.Join(",", new[] { 1, 2, 3 }.Where(guides.GetGuideComplete)));
+		Step();
+		Desc_UserSetName.UI_UserSetInfoNode node = ((Desc_UserSetName.UI_UserSetNameMain)window.contentPane).m_userNode;
+		Avatars = Enumerable.Range(0, node.m_avatarList.numChildren).Select(i => (string)((Dictionary<string, object>)node.m_avatarList.GetChildAt(i).data)["id"]).ToList();
+
+		// Seven Chinese characters count 14 (Common.GetLength): refused.
+		int sent = Game.Sent("user.finishOpenCG").Count;
+		node.m_inputLabel.text = "宇宙飞船的船长";
+		node.m_inputLabel.onFocusOut.Call();
+		Assert.True(Game.Tap(node.m_okButton));
+		AlertWindow alert = Game.Top<AlertWindow>();
+		Refusal = ((UI_AlertNode)alert.contentPane).m_contentLabel.text;
+		Assert.True(Game.Tap(alert.ConfirmButton));
+		Game.Run(0.5f);
+		SentOnRefusal = Game.Sent("user.finishOpenCG").Count - sent;
+
+		node.m_inputLabel.text = "Nova";
+		node.m_inputLabel.onFocusOut.Call();
+		Assert.True(Game.Tap(node.m_avatarList.GetChildAt(1)));
+		Assert.True(Game.Tap(node.m_nationalFlagNode));
+		Assert.True(Game.Tap(node.m_nationalFlagList.GetChildAt(1)));
+		Assert.True(Game.Tap(node.m_okButton));
+		Assert.True(Game.RunUntil(() => Game.Sent("user.finishOpenCG").Count > sent && Game.Top<UserSetNameMainWindow>() == null), "name not saved");
+		Named = Game.Sent("user.finishOpenCG").Last();
+
+		// The explore guide: the next explore lands on the first slot of the sequence (a reward).
+		Server.Arrange(UserDataHandler.Instance.GetUserId(), t =>
+		{
+			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 1, ["sequenceId"] = 0 };
+			t["resource"]["energy"]["count"] = 99;
+		});
+		int synced = 0;
+		NotificationCenter.Default.Register("SyncDataResult", Steps, msg => synced++);
+		UserDataHandler.Instance.WebSyncServerData(new List<List<string>> { new List<string> { "resource" }, new List<string> { "area" } });
+		Assert.True(Game.RunUntil(() => synced == 2), "no sync");
+		NotificationCenter.Default.RemoveRegister(Steps);
+		Dialogue(2);
+		TapPointed(2, 2, HomeView().m_battleButton);
+		AreaMapWindow map = null;
+		Assert.True(Game.RunUntil(() => (map = Game.Top<AreaMapWindow>()) != null), "no map");
+		TapPointed(2, 3, map.GetAreaMapNode().m_exploreButton);
+		Assert.True(Game.RunUntil(() => map.IsExploreing && Step() == null), "no explore");
+		Assert.True(Game.RunUntil(() => !map.IsExploreing), "explore not done");
+		Game.Run(1);
+		Assert.True(Game.Tap(map.contentPane.GetChild("closeButton")));
+
+		// The ship guide, now that a part can be upgraded.
+		Dialogue(3);
+		SpaceShipEduNode ship = (SpaceShipEduNode)HomeView().m_spaceShipNode;
+		TapPointed(3, 2, ship.m_status.selectedPage == "NoProduce" ? ship.m_noProductionButton : ship.m_status.selectedPage == "HasProduce" ? ship.m_upgradeButton : ship.m_attireUpgradeButton);
+		Assert.True(Game.RunUntil(() => Game.Top<SpaceShipWindow>() != null && Step() == null), "no ship window");
+		Game.Run(0.5f);
+		while (CloseTop())
+		{
+		}
+	}
+
+	[Fact]
+	public void TheNameGuideRefusesATooLongNameThenSavesAndSendsTheChosenNameAvatarAndFlag()
+	{
+		Tutorial();
+		Assert.True(TutorialFailure == null, TutorialFailure);
+
+		Assert.Equal("1.1 UpdateUserNameStep", Steps[0]);
+		JArray heads = (JArray)JObject.Parse(((TextAsset)Resources.Load("Config/userHead")).text)["headList"];
+		Assert.Equal(heads.Select(h => (string)h["id"]), Avatars);
+		Assert.Equal(Common.LocalizedStringForKey("请输入2-20长度的字符"), Refusal);
+		Assert.Equal(0, SentOnRefusal);
+		Assert.Equal(new[] { "Nova", "2", "2", "{\"finishOpenCG\":true}" }, new[] { "name", "avatar", "nationalFlag", "data" }.Select(k => Named.Params[k]));
+		Assert.Equal(new[] { "Nova", "2", "2" }, new[] { UserDataHandler.Instance.GetUserName(), UserDataHandler.Instance.GetAvatar(), UserDataHandler.Instance.GetNationalFlag() });
+	}
+
+	[Fact]
+	public void TheGuidesOfGuideJsonRunTheirStepsOneAfterAnotherAndSaveTheirProgress()
+	{
+		Tutorial();
+		Assert.True(TutorialFailure == null, TutorialFailure);
+
+		Assert.Equal(new[] { "1.1 UpdateUserNameStep", "2.1 NPCDialogueStep", "2.2 SelectExploreButtonStep", "2.3 SelectShipExploreButtonStep", "3.1 NPCDialogueStep", "3.2 SelectShipUpgradeButtonStep" }, Steps);
+		Assert.Equal(new[] { Common.LocalizedStringForKey("GuideExploreText"), Common.LocalizedStringForKey("GuideUpgradeShipText") }, Texts);
+		Assert.False(GlobalController.Instance.HadGuideLayer());
+
+		// Each guide, once ended, is saved complete in localGuide and sent with guide.update.
+		Dictionary<string, object> local = DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide");
+		List<JObject> sent = Game.Sent("guide.update").Select(r => JObject.Parse(r.Params["data"])).ToList();
+		foreach (string id in new[] { "1", "2", "3" })
+		{
+			Assert.True(GuideDataHandler.Instance.GetGuideComplete(int.Parse(id)));
+			Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(local[id]), "complete"));
+			Assert.Single(sent, data => data[id] != null && (bool)data[id]["complete"]);
+		}
+	}
+
+	/// <summary>
+	/// The player leaves the game for that many seconds and comes back. The engine's frames go on
+	/// meanwhile; a minute or more moves the game's clock on (NTPManger reads the device clock,
+	/// which a test cannot move: its server offset stands in) instead of running frames for it.
+	/// </summary>
+	static void Background(float seconds)
+	{
+		EngineHost.Pause(true);
+		Game.Run(0.1f);
+		if (seconds >= 60)
+			NTPManger.Instance.ServerTime = NTPManger.Instance.millisecondTime + seconds;
+		else
+			Game.Run(seconds);
+		EngineHost.Pause(false);
+		Game.Run(0.1f);
+	}
+
+	/// <summary>
+	/// True once the game, after the scenes counted, went through the loading scene and is home.
+	/// </summary>
+	static bool HomeAgain(int scenes)
+	{
+		return Game.Scenes.Skip(scenes).Contains(0) && Game.Scenes.Last() == 1 && Game.Find<EduController>() != null;
+	}
+
+	/// <summary>
+	/// Waits until home again, then closes the pop-ups of the new log-in.
+	/// </summary>
+	static void LoggedInAgain(int scenes)
+	{
+		Assert.True(Game.RunUntil(() => HomeAgain(scenes)), "not home again");
+		Game.Run(1);
+		while (CloseTop())
+		{
+		}
+	}
+
+	[Fact]
+	public void BackAfterAMomentTheGameResyncsItsDataWithoutLoggingIn()
+	{
+		Tutorial();
+		int before = Game.Sent().Count, scenes = Game.Scenes.Count;
+
+		Background(2);
+		Assert.True(Game.RunUntil(() => Game.Sent().Skip(before).Any(r => r.Command == "fosterage.getFosterageSlot")), "no resync");
+		List<ReceivedRequest> sent = Game.Sent().Skip(before).ToList();
+		Assert.Equal("heartBeat.access", sent[0].Command);
+		Assert.Equal(new[] { "user.syncData", "user.syncData", "spaceShip.revengeList", "mail.checkMailBox", "spaceShip.surpriseFriendList", "spaceShip.surpriseRevengeList", "fosterage.getFostering", "fosterage.getFosterageSlot" }, sent.Select(r => r.Command).Where(c => c != "heartBeat.access"));
+		Assert.Equal(new[] { "[[\"resource\"]]", "[[\"spaceShip\",\"spaceShips\",\"1\"]]" }, sent.Where(r => r.Command == "user.syncData").Select(r => r.Params["key"]));
+		Assert.Equal(scenes, Game.Scenes.Count);
+	}
+
+	[Fact]
+	public void BackAfterAMinuteTheGameLogsInAgainWithTheStoredUser()
+	{
+		Tutorial();
+		int before = Game.Sent().Count, scenes = Game.Scenes.Count;
+
+		Background(60);
+		LoggedInAgain(scenes);
+		Assert.Equal(new[] { 0, 1 }, Game.Scenes.Skip(scenes));
+		ReceivedRequest login = Game.Sent().Skip(before).Single(r => r.Command == "user.login");
+		Assert.Equal(UserDataHandler.Instance.GetUserId().ToString(), login.Params["userId"]);
+	}
+
+	/// <summary>
+	/// The server stand-in answers with its fault for this test's requests only.
+	/// </summary>
+	static AlertWindow AlertOn(string fault, float background, string content = null)
+	{
+		AlertWindow alert = null;
+		Server.Fault = fault;
+		try
+		{
+			Background(background);
+			Assert.True(Game.RunUntil(() => (alert = Game.Top<AlertWindow>()) != null && (content == null || ((UI_AlertNode)alert.contentPane).m_contentLabel.text == content)), "no alert");
+		}
+		finally
+		{
+			Server.Fault = null;
+		}
+		return alert;
+	}
+
+	[Fact]
+	public void AServerThatWantsANewVersionShowsTheUpdateAlertWhoseButtonGoesBackToLoading()
+	{
+		Tutorial();
+		int scenes = Game.Scenes.Count;
+
+		AlertWindow alert = AlertOn("appVersion", 2);
+		UI_AlertNode view = (UI_AlertNode)alert.contentPane;
+		Assert.Equal(Common.LocalizedStringForKey("新版本到来！"), view.m_titleLabel.text);
+		Assert.Equal(Common.LocalizedStringForKey("更新"), alert.ConfirmButton.title);
+		Assert.True(Game.Tap(alert.ConfirmButton));
+		LoggedInAgain(scenes);
+	}
+
+	[Fact]
+	public void AServerInMaintenanceShowsItsRestoreTimeAndTheOkGoesBackToLoading()
+	{
+		Tutorial();
+		int scenes = Game.Scenes.Count;
+
+		AlertWindow alert = AlertOn("maintenance", 2);
+		UI_AlertNode view = (UI_AlertNode)alert.contentPane;
+		Assert.Equal(Common.LocalizedStringForKey("系统维护中"), view.m_titleLabel.text);
+		// The stand-in restores an hour after the reply.
+		Assert.Contains(view.m_contentLabel.text, new[] { 3600, 3599, 3598 }.Select(t => string.Format(Common.LocalizedStringForKey("很抱歉，系统正在维护中，请在大约{0}后登录"), Common.RemainingTimeDHM(t, 3))));
+		Assert.True(Game.Tap(alert.ConfirmButton));
+		LoggedInAgain(scenes);
+	}
+
+	[Fact]
+	public void ALogInOnAnotherDeviceForcesThisOneOfflineAndItsOkLogsInAgain()
+	{
+		Tutorial();
+
+		AlertWindow alert = AlertOn("reset", 60, Common.LocalizedStringForKey("该账号在其他设备上登录，你已经断开连接，点击确认重新登录"));
+		int scenes = Game.Scenes.Count;
+		Assert.True(Game.Tap(alert.ConfirmButton));
+		LoggedInAgain(scenes);
+	}
+
+	[Fact]
+	public void ANewNoticeShowsOnceAtHome()
+	{
+		Tutorial();
+		int scenes = Game.Scenes.Count;
+		Server.Fault = "notice";
+		try
+		{
+			Background(60);
+			NoticeAlertWindow notice = null;
+			Assert.True(Game.RunUntil(() => (notice = Game.Top<NoticeAlertWindow>()) != null), "no notice");
+			Desc_Common.UI_NoticeAlertMainNode view = ((Desc_Common.UI_NoticeAlertNode)notice.contentPane).m_node;
+			Assert.Equal(new[] { "Notice", "A notice from the game-server stand-in." }, new[] { view.m_content.GetChild("title").text, view.m_content.GetChild("desc").text });
+			LoggedInAgain(scenes);
+
+			// Viewed: the same notice at the next log-in stays away.
+			scenes = Game.Scenes.Count;
+			Background(60);
+			Assert.True(Game.RunUntil(() => HomeAgain(scenes)), "not home again");
+			Game.Run(1);
+			Assert.Null(Game.Top<NoticeAlertWindow>());
+		}
+		finally
+		{
+			Server.Fault = null;
+		}
+		LoggedInAgain(scenes);
+	}
+
+	[Fact]
+	public void AMaintenanceCountdownClosesTheGameIntoTheLoadingScene()
+	{
+		Tutorial();
+		int scenes = Game.Scenes.Count;
+		string format = Common.LocalizedStringForKey("很抱歉，系统即将开始维护，游戏将在{0}后关闭");
+		GTextField label = null;
+		Server.Fault = "closing";
+		try
+		{
+			Background(60);
+			Assert.True(Game.RunUntil(() => (label = Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).OfType<GTextField>().FirstOrDefault(t => t.text.StartsWith(format.Split('{')[0]))) != null), "no countdown");
+		}
+		finally
+		{
+			Server.Fault = null;
+		}
+		Assert.Contains(label.text, Enumerable.Range(1, 5).Select(t => string.Format(format, Common.RemainingTimeHMS(t))));
+		Assert.True(Game.RunUntil(() => label.parent == null), "no close");
+		scenes = Game.Scenes.Count;
+		LoggedInAgain(scenes);
+		Assert.Equal(new[] { 0, 1 }, Game.Scenes.Skip(scenes));
+	}
+}

@@ -1,0 +1,510 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using Desc_EduMain;
+using Desc_Fosterage;
+using Desc_Friend;
+using FairyGUI;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>
+/// J20 friends and honour, J21 free energy for friend requests, J22 visit and fosterage, J28 rank.
+/// The other players are registered over HTTP, as the game registers, and act through the same
+/// protocol. A tab of the friend window is chosen by its controller page, as its tab buttons do in
+/// the view.
+/// </summary>
+public class SocialTests
+{
+	static readonly HttpClient Http = new HttpClient();
+
+	/// <summary>
+	/// A command of another player over HTTP; the whole reply.
+	/// </summary>
+	static JObject Call(int userId, string command, params (string name, object value)[] values)
+	{
+		var form = new Dictionary<string, string> { { "mod", command.Split('.')[0] }, { "act", command.Split('.')[1] }, { "userId", userId.ToString() } };
+		foreach ((string name, object value) in values)
+			form[name] = value is string text ? text : Newtonsoft.Json.JsonConvert.SerializeObject(value);
+		return JObject.Parse(Http.PostAsync(Server.ServerUrl, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+	}
+
+	/// <summary>
+	/// Another player with a name of its own, who sets the team it lends to friends as the game
+	/// does at log-in; its user id.
+	/// </summary>
+	static int Register(out string name)
+	{
+		name = "Mate" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		JObject data = (JObject)Call(0, "user.register", ("name", name))["data"]["userGameData"];
+		int userId = (int)data["user"]["id"];
+		Call(userId, "lendTeam.set", ("heroId", ((JObject)data["hero"]["heros"]).Properties().First().Name), ("monsterInstanceId", ((JObject)data["monster"]["monsters"]).Properties().First().Name));
+		return userId;
+	}
+
+	static int Me
+	{
+		get { return UserDataHandler.Instance.GetUserId(); }
+	}
+
+	/// <summary>
+	/// The requests this client sent for a command.
+	/// </summary>
+	static List<ReceivedRequest> Sent(string command)
+	{
+		return Game.Sent(command).Where(r => r.Transport == "WS").ToList();
+	}
+
+	/// <summary>
+	/// Changes this player's tables on the server stand-in, then syncs those tables to the client
+	/// as the game syncs them (user.syncData).
+	/// </summary>
+	static void Arrange(Action<JObject> tables, params string[] names)
+	{
+		Server.Arrange(Me, tables);
+		object observer = new object();
+		int synced = 0;
+		QuavoLin.NotificationCenter.NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
+		UserDataHandler.Instance.WebSyncServerData(names.Select(n => new List<string> { n }).ToList());
+		Assert.True(Game.RunUntil(() => synced == names.Length));
+		QuavoLin.NotificationCenter.NotificationCenter.Default.RemoveRegister(observer);
+	}
+
+	/// <summary>
+	/// Runs a job in area 2 (as after the first ship is done), where the free energy and rank
+	/// buttons are, with one flight shoot played there; the player's area and count are put back
+	/// after.
+	/// </summary>
+	static void InArea2(Action job)
+	{
+		int area = 0, played = 0;
+		Arrange(t =>
+		{
+			area = (int)t["area"]["areaId"];
+			played = (int?)t["battle"]["flightShoot"]["areaBattleCount"] ?? 0;
+			t["area"]["areaId"] = 2;
+			t["battle"]["flightShoot"]["areaBattleCount"] = Math.Max(played, 1);
+		}, "area", "battle", "unlockSystem");
+		try
+		{
+			job();
+		}
+		finally
+		{
+			Arrange(t =>
+			{
+				t["area"]["areaId"] = area;
+				t["battle"]["flightShoot"]["areaBattleCount"] = played;
+			}, "area", "battle", "unlockSystem");
+		}
+	}
+
+	/// <summary>
+	/// On the friend window's add tab: searches the name and asks that player to be a friend.
+	/// </summary>
+	static void SearchAndAsk(FriendWindow window, string name, int userId)
+	{
+		FriendNode friends = (FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode;
+		Assert.Equal(FriendWindow.FriendWindowFriendTabAdd, friends.m_tab.selectedPage);
+		FriendAddNode add = (FriendAddNode)friends.m_friendAddNode;
+		((Desc_Common.UI_SearchNode)add.m_searchNode).m_inputLabel.text = name;
+		Assert.True(Game.Tap(add.m_inviteButton));
+		FriendSearchNode search = (FriendSearchNode)add.m_searchContainer.GetChild("node");
+		Assert.True(Game.RunUntil(() => search.m_recommendList.numChildren == 1 && ((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).FriendData.UserId == userId));
+		Assert.Equal(name, Sent("friend.getUser").Last().Params["key"]);
+		FriendSearchCellNode cell = (FriendSearchCellNode)search.m_recommendList.GetChildAt(0);
+		Assert.Equal(name, cell.m_nameLabel.text);
+
+		Assert.True(Game.Tap(cell.m_requestButton));
+		Assert.True(Game.Tap(Game.Top<AlertWindow>().ConfirmButton));
+		Assert.True(Game.RunUntil(() => search.m_requestList.GetChildren().Any(c => ((FriendSearchCellNode)c).FriendData?.UserId == userId)));
+		Assert.Equal(userId.ToString(), Sent("friend.addFriend").Last().Params["friendId"]);
+	}
+
+	static string AlertText()
+	{
+		return ((Desc_Base.UI_AlertNode)Game.Top<AlertWindow>().contentPane).m_contentLabel.text;
+	}
+
+	static UI_EduMainNode Home()
+	{
+		Game.Home();
+		return (UI_EduMainNode)Game.Find<UIPanel>().ui;
+	}
+
+	static List<GObject> Windows()
+	{
+		return Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).Where(w => w is PopupWindow).ToList();
+	}
+
+	/// <summary>
+	/// Closes the windows opened since, and the pop-ups that closing them brings up, top first.
+	/// </summary>
+	static void Close(List<GObject> before)
+	{
+		for (int i = 0; i < 20; i++)
+		{
+			Game.Run(0.5f);
+			PopupWindow top = Windows().Except(before).Cast<PopupWindow>().LastOrDefault();
+			if (top == null)
+				return;
+			top.CloseBtnEvent();
+		}
+	}
+
+	/// <summary>
+	/// The friend window's row of a friend, once the list shows it.
+	/// </summary>
+	static FriendListCellNode FriendRow(FriendWindow window, int userId)
+	{
+		FriendListNode list = (FriendListNode)((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_friendListNode;
+		FriendListCellNode row = null;
+		Assert.True(Game.RunUntil(() => (row = list.m_list.m_list.GetChildren().Cast<FriendListCellNode>().FirstOrDefault(r => r.FriendData.UserId == userId)) != null));
+		return row;
+	}
+
+	static FriendWindow OpenFriends(UI_EduMainNode home)
+	{
+		Assert.True(Game.Tap(home.m_friendButton));
+		FriendWindow window = null;
+		Assert.True(Game.RunUntil(() => (window = Game.Top<FriendWindow>()) != null));
+		return window;
+	}
+
+	/// <summary>
+	/// The row of a player's request on the friend window's request tab, once it has come (the
+	/// server pushes it after the reply to the client's next request).
+	/// </summary>
+	static Desc_Friend.FriendRequestCellNode Request(FriendWindow window, int userId)
+	{
+		FriendNode friends = (FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode;
+		friends.m_tab.selectedPage = FriendWindow.FriendWindowFriendTabRequest;
+		GList list = ((FriendRequestNode)friends.m_friendRequestNode).m_list.m_list;
+		Desc_Friend.FriendRequestCellNode request = null;
+		Assert.True(Game.RunUntil(() => (request = list.GetChildren().Cast<Desc_Friend.FriendRequestCellNode>().FirstOrDefault(r => r.FriendData.UserId == userId)) != null));
+		return request;
+	}
+
+	[Fact]
+	public void APlayerFoundBySearchIsAskedToBeAFriendOnce()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int mate = Register(out string name);
+		try
+		{
+			FriendWindow window = OpenFriends(home);
+			((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_tab.selectedPage = FriendWindow.FriendWindowFriendTabAdd;
+			SearchAndAsk(window, name, mate);
+			Assert.Equal(Common.LocalizedStringForKey("申请发送成功"), AlertText());
+			Close(before.Append(window).ToList());
+
+			// Asked once, the player is not asked again: a second tap only says so.
+			int asked = Sent("friend.addFriend").Count;
+			FriendSearchNode search = (FriendSearchNode)((FriendAddNode)((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_friendAddNode).m_searchContainer.GetChild("node");
+			Assert.True(Game.Tap(((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).m_requestButton));
+			Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.HAS_ALREADY_APPLIED.ToString()), AlertText());
+			Game.Run(1);
+			Assert.Equal(asked, Sent("friend.addFriend").Count);
+		}
+		finally
+		{
+			Close(before);
+		}
+	}
+
+	[Fact]
+	public void ARequestAcceptedMakesAFriendWhoIsGivenHonourAndGivesHonour()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int mate = Register(out string name);
+		Assert.Equal(0, (int)Call(mate, "friend.addFriend", ("friendId", Me))["ret"]);
+		try
+		{
+			FriendWindow window = OpenFriends(home);
+			Desc_Friend.FriendRequestCellNode request = Request(window, mate);
+			Assert.True(Game.RunUntil(() => request.m_nameLabel.text == name));
+			Assert.True(Game.Tap(request.m_confirmButton));
+			FriendListCellNode row = FriendRow(window, mate);
+			ReceivedRequest confirm = Sent("friend.confirmFriend").Last();
+			Assert.Equal((mate.ToString(), "1"), (confirm.Params["friendId"], confirm.Params["agree"]));
+
+			// Give honour to the new friend.
+			Assert.Equal("YES", row.m_canDonate.selectedPage);
+			Assert.True(Game.Tap(row.m_donateButton));
+			Assert.True(Game.RunUntil(() => FriendRow(window, mate).m_canDonate.selectedPage == "NO"));
+			Assert.Equal("[" + mate + "]", Sent("resource.handselHonour").Last().Params["friendId"]);
+
+			// The friend gives honour back; the window opened again shows it to collect.
+			Assert.Equal(0, (int)Call(mate, "resource.handselHonour", ("friendId", new[] { Me }))["ret"]);
+			Close(before);
+			window = OpenFriends(home);
+			Assert.True(Game.RunUntil(() => FriendRow(window, mate).m_canAccept.selectedPage == "YES"));
+			int honour = ResourceDataHandler.Instance.GetResourceData("honour").Count;
+			int gift = int.Parse(FriendRow(window, mate).m_claimButton.m_n7.text.TrimStart('+'));
+			Assert.True(Game.Tap(FriendRow(window, mate).m_claimButton));
+			Assert.True(Game.RunUntil(() => Game.Top<RewardWindow>() != null));
+			Assert.Equal("[" + mate + "]", Sent("resource.acceptHonour").Last().Params["friendId"]);
+			Assert.Equal(honour + gift, ResourceDataHandler.Instance.GetResourceData("honour").Count);
+			Assert.Equal("NO", FriendRow(window, mate).m_canAccept.selectedPage);
+		}
+		finally
+		{
+			Close(before);
+		}
+	}
+
+	[Fact]
+	public void AVisitedPlayerIsAcceptedAndAMonsterIsFosteredInTheirBase()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int mate = Register(out string name);
+		Assert.Equal(0, (int)Call(mate, "friend.addFriend", ("friendId", Me))["ret"]);
+		try
+		{
+			// The player who asked is visited from the avatar in the request list.
+			FriendWindow friends = OpenFriends(home);
+			Assert.True(Game.Tap(Request(friends, mate).m_avatar));
+			FosterageWindow visit = null;
+			Assert.True(Game.RunUntil(() => (visit = Game.Top<FosterageWindow>()) != null));
+			FosterageNode fosterage = (FosterageNode)visit.MainNode.m_visitNode.m_fosterageNode;
+			Assert.True(Game.RunUntil(() => fosterage.m_list.numChildren > 0));
+			Assert.Equal(mate.ToString(), Sent("user.visit").Last().Params["playerId"]);
+			Assert.Equal(name, ((PlayerInfoNode)visit.MainNode.m_visitNode.m_playerInfoNode).m_nameLabel.text);
+			Assert.Equal("ACCEPT", visit.MainNode.m_addButton.text);
+
+			Assert.True(Game.Tap(visit.MainNode.m_addButton));
+			Assert.True(Game.RunUntil(() => !visit.MainNode.m_addButton.visible));
+			Assert.Equal(mate.ToString(), Sent("friend.confirmFriend").Last().Params["friendId"]);
+			Close(before.Append(friends).Append(visit).ToList());
+
+			// The friend's empty slot takes a monster that is in no team.
+			FosterageCellNode slot = (FosterageCellNode)fosterage.m_list.GetChildAt(0);
+			Assert.Equal("add", slot.m_status.selectedPage);
+			Assert.True(Game.Tap(slot));
+			FosterageSelectWindow select = null;
+			Assert.True(Game.RunUntil(() => (select = Game.Top<FosterageSelectWindow>()) != null));
+			FosterageMonsterNode monster = ((UI_FosterageSelectPopupNode)select.contentPane).m_list.GetChildren().Cast<FosterageMonsterNode>()
+				.First(m => BattlePrepareDataHandler.Instance.CheckInAllModelTeam("monsters", m.InstanceData.instanceId) == -1);
+			Assert.True(Game.Tap(monster));
+			Assert.Equal("selected", monster.m_status.selectedPage);
+			Assert.True(Game.Tap(((UI_FosterageSelectPopupNode)select.contentPane).m_confirmButton));
+			Assert.True(Game.RunUntil(() => ((FosterageCellNode)fosterage.m_list.GetChildAt(0)).m_status.selectedPage == "recall"));
+			ReceivedRequest foster = Sent("fosterage.fosterMonster").Last();
+			Assert.Equal((mate.ToString(), monster.InstanceData.instanceId.ToString(), "1"), (foster.Params["friendId"], foster.Params["instanceId"], foster.Params["slot"]));
+			Assert.True(FosterageDataHandler.Instance.IsFosteredMonster(monster.InstanceData.instanceId));
+
+			// Called home again: the fostering ends and its result is shown.
+			Assert.True(Game.Tap(((FosterageCellNode)fosterage.m_list.GetChildAt(0)).m_recallButton));
+			Assert.True(Game.RunUntil(() => ((FosterageCellNode)fosterage.m_list.GetChildAt(0)).m_status.selectedPage == "add"));
+			Assert.Equal((mate.ToString(), "1"), (Sent("fosterage.removeMonster").Last().Params["friendId"], Sent("fosterage.removeMonster").Last().Params["slot"]));
+			Assert.False(FosterageDataHandler.Instance.IsFosteredMonster(monster.InstanceData.instanceId));
+			Assert.Equal(1, ((UI_FosterOverPopupNode)Game.Top<FosterageOverWindow>().contentPane).m_list.numChildren);
+		}
+		finally
+		{
+			Close(before);
+		}
+	}
+
+	[Fact]
+	public void TheRankBoardShowsTheLeagueByScoreAndThePlayersOwnEntry()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int mate = Register(out string name);
+		Call(mate, "FlightShoot.begin");
+		Assert.Equal(0, (int)Call(mate, "FlightShoot.end", ("score", 900000 + mate), ("killBossCount", 0), ("battleTeam", "{}"))["ret"]);
+		InArea2(() =>
+		{
+			try
+			{
+				Assert.Equal("hadRankButton", home.m_bottomButtonStatus.selectedPage);
+				// The board is fetched at most every five minutes; another test may have fetched it.
+				RankDataHandler.Instance.ClearCacheTime();
+				Assert.True(Game.Tap(home.m_rankButton));
+				RankWindow window = null;
+				Assert.True(Game.RunUntil(() => (window = Game.Top<RankWindow>()) != null && window.MainNode.m_listNode.m_list.numChildren > 1));
+				ReceivedRequest board = Sent("LeagueRank.getRankInfo").Last();
+				Assert.Equal(("0", "199"), (board.Params["start"], board.Params["end"]));
+
+				// The best score is first, shown as the first place.
+				Desc_Rank.RankCellNode first = (Desc_Rank.RankCellNode)window.MainNode.m_listNode.m_list.GetChildAt(0);
+				Assert.Equal((name, (900000 + mate).ToString()), (first.m_nameLabel.text, first.m_cupNode.m_title.text));
+				Assert.Equal(("top", "1"), (first.m_status.selectedPage, ((Desc_Icon.UI_MatchRankIcon)first.m_rankIcon).m_order.selectedPage));
+
+				// The player's own entry has the place of the player's row on the board.
+				List<Desc_Rank.RankCellNode> rows = window.MainNode.m_listNode.m_list.GetChildren().Cast<Desc_Rank.RankCellNode>().ToList();
+				int place = rows.FindIndex(r => r.RankData.userId == Me) + 1;
+				Assert.True(place > 1);
+				Desc_Rank.RankMyCellNode mine = (Desc_Rank.RankMyCellNode)window.MainNode.m_myCellNode;
+				Assert.Equal(UserDataHandler.Instance.GetUserName(), mine.m_nameLabel.text);
+				Assert.Equal(rows[place - 1].m_cupNode.m_title.text, mine.m_cupNode.m_title.text);
+				if (place > 3)
+					Assert.Equal(("rank", place.ToString()), (mine.m_rankIcon.m_status.selectedPage, mine.m_rankIcon.m_rankLabel.text));
+				else
+					Assert.Equal(("rankTop", place.ToString()), (mine.m_rankIcon.m_status.selectedPage, ((Desc_Icon.UI_MatchRankIcon)mine.m_rankIcon.m_rankIcon).m_order.selectedPage));
+			}
+			finally
+			{
+				Close(before);
+			}
+		});
+	}
+
+	[Fact]
+	public void FreeEnergyForFriendRequestsSentIsClaimedToTheMailbox()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int mate = Register(out string name);
+		InArea2(() =>
+		{
+			try
+			{
+				// Four requests sent before: the next one reaches the first tier (five requests).
+				Arrange(t => t["friend"]["pendingCount"] = Math.Max((int)t["friend"]["pendingCount"], 4), "friend");
+				Assert.True(Game.Tap(home.m_freeEnergyButton));
+				AddFriendRewardMainWindow window = null;
+				Assert.True(Game.RunUntil(() => (window = Game.Top<AddFriendRewardMainWindow>()) != null));
+				Desc_AddFriendReward.UI_AddFriendNode node = ((Desc_AddFriendReward.UI_AddFriendRewardMain)window.contentPane).m_node;
+
+				// "Send now" opens the friend window on its add tab.
+				Assert.True(Game.Tap(node.m_sendNowButton));
+				FriendWindow friends = null;
+				Assert.True(Game.RunUntil(() => (friends = Game.Top<FriendWindow>()) != null));
+				SearchAndAsk(friends, name, mate);
+				Close(before.Append(window).ToList());
+
+				// The first tier (five requests) can be grabbed.
+				Desc_AddFriendReward.GrabRewardStatus tier = (Desc_AddFriendReward.GrabRewardStatus)node.m_reward05;
+				Assert.Equal(5, DictionaryConvert.intValue(tier.Config, "count"));
+				Assert.True(Game.RunUntil(() => tier.m_status.selectedPage == "canGrabed"));
+				Assert.True(Game.Tap(tier.m_grabReward));
+				Assert.True(Game.RunUntil(() => Game.Top<AlertWindow>() != null));
+				Assert.Equal("[5]", Sent("friend.claimPendingReward").Last().Params["count"]);
+				Assert.Equal("hadGrabed", tier.m_status.selectedPage);
+				Assert.Contains(((JObject)Call(Me, "mail.checkMailBox")["data"]).Properties(), m => m.Value["rewards"].ToString(Newtonsoft.Json.Formatting.None) == "[902]");
+			}
+			finally
+			{
+				Close(before);
+			}
+		});
+	}
+
+	[Fact]
+	public void ARefusedRequestIsDropped()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int mate = Register(out string name);
+		Assert.Equal(0, (int)Call(mate, "friend.addFriend", ("friendId", Me))["ret"]);
+		try
+		{
+			FriendWindow window = OpenFriends(home);
+			FriendRequestNode requests = (FriendRequestNode)((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_friendRequestNode;
+			Desc_Friend.FriendRequestCellNode request = Request(window, mate);
+			Assert.True(Game.Tap(request.m_refuseButton));
+			Assert.True(Game.Tap(Game.Top<AlertWindow>().ConfirmButton));
+			Assert.True(Game.RunUntil(() => FriendDataHandler.Instance.GetRequestById(mate) == null));
+			ReceivedRequest refuse = Sent("friend.confirmFriend").Last();
+			Assert.Equal((mate.ToString(), "0"), (refuse.Params["friendId"], refuse.Params["agree"]));
+			Assert.DoesNotContain(requests.m_list.m_list.GetChildren(), r => ((Desc_Friend.FriendRequestCellNode)r).FriendData.UserId == mate);
+			Assert.Null(FriendDataHandler.Instance.GetFriendById(mate));
+			Assert.Equal(Common.LocalizedStringForKey("拒绝成功！"), AlertText());
+		}
+		finally
+		{
+			Close(before);
+		}
+	}
+
+	[Fact]
+	public void AnEmptySlotOfAPlayerNotAFriendOffersToAskThemFirst()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int mate = Register(out string name);
+		try
+		{
+			// The player found by search is visited from the avatar in the results.
+			FriendWindow window = OpenFriends(home);
+			FriendNode friends = (FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode;
+			friends.m_tab.selectedPage = FriendWindow.FriendWindowFriendTabAdd;
+			FriendAddNode add = (FriendAddNode)friends.m_friendAddNode;
+			((Desc_Common.UI_SearchNode)add.m_searchNode).m_inputLabel.text = name;
+			Assert.True(Game.Tap(add.m_inviteButton));
+			FriendSearchNode search = (FriendSearchNode)add.m_searchContainer.GetChild("node");
+			Assert.True(Game.RunUntil(() => search.m_recommendList.numChildren == 1 && ((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).FriendData.UserId == mate));
+			Assert.True(Game.Tap(((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).m_avatar));
+			FosterageWindow visit = null;
+			Assert.True(Game.RunUntil(() => (visit = Game.Top<FosterageWindow>()) != null));
+			FosterageNode fosterage = (FosterageNode)visit.MainNode.m_visitNode.m_fosterageNode;
+			Assert.True(Game.RunUntil(() => fosterage.m_list.numChildren > 0));
+			Assert.Equal("ADD MATE", visit.MainNode.m_addButton.text);
+
+			int statistics = Sent("Statistic.add").Count;
+			Assert.True(Game.Tap(fosterage.m_list.GetChildAt(0)));
+			AlertWindow offer = Game.Top<AlertWindow>();
+			Assert.Equal("ADD MATE", offer.ConfirmButton.text);
+			Assert.True(Game.Tap(offer.ConfirmButton));
+			Assert.True(Game.RunUntil(() => visit.MainNode.m_addButton.text == "SIGNALING..."));
+			Assert.Equal(mate.ToString(), Sent("friend.addFriend").Last().Params["friendId"]);
+			Assert.Equal("{\"addFriendScene\":\"fosterage\"}", Sent("Statistic.add").Skip(statistics).Single().Params["param"]);
+			Assert.Null(Game.Top<FosterageSelectWindow>());
+		}
+		finally
+		{
+			Close(before);
+		}
+	}
+
+	[Fact]
+	public void AnotherFosterageSlotCostsGemsAndIsRefusedWithoutThem()
+	{
+		UI_EduMainNode home = Home();
+		List<GObject> before = Windows();
+		int gems = ResourceDataHandler.Instance.GetResourceData("gem").Count;
+		InArea2(() =>
+		{
+			try
+			{
+				// The player's own base, from the player's own avatar on the rank board.
+				Assert.True(Game.Tap(home.m_rankButton));
+				RankWindow rank = null;
+				Assert.True(Game.RunUntil(() => (rank = Game.Top<RankWindow>()) != null));
+				Assert.True(Game.Tap(((Desc_Rank.UI_RankMyCellNode)rank.MainNode.m_myCellNode).m_avatar));
+				FosterageWindow mine = null;
+				Assert.True(Game.RunUntil(() => (mine = Game.Top<FosterageWindow>()) != null));
+				Assert.Equal(Me, mine.UserId);
+				FosterageNode fosterage = (FosterageNode)mine.MainNode.m_visitNode.m_fosterageNode;
+				FosterageCellNode locked = null;
+				Assert.True(Game.RunUntil(() => (locked = fosterage.m_list.GetChildren().Cast<FosterageCellNode>().FirstOrDefault(c => c.Status == "locked")) != null));
+				int slot = fosterage.m_list.GetChildIndex(locked);
+
+				Arrange(t => t["resource"]["gem"]["count"] = 49, "resource");
+				Assert.True(Game.Tap(locked.m_unlockButton));
+				Assert.True(Game.RunUntil(() => Game.Top<AlertWindow>() != null));
+				Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.GEM_NOT_ENOUGH.ToString()), AlertText());
+				Assert.Equal("2", Sent("fosterage.expandSlot").Last().Params["type"]);
+				Assert.Equal("locked", ((FosterageCellNode)fosterage.m_list.GetChildAt(slot)).Status);
+				Close(before.Append(rank).Append(mine).ToList());
+
+				Arrange(t => t["resource"]["gem"]["count"] = 50, "resource");
+				Assert.True(Game.Tap(((FosterageCellNode)fosterage.m_list.GetChildAt(slot)).m_unlockButton));
+				Assert.True(Game.RunUntil(() => ((FosterageCellNode)fosterage.m_list.GetChildAt(slot)).Status == "unlocked"));
+				Assert.Equal(0, ResourceDataHandler.Instance.GetResourceData("gem").Count);
+			}
+			finally
+			{
+				Close(before);
+				Arrange(t => t["resource"]["gem"]["count"] = gems, "resource");
+			}
+		});
+	}
+}
