@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Desc_AreaMap;
 using Desc_BattleRevenge;
 using Desc_EduMain;
@@ -9,7 +8,6 @@ using Desc_SpaceShipBattle;
 using FairyGUI;
 using GameServer;
 using Newtonsoft.Json.Linq;
-using QuavoLin.NotificationCenter;
 using Xunit;
 
 /// <summary>
@@ -19,28 +17,12 @@ using Xunit;
 /// </summary>
 public class AreaMapTests
 {
-	static int Me { get { return UserDataHandler.Instance.GetUserId(); } }
-
-	static readonly HttpClient Http = new HttpClient();
-
-	/// <summary>
-	/// A command of another player over HTTP; the whole reply.
-	/// </summary>
-	static JObject Call(int userId, string command, params (string name, object value)[] values)
-	{
-		var form = new Dictionary<string, string> { { "mod", command.Split('.')[0] }, { "act", command.Split('.')[1] }, { "userId", userId.ToString() } };
-		foreach ((string name, object value) in values)
-			form[name] = value.ToString();
-		return JObject.Parse(Http.PostAsync(Server.ServerUrl, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-	}
-
 	/// <summary>
 	/// Another player whose ship has part 1 at level 2 and no shield: a raid breaks that part.
 	/// </summary>
 	static int Raider(out string name)
 	{
-		name = "Raider" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		int userId = (int)Call(0, "user.register", ("name", name))["data"]["userGameData"]["user"]["id"];
+		int userId = Game.Register("Raider", out name);
 		Server.Arrange(userId, t =>
 		{
 			t["item"]["items"]["1"]["count"] = 0;
@@ -50,74 +32,16 @@ public class AreaMapTests
 	}
 
 	/// <summary>
-	/// Changes my tables on the server and syncs the given paths to the client.
-	/// </summary>
-	static void Arrange(Action<JObject> tables, params string[][] paths)
-	{
-		Server.Arrange(Me, tables);
-		object observer = new object();
-		int synced = 0;
-		NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
-		UserDataHandler.Instance.WebSyncServerData(paths.Select(p => p.ToList()).ToList());
-		Assert.True(Game.RunUntil(() => synced == paths.Length), "no sync");
-		NotificationCenter.Default.RemoveRegister(observer);
-	}
-
-	static int Count(string key)
-	{
-		return ResourceDataHandler.Instance.GetResourceData(key).Count;
-	}
-
-	static List<GObject> Windows()
-	{
-		return Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).Where(w => w is PopupWindow).ToList();
-	}
-
-	/// <summary>
-	/// Closes the windows opened since, and the pop-ups that closing them brings up, top first.
-	/// </summary>
-	static void Close(List<GObject> before)
-	{
-		for (int i = 0; i < 20; i++)
-		{
-			Game.Run(0.5f);
-			PopupWindow top = Windows().Except(before).Cast<PopupWindow>().LastOrDefault();
-			if (top == null)
-				return;
-			top.CloseBtnEvent();
-		}
-	}
-
-	static T Opens<T>(GObject button) where T : PopupWindow
-	{
-		Assert.True(Game.Tap(button));
-		Assert.True(Game.RunUntil(() => Game.Top<T>() != null), "no " + typeof(T).Name);
-		return Game.Top<T>();
-	}
-
-	/// <summary>
-	/// The home battle button's area map, once its opening animations (the first time, the area's
-	/// unlock) are over.
-	/// </summary>
-	static AreaMapWindow OpenMap()
-	{
-		AreaMapWindow map = Opens<AreaMapWindow>(((UI_EduMainNode)Game.Find<UIPanel>().ui).m_battleButton);
-		Assert.True(Game.RunUntil(() => map.AreasList.touchable), "map not ready");
-		Game.Run(0.5f);
-		return map;
-	}
-
-	/// <summary>
 	/// Energy above the limit (nothing regenerates meanwhile), and the explore's next landing: a
 	/// slot of the area's explore sequence (areaSequence.json).
 	/// </summary>
 	static void NextExplore(int sequenceIndex, int sequenceId)
 	{
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			t["area"]["mode"] = new JObject { ["sequenceIndex"] = sequenceIndex, ["sequenceId"] = sequenceId };
 			t["resource"]["energy"]["count"] = 99;
-		}, new[] { "resource" }, new[] { "area" });
+		}, "resource", "area");
 	}
 
 	/// <summary>
@@ -145,12 +69,12 @@ public class AreaMapTests
 	public void ExploreSpendsEnergyAndTheRouletteLandsOnTheSlotsReward()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		try
 		{
 			NextExplore(1, 0);
-			int energy = Count("energy"), gold = Count("gold"), sent = Game.Sent("Area.selectMode").Count;
-			AreaMapWindow map = OpenMap();
+			int energy = Game.Count("energy"), gold = Game.Count("gold"), sent = Game.Sent("Area.selectMode").Count;
+			AreaMapWindow map = Game.OpenMap();
 
 			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
 			Assert.True(Game.RunUntil(() => map.IsExploreing));
@@ -159,13 +83,13 @@ public class AreaMapTests
 			// Slot 1 of the sequence's first step is reward 101, 100 gold; the explore costs the
 			// area's energy cost.
 			Assert.Equal(sent + 1, Game.Sent("Area.selectMode").Count);
-			Assert.Equal(energy - 1, Count("energy"));
-			Assert.Equal(gold + 100, Count("gold"));
+			Assert.Equal(energy - 1, Game.Count("energy"));
+			Assert.Equal(gold + 100, Game.Count("gold"));
 			Assert.Equal("100", map.GetChildren().OfType<AreaMapMaskNode>().Single().m_moveTitle.text);
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
@@ -173,17 +97,17 @@ public class AreaMapTests
 	public void WithNoEnergyExploreSendsNothingAndOpensAnEnergyPopUp()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		JToken energy = null;
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			energy = t["resource"]["energy"].DeepClone();
 			t["resource"]["energy"] = new JObject { ["count"] = 0, ["fullTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400 };
-		}, new[] { "resource" });
+		}, "resource");
 		try
 		{
 			int sent = Game.Sent("Area.selectMode").Count;
-			AreaMapWindow map = OpenMap();
+			AreaMapWindow map = Game.OpenMap();
 
 			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
 			Game.Run(1);
@@ -196,8 +120,8 @@ public class AreaMapTests
 		}
 		finally
 		{
-			Close(before);
-			Arrange(t => t["resource"]["energy"] = energy, new[] { "resource" });
+			Game.Close(before);
+			Game.Arrange(t => t["resource"]["energy"] = energy, "resource");
 		}
 	}
 
@@ -205,18 +129,17 @@ public class AreaMapTests
 	public void AnExploreLandingOnARaidOpensTheAttackWhoseTargetSwitchesToARaiderAndStartRaidsHim()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		try
 		{
 			// A raider raids me (my shield stops him), so he stands in my revenge list; then
 			// another player logs in, the one the explore finds.
 			int raider = Raider(out string name);
-			Arrange(t => t["item"]["items"]["1"]["count"] = 1, new[] { "item" });
-			Call(raider, "spaceShip.surpriseAttack", ("opponentId", Me), ("revengeListId", 0), ("surpriseRevenge", 0));
-			string other = "Found" + Guid.NewGuid().ToString("N").Substring(0, 6);
-			Call(0, "user.register", ("name", other));
+			Game.Arrange(t => t["item"]["items"]["1"]["count"] = 1, "item");
+			Game.Call(raider, "spaceShip.surpriseAttack", ("opponentId", Game.Me), ("revengeListId", 0), ("surpriseRevenge", 0));
+			Game.Register("Found", out string other);
 			NextExplore(2, 1);
-			AreaMapWindow map = OpenMap();
+			AreaMapWindow map = Game.OpenMap();
 
 			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
 			Assert.True(Game.RunUntil(() => Game.Top<PVPShipAttackWindow>() != null), "no attack");
@@ -226,14 +149,14 @@ public class AreaMapTests
 
 			// The revenge list is asked for again once the one kept is 30 s old.
 			Assert.True(Game.RunUntil(() => NTPManger.Instance.time >= SpaceShipDataHandler.Instance.GetRevengeListTime, 40));
-			FriendsAndRevengeWindow targets = Opens<FriendsAndRevengeWindow>(attack.MainNode.m_revengeButton);
+			FriendsAndRevengeWindow targets = Game.Open<FriendsAndRevengeWindow>(attack.MainNode.m_revengeButton);
 			GList list = ((UI_FriendsAndRevengeMainNode)targets.contentPane).m_node.m_listNode;
 			ShipAttackItemNode row = null;
 			Assert.True(Game.RunUntil(() => (row = list.GetChildren().OfType<ShipAttackItemNode>().FirstOrDefault(r => r.m_userNameLabel.text == name)) != null), "raider not listed");
 			Assert.True(Game.Tap(row.m_attackButton));
 			Assert.True(Game.RunUntil(() => targets.parent == null && start.m_nameText.text.Contains(name)));
 
-			int gold = Count("gold");
+			int gold = Game.Count("gold");
 			Assert.True(Game.Tap(start));
 			Assert.True(Game.RunUntil(() => attack.MainNode.m_finishButton.touchable), "attack not done");
 			ReceivedRequest raid = Game.Sent("spaceShip.surpriseAttack").Last();
@@ -242,12 +165,12 @@ public class AreaMapTests
 			Assert.Equal(string.Format(Common.LocalizedStringForKey("您摧毁了对方的{0}级{1}"), 2, ShipPart(1)), start.m_destroyNode.m_destroyText.text);
 
 			// The raid's reward: reward 201 of the area's surprise rewards, 1000 gold.
-			Opens<RewardWindow>(attack.MainNode.m_finishButton);
-			Assert.Equal(gold + 1000, Count("gold"));
+			Game.Open<RewardWindow>(attack.MainNode.m_finishButton);
+			Assert.Equal(gold + 1000, Game.Count("gold"));
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
@@ -255,16 +178,16 @@ public class AreaMapTests
 	public void TheHomeRecordStripOpensTheRecordsWhereARevengeNeedsTheRevengeItemAndRaidsTheRaiderBack()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		try
 		{
 			int raider = Raider(out string name);
-			Arrange(t => { t["item"]["items"]["1"]["count"] = 1; t["item"]["items"]["2"]["count"] = 0; }, new[] { "item" });
-			UI_EduMainNode home = (UI_EduMainNode)Game.Find<UIPanel>().ui;
-			BattleRevengeWindow records = Opens<BattleRevengeWindow>(home.m_messageNode.m_messageButton);
+			Game.Arrange(t => { t["item"]["items"]["1"]["count"] = 1; t["item"]["items"]["2"]["count"] = 0; }, "item");
+			UI_EduMainNode home = Game.Home();
+			BattleRevengeWindow records = Game.Open<BattleRevengeWindow>(home.m_messageNode.m_messageButton);
 
 			// A raid while the records are open shows at once, on the strip and in the list.
-			Call(raider, "spaceShip.surpriseAttack", ("opponentId", Me), ("revengeListId", 0), ("surpriseRevenge", 0));
+			Game.Call(raider, "spaceShip.surpriseAttack", ("opponentId", Game.Me), ("revengeListId", 0), ("surpriseRevenge", 0));
 			RevengeCellItem cell = null;
 			Assert.True(Game.RunUntil(() => (cell = records.GetRevengeList().GetChildren().OfType<RevengeCellItem>().FirstOrDefault(c => c.m_nameLabel1.text == name)) != null), "no record");
 			Assert.Equal(Common.LocalizedStringForKey("你的护盾挡住了攻击！"), cell.m_descLabel1.text);
@@ -273,13 +196,13 @@ public class AreaMapTests
 
 			// Without a revenge item the revenge is refused on the spot.
 			int sent = Game.Sent("spaceShip.surpriseAttack").Count;
-			AlertWindow alert = Opens<AlertWindow>(cell.m_revengeButton);
+			AlertWindow alert = Game.Open<AlertWindow>(cell.m_revengeButton);
 			Assert.Equal(sent, Game.Sent("spaceShip.surpriseAttack").Count);
 			alert.CloseBtnEvent();
 
-			Arrange(t => t["item"]["items"]["2"]["count"] = 1, new[] { "item" });
-			int gold = Count("gold");
-			PVPShipAttackWindow revenge = Opens<PVPShipAttackWindow>(cell.m_revengeButton);
+			Game.Arrange(t => t["item"]["items"]["2"]["count"] = 1, "item");
+			int gold = Game.Count("gold");
+			PVPShipAttackWindow revenge = Game.Open<PVPShipAttackWindow>(cell.m_revengeButton);
 			ReceivedRequest request = Game.Sent("spaceShip.surpriseAttack").Last();
 			Assert.Equal(raider.ToString(), request.Params["opponentId"]);
 			Assert.NotEqual("0", request.Params["revengeListId"]);
@@ -289,15 +212,15 @@ public class AreaMapTests
 			Assert.True(Game.RunUntil(() => revenge.MainNode.m_finishButton.touchable), "revenge not done");
 
 			// The revenge's reward: reward 202 of the area's revenge rewards, 1500 gold.
-			RewardWindow loot = Opens<RewardWindow>(revenge.MainNode.m_finishButton);
-			Assert.Equal(gold + 1500, Count("gold"));
+			RewardWindow loot = Game.Open<RewardWindow>(revenge.MainNode.m_finishButton);
+			Assert.Equal(gold + 1500, Game.Count("gold"));
 			loot.CloseBtnEvent();
 			// Back in the records, the revenged raid is gone.
 			Assert.True(Game.RunUntil(() => !SpaceShipDataHandler.Instance.RecordList.Any(r => DictionaryConvert.intValue(r, "userId") == raider)));
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
@@ -305,11 +228,11 @@ public class AreaMapTests
 	public void ARaidThatBrokeAPartOwesCompensationThatThePresentedRewardClaimsFromTheMap()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		string ship = SpaceShipDataHandler.Instance.GetCurrentSpaceShipData().SpaceShipId.ToString();
 		JToken parts = null;
 		// No shield, and part 1 the only part a raid can break.
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			parts = t["spaceShip"]["spaceShips"][ship]["parts"].DeepClone();
 			t["item"]["items"]["1"]["count"] = 0;
@@ -318,13 +241,13 @@ public class AreaMapTests
 				part.Value["level"] = part.Name == "1" ? 1 : 0;
 				part.Value["status"] = 0;
 			}
-		}, new[] { "item" }, new[] { "spaceShip", "spaceShips", ship });
+		}, "item", "spaceShip/spaceShips/" + ship);
 		try
 		{
 			int raider = Raider(out string name);
-			AreaMapWindow map = OpenMap();
+			AreaMapWindow map = Game.OpenMap();
 
-			Call(raider, "spaceShip.surpriseAttack", ("opponentId", Me), ("revengeListId", 0), ("surpriseRevenge", 0));
+			Game.Call(raider, "spaceShip.surpriseAttack", ("opponentId", Game.Me), ("revengeListId", 0), ("surpriseRevenge", 0));
 			AreaBattleInfoNode info = (AreaBattleInfoNode)map.MainNode.m_battleInfo;
 			Assert.True(Game.RunUntil(() => info.visible && info.m_userText.text == name), "no battle info");
 			string part = string.Format(Common.LocalizedStringForKey("{0}{1}"), string.Format(Common.LocalizedStringForKey("Lv.{0}"), 1), ShipPart(1));
@@ -332,19 +255,19 @@ public class AreaMapTests
 
 			// Closing the records the info leads to brings up the raid's compensation (after a
 			// revenge pack, if one is on offer): reward 201 of the area's surprise rewards.
-			BattleRevengeWindow records = Opens<BattleRevengeWindow>(info.m_button);
-			int gold = Count("gold");
+			BattleRevengeWindow records = Game.Open<BattleRevengeWindow>(info.m_button);
+			int gold = Game.Count("gold");
 			records.CloseBtnEvent();
 			EspecialRewardWindow presented = Comes<EspecialRewardWindow>(map);
 			Assert.Equal(EspecialRewardWindow.Presented, presented?.Type);
-			Opens<RewardWindow>(presented.MainNode.m_node.m_okButton);
-			Assert.Equal(gold + 1000, Count("gold"));
+			Game.Open<RewardWindow>(presented.MainNode.m_node.m_okButton);
+			Assert.Equal(gold + 1000, Game.Count("gold"));
 			Assert.Null(UserDataHandler.Instance.AttackedReward);
 		}
 		finally
 		{
-			Close(before);
-			Arrange(t => t["spaceShip"]["spaceShips"][ship]["parts"] = parts, new[] { "spaceShip", "spaceShips", ship });
+			Game.Close(before);
+			Game.Arrange(t => t["spaceShip"]["spaceShips"][ship]["parts"] = parts, "spaceShip/spaceShips/" + ship);
 		}
 	}
 
@@ -352,8 +275,8 @@ public class AreaMapTests
 	public void ComingBackAnHourLaterTheLogInOwesTheOfflineRewardThatTheReLoginWindowClaims()
 	{
 		Game.Home();
-		Server.Arrange(Me, t => t["user"]["lastLoginTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600);
-		int logins = Game.Sent("user.login").Count;
+		Game.Arrange(t => t["user"]["lastLoginTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600);
+		int logins = Game.Sent("user.login").Count, accepted = Game.Sent("user.acceptOfflineReward").Count;
 
 		// Back from more than a minute in the background, the game loads and logs in again; the
 		// offline reward comes after the pop-ups still open.
@@ -368,10 +291,11 @@ public class AreaMapTests
 		GList list = window.MainNode.m_node.m_listNode.m_list;
 		Assert.Equal(reward.Values.Select(n => "+" + n), list.GetChildren().Cast<Desc_Reward.UI_EspecialRewardItemNode>().Select(i => i.m_countLabel.text));
 
-		int gold = Count("gold");
+		int gold = Game.Count("gold");
 		Assert.True(Game.Tap(window.MainNode.m_node.m_okButton));
 		Assert.True(Game.RunUntil(() => window.parent == null));
-		Assert.Single(Game.Sent("user.acceptOfflineReward"));
-		Assert.Equal(gold + reward["resourceGold"], Count("gold"));
+		Assert.Equal(accepted + 1, Game.Sent("user.acceptOfflineReward").Count);
+		Assert.Equal(gold + reward["resourceGold"], Game.Count("gold"));
+		Game.Close(new List<GObject>());
 	}
 }

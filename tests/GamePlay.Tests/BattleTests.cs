@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AttackUI;
+using Desc_EduHeroMonster;
 using Desc_EduMain;
 using FairyGUI;
 using FlightShootUI;
@@ -320,6 +322,222 @@ public class BattleTests
 		{
 			Close(before);
 			Arrange(t => { t["area"]["areaId"] = area; t["resource"]["energy"]["count"] = 99; }, "area", "resource");
+		}
+	}
+
+	/// <summary>
+	/// From the map, a flight shoot of the second area (its area id before is kept in area); with a
+	/// pet given, the pet (on the server, with its skill 200 + monsterId at level 1) is first put in
+	/// team 1 from the start window, as a player does: the team's pet slot, then the pet's card.
+	/// Returns the battle once it has begun.
+	/// </summary>
+	static BattleNode FlightShoot(ref int area, int instanceId = 0, int monsterId = 0)
+	{
+		int before = 0;
+		Arrange(t =>
+		{
+			before = (int)t["area"]["areaId"];
+			t["area"]["areaId"] = 2;
+			t["resource"]["energy"]["count"] = 99;
+			if (instanceId == 0)
+				return;
+			JObject pet = JObject.FromObject(new { instanceId, monsterId, level = 1, grade = 1, exp = 0, isNew = false });
+			pet["skills"] = new JObject { [(200 + monsterId).ToString()] = JObject.FromObject(new { skillId = 200 + monsterId, level = 1 }) };
+			t["monster"]["monsters"][instanceId.ToString()] = pet;
+		}, "area", "resource", "monster");
+		area = before;
+		AreaMapWindow map = OpenMap();
+		Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
+		Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
+		FlightShootStartWindow start = Opens<FlightShootStartWindow>(Game.Top<FlightShootWindow>().MainNode.m_myChallengeNode.m_openBtn);
+		UI_SquadMainNode squad = ((UI_FlightShootPrepareMainNode)start.contentPane).m_squadNode;
+		if (instanceId != 0)
+		{
+			HeroMonsterComponentWindow pets = Opens<HeroMonsterComponentWindow>(squad.m_team1Node.m_monsterNodeInfo);
+			GList cards = pets.MainNode.m_heroMainNode.m_listNode;
+			HeroMonsterItemNode card = Enumerable.Range(0, cards.numChildren).Select(i => (HeroMonsterItemNode)cards.GetChildAt(i)).First(c => c.MonsterData?.instanceId == instanceId);
+			Assert.True(Game.Tap(card.m_normalNode.m_multifunctionButton));
+			pets.CloseBtnEvent();
+			Assert.True(Game.RunUntil(() => Game.Top<HeroMonsterComponentWindow>() == null));
+		}
+		Assert.True(Game.Tap(squad.m_goBtn));
+		Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true && Battle().unitMgr.hero?.status == HeroStatus.Normal), "no battle");
+		return Battle();
+	}
+
+	/// <summary>
+	/// The pause window's End, then the end window's Home: the home scene (see GoHome).
+	/// </summary>
+	static List<GObject> EndFlightShoot()
+	{
+		int ends = Game.Sent("FlightShoot.end").Count;
+		BattleSettingWindow pause = Opens<BattleSettingWindow>(((BattleUI)Battle().baseUI).controlBtn);
+		Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_endButton));
+		Assert.True(Game.RunUntil(() => Game.Sent("FlightShoot.end").Count == ends + 1), "no FlightShoot.end");
+		FlightShootEndWindow over = null;
+		Assert.True(Game.RunUntil(() => (over = Game.Top<FlightShootEndWindow>()) != null), "no end window");
+		return GoHome(((UI_FlightShootEndMainNode)over.contentPane).m_homeButton);
+	}
+
+	/// <summary>
+	/// The shots of the hero's skin weapon skill, counted each frame until the skill is over and
+	/// its last shot has left: the hero's shots that are not its weapon's.
+	/// </summary>
+	static int SkillShots(BattleNode battle, Hero hero)
+	{
+		HashSet<Unit> shots = new HashSet<Unit>();
+		float end = float.MaxValue;
+		Assert.True(Game.RunUntil(() =>
+		{
+			shots.UnionWith(battle.unitMgr.getUnits(UnitGroup.Bullet).Where(u => u is HeroAttackBullet shot && shot.attackInstance != null && shot.attackInstance.bulletData != hero.attackManager.weaponData));
+			if (end == float.MaxValue && hero.skillManager.getSkillByTag(CommonDefine.HeroSkinWeapon) == null)
+				end = Time.time + 0.5f;
+			return Time.time >= end;
+		}), "the skill does not end");
+		return shots.Count;
+	}
+
+	/// <summary>
+	/// Frames for that much game time (or, with no time, until the condition holds), keeping the
+	/// shots the pet fires in shots: its bullets, looked at each frame.
+	/// </summary>
+	static bool RunWatching(Monster pet, HashSet<Unit> shots, float seconds, Func<bool> condition = null, double limit = Game.Limit)
+	{
+		float end = Time.unscaledTime + seconds;
+		return Game.RunUntil(() =>
+		{
+			shots.UnionWith(pet.unitMgr.getUnits(UnitGroup.Bullet).Where(u => u is MonsterSLineBullet shot && shot.sourceUnit == pet));
+			return condition == null ? Time.unscaledTime >= end : condition();
+		}, limit);
+	}
+
+	/// <summary>
+	/// The pet the hero carries (team 1's), once it has come.
+	/// </summary>
+	static Monster Pet(BattleNode battle, int instanceId)
+	{
+		Monster pet = null;
+		Assert.True(Game.RunUntil(() => (pet = (Monster)battle.unitMgr.getUnits(UnitGroup.Monster).FirstOrDefault()) != null && pet.activateStatus == MonsterActivateStatus.Actived), "no pet");
+		Assert.Equal(instanceId, battle.unitMgr.hero.data.monsterData.instanceData.instanceId);
+		Assert.Equal(battle.unitMgr.hero.data.monsterData.monsterId, pet.monsterData.monsterId);
+		return pet;
+	}
+
+	/// <summary>
+	/// The hero skill button, full at the start, fires the hero's skin weapon: one round of three
+	/// shots per charge level, three at full charge, and empties the charge. While it charges
+	/// again, a tap does nothing; one level (12 s at skill level 1) then gives one round.
+	/// </summary>
+	[Fact]
+	public void TheHeroSkillButtonFiresARoundOfShotsPerChargeLevelAndDoesNothingWhileItCharges()
+	{
+		Game.Home();
+		List<GObject> before = Windows();
+		int area = 0;
+		try
+		{
+			BattleNode battle = FlightShoot(ref area);
+			Hero hero = battle.unitMgr.hero;
+			HeroSkillBoxSprite button = ((BattleUI)battle.baseUI).skillBox.heroSkillBox;
+			Assert.True(Game.RunUntil(() => button.enable), "no hero skill");
+			Assert.Equal(3, hero.data.currentEnergyLevel);
+			Assert.True(Game.Tap(button));
+			Assert.Equal("HeroSkinWeapon" + hero.data.skinId, hero.skillManager.getSkillByTag(CommonDefine.HeroSkinWeapon)?.GetType().Name);
+			Assert.Equal(0, hero.data.currentEnergyLevel);
+			Assert.Equal(9, SkillShots(battle, hero));
+
+			Assert.False(button.enable);
+			float energy = hero.data.currentEnergy;
+			Assert.True(Game.Tap(button));
+			Assert.Null(hero.skillManager.getSkillByTag(CommonDefine.HeroSkinWeapon));
+			Assert.Equal(energy, hero.data.currentEnergy);
+
+			Assert.True(Game.RunUntil(() => hero.data.currentEnergyLevel == 1 && button.enable, 30), "no charge");
+			Assert.True(Game.Tap(button));
+			Assert.Equal(3, SkillShots(battle, hero));
+			before = EndFlightShoot();
+		}
+		finally
+		{
+			Close(before);
+			Arrange(t => t["area"]["areaId"] = area, "area");
+		}
+	}
+
+	/// <summary>
+	/// Team 1's pet (pet 1, a follow attack) comes once the hero's entrance is over and fires by
+	/// itself, with no tap: a shot, and the next only once the skill's 10 s cooldown has run. The
+	/// item box shows the skill, takes no taps, and is dimmed while it cools down.
+	/// </summary>
+	[Fact]
+	public void TheTeamsPetComesAfterTheHeroEntranceAndFiresItsFollowAttackByItselfOncePerCooldown()
+	{
+		Game.Home();
+		List<GObject> before = Windows();
+		int area = 0;
+		try
+		{
+			BattleNode battle = FlightShoot(ref area, 961, 1);
+			Monster pet = Pet(battle, 961);
+			ItemBoxSprite box = ((BattleUI)battle.baseUI).skillBox.itemBox;
+			Assert.Equal(UnitSkill.FollowAttack, box.effectData.skillName);
+			Assert.False(box.opaque);
+
+			HashSet<Unit> shots = new HashSet<Unit>();
+			Assert.True(RunWatching(pet, shots, 0, () => shots.Count > 0), "the pet does not fire");
+			float first = Time.unscaledTime;
+			RunWatching(pet, shots, 1);
+			Assert.Single(shots);
+			Assert.True(box.effectData.cooldownData.cooldowning && !box.enable);
+			Assert.True(RunWatching(pet, shots, 0, () => shots.Count > 1, 30), "the pet fires once");
+			Assert.InRange(Time.unscaledTime - first, 10f, 11f);
+			before = EndFlightShoot();
+		}
+		finally
+		{
+			Close(before);
+			Arrange(t => t["area"]["areaId"] = area, "area");
+		}
+	}
+
+	/// <summary>
+	/// Pet 2's skill is a prop skill, the item the item box holds: it waits for the player's tap,
+	/// which fires its fan of three shots. The box then cools down for 10 s, its bar filling with
+	/// the time, and a tap meanwhile fires nothing.
+	/// </summary>
+	[Fact]
+	public void TheItemBoxFiresThePetsPropSkillOnATapAndATapWhileItCoolsDownFiresNothing()
+	{
+		Game.Home();
+		List<GObject> before = Windows();
+		int area = 0;
+		try
+		{
+			BattleNode battle = FlightShoot(ref area, 962, 2);
+			Monster pet = Pet(battle, 962);
+			ItemBoxSprite box = ((BattleUI)battle.baseUI).skillBox.itemBox;
+			Assert.True(Game.RunUntil(() => box.enable && box.visible), "no item");
+			Assert.Equal(UnitSkill.PropSkill, box.effectData.skillName);
+			Assert.True(box.opaque);
+			HashSet<Unit> shots = new HashSet<Unit>();
+			RunWatching(pet, shots, 2);
+			Assert.Empty(shots);
+
+			Assert.True(Game.Tap(box));
+			Assert.True(RunWatching(pet, shots, 0, () => shots.Count > 0 && pet.skillManager.getSkillByTag(CommonDefine.MonsterPropSkill) == null), "no shots");
+			Assert.Equal(3, shots.Count);
+			Assert.False(box.enable);
+			RunWatching(pet, shots, 5);
+			Assert.InRange(box.m_progressBar.value, 45, 55);
+			Assert.True(Game.Tap(box));
+			RunWatching(pet, shots, 1);
+			Assert.Equal(3, shots.Count);
+			before = EndFlightShoot();
+		}
+		finally
+		{
+			Close(before);
+			Arrange(t => t["area"]["areaId"] = area, "area");
 		}
 	}
 }

@@ -2,14 +2,19 @@
 // use starts the server stand-in in this process on a free port, points GAME_SERVER_URL at it and
 // PERSISTENT_DATA_PATH at a fresh temp folder, registers the Player's scenes and loads scene 0.
 // A test then drives frames and looks:
-//   Game.Home()               a new user's way to the home screen, done once (it keeps LoginWait,
-//                             CutsceneLines)
+//   Game.Home()               the home view; the first call takes a new user's whole way home once
+//                             (log-in, cutscene, the start's pop-ups, the tutorial), recorded in
+//                             LoginWait, WayHome, CutsceneLines, StartPopups and GuideLifeCycleTests
 //   Game.RunUntil(() => ..)   frames until the condition holds (false after Limit real seconds)
 //   Game.Run(seconds)         frames for that much game time
 //   Game.Top<T>()             the top window of type T on GRoot, or null
 //   Game.Find<T>()            the first T on a root object of the active scene, or null
 //   Game.Tap(obj)             a tap (false when a tap can't reach obj)
+//   Game.Open<T>(button)      a tap that opens a new window T; Game.Close(window[, button])
+//   Game.Windows()            the pop-ups open; Game.Close(before) closes those opened since
 //   Game.Sent(command)        the requests the server received, in order, e.g. Sent("user.login")
+//   Game.Arrange(tables, ..)  this player's tables changed on the server, then synced to the client
+//   Game.Register(prefix, ..) another player, over HTTP; Game.Call(userId, command, ..) its commands
 //   Game.Scenes               the build indexes of the scenes loaded, in order
 //   new Child(dll, ..)        another program (Player.dll, GameServer.dll) and its output lines
 using System;
@@ -17,9 +22,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
+using Desc_EduMain;
 using FairyGUI;
 using GameServer;
+using Newtonsoft.Json.Linq;
+using QuavoLin.NotificationCenter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -44,9 +53,20 @@ public static class Game
 	public static readonly List<int> Scenes = new List<int>();
 
 	/// <summary>
-	/// The requests sent while the login window waited for its tap.
+	/// The requests sent while the login window waited for its tap, and those sent from the start
+	/// until the home scene's first frames.
 	/// </summary>
-	public static List<ReceivedRequest> LoginWait;
+	public static List<ReceivedRequest> LoginWait, WayHome;
+
+	/// <summary>
+	/// The start's pop-ups on top at home, in order, until the tutorial's name window: each closed
+	/// by its close button (as the code closes it where it has none).
+	/// </summary>
+	public static readonly List<string> StartPopups = new List<string>();
+
+	static bool WentHome;
+
+	static string HomeFailure;
 
 	static Game()
 	{
@@ -63,15 +83,42 @@ public static class Game
 		};
 	}
 
-	/// <summary>
-	/// A new user's way home, once: the login window, a moment before the tap on Guest, the
-	/// opening cutscene watched for a while (its lines kept in CutsceneLines), Save, then the home
-	/// scene's first frames.
-	/// </summary>
-	public static void Home()
+	public static int Me
 	{
-		if (LoginWait != null)
-			return;
+		get { return UserDataHandler.Instance.GetUserId(); }
+	}
+
+	/// <summary>
+	/// The home view, where every test starts and ends. The first call takes a new user's whole
+	/// way home, once: the login window, a moment before the tap on Guest, the opening cutscene
+	/// watched for a while (its lines kept in CutsceneLines), Save, the home scene's first frames,
+	/// the start's pop-ups, then the tutorial (GuideLifeCycleTests.Tutorial). A failure on that way
+	/// fails every test that starts from home.
+	/// </summary>
+	public static UI_EduMainNode Home()
+	{
+		if (!WentHome)
+		{
+			WentHome = true;
+			try
+			{
+				WayToHome();
+				GuideLifeCycleTests.Tutorial();
+				Close(new List<GObject>());
+			}
+			catch (Exception e)
+			{
+				HomeFailure = "the way home failed: " + e.Message;
+				throw;
+			}
+		}
+		Assert.True(HomeFailure == null, HomeFailure);
+		Assert.True(Find<EduController>() != null, "not at home but in scene " + SceneManager.GetActiveScene().buildIndex);
+		return (UI_EduMainNode)Find<UIPanel>().ui;
+	}
+
+	static void WayToHome()
+	{
 		Assert.True(RunUntil(() => Top<LoginWindow>() != null), "no login window");
 		Run(2);
 		LoginWait = Sent();
@@ -83,6 +130,16 @@ public static class Game
 		Assert.True(Tap(cutscene.m_saveButton));
 		Assert.True(RunUntil(() => Watch(cutscene) && Find<EduController>() != null), "not home");
 		Run(0.5f);
+		WayHome = Sent();
+		for (PopupWindow top; StartPopups.Count < 10 && (top = Top<PopupWindow>()) != null && !(top is UserSetNameMainWindow);)
+		{
+			StartPopups.Add(top.GetType().Name);
+			if (top.contentPane.GetChild("closeButton") is GObject button)
+				Close(top, button);
+			else
+				top.CloseBtnEvent();
+			Run(0.5f);
+		}
 	}
 
 	public static readonly List<string> CutsceneLines = new List<string>();
@@ -137,6 +194,115 @@ public static class Game
 	public static bool Tap(GObject obj)
 	{
 		return obj.onClick.Call();
+	}
+
+	/// <summary>
+	/// Taps the button and waits for a new window of type T on top.
+	/// </summary>
+	public static T Open<T>(GObject button) where T : Window
+	{
+		T before = Top<T>(), window = null;
+		Assert.True(Tap(button));
+		Assert.True(RunUntil(() => (window = Top<T>()) != null && window != before), "no " + typeof(T).Name);
+		return window;
+	}
+
+	/// <summary>
+	/// Taps the button (by default the window's closeButton) once it takes taps, and waits until
+	/// the window is gone.
+	/// </summary>
+	public static void Close(Window window, GObject button = null)
+	{
+		button = button ?? window.contentPane.GetChild("closeButton");
+		Assert.True(RunUntil(() => Tap(button)), "can't close " + window.GetType().Name);
+		Assert.True(RunUntil(() => window.parent == null), window.GetType().Name + " stays");
+	}
+
+	/// <summary>
+	/// The pop-up windows on GRoot, bottom first.
+	/// </summary>
+	public static List<GObject> Windows()
+	{
+		return Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).Where(w => w is PopupWindow).ToList();
+	}
+
+	/// <summary>
+	/// Closes the pop-ups opened since, and those that closing them brings up, top first, as the
+	/// code closes them.
+	/// </summary>
+	public static void Close(List<GObject> before)
+	{
+		for (int i = 0; i < 20; i++)
+		{
+			Run(0.5f);
+			PopupWindow top = Windows().Except(before).Cast<PopupWindow>().LastOrDefault();
+			if (top == null)
+				return;
+			top.CloseBtnEvent();
+		}
+	}
+
+	/// <summary>
+	/// The area map that the button (by default the home battle button) opens, once its opening
+	/// animations (the first time, the area's unlock) have let go of the input.
+	/// </summary>
+	public static AreaMapWindow OpenMap(GObject button = null)
+	{
+		AreaMapWindow map = Open<AreaMapWindow>(button ?? Home().m_battleButton);
+		Assert.True(RunUntil(() => map.AreasList.touchable && map.GetAreaMapNode().m_exploreButton.touchable, 60), "map not ready");
+		Run(0.5f);
+		return map;
+	}
+
+	public static int Count(string resource)
+	{
+		return ResourceDataHandler.Instance.GetResourceData(resource).Count;
+	}
+
+	/// <summary>
+	/// Changes this player's tables on the server, then has the client fetch the records at the
+	/// paths ("resource", "spaceShip/spaceShips/1") with the game's resync command,
+	/// user.syncData, and waits for the SyncDataResult of each path's table (the game posts its
+	/// own resyncs too); with no path the client is not told.
+	/// </summary>
+	public static void Arrange(Action<JObject> tables, params string[] paths)
+	{
+		Server.Arrange(Me, tables);
+		if (paths.Length == 0)
+			return;
+		object observer = new object();
+		List<string> waiting = paths.Select(p => p.Split('/')[0]).ToList();
+		NotificationCenter.Default.Register("SyncDataResult", observer, msg => waiting.Remove((string)msg.UserInfo));
+		UserDataHandler.Instance.WebSyncServerData(paths.Select(p => p.Split('/').ToList()).ToList());
+		Assert.True(RunUntil(() => waiting.Count == 0), "no sync of " + string.Join(", ", waiting));
+		NotificationCenter.Default.RemoveRegister(observer);
+	}
+
+	static readonly HttpClient Http = new HttpClient();
+
+	/// <summary>
+	/// A command of another player over HTTP (values other than text go as JSON); the whole reply.
+	/// </summary>
+	public static JObject Call(int userId, string command, params (string name, object value)[] values)
+	{
+		var form = new Dictionary<string, string> { { "mod", command.Split('.')[0] }, { "act", command.Split('.')[1] }, { "userId", userId.ToString() } };
+		foreach ((string name, object value) in values)
+			form[name] = value is string text ? text : Newtonsoft.Json.JsonConvert.SerializeObject(value);
+		return JObject.Parse(Http.PostAsync(Server.ServerUrl, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+	}
+
+	/// <summary>
+	/// Another player, registered over HTTP as the game registers, with a name of its own (the
+	/// prefix and a random tail), who sets the team it lends to friends as the game does at
+	/// log-in; its user id.
+	/// </summary>
+	public static int Register(string prefix, out string name)
+	{
+		name = prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
+		JObject data = (JObject)Call(0, "user.register", ("name", name))["data"]["userGameData"];
+		int userId = (int)data["user"]["id"];
+		Call(userId, "lendTeam.set", ("heroId", ((JObject)data["hero"]["heros"]).Properties().First().Name), ("monsterInstanceId", ((JObject)data["monster"]["monsters"]).Properties().First().Name));
+		return userId;
 	}
 
 	public static List<ReceivedRequest> Sent(string command = null)

@@ -6,13 +6,12 @@ using FairyGUI;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using QuavoLin.DataBase;
-using QuavoLin.NotificationCenter;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// J3 name, avatar and flag and J34 tutorial guide (the guides of guide.json as a new user meets
-/// them, once: Tutorial), J37 server notices, maintenance and forced update (the server
+/// them, once, on the way home: Tutorial), J37 server notices, maintenance and forced update (the server
 /// stand-in's fault setting, set for the test's own requests), J40 resume after background.
 /// </summary>
 public class GuideLifeCycleTests
@@ -28,13 +27,6 @@ public class GuideLifeCycleTests
 	static int SentOnRefusal;
 
 	static ReceivedRequest Named;
-
-	static bool TutorialDone;
-
-	/// <summary>
-	/// The pop-ups of the start that the tutorial closed before the name window, in order.
-	/// </summary>
-	public static readonly List<string> StartPopups = new List<string>();
 
 	/// <summary>
 	/// The guide step running now, or null; each step that becomes current is kept in Steps as
@@ -54,11 +46,6 @@ public class GuideLifeCycleTests
 	{
 		GuideStep step = Step();
 		return step != null && GuideDataHandler.Instance.CurrentGuideData.GuideId == guideId && step.StepId == stepId && step.Status == GuideStepStatus.Process;
-	}
-
-	static UI_EduMainNode HomeView()
-	{
-		return (UI_EduMainNode)Game.Find<UIPanel>().ui;
 	}
 
 	/// <summary>
@@ -102,37 +89,14 @@ public class GuideLifeCycleTests
 	}
 
 	/// <summary>
-	/// The tutorial as a new user goes through it, once. After the start's pop-ups the name guide
-	/// opens its window: a name too long first, then Nova with the second avatar and flag. Then
-	/// the explore guide (its dialogue, the battle button, the explore button) and the ship guide
-	/// (its dialogue, the ship's upgrade button). What it saw is kept for the tests.
+	/// The tutorial as a new user goes through it, once, on Game.Home's way home after the start's
+	/// pop-ups. The name guide opens its window: a name too long first, then Nova with the second
+	/// avatar and flag. Then the explore guide (its dialogue, the battle button, the explore button)
+	/// and the ship guide (its dialogue, the ship's upgrade button). What it saw is kept for the
+	/// tests.
 	/// </summary>
 	public static void Tutorial()
 	{
-		Game.Home();
-		if (TutorialDone)
-			return;
-		TutorialDone = true;
-		try
-		{
-			GoThroughTheGuides();
-		}
-		catch (System.Exception e)
-		{
-			TutorialFailure = e.Message;
-			throw;
-		}
-	}
-
-	static string TutorialFailure;
-
-	static void GoThroughTheGuides()
-	{
-		for (int i = 0; i < 10 && Game.Top<PopupWindow>() is PopupWindow top && !(top is UserSetNameMainWindow); i++)
-		{
-			StartPopups.Add(top.GetType().Name);
-			CloseTop();
-		}
 		UserSetNameMainWindow window = Game.Top<PopupWindow>() as UserSetNameMainWindow;
 		GuideDataHandler guides = GuideDataHandler.Instance;
 		Assert.True(window != null, "no name window: guiding " + guides.IsGuiding + " guide " + guides.CurrentGuideData?.GuideId + ", complete " + string.Join(",", new[] { 1, 2, 3 }.Where(guides.GetGuideComplete)));
@@ -161,18 +125,13 @@ public class GuideLifeCycleTests
 		Named = Game.Sent("user.finishOpenCG").Last();
 
 		// The explore guide: the next explore lands on the first slot of the sequence (a reward).
-		Server.Arrange(UserDataHandler.Instance.GetUserId(), t =>
+		Game.Arrange(t =>
 		{
 			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 1, ["sequenceId"] = 0 };
 			t["resource"]["energy"]["count"] = 99;
-		});
-		int synced = 0;
-		NotificationCenter.Default.Register("SyncDataResult", Steps, msg => synced++);
-		UserDataHandler.Instance.WebSyncServerData(new List<List<string>> { new List<string> { "resource" }, new List<string> { "area" } });
-		Assert.True(Game.RunUntil(() => synced == 2), "no sync");
-		NotificationCenter.Default.RemoveRegister(Steps);
+		}, "resource", "area");
 		Dialogue(2);
-		TapPointed(2, 2, HomeView().m_battleButton);
+		TapPointed(2, 2, Game.Home().m_battleButton);
 		AreaMapWindow map = null;
 		Assert.True(Game.RunUntil(() => (map = Game.Top<AreaMapWindow>()) != null), "no map");
 		TapPointed(2, 3, map.GetAreaMapNode().m_exploreButton);
@@ -183,20 +142,15 @@ public class GuideLifeCycleTests
 
 		// The ship guide, now that a part can be upgraded.
 		Dialogue(3);
-		SpaceShipEduNode ship = (SpaceShipEduNode)HomeView().m_spaceShipNode;
+		SpaceShipEduNode ship = (SpaceShipEduNode)Game.Home().m_spaceShipNode;
 		TapPointed(3, 2, ship.m_status.selectedPage == "NoProduce" ? ship.m_noProductionButton : ship.m_status.selectedPage == "HasProduce" ? ship.m_upgradeButton : ship.m_attireUpgradeButton);
 		Assert.True(Game.RunUntil(() => Game.Top<SpaceShipWindow>() != null && Step() == null), "no ship window");
-		Game.Run(0.5f);
-		while (CloseTop())
-		{
-		}
 	}
 
 	[Fact]
 	public void TheNameGuideRefusesATooLongNameThenSavesAndSendsTheChosenNameAvatarAndFlag()
 	{
-		Tutorial();
-		Assert.True(TutorialFailure == null, TutorialFailure);
+		Game.Home();
 
 		Assert.Equal("1.1 UpdateUserNameStep", Steps[0]);
 		JArray heads = (JArray)JObject.Parse(((TextAsset)Resources.Load("Config/userHead")).text)["headList"];
@@ -210,8 +164,7 @@ public class GuideLifeCycleTests
 	[Fact]
 	public void TheGuidesOfGuideJsonRunTheirStepsOneAfterAnotherAndSaveTheirProgress()
 	{
-		Tutorial();
-		Assert.True(TutorialFailure == null, TutorialFailure);
+		Game.Home();
 
 		Assert.Equal(new[] { "1.1 UpdateUserNameStep", "2.1 NPCDialogueStep", "2.2 SelectExploreButtonStep", "2.3 SelectShipExploreButtonStep", "3.1 NPCDialogueStep", "3.2 SelectShipUpgradeButtonStep" }, Steps);
 		Assert.Equal(new[] { Common.LocalizedStringForKey("GuideExploreText"), Common.LocalizedStringForKey("GuideUpgradeShipText") }, Texts);
@@ -260,15 +213,13 @@ public class GuideLifeCycleTests
 	{
 		Assert.True(Game.RunUntil(() => HomeAgain(scenes)), "not home again");
 		Game.Run(1);
-		while (CloseTop())
-		{
-		}
+		Game.Close(new List<GObject>());
 	}
 
 	[Fact]
 	public void BackAfterAMomentTheGameResyncsItsDataWithoutLoggingIn()
 	{
-		Tutorial();
+		Game.Home();
 		int before = Game.Sent().Count, scenes = Game.Scenes.Count;
 
 		Background(2);
@@ -283,7 +234,7 @@ public class GuideLifeCycleTests
 	[Fact]
 	public void BackAfterAMinuteTheGameLogsInAgainWithTheStoredUser()
 	{
-		Tutorial();
+		Game.Home();
 		int before = Game.Sent().Count, scenes = Game.Scenes.Count;
 
 		Background(60);
@@ -315,7 +266,7 @@ public class GuideLifeCycleTests
 	[Fact]
 	public void AServerThatWantsANewVersionShowsTheUpdateAlertWhoseButtonGoesBackToLoading()
 	{
-		Tutorial();
+		Game.Home();
 		int scenes = Game.Scenes.Count;
 
 		AlertWindow alert = AlertOn("appVersion", 2);
@@ -329,7 +280,7 @@ public class GuideLifeCycleTests
 	[Fact]
 	public void AServerInMaintenanceShowsItsRestoreTimeAndTheOkGoesBackToLoading()
 	{
-		Tutorial();
+		Game.Home();
 		int scenes = Game.Scenes.Count;
 
 		AlertWindow alert = AlertOn("maintenance", 2);
@@ -344,7 +295,7 @@ public class GuideLifeCycleTests
 	[Fact]
 	public void ALogInOnAnotherDeviceForcesThisOneOfflineAndItsOkLogsInAgain()
 	{
-		Tutorial();
+		Game.Home();
 
 		AlertWindow alert = AlertOn("reset", 60, Common.LocalizedStringForKey("该账号在其他设备上登录，你已经断开连接，点击确认重新登录"));
 		int scenes = Game.Scenes.Count;
@@ -355,7 +306,7 @@ public class GuideLifeCycleTests
 	[Fact]
 	public void ANewNoticeShowsOnceAtHome()
 	{
-		Tutorial();
+		Game.Home();
 		int scenes = Game.Scenes.Count;
 		Server.Fault = "notice";
 		try
@@ -384,7 +335,7 @@ public class GuideLifeCycleTests
 	[Fact]
 	public void AMaintenanceCountdownClosesTheGameIntoTheLoadingScene()
 	{
-		Tutorial();
+		Game.Home();
 		int scenes = Game.Scenes.Count;
 		string format = Common.LocalizedStringForKey("很抱歉，系统即将开始维护，游戏将在{0}后关闭");
 		GTextField label = null;

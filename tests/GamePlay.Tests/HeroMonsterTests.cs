@@ -17,33 +17,6 @@ using Xunit;
 /// </summary>
 public class HeroMonsterTests
 {
-	static int Me
-	{
-		get { return UserDataHandler.Instance.GetUserId(); }
-	}
-
-	/// <summary>
-	/// Changes this player's tables on the server, then has the client fetch the records at the
-	/// paths with user.syncData (no paths: the client is not told).
-	/// </summary>
-	static void Arrange(Action<JObject> tables, params string[][] paths)
-	{
-		Server.Arrange(Me, tables);
-		if (paths.Length == 0)
-			return;
-		object observer = new object();
-		int synced = 0;
-		NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
-		UserDataHandler.Instance.WebSyncServerData(paths.Select(p => p.ToList()).ToList());
-		Assert.True(Game.RunUntil(() => synced == paths.Length), "no sync");
-		NotificationCenter.Default.RemoveRegister(observer);
-	}
-
-	static string[] Path(params string[] keys)
-	{
-		return keys;
-	}
-
 	/// <summary>
 	/// A hero's record, with its skill (hero.json: skill heroId * 10 + 1) at level 1.
 	/// </summary>
@@ -69,42 +42,22 @@ public class HeroMonsterTests
 		get { return ResourceDataHandler.Instance.GetResourceCount("gold"); }
 	}
 
-	static List<GObject> Windows()
-	{
-		return Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).Where(w => w is PopupWindow).ToList();
-	}
-
 	/// <summary>
 	/// From the home screen: the job with the home team row, then every window it left open is
 	/// closed, top first.
 	/// </summary>
 	static void FromHome(Action<BattleTeamNode> job)
 	{
-		Game.Home();
-		List<GObject> before = Windows();
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
 		try
 		{
-			job((BattleTeamNode)((UI_EduMainNode)Game.Find<UIPanel>().ui).m_battleTeamNode);
+			job((BattleTeamNode)home.m_battleTeamNode);
 		}
 		finally
 		{
-			for (PopupWindow top; (top = Windows().Except(before).Cast<PopupWindow>().LastOrDefault()) != null;)
-			{
-				top.CloseBtnEvent();
-				Game.Run(0.2f);
-			}
+			Game.Close(before);
 		}
-	}
-
-	/// <summary>
-	/// Taps the button and waits for a new window of type T on top.
-	/// </summary>
-	static T Open<T>(GObject button) where T : Window
-	{
-		T before = Game.Top<T>(), window = null;
-		Assert.True(Game.Tap(button));
-		Assert.True(Game.RunUntil(() => (window = Game.Top<T>()) != null && window != before), "no " + typeof(T).Name);
-		return window;
 	}
 
 	static HeroMonsterItemNode Card(HeroMonsterComponentWindow window, Func<HeroMonsterItemNode, bool> match)
@@ -140,13 +93,13 @@ public class HeroMonsterTests
 		{
 			// Hero 2 joins the heroes (the game places a new hero in a free team) and pet 905 is
 			// in no team.
-			Arrange(t => { t["hero"]["heros"]["2"] = Hero(2, 1, 1); t["monster"]["monsters"]["905"] = Pet(905, 1, 1, 1); },
-				Path("hero", "heros", "2"), Path("monster", "monsters", "905"));
+			Game.Arrange(t => { t["hero"]["heros"]["2"] = Hero(2, 1, 1); t["monster"]["monsters"]["905"] = Pet(905, 1, 1, 1); },
+				"hero/heros/2", "monster/monsters/905");
 			int first = (int)UsingTeam()[0]["heroId"], second = (int)UsingTeam()[1]["heroId"], firstPet = (int)UsingTeam()[0]["instanceId"];
 			Assert.NotEqual(0, second);
 
 			Desc_Icon.UnitTeamIconNode team2 = (Desc_Icon.UnitTeamIconNode)teams.m_teams.m_team2;
-			HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(team2.m_hero);
+			HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(team2.m_hero);
 			int sets = Game.Sent("lendTeam.set").Count;
 			Assert.True(Game.Tap(Card(window, c => c.HeroData?.heroId == first).m_normalNode.m_multifunctionButton));
 			Assert.True(Game.RunUntil(() => Game.Sent("lendTeam.set").Count > sets && (int)UsingTeam()[1]["heroId"] == first));
@@ -172,13 +125,13 @@ public class HeroMonsterTests
 		FromHome(teams =>
 		{
 			// Hero 3 locked: with two heroes the third team stays empty.
-			Arrange(t => { t["hero"]["heros"]["2"] = Hero(2, 1, 1); t["hero"]["heros"]["3"] = Hero(3, 1, 1, false); },
-				Path("hero", "heros", "2"), Path("hero", "heros", "3"));
+			Game.Arrange(t => { t["hero"]["heros"]["2"] = Hero(2, 1, 1); t["hero"]["heros"]["3"] = Hero(3, 1, 1, false); },
+				"hero/heros/2", "hero/heros/3");
 			Assert.Equal(0, (int)UsingTeam()[2]["heroId"]);
 			int first = (int)UsingTeam()[0]["heroId"], firstPet = (int)UsingTeam()[0]["instanceId"];
 			int sets = Game.Sent("lendTeam.set").Count;
 
-			HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(((Desc_Icon.UnitTeamIconNode)teams.m_teams.m_team3).m_hero);
+			HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(((Desc_Icon.UnitTeamIconNode)teams.m_teams.m_team3).m_hero);
 			Assert.True(Game.Tap(Card(window, c => c.HeroData?.heroId == first).m_normalNode.m_multifunctionButton));
 			Assert.Equal("THIS TEAM HAS NO HERO TO SWAP", Tip(window));
 
@@ -194,8 +147,8 @@ public class HeroMonsterTests
 
 	static HeroUpgradeWindow OpenHero(BattleTeamNode teams, int heroId)
 	{
-		HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(teams.m_heroButton);
-		return Open<HeroUpgradeWindow>(Card(window, c => c.HeroData?.heroId == heroId).m_normalNode.m_upgradeButton);
+		HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(teams.m_heroButton);
+		return Game.Open<HeroUpgradeWindow>(Card(window, c => c.HeroData?.heroId == heroId).m_normalNode.m_upgradeButton);
 	}
 
 	[Fact]
@@ -203,15 +156,15 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, 1, 1); t["item"]["items"]["7"]["count"] = 3; t["resource"]["gold"]["count"] = 1000; },
-				Path("hero", "heros", "1"), Path("item", "items", "7"), Path("resource", "gold"));
+			Game.Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, 1, 1); t["item"]["items"]["7"]["count"] = 3; t["resource"]["gold"]["count"] = 1000; },
+				"hero/heros/1", "item/items/7", "resource/gold");
 			HeroUpgradeWindow window = OpenHero(teams, 1);
 			HeroExpListNode potions = window.HeroFeatureNode.HeroExpListNode;
 			Assert.Equal(3, potions.m_itemListNode.numItems);
 			for (int i = 0; i < 3; i++)
 				Assert.True(Game.Tap(potions.m_itemListNode.GetChildAt(i)));
 			Assert.Equal("60", ((HeroMonsterResourceButton)potions.m_upgradeButton).m_countLabel.text);
-			UpgradeDetailMainWindow detail = Open<UpgradeDetailMainWindow>(potions.m_upgradeButton);
+			UpgradeDetailMainWindow detail = Game.Open<UpgradeDetailMainWindow>(potions.m_upgradeButton);
 
 			ReceivedRequest used = Game.Sent("hero.usedItemAddExp").Last();
 			Assert.Equal("1", used.Params["heroId"]);
@@ -229,14 +182,14 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, 5, 1); t["heroPiece"]["list"]["1"]["count"] = 10; t["resource"]["gold"]["count"] = 1000; },
-				Path("hero", "heros", "1"), Path("heroPiece", "list", "1"), Path("resource", "gold"));
+			Game.Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, 5, 1); t["heroPiece"]["list"]["1"]["count"] = 10; t["resource"]["gold"]["count"] = 1000; },
+				"hero/heros/1", "heroPiece/list/1", "resource/gold");
 			HeroUpgradeWindow window = OpenHero(teams, 1);
 			Assert.True(Game.Tap(window.UpgradeTabButton));
 			HeroUpgradeNode grade = (HeroUpgradeNode)window.HeroFeatureNode.m_upgradeNode;
 			Assert.Equal("(10/10)", grade.m_heroPieceCountText.text);
 			Assert.Equal("500", ((HeroMonsterResourceButton)grade.m_upgradeButton).m_countLabel.text);
-			Open<UpgradeDetailMainWindow>(grade.m_upgradeButton);
+			Game.Open<UpgradeDetailMainWindow>(grade.m_upgradeButton);
 
 			Assert.Equal("1", Game.Sent("hero.upgradeGrade").Last().Params["heroId"]);
 			EduHeroData hero = HeroDataHandler.Instance.GetHeroData(1);
@@ -254,8 +207,8 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, level, 1); t["heroPiece"]["list"]["1"]["count"] = shards; t["resource"]["gold"]["count"] = gold; },
-				Path("hero", "heros", "1"), Path("heroPiece", "list", "1"), Path("resource", "gold"));
+			Game.Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, level, 1); t["heroPiece"]["list"]["1"]["count"] = shards; t["resource"]["gold"]["count"] = gold; },
+				"hero/heros/1", "heroPiece/list/1", "resource/gold");
 			int sent = Game.Sent("hero.upgradeGrade").Count;
 			HeroUpgradeWindow window = OpenHero(teams, 1);
 			Assert.True(Game.Tap(window.UpgradeTabButton));
@@ -272,19 +225,19 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, 5, 1); t["heroPiece"]["list"]["1"]["count"] = 10; t["resource"]["gold"]["count"] = 1000; },
-				Path("hero", "heros", "1"), Path("heroPiece", "list", "1"), Path("resource", "gold"));
+			Game.Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, 5, 1); t["heroPiece"]["list"]["1"]["count"] = 10; t["resource"]["gold"]["count"] = 1000; },
+				"hero/heros/1", "heroPiece/list/1", "resource/gold");
 			// The gold has gone on the server since the client last heard.
-			Arrange(t => t["resource"]["gold"]["count"] = 100);
+			Game.Arrange(t => t["resource"]["gold"]["count"] = 100);
 			HeroUpgradeWindow window = OpenHero(teams, 1);
 			Assert.True(Game.Tap(window.UpgradeTabButton));
-			AlertWindow alert = Open<AlertWindow>(((HeroUpgradeNode)window.HeroFeatureNode.m_upgradeNode).m_upgradeButton);
+			AlertWindow alert = Game.Open<AlertWindow>(((HeroUpgradeNode)window.HeroFeatureNode.m_upgradeNode).m_upgradeButton);
 
 			Assert.Equal("1", Game.Sent("hero.upgradeGrade").Last().Params["heroId"]);
 			Assert.Equal("NOT ENOUGH GOLD", ((Desc_Base.UI_AlertNode)alert.contentPane).m_contentLabel.text);
 			Assert.Equal(1, HeroDataHandler.Instance.GetHeroData(1).grade);
-			Assert.Empty(Windows().OfType<UpgradeDetailMainWindow>());
-			Arrange(t => { }, Path("resource", "gold"));
+			Assert.Empty(Game.Windows().OfType<UpgradeDetailMainWindow>());
+			Game.Arrange(t => { }, "resource/gold");
 		});
 	}
 
@@ -292,8 +245,8 @@ public class HeroMonsterTests
 
 	static MonsterUpgradeWindow OpenPet(BattleTeamNode teams, int instanceId)
 	{
-		HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
-		return Open<MonsterUpgradeWindow>(Card(window, c => c.MonsterData?.instanceId == instanceId).m_normalNode.m_upgradeButton);
+		HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
+		return Game.Open<MonsterUpgradeWindow>(Card(window, c => c.MonsterData?.instanceId == instanceId).m_normalNode.m_upgradeButton);
 	}
 
 	[Fact]
@@ -301,15 +254,15 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => { t["monster"]["monsters"]["911"] = Pet(911, 1, 1, 1); t["monster"]["monsters"]["912"] = Pet(912, 1, 1, 1); t["monster"]["monsters"]["913"] = Pet(913, 2, 2, 1); t["resource"]["gold"]["count"] = 1000; },
-				Path("monster", "monsters", "911"), Path("monster", "monsters", "912"), Path("monster", "monsters", "913"), Path("resource", "gold"));
+			Game.Arrange(t => { t["monster"]["monsters"]["911"] = Pet(911, 1, 1, 1); t["monster"]["monsters"]["912"] = Pet(912, 1, 1, 1); t["monster"]["monsters"]["913"] = Pet(913, 2, 2, 1); t["resource"]["gold"]["count"] = 1000; },
+				"monster/monsters/911", "monster/monsters/912", "monster/monsters/913", "resource/gold");
 			MonsterUpgradeWindow window = OpenPet(teams, 911);
 			MonsterExpListNode food = window.MonsterFeatureNode.MonsterExpListNode;
 			Assert.True(Game.Tap(Cell(food.m_itemListNode, 912)));
 			Assert.True(Game.Tap(Cell(food.m_itemListNode, 913)));
 			// expConfig, grade 1: level 1 gives 20 exp for 50 gold, level 2 40 for 100.
 			Assert.Equal("150", ((HeroMonsterResourceButton)food.m_upgradeButton).m_countLabel.text);
-			Open<UpgradeDetailMainWindow>(food.m_upgradeButton);
+			Game.Open<UpgradeDetailMainWindow>(food.m_upgradeButton);
 
 			ReceivedRequest fed = Game.Sent("monster.upgradeExp").Last();
 			Assert.Equal("911", fed.Params["instanceId"]);
@@ -327,15 +280,15 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => { t["monster"]["monsters"]["921"] = Pet(921, 1, 3, 1); t["monster"]["monsters"]["922"] = Pet(922, 2, 1, 1); t["resource"]["gold"]["count"] = 1000; },
-				Path("monster", "monsters", "921"), Path("monster", "monsters", "922"), Path("resource", "gold"));
+			Game.Arrange(t => { t["monster"]["monsters"]["921"] = Pet(921, 1, 3, 1); t["monster"]["monsters"]["922"] = Pet(922, 2, 1, 1); t["resource"]["gold"]["count"] = 1000; },
+				"monster/monsters/921", "monster/monsters/922", "resource/gold");
 			MonsterUpgradeWindow window = OpenPet(teams, 921);
 			MonsterExpListNode food = window.MonsterFeatureNode.MonsterExpListNode;
 			Assert.True(Game.Tap(window.MonsterFeatureNode.m_tabNode.m_upgradeTabButton));
 			Assert.True(Game.Tap(Cell(food.m_itemListNode, 922)));
 			// gradeConfig: reaching grade 2 costs 600 gold.
 			Assert.Equal("600", ((HeroMonsterResourceButton)food.m_upgradeButton).m_countLabel.text);
-			Open<UpgradeDetailMainWindow>(food.m_upgradeButton);
+			Game.Open<UpgradeDetailMainWindow>(food.m_upgradeButton);
 
 			ReceivedRequest graded = Game.Sent("monster.upgradeGrade").Last();
 			Assert.Equal("921", graded.Params["instanceId"]);
@@ -352,8 +305,8 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => { t["monster"]["monsters"]["931"] = Pet(931, 1, 1, 1); t["monster"]["monsters"]["932"] = Pet(932, 1, 1, 1); t["resource"]["gold"]["count"] = 49; },
-				Path("monster", "monsters", "931"), Path("monster", "monsters", "932"), Path("resource", "gold"));
+			Game.Arrange(t => { t["monster"]["monsters"]["931"] = Pet(931, 1, 1, 1); t["monster"]["monsters"]["932"] = Pet(932, 1, 1, 1); t["resource"]["gold"]["count"] = 49; },
+				"monster/monsters/931", "monster/monsters/932", "resource/gold");
 			int sent = Game.Sent("monster.upgradeExp").Count + Game.Sent("monster.upgradeGrade").Count;
 			MonsterUpgradeWindow window = OpenPet(teams, 931);
 			MonsterExpListNode food = window.MonsterFeatureNode.MonsterExpListNode;
@@ -379,11 +332,11 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => t["monsterEgg"]["1"]["count"] = 1, Path("monsterEgg", "1"));
+			Game.Arrange(t => t["monsterEgg"]["1"]["count"] = 1, "monsterEgg/1");
 			List<int> pets = MonsterDataHandler.Instance.GetMonsterInstanceList().Select(m => m.instanceId).ToList();
-			HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
-			OpenBoxWindow box = Open<OpenBoxWindow>(((HeroMonsterBoxNode)Card(window, c => c.MonsterEggData?.eggId == 1).m_boxNode).m_button);
-			OpenBoxToMonsterWindow hatched = Open<OpenBoxToMonsterWindow>(box.MainNode.m_openButton);
+			HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
+			OpenBoxWindow box = Game.Open<OpenBoxWindow>(((HeroMonsterBoxNode)Card(window, c => c.MonsterEggData?.eggId == 1).m_boxNode).m_button);
+			OpenBoxToMonsterWindow hatched = Game.Open<OpenBoxToMonsterWindow>(box.MainNode.m_openButton);
 
 			Assert.Equal("1", Game.Sent("monsterEgg.open").Last().Params["eggId"]);
 			Assert.Equal(pets.Count + 1, MonsterDataHandler.Instance.GetMonsterInstanceList().Count);
@@ -405,12 +358,12 @@ public class HeroMonsterTests
 		FromHome(teams =>
 		{
 			// The stand-in deals the pack's shards in turn by its open count: the second are hero 2's.
-			Arrange(t => { t["hero"]["heros"]["2"] = Hero(2, 1, 1, false); t["heroPiece"]["list"]["2"]["count"] = 0; t["heroPiecePack"]["1"]["count"] = 1; t["heroPiecePack"]["1"]["openCount"] = 1; },
-				Path("hero", "heros", "2"), Path("heroPiece", "list", "2"), Path("heroPiecePack", "1"));
+			Game.Arrange(t => { t["hero"]["heros"]["2"] = Hero(2, 1, 1, false); t["heroPiece"]["list"]["2"]["count"] = 0; t["heroPiecePack"]["1"]["count"] = 1; t["heroPiecePack"]["1"]["openCount"] = 1; },
+				"hero/heros/2", "heroPiece/list/2", "heroPiecePack/1");
 			Assert.False(HeroDataHandler.Instance.GetHeroData(2).isUnlock);
-			HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(teams.m_heroButton);
-			OpenBoxWindow box = Open<OpenBoxWindow>(((HeroMonsterBoxNode)Card(window, c => c.HeroPiecePackData?.packId == 1).m_boxNode).m_button);
-			OpenBoxToHeroPieceWindow shards = Open<OpenBoxToHeroPieceWindow>(box.MainNode.m_openButton);
+			HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(teams.m_heroButton);
+			OpenBoxWindow box = Game.Open<OpenBoxWindow>(((HeroMonsterBoxNode)Card(window, c => c.HeroPiecePackData?.packId == 1).m_boxNode).m_button);
+			OpenBoxToHeroPieceWindow shards = Game.Open<OpenBoxToHeroPieceWindow>(box.MainNode.m_openButton);
 
 			Assert.Equal("1", Game.Sent("heroPiecePack.open").Last().Params["packId"]);
 			Assert.Equal("+10", shards.contentPane.GetChild("countLabel").text);
@@ -430,10 +383,10 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Arrange(t => t["monsterEgg"]["1"]["count"] = 0, Path("monsterEgg", "1"));
+			Game.Arrange(t => t["monsterEgg"]["1"]["count"] = 0, "monsterEgg/1");
 			int sent = Game.Sent("monsterEgg.open").Count;
-			HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
-			BoxGotoShopMainWindow shop = Open<BoxGotoShopMainWindow>(((HeroMonsterBoxNode)Card(window, c => c.MonsterEggData?.eggId == 1).m_boxNode).m_button);
+			HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
+			BoxGotoShopMainWindow shop = Game.Open<BoxGotoShopMainWindow>(((HeroMonsterBoxNode)Card(window, c => c.MonsterEggData?.eggId == 1).m_boxNode).m_button);
 			Desc_Common.UI_BoxGotoShopNode node = (Desc_Common.UI_BoxGotoShopNode)shop.contentPane.GetChild("node");
 			Assert.Equal("NO PET EGG", node.m_titleLabel.text);
 			Assert.Equal(BoxGotoShopMainWindow.BoxGotoStatusOnlyHonour, node.m_status.selectedPage);
@@ -448,12 +401,12 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			HeroMonsterComponentWindow window = Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
-			MonsterArchiveMainWindow archive = Open<MonsterArchiveMainWindow>(window.MainNode.m_heroMainNode.m_collectButton);
+			HeroMonsterComponentWindow window = Game.Open<HeroMonsterComponentWindow>(teams.m_monsterButton);
+			MonsterArchiveMainWindow archive = Game.Open<MonsterArchiveMainWindow>(window.MainNode.m_heroMainNode.m_collectButton);
 			GList list = ((UI_MonsterArchiveMain)archive.contentPane).m_listNode;
 			Assert.Equal(MonsterDataHandler.Instance.GetMonsterList().Count, list.numItems);
 			GObject pet2 = Enumerable.Range(0, list.numChildren).Select(i => list.GetChildAt(i)).First(c => ((MonsterData)c.data).monsterId == 2);
-			MonsterArchiveDetailMainWindow detail = Open<MonsterArchiveDetailMainWindow>(pet2);
+			MonsterArchiveDetailMainWindow detail = Game.Open<MonsterArchiveDetailMainWindow>(pet2);
 			UI_MonsterArchiveDetailMain node = (UI_MonsterArchiveDetailMain)detail.contentPane;
 			Assert.Equal("PET 2", node.m_titleText.text);
 			Assert.Equal(2, ((Desc_Icon.GradeNode)node.m_gradeNode).Count);
@@ -468,12 +421,12 @@ public class HeroMonsterTests
 		FromHome(teams =>
 		{
 			Assert.True(UnlockSystemDataHandler.Instance.IsSystemUnlocked("dailyReward"));
-			SideMainWindow side = Open<SideMainWindow>(((UI_EduMainNode)Game.Find<UIPanel>().ui).m_sideButton);
+			SideMainWindow side = Game.Open<SideMainWindow>(Game.Home().m_sideButton);
 			GList buttons = ((SideMainNode)side.contentPane).m_buttonList;
 			GObject daily = Enumerable.Range(0, buttons.numChildren).Select(i => buttons.GetChildAt(i)).First(b => ((UI_SideFunctionButton)b).m_type.selectedPage == "daily");
-			DailyRewardWindow rewards = Open<DailyRewardWindow>(daily);
+			DailyRewardWindow rewards = Game.Open<DailyRewardWindow>(daily);
 			// The seventh day's reward is hero 2's shards (dailyReward.json, reward 507).
-			InfoViewMainWindow card = Open<InfoViewMainWindow>(((DailyReward.UI_DailyRewardNode)rewards.contentPane).m_finalReward);
+			InfoViewMainWindow card = Game.Open<InfoViewMainWindow>(((DailyReward.UI_DailyRewardNode)rewards.contentPane).m_finalReward);
 			Desc_InfoView.BodyNode body = (Desc_InfoView.BodyNode)card.MainNode.m_bodyNode;
 			Desc_InfoView.InfoNode info = (Desc_InfoView.InfoNode)card.MainNode.m_infoNode;
 			Assert.Equal("HeroInfo", body.m_status.selectedPage);

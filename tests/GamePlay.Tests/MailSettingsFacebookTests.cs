@@ -19,33 +19,9 @@ using Xunit;
 /// </summary>
 public class MailSettingsFacebookTests
 {
-	static UI_EduMainNode Home()
-	{
-		Game.Home();
-		return (UI_EduMainNode)Game.Find<UIPanel>().ui;
-	}
-
-	/// <summary>
-	/// A tap that opens a window of type T, shown.
-	/// </summary>
-	static T Opens<T>(GObject button) where T : Window
-	{
-		T before = Game.Top<T>(), window = null;
-		Assert.True(Game.Tap(button));
-		Assert.True(Game.RunUntil(() => (window = Game.Top<T>()) != null && window != before), "no " + typeof(T).Name);
-		Game.Run(0.5f);
-		return window;
-	}
-
-	static void Closes(Window window, GObject button)
-	{
-		Assert.True(Game.RunUntil(() => Game.Tap(button)), "can't close " + window.GetType().Name);
-		Assert.True(Game.RunUntil(() => window.parent == null), window.GetType().Name + " stays");
-	}
-
 	static SideMainWindow SideMenu()
 	{
-		return Opens<SideMainWindow>(Home().m_sideButton);
+		return Game.Open<SideMainWindow>(Game.Home().m_sideButton);
 	}
 
 	static UI_SideFunctionButton SideButton(SideMainWindow menu, string type)
@@ -56,12 +32,7 @@ public class MailSettingsFacebookTests
 
 	static void CloseSideMenu(SideMainWindow menu)
 	{
-		Closes(menu, ((SideMainNode)menu.contentPane).m_sideButton);
-	}
-
-	static int Count(string resource)
-	{
-		return ResourceDataHandler.Instance.GetResourceData(resource).Count;
+		Game.Close(menu, ((SideMainNode)menu.contentPane).m_sideButton);
 	}
 
 	/// <summary>
@@ -78,56 +49,43 @@ public class MailSettingsFacebookTests
 		return Game.Sent(command).Count;
 	}
 
-	/// <summary>
-	/// Changes this player's tables in the server stand-in; the client syncs them.
-	/// </summary>
-	static void Arrange(Action<JObject> tables, params string[][] paths)
-	{
-		Server.Arrange(UserDataHandler.Instance.GetUserId(), tables);
-		object observer = new object();
-		int synced = 0;
-		NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
-		UserDataHandler.Instance.WebSyncServerData(paths.Select(p => p.ToList()).ToList());
-		Assert.True(Game.RunUntil(() => synced == paths.Length), "no sync");
-		NotificationCenter.Default.RemoveRegister(observer);
-	}
-
 	[Fact]
 	public void TheMailBoxClaimsAnAttachmentAndDeletesATextMail()
 	{
 		SideMainWindow menu = SideMenu();
 		Assert.True(SideButton(menu, "email").m_newIcon.visible);
-		EmailMainWindow box = Opens<EmailMainWindow>(SideButton(menu, "email"));
+		EmailMainWindow box = Game.Open<EmailMainWindow>(SideButton(menu, "email"));
 		UI_EmailContentNode content = ((UI_EmailMainNode)box.contentPane).m_node;
 		Func<string, EmailCellItemNode> cell = title => Enumerable.Range(0, content.m_listNode.numChildren).Select(i => (EmailCellItemNode)content.m_listNode.GetChildAt(i)).SingleOrDefault(c => (string)c.EmailData["title"] == title);
+		Assert.True(Game.RunUntil(() => cell("Welcome") != null), "no welcome mail");
 		int mails = content.m_listNode.numChildren;
 
 		// The welcome mail: its attachment shows, and the button claims it.
-		EmailInfoMainWindow mail = Opens<EmailInfoMainWindow>(cell("Welcome"));
+		EmailInfoMainWindow mail = Game.Open<EmailInfoMainWindow>(cell("Welcome"));
 		UI_EmailInfoItemNode node = ((UI_EmailInfoMainNode)mail.contentPane).m_node;
 		Dictionary<string, int> reward = Reward(ListConvert.intValue(DictionaryConvert.listValue(cell("Welcome").EmailData, "rewards"), 0));
 		Assert.Equal("reward", node.m_status.selectedPage);
 		Assert.Equal(reward.Count, node.m_rewardList.numChildren);
-		int gold = Count("gold"), gem = Count("gem");
-		RewardWindow got = Opens<RewardWindow>(node.m_button);
+		int gold = Game.Count("gold"), gem = Game.Count("gem");
+		RewardWindow got = Game.Open<RewardWindow>(node.m_button);
 		Assert.Null(mail.parent);
 		Assert.Equal("1", Game.Sent("mail.getMailReward").Last().Params["mailId"]);
-		Assert.Equal(gold + reward["resourceGold"], Count("gold"));
-		Assert.Equal(gem + reward["resourceGem"], Count("gem"));
-		Closes(got, got.MainNode.m_node.m_okButton);
+		Assert.Equal(gold + reward["resourceGold"], Game.Count("gold"));
+		Assert.Equal(gem + reward["resourceGem"], Game.Count("gem"));
+		Game.Close(got, got.MainNode.m_node.m_okButton);
 		Assert.Null(cell("Welcome"));
 
 		// A text mail: the same button deletes it.
-		EmailInfoMainWindow text = Opens<EmailInfoMainWindow>(cell("Flight rules"));
+		EmailInfoMainWindow text = Game.Open<EmailInfoMainWindow>(cell("Flight rules"));
 		node = ((UI_EmailInfoMainNode)text.contentPane).m_node;
 		Assert.Equal("text", node.m_status.selectedPage);
-		Closes(text, node.m_button);
+		Game.Close(text, node.m_button);
 		Assert.Equal("2", Game.Sent("mail.delMail").Last().Params["mailId"]);
 		Assert.Null(cell("Flight rules"));
 		Assert.Equal(mails - 2, content.m_listNode.numChildren);
 		Assert.Equal(mails == 2, content.m_tipsLabel.visible);
 
-		Closes(box, box.contentPane.GetChild("closeButton"));
+		Game.Close(box);
 		CloseSideMenu(menu);
 	}
 
@@ -135,34 +93,34 @@ public class MailSettingsFacebookTests
 	public void TheDailyRewardClaimsTodaysRewardOnce()
 	{
 		SideMainWindow menu = SideMenu();
-		DailyRewardWindow daily = Opens<DailyRewardWindow>(SideButton(menu, "daily"));
+		DailyRewardWindow daily = Game.Open<DailyRewardWindow>(SideButton(menu, "daily"));
 		DailyReward.UI_DailyRewardNode node = (DailyReward.UI_DailyRewardNode)daily.contentPane;
 		int today = DailyDataHandler.Instance.today;
 		DailyReward.UI_DayReward cell = (DailyReward.UI_DayReward)node.m_dayRewardList.GetChildAt(today - 1);
 		Assert.Equal("wait", cell.m_status.selectedPage);
 		Assert.Equal(Common.LocalizedStringForKey("GRAB"), node.m_dailyButton.title);
-		int gold = Count("gold"), claims = Sent("user.getDailyReward");
+		int gold = Game.Count("gold"), claims = Sent("user.getDailyReward");
 
 		// Another day only shows its reward, with an OK button; the final prize, a hero piece,
 		// shows its hero.
-		RewardWindow later = Opens<RewardWindow>(node.m_dayRewardList.GetChildAt(today));
+		RewardWindow later = Game.Open<RewardWindow>(node.m_dayRewardList.GetChildAt(today));
 		Assert.Equal(Common.LocalizedStringForKey("SURE"), later.MainNode.m_node.m_okButton.title);
-		Closes(later, later.MainNode.m_node.m_okButton);
-		InfoViewMainWindow hero = Opens<InfoViewMainWindow>(node.m_finalReward);
-		Closes(hero, hero.contentPane.GetChild("closeButton"));
+		Game.Close(later, later.MainNode.m_node.m_okButton);
+		InfoViewMainWindow hero = Game.Open<InfoViewMainWindow>(node.m_finalReward);
+		Game.Close(hero);
 		Assert.Equal(claims, Sent("user.getDailyReward"));
 
 		// Today's: the button shows it, and its GRAB claims it.
-		RewardWindow grab = Opens<RewardWindow>(node.m_dailyButton);
+		RewardWindow grab = Game.Open<RewardWindow>(node.m_dailyButton);
 		Assert.Equal(Common.LocalizedStringForKey("GRAB"), grab.MainNode.m_node.m_okButton.title);
-		Closes(grab, grab.MainNode.m_node.m_okButton);
+		Game.Close(grab, grab.MainNode.m_node.m_okButton);
 		Assert.True(Game.RunUntil(() => cell.m_status.selectedPage == "rewarded"));
 		Assert.Equal(claims + 1, Sent("user.getDailyReward"));
-		Assert.Equal(gold + Reward(DictionaryConvert.intValue(DailyDataHandler.Instance.ConfigsData[today.ToString()].toDictionary(), "rewardId"))["resourceGold"], Count("gold"));
+		Assert.Equal(gold + Reward(DictionaryConvert.intValue(DailyDataHandler.Instance.ConfigsData[today.ToString()].toDictionary(), "rewardId"))["resourceGold"], Game.Count("gold"));
 
 		// Claimed: the button now only closes the window.
 		Assert.Equal(Common.LocalizedStringForKey("SURE"), node.m_dailyButton.title);
-		Closes(daily, node.m_dailyButton);
+		Game.Close(daily, node.m_dailyButton);
 		Assert.Equal(claims + 1, Sent("user.getDailyReward"));
 		CloseSideMenu(menu);
 	}
@@ -171,7 +129,7 @@ public class MailSettingsFacebookTests
 	public void SettingsAreKeptInTheSaveAndReadBackOnTheNextStart()
 	{
 		SideMainWindow menu = SideMenu();
-		EduSettingWindow window = Opens<EduSettingWindow>(SideButton(menu, "setting"));
+		EduSettingWindow window = Game.Open<EduSettingWindow>(SideButton(menu, "setting"));
 		Sensitivity.UI_SettingNode node = ((Sensitivity.UI_EduSettingNode)window.contentPane).m_settingNode;
 		GObject left = node.m_rightOrLeft.GetChildAt(0), right = node.m_rightOrLeft.GetChildAt(1);
 		Assert.Equal("edu", node.m_settingControl.selectedPage);
@@ -185,11 +143,11 @@ public class MailSettingsFacebookTests
 		node.m_horiSlider.value = 1;
 		node.m_horiSlider.onChanged.Call();
 		Assert.Equal(("1.5", "2.0"), (node.m_verText.text, node.m_horiText.text));
-		Closes(window, window.contentPane.GetChild("closeButton"));
+		Game.Close(window);
 		Assert.Equal((false, true, 1.5f, 2f), NextStart());
 
 		// Reset puts back the move rates only; then the hand and the hitbox go back by hand.
-		window = Opens<EduSettingWindow>(SideButton(menu, "setting"));
+		window = Game.Open<EduSettingWindow>(SideButton(menu, "setting"));
 		node = ((Sensitivity.UI_EduSettingNode)window.contentPane).m_settingNode;
 		right = node.m_rightOrLeft.GetChildAt(1);
 		Assert.Equal((false, true, "1.5", "2.0"), (((GButton)right).selected, node.m_hitboxToggle.selected, node.m_verText.text, node.m_horiText.text));
@@ -197,7 +155,7 @@ public class MailSettingsFacebookTests
 		Assert.Equal((false, true, "1.3", "1.2"), (((GButton)right).selected, node.m_hitboxToggle.selected, node.m_verText.text, node.m_horiText.text));
 		Assert.True(Game.Tap(right));
 		Assert.True(Game.Tap(node.m_hitboxToggle));
-		Closes(window, window.contentPane.GetChild("closeButton"));
+		Game.Close(window);
 		Assert.Equal((true, false, 1.3f, 1.2f), NextStart());
 		CloseSideMenu(menu);
 	}
@@ -229,8 +187,8 @@ public class MailSettingsFacebookTests
 	[Fact]
 	public void LikingTheFacebookPageMakesItsRewardClaimableOnReturn()
 	{
-		UI_EduMainNode home = Home();
-		FacebookLikeMainWindow window = Opens<FacebookLikeMainWindow>(home.m_facebookLikeButton);
+		UI_EduMainNode home = Game.Home();
+		FacebookLikeMainWindow window = Game.Open<FacebookLikeMainWindow>(home.m_facebookLikeButton);
 		Desc_FacebookGift.UI_FacebookLikeItemNode node = ((Desc_FacebookGift.UI_FacebookLikeMainNode)window.contentPane).m_node;
 		Desc_Common.UI_InviteButton button = (Desc_Common.UI_InviteButton)node.m_inviteButton;
 		Dictionary<string, int> reward = Reward(UserDataHandler.Instance.GetBindFacebookRewardId("facebookLikeRewardId"));
@@ -249,42 +207,42 @@ public class MailSettingsFacebookTests
 		Assert.True(Game.RunUntil(() => button.m_status.selectedPage == "Claim"));
 		Assert.Equal(changes + 1, Sent("user.changeFacebookLikeRewardStatus"));
 
-		int gem = Count("gem");
-		RewardWindow got = Opens<RewardWindow>(button);
+		int gem = Game.Count("gem");
+		RewardWindow got = Game.Open<RewardWindow>(button);
 		Assert.Null(window.parent);
 		Assert.Equal(claims + 1, Sent("user.claimFacebookLikeReward"));
-		Assert.Equal(gem + reward["resourceGem"], Count("gem"));
+		Assert.Equal(gem + reward["resourceGem"], Game.Count("gem"));
 		Assert.False(home.m_facebookLikeButton.visible);
-		Closes(got, got.MainNode.m_node.m_okButton);
+		Game.Close(got, got.MainNode.m_node.m_okButton);
 	}
 
 	[Fact]
 	public void BindingFacebookFromTheGiftWindowRunsIntoTheCancelledLogIn()
 	{
-		FacebookGiftPopupWindow window = Opens<FacebookGiftPopupWindow>(Home().m_thirdIdBindButton);
+		FacebookGiftPopupWindow window = Game.Open<FacebookGiftPopupWindow>(Game.Home().m_thirdIdBindButton);
 		Desc_FacebookGift.UI_FacebookItemNode node = ((Desc_FacebookGift.UI_FacebookGiftPopupNode)window.contentPane).m_node;
 		Desc_Common.UI_InviteButton button = (Desc_Common.UI_InviteButton)node.m_inviteButton;
 		Assert.Equal(("bind", "Connect"), (node.m_status.selectedPage, button.m_status.selectedPage));
 		Assert.Equal(Reward(UserDataHandler.Instance.GetBindFacebookRewardId("bindFacebookReward")).Count, node.m_bindNode.m_bindRewards.numChildren);
 
 		int clicks = Game.Sent("Statistic.add").Count(r => r.Params["statisticKey"] == "Statistic_ClickFacebookBindButtonCount"), binds = Sent("user.bindThirdId");
-		AlertWindow failed = Opens<AlertWindow>(button);
+		AlertWindow failed = Game.Open<AlertWindow>(button);
 		Assert.Equal(Common.LocalizedStringForKey("FaceBook 登录失败"), ((Desc_Base.UI_AlertNode)failed.contentPane).m_contentLabel.text);
 		Assert.Equal(clicks + 1, Game.Sent("Statistic.add").Count(r => r.Params["statisticKey"] == "Statistic_ClickFacebookBindButtonCount"));
 		Assert.Equal(binds, Sent("user.bindThirdId"));
 		Assert.Equal(("bind", "Connect", true), (node.m_status.selectedPage, button.m_status.selectedPage, button.touchable));
 
-		Closes(failed, failed.ConfirmButton);
-		Closes(window, window.contentPane.GetChild("closeButton"));
+		Game.Close(failed, failed.ConfirmButton);
+		Game.Close(window);
 	}
 
 	[Fact]
 	public void InvitingFromTheGiftWindowShowsTheInviteTiersAndRunsIntoTheCancelledLogIn()
 	{
-		UI_EduMainNode home = Home();
+		UI_EduMainNode home = Game.Home();
 		// A player who took the bind reward before (bound on another device): the invite page.
-		Arrange(t => t["user"]["bindRewardStatus"] = 2, new[] { "user" });
-		FacebookGiftPopupWindow window = Opens<FacebookGiftPopupWindow>(home.m_thirdIdBindButton);
+		Game.Arrange(t => t["user"]["bindRewardStatus"] = 2, "user");
+		FacebookGiftPopupWindow window = Game.Open<FacebookGiftPopupWindow>(home.m_thirdIdBindButton);
 		Desc_FacebookGift.UI_FacebookItemNode node = ((Desc_FacebookGift.UI_FacebookGiftPopupNode)window.contentPane).m_node;
 		Desc_Common.UI_InviteButton button = (Desc_Common.UI_InviteButton)node.m_inviteButton;
 		Assert.Equal(("invite", "Invite"), (node.m_status.selectedPage, button.m_status.selectedPage));
@@ -296,16 +254,16 @@ public class MailSettingsFacebookTests
 		// Invite: counted with the scene it was opened from, then the log-in, cancelled.
 		Func<string, List<string>> scenes = key => Game.Sent("Statistic.add").Where(r => r.Params["statisticKey"] == key).Select(r => r.Params["param"]).ToList();
 		int invites = scenes("inviteFacebookScene").Count, requests = Sent("friend.addRequest");
-		AlertWindow failed = Opens<AlertWindow>(button);
+		AlertWindow failed = Game.Open<AlertWindow>(button);
 		Assert.Equal(Common.LocalizedStringForKey("FaceBook 登录失败"), ((Desc_Base.UI_AlertNode)failed.contentPane).m_contentLabel.text);
 		Assert.Equal("{\"inviteScene\":\"inviteFriend\"}", scenes("inviteFacebookScene").Skip(invites).Single());
 		Assert.Equal("{\"inviteScene\":\"inviteFriend\"}", scenes("Statistic_InviteFriendScene").Last());
 		Assert.Equal(requests, Sent("friend.addRequest"));
 		Assert.Equal(("invite", true), (node.m_status.selectedPage, button.touchable));
 
-		Closes(failed, failed.ConfirmButton);
-		Closes(window, window.contentPane.GetChild("closeButton"));
-		Arrange(t => t["user"]["bindRewardStatus"] = 0, new[] { "user" });
+		Game.Close(failed, failed.ConfirmButton);
+		Game.Close(window);
+		Game.Arrange(t => t["user"]["bindRewardStatus"] = 0, "user");
 	}
 
 	[Fact]
@@ -332,24 +290,24 @@ public class MailSettingsFacebookTests
 		JToken energy = null;
 
 		// Energy spent: the reminder is set for when it is full again.
-		Arrange(t => { energy = t["resource"]["energy"].DeepClone(); t["resource"]["energy"]["count"] = 1; t["resource"]["energy"]["fullTime"] = NTPManger.Instance.time + 600; }, new[] { "resource" });
+		Game.Arrange(t => { energy = t["resource"]["energy"].DeepClone(); t["resource"]["energy"]["count"] = 1; t["resource"]["energy"]["fullTime"] = NTPManger.Instance.time + 600; }, "resource");
 		Assert.InRange((reminder().triggerTime - DateTime.UtcNow).TotalSeconds, 590, 610);
 
 		// Full again: none.
-		Arrange(t => t["resource"]["energy"]["fullTime"] = 0, new[] { "resource" });
+		Game.Arrange(t => t["resource"]["energy"]["fullTime"] = 0, "resource");
 		Assert.Null(reminder());
-		Arrange(t => t["resource"]["energy"] = energy, new[] { "resource" });
+		Game.Arrange(t => t["resource"]["energy"] = energy, "resource");
 	}
 
 	[Fact]
 	public void TheEvolvedShipIsScreenshotAndItsShareEndsCancelled()
 	{
 		// The ship full but for one level of its fourth part; that upgrade evolves it.
-		SpaceShipEduNode panel = (SpaceShipEduNode)Home().m_spaceShipNode;
+		SpaceShipEduNode panel = (SpaceShipEduNode)Game.Home().m_spaceShipNode;
 		SpaceShipData data = SpaceShipDataHandler.Instance.GetCurrentSpaceShipData();
 		string ship = data.SpaceShipId.ToString();
 		JToken area = null, parts = null, gold = null;
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			area = t["area"].DeepClone();
 			parts = t["spaceShip"]["spaceShips"][ship].DeepClone();
@@ -361,12 +319,12 @@ public class MailSettingsFacebookTests
 				part.Value["claimed"] = part.Name != "4";
 			}
 			t["resource"]["gold"]["count"] = 10000;
-		}, new[] { "resource" }, new[] { "spaceShip", "spaceShips", ship });
-		SpaceShipWindow window = Opens<SpaceShipWindow>(panel.m_upgradeButton);
+		}, "resource", "spaceShip/spaceShips/" + ship);
+		SpaceShipWindow window = Game.Open<SpaceShipWindow>(panel.m_upgradeButton);
 		if (Game.Top<SpaceShipRewardPopupWindow>() is SpaceShipRewardPopupWindow rewards)
-			Closes(rewards, rewards.MainNode.m_rewardNode.m_backButoun);
-		RewardWindow shipReward = Opens<RewardWindow>(((Desc_SpaceShip.SpaceShipPartNode)window.SpaceShipPartListNode.m_list.GetChildAt(3)).m_costBtn);
-		Closes(shipReward, shipReward.MainNode.m_node.m_okButton);
+			Game.Close(rewards, rewards.MainNode.m_rewardNode.m_backButoun);
+		RewardWindow shipReward = Game.Open<RewardWindow>(((Desc_SpaceShip.SpaceShipPartNode)window.SpaceShipPartListNode.m_list.GetChildAt(3)).m_costBtn);
+		Game.Close(shipReward, shipReward.MainNode.m_node.m_okButton);
 		SpaceShipEvolveAnimeWindow evolve = null;
 		Assert.True(Game.RunUntil(() => (evolve = Game.Top<SpaceShipEvolveAnimeWindow>()) != null));
 		Desc_SpaceShip.SpaceShipEvolveNode node = (Desc_SpaceShip.SpaceShipEvolveNode)evolve.contentPane;
@@ -380,7 +338,7 @@ public class MailSettingsFacebookTests
 			made = d;
 		string[] before = System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder) : new string[0];
 		int claims = Sent("spaceShip.claimSpaceShipShareReward");
-		FacebookShareWindow share = Opens<FacebookShareWindow>(node.m_facebookShareButton);
+		FacebookShareWindow share = Game.Open<FacebookShareWindow>(node.m_facebookShareButton);
 		Assert.True(Game.Tap(((Desc_FacebookShare.UI_ShareFacebookNode)share.contentPane).m_shareButton));
 		Assert.True(Game.RunUntil(() => share.parent == null));
 		string[] shot = System.IO.Directory.GetFiles(folder, "Image*.png").Except(before).ToArray();
@@ -393,14 +351,14 @@ public class MailSettingsFacebookTests
 		Assert.Same(evolve, Game.Top<PopupWindow>());
 
 		// On to the new area's map, closed; then the area, the ship and the gold as they were.
-		AreaMapWindow map = Opens<AreaMapWindow>(node.m_sureButton);
-		Closes(map, map.contentPane.GetChild("closeButton"));
-		Arrange(t =>
+		AreaMapWindow map = Game.OpenMap(node.m_sureButton);
+		Game.Close(map);
+		Game.Arrange(t =>
 		{
 			t["area"] = area;
 			t["spaceShip"]["spaceShips"][ship] = parts;
 			t["resource"]["gold"] = gold;
-		}, new[] { "area" }, new[] { "spaceShip", "spaceShips", ship }, new[] { "resource" });
+		}, "area", "spaceShip/spaceShips/" + ship, "resource");
 		Assert.Equal(ship, SpaceShipDataHandler.Instance.GetCurrentSpaceShipData().SpaceShipId.ToString());
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Desc_EduMain;
 using Desc_Fosterage;
 using Desc_Friend;
@@ -18,58 +17,12 @@ using Xunit;
 /// </summary>
 public class SocialTests
 {
-	static readonly HttpClient Http = new HttpClient();
-
-	/// <summary>
-	/// A command of another player over HTTP; the whole reply.
-	/// </summary>
-	static JObject Call(int userId, string command, params (string name, object value)[] values)
-	{
-		var form = new Dictionary<string, string> { { "mod", command.Split('.')[0] }, { "act", command.Split('.')[1] }, { "userId", userId.ToString() } };
-		foreach ((string name, object value) in values)
-			form[name] = value is string text ? text : Newtonsoft.Json.JsonConvert.SerializeObject(value);
-		return JObject.Parse(Http.PostAsync(Server.ServerUrl, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-	}
-
-	/// <summary>
-	/// Another player with a name of its own, who sets the team it lends to friends as the game
-	/// does at log-in; its user id.
-	/// </summary>
-	static int Register(out string name)
-	{
-		name = "Mate" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		JObject data = (JObject)Call(0, "user.register", ("name", name))["data"]["userGameData"];
-		int userId = (int)data["user"]["id"];
-		Call(userId, "lendTeam.set", ("heroId", ((JObject)data["hero"]["heros"]).Properties().First().Name), ("monsterInstanceId", ((JObject)data["monster"]["monsters"]).Properties().First().Name));
-		return userId;
-	}
-
-	static int Me
-	{
-		get { return UserDataHandler.Instance.GetUserId(); }
-	}
-
 	/// <summary>
 	/// The requests this client sent for a command.
 	/// </summary>
 	static List<ReceivedRequest> Sent(string command)
 	{
 		return Game.Sent(command).Where(r => r.Transport == "WS").ToList();
-	}
-
-	/// <summary>
-	/// Changes this player's tables on the server stand-in, then syncs those tables to the client
-	/// as the game syncs them (user.syncData).
-	/// </summary>
-	static void Arrange(Action<JObject> tables, params string[] names)
-	{
-		Server.Arrange(Me, tables);
-		object observer = new object();
-		int synced = 0;
-		QuavoLin.NotificationCenter.NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
-		UserDataHandler.Instance.WebSyncServerData(names.Select(n => new List<string> { n }).ToList());
-		Assert.True(Game.RunUntil(() => synced == names.Length));
-		QuavoLin.NotificationCenter.NotificationCenter.Default.RemoveRegister(observer);
 	}
 
 	/// <summary>
@@ -80,7 +33,7 @@ public class SocialTests
 	static void InArea2(Action job)
 	{
 		int area = 0, played = 0;
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			area = (int)t["area"]["areaId"];
 			played = (int?)t["battle"]["flightShoot"]["areaBattleCount"] ?? 0;
@@ -93,7 +46,7 @@ public class SocialTests
 		}
 		finally
 		{
-			Arrange(t =>
+			Game.Arrange(t =>
 			{
 				t["area"]["areaId"] = area;
 				t["battle"]["flightShoot"]["areaBattleCount"] = played;
@@ -128,32 +81,6 @@ public class SocialTests
 		return ((Desc_Base.UI_AlertNode)Game.Top<AlertWindow>().contentPane).m_contentLabel.text;
 	}
 
-	static UI_EduMainNode Home()
-	{
-		Game.Home();
-		return (UI_EduMainNode)Game.Find<UIPanel>().ui;
-	}
-
-	static List<GObject> Windows()
-	{
-		return Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).Where(w => w is PopupWindow).ToList();
-	}
-
-	/// <summary>
-	/// Closes the windows opened since, and the pop-ups that closing them brings up, top first.
-	/// </summary>
-	static void Close(List<GObject> before)
-	{
-		for (int i = 0; i < 20; i++)
-		{
-			Game.Run(0.5f);
-			PopupWindow top = Windows().Except(before).Cast<PopupWindow>().LastOrDefault();
-			if (top == null)
-				return;
-			top.CloseBtnEvent();
-		}
-	}
-
 	/// <summary>
 	/// The friend window's row of a friend, once the list shows it.
 	/// </summary>
@@ -163,14 +90,6 @@ public class SocialTests
 		FriendListCellNode row = null;
 		Assert.True(Game.RunUntil(() => (row = list.m_list.m_list.GetChildren().Cast<FriendListCellNode>().FirstOrDefault(r => r.FriendData.UserId == userId)) != null));
 		return row;
-	}
-
-	static FriendWindow OpenFriends(UI_EduMainNode home)
-	{
-		Assert.True(Game.Tap(home.m_friendButton));
-		FriendWindow window = null;
-		Assert.True(Game.RunUntil(() => (window = Game.Top<FriendWindow>()) != null));
-		return window;
 	}
 
 	/// <summary>
@@ -190,16 +109,16 @@ public class SocialTests
 	[Fact]
 	public void APlayerFoundBySearchIsAskedToBeAFriendOnce()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
-		int mate = Register(out string name);
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int mate = Game.Register("Mate", out string name);
 		try
 		{
-			FriendWindow window = OpenFriends(home);
+			FriendWindow window = Game.Open<FriendWindow>(home.m_friendButton);
 			((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_tab.selectedPage = FriendWindow.FriendWindowFriendTabAdd;
 			SearchAndAsk(window, name, mate);
 			Assert.Equal(Common.LocalizedStringForKey("申请发送成功"), AlertText());
-			Close(before.Append(window).ToList());
+			Game.Close(before.Append(window).ToList());
 
 			// Asked once, the player is not asked again: a second tap only says so.
 			int asked = Sent("friend.addFriend").Count;
@@ -211,20 +130,20 @@ public class SocialTests
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
 	[Fact]
 	public void ARequestAcceptedMakesAFriendWhoIsGivenHonourAndGivesHonour()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
-		int mate = Register(out string name);
-		Assert.Equal(0, (int)Call(mate, "friend.addFriend", ("friendId", Me))["ret"]);
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int mate = Game.Register("Mate", out string name);
+		Assert.Equal(0, (int)Game.Call(mate, "friend.addFriend", ("friendId", Game.Me))["ret"]);
 		try
 		{
-			FriendWindow window = OpenFriends(home);
+			FriendWindow window = Game.Open<FriendWindow>(home.m_friendButton);
 			Desc_Friend.FriendRequestCellNode request = Request(window, mate);
 			Assert.True(Game.RunUntil(() => request.m_nameLabel.text == name));
 			Assert.True(Game.Tap(request.m_confirmButton));
@@ -239,38 +158,35 @@ public class SocialTests
 			Assert.Equal("[" + mate + "]", Sent("resource.handselHonour").Last().Params["friendId"]);
 
 			// The friend gives honour back; the window opened again shows it to collect.
-			Assert.Equal(0, (int)Call(mate, "resource.handselHonour", ("friendId", new[] { Me }))["ret"]);
-			Close(before);
-			window = OpenFriends(home);
+			Assert.Equal(0, (int)Game.Call(mate, "resource.handselHonour", ("friendId", new[] { Game.Me }))["ret"]);
+			Game.Close(before);
+			window = Game.Open<FriendWindow>(home.m_friendButton);
 			Assert.True(Game.RunUntil(() => FriendRow(window, mate).m_canAccept.selectedPage == "YES"));
 			int honour = ResourceDataHandler.Instance.GetResourceData("honour").Count;
 			int gift = int.Parse(FriendRow(window, mate).m_claimButton.m_n7.text.TrimStart('+'));
-			Assert.True(Game.Tap(FriendRow(window, mate).m_claimButton));
-			Assert.True(Game.RunUntil(() => Game.Top<RewardWindow>() != null));
+			Game.Open<RewardWindow>(FriendRow(window, mate).m_claimButton);
 			Assert.Equal("[" + mate + "]", Sent("resource.acceptHonour").Last().Params["friendId"]);
 			Assert.Equal(honour + gift, ResourceDataHandler.Instance.GetResourceData("honour").Count);
 			Assert.Equal("NO", FriendRow(window, mate).m_canAccept.selectedPage);
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
 	[Fact]
 	public void AVisitedPlayerIsAcceptedAndAMonsterIsFosteredInTheirBase()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
-		int mate = Register(out string name);
-		Assert.Equal(0, (int)Call(mate, "friend.addFriend", ("friendId", Me))["ret"]);
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int mate = Game.Register("Mate", out string name);
+		Assert.Equal(0, (int)Game.Call(mate, "friend.addFriend", ("friendId", Game.Me))["ret"]);
 		try
 		{
 			// The player who asked is visited from the avatar in the request list.
-			FriendWindow friends = OpenFriends(home);
-			Assert.True(Game.Tap(Request(friends, mate).m_avatar));
-			FosterageWindow visit = null;
-			Assert.True(Game.RunUntil(() => (visit = Game.Top<FosterageWindow>()) != null));
+			FriendWindow friends = Game.Open<FriendWindow>(home.m_friendButton);
+			FosterageWindow visit = Game.Open<FosterageWindow>(Request(friends, mate).m_avatar);
 			FosterageNode fosterage = (FosterageNode)visit.MainNode.m_visitNode.m_fosterageNode;
 			Assert.True(Game.RunUntil(() => fosterage.m_list.numChildren > 0));
 			Assert.Equal(mate.ToString(), Sent("user.visit").Last().Params["playerId"]);
@@ -280,14 +196,12 @@ public class SocialTests
 			Assert.True(Game.Tap(visit.MainNode.m_addButton));
 			Assert.True(Game.RunUntil(() => !visit.MainNode.m_addButton.visible));
 			Assert.Equal(mate.ToString(), Sent("friend.confirmFriend").Last().Params["friendId"]);
-			Close(before.Append(friends).Append(visit).ToList());
+			Game.Close(before.Append(friends).Append(visit).ToList());
 
 			// The friend's empty slot takes a monster that is in no team.
 			FosterageCellNode slot = (FosterageCellNode)fosterage.m_list.GetChildAt(0);
 			Assert.Equal("add", slot.m_status.selectedPage);
-			Assert.True(Game.Tap(slot));
-			FosterageSelectWindow select = null;
-			Assert.True(Game.RunUntil(() => (select = Game.Top<FosterageSelectWindow>()) != null));
+			FosterageSelectWindow select = Game.Open<FosterageSelectWindow>(slot);
 			FosterageMonsterNode monster = ((UI_FosterageSelectPopupNode)select.contentPane).m_list.GetChildren().Cast<FosterageMonsterNode>()
 				.First(m => BattlePrepareDataHandler.Instance.CheckInAllModelTeam("monsters", m.InstanceData.instanceId) == -1);
 			Assert.True(Game.Tap(monster));
@@ -307,18 +221,18 @@ public class SocialTests
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
 	[Fact]
 	public void TheRankBoardShowsTheLeagueByScoreAndThePlayersOwnEntry()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
-		int mate = Register(out string name);
-		Call(mate, "FlightShoot.begin");
-		Assert.Equal(0, (int)Call(mate, "FlightShoot.end", ("score", 900000 + mate), ("killBossCount", 0), ("battleTeam", "{}"))["ret"]);
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int mate = Game.Register("Mate", out string name);
+		Game.Call(mate, "FlightShoot.begin");
+		Assert.Equal(0, (int)Game.Call(mate, "FlightShoot.end", ("score", 900000 + mate), ("killBossCount", 0), ("battleTeam", "{}"))["ret"]);
 		InArea2(() =>
 		{
 			try
@@ -339,7 +253,7 @@ public class SocialTests
 
 				// The player's own entry has the place of the player's row on the board.
 				List<Desc_Rank.RankCellNode> rows = window.MainNode.m_listNode.m_list.GetChildren().Cast<Desc_Rank.RankCellNode>().ToList();
-				int place = rows.FindIndex(r => r.RankData.userId == Me) + 1;
+				int place = rows.FindIndex(r => r.RankData.userId == Game.Me) + 1;
 				Assert.True(place > 1);
 				Desc_Rank.RankMyCellNode mine = (Desc_Rank.RankMyCellNode)window.MainNode.m_myCellNode;
 				Assert.Equal(UserDataHandler.Instance.GetUserName(), mine.m_nameLabel.text);
@@ -351,7 +265,7 @@ public class SocialTests
 			}
 			finally
 			{
-				Close(before);
+				Game.Close(before);
 			}
 		});
 	}
@@ -359,26 +273,22 @@ public class SocialTests
 	[Fact]
 	public void FreeEnergyForFriendRequestsSentIsClaimedToTheMailbox()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
-		int mate = Register(out string name);
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int mate = Game.Register("Mate", out string name);
 		InArea2(() =>
 		{
 			try
 			{
 				// Four requests sent before: the next one reaches the first tier (five requests).
-				Arrange(t => t["friend"]["pendingCount"] = Math.Max((int)t["friend"]["pendingCount"], 4), "friend");
-				Assert.True(Game.Tap(home.m_freeEnergyButton));
-				AddFriendRewardMainWindow window = null;
-				Assert.True(Game.RunUntil(() => (window = Game.Top<AddFriendRewardMainWindow>()) != null));
+				Game.Arrange(t => t["friend"]["pendingCount"] = Math.Max((int)t["friend"]["pendingCount"], 4), "friend");
+				AddFriendRewardMainWindow window = Game.Open<AddFriendRewardMainWindow>(home.m_freeEnergyButton);
 				Desc_AddFriendReward.UI_AddFriendNode node = ((Desc_AddFriendReward.UI_AddFriendRewardMain)window.contentPane).m_node;
 
 				// "Send now" opens the friend window on its add tab.
-				Assert.True(Game.Tap(node.m_sendNowButton));
-				FriendWindow friends = null;
-				Assert.True(Game.RunUntil(() => (friends = Game.Top<FriendWindow>()) != null));
+				FriendWindow friends = Game.Open<FriendWindow>(node.m_sendNowButton);
 				SearchAndAsk(friends, name, mate);
-				Close(before.Append(window).ToList());
+				Game.Close(before.Append(window).ToList());
 
 				// The first tier (five requests) can be grabbed.
 				Desc_AddFriendReward.GrabRewardStatus tier = (Desc_AddFriendReward.GrabRewardStatus)node.m_reward05;
@@ -388,11 +298,11 @@ public class SocialTests
 				Assert.True(Game.RunUntil(() => Game.Top<AlertWindow>() != null));
 				Assert.Equal("[5]", Sent("friend.claimPendingReward").Last().Params["count"]);
 				Assert.Equal("hadGrabed", tier.m_status.selectedPage);
-				Assert.Contains(((JObject)Call(Me, "mail.checkMailBox")["data"]).Properties(), m => m.Value["rewards"].ToString(Newtonsoft.Json.Formatting.None) == "[902]");
+				Assert.Contains(((JObject)Game.Call(Game.Me, "mail.checkMailBox")["data"]).Properties(), m => m.Value["rewards"].ToString(Newtonsoft.Json.Formatting.None) == "[902]");
 			}
 			finally
 			{
-				Close(before);
+				Game.Close(before);
 			}
 		});
 	}
@@ -400,13 +310,13 @@ public class SocialTests
 	[Fact]
 	public void ARefusedRequestIsDropped()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
-		int mate = Register(out string name);
-		Assert.Equal(0, (int)Call(mate, "friend.addFriend", ("friendId", Me))["ret"]);
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int mate = Game.Register("Mate", out string name);
+		Assert.Equal(0, (int)Game.Call(mate, "friend.addFriend", ("friendId", Game.Me))["ret"]);
 		try
 		{
-			FriendWindow window = OpenFriends(home);
+			FriendWindow window = Game.Open<FriendWindow>(home.m_friendButton);
 			FriendRequestNode requests = (FriendRequestNode)((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_friendRequestNode;
 			Desc_Friend.FriendRequestCellNode request = Request(window, mate);
 			Assert.True(Game.Tap(request.m_refuseButton));
@@ -420,20 +330,20 @@ public class SocialTests
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
 	[Fact]
 	public void AnEmptySlotOfAPlayerNotAFriendOffersToAskThemFirst()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
-		int mate = Register(out string name);
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int mate = Game.Register("Mate", out string name);
 		try
 		{
 			// The player found by search is visited from the avatar in the results.
-			FriendWindow window = OpenFriends(home);
+			FriendWindow window = Game.Open<FriendWindow>(home.m_friendButton);
 			FriendNode friends = (FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode;
 			friends.m_tab.selectedPage = FriendWindow.FriendWindowFriendTabAdd;
 			FriendAddNode add = (FriendAddNode)friends.m_friendAddNode;
@@ -441,9 +351,7 @@ public class SocialTests
 			Assert.True(Game.Tap(add.m_inviteButton));
 			FriendSearchNode search = (FriendSearchNode)add.m_searchContainer.GetChild("node");
 			Assert.True(Game.RunUntil(() => search.m_recommendList.numChildren == 1 && ((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).FriendData.UserId == mate));
-			Assert.True(Game.Tap(((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).m_avatar));
-			FosterageWindow visit = null;
-			Assert.True(Game.RunUntil(() => (visit = Game.Top<FosterageWindow>()) != null));
+			FosterageWindow visit = Game.Open<FosterageWindow>(((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).m_avatar);
 			FosterageNode fosterage = (FosterageNode)visit.MainNode.m_visitNode.m_fosterageNode;
 			Assert.True(Game.RunUntil(() => fosterage.m_list.numChildren > 0));
 			Assert.Equal("ADD MATE", visit.MainNode.m_addButton.text);
@@ -460,50 +368,48 @@ public class SocialTests
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
 	[Fact]
 	public void AnotherFosterageSlotCostsGemsAndIsRefusedWithoutThem()
 	{
-		UI_EduMainNode home = Home();
-		List<GObject> before = Windows();
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
 		int gems = ResourceDataHandler.Instance.GetResourceData("gem").Count;
 		InArea2(() =>
 		{
 			try
 			{
 				// The player's own base, from the player's own avatar on the rank board.
-				Assert.True(Game.Tap(home.m_rankButton));
-				RankWindow rank = null;
-				Assert.True(Game.RunUntil(() => (rank = Game.Top<RankWindow>()) != null));
-				Assert.True(Game.Tap(((Desc_Rank.UI_RankMyCellNode)rank.MainNode.m_myCellNode).m_avatar));
-				FosterageWindow mine = null;
-				Assert.True(Game.RunUntil(() => (mine = Game.Top<FosterageWindow>()) != null));
-				Assert.Equal(Me, mine.UserId);
+				RankWindow rank = Game.Open<RankWindow>(home.m_rankButton);
+				Desc_Rank.RankMyCellNode entry = (Desc_Rank.RankMyCellNode)rank.MainNode.m_myCellNode;
+				Assert.True(Game.RunUntil(() => entry.RankData != null), "no board");
+				FosterageWindow mine = Game.Open<FosterageWindow>(entry.m_avatar);
+				Assert.Equal(Game.Me, mine.UserId);
 				FosterageNode fosterage = (FosterageNode)mine.MainNode.m_visitNode.m_fosterageNode;
 				FosterageCellNode locked = null;
 				Assert.True(Game.RunUntil(() => (locked = fosterage.m_list.GetChildren().Cast<FosterageCellNode>().FirstOrDefault(c => c.Status == "locked")) != null));
 				int slot = fosterage.m_list.GetChildIndex(locked);
 
-				Arrange(t => t["resource"]["gem"]["count"] = 49, "resource");
+				Game.Arrange(t => t["resource"]["gem"]["count"] = 49, "resource");
 				Assert.True(Game.Tap(locked.m_unlockButton));
 				Assert.True(Game.RunUntil(() => Game.Top<AlertWindow>() != null));
 				Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.GEM_NOT_ENOUGH.ToString()), AlertText());
 				Assert.Equal("2", Sent("fosterage.expandSlot").Last().Params["type"]);
 				Assert.Equal("locked", ((FosterageCellNode)fosterage.m_list.GetChildAt(slot)).Status);
-				Close(before.Append(rank).Append(mine).ToList());
+				Game.Close(before.Append(rank).Append(mine).ToList());
 
-				Arrange(t => t["resource"]["gem"]["count"] = 50, "resource");
+				Game.Arrange(t => t["resource"]["gem"]["count"] = 50, "resource");
 				Assert.True(Game.Tap(((FosterageCellNode)fosterage.m_list.GetChildAt(slot)).m_unlockButton));
 				Assert.True(Game.RunUntil(() => ((FosterageCellNode)fosterage.m_list.GetChildAt(slot)).Status == "unlocked"));
 				Assert.Equal(0, ResourceDataHandler.Instance.GetResourceData("gem").Count);
 			}
 			finally
 			{
-				Close(before);
-				Arrange(t => t["resource"]["gem"]["count"] = gems, "resource");
+				Game.Close(before);
+				Game.Arrange(t => t["resource"]["gem"]["count"] = gems, "resource");
 			}
 		});
 	}

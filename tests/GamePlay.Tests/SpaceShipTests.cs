@@ -17,26 +17,6 @@ using Xunit;
 /// </summary>
 public class SpaceShipTests
 {
-	static int Me
-	{
-		get { return UserDataHandler.Instance.GetUserId(); }
-	}
-
-	/// <summary>
-	/// Changes this player's tables on the server, then has the client fetch the records at the
-	/// given paths with the game's resync command (user.syncData).
-	/// </summary>
-	static void Arrange(Action<JObject> tables, params string[][] paths)
-	{
-		Server.Arrange(Me, tables);
-		object observer = new object();
-		int synced = 0;
-		NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
-		UserDataHandler.Instance.WebSyncServerData(paths.Select(p => p.ToList()).ToList());
-		Assert.True(Game.RunUntil(() => synced == paths.Length), "no sync");
-		NotificationCenter.Default.RemoveRegister(observer);
-	}
-
 	static string ShipId
 	{
 		get { return SpaceShipDataHandler.Instance.GetCurrentSpaceShipData().SpaceShipId.ToString(); }
@@ -49,8 +29,7 @@ public class SpaceShipTests
 
 	static SpaceShipEduNode Panel()
 	{
-		Game.Home();
-		return (SpaceShipEduNode)((UI_EduMainNode)Game.Find<UIPanel>().ui).m_spaceShipNode;
+		return (SpaceShipEduNode)Game.Home().m_spaceShipNode;
 	}
 
 	/// <summary>
@@ -64,22 +43,6 @@ public class SpaceShipTests
 		return window;
 	}
 
-	static T Open<T>(GObject button) where T : Window
-	{
-		return Next<T>(() => Assert.True(Game.Tap(button)));
-	}
-
-	static void Close(Window window, GObject button)
-	{
-		Assert.True(Game.RunUntil(() => Game.Tap(button)), "can't close " + window.GetType().Name);
-		Assert.True(Game.RunUntil(() => window.parent == null), window.GetType().Name + " stays");
-	}
-
-	static void Close(PopupWindow window)
-	{
-		Close(window, window.contentPane.GetChild("closeButton"));
-	}
-
 	/// <summary>
 	/// The ship screen. When a ship reward is claimable (and no guide step holds it back) the
 	/// screen opens the reward pop-up over itself; that is closed with its back button.
@@ -87,7 +50,7 @@ public class SpaceShipTests
 	static SpaceShipWindow Ship(SpaceShipEduNode panel)
 	{
 		SpaceShipRewardPopupWindow before = Game.Top<SpaceShipRewardPopupWindow>();
-		SpaceShipWindow window = Open<SpaceShipWindow>(panel.m_upgradeButton);
+		SpaceShipWindow window = Game.Open<SpaceShipWindow>(panel.m_upgradeButton);
 		Game.Run(0.5f);
 		SpaceShipRewardPopupWindow rewards = Game.Top<SpaceShipRewardPopupWindow>();
 		if (rewards != null && rewards != before)
@@ -97,7 +60,7 @@ public class SpaceShipTests
 
 	static void Back(SpaceShipRewardPopupWindow popup)
 	{
-		Close(popup, popup.MainNode.m_rewardNode.m_backButoun);
+		Game.Close(popup, popup.MainNode.m_rewardNode.m_backButoun);
 	}
 
 	static List<SpaceShipPartNode> Parts(SpaceShipWindow window)
@@ -121,11 +84,11 @@ public class SpaceShipTests
 		for (PopupWindow top; (top = Game.Top<PopupWindow>()) != window;)
 		{
 			if (top is RewardWindow reward)
-				Close(reward, reward.MainNode.m_node.m_okButton);
+				Game.Close(reward, reward.MainNode.m_node.m_okButton);
 			else if (top is SpaceShipRewardPopupWindow popup)
 				Back(popup);
 			else
-				Close(top);
+				Game.Close(top);
 			Game.Run(1);
 		}
 		Assert.True(Game.RunUntil(() => window.MainNode.touchable), "the ship screen stays locked");
@@ -135,7 +98,7 @@ public class SpaceShipTests
 	public void UpgradingAPartPaysTheNextLevelAndFillsItsBar()
 	{
 		SpaceShipEduNode panel = Panel();
-		Arrange(t => t["resource"]["gold"]["count"] = 10000, new[] { "resource" });
+		Game.Arrange(t => t["resource"]["gold"]["count"] = 10000, "resource");
 		SpaceShipWindow window = Ship(panel);
 		SpaceShipPartNode part = Parts(window).First(p => p.m_status.selectedPage == "Upgrade");
 		int level = part.PartData.Level;
@@ -152,29 +115,29 @@ public class SpaceShipTests
 		Assert.Equal(level + 1, Bar(part));
 		Assert.Equal((100 * (level + 2) * int.Parse(ShipId)).ToString(), ((Desc_Common.CostButton)part.m_costBtn).m_costLabel.text);
 		Assert.Equal(10000 - cost, Gold);
-		Close(window);
+		Game.Close(window);
 	}
 
 	[Fact]
 	public void TheRewardPopupClaimsAnUnlockedShipReward()
 	{
 		SpaceShipWindow window = Ship(Panel());
-		SpaceShipRewardPopupWindow popup = Open<SpaceShipRewardPopupWindow>(window.SideButton);
+		SpaceShipRewardPopupWindow popup = Game.Open<SpaceShipRewardPopupWindow>(window.SideButton);
 		Assert.True(Game.RunUntil(() => popup.GetCanSpaceShipRewardCellNode() != null && popup.GetCanSpaceShipRewardCellNode().m_rewardNode.touchable));
 		SpaceShipRewardCellNode cell = popup.GetCanSpaceShipRewardCellNode();
 		SpaceShipRewardData reward = cell.RewardData;
 		List<object> items = DictionaryConvert.listValue(RewardDataHandler.Instance.GetRewardConfig(reward.rewardId), "list");
 		Assert.Equal(items.Count, cell.m_rewardNode.m_rewardList.numItems);
 
-		RewardWindow shown = Open<RewardWindow>(cell.m_rewardNode);
+		RewardWindow shown = Game.Open<RewardWindow>(cell.m_rewardNode);
 
 		Assert.Equal(reward.id.ToString(), Game.Sent("spaceShip.claimSpaceShipReward").Last().Params["spaceShipRewardId"]);
 		Assert.True(SpaceShipRewardDataHandler.Instance.GetSpaceShipRewardData(reward.id).claimed);
 		Assert.Equal(items.Count, shown.MainNode.RewardConfigs.Count);
-		Close(shown, shown.MainNode.m_node.m_okButton);
+		Game.Close(shown, shown.MainNode.m_node.m_okButton);
 		Assert.True(Game.RunUntil(() => popup.GetSpaceShipRewardCellNode(reward.id).m_rewardNode.m_status.selectedPage == "finshAndGet" && popup.MainNode.m_rewardNode.m_backButoun.touchable), "the cell is not shown claimed");
 		Back(popup);
-		Close(window);
+		Game.Close(window);
 	}
 
 	[Fact]
@@ -183,7 +146,7 @@ public class SpaceShipTests
 		SpaceShipEduNode panel = Panel();
 		string ship = ShipId;
 		// Two parts broken by raids while the player was away, gold and a Fix item to repair them.
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			JObject parts = (JObject)t["spaceShip"]["spaceShips"][ship]["parts"];
 			foreach (string id in new[] { "3", "4" })
@@ -193,7 +156,7 @@ public class SpaceShipTests
 			}
 			t["resource"]["gold"]["count"] = 10000;
 			t["item"]["items"]["17"]["count"] = 1;
-		}, new[] { "resource" }, new[] { "item", "items", "17" }, new[] { "spaceShip", "spaceShips", ship });
+		}, "resource", "item/items/17", "spaceShip/spaceShips/" + ship);
 		Assert.Equal("upgradeFix", panel.m_upgradeButton.m_status.selectedPage);
 		SpaceShipWindow window = Ship(panel);
 		SpaceShipPartNode byGold = Parts(window)[2], byItem = Parts(window)[3];
@@ -214,7 +177,7 @@ public class SpaceShipTests
 		Assert.Equal(0, ItemDataHandler.Instance.GetItemData(ItemId.Fix).Count);
 		Assert.All(new[] { byGold, byItem }, p => Assert.Equal(Desc_SpaceShip.SpaceShipPartDataStatus.Normal, p.PartData.Status));
 		Assert.Equal("upgradeLevel", panel.m_upgradeButton.m_status.selectedPage);
-		Close(window);
+		Game.Close(window);
 	}
 
 	[Fact]
@@ -226,26 +189,26 @@ public class SpaceShipTests
 
 		// Connect: the sign-in stand-in answers cancelled, the game says the log-in failed and keeps
 		// the offer (one failure of the two it allows).
-		BindAndInviteWindow bind = Open<BindAndInviteWindow>(part.m_upgradeButton);
+		BindAndInviteWindow bind = Game.Open<BindAndInviteWindow>(part.m_upgradeButton);
 		UI_BindAndInvitePopupNode node = (UI_BindAndInvitePopupNode)bind.contentPane;
 		Assert.Equal("bind", node.m_status.selectedPage);
 		Assert.Equal("+" + DictionaryConvert.intValue(ListConvert.dictionaryValue(DictionaryConvert.listValue(RewardDataHandler.Instance.GetRewardConfig(UserDataHandler.Instance.GetBindFacebookRewardId("shipBindFacebookReward")), "list"), 0), "count"), ((Desc_Base.LoginButton)node.m_node.m_facebookButton).m_countLabel.text);
-		AlertWindow failed = Open<AlertWindow>(node.m_node.m_facebookButton);
+		AlertWindow failed = Game.Open<AlertWindow>(node.m_node.m_facebookButton);
 		Assert.Equal(Common.LocalizedStringForKey("FaceBook 登录失败"), ((Desc_Base.UI_AlertNode)failed.contentPane).m_contentLabel.text);
 		Assert.Equal("Statistic_ClickFacebookBindButtonCount", Game.Sent("Statistic.add").Skip(before).Single().Params["statisticKey"]);
 		Assert.Empty(Game.Sent("user.bindThirdId"));
-		Close(failed, failed.ConfirmButton);
-		Close(bind, Open<AlertWindow>(node.m_closeButton).CancelButton);
+		Game.Close(failed, failed.ConfirmButton);
+		Game.Close(bind, Game.Open<AlertWindow>(node.m_closeButton).CancelButton);
 		Assert.Equal("SocialUpgrade", part.m_status.selectedPage);
 
 		// Declining: closing the window and confirming loses the chance; the part offers the paid
 		// upgrade instead.
-		bind = Open<BindAndInviteWindow>(part.m_upgradeButton);
-		AlertWindow confirm = Open<AlertWindow>(((UI_BindAndInvitePopupNode)bind.contentPane).m_closeButton);
+		bind = Game.Open<BindAndInviteWindow>(part.m_upgradeButton);
+		AlertWindow confirm = Game.Open<AlertWindow>(((UI_BindAndInvitePopupNode)bind.contentPane).m_closeButton);
 		Assert.Equal(Common.LocalizedStringForKey("COLSE WINDOW WILL LOSE THIS SPECIAL CHANCE! ARE YOU SURE?"), ((Desc_Base.UI_AlertNode)confirm.contentPane).m_contentLabel.text);
-		Close(bind, confirm.CancelButton);
+		Game.Close(bind, confirm.CancelButton);
 		Assert.Equal("Upgrade", part.m_status.selectedPage);
-		Close(window);
+		Game.Close(window);
 	}
 
 	[Fact]
@@ -255,7 +218,7 @@ public class SpaceShipTests
 		Assert.Equal(1, AreaDataHandler.Instance.AreaId);
 		JToken area = null, ship = null;
 		// Three parts at their top level, the fourth one level short of it.
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			area = t["area"].DeepClone();
 			ship = t["spaceShip"]["spaceShips"]["1"].DeepClone();
@@ -266,14 +229,14 @@ public class SpaceShipTests
 				part.Value["claimed"] = part.Name != "4";
 			}
 			t["resource"]["gold"]["count"] = 10000;
-		}, new[] { "resource" }, new[] { "spaceShip", "spaceShips", "1" });
+		}, "resource", "spaceShip/spaceShips/1");
 		SpaceShipWindow window = Ship(panel);
 
-		RewardWindow reward = Open<RewardWindow>(Parts(window)[3].m_costBtn);
+		RewardWindow reward = Game.Open<RewardWindow>(Parts(window)[3].m_costBtn);
 		Assert.Equal(Common.LocalizedStringForKey("飞船满级奖励"), reward.MainNode.RewardTitle);
 		Assert.Equal(2, AreaDataHandler.Instance.AreaId);
 
-		SpaceShipEvolveAnimeWindow evolve = Next<SpaceShipEvolveAnimeWindow>(() => Close(reward, reward.MainNode.m_node.m_okButton));
+		SpaceShipEvolveAnimeWindow evolve = Next<SpaceShipEvolveAnimeWindow>(() => Game.Close(reward, reward.MainNode.m_node.m_okButton));
 		SpaceShipEvolveNode node = (SpaceShipEvolveNode)evolve.contentPane;
 		Assert.True(Game.RunUntil(() => Game.Tap(node.m_sureButton)), "the evolve screen takes no tap");
 		Assert.Equal(Common.LocalizedStringForKey("EVOLVE SUCCESSFULLY"), ((Desc_Base.SoildLabel)node.m_titleLabel).Text);
@@ -290,11 +253,11 @@ public class SpaceShipTests
 		Assert.True(Game.RunUntil(() => Game.Tap(map.contentPane.GetChild("closeButton")) && map.parent == null), "the map stays");
 
 		// Back to the first area and its ship as they were, for the other tests.
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			t["area"] = area;
 			t["spaceShip"]["spaceShips"]["1"] = ship;
-		}, new[] { "area" }, new[] { "spaceShip", "spaceShips", "1" });
+		}, "area", "spaceShip/spaceShips/1");
 		Assert.Equal(1, AreaDataHandler.Instance.AreaId);
 	}
 
@@ -304,16 +267,16 @@ public class SpaceShipTests
 		SpaceShipEduNode panel = Panel();
 		// Production opened twenty minutes ago: two cycles made.
 		long started = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 600 - 5;
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			t["unlockSystem"]["spaceShipProduce"] = true;
 			t["spaceShip"]["production"] = new JObject { ["current"] = 0, ["settleTime"] = started };
-		}, new[] { "unlockSystem" }, new[] { "spaceShip", "production" });
+		}, "unlockSystem", "spaceShip/production");
 		SpaceShipProductionData production = SpaceShipDataHandler.Instance.ProductionData;
 		int made = 2 * production.ProduceCount, gold = Gold;
 		Assert.True(Game.RunUntil(() => panel.m_productionButton.m_hasNew.selectedPage == "YES"));
 
-		NewProductionWindow window = Open<NewProductionWindow>(panel.m_productionButton);
+		NewProductionWindow window = Game.Open<NewProductionWindow>(panel.m_productionButton);
 		NewProductionNode node = (NewProductionNode)((UI_NewProductionPopupNode)window.contentPane).m_productionInfoNode;
 		Assert.Equal(made.ToString(), node.m_currentCount.text);
 		Assert.Equal(production.Storage.ToString(), node.m_storageCount.text);
@@ -322,7 +285,7 @@ public class SpaceShipTests
 		Func<DateTime> reminder = () => UTNotifications.Manager.Instance.ScheduledNotifications.Single(n => n.id == (int)LocalNotificationId.LocalNotificationNameSpaceShipProduction).triggerTime;
 		DateTime full = reminder();
 
-		RewardWindow reward = Open<RewardWindow>(node.m_grabButton);
+		RewardWindow reward = Game.Open<RewardWindow>(node.m_grabButton);
 		Assert.Equal(ShipId, Game.Sent("spaceShip.claimProduction").Last().Params["spaceShipId"]);
 		Assert.Equal(made, DictionaryConvert.intValue(ListConvert.dictionaryValue(reward.MainNode.RewardConfigs, 0), "count"));
 		Assert.Equal(gold + made, Gold);
@@ -330,25 +293,25 @@ public class SpaceShipTests
 		// The "storage full" reminder moves on by the two cycles collected.
 		Assert.InRange((reminder() - full).TotalSeconds, 2 * production.ProduceTime - 3, 2 * production.ProduceTime + 3);
 		Assert.InRange((reminder() - DateTimeOffset.FromUnixTimeSeconds(production.FullTime).UtcDateTime).TotalSeconds, -3, 3);
-		Close(reward, reward.MainNode.m_node.m_okButton);
+		Game.Close(reward, reward.MainNode.m_node.m_okButton);
 
 		// With nothing made the collect button sends nothing.
 		Assert.Equal("disable", node.m_grabButton.m_status.selectedPage);
 		Assert.True(Game.Tap(node.m_grabButton));
 		Game.Run(1);
 		Assert.Equal(claims + 1, Game.Sent("spaceShip.claimProduction").Count);
-		Close(window);
+		Game.Close(window);
 	}
 
 	[Fact]
 	public void TheAttireWindowSelectsAndRemovesTheShipsSlogan()
 	{
 		SpaceShipEduNode panel = Panel();
-		SpaceShipAttireWindow window = Open<SpaceShipAttireWindow>(panel.m_attireButton);
+		SpaceShipAttireWindow window = Game.Open<SpaceShipAttireWindow>(panel.m_attireButton);
 		Desc_SpaceShipAttire.SpaceShipAttireNode slot = (Desc_SpaceShipAttire.SpaceShipAttireNode)((UI_SpaceShipAttirePopupNode)window.contentPane).m_node.m_sloganNode;
 		Assert.Equal("none", slot.m_status.selectedPage);
 
-		SpaceShipSelectItemWindow select = Open<SpaceShipSelectItemWindow>(slot);
+		SpaceShipSelectItemWindow select = Game.Open<SpaceShipSelectItemWindow>(slot);
 		UI_SpaceShipSelectItemNode list = (UI_SpaceShipSelectItemNode)select.contentPane;
 		Assert.Equal("HasSlogan", list.m_status.selectedPage);
 		SelectItemCellNode cell = (SelectItemCellNode)list.m_list.GetChildAt(0);
@@ -365,8 +328,8 @@ public class SpaceShipTests
 		Assert.True(Game.RunUntil(() => cell.m_selectButton.m_status.selectedPage == "unselected"));
 		Assert.Equal("-1", Game.Sent("item.setSelected").Last().Params["itemId"]);
 		Assert.Equal("none", slot.m_status.selectedPage);
-		Close(select);
-		Close(window);
+		Game.Close(select);
+		Game.Close(window);
 	}
 
 	[Fact]
@@ -377,7 +340,7 @@ public class SpaceShipTests
 		int gold = 0, items = 0;
 		JToken part4 = null;
 		// No gold, no Fix item, and the fourth part broken.
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			gold = (int)t["resource"]["gold"]["count"];
 			items = (int)t["item"]["items"]["17"]["count"];
@@ -386,7 +349,7 @@ public class SpaceShipTests
 			t["item"]["items"]["17"]["count"] = 0;
 			t["spaceShip"]["spaceShips"][ship]["parts"]["4"]["level"] = Math.Max(1, (int)part4["level"]);
 			t["spaceShip"]["spaceShips"][ship]["parts"]["4"]["status"] = 1;
-		}, new[] { "resource" }, new[] { "item", "items", "17" }, new[] { "spaceShip", "spaceShips", ship });
+		}, "resource", "item/items/17", "spaceShip/spaceShips/" + ship);
 		SpaceShipWindow window = Ship(panel);
 		List<SpaceShipPartNode> parts = Parts(window);
 		int sent = Game.Sent().Count(r => r.Module == "spaceShip");
@@ -399,32 +362,32 @@ public class SpaceShipTests
 		};
 		foreach (var (button, error) in taps)
 		{
-			AlertWindow alert = Open<AlertWindow>(button);
+			AlertWindow alert = Game.Open<AlertWindow>(button);
 			Assert.Equal(Common.LocalizedStringForKey(ObjectConvert.toString(error)), ((Desc_Base.UI_AlertNode)alert.contentPane).m_contentLabel.text);
-			Close(alert, alert.ConfirmButton);
+			Game.Close(alert, alert.ConfirmButton);
 		}
 		Assert.Equal(sent, Game.Sent().Count(r => r.Module == "spaceShip"));
-		Close(window);
+		Game.Close(window);
 
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			t["resource"]["gold"]["count"] = gold;
 			t["item"]["items"]["17"]["count"] = items;
 			t["spaceShip"]["spaceShips"][ship]["parts"]["4"] = part4;
-		}, new[] { "resource" }, new[] { "item", "items", "17" }, new[] { "spaceShip", "spaceShips", ship });
+		}, "resource", "item/items/17", "spaceShip/spaceShips/" + ship);
 	}
 
 	[Fact]
 	public void AnUpgradeOfAPartBrokenMeanwhileIsRefusedAndTheShipIsFetchedAgain()
 	{
 		SpaceShipEduNode panel = Panel();
-		Arrange(t => t["resource"]["gold"]["count"] = 10000, new[] { "resource" });
+		Game.Arrange(t => t["resource"]["gold"]["count"] = 10000, "resource");
 		SpaceShipWindow window = Ship(panel);
 		SpaceShipPartNode part = Parts(window).First(p => p.m_status.selectedPage == "Upgrade");
 		string ship = ShipId, id = part.PartData.PartId.ToString();
 		JToken was = null;
 		// Raided since the ship screen opened: the server has the part broken, the screen does not.
-		Server.Arrange(Me, t =>
+		Game.Arrange(t =>
 		{
 			was = t["spaceShip"]["spaceShips"][ship]["parts"][id].DeepClone();
 			t["spaceShip"]["spaceShips"][ship]["parts"][id]["level"] = Math.Max(1, (int)was["level"]);
@@ -432,15 +395,15 @@ public class SpaceShipTests
 		});
 		int syncs = Game.Sent("user.syncData").Count;
 
-		AlertWindow refused = Open<AlertWindow>(part.m_costBtn);
+		AlertWindow refused = Game.Open<AlertWindow>(part.m_costBtn);
 		Assert.Equal(Common.LocalizedStringForKey(ObjectConvert.toString(ServerErrorCode.SPACESHIP_PART_STATUS_IS_WRONG)), ((Desc_Base.UI_AlertNode)refused.contentPane).m_contentLabel.text);
 		Assert.True(Game.RunUntil(() => part.m_status.selectedPage == "FixItem"), "the part is not shown broken");
 		Assert.Equal("[[\"spaceShip\",\"spaceShips\",\"" + ship + "\"]]", Game.Sent("user.syncData").Skip(syncs).Single().Params["key"]);
 		Assert.Equal(10000, Gold);
-		Close(refused, refused.ConfirmButton);
+		Game.Close(refused, refused.ConfirmButton);
 		// The refusal gives the screen back to the player.
-		Close(window);
+		Game.Close(window);
 
-		Arrange(t => t["spaceShip"]["spaceShips"][ship]["parts"][id] = was, new[] { "spaceShip", "spaceShips", ship });
+		Game.Arrange(t => t["spaceShip"]["spaceShips"][ship]["parts"][id] = was, "spaceShip/spaceShips/" + ship);
 	}
 }

@@ -20,8 +20,8 @@ public class StartTests
 		Game.Home();
 
 		string[] steps = { "system.getAccessUrl", "user.register", "checkToken.access", "spaceShip.revengeList", "LeagueRank.getRankInfo", "mail.checkMailBox", "spaceShip.surpriseFriendList", "spaceShip.surpriseRevengeList", "fosterage.getFostering", "fosterage.getFosterageSlot", "friend.recommendFriend" };
-		Assert.Equal(steps, Game.Sent().Select(r => r.Command).Intersect(steps));
-		Assert.Equal("Raider", Game.Sent("user.register").Single().Params["name"]);
+		Assert.Equal(steps, Game.WayHome.Select(r => r.Command).Intersect(steps));
+		Assert.Equal("Raider", Game.WayHome.Single(r => r.Command == "user.register").Params["name"]);
 		Assert.Equal(new[] { 0, 3, 1 }, Game.Scenes.Take(3));
 	}
 
@@ -33,7 +33,7 @@ public class StartTests
 		// While the login window waits for a tap, the loader waits at its login step: nothing
 		// after the server config goes out. UserLoginEndNotification then lets the next steps run.
 		Assert.Equal(new[] { "system.getAccessUrl" }, Game.LoginWait.Select(r => r.Command));
-		List<string> sent = Game.Sent().Select(r => r.Command).ToList();
+		List<string> sent = Game.WayHome.Select(r => r.Command).ToList();
 		Assert.True(sent.IndexOf("user.register") < sent.IndexOf("spaceShip.revengeList"));
 	}
 
@@ -41,14 +41,14 @@ public class StartTests
 	public void ASecondStartLogsInWithTheStoredUserId()
 	{
 		Game.Home();
-		int before = Game.Sent("user.login").Count;
+		int before = Game.Sent("user.login").Count, registers = Game.Sent("user.register").Count;
 
 		using (Child player = new Child("Player.dll", new[] { "--seconds", "60" }, ("PERSISTENT_DATA_PATH", Game.CopyData())))
 			Assert.True(player.WaitFor("[Player] scene 1") >= 0);
 
 		ReceivedRequest login = Game.Sent("user.login").Skip(before).Single();
 		Assert.Equal(UserDataHandler.Instance.GetUserId().ToString(), login.Params["userId"]);
-		Assert.Single(Game.Sent("user.register"));
+		Assert.Equal(registers, Game.Sent("user.register").Count);
 	}
 
 	[Fact]
@@ -81,8 +81,8 @@ public class StartTests
 		Assert.All(lines.Skip(start.Count).SkipLast(1), line => Assert.Contains(line, undo));
 		Assert.Equal(Common.LocalizedStringForKey((string)script["save"]["play"][0]["text"]), lines.Last());
 
-		List<ReceivedRequest> sent = Game.Sent();
-		ReceivedRequest finish = Game.Sent("user.finishOpenCG").Single();
+		List<ReceivedRequest> sent = Game.WayHome;
+		ReceivedRequest finish = sent.Single(r => r.Command == "user.finishOpenCG");
 		Assert.Equal("{\"finishOpenCG\":true}", finish.Params["data"]);
 		Assert.Equal(new[] { "{\"sceneId\":2}", "{\"sceneId\":3}", "{\"sceneId\":4}", "{\"sceneId\":5}" }, sent.Where(r => r.Command == "Statistic.add").Select(r => r.Params["param"]));
 		Assert.True(sent.IndexOf(finish) > sent.FindIndex(r => r.Command == "Statistic.add" && r.Params["param"] == "{\"sceneId\":4}"));
@@ -93,9 +93,7 @@ public class StartTests
 	[Fact]
 	public void TheHomeScreenShowsTheUsersResources()
 	{
-		Game.Home();
-
-		MainTopUI top = (MainTopUI)((UI_EduMainNode)Game.Find<UIPanel>().ui).m_topUI;
+		MainTopUI top = (MainTopUI)Game.Home().m_topUI;
 		foreach (string key in new[] { "energy", "gold", "gem" })
 		{
 			int count = ResourceDataHandler.Instance.GetResourceData(key).Count;
@@ -109,10 +107,8 @@ public class StartTests
 	{
 		Game.Home();
 
-		FriendRequestWindow first = Game.Top<FriendRequestWindow>();
-		Assert.Same(first, Game.Top<PopupWindow>());
-		Assert.True(Game.Tap(first.contentPane.GetChild("closeButton")));
-		Assert.True(Game.RunUntil(() => Game.Top<DailyRewardWindow>() != null));
+		// On the way home, the first on top until its close button was tapped, then the next.
+		Assert.Equal(new[] { nameof(FriendRequestWindow), nameof(DailyRewardWindow) }, Game.StartPopups.Take(2));
 	}
 
 	[Fact]

@@ -121,14 +121,17 @@ public enum HeroDirect
 /// <summary>
 /// None and Normal are one state: the effects that end with None (HeroActivateAnimation,
 /// HeroDecelerate, HeroFrog) leave the hero free to act, which checkCanTriggerSkill tests as
-/// Normal; HeroFuel and HeroCarry start on any other status (above 0).
+/// Normal. HeroFuel and HeroCarry wait for a status above 0 and HeroCarry's pet is refused unless
+/// the hero is Normal, so the statuses before the entrance ends (Unknow, the field's default, and
+/// HeroActivateBegin) lie at or below 0 and Normal above it.
 /// </summary>
 public enum HeroStatus
 {
-    None = 0,
+    HeroActivateBegin = -1,
+    Unknow = 0,
+    None,
     Normal = None,
     Enter,
-    HeroActivateBegin,
     Live,
     Static,
     Invisible,
@@ -140,8 +143,7 @@ public enum HeroStatus
     OutOfElectricity,
     OutOfTime,
     Defeated,
-    Dying,
-    Unknow
+    Dying
 }
 
 /// <summary>
