@@ -9,7 +9,6 @@ using FlightShootUI;
 using GamePlay;
 using GameServer;
 using Newtonsoft.Json.Linq;
-using QuavoLin.NotificationCenter;
 using UnityEngine;
 using Xunit;
 
@@ -20,56 +19,6 @@ using Xunit;
 /// </summary>
 public class BattleTests
 {
-	static int Me { get { return UserDataHandler.Instance.GetUserId(); } }
-
-	/// <summary>
-	/// Changes my tables on the server and syncs the named ones to the client.
-	/// </summary>
-	static void Arrange(Action<JObject> tables, params string[] names)
-	{
-		Server.Arrange(Me, tables);
-		object observer = new object();
-		int synced = 0;
-		NotificationCenter.Default.Register("SyncDataResult", observer, msg => synced++);
-		UserDataHandler.Instance.WebSyncServerData(names.Select(n => new List<string> { n }).ToList());
-		Assert.True(Game.RunUntil(() => synced == names.Length), "no sync");
-		NotificationCenter.Default.RemoveRegister(observer);
-	}
-
-	static List<GObject> Windows()
-	{
-		return Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i)).Where(w => w is PopupWindow).ToList();
-	}
-
-	/// <summary>
-	/// Closes the windows opened since, top first, as a player closes them.
-	/// </summary>
-	static void Close(List<GObject> before)
-	{
-		for (int i = 0; i < 20; i++)
-		{
-			Game.Run(0.5f);
-			PopupWindow top = Windows().Except(before).Cast<PopupWindow>().LastOrDefault();
-			if (top == null)
-				return;
-			top.CloseBtnEvent();
-		}
-	}
-
-	static T Opens<T>(GObject button) where T : PopupWindow
-	{
-		Assert.True(Game.Tap(button));
-		Assert.True(Game.RunUntil(() => Game.Top<T>() != null), "no " + typeof(T).Name);
-		return Game.Top<T>();
-	}
-
-	static AreaMapWindow OpenMap()
-	{
-		AreaMapWindow map = Opens<AreaMapWindow>(((UI_EduMainNode)Game.Find<UIPanel>().ui).m_battleButton);
-		Assert.True(Game.RunUntil(() => map.AreasList.touchable && map.GetAreaMapNode().m_exploreButton.touchable), "map not ready");
-		return map;
-	}
-
 	static BattleNode Battle()
 	{
 		return (BattleNode)GameObject.Find("BattleScene")?.GetComponent<BattleScene>()?.baseNode;
@@ -127,7 +76,7 @@ public class BattleTests
 		Assert.True(Game.RunUntil(() => home.touchable && Game.Tap(home), 30), "no home button");
 		Assert.True(Game.RunUntil(() => Game.Scenes.Last() == 1 && Game.Find<EduController>() != null, 30), "not home");
 		Game.Run(1);
-		return Windows();
+		return Game.Windows();
 	}
 
 	/// <summary>
@@ -149,9 +98,9 @@ public class BattleTests
 	public void AnExploreLandingOnTheShipDashRunsTheDashAndTheGoldItCollectsComesHome()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		// The explore's next landing: step 2 of the area's sequence, whose first slot is the dash.
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 2, ["sequenceId"] = 0 };
 			t["resource"]["energy"]["count"] = 99;
@@ -159,7 +108,7 @@ public class BattleTests
 		try
 		{
 			int gold = ResourceDataHandler.Instance.GetResourceData("gold").Count, enters = Game.Sent("Dash.enter").Count, ends = Game.Sent("Dash.end").Count;
-			AreaMapWindow map = OpenMap();
+			AreaMapWindow map = Game.OpenMap();
 			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
 			Assert.True(Game.RunUntil(() => Game.Top<ShipDashWindow>() != null), "no dash window");
 			Assert.True(Game.Tap(Game.Top<ShipDashWindow>().MainNode.m_playButton));
@@ -184,7 +133,7 @@ public class BattleTests
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
@@ -192,11 +141,11 @@ public class BattleTests
 	public void AFlightShootFromTheAreaMapPlaysItsStageToTheEndWindowWithTheScoreAndBossesKilled()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		int area = 0;
 		// The flight shoot button stands on the map from the second area on (the friendBoss
 		// system's area).
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			area = (int)t["area"]["areaId"];
 			t["area"]["areaId"] = 2;
@@ -205,11 +154,11 @@ public class BattleTests
 		try
 		{
 			int begins = Game.Sent("FlightShoot.begin").Count, ends = Game.Sent("FlightShoot.end").Count;
-			AreaMapWindow map = OpenMap();
+			AreaMapWindow map = Game.OpenMap();
 			Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
 			Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
 			FlightShootWindow window = Game.Top<FlightShootWindow>();
-			FlightShootStartWindow start = Opens<FlightShootStartWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
+			FlightShootStartWindow start = Game.Open<FlightShootStartWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
 			Assert.Equal(begins + 1, Game.Sent("FlightShoot.begin").Count);
 			Assert.True(Game.Tap(((UI_FlightShootPrepareMainNode)start.contentPane).m_squadNode.m_goBtn));
 
@@ -233,8 +182,8 @@ public class BattleTests
 		}
 		finally
 		{
-			Close(before);
-			Arrange(t => t["area"]["areaId"] = area, "area");
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
 		}
 	}
 
@@ -242,8 +191,8 @@ public class BattleTests
 	public void ThePauseWindowResumesTheDashAndItsEndButtonEndsItWithTheScoreSoFar()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
-		Arrange(t =>
+		List<GObject> before = Game.Windows();
+		Game.Arrange(t =>
 		{
 			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 2, ["sequenceId"] = 0 };
 			t["resource"]["energy"]["count"] = 99;
@@ -251,7 +200,7 @@ public class BattleTests
 		try
 		{
 			int ends = Game.Sent("Dash.end").Count;
-			AreaMapWindow map = OpenMap();
+			AreaMapWindow map = Game.OpenMap();
 			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
 			Assert.True(Game.RunUntil(() => Game.Top<ShipDashWindow>() != null), "no dash window");
 			Assert.True(Game.Tap(Game.Top<ShipDashWindow>().MainNode.m_playButton));
@@ -259,7 +208,7 @@ public class BattleTests
 			BattleUI ui = (BattleUI)Battle().baseUI;
 
 			// Resume closes the window and the dash goes on.
-			BattleSettingWindow pause = Opens<BattleSettingWindow>(ui.controlBtn);
+			BattleSettingWindow pause = Game.Open<BattleSettingWindow>(ui.controlBtn);
 			Assert.False(ui.controlBtn.touchable);
 			Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_resumeButton));
 			Assert.True(Game.RunUntil(() => Game.Top<BattleSettingWindow>() == null && ui.controlBtn.touchable));
@@ -269,7 +218,7 @@ public class BattleTests
 			Assert.False(Battle().getBattleOver());
 
 			// End stops the dash at once and uploads what it has scored so far.
-			pause = Opens<BattleSettingWindow>(ui.controlBtn);
+			pause = Game.Open<BattleSettingWindow>(ui.controlBtn);
 			Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_endButton));
 			Assert.True(Game.RunUntil(() => Game.Sent("Dash.end").Count == ends + 1), "no Dash.end");
 			Assert.Equal(BattleDataHandler.Instance.battleUploadData.intValue("score").ToString(), Game.Sent("Dash.end").Last().Params["score"]);
@@ -279,7 +228,7 @@ public class BattleTests
 		}
 		finally
 		{
-			Close(before);
+			Game.Close(before);
 		}
 	}
 
@@ -287,9 +236,9 @@ public class BattleTests
 	public void WhenTheClientOrTheServerFindsTooLittleEnergyForAFlightShootAnAlertSaysSoAndNoStageOpens()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		int area = 0;
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			area = (int)t["area"]["areaId"];
 			t["area"]["areaId"] = 2;
@@ -299,19 +248,19 @@ public class BattleTests
 		{
 			// The area's flight shoot costs 5 energy: with 4 the window's own check refuses.
 			int begins = Game.Sent("FlightShoot.begin").Count;
-			AreaMapWindow map = OpenMap();
+			AreaMapWindow map = Game.OpenMap();
 			Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
 			Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
 			FlightShootWindow window = Game.Top<FlightShootWindow>();
-			AlertWindow alert = Opens<AlertWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
+			AlertWindow alert = Game.Open<AlertWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
 			Assert.Equal(begins, Game.Sent("FlightShoot.begin").Count);
 			Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.ENERGY_NOT_ENOUGH.toString()), ((Desc_Base.UI_AlertNode)alert.contentPane).m_contentLabel.text);
 			alert.CloseBtnEvent();
 
 			// The client has 99, the server only 2 (spent elsewhere): the server refuses.
-			Arrange(t => t["resource"]["energy"]["count"] = 99, "resource");
-			Server.Arrange(Me, t => t["resource"]["energy"] = new JObject { ["count"] = 2, ["fullTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400 });
-			alert = Opens<AlertWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
+			Game.Arrange(t => t["resource"]["energy"]["count"] = 99, "resource");
+			Game.Arrange(t => t["resource"]["energy"] = new JObject { ["count"] = 2, ["fullTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400 });
+			alert = Game.Open<AlertWindow>(window.MainNode.m_myChallengeNode.m_openBtn);
 			Assert.Equal(begins + 1, Game.Sent("FlightShoot.begin").Count);
 			Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.ENERGY_NOT_ENOUGH.toString()), ((Desc_Base.UI_AlertNode)alert.contentPane).m_contentLabel.text);
 			Game.Run(2);
@@ -320,8 +269,8 @@ public class BattleTests
 		}
 		finally
 		{
-			Close(before);
-			Arrange(t => { t["area"]["areaId"] = area; t["resource"]["energy"]["count"] = 99; }, "area", "resource");
+			Game.Close(before);
+			Game.Arrange(t => { t["area"]["areaId"] = area; t["resource"]["energy"]["count"] = 99; }, "area", "resource");
 		}
 	}
 
@@ -334,7 +283,7 @@ public class BattleTests
 	static BattleNode FlightShoot(ref int area, int instanceId = 0, int monsterId = 0)
 	{
 		int before = 0;
-		Arrange(t =>
+		Game.Arrange(t =>
 		{
 			before = (int)t["area"]["areaId"];
 			t["area"]["areaId"] = 2;
@@ -346,14 +295,14 @@ public class BattleTests
 			t["monster"]["monsters"][instanceId.ToString()] = pet;
 		}, "area", "resource", "monster");
 		area = before;
-		AreaMapWindow map = OpenMap();
+		AreaMapWindow map = Game.OpenMap();
 		Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
 		Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
-		FlightShootStartWindow start = Opens<FlightShootStartWindow>(Game.Top<FlightShootWindow>().MainNode.m_myChallengeNode.m_openBtn);
+		FlightShootStartWindow start = Game.Open<FlightShootStartWindow>(Game.Top<FlightShootWindow>().MainNode.m_myChallengeNode.m_openBtn);
 		UI_SquadMainNode squad = ((UI_FlightShootPrepareMainNode)start.contentPane).m_squadNode;
 		if (instanceId != 0)
 		{
-			HeroMonsterComponentWindow pets = Opens<HeroMonsterComponentWindow>(squad.m_team1Node.m_monsterNodeInfo);
+			HeroMonsterComponentWindow pets = Game.Open<HeroMonsterComponentWindow>(squad.m_team1Node.m_monsterNodeInfo);
 			GList cards = pets.MainNode.m_heroMainNode.m_listNode;
 			HeroMonsterItemNode card = Enumerable.Range(0, cards.numChildren).Select(i => (HeroMonsterItemNode)cards.GetChildAt(i)).First(c => c.MonsterData?.instanceId == instanceId);
 			Assert.True(Game.Tap(card.m_normalNode.m_multifunctionButton));
@@ -371,7 +320,7 @@ public class BattleTests
 	static List<GObject> EndFlightShoot()
 	{
 		int ends = Game.Sent("FlightShoot.end").Count;
-		BattleSettingWindow pause = Opens<BattleSettingWindow>(((BattleUI)Battle().baseUI).controlBtn);
+		BattleSettingWindow pause = Game.Open<BattleSettingWindow>(((BattleUI)Battle().baseUI).controlBtn);
 		Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_endButton));
 		Assert.True(Game.RunUntil(() => Game.Sent("FlightShoot.end").Count == ends + 1), "no FlightShoot.end");
 		FlightShootEndWindow over = null;
@@ -432,7 +381,7 @@ public class BattleTests
 	public void TheHeroSkillButtonFiresARoundOfShotsPerChargeLevelAndDoesNothingWhileItCharges()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		int area = 0;
 		try
 		{
@@ -459,8 +408,8 @@ public class BattleTests
 		}
 		finally
 		{
-			Close(before);
-			Arrange(t => t["area"]["areaId"] = area, "area");
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
 		}
 	}
 
@@ -473,7 +422,7 @@ public class BattleTests
 	public void TheTeamsPetComesAfterTheHeroEntranceAndFiresItsFollowAttackByItselfOncePerCooldown()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		int area = 0;
 		try
 		{
@@ -495,8 +444,8 @@ public class BattleTests
 		}
 		finally
 		{
-			Close(before);
-			Arrange(t => t["area"]["areaId"] = area, "area");
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
 		}
 	}
 
@@ -509,7 +458,7 @@ public class BattleTests
 	public void TheItemBoxFiresThePetsPropSkillOnATapAndATapWhileItCoolsDownFiresNothing()
 	{
 		Game.Home();
-		List<GObject> before = Windows();
+		List<GObject> before = Game.Windows();
 		int area = 0;
 		try
 		{
@@ -536,8 +485,8 @@ public class BattleTests
 		}
 		finally
 		{
-			Close(before);
-			Arrange(t => t["area"]["areaId"] = area, "area");
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
 		}
 	}
 }
