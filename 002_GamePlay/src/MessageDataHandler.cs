@@ -13,7 +13,9 @@ using QuavoLin.NotificationCenter;
 ///   spaceShip.surpriseAttack {changeObject}      -> SpaceShipDataHandler.SurpriseAttackMessage
 ///   spaceShip.revengeList {recordId: {...}}      -> SpaceShipDataHandler.AddRecordList
 ///   friend.addFriend {request: {...}}            -> FriendDataHandler.AddFriendMessage
+///   friend.confirmFriend {userId, agree, ...}    -> FriendDataHandler.ConfirmFriendMessage
 ///   friend.friendBossInvite [...]                -> FriendDataHandler.ReloadMyFriendMessage
+///   friend.friendBossHelpMe {key: {userId, ...}} -> FriendDataHandler.HelpMeMessage
 ///   fosterage.settle {changeObject, fostering}   -> FosterageDataHandler.SettleMessage
 ///   user.attackedReward {attackedReward: [...]}  -> UserDataHandler.SettleAttackedRewardMessage
 ///   LeagueRank.updateLeagueRankCycleTime         -> RankDataHandler.ClearCacheTime
@@ -56,8 +58,14 @@ internal sealed class MessageDataHandler : DataHandler<MessageDataHandler, Dicti
             case FriendDataHandler.WebSocketModuleFriend + ".addFriend":
                 FriendDataHandler.Instance.AddFriendMessage(dict);
                 break;
+            case FriendDataHandler.WebSocketModuleFriend + ".confirmFriend":
+                FriendDataHandler.Instance.ConfirmFriendMessage(dict);
+                break;
             case FriendDataHandler.WebSocketModuleFriend + "." + FriendBossInviteModule:
                 FriendDataHandler.Instance.ReloadMyFriendMessage(list);
+                break;
+            case FriendDataHandler.WebSocketModuleFriend + ".friendBossHelpMe":
+                FriendDataHandler.Instance.HelpMeMessage(dict);
                 break;
             case "fosterage.settle":
                 FosterageDataHandler.Instance.SettleMessage(dict);

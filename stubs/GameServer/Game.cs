@@ -1209,6 +1209,13 @@ namespace GameServer
                 list[c.User.Id.ToString()] = new JObject { ["userId"] = c.User.Id, ["time"] = Now };
                 friendData[friendId.ToString()] = Player(friend);
             }
+            // The player who asked is told the answer.
+            if (friend != null)
+            {
+                JObject answer = Player(c.User);
+                answer["agree"] = agree;
+                friend.Pushes.Add(new JObject { ["mod"] = "friend", ["act"] = "confirmFriend", ["data"] = answer });
+            }
             JObject data = (JObject)c.Reply().Item2;
             data["friendData"] = friendData;
             return Ok(data);
@@ -1252,12 +1259,14 @@ namespace GameServer
             return Ok(new JObject { ["changeObject"] = c.Patch(), ["status"] = status, ["reward"] = reward });
         }
 
-        // friend.json config.<kind> tiers {count, rewardId}: each tier asked for whose countReward
-        // is set is claimed once and gives its reward; a pendingReward tier (free energy for
-        // friend requests) sends it to the mailbox, as the client tells the player.
+        // friend.json tiers {count, rewardId}, config.pendingReward and config.inviteReward.countReward:
+        // each tier asked for whose countReward is set is claimed once and gives its reward; a
+        // pendingReward tier (free energy for friend requests) sends it to the mailbox, as the
+        // client tells the player.
         private static (int, JToken) ClaimFriendReward(Change c, JObject p, string kind)
         {
-            JObject tiers = GameData.Section("friend.json", "config")?[kind] as JObject;
+            JToken config = GameData.Section("friend.json", "config")?[kind];
+            JObject tiers = (kind == "inviteReward" ? config?["countReward"] : config) as JObject;
             foreach (int count in Ids(p, "count"))
             {
                 JObject state = c.User.Row("friend")[kind]?[count.ToString()] as JObject;

@@ -237,7 +237,7 @@ public class MailSettingsFacebookTests
 	}
 
 	[Fact]
-	public void InvitingFromTheGiftWindowShowsTheInviteTiersAndRunsIntoTheCancelledLogIn()
+	public void InvitingFromTheGiftWindowShowsTheInviteTiersRunsIntoTheCancelledLogInAndAReachedTierGivesItsReward()
 	{
 		UI_EduMainNode home = Game.Home();
 		// A player who took the bind reward before (bound on another device): the invite page.
@@ -262,6 +262,18 @@ public class MailSettingsFacebookTests
 		Assert.Equal(("invite", true), (node.m_status.selectedPage, button.touchable));
 
 		Game.Close(failed, failed.ConfirmButton);
+
+		// The first tier reached (as the server counts invites): the bar fills up to it, and its
+		// claim gives the tier's reward.
+		Game.Arrange(t => t["friend"]["inviteReward"][tiers[0]] = new JObject { ["countReward"] = true }, "friend");
+		Assert.True(Game.RunUntil(() => first.m_claimedButton.touchable), "the tier can't be claimed");
+		Assert.Equal(("1", "button"), (node.m_inviteNode.m_invitCountLabel.text, first.m_status.selectedPage));
+		int gems = Game.Count("gem");
+		AlertWindow grab = Game.Open<AlertWindow>(first.m_claimedButton);
+		Game.Close(grab, grab.ConfirmButton);
+		Assert.Equal(tiers[0], Game.Sent("friend.claimInviteReward").Last().Params["count"].Trim('[', ']'));
+		Assert.Equal(gems + Reward(DictionaryConvert.intValue(FriendDataHandler.Instance.InviteRewardData.CountReward[tiers[0]].toDictionary(), "rewardId"))["resourceGem"], Game.Count("gem"));
+		Assert.True(Game.RunUntil(() => first.m_status.selectedPage == "point"));
 		Game.Close(window);
 		Game.Arrange(t => t["user"]["bindRewardStatus"] = 0, "user");
 	}

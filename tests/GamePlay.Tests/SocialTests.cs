@@ -107,7 +107,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void APlayerFoundBySearchIsAskedToBeAFriendOnce()
+	public void APlayerFoundBySearchIsAskedToBeAFriendOnceAndTheAcceptanceArrivesByPush()
 	{
 		UI_EduMainNode home = Game.Home();
 		List<GObject> before = Game.Windows();
@@ -127,6 +127,13 @@ public class SocialTests
 			Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.HAS_ALREADY_APPLIED.ToString()), AlertText());
 			Game.Run(1);
 			Assert.Equal(asked, Sent("friend.addFriend").Count);
+
+			// The player accepts: the server tells this client (a push), whose friend list shows
+			// the new friend at once.
+			Game.Close(before.Append(window).ToList());
+			Assert.Equal(0, (int)Game.Call(mate, "friend.confirmFriend", ("friendId", Game.Me), ("agree", 1))["ret"]);
+			((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_tab.selectedPage = FriendWindow.FriendWindowFriendTabList;
+			Assert.Contains(name, ((Desc_Common.UI_UserHeadInfoNode)FriendRow(window, mate).m_headInfo).m_nameLabel.text);
 		}
 		finally
 		{
