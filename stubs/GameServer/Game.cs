@@ -51,6 +51,11 @@ namespace GameServer
         private static Dictionary<string, byte[]> _avatars = new Dictionary<string, byte[]>();
         private static int _nextUserId = 10001;
         private static int _nextRecordId = 1;
+        private static HashSet<string> _receipts = new HashSet<string>(); // the store transactions granted
+
+        // The key the stand-in store (stubs/UnityIAP, StandInStore.ReceiptKey) signs its receipts
+        // with: base64 HMAC-SHA256 of the receipt's purchase json.
+        private const string ReceiptKey = "stand-in store receipts";
 
         public static int Now
         {
@@ -66,6 +71,7 @@ namespace GameServer
                 _avatars = new Dictionary<string, byte[]>();
                 _nextUserId = 10001;
                 _nextRecordId = 1;
+                _receipts = new HashSet<string>();
             }
         }
 
@@ -218,10 +224,7 @@ namespace GameServer
                         foreach (int id in Ids(p, "giftPack"))
                             c.Set("giftPack", id.ToString(), "popupCount", Int(user.Row("giftPack")[id.ToString()], "popupCount") + 1);
                         return c.Reply();
-                    case "pay.iapValidating":
-                        // The stand-in can't check a store receipt, so the purchase is not
-                        // validated: status 1, nothing is granted.
-                        return Ok(new JObject { ["status"] = 1, ["changeObject"] = new JObject() });
+                    case "pay.iapValidating": return IapValidating(c, p);
                     case "mail.checkMailBox": return Ok(user.Mails.DeepClone());
                     case "mail.getMailReward": return MailReward(c, (string)p["mailId"]);
                     case "mail.delMail":
@@ -1421,13 +1424,7 @@ namespace GameServer
             int err = c.Spend(cost);
             if (err != ErrorCode.SUCCESS)
                 return (err, new JObject());
-            c.Give(GameData.RewardList(Int(product, "rewardId")));
-            int bought = Int(c.User.Row("shop")["shops"]?["products"]?[productId.ToString()], "boughtCount") + 1;
-            c.Set("shop", "shops", "products", productId.ToString(), "productId", productId);
-            c.Set("shop", "shops", "products", productId.ToString(), "boughtCount", bought);
-            // A gift pack sold for gems counts as bought.
-            foreach (JObject pack in GameData.Section("giftPack.json", "config")?.Properties().Select(g => g.Value as JObject).Where(g => Int(g, "productId") == productId) ?? Enumerable.Empty<JObject>())
-                c.Set("giftPack", Int(pack, "giftPackId").ToString(), "boughtCount", Int(c.User.Row("giftPack")[Int(pack, "giftPackId").ToString()], "boughtCount") + 1);
+            int bought = Sell(c, product);
             JObject data = c.Patch();
             data = new JObject { ["changeObject"] = data, ["productId"] = productId, ["boughtCount"] = bought };
             if (honourCount != null)
@@ -1438,6 +1435,37 @@ namespace GameServer
                 data["boughtCount"] = counts.DeepClone();
             }
             return Ok(data);
+        }
+
+        // Gives the product's reward and counts it bought; its boughtCount after.
+        private static int Sell(Change c, JObject product)
+        {
+            int productId = Int(product, "productId");
+            c.Give(GameData.RewardList(Int(product, "rewardId")));
+            int bought = Int(c.User.Row("shop")["shops"]?["products"]?[productId.ToString()], "boughtCount") + 1;
+            c.Set("shop", "shops", "products", productId.ToString(), "productId", productId);
+            c.Set("shop", "shops", "products", productId.ToString(), "boughtCount", bought);
+            // A gift pack sold counts as bought.
+            foreach (JObject pack in GameData.Section("giftPack.json", "config")?.Properties().Select(g => g.Value as JObject).Where(g => Int(g, "productId") == productId) ?? Enumerable.Empty<JObject>())
+                c.Set("giftPack", Int(pack, "giftPackId").ToString(), "boughtCount", Int(c.User.Row("giftPack")[Int(pack, "giftPackId").ToString()], "boughtCount") + 1);
+            return bought;
+        }
+
+        // A store purchase: the receipt (the store's payload {json, signature}) must be signed with
+        // ReceiptKey, paid (purchaseState 0), for the product named and its transaction (orderId)
+        // not granted before. Then status 0 and the product sold; else status 1 and nothing.
+        private static (int, JToken) IapValidating(Change c, JObject p)
+        {
+            JObject receipt = Json(p, "receiptData") as JObject;
+            string json = (string)receipt?["json"] ?? "";
+            string signature = Convert.ToBase64String(HMACSHA256.HashData(Encoding.UTF8.GetBytes(ReceiptKey), Encoding.UTF8.GetBytes(json)));
+            JObject purchase = (string)receipt?["signature"] == signature ? JObject.Parse(json) : null;
+            JObject product = Product(Int(p, "productId"));
+            if (purchase == null || Int(purchase, "purchaseState", -1) != 0 || product?["productIdentifier"] == null
+                || (string)purchase["productId"] != (string)product["productIdentifier"] || !_receipts.Add((string)purchase["orderId"] ?? ""))
+                return Ok(new JObject { ["status"] = 1, ["changeObject"] = new JObject() });
+            Sell(c, product);
+            return Ok(new JObject { ["status"] = 0, ["changeObject"] = c.Patch() });
         }
 
         private static (int, JToken) UnlockHonourSlot(Change c, int slotId)

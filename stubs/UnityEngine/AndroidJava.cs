@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: AndroidJavaObject and AndroidJavaClass. There is no Java
-// runtime off Android: making one throws, as the engine does on other platforms.
+// runtime on the host: making one throws, as the engine does where there is none.
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: Application, Screen and SystemInfo for a desktop host.
+// Stands in for the Unity engine: Application, Screen and SystemInfo for the game's Android build on a
+// desktop host.
 using System;
 using System.Globalization;
 using System.IO;
@@ -158,16 +159,12 @@ namespace UnityEngine
 			get { return "com.example.starshooter.us"; }
 		}
 
+		/// <summary>
+		/// This game's build: Android (its store is Google Play, as the purchasing stand-in says).
+		/// </summary>
 		public static RuntimePlatform platform
 		{
-			get
-			{
-				if (OperatingSystem.IsWindows())
-				{
-					return RuntimePlatform.WindowsPlayer;
-				}
-				return OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-			}
+			get { return RuntimePlatform.Android; }
 		}
 
 		/// <summary>

@@ -1,11 +1,19 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing) and the store behind it: the billing service is
-// not reachable here. Initialize answers OnInitialized with the products it was given; every
-// purchase answers OnPurchaseFailed (unpaid) unless a test's own call to StandInStore.SetPaid(true)
-// says otherwise. Answers come on the main thread in a later frame, from a hidden
-// DontDestroyOnLoad MonoBehaviour, as the store's own do.
+// not reachable here. The store is the one this Android build buys from, Google Play. Initialize
+// answers OnInitialized with the products it was given; every purchase answers OnPurchaseFailed
+// (unpaid) unless a test's own call to StandInStore.SetPaid(true) says otherwise. A paid purchase
+// gets a Google Play-shaped receipt, {"Store", "TransactionID", "Payload": {"json", "signature"}},
+// whose json holds orderId (the transaction id), productId, purchaseState 0 (paid) and packageName,
+// and whose signature is base64 HMAC-SHA256 of the json with StandInStore.ReceiptKey: the key the
+// server stand-in (stubs/GameServer, Game.ReceiptKey) holds too, so that it and the stand-in
+// CrossPlatformValidator can tell the receipts this store issued. Answers come on the main thread
+// in a later frame, from a hidden DontDestroyOnLoad MonoBehaviour, as the store's own do.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine.Purchasing
 {
@@ -63,10 +71,9 @@ namespace UnityEngine.Purchasing
             return _instance;
         }
 
-        // The stand-in store is none of the real stores.
         public AppStore appStore
         {
-            get { return AppStore.NotSpecified; }
+            get { return AppStore.GooglePlay; }
         }
     }
 
@@ -243,11 +250,14 @@ namespace UnityEngine.Purchasing
     // The store behind the controller. Unpaid unless a test's own call makes it paid.
     public sealed class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
+        // The key the receipts are signed with; the server stand-in has the same.
+        internal const string ReceiptKey = "stand-in store receipts";
+
         private static bool _paid;
         private static StandInStoreCallbacks _callbacks;
+        private static readonly List<Product> _pending = new List<Product>();
 
         private readonly IStoreListener _listener;
-        private readonly List<Product> _pending = new List<Product>();
 
         internal StandInStore(IStoreListener listener, ProductCollection products)
         {
@@ -265,7 +275,7 @@ namespace UnityEngine.Purchasing
         public ProductCollection products { get; private set; }
 
         // Products bought but not yet confirmed by ConfirmPendingPurchase.
-        public IList<Product> PendingPurchases
+        public static IList<Product> PendingPurchases
         {
             get { return _pending.AsReadOnly(); }
         }
@@ -281,12 +291,23 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 product.transactionID = Guid.NewGuid().ToString("N");
-                product.receipt = "{\"Store\":\"StandInStore\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
+                string json = new JObject
+                {
+                    ["orderId"] = product.transactionID, ["packageName"] = Application.identifier, ["productId"] = product.definition.storeSpecificId,
+                    ["purchaseTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ["purchaseState"] = 0, ["purchaseToken"] = product.transactionID,
+                }.ToString(Newtonsoft.Json.Formatting.None);
+                string payload = new JObject { ["json"] = json, ["signature"] = Sign(json) }.ToString(Newtonsoft.Json.Formatting.None);
+                product.receipt = new JObject { ["Store"] = GooglePlay.Name, ["TransactionID"] = product.transactionID, ["Payload"] = payload }.ToString(Newtonsoft.Json.Formatting.None);
                 if (_listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending)
                 {
                     _pending.Add(product);
                 }
             });
+        }
+
+        internal static string Sign(string json)
+        {
+            return Convert.ToBase64String(HMACSHA256.HashData(Encoding.UTF8.GetBytes(ReceiptKey), Encoding.UTF8.GetBytes(json)));
         }
 
         public void ConfirmPendingPurchase(Product product)

@@ -1,9 +1,7 @@
 // Stands in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security): a Google Play
-// receipt passes only when its signature checks out against the Google Play public key and it is
-// for this app; a receipt of any other store cannot be checked here and is refused.
+// receipt passes only when the stand-in store issued it (its signature is the stand-in store's,
+// see StandInStore), for a paid purchase and for this app; any other receipt is refused.
 using System;
-using System.Security.Cryptography;
-using System.Text;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine.Purchasing.Security
@@ -61,17 +59,16 @@ namespace UnityEngine.Purchasing.Security
 
     public class CrossPlatformValidator
     {
-        private readonly byte[] _googlePublicKey;
         private readonly string _appBundleId;
 
+        // The store keys are not used: the stand-in store signs with its own key.
         public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, byte[] unityChannelPublicKey, string appBundleId)
         {
-            _googlePublicKey = googlePublicKey;
             _appBundleId = appBundleId;
         }
 
         // The receipt is Unity IAP's {"Store", "TransactionID", "Payload"}; a Google Play payload
-        // holds the purchase "json" and its base64 "signature" (RSA, SHA-1).
+        // holds the purchase "json" and its base64 "signature".
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)
         {
             JObject receipt = JObject.Parse(unityIAPReceipt);
@@ -80,26 +77,20 @@ namespace UnityEngine.Purchasing.Security
             {
                 throw new IAPSecurityException("Cannot validate a receipt of store " + store);
             }
-            if (_googlePublicKey == null || _googlePublicKey.Length == 0)
-            {
-                throw new IAPSecurityException("No Google Play public key to validate with");
-            }
             JObject payload = JObject.Parse((string)receipt["Payload"]);
             string json = (string)payload["json"];
-            string signature = (string)payload["signature"];
-            using (RSA rsa = RSA.Create())
+            if (json == null || (string)payload["signature"] != StandInStore.Sign(json))
             {
-                int read;
-                rsa.ImportSubjectPublicKeyInfo(_googlePublicKey, out read);
-                if (!rsa.VerifyData(Encoding.UTF8.GetBytes(json), Convert.FromBase64String(signature), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1))
-                {
-                    throw new IAPSecurityException("Receipt signature is not valid");
-                }
+                throw new IAPSecurityException("Receipt signature is not valid");
             }
             JObject purchase = JObject.Parse(json);
             if ((string)purchase["packageName"] != _appBundleId)
             {
                 throw new IAPSecurityException("Receipt is for another app");
+            }
+            if ((int?)purchase["purchaseState"] != 0)
+            {
+                throw new IAPSecurityException("Receipt is not for a paid purchase");
             }
             return new IPurchaseReceipt[]
             {

@@ -1,6 +1,6 @@
 // Stands in for the tangle classes that Unity IAP's obfuscator generates from the app's store keys
 // (GooglePlayTangle, AppleTangle, UnityChannelTangle). The keys are not part of this source, so
-// each holds none, and CrossPlatformValidator accepts no receipt.
+// each holds none; the stand-in CrossPlatformValidator checks the stand-in store's signature.
 namespace UnityEngine.Purchasing.Security
 {
     public class GooglePlayTangle

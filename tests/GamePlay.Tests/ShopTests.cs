@@ -8,12 +8,13 @@ using FairyGUI;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using QuavoLin.NotificationCenter;
+using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
 /// J23 shop and in-app purchase, J24 honour shop, J25 gift and energy packs, J35 rewarded ads: from
 /// the home screen's top bar and gift button, and from the area map when energy runs out. The
-/// billing stand-in answers every purchase unpaid and the ads stand-in has no ad.
+/// billing stand-in answers unpaid unless a test sets it paid, and the ads stand-in has no ad.
 /// </summary>
 public class ShopTests
 {
@@ -68,6 +69,7 @@ public class ShopTests
 		IAPAlertWindow offer = Game.Open<IAPAlertWindow>(Cell(node.m_list, c => c.ProductData.ProductId == 102).m_purchaseButton);
 		UI_IAPAlertNode prompt = (UI_IAPAlertNode)offer.contentPane;
 		Assert.Equal("$0.99", prompt.m_okButton.title);
+		Assert.Contains("$0.99", prompt.m_contentLabel.text);
 
 		// The store answers unpaid (cancelled): the prompt stays, ready again, and nothing is granted.
 		Assert.True(Game.Tap(prompt.m_okButton));
@@ -88,6 +90,64 @@ public class ShopTests
 		Assert.Equal(validated, Game.Sent("pay.iapValidating").Count);
 		Game.Close(shop);
 		Game.Arrange(t => t["resource"]["gem"]["count"] = 200, "resource");
+	}
+
+	[Fact]
+	public void PaidTheStoreSellsTheGemPackAndTheNewbiePackThatTheServerChecksAndGrants()
+	{
+		UI_EduMainNode main = Game.Home();
+		JObject resource = null, giftPack = null;
+		Game.Arrange(t => { resource = (JObject)t["resource"].DeepClone(); giftPack = (JObject)t["giftPack"].DeepClone(); });
+		Game.Arrange(t =>
+		{
+			t["resource"]["gem"]["count"] = 5;
+			t["giftPack"]["1"] = new JObject { ["expireTime"] = NTPManger.Instance.time + 86400, ["boughtCount"] = 0, ["popupCount"] = 1 };
+			t["giftPack"]["2"]["expireTime"] = 0;
+			t["giftPack"]["3"]["expireTime"] = 0;
+		}, "resource", "giftPack");
+		int validated = Game.Sent("pay.iapValidating").Count, energy = Game.Count("energy");
+		UI_HttpLoading overlay = GlobalController.Instance.HttpLoadNode;
+		StandInStore.SetPaid(true);
+		try
+		{
+			// The gem pack from its cell: the server checks the store's receipt and grants the gems.
+			OnlyShopWindow shop = Game.Open<OnlyShopWindow>(((ResourceUI)TopBar().m_resource.m_resource.GetChild("gem")).m_resourceNode.m_addBtn);
+			GList list = ((OnlyShopNode)((UI_OnlyShopPopupNode)shop.contentPane).m_shop).m_list;
+			Assert.True(Game.Tap(Cell(list, c => c.ProductData.ProductId == 101).m_purchaseButton));
+			Assert.True(overlay.visible);
+			Assert.True(Game.RunUntil(() => !overlay.visible && Cell(list, c => c.ProductData.ProductId == 101).m_purchaseButton.touchable));
+			Assert.Equal(105, Game.Count("gem"));
+			Game.Close(shop);
+
+			// The newbie pack from the home gift button: its gems and energy, and it counts as bought.
+			Assert.True(Game.RunUntil(() => main.m_giftPackButton.visible));
+			GiftPackMainWindow window = Game.Open<GiftPackMainWindow>(main.m_giftPackButton);
+			Assert.Equal("newbie", window.MainNode.m_node.m_status.selectedPage);
+			Assert.True(Game.Tap(window.MainNode.m_node.m_buyButton));
+			Assert.True(overlay.visible);
+			Assert.True(Game.RunUntil(() => !overlay.visible && GiftPackDataHandler.Instance.GetGiftPackData(1).IsBought));
+			Assert.Equal(305, Game.Count("gem"));
+			Assert.Equal(energy + 50, Game.Count("energy"));
+			Assert.Equal(new[] { "101", "501" }, Sent("pay.iapValidating", "productId", validated));
+			Assert.Empty(StandInStore.PendingPurchases);
+			if (window.onStage)
+				Game.Close(window);
+
+			// The server takes a receipt once, and none that the stand-in store did not sign.
+			Dictionary<string, string> sent = Game.Sent("pay.iapValidating").Last().Params;
+			foreach (string receipt in new[] { sent["receiptData"], sent["receiptData"].Replace(sent["transactionId"], "forged") })
+			{
+				JObject reply = Game.Call(Game.Me, "pay.iapValidating", ("productId", "501"), ("transactionId", "forged"), ("receiptData", receipt));
+				Assert.Equal(1, (int)reply["data"]["status"]);
+				Assert.Empty((JObject)reply["data"]["changeObject"]);
+			}
+		}
+		finally
+		{
+			StandInStore.SetPaid(false);
+		}
+		Game.Arrange(t => { t["resource"] = resource; t["giftPack"] = giftPack; });
+		Game.Arrange(t => { }, "resource", "giftPack");
 	}
 
 	/// <summary>
