@@ -222,7 +222,8 @@ namespace GameServer
             }
         }
 
-        // A new monster of a monster config: level 1 of its defaultGrade, its skill at level 1.
+        // A new monster of a monster config: level 1 of its defaultGrade, its skill (Game.MonsterSkill)
+        // at level 1.
         public int NewMonster(JObject config)
         {
             JObject monsters = User.Row("monster")["monsters"] as JObject ?? new JObject();
@@ -233,8 +234,9 @@ namespace GameServer
                 ["instanceId"] = instanceId, ["monsterId"] = Game.Int(config, "monsterId"), ["level"] = 1, ["grade"] = Math.Max(1, Game.Int(config, "defaultGrade")),
                 ["exp"] = 0, ["isNew"] = true,
             };
-            if (config?["skillId"] != null)
-                monster["skills"] = new JObject { [Game.Int(config, "skillId").ToString()] = new JObject { ["skillId"] = Game.Int(config, "skillId"), ["level"] = 1 } };
+            JObject skill = Game.MonsterSkill(config);
+            if (skill != null)
+                monster["skills"] = new JObject { [Game.Int(skill, "skillId").ToString()] = new JObject { ["skillId"] = Game.Int(skill, "skillId"), ["level"] = 1 } };
             Set("monster", "monsters", instanceId.ToString(), monster);
             return instanceId;
         }

@@ -95,6 +95,12 @@ namespace GameServer
                 tables(_users[userId].Tables);
         }
 
+        public static void ArrangeMails(int userId, Action<JObject> mails)
+        {
+            lock (_lock)
+                mails(_users[userId].Mails);
+        }
+
         // ---------------------------------------------------------------- dispatch
 
         public static (int ret, JToken data) Handle(string mod, string act, JObject p, Connection connection)
@@ -222,7 +228,11 @@ namespace GameServer
                         // The stand-in can't check a store receipt, so the purchase is not
                         // validated: status 1, nothing is granted.
                         return Ok(new JObject { ["status"] = 1, ["changeObject"] = new JObject() });
-                    case "mail.checkMailBox": return Ok(user.Mails.DeepClone());
+                    case "mail.checkMailBox":
+                        // A mail is gone once its expireTime (the cell's countdown) has passed.
+                        foreach (JProperty mail in user.Mails.Properties().Where(m => Int(m.Value, "expireTime") <= Now).ToList())
+                            mail.Remove();
+                        return Ok(user.Mails.DeepClone());
                     case "mail.getMailReward": return MailReward(c, (string)p["mailId"]);
                     case "mail.delMail":
                         user.Mails.Remove((string)p["mailId"] ?? "");
@@ -633,8 +643,8 @@ namespace GameServer
             return Ok(new JObject { ["changeObject"] = c.Patch(), ["rewards"] = rewards, ["updateHighestScore"] = best, ["score"] = score });
         }
 
-        // Flight shoot end: each killBossReward entry of the area's flightShoot mode whose count is
-        // reached by the bosses killed gives its reward (plain reading of the config); the best
+        // Flight shoot end: each killBossReward entry of the area's flightShoot mode whose maxCount
+        // the bosses killed reach gives its reward (as the end window marks it reached); the best
         // score and the area battle count are kept, and the score goes to the rank board.
         private static (int, JToken) FlightShootEnd(Change c, JObject p)
         {
@@ -643,7 +653,7 @@ namespace GameServer
             JArray killRewards = AreaConfig(Int(c.User.Row("area"), "areaId"))?["flightShoot"]?["killBossReward"] as JArray;
             foreach (JToken entry in killRewards ?? new JArray())
             {
-                if (Int(entry, "count") <= kills)
+                if (Int(entry, "maxCount") <= kills)
                 {
                     foreach (JToken r in GameData.RewardList(Int(entry, "rewardId")))
                         rewards.Add(r.DeepClone());
@@ -1030,9 +1040,20 @@ namespace GameServer
             return c.Reply();
         }
 
+        private static JObject MonsterConfig(int monsterId)
+        {
+            return (GameData.Section("monster.json", "config")?.Properties().Select(m => m.Value as JObject)).FirstOrDefault(m => Int(m, "monsterId") == monsterId);
+        }
+
+        // A monster config's skill: the first of its skillConfig, as the client reads it (MonsterData.skillId).
+        public static JObject MonsterSkill(JObject config)
+        {
+            return (config?["skillConfig"] as JObject)?.Properties().FirstOrDefault()?.Value as JObject;
+        }
+
         private static JObject MonsterLevelConfig(int monsterId, int grade, int level)
         {
-            JObject monster = (GameData.Section("monster.json", "config")?.Properties().Select(m => m.Value as JObject)).FirstOrDefault(m => Int(m, "monsterId") == monsterId);
+            JObject monster = MonsterConfig(monsterId);
             return (((monster?["levelConfig"] as JArray)?.ElementAtOrDefault(grade - 1)?["levels"] as JArray)?.ElementAtOrDefault(level - 1)) as JObject;
         }
 
@@ -1045,7 +1066,9 @@ namespace GameServer
         // Feeding: each eaten monster gives the exp of expConfig for its grade and level and costs
         // that entry's gold; the target levels up through its levelConfig. Grade up: the cost of the
         // grade reached (gradeConfig, by that grade, as the client shows it: MonsterDataHandler.
-        // DataBaseGetUpgradeCostGold), the grade rises and the level starts again at 1.
+        // DataBaseGetUpgradeCostGold), the grade rises and the level starts again at 1. Either way
+        // each eaten monster of the target's kind raises its skill one level, up to the last of the
+        // skill's levels (MonsterExpListNode.CheckSelectExp).
         private static (int, JToken) MonsterUpgrade(Change c, JObject p, bool grade)
         {
             JObject monsters = (JObject)c.User.Row("monster")["monsters"];
@@ -1070,6 +1093,14 @@ namespace GameServer
                 return (err, new JObject());
             foreach (JObject m in eaten)
                 monsters.Remove(Int(m, "instanceId").ToString());
+            JObject skill = MonsterSkill(MonsterConfig(Int(target, "monsterId")));
+            if (skill != null)
+            {
+                int skillLevel = Int(target["skills"]?[Int(skill, "skillId").ToString()], "level", 1);
+                int sameKind = eaten.Count(m => Int(m, "monsterId") == Int(target, "monsterId"));
+                skillLevel = Math.Max(skillLevel, Math.Min(skillLevel + sameKind, (skill["levels"] as JArray)?.Count ?? 1));
+                target["skills"] = new JObject { [Int(skill, "skillId").ToString()] = new JObject { ["skillId"] = Int(skill, "skillId"), ["level"] = skillLevel } };
+            }
             if (grade)
             {
                 target["grade"] = Int(target, "grade") + 1;

@@ -119,6 +119,13 @@ namespace GameServer
             Game.Arrange(userId, tables);
         }
 
+        // For a test's arrangement: changes a player's mail box (mailId -> mail); the client learns
+        // the change by mail.checkMailBox.
+        public static void ArrangeMails(int userId, Action<JObject> mails)
+        {
+            Game.ArrangeMails(userId, mails);
+        }
+
         private static async Task AcceptLoop(TcpListener listener, CancellationToken token)
         {
             while (!token.IsCancellationRequested)

@@ -188,6 +188,44 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AFlightShootEndedFromThePauseWindowBeforeABossFallsGivesNoKillReward()
+	{
+		Game.Home();
+		List<GObject> before = Game.Windows();
+		int area = 0;
+		Game.Arrange(t =>
+		{
+			area = (int)t["area"]["areaId"];
+			t["area"]["areaId"] = 2;
+			t["resource"]["energy"]["count"] = 99;
+		}, "area", "resource");
+		try
+		{
+			AreaMapWindow map = Game.OpenMap();
+			Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
+			Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
+			FlightShootStartWindow start = Game.Open<FlightShootStartWindow>(Game.Top<FlightShootWindow>().MainNode.m_myChallengeNode.m_openBtn);
+			Assert.True(Game.Tap(((UI_FlightShootPrepareMainNode)start.contentPane).m_squadNode.m_goBtn));
+			Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true), "no battle");
+			BattleSettingWindow pause = Game.Open<BattleSettingWindow>(((BattleUI)Battle().baseUI).controlBtn);
+			Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_endButton));
+
+			FlightShootEndWindow over = null;
+			Assert.True(Game.RunUntil(() => (over = Game.Top<FlightShootEndWindow>()) != null), "no end window");
+			// Each of the area's kill rewards needs its maxCount of bosses killed: none is reached.
+			Assert.Equal("0", Game.Sent("FlightShoot.end").Last().Params["killBossCount"]);
+			UI_FlightShootEndMainNode node = (UI_FlightShootEndMainNode)over.contentPane;
+			Assert.Equal(0, node.m_rewardList.numItems);
+			before = GoHome(node.m_homeButton);
+		}
+		finally
+		{
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
+		}
+	}
+
+	[Fact]
 	public void ThePauseWindowResumesTheDashAndItsEndButtonEndsItWithTheScoreSoFar()
 	{
 		Game.Home();

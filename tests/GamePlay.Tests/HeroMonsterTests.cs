@@ -271,6 +271,8 @@ public class HeroMonsterTests
 			Assert.Null(MonsterDataHandler.Instance.GetMonsterInstanceData(913));
 			MonsterInstanceData pet = MonsterDataHandler.Instance.GetMonsterInstanceData(911);
 			Assert.Equal((2, 10), (pet.level, pet.exp));
+			// 912 is of 911's kind, 913 is not: the skill rises one level.
+			Assert.Equal(2, pet.skillLevel);
 			Assert.Equal(850, Gold);
 		});
 	}
@@ -343,6 +345,9 @@ public class HeroMonsterTests
 			Assert.NotEqual(0, hatched.MonsterData.instanceId);
 			Assert.DoesNotContain(hatched.MonsterData.instanceId, pets);
 			Assert.Equal("PET 1", hatched.MainNode.m_titleLabel.text);
+			// Its skill, the one its kind's skillConfig names, at level 1.
+			MonsterInstanceData pet = MonsterDataHandler.Instance.GetMonsterInstanceData(hatched.MonsterData.instanceId);
+			Assert.Equal(1, pet.skills?.dictionaryValue(pet.monsterData.skillId.ToString())?.intValue("level"));
 			Assert.Equal(0, MonsterEggDataHandler.Instance.GetMonsterEggData(1).count);
 			// The box window goes once the pet shows; OK closes the pet.
 			Assert.True(Game.RunUntil(() => box.parent == null && hatched.MainNode.m_okButton.touchable));

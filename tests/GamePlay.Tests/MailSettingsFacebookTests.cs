@@ -85,6 +85,16 @@ public class MailSettingsFacebookTests
 		Assert.Equal(mails - 2, content.m_listNode.numChildren);
 		Assert.Equal(mails == 2, content.m_tipsLabel.visible);
 
+		// Opened again, the box asks the server: a mail past its expireTime is gone.
+		int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		Func<int, string, int, JObject> textMail = (mailId, title, expireTime) => JObject.FromObject(new { mailId, isNew = false, title, content = "", mailType = "system", userId = 0, userAvatar = 0, hadVIP = false, time = now, expireTime, rewards = new int[0] });
+		Server.ArrangeMails(Game.Me, m => { m["901"] = textMail(901, "Expired", now - 1); m["902"] = textMail(902, "Not yet", now + 3600); });
+		Game.Close(box);
+		box = Game.Open<EmailMainWindow>(SideButton(menu, "email"));
+		content = ((UI_EmailMainNode)box.contentPane).m_node;
+		Assert.True(Game.RunUntil(() => cell("Not yet") != null), "no new mail list");
+		Assert.Null(cell("Expired"));
+
 		Game.Close(box);
 		CloseSideMenu(menu);
 	}
