@@ -25,7 +25,7 @@ namespace GameServer
         public JObject HonourGiven = new JObject();     // friendId -> 1 when honour was given to that friend
         public JObject HonourToCollect = new JObject(); // friendId -> 1 when that friend gave honour to me
         public JObject LendTeam = new JObject();
-        public JObject UsingTeam;
+        public JArray UsingTeam = new JArray();         // [{heroId, instanceId}] by team, as the game sends it
         public JToken RankTeam;
         public int LastLoginTime;
         public int NextInstanceId = 1;
@@ -232,7 +232,7 @@ namespace GameServer
                         user.LendTeam = new JObject { ["heroId"] = Int(p, "heroId"), ["monsterInstanceId"] = Int(p, "monsterInstanceId") };
                         return Ok(new JObject());
                     case "lendTeam.setUsingTeam":
-                        user.UsingTeam = Json(p, "usingTeam") as JObject;
+                        user.UsingTeam = Json(p, "usingTeam") as JArray ?? new JArray();
                         return Ok(new JObject());
                     case "lendTeam.friendTeam": return Ok(new JObject { ["list"] = new JArray(Friends(user).Select(id => LendTeam(_users[id]))) });
                     case "friend.getUser": return Ok(FindUsers(user, (string)p["key"] ?? ""));
@@ -310,6 +310,8 @@ namespace GameServer
 
         // ---------------------------------------------------------------- log-in
 
+        // No fosterage table: that one is the client's own record of the fosterings it has seen,
+        // which it compares with fosterage.getFostering to show those that have ended since.
         private static readonly string[][] _tableConfigs =
         {
             new[] { "resource", "resource.json" }, new[] { "item", "item.json" }, new[] { "hero", "hero.json" },
@@ -317,7 +319,7 @@ namespace GameServer
             new[] { "monsterEgg", "monsterEgg.json" }, new[] { "spaceShip", "spaceShip.json" }, new[] { "spaceShipReward", "spaceShipReward.json" },
             new[] { "battle", "battle.json" }, new[] { "shop", "shop.json" }, new[] { "friend", "friend.json" },
             new[] { "giftPack", "giftPack.json" }, new[] { "dailyReward", "dailyReward.json" }, new[] { "area", "area.json" },
-            new[] { "unlockSystem", "unlockSystem.json" }, new[] { "fosterage", "fosterage.json" },
+            new[] { "unlockSystem", "unlockSystem.json" },
         };
 
         // A new player: each table starts from its config's initData, with the keys the client
@@ -481,8 +483,19 @@ namespace GameServer
             {
                 ["userId"] = u.Id, ["name"] = row["name"], ["userName"] = row["name"], ["avatar"] = row["avatar"], ["userAvatar"] = row["avatar"],
                 ["hadVIP"] = false, ["cup"] = 0, ["spaceShipId"] = shipId, ["spaceShip"] = new JObject { ["spaceShipId"] = shipId },
-                ["lastLoginTime"] = u.LastLoginTime, ["canFoster"] = true, ["usingTeam"] = u.UsingTeam?.DeepClone() ?? new JObject(),
+                ["lastLoginTime"] = u.LastLoginTime, ["canFoster"] = true, ["usingTeam"] = UsingTeam(u),
                 ["time"] = u.LastLoginTime, ["areaId"] = Int(u.Row("area"), "areaId"),
+            };
+        }
+
+        // The team in use as the visit and request views read it: the heroes and the pets by team,
+        // the player's own rows (null for an empty place).
+        private static JObject UsingTeam(User u)
+        {
+            return new JObject
+            {
+                ["heros"] = new JArray(u.UsingTeam.Select(t => Int(t, "heroId") == 0 ? null : Hero(u, Int(t, "heroId")))),
+                ["monsters"] = new JArray(u.UsingTeam.Select(t => u.Row("monster")["monsters"]?[Int(t, "instanceId").ToString()]?.DeepClone())),
             };
         }
 
@@ -1156,9 +1169,13 @@ namespace GameServer
         {
             JObject row = u.Row("user");
             var team = new JObject { ["userId"] = u.Id, ["userName"] = row["name"] };
+            // The game builds a friend's team from its hero: a friend who lends none (has not
+            // logged in with the game, or sent hero 0) lends the first hero unlocked, the one a new
+            // player's team in use starts with (battlePrepare.json).
             int heroId = Int(u.LendTeam, "heroId");
-            if (heroId != 0)
-                team["hero"] = Hero(u, heroId);
+            if (heroId == 0)
+                heroId = ToInt((u.Row("hero")["heros"] as JObject)?.Properties().FirstOrDefault(h => ToInt(h.Value["unlock"]) == 1)?.Name);
+            team["hero"] = Hero(u, heroId);
             if (u.Row("monster")["monsters"]?[Int(u.LendTeam, "monsterInstanceId").ToString()] is JObject monster)
                 team["monster"] = monster.DeepClone();
             return team;

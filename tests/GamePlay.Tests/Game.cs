@@ -293,16 +293,12 @@ public static class Game
 
 	/// <summary>
 	/// Another player, registered over HTTP as the game registers, with a name of its own (the
-	/// prefix and a random tail), who sets the team it lends to friends as the game does at
-	/// log-in; its user id.
+	/// prefix and a random tail); its user id.
 	/// </summary>
 	public static int Register(string prefix, out string name)
 	{
 		name = prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
-		JObject data = (JObject)Call(0, "user.register", ("name", name))["data"]["userGameData"];
-		int userId = (int)data["user"]["id"];
-		Call(userId, "lendTeam.set", ("heroId", ((JObject)data["hero"]["heros"]).Properties().First().Name), ("monsterInstanceId", ((JObject)data["monster"]["monsters"]).Properties().First().Name));
-		return userId;
+		return (int)Call(0, "user.register", ("name", name))["data"]["userGameData"]["user"]["id"];
 	}
 
 	public static List<ReceivedRequest> Sent(string command = null)

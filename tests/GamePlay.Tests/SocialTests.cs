@@ -146,10 +146,14 @@ public class SocialTests
 			FriendWindow window = Game.Open<FriendWindow>(home.m_friendButton);
 			Desc_Friend.FriendRequestCellNode request = Request(window, mate);
 			Assert.True(Game.RunUntil(() => request.m_nameLabel.text == name));
+			// The friends' teams are fetched at most every half minute; another test may have fetched them.
+			BattlePrepareDataHandler.Instance.FriendTeamRequestTime = 0;
 			Assert.True(Game.Tap(request.m_confirmButton));
 			FriendListCellNode row = FriendRow(window, mate);
 			ReceivedRequest confirm = Sent("friend.confirmFriend").Last();
 			Assert.Equal((mate.ToString(), "1"), (confirm.Params["friendId"], confirm.Params["agree"]));
+			// The new friend, who has lent no team, lends the first hero.
+			Assert.True(Game.RunUntil(() => (BattlePrepareDataHandler.Instance.GetFriendTeamDataList(mate)?["hero"] as EduHeroData)?.heroId == 1));
 
 			// Give honour to the new friend.
 			Assert.Equal("YES", row.m_canDonate.selectedPage);
@@ -181,6 +185,8 @@ public class SocialTests
 		UI_EduMainNode home = Game.Home();
 		List<GObject> before = Game.Windows();
 		int mate = Game.Register("Mate", out string name);
+		// The team the mate uses, as the game sends it: hero 1 and pet 1 in the first of three.
+		Game.Call(mate, "lendTeam.setUsingTeam", ("usingTeam", "[{\"heroId\":1,\"instanceId\":1},{\"heroId\":0,\"instanceId\":0},{\"heroId\":0,\"instanceId\":0}]"));
 		Assert.Equal(0, (int)Game.Call(mate, "friend.addFriend", ("friendId", Game.Me))["ret"]);
 		try
 		{
@@ -191,6 +197,9 @@ public class SocialTests
 			Assert.True(Game.RunUntil(() => fosterage.m_list.numChildren > 0));
 			Assert.Equal(mate.ToString(), Sent("user.visit").Last().Params["playerId"]);
 			Assert.Equal(name, ((PlayerInfoNode)visit.MainNode.m_visitNode.m_playerInfoNode).m_nameLabel.text);
+			BattleTeamInfoNode team = (BattleTeamInfoNode)visit.MainNode.m_visitNode.m_battleTeamInfoNode;
+			Assert.Equal((1, 1), (((TeamNode)team.m_team1).HeroData?.heroId, ((TeamNode)team.m_team1).MonsterData?.instanceId));
+			Assert.Null(((TeamNode)team.m_team2).HeroData);
 			Assert.Equal("ACCEPT", visit.MainNode.m_addButton.text);
 
 			Assert.True(Game.Tap(visit.MainNode.m_addButton));
@@ -199,15 +208,20 @@ public class SocialTests
 			Game.Close(before.Append(friends).Append(visit).ToList());
 
 			// The friend's empty slot takes a monster that is in no team.
-			FosterageCellNode slot = (FosterageCellNode)fosterage.m_list.GetChildAt(0);
-			Assert.Equal("add", slot.m_status.selectedPage);
-			FosterageSelectWindow select = Game.Open<FosterageSelectWindow>(slot);
-			FosterageMonsterNode monster = ((UI_FosterageSelectPopupNode)select.contentPane).m_list.GetChildren().Cast<FosterageMonsterNode>()
-				.First(m => BattlePrepareDataHandler.Instance.CheckInAllModelTeam("monsters", m.InstanceData.instanceId) == -1);
-			Assert.True(Game.Tap(monster));
-			Assert.Equal("selected", monster.m_status.selectedPage);
-			Assert.True(Game.Tap(((UI_FosterageSelectPopupNode)select.contentPane).m_confirmButton));
-			Assert.True(Game.RunUntil(() => ((FosterageCellNode)fosterage.m_list.GetChildAt(0)).m_status.selectedPage == "recall"));
+			FosterageMonsterNode Foster()
+			{
+				FosterageCellNode slot = (FosterageCellNode)fosterage.m_list.GetChildAt(0);
+				Assert.Equal("add", slot.m_status.selectedPage);
+				FosterageSelectWindow select = Game.Open<FosterageSelectWindow>(slot);
+				FosterageMonsterNode chosen = ((UI_FosterageSelectPopupNode)select.contentPane).m_list.GetChildren().Cast<FosterageMonsterNode>()
+					.First(m => BattlePrepareDataHandler.Instance.CheckInAllModelTeam("monsters", m.InstanceData.instanceId) == -1);
+				Assert.True(Game.Tap(chosen));
+				Assert.Equal("selected", chosen.m_status.selectedPage);
+				Assert.True(Game.Tap(((UI_FosterageSelectPopupNode)select.contentPane).m_confirmButton));
+				Assert.True(Game.RunUntil(() => ((FosterageCellNode)fosterage.m_list.GetChildAt(0)).m_status.selectedPage == "recall"));
+				return chosen;
+			}
+			FosterageMonsterNode monster = Foster();
 			ReceivedRequest foster = Sent("fosterage.fosterMonster").Last();
 			Assert.Equal((mate.ToString(), monster.InstanceData.instanceId.ToString(), "1"), (foster.Params["friendId"], foster.Params["instanceId"], foster.Params["slot"]));
 			Assert.True(FosterageDataHandler.Instance.IsFosteredMonster(monster.InstanceData.instanceId));
@@ -218,6 +232,24 @@ public class SocialTests
 			Assert.Equal((mate.ToString(), "1"), (Sent("fosterage.removeMonster").Last().Params["friendId"], Sent("fosterage.removeMonster").Last().Params["slot"]));
 			Assert.False(FosterageDataHandler.Instance.IsFosteredMonster(monster.InstanceData.instanceId));
 			Assert.Equal(1, ((UI_FosterOverPopupNode)Game.Top<FosterageOverWindow>().contentPane).m_list.numChildren);
+			Game.Close(before.Append(friends).Append(visit).ToList());
+
+			// Fostered again and called home from another device: back in the game after a
+			// re-login, the fostering over is shown.
+			int instanceId = Foster().InstanceData.instanceId;
+			Assert.Equal(0, (int)Game.Call(Game.Me, "fosterage.removeMonster", ("friendId", mate), ("slot", 1))["ret"]);
+			int scenes = Game.Scenes.Count;
+			GlobalController.Instance.ReloadGame(true);
+			Assert.True(Game.RunUntil(() => Game.Scenes.Count == scenes + 2 && Game.Find<EduController>() != null), "not home again");
+			// It comes after the pop-ups the game brings up before it, closed as a player closes them.
+			FosterageOverWindow over = null;
+			for (int i = 0; i < 8 && (over = Game.Top<FosterageOverWindow>()) == null; i++)
+			{
+				Game.Top<PopupWindow>()?.CloseBtnEvent();
+				Game.Run(0.5f);
+			}
+			Assert.NotNull(over);
+			Assert.Equal(new[] { instanceId }, ((UI_FosterOverPopupNode)over.contentPane).m_list.GetChildren().Select(c => ((FosterOverCellNode)c).Data.InstanceId));
 		}
 		finally
 		{
