@@ -137,44 +137,16 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>
-	/// The player moved to the second area, where the flight shoot button stands on the map (the
-	/// friendBoss system's area), with energy; the area before.
-	/// </summary>
-	static int ToAreaTwo()
-	{
-		int area = 0;
-		Game.Arrange(t =>
-		{
-			area = (int)t["area"]["areaId"];
-			t["area"]["areaId"] = 2;
-			t["resource"]["energy"]["count"] = 99;
-		}, "area", "resource");
-		return area;
-	}
-
-	/// <summary>
-	/// The flight shoot's start window from the map, and its Go.
-	/// </summary>
-	static void StartFlightShoot()
-	{
-		AreaMapWindow map = Game.OpenMap();
-		Assert.True(Game.Tap(map.GetAreaMapNode().m_friendBoss.m_top));
-		Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null), "no flight shoot window");
-		FlightShootStartWindow start = Game.Open<FlightShootStartWindow>(Game.Top<FlightShootWindow>().MainNode.m_myChallengeNode.m_openBtn);
-		Assert.True(Game.Tap(((UI_FlightShootPrepareMainNode)start.contentPane).m_squadNode.m_goBtn));
-	}
-
 	[Fact]
 	public void AFlightShootFromTheAreaMapPlaysItsStageToTheEndWindowWithTheScoreAndBossesKilled()
 	{
 		Game.Home();
 		List<GObject> before = Game.Windows();
-		int area = ToAreaTwo();
+		int area = 0;
 		try
 		{
 			int begins = Game.Sent("FlightShoot.begin").Count, ends = Game.Sent("FlightShoot.end").Count;
-			StartFlightShoot();
+			FlightShoot(ref area);
 			Assert.Equal(begins + 1, Game.Sent("FlightShoot.begin").Count);
 
 			AssertFollowsTheDrag();
@@ -207,11 +179,10 @@ public class BattleTests
 	{
 		Game.Home();
 		List<GObject> before = Game.Windows();
-		int area = ToAreaTwo();
+		int area = 0;
 		try
 		{
-			StartFlightShoot();
-			Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true), "no battle");
+			FlightShoot(ref area);
 			BattleSettingWindow pause = Game.Open<BattleSettingWindow>(((BattleUI)Battle().baseUI).controlBtn);
 			Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_endButton));
 
