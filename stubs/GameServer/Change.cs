@@ -187,7 +187,7 @@ namespace GameServer
                 }
                 case "monster":
                 {
-                    JObject config = GameData.Section("monster.json", "config")?.Properties().Select(m => m.Value as JObject).FirstOrDefault(m => Game.Int(m, "monsterId").ToString() == fid);
+                    JObject config = Game.MonsterConfig(Game.ToInt(fid));
                     for (int i = 0; i < count; i++)
                         NewMonster(config ?? new JObject { ["monsterId"] = Game.ToInt(fid) });
                     break;

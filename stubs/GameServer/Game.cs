@@ -1056,7 +1056,7 @@ namespace GameServer
             return c.Reply();
         }
 
-        private static JObject MonsterConfig(int monsterId)
+        public static JObject MonsterConfig(int monsterId)
         {
             return (GameData.Section("monster.json", "config")?.Properties().Select(m => m.Value as JObject)).FirstOrDefault(m => Int(m, "monsterId") == monsterId);
         }
