@@ -105,6 +105,12 @@ public static class Game
 				WayToHome();
 				GuideLifeCycleTests.Tutorial();
 				Close(new List<GObject>());
+				// The guides after the tutorial stand complete, so that they start in no other test.
+				ArrangeGuides(guides =>
+				{
+					foreach (JProperty guide in JObject.Parse(((TextAsset)Resources.Load("Config/guide")).text)["config"].Children<JProperty>())
+						guides[guide.Name] ??= new JObject { ["id"] = int.Parse(guide.Name), ["complete"] = true, ["isUpload"] = true };
+				});
 			}
 			catch (Exception e)
 			{
@@ -276,6 +282,18 @@ public static class Game
 		UserDataHandler.Instance.WebSyncServerData(paths.Select(p => p.Split('/').ToList()).ToList());
 		Assert.True(RunUntil(() => waiting.Count == 0), "no sync of " + string.Join(", ", waiting));
 		NotificationCenter.Default.RemoveRegister(observer);
+	}
+
+	/// <summary>
+	/// This player's guide records (guideId -> record) changed on the server and loaded as the game
+	/// loads them at log-in.
+	/// </summary>
+	public static void ArrangeGuides(Action<JObject> guides)
+	{
+		JObject table = null;
+		Server.Arrange(Me, t => guides(table = (JObject)(t["guide"] ??= new JObject())));
+		QuavoLin.DataBase.DatabaseManager.Instance.SetValueBySerialize("guide", table);
+		GuideDataHandler.Instance.LoadUserData();
 	}
 
 	static readonly HttpClient Http = new HttpClient();
