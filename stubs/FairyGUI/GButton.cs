@@ -1,7 +1,8 @@
 // Stands in for FairyGUI's GButton and GLabel. A button's title and icon go to its children named
 // "title" and "icon"; its selected state drives its controller named "button" (pages "up" and
 // "down"). A tap on a button whose view has mode="Check" toggles it, mode="Radio" selects it;
-// mode="Common" (the default) keeps no state.
+// mode="Common" (the default) keeps no state. A button child linked in its view to a page of its
+// parent's controller (controller="tab" page="FriendAdd") selects that page on a tap.
 using FairyGUI.Utils;
 using UnityEngine;
 
@@ -88,6 +89,8 @@ namespace FairyGUI
 		ButtonMode _mode;
 		bool _selected;
 		Controller _buttonController;
+		string _relatedController;
+		string _relatedPage;
 
 		public GButton()
 		{
@@ -123,6 +126,15 @@ namespace FairyGUI
 				selected = !_selected;
 			else if (_mode == ButtonMode.Radio && !_selected)
 				selected = true;
+			if (_relatedController != null)
+				parent.GetController(_relatedController).selectedPage = _relatedPage;
+		}
+
+		internal override void Setup(XML xml)
+		{
+			base.Setup(xml);
+			_relatedController = xml.GetAttribute("controller");
+			_relatedPage = xml.GetAttribute("page");
 		}
 
 		internal override void ConstructExtension(XML xml)

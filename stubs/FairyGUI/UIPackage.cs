@@ -4,7 +4,8 @@
 //
 // View format (optional attributes: width, height, x, y, text, visible, id; selected = the
 // controller's first page index; mode = Common, Check or Radio for a GButton component; layout =
-// column or row, columnGap, lineGap for a GList):
+// column or row, columnGap, lineGap for a GList; controller and page on a button child: the page
+// of the parent's controller that a tap on it selects):
 //   <package id="sj9rti7c" name="AppLoading">
 //     <component id="lxg81" name="LoadingNode" type="GComponent" width="1920" height="1080">
 //       <controller name="c1" pages="up,down" selected="0"/>

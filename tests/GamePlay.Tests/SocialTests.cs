@@ -12,8 +12,7 @@ using Xunit;
 /// <summary>
 /// J20 friends and honour, J21 free energy for friend requests, J22 visit and fosterage, J28 rank.
 /// The other players are registered over HTTP, as the game registers, and act through the same
-/// protocol. A tab of the friend window is chosen by its controller page, as its tab buttons do in
-/// the view.
+/// protocol. A sub-tab of the friend window is shown by a tap on its tab button.
 /// </summary>
 public class SocialTests
 {
@@ -52,6 +51,17 @@ public class SocialTests
 				t["battle"]["flightShoot"]["areaBattleCount"] = played;
 			}, "area", "battle", "unlockSystem");
 		}
+	}
+
+	/// <summary>
+	/// The friend window's friend tab, after a tap on the button of a sub-tab has shown its page.
+	/// </summary>
+	static FriendNode SubTab(FriendWindow window, Func<FriendNode, GButton> button, string page)
+	{
+		FriendNode friends = (FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode;
+		Assert.True(Game.Tap(button(friends)));
+		Assert.Equal(page, friends.m_tab.selectedPage);
+		return friends;
 	}
 
 	/// <summary>
@@ -98,8 +108,7 @@ public class SocialTests
 	/// </summary>
 	static Desc_Friend.FriendRequestCellNode Request(FriendWindow window, int userId)
 	{
-		FriendNode friends = (FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode;
-		friends.m_tab.selectedPage = FriendWindow.FriendWindowFriendTabRequest;
+		FriendNode friends = SubTab(window, f => f.m_friendRequestButton, FriendWindow.FriendWindowFriendTabRequest);
 		GList list = ((FriendRequestNode)friends.m_friendRequestNode).m_list.m_list;
 		Desc_Friend.FriendRequestCellNode request = null;
 		Assert.True(Game.RunUntil(() => (request = list.GetChildren().Cast<Desc_Friend.FriendRequestCellNode>().FirstOrDefault(r => r.FriendData.UserId == userId)) != null));
@@ -115,7 +124,7 @@ public class SocialTests
 		try
 		{
 			FriendWindow window = Game.Open<FriendWindow>(home.m_friendButton);
-			((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_tab.selectedPage = FriendWindow.FriendWindowFriendTabAdd;
+			SubTab(window, f => f.m_friendAddButton, FriendWindow.FriendWindowFriendTabAdd);
 			SearchAndAsk(window, name, mate);
 			Assert.Equal(Common.LocalizedStringForKey("申请发送成功"), AlertText());
 			Game.Close(before.Append(window).ToList());
@@ -132,7 +141,7 @@ public class SocialTests
 			// the new friend at once.
 			Game.Close(before.Append(window).ToList());
 			Assert.Equal(0, (int)Game.Call(mate, "friend.confirmFriend", ("friendId", Game.Me), ("agree", 1))["ret"]);
-			((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_tab.selectedPage = FriendWindow.FriendWindowFriendTabList;
+			SubTab(window, f => f.m_friendListTabButton, FriendWindow.FriendWindowFriendTabList);
 			Assert.Contains(name, ((Desc_Common.UI_UserHeadInfoNode)FriendRow(window, mate).m_headInfo).m_nameLabel.text);
 		}
 		finally
@@ -383,8 +392,7 @@ public class SocialTests
 		{
 			// The player found by search is visited from the avatar in the results.
 			FriendWindow window = Game.Open<FriendWindow>(home.m_friendButton);
-			FriendNode friends = (FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode;
-			friends.m_tab.selectedPage = FriendWindow.FriendWindowFriendTabAdd;
+			FriendNode friends = SubTab(window, f => f.m_friendAddButton, FriendWindow.FriendWindowFriendTabAdd);
 			FriendAddNode add = (FriendAddNode)friends.m_friendAddNode;
 			((Desc_Common.UI_SearchNode)add.m_searchNode).m_inputLabel.text = name;
 			Assert.True(Game.Tap(add.m_inviteButton));
