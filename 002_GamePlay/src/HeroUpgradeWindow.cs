@@ -127,7 +127,7 @@ public class HeroUpgradeWindow : PopupWindow {
 				bool upgradable = HeroDataHandler.Instance.CheckHeroCanUpgradeWithOnly(_heroData.heroId);
 				_upgradeTabButton.m_canUpgrade.selectedPage = upgradable ? "YES" : "NO";
 			}
-		} else if (_status.Equals(HeroUpgradeWindow.LevelType)) {
+		} else {
 			if (_heroData != null) {
 				bool upgradeLevel = HeroDataHandler.Instance.CheckHeroCanUpgradeLevel(_heroData.heroId);
 				_upgradeLevelTabButton.m_canUpgrade.selectedPage = upgradeLevel ? "YES" : "NO";

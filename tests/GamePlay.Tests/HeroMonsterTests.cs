@@ -207,11 +207,13 @@ public class HeroMonsterTests
 	{
 		FromHome(teams =>
 		{
-			Game.Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, level, 1); t["heroPiece"]["list"]["1"]["count"] = shards; t["resource"]["gold"]["count"] = gold; },
-				"hero/heros/1", "heroPiece/list/1", "resource/gold");
+			Game.Arrange(t => { t["hero"]["heros"]["1"] = Hero(1, level, 1); t["heroPiece"]["list"]["1"]["count"] = shards; t["resource"]["gold"]["count"] = gold; t["item"]["items"]["7"]["count"] = 1; },
+				"hero/heros/1", "heroPiece/list/1", "resource/gold", "item/items/7");
 			int sent = Game.Sent("hero.upgradeGrade").Count;
 			HeroUpgradeWindow window = OpenHero(teams, 1);
 			Assert.True(Game.Tap(window.UpgradeTabButton));
+			// On the grade tab the level tab's badge tells whether a potion can level the hero up.
+			Assert.Equal(level < 5 ? "YES" : "NO", window.HeroFeatureNode.m_tabNode.m_upgradeLevelTabButton.m_canUpgrade.selectedPage);
 			Assert.True(Game.Tap(((HeroUpgradeNode)window.HeroFeatureNode.m_upgradeNode).m_upgradeButton));
 			Assert.Equal(tip, Tip(window.HeroFeatureNode));
 			Game.Run(0.5f);
