@@ -154,7 +154,7 @@ public class EmailInfoMainWindow: PopupWindow
 		int time = _expireTime - NTPManger.Instance.time;
 		if(time < 0)
 		{
-			AlertWindow window = new AlertWindow(Common.LocalizedStringForKey("已经失效了", true), null, AlertWindowStatus.OnlyOkBtn, delegate(){
+			AlertWindow window = new AlertWindow(null, Common.LocalizedStringForKey("已经失效了", true), AlertWindowStatus.OnlyOkBtn, delegate(){
 				CloseBtnEvent();
 				// Refreshes the mailbox so the expired mail drops out of the list.
 				DataHandler<EmailDataHandler, Dictionary<string, object>>.Instance.WebCheckMailBox(true);

@@ -382,7 +382,7 @@ public sealed class NotificationDataHandler : SingletonData<NotificationDataHand
 				
 				// Also requires the timestamp to be later than the server time.
 				if (time > NTPManger.Instance.time) {
-					CreateScheduledNotifications(time, string.Empty, LocalNotificationContentEventFreeEnergy, LocalNotificationId.LocalNotificationNameEventFreeEnergy);
+					CreateScheduledNotifications(time - NTPManger.Instance.time, string.Empty, LocalNotificationContentEventFreeEnergy, LocalNotificationId.LocalNotificationNameEventFreeEnergy);
 				}
 			}
 		}

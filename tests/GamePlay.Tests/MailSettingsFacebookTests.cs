@@ -88,12 +88,22 @@ public class MailSettingsFacebookTests
 		// Opened again, the box asks the server: a mail past its expireTime is gone.
 		int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		Func<int, string, int, JObject> textMail = (mailId, title, expireTime) => JObject.FromObject(new { mailId, isNew = false, title, content = "", mailType = "system", userId = 0, userAvatar = 0, hadVIP = false, time = now, expireTime, rewards = new int[0] });
-		Server.ArrangeMails(Game.Me, m => { m["901"] = textMail(901, "Expired", now - 1); m["902"] = textMail(902, "Not yet", now + 3600); });
+		Server.ArrangeMails(Game.Me, m => { m["901"] = textMail(901, "Expired", now - 1); m["902"] = textMail(902, "Not yet", now + 3600); m["903"] = textMail(903, "Soon gone", now + 3); });
 		Game.Close(box);
 		box = Game.Open<EmailMainWindow>(SideButton(menu, "email"));
 		content = ((UI_EmailMainNode)box.contentPane).m_node;
 		Assert.True(Game.RunUntil(() => cell("Not yet") != null), "no new mail list");
 		Assert.Null(cell("Expired"));
+
+		// A mail that expires while it is open: its button says so, and OK closes it and drops it.
+		text = Game.Open<EmailInfoMainWindow>(cell("Soon gone"));
+		Assert.True(Game.RunUntil(() => Math.Min(NTPManger.Instance.time, DateTimeOffset.UtcNow.ToUnixTimeSeconds()) > now + 3), "the mail did not expire");
+		AlertWindow expired = Game.Open<AlertWindow>(((UI_EmailInfoMainNode)text.contentPane).m_node.m_button);
+		Assert.Equal(Common.LocalizedStringForKey("已经失效了"), ((Desc_Base.UI_AlertNode)expired.contentPane).m_contentLabel.text);
+		Game.Close(expired, expired.ConfirmButton);
+		Assert.True(Game.RunUntil(() => text.parent == null), "the mail stays open");
+		Assert.True(Game.RunUntil(() => cell("Soon gone") == null), "the expired mail stays in the list");
+		Assert.NotNull(cell("Not yet"));
 
 		Game.Close(box);
 		CloseSideMenu(menu);
@@ -296,7 +306,9 @@ public class MailSettingsFacebookTests
 		UTNotifications.ScheduledNotification login = scheduled.Single(n => n.id == (int)LocalNotificationId.LocalNotificationNameLogin);
 		Assert.Equal(Common.LocalizedStringForKey("LocalNotificationContentLogin"), login.text);
 		Assert.InRange((login.triggerTime - DateTime.UtcNow).TotalHours, 23, 24);
-		Assert.Contains(scheduled, n => n.id == (int)LocalNotificationId.LocalNotificationNameEventFreeEnergy);
+		// The free energy reminder: the next reward hour of event.json, within its ten days.
+		UTNotifications.ScheduledNotification freeEnergy = scheduled.Single(n => n.id == (int)LocalNotificationId.LocalNotificationNameEventFreeEnergy);
+		Assert.InRange((freeEnergy.triggerTime - DateTime.UtcNow).TotalDays, 0, 10);
 
 		ReceivedRequest bind = Game.Sent("user.bindPushToken").First();
 		Assert.Equal(CommonConfig.BundleId, bind.Params["bundleId"]);
