@@ -324,14 +324,21 @@ public class SocialTests
 				AddFriendRewardMainWindow window = Game.Open<AddFriendRewardMainWindow>(home.m_freeEnergyButton);
 				Desc_AddFriendReward.UI_AddFriendNode node = ((Desc_AddFriendReward.UI_AddFriendRewardMain)window.contentPane).m_node;
 
+				// The first tier (five requests), tapped before it is reached, claims nothing.
+				Desc_AddFriendReward.GrabRewardStatus tier = (Desc_AddFriendReward.GrabRewardStatus)node.m_reward05;
+				Assert.Equal(5, DictionaryConvert.intValue(tier.Config, "count"));
+				Assert.Equal("unReach", tier.m_status.selectedPage);
+				int claims = Sent("friend.claimPendingReward").Count;
+				Assert.True(Game.Tap(tier.m_grabReward));
+				Game.Run(0.5f);
+				Assert.Equal(claims, Sent("friend.claimPendingReward").Count);
+
 				// "Send now" opens the friend window on its add tab.
 				FriendWindow friends = Game.Open<FriendWindow>(node.m_sendNowButton);
 				SearchAndAsk(friends, name, mate);
 				Game.Close(before.Append(window).ToList());
 
-				// The first tier (five requests) can be grabbed.
-				Desc_AddFriendReward.GrabRewardStatus tier = (Desc_AddFriendReward.GrabRewardStatus)node.m_reward05;
-				Assert.Equal(5, DictionaryConvert.intValue(tier.Config, "count"));
+				// Reached now, the tier can be grabbed.
 				Assert.True(Game.RunUntil(() => tier.m_status.selectedPage == "canGrabed"));
 				Assert.True(Game.Tap(tier.m_grabReward));
 				Assert.True(Game.RunUntil(() => Game.Top<AlertWindow>() != null));

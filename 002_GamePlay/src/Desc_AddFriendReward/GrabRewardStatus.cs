@@ -106,11 +106,10 @@ namespace Desc_AddFriendReward
 
         public void GrabRewardButtonEvent()
         {
-            // Blocked until ClaimAddRewardResult arrives. If the tile is not claimable, no request
-            // is sent, so it stays untouchable until the next result notification.
-            m_grabReward.touchable = false;
             int count = DictionaryConvert.intValue(this._config, "count");
             if (this.m_status.selectedPage == GrabRewardStatusCanGrabed) {
+                // Blocked until ClaimAddRewardResult arrives.
+                m_grabReward.touchable = false;
                 //领取
                 DataHandler<FriendDataHandler,
                     Dictionary<string, object>>.Instance.ClaimAddReward(count);
