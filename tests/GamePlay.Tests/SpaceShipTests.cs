@@ -265,6 +265,15 @@ public class SpaceShipTests
 	public void CollectingProductionAddsWhatTheShipMadeAndReschedulesItsNotification()
 	{
 		SpaceShipEduNode panel = Panel();
+		// A new account's ship systems (those of a player registered now): no production yet, and
+		// the panel shows no production button.
+		JToken fresh = null;
+		Server.Arrange(Game.Register("Fresh", out _), t => fresh = t["unlockSystem"].DeepClone());
+		Game.Arrange(t => { foreach (string system in new[] { "spaceShipProduce", "spaceShipAttire" }) t["unlockSystem"][system] = fresh[system] ?? false; }, "unlockSystem");
+		Game.Arrange(t => { }, "spaceShip");
+		Assert.Null(SpaceShipDataHandler.Instance.ProductionData);
+		Assert.Equal("NoProduce", panel.m_status.selectedPage);
+
 		// Production opened twenty minutes ago: two cycles made.
 		long started = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 600 - 5;
 		Game.Arrange(t =>
