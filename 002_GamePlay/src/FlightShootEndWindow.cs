@@ -254,7 +254,7 @@ public class FlightShootEndWindow : PopupWindow
         _spaceShipDashRewardList.Add(headValue);
 
         //飞行射击
-        _hadScore = _score > 0;
+        _hadScore = _score > 0 || _killCount > 0;
         var spaceShipValue = new Dictionary<string, object>
         {
             { "key" , "flightShoot" },

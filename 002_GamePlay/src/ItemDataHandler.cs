@@ -22,11 +22,6 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 	public const string ItemTypeVIP = "item.VIP";
 
 	Dictionary<string, ItemData> _itemDatas;
-	/// <summary>
-	/// Reused buffer returned by GetEnabledItemDatas; each call clears it, so a kept reference
-	/// changes on the next call.
-	/// </summary>
-	List<ItemData> _enabledItems = new List<ItemData>();
 
 	public ItemDataHandler()
 		: base()
@@ -169,7 +164,7 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 
 	public List<ItemData> GetEnabledItemDatas(string itemType = null, string itemCategory = null)
 	{
-		_enabledItems.Clear();
+		List<ItemData> enabledItems = new List<ItemData>();
 		foreach (ItemData item in _itemDatas.Values)
 		{
 			if (!item.IsEnabled)
@@ -189,10 +184,10 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 
 			if (match)
 			{
-				_enabledItems.Add(item);
+				enabledItems.Add(item);
 			}
 		}
-		return _enabledItems;
+		return enabledItems;
 	}
 	#endregion
 

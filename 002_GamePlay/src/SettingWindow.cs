@@ -69,6 +69,7 @@ public class BattleSettingWindow : PopupWindow
         {
             if(_battle != null)
             {
+                _battle.baseNode.resumeGame();
                 _battle.StopGame();
                 _battle.controlBtn.touchable = true;
             }
@@ -83,9 +84,10 @@ public class BattleSettingWindow : PopupWindow
 
     public override void CloseBtnEvent()
     {
-        // _battle must be non-null here, though the end button checks for null; closing re-enables
-        // the battle control button, and so does ending the game.
+        // _battle must be non-null here, though the end button checks for null; closing resumes the
+        // battle and re-enables its control button, and ending the game resumes and re-enables too.
         _battle.controlBtn.touchable = true;
+        _battle.baseNode.resumeGame();
         base.CloseBtnEvent();
     }
 

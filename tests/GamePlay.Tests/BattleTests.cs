@@ -174,6 +174,37 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>
+	/// Left alone, the hero kills bosses but catches none of the score they drop: the end window
+	/// still plays the progress up to the kill rewards reached and lets the player go home.
+	/// </summary>
+	[Fact]
+	public void AFlightShootThatKillsBossesButScoresNothingEndsOnAWindowThatLetsThePlayerGoHome()
+	{
+		Game.Home();
+		List<GObject> before = Game.Windows();
+		int area = 0;
+		try
+		{
+			FlightShoot(ref area);
+			Assert.True(Game.RunUntil(() => Game.Scenes.Last() == 4, 120), "no game over scene");
+			ReceivedRequest end = Game.Sent("FlightShoot.end").Last();
+			Assert.Equal("0", end.Params["score"]);
+			Assert.True(int.Parse(end.Params["killBossCount"]) > 0);
+
+			FlightShootEndWindow over = null;
+			Assert.True(Game.RunUntil(() => (over = Game.Top<FlightShootEndWindow>()) != null), "no end window");
+			UI_FlightShootEndMainNode node = (UI_FlightShootEndMainNode)over.contentPane;
+			Assert.NotEqual(0, node.m_rewardList.numItems);
+			before = GoHome(node.m_homeButton);
+		}
+		finally
+		{
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
+		}
+	}
+
 	[Fact]
 	public void AFlightShootEndedFromThePauseWindowBeforeABossFallsGivesNoKillReward()
 	{
@@ -202,7 +233,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ThePauseWindowResumesTheDashAndItsEndButtonEndsItWithTheScoreSoFar()
+	public void ThePauseWindowHoldsTheDashUntilResumeAndItsEndButtonEndsItWithTheScoreSoFar()
 	{
 		Game.Home();
 		List<GObject> before = Game.Windows();
@@ -221,12 +252,16 @@ public class BattleTests
 			Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true), "no battle");
 			BattleUI ui = (BattleUI)Battle().baseUI;
 
-			// Resume closes the window and the dash goes on.
+			// While the window is open the dash holds: no score comes.
 			BattleSettingWindow pause = Game.Open<BattleSettingWindow>(ui.controlBtn);
 			Assert.False(ui.controlBtn.touchable);
+			int score = Battle().statMgr.statScoreInt;
+			Game.Run(2);
+			Assert.Equal(score, Battle().statMgr.statScoreInt);
+
+			// Resume closes the window and the dash goes on.
 			Assert.True(Game.Tap(((Sensitivity.UI_BattleSettingNode)pause.contentPane).m_resumeButton));
 			Assert.True(Game.RunUntil(() => Game.Top<BattleSettingWindow>() == null && ui.controlBtn.touchable));
-			int score = Battle().statMgr.statScoreInt;
 			Game.Run(2);
 			Assert.True(Battle().statMgr.statScoreInt > score);
 			Assert.False(Battle().getBattleOver());

@@ -303,16 +303,35 @@ public class SpaceShipTests
 		Game.Close(window);
 	}
 
+	/// <summary>
+	/// With no slogan, the open slogan list's GO leads to the honour shop; a slogan bought there
+	/// (through its gem counter's shop, items tab) shows in the list still open, to select and
+	/// take off.
+	/// </summary>
 	[Fact]
-	public void TheAttireWindowSelectsAndRemovesTheShipsSlogan()
+	public void TheAttireWindowListsASloganBoughtThroughItsGoButtonThenSelectsAndRemovesIt()
 	{
 		SpaceShipEduNode panel = Panel();
+		Game.Arrange(t => { t["item"]["items"]["41"]["count"] = 0; t["resource"]["gem"]["count"] = 200; }, "item", "resource");
 		SpaceShipAttireWindow window = Game.Open<SpaceShipAttireWindow>(panel.m_attireButton);
 		Desc_SpaceShipAttire.SpaceShipAttireNode slot = (Desc_SpaceShipAttire.SpaceShipAttireNode)((UI_SpaceShipAttirePopupNode)window.contentPane).m_node.m_sloganNode;
 		Assert.Equal("none", slot.m_status.selectedPage);
 
 		SpaceShipSelectItemWindow select = Game.Open<SpaceShipSelectItemWindow>(slot);
 		UI_SpaceShipSelectItemNode list = (UI_SpaceShipSelectItemNode)select.contentPane;
+		Assert.Equal("NoSlogan", list.m_status.selectedPage);
+		HonourShopWindow honour = Game.Open<HonourShopWindow>(list.m_goButton);
+		OnlyShopWindow shop = Game.Open<OnlyShopWindow>(((Desc_Base.ResourceUI)honour.TopView.m_resource.m_resource.GetChild("gem")).m_resourceNode.m_addBtn);
+		Desc_Shop.OnlyShopNode items = (Desc_Shop.OnlyShopNode)((Desc_Shop.UI_OnlyShopPopupNode)shop.contentPane).m_shop;
+		Assert.True(Game.Tap(items.m_tab3));
+		GList cells = items.m_list;
+		Desc_Shop.ShopCellNode2 sloganCell = Enumerable.Range(0, cells.numChildren).Select(i => (Desc_Shop.ShopCellNode2)cells.GetChildAt(i)).First(c => c.ProductData.ProductId == 122);
+		List<GObject> before = Game.Windows();
+		Assert.True(Game.Tap(sloganCell.m_purchaseButton));
+		Assert.True(Game.RunUntil(() => ItemDataHandler.Instance.GetItemData((ItemId)41).Count == 1), "no slogan bought");
+		Game.Close(before);
+		Game.Close(shop);
+		Game.Close(honour);
 		Assert.Equal("HasSlogan", list.m_status.selectedPage);
 		SelectItemCellNode cell = (SelectItemCellNode)list.m_list.GetChildAt(0);
 		Assert.Equal("unselected", cell.m_selectButton.m_status.selectedPage);

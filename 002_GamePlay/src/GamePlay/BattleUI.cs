@@ -491,6 +491,7 @@ namespace GamePlay
 			// The settings button is disabled to stop duplicate windows. It stays disabled until
 			// something re-enables it.
 			this.controlBtn.touchable = false;
+			baseNode.pauseGame();
 
 			BattleSettingWindow window = new BattleSettingWindow(this);
 
