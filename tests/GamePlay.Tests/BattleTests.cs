@@ -128,6 +128,11 @@ public class BattleTests
 			ShipDashGameOverWindow over = null;
 			Assert.True(Game.RunUntil(() => (over = Game.Top<ShipDashGameOverWindow>()) != null), "no end window");
 			Assert.Equal(score.ToString(), over.MainNode.m_scoreLabel.text);
+			// The stage's props score: the full run reaches every score reward of the dash, as the
+			// end window marks them.
+			List<Desc_ShipDash.DashEndProgessItem> tiers = over.ListNode.GetChildren().OfType<Desc_ShipDash.DashEndProgessItem>().ToList();
+			Assert.NotEmpty(tiers);
+			Assert.All(tiers, tier => Assert.True(tier.IsGet && score >= tier.Config.intValue("param"), "not reached: " + tier.Config.intValue("param")));
 			Assert.Equal(gold + dashGold, ResourceDataHandler.Instance.GetResourceData("gold").Count);
 			before = GoHome(over.MainNode.m_homeButton);
 		}

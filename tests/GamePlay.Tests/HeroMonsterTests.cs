@@ -290,7 +290,7 @@ public class HeroMonsterTests
 			Assert.True(Game.Tap(Cell(food.m_itemListNode, 922)));
 			// gradeConfig: reaching grade 2 costs 600 gold.
 			Assert.Equal("600", ((HeroMonsterResourceButton)food.m_upgradeButton).m_countLabel.text);
-			Game.Open<UpgradeDetailMainWindow>(food.m_upgradeButton);
+			Assert.Equal("monsterUpgrade", Game.Open<UpgradeDetailMainWindow>(food.m_upgradeButton).MainNode.m_node.m_status.selectedPage);
 
 			ReceivedRequest graded = Game.Sent("monster.upgradeGrade").Last();
 			Assert.Equal("921", graded.Params["instanceId"]);

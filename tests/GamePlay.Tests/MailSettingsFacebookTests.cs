@@ -102,7 +102,17 @@ public class MailSettingsFacebookTests
 	[Fact]
 	public void TheDailyRewardClaimsTodaysRewardOnce()
 	{
+		Game.Home();
+		// The window shows seven days (six day cells and the final prize): with all seven claimed,
+		// the next day finds the calendar done and the side menu has no daily button.
+		Func<bool, JObject> week = status => new JObject(Enumerable.Range(1, 7).Select(day => new JProperty(day.ToString(), new JObject { ["day"] = day, ["status"] = status })));
+		Game.Arrange(t => t["dailyReward"] = week(true), "dailyReward");
 		SideMainWindow menu = SideMenu();
+		Assert.DoesNotContain("daily", ((SideMainNode)menu.contentPane).m_buttonList.GetChildren().Select(b => ((UI_SideFunctionButton)b).m_type.selectedPage));
+		CloseSideMenu(menu);
+		Game.Arrange(t => t["dailyReward"] = week(false), "dailyReward");
+
+		menu = SideMenu();
 		DailyRewardWindow daily = Game.Open<DailyRewardWindow>(SideButton(menu, "daily"));
 		DailyReward.UI_DailyRewardNode node = (DailyReward.UI_DailyRewardNode)daily.contentPane;
 		int today = DailyDataHandler.Instance.today;
@@ -132,6 +142,13 @@ public class MailSettingsFacebookTests
 		Assert.Equal(Common.LocalizedStringForKey("SURE"), node.m_dailyButton.title);
 		Game.Close(daily, node.m_dailyButton);
 		Assert.Equal(claims + 1, Sent("user.getDailyReward"));
+
+		// Opened again, the claimed day shows claimed and the days after it not yet reachable.
+		daily = Game.Open<DailyRewardWindow>(SideButton(menu, "daily"));
+		node = (DailyReward.UI_DailyRewardNode)daily.contentPane;
+		Assert.Equal("rewarded", ((DailyReward.UI_DayReward)node.m_dayRewardList.GetChildAt(today - 1)).m_status.selectedPage);
+		Assert.Equal("notReward", ((DailyReward.UI_DayReward)node.m_dayRewardList.GetChildAt(today)).m_status.selectedPage);
+		Game.Close(daily, node.m_dailyButton);
 		CloseSideMenu(menu);
 	}
 

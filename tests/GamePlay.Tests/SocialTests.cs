@@ -124,7 +124,7 @@ public class SocialTests
 			int asked = Sent("friend.addFriend").Count;
 			FriendSearchNode search = (FriendSearchNode)((FriendAddNode)((FriendNode)((UI_FriendPopupNode)window.contentPane).m_friendNode).m_friendAddNode).m_searchContainer.GetChild("node");
 			Assert.True(Game.Tap(((FriendSearchCellNode)search.m_recommendList.GetChildAt(0)).m_requestButton));
-			Assert.Equal(Common.LocalizedStringForKey(ServerErrorCode.HAS_ALREADY_APPLIED.ToString()), AlertText());
+			Assert.Equal("YOU HAVE ALREADY ASKED THIS PLAYER.", AlertText());
 			Game.Run(1);
 			Assert.Equal(asked, Sent("friend.addFriend").Count);
 
@@ -159,6 +159,8 @@ public class SocialTests
 			FriendListCellNode row = FriendRow(window, mate);
 			ReceivedRequest confirm = Sent("friend.confirmFriend").Last();
 			Assert.Equal((mate.ToString(), "1"), (confirm.Params["friendId"], confirm.Params["agree"]));
+			Assert.True(Game.RunUntil(() => Game.Top<AlertWindow>() != null));
+			Assert.Equal("MATE ADDED!", AlertText());
 			// The new friend, who has lent no team, lends the first hero.
 			Assert.True(Game.RunUntil(() => (BattlePrepareDataHandler.Instance.GetFriendTeamDataList(mate)?["hero"] as EduHeroData)?.heroId == 1));
 
@@ -277,6 +279,8 @@ public class SocialTests
 			try
 			{
 				Assert.Equal("hadRankButton", home.m_bottomButtonStatus.selectedPage);
+				// The rank button's badge shows only for a rank above the one seen.
+				Assert.Equal(RankDataHandler.Instance.NewRank > RankDataHandler.Instance.OldRank ? "YES" : "NO", ((Desc_Common.UI_EduFunctionButton)home.m_rankButton).m_hasMessage.selectedPage);
 				// The board is fetched at most every five minutes; another test may have fetched it.
 				RankDataHandler.Instance.ClearCacheTime();
 				Assert.True(Game.Tap(home.m_rankButton));
@@ -365,7 +369,7 @@ public class SocialTests
 			Assert.Equal((mate.ToString(), "0"), (refuse.Params["friendId"], refuse.Params["agree"]));
 			Assert.DoesNotContain(requests.m_list.m_list.GetChildren(), r => ((Desc_Friend.FriendRequestCellNode)r).FriendData.UserId == mate);
 			Assert.Null(FriendDataHandler.Instance.GetFriendById(mate));
-			Assert.Equal(Common.LocalizedStringForKey("拒绝成功！"), AlertText());
+			Assert.Equal("REQUEST REFUSED.", AlertText());
 		}
 		finally
 		{

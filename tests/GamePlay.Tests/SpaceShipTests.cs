@@ -242,6 +242,8 @@ public class SpaceShipTests
 		Assert.Equal(Common.LocalizedStringForKey("EVOLVE SUCCESSFULLY"), ((Desc_Base.SoildLabel)node.m_titleLabel).Text);
 		AreaMapUnlockWindow unlock = null;
 		Assert.True(Game.RunUntil(() => (unlock = Game.Top<AreaMapUnlockWindow>()) != null), "no area unlock");
+		// The new area's cell is titled with the name of the area of its ship.
+		Assert.Equal(AreaDataHandler.Instance.GetCurrentAreaData().Name.ToUpper(), ((Desc_Base.SoildLabel)((AreaMapUI.UI_AreaMapCellNode)unlock.MainNode.m_listNode.m_list.GetChildAt(1)).m_titleLabel).Text);
 		AreaMapWindow map = null;
 		Assert.True(Game.RunUntil(() => (map = Game.Top<AreaMapWindow>()) != null), "no area map");
 		Assert.Null(unlock.parent);
@@ -396,7 +398,7 @@ public class SpaceShipTests
 		int syncs = Game.Sent("user.syncData").Count;
 
 		AlertWindow refused = Game.Open<AlertWindow>(part.m_costBtn);
-		Assert.Equal(Common.LocalizedStringForKey(ObjectConvert.toString(ServerErrorCode.SPACESHIP_PART_STATUS_IS_WRONG)), ((Desc_Base.UI_AlertNode)refused.contentPane).m_contentLabel.text);
+		Assert.Equal("THIS PART HAS CHANGED. TRY AGAIN.", ((Desc_Base.UI_AlertNode)refused.contentPane).m_contentLabel.text);
 		Assert.True(Game.RunUntil(() => part.m_status.selectedPage == "FixItem"), "the part is not shown broken");
 		Assert.Equal("[[\"spaceShip\",\"spaceShips\",\"" + ship + "\"]]", Game.Sent("user.syncData").Skip(syncs).Single().Params["key"]);
 		Assert.Equal(10000, Gold);
