@@ -654,6 +654,13 @@ namespace GameServer
         {
             int score = Int(p, "score");
             var rewards = new JArray(new JObject { ["key"] = GameData.KeyOf("resource", "gold"), ["count"] = Int(p, "gold") });
+            // Each score reward of the area's dash whose score the run reaches, as the end window marks it.
+            foreach (JToken id in AreaConfig(Int(c.User.Row("area"), "areaId"))?["spaceShipDash"]?["rewardId"] as JArray ?? new JArray())
+            {
+                if (Int(GameData.Section("rewardCalculation.json", "config")?[(string)id], "param") <= score)
+                    foreach (JToken r in GameData.RewardList((int)id))
+                        rewards.Add(r.DeepClone());
+            }
             c.Give(rewards);
             bool best = BestScore(c, "spaceShipDash", score);
             return Ok(new JObject { ["changeObject"] = c.Patch(), ["rewards"] = rewards, ["updateHighestScore"] = best, ["score"] = score });

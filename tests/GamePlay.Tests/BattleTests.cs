@@ -133,7 +133,8 @@ public class BattleTests
 			List<Desc_ShipDash.DashEndProgessItem> tiers = over.ListNode.GetChildren().OfType<Desc_ShipDash.DashEndProgessItem>().ToList();
 			Assert.NotEmpty(tiers);
 			Assert.All(tiers, tier => Assert.True(tier.IsGet && score >= tier.Config.intValue("param"), "not reached: " + tier.Config.intValue("param")));
-			Assert.Equal(gold + dashGold, ResourceDataHandler.Instance.GetResourceData("gold").Count);
+			// The gold collected and the gold of each reward reached.
+			Assert.Equal(gold + dashGold + tiers.Sum(tier => tier.Config.listValue("list").Sum(r => r.toDictionary().intValue("count"))), ResourceDataHandler.Instance.GetResourceData("gold").Count);
 			before = GoHome(over.MainNode.m_homeButton);
 		}
 		finally
