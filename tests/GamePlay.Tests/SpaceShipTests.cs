@@ -276,11 +276,11 @@ public class SpaceShipTests
 		Assert.Null(SpaceShipDataHandler.Instance.ProductionData);
 		Assert.Equal("NoProduce", panel.m_status.selectedPage);
 
-		// Production opened twenty minutes ago: two cycles made.
+		// Production (and attire, unlocked with it) opened twenty minutes ago: two cycles made.
 		long started = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 600 - 5;
 		Game.Arrange(t =>
 		{
-			t["unlockSystem"]["spaceShipProduce"] = true;
+			t["unlockSystem"]["spaceShipProduce"] = t["unlockSystem"]["spaceShipAttire"] = true;
 			t["spaceShip"]["production"] = new JObject { ["current"] = 0, ["settleTime"] = started };
 		}, "unlockSystem", "spaceShip/production");
 		SpaceShipProductionData production = SpaceShipDataHandler.Instance.ProductionData;
