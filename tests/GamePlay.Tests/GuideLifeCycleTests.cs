@@ -355,4 +355,93 @@ public class GuideLifeCycleTests
 		LoggedInAgain(scenes);
 		Assert.Equal(new[] { 0, 1 }, Game.Scenes.Skip(scenes));
 	}
+
+	#region guide3: the honour shop guides (7, 14)
+
+	/// <summary>
+	/// A guide record as saved, complete or not as before the guide ran.
+	/// </summary>
+	static JObject GuideRecord(int guideId, bool complete)
+	{
+		return new JObject { ["id"] = guideId, ["triggerCount"] = complete ? 1 : 0, ["completeCount"] = complete ? 1 : 0, ["isUpload"] = true, ["stepId"] = 0, ["complete"] = complete };
+	}
+
+	/// <summary>
+	/// A dialogue step of the guide: its text typed out, then a tap on the guide layer; the text.
+	/// </summary>
+	static string DialogueAt(int guideId, int stepId)
+	{
+		Assert.True(Game.RunUntil(() => At(guideId, stepId) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue " + guideId + "." + stepId + ": " + string.Join(",", Steps));
+		GuideNodeLayer layer = GlobalController.Instance.GuideLayer;
+		Assert.True(layer.m_npcDialogBoxNode.visible);
+		string text = layer.GetNpcDialogNode().m_npcText.text;
+		Assert.True(Game.Tap(layer.m_touchGuideNode));
+		return text;
+	}
+
+	static string Badge(HonourShopWindow shop)
+	{
+		return ((TopHonourButton)shop.TopView.m_honourShopButton).m_isNew.selectedPage;
+	}
+
+	[Fact]
+	public void OnceTheHonourShopGuideIsCompleteTheBadgeShowsNewGoodsThatTheExclusiveGoodsGuideShows()
+	{
+		MainTopUI top = (MainTopUI)Game.Home().m_topUI;
+		Game.Arrange(t =>
+		{
+			t["resource"]["honour"]["count"] = 20;
+			t["shop"]["shopSlotsCount"] = 2;
+		}, "resource", "shop");
+		int steps = Steps.Count;
+		try
+		{
+			// The exclusive goods are new. Before the honour shop guide (7) the badge stays as
+			// packaged; once it is complete the badge shows them.
+			Game.ArrangeGuides(g => g["7"] = GuideRecord(7, false));
+			HonourShopWindow shop = Game.Open<HonourShopWindow>(top.m_honourShopButton);
+			Assert.Equal(2, ShopDataHandler.Instance.GetHadHonourNewView());
+			Assert.Equal("NO", Badge(shop));
+			Game.Close(shop);
+			Game.ArrangeGuides(g =>
+			{
+				g["7"] = GuideRecord(7, true);
+				g["14"] = GuideRecord(14, false);
+			});
+			// The exclusive goods guide (14) stands not complete, with its trigger conditions as
+			// the game creates them at log-in (a guide complete before drops them).
+			GuideDataHandler.Instance.GetGuideInstanceData(14).CreateCondition();
+			int updates = Game.Sent("guide.update").Count;
+			shop = Game.Open<HonourShopWindow>(top.m_honourShopButton);
+			Assert.Equal("YES", Badge(shop));
+
+			// Back home the guide starts: its dialogue, the honour shop button, the shop open on
+			// the exclusive goods, and once they are in, its last dialogue.
+			Game.Close(shop);
+			Assert.Equal(Common.LocalizedStringForKey("GuideHonourShopUniqueText"), DialogueAt(14, 1));
+			TapPointed(14, 2, top.m_honourShopButton);
+			Assert.True(Game.RunUntil(() => (shop = Game.Top<HonourShopWindow>()) != null), "no honour shop");
+			Assert.Equal(HonourShopWindow.ShopSubTabUnique, ((Desc_Shop.HonourShopNode)shop.MainNode.m_shop).TabName);
+			Assert.StartsWith(Common.LocalizedStringForKey("GuideHonourShopUniqueTabText").Split('<')[0], DialogueAt(14, 4));
+			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 14 not ended");
+			Assert.Equal(new[] { "14.1 NPCDialogueStep", "14.2 TouchHonourShopButtonStep", "14.3 WaitTimeHonourShopStep", "14.4 NPCDialogueStep" }, Steps.Skip(steps));
+
+			// Saved complete and sent with guide.update.
+			Assert.True(GuideDataHandler.Instance.GetGuideComplete(14));
+			Dictionary<string, object> local = DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide");
+			Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(local["14"]), "complete"));
+			Assert.True(Game.RunUntil(() => Game.Sent("guide.update").Skip(updates).Any(r => (bool?)JObject.Parse(r.Params["data"])["14"]?["complete"] == true)), "guide 14 not sent");
+
+			// The exclusive goods seen, the badge goes.
+			Assert.Equal(0, ShopDataHandler.Instance.GetHadHonourNewView());
+			Assert.Equal("NO", Badge(shop));
+			Game.Close(shop);
+		}
+		finally
+		{
+			Steps.RemoveRange(steps, Steps.Count - steps);
+		}
+	}
+
+	#endregion
 }
