@@ -355,4 +355,103 @@ public class GuideLifeCycleTests
 		LoggedInAgain(scenes);
 		Assert.Equal(new[] { 0, 1 }, Game.Scenes.Skip(scenes));
 	}
+
+	#region Guides of heroes, pets, eggs and packs (8..13, 25..34)
+
+	/// <summary>
+	/// These guides set back to not complete, with their triggers built again as a log-in builds
+	/// them (a complete guide drops its triggers).
+	/// </summary>
+	static void Reopen(params int[] guideIds)
+	{
+		Game.ArrangeGuides(g =>
+		{
+			foreach (int id in guideIds)
+				g[id.ToString()] = new JObject { ["id"] = id, ["complete"] = false };
+		});
+		foreach (GuideData guide in guideIds.Select(GuideDataHandler.Instance.GetGuideInstanceData).Where(g => g.ConditionList.Count == 0))
+			guide.CreateCondition();
+	}
+
+	/// <summary>
+	/// A dialogue step that is not a guide's first: waits until its text is typed out and taps the
+	/// guide layer.
+	/// </summary>
+	static void Talk(int guideId, int stepId)
+	{
+		Assert.True(Game.RunUntil(() => At(guideId, stepId) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue " + guideId + "." + stepId + ": " + string.Join(",", Steps));
+		Texts.Add(GlobalController.Instance.GuideLayer.GetNpcDialogNode().m_npcText.text);
+		Assert.True(Game.Tap(GlobalController.Instance.GuideLayer.m_touchGuideNode));
+	}
+
+	static JObject Pet(int instanceId)
+	{
+		return JObject.FromObject(new { instanceId, monsterId = 1, level = 1, grade = 1, exp = 0, isNew = false, skills = new JObject { ["201"] = JObject.FromObject(new { skillId = 201, level = 1 }) } });
+	}
+
+	/// <summary>
+	/// The first pet egg as a new user meets it back home (guide 9): its dialogue, the hand on the
+	/// pet button, on the egg's box, on the box window's open area, then, once the pet shows, on its
+	/// OK; the first pet upgrade follows in the pet list (guide 10): its dialogue, the hand on the
+	/// team pet's upgrade button, on the pet to feed, on the feed button, and a last word. Each is
+	/// saved complete and sent with guide.update.
+	/// </summary>
+	[Fact]
+	public void TheFirstEggGuideHatchesAPetAndThePetUpgradeGuideFeedsItToTheTeamPet()
+	{
+		BattleTeamNode team = (BattleTeamNode)Game.Home().m_battleTeamNode;
+		List<GObject> before = Game.Windows();
+		// A new user's pets: two of kind 1 at level 1, and an unopened egg.
+		Game.Arrange(t =>
+		{
+			t["monsterEgg"]["1"] = new JObject { ["eggId"] = 1, ["count"] = 1, ["openCount"] = 0 };
+			t["monster"]["monsters"] = new JObject { ["1"] = Pet(1), ["2"] = Pet(2) };
+			t["resource"]["gold"]["count"] = 2000;
+		}, "monsterEgg/1", "monster", "resource/gold");
+		// The egg's open count as a log-in loads it (a resync brings its count only).
+		MonsterEggDataHandler.Instance.LoadUserData();
+		Reopen(9, 10);
+		int steps = Steps.Count, texts = Texts.Count, updates = Game.Sent("guide.update").Count;
+		try
+		{
+			// Back home from the hero list.
+			Game.Close(Game.Open<HeroMonsterComponentWindow>(team.m_heroButton));
+			Dialogue(9);
+			TapPointed(9, 2, team.m_monsterButton);
+			HeroMonsterComponentWindow pets = Game.Top<HeroMonsterComponentWindow>();
+			TapPointed(9, 3, pets.GetMonsterEggItem(1).BoxNode.m_button);
+			TapPointed(9, 4, Game.Top<OpenBoxWindow>().MainNode.m_openButton);
+			OpenBoxToMonsterWindow hatched = null;
+			Assert.True(Game.RunUntil(() => At(9, 6) && (hatched = Game.Top<OpenBoxToMonsterWindow>()) != null && hatched.MainNode.m_okButton.touchable), "no OK step");
+			TapPointed(9, 6, hatched.MainNode.m_okButton);
+
+			Talk(10, 1);
+			int host = (int)GuideDataHandler.Instance.CurrentGuideData.ExtraData["instanceId"], food = (int)GuideDataHandler.Instance.CurrentGuideData.ExtraData["eat_instanceId"];
+			TapPointed(10, 2, pets.GetMonsterItem(host).m_normalNode.m_upgradeButton);
+			Desc_EduHeroMonster.MonsterExpListNode feed = Game.Top<MonsterUpgradeWindow>().MonsterFeatureNode.MonsterExpListNode;
+			TapPointed(10, 3, feed.GetMonsterItem(food).m_icon);
+			TapPointed(10, 4, feed.m_upgradeButton);
+			Talk(10, 5);
+			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "pet upgrade guide not ended");
+
+			Assert.Equal(new[] { "9.1 NPCDialogueStep", "9.2 TouchEduMonsterButtonStep", "9.3 TouchMonsterBoxOpenButtonStep", "9.4 TouchMonsterBoxOpenStep", "9.5 WaithOpenMonsterAnimationStep", "9.6 TouchOpenBoxToMonsterMainCloseButtonStep", "9.7 AssignGuideTriggerStep",
+				"10.1 NPCDialogueStep", "10.2 TouchMonsterUgradeButtonStep", "10.3 SelectMonsterUpgradeCellStep", "10.4 TouchMonsterExpUpgradeButtonStep", "10.5 NPCDialogueStep" }, Steps.Skip(steps));
+			Assert.Equal(new[] { "GuideOpenEggText", "GuideUpgradePetText", "GuideUpgradePetDoneText" }.Select(key => Common.LocalizedStringForKey(key)), Texts.Skip(texts));
+			ReceivedRequest fed = Game.Sent("monster.upgradeExp").Last();
+			Assert.Equal(host.ToString(), fed.Params["instanceId"]);
+			Assert.Equal(new[] { food }, JArray.Parse(fed.Params["monsterList"]).Select(x => (int)x));
+			Dictionary<string, object> local = DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide");
+			foreach (string id in new[] { "9", "10" })
+			{
+				Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(local[id]), "complete"));
+				Assert.True(Game.RunUntil(() => Game.Sent("guide.update").Skip(updates).Any(r => JObject.Parse(r.Params["data"])[id]?["complete"]?.Value<bool>() == true)), "guide " + id + " not sent");
+			}
+		}
+		finally
+		{
+			Game.Close(before);
+		}
+	}
+
+	#endregion
 }

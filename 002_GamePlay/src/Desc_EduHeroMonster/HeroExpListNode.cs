@@ -370,7 +370,7 @@ namespace Desc_EduHeroMonster
 		
 		/// <summary>
 		/// For the tutorial guide: returns the next cell to tap, or null when the cap is reached,
-		/// no cell is left, or CheckSelectExpCanUseForGuide returns true.
+		/// no cell is left, or CheckSelectExpCanUseForGuide returns false.
 		/// </summary>
 		public UI_HeroItemNode CanGetHeroItemNode()
 		{
@@ -388,7 +388,7 @@ namespace Desc_EduHeroMonster
 				return null;
 			}
 			
-			if (CheckSelectExpCanUseForGuide())
+			if (!CheckSelectExpCanUseForGuide())
 			{
 				return null;
 			}
@@ -400,7 +400,7 @@ namespace Desc_EduHeroMonster
 		}
 		
 		/// <summary>
-		/// True when the gold held covers the selection plus the next cell. A true result makes
+		/// True when the gold held covers the selection plus the next cell. A false result makes
 		/// CanGetHeroItemNode return null.
 		/// </summary>
 		private bool CheckSelectExpCanUseForGuide()
