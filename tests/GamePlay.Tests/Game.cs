@@ -286,7 +286,8 @@ public static class Game
 
 	/// <summary>
 	/// This player's guide records (guideId -> record) changed on the server and loaded as the game
-	/// loads them at log-in.
+	/// loads them at log-in; a guide whose record is set back to not complete gets its triggers
+	/// again, as a log-in in a new start builds them (a complete guide drops them).
 	/// </summary>
 	public static void ArrangeGuides(Action<JObject> guides)
 	{
@@ -294,6 +295,8 @@ public static class Game
 		Server.Arrange(Me, t => guides(table = (JObject)(t["guide"] ??= new JObject())));
 		QuavoLin.DataBase.DatabaseManager.Instance.SetValueBySerialize("guide", table);
 		GuideDataHandler.Instance.LoadUserData();
+		foreach (GuideData guide in GuideDataHandler.Instance.GuideDataList.Where(g => !g.UserData.Complete && g.ConditionList.Count == 0))
+			guide.CreateCondition();
 	}
 
 	static readonly HttpClient Http = new HttpClient();

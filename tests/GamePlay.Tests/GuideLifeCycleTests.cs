@@ -6,6 +6,7 @@ using FairyGUI;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using QuavoLin.DataBase;
+using QuavoLin.NotificationCenter;
 using UnityEngine;
 using Xunit;
 
@@ -355,4 +356,66 @@ public class GuideLifeCycleTests
 		LoggedInAgain(scenes);
 		Assert.Equal(new[] { 0, 1 }, Game.Scenes.Skip(scenes));
 	}
+
+	#region guide1: the raid guide and the area map's guide timer
+
+	/// <summary>
+	/// The first raid as a new user meets it (guide 6): an explore lands on a raid, whose attack
+	/// window starts the guide; its dialogue, then the hand on Start. Then the map's guide timer,
+	/// which asks the area guides 10000 and 10007 to check after 2 s idle on the map, until both
+	/// are complete.
+	/// </summary>
+	[Fact]
+	public void TheRaidGuidePointsAtStartAndTheMapsGuideTimerStopsOnceItsGuidesAreComplete()
+	{
+		Game.Home();
+		List<GObject> before = Game.Windows();
+		object observer = new object();
+		int checks = 0;
+		NotificationCenter.Default.Register("IntensifyExploreGuideCheckNotification", observer, msg => checks++);
+		try
+		{
+			Game.ArrangeGuides(g => g["6"] = new JObject { ["id"] = 6, ["complete"] = false });
+			Game.Register("Found", out _);
+			Game.Arrange(t =>
+			{
+				t["area"]["mode"] = new JObject { ["sequenceIndex"] = 2, ["sequenceId"] = 1 };
+				t["resource"]["energy"]["count"] = 99;
+			}, "resource", "area");
+			AreaMapWindow map = Game.OpenMap();
+			int steps = Steps.Count, updates = Game.Sent("guide.update").Count;
+			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
+			Assert.True(Game.RunUntil(() => Game.Top<PVPShipAttackWindow>() != null && Step() != null), "no raid guide");
+			PVPShipAttackWindow attack = Game.Top<PVPShipAttackWindow>();
+			Dialogue(6);
+			TapPointed(6, 2, attack.MainNode.m_startButton);
+			Assert.True(Game.RunUntil(() => Step() == null && GuideDataHandler.Instance.GetGuideComplete(6)), "raid guide not ended");
+			Assert.Equal(new[] { "6.1 NPCDialogueStep", "6.2 SpaceShipAttackSelectBattleButtonStep" }, Steps.Skip(steps));
+			Assert.Equal(Common.LocalizedStringForKey("GuideSurpriseText"), Texts.Last());
+			Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide")["6"]), "complete"));
+			Assert.True(Game.RunUntil(() => Game.Sent("guide.update").Skip(updates).Any(r => JObject.Parse(r.Params["data"])["6"]?["complete"]?.Value<bool>() == true)), "guide 6 not sent");
+			Assert.True(Game.RunUntil(() => attack.MainNode.m_finishButton.touchable), "attack not done");
+			Game.Close(before);
+
+			// With guide 10007 not complete the idle map asks; once complete, it asks no more.
+			Game.ArrangeGuides(g => g["10007"] = new JObject { ["id"] = 10007, ["complete"] = false });
+			map = Game.OpenMap();
+			Assert.True(Game.RunUntil(() => checks > 0), "no guide check");
+			Game.ArrangeGuides(g => g["10007"] = new JObject { ["id"] = 10007, ["complete"] = true, ["isUpload"] = true });
+			Game.Run(0.5f);
+			checks = 0;
+			Game.Run(3);
+			Game.Close(map);
+			map = Game.OpenMap();
+			Game.Run(3);
+			Assert.Equal(0, checks);
+		}
+		finally
+		{
+			NotificationCenter.Default.RemoveRegister(observer);
+			Game.Close(before);
+		}
+	}
+
+	#endregion
 }
