@@ -65,18 +65,14 @@ public class GuideLifeCycleTests
 	}
 
 	/// <summary>
-	/// A dialogue step: waits until its text is typed out, keeps it, taps the guide layer.
+	/// A guide's first step, a dialogue, once the pop-ups before it are closed: its text kept.
 	/// </summary>
 	static void Dialogue(int guideId)
 	{
 		for (int i = 0; i < 10 && Step() == null && CloseTop(); i++)
 		{
 		}
-		Assert.True(Game.RunUntil(() => At(guideId, 1) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue of guide " + guideId + ": " + string.Join(",", Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i).GetType().Name)) + " " + string.Join(",", Steps));
-		GuideNodeLayer layer = GlobalController.Instance.GuideLayer;
-		Assert.True(layer.m_npcDialogBoxNode.visible);
-		Texts.Add(layer.GetNpcDialogNode().m_npcText.text);
-		Assert.True(Game.Tap(layer.m_touchGuideNode));
+		Texts.Add(DialogueAt(guideId, 1));
 	}
 
 	/// <summary>
@@ -87,6 +83,38 @@ public class GuideLifeCycleTests
 		Assert.True(Game.RunUntil(() => At(guideId, stepId)), "no step " + guideId + "." + stepId);
 		Assert.True(GlobalController.Instance.GuideLayer.GesturesNode.HadGestures);
 		Assert.True(Game.Tap(button));
+	}
+
+	/// <summary>
+	/// A guide record as saved, complete or not as before the guide ran.
+	/// </summary>
+	static JObject GuideRecord(int guideId, bool complete)
+	{
+		return new JObject { ["id"] = guideId, ["triggerCount"] = complete ? 1 : 0, ["completeCount"] = complete ? 1 : 0, ["isUpload"] = true, ["stepId"] = 0, ["complete"] = complete };
+	}
+
+	/// <summary>
+	/// A dialogue step of the guide: its text typed out, then a tap on the guide layer; the text.
+	/// </summary>
+	static string DialogueAt(int guideId, int stepId)
+	{
+		Assert.True(Game.RunUntil(() => At(guideId, stepId) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue " + guideId + "." + stepId + ": " + string.Join(",", Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i).GetType().Name)) + " " + string.Join(",", Steps));
+		GuideNodeLayer layer = GlobalController.Instance.GuideLayer;
+		Assert.True(layer.m_npcDialogBoxNode.visible);
+		string text = layer.GetNpcDialogNode().m_npcText.text;
+		Assert.True(Game.Tap(layer.m_touchGuideNode));
+		return text;
+	}
+
+	/// <summary>
+	/// The guide saved complete in localGuide and sent complete with guide.update (after the
+	/// first updates requests).
+	/// </summary>
+	static void SavedAndSent(int guideId, int updates)
+	{
+		string id = guideId.ToString();
+		Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide")[id]), "complete"));
+		Assert.True(Game.RunUntil(() => Game.Sent("guide.update").Skip(updates).Any(r => JObject.Parse(r.Params["data"])[id]?["complete"]?.Value<bool>() == true)), "guide " + id + " not sent");
 	}
 
 	/// <summary>
@@ -359,27 +387,6 @@ public class GuideLifeCycleTests
 
 	#region Guides of the honour shop (7, 14)
 
-	/// <summary>
-	/// A guide record as saved, complete or not as before the guide ran.
-	/// </summary>
-	static JObject GuideRecord(int guideId, bool complete)
-	{
-		return new JObject { ["id"] = guideId, ["triggerCount"] = complete ? 1 : 0, ["completeCount"] = complete ? 1 : 0, ["isUpload"] = true, ["stepId"] = 0, ["complete"] = complete };
-	}
-
-	/// <summary>
-	/// A dialogue step of the guide: its text typed out, then a tap on the guide layer; the text.
-	/// </summary>
-	static string DialogueAt(int guideId, int stepId)
-	{
-		Assert.True(Game.RunUntil(() => At(guideId, stepId) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue " + guideId + "." + stepId + ": " + string.Join(",", Steps));
-		GuideNodeLayer layer = GlobalController.Instance.GuideLayer;
-		Assert.True(layer.m_npcDialogBoxNode.visible);
-		string text = layer.GetNpcDialogNode().m_npcText.text;
-		Assert.True(Game.Tap(layer.m_touchGuideNode));
-		return text;
-	}
-
 	static string Badge(HonourShopWindow shop)
 	{
 		return ((TopHonourButton)shop.TopView.m_honourShopButton).m_isNew.selectedPage;
@@ -429,11 +436,8 @@ public class GuideLifeCycleTests
 			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 14 not ended");
 			Assert.Equal(new[] { "14.1 NPCDialogueStep", "14.2 TouchHonourShopButtonStep", "14.3 WaitTimeHonourShopStep", "14.4 NPCDialogueStep" }, Steps.Skip(steps));
 
-			// Saved complete and sent with guide.update.
 			Assert.True(GuideDataHandler.Instance.GetGuideComplete(14));
-			Dictionary<string, object> local = DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide");
-			Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(local["14"]), "complete"));
-			Assert.True(Game.RunUntil(() => Game.Sent("guide.update").Skip(updates).Any(r => (bool?)JObject.Parse(r.Params["data"])["14"]?["complete"] == true)), "guide 14 not sent");
+			SavedAndSent(14, updates);
 
 			// The exclusive goods seen, the badge goes.
 			Assert.Equal(0, ShopDataHandler.Instance.GetHadHonourNewView());
@@ -458,19 +462,8 @@ public class GuideLifeCycleTests
 		Game.ArrangeGuides(g =>
 		{
 			foreach (int id in guideIds)
-				g[id.ToString()] = new JObject { ["id"] = id, ["complete"] = false };
+				g[id.ToString()] = GuideRecord(id, false);
 		});
-	}
-
-	/// <summary>
-	/// A dialogue step that is not a guide's first: waits until its text is typed out and taps the
-	/// guide layer.
-	/// </summary>
-	static void Talk(int guideId, int stepId)
-	{
-		Assert.True(Game.RunUntil(() => At(guideId, stepId) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue " + guideId + "." + stepId + ": " + string.Join(",", Steps));
-		Texts.Add(GlobalController.Instance.GuideLayer.GetNpcDialogNode().m_npcText.text);
-		Assert.True(Game.Tap(GlobalController.Instance.GuideLayer.m_touchGuideNode));
 	}
 
 	static JObject Pet(int instanceId)
@@ -514,13 +507,13 @@ public class GuideLifeCycleTests
 			Assert.True(Game.RunUntil(() => At(9, 6) && (hatched = Game.Top<OpenBoxToMonsterWindow>()) != null && hatched.MainNode.m_okButton.touchable), "no OK step");
 			TapPointed(9, 6, hatched.MainNode.m_okButton);
 
-			Talk(10, 1);
+			Texts.Add(DialogueAt(10, 1));
 			int host = (int)GuideDataHandler.Instance.CurrentGuideData.ExtraData["instanceId"], food = (int)GuideDataHandler.Instance.CurrentGuideData.ExtraData["eat_instanceId"];
 			TapPointed(10, 2, pets.GetMonsterItem(host).m_normalNode.m_upgradeButton);
 			Desc_EduHeroMonster.MonsterExpListNode feed = Game.Top<MonsterUpgradeWindow>().MonsterFeatureNode.MonsterExpListNode;
 			TapPointed(10, 3, feed.GetMonsterItem(food).m_icon);
 			TapPointed(10, 4, feed.m_upgradeButton);
-			Talk(10, 5);
+			Texts.Add(DialogueAt(10, 5));
 			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "pet upgrade guide not ended");
 
 			Assert.Equal(new[] { "9.1 NPCDialogueStep", "9.2 TouchEduMonsterButtonStep", "9.3 TouchMonsterBoxOpenButtonStep", "9.4 TouchMonsterBoxOpenStep", "9.5 WaithOpenMonsterAnimationStep", "9.6 TouchOpenBoxToMonsterMainCloseButtonStep", "9.7 AssignGuideTriggerStep",
@@ -529,12 +522,8 @@ public class GuideLifeCycleTests
 			ReceivedRequest fed = Game.Sent("monster.upgradeExp").Last();
 			Assert.Equal(host.ToString(), fed.Params["instanceId"]);
 			Assert.Equal(new[] { food }, JArray.Parse(fed.Params["monsterList"]).Select(x => (int)x));
-			Dictionary<string, object> local = DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide");
-			foreach (string id in new[] { "9", "10" })
-			{
-				Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(local[id]), "complete"));
-				Assert.True(Game.RunUntil(() => Game.Sent("guide.update").Skip(updates).Any(r => JObject.Parse(r.Params["data"])[id]?["complete"]?.Value<bool>() == true)), "guide " + id + " not sent");
-			}
+			SavedAndSent(9, updates);
+			SavedAndSent(10, updates);
 		}
 		finally
 		{
@@ -562,7 +551,7 @@ public class GuideLifeCycleTests
 		NotificationCenter.Default.Register("IntensifyExploreGuideCheckNotification", observer, msg => checks++);
 		try
 		{
-			Game.ArrangeGuides(g => g["6"] = new JObject { ["id"] = 6, ["complete"] = false });
+			Game.ArrangeGuides(g => g["6"] = GuideRecord(6, false));
 			Game.Register("Found", out _);
 			Game.Arrange(t =>
 			{
@@ -579,16 +568,15 @@ public class GuideLifeCycleTests
 			Assert.True(Game.RunUntil(() => Step() == null && GuideDataHandler.Instance.GetGuideComplete(6)), "raid guide not ended");
 			Assert.Equal(new[] { "6.1 NPCDialogueStep", "6.2 SpaceShipAttackSelectBattleButtonStep" }, Steps.Skip(steps));
 			Assert.Equal(Common.LocalizedStringForKey("GuideSurpriseText"), Texts.Last());
-			Assert.True(DictionaryConvert.boolValue(ObjectConvert.toDictionary(DatabaseManager.Instance.GetValueByDeserialize<Dictionary<string, object>>("localGuide")["6"]), "complete"));
-			Assert.True(Game.RunUntil(() => Game.Sent("guide.update").Skip(updates).Any(r => JObject.Parse(r.Params["data"])["6"]?["complete"]?.Value<bool>() == true)), "guide 6 not sent");
+			SavedAndSent(6, updates);
 			Assert.True(Game.RunUntil(() => attack.MainNode.m_finishButton.touchable), "attack not done");
 			Game.Close(before);
 
 			// With guide 10007 not complete the idle map asks; once complete, it asks no more.
-			Game.ArrangeGuides(g => g["10007"] = new JObject { ["id"] = 10007, ["complete"] = false });
+			Game.ArrangeGuides(g => g["10007"] = GuideRecord(10007, false));
 			map = Game.OpenMap();
 			Assert.True(Game.RunUntil(() => checks > 0), "no guide check");
-			Game.ArrangeGuides(g => g["10007"] = new JObject { ["id"] = 10007, ["complete"] = true, ["isUpload"] = true });
+			Game.ArrangeGuides(g => g["10007"] = GuideRecord(10007, true));
 			Game.Run(0.5f);
 			checks = 0;
 			Game.Run(3);
