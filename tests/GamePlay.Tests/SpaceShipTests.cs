@@ -315,15 +315,15 @@ public class SpaceShipTests
 	}
 
 	/// <summary>
-	/// With no slogan, the open slogan list's GO leads to the honour shop; a slogan bought there
-	/// (through its gem counter's shop, items tab) shows in the list still open, to select and
-	/// take off.
+	/// With no slogan, the open slogan list's GO leads to the honour shop; a slogan bought in its
+	/// market for honour shows in the list still open, to select and take off.
 	/// </summary>
 	[Fact]
 	public void TheAttireWindowListsASloganBoughtThroughItsGoButtonThenSelectsAndRemovesIt()
 	{
 		SpaceShipEduNode panel = Panel();
-		Game.Arrange(t => { t["item"]["items"]["41"]["count"] = 0; t["resource"]["gem"]["count"] = 200; }, "item", "resource");
+		// Honour to spend and every market slot open.
+		Game.Arrange(t => { t["item"]["items"]["41"]["count"] = 0; t["resource"]["honour"]["count"] = 20; t["shop"]["shopSlotsCount"] = 6; }, "item", "resource", "shop");
 		SpaceShipAttireWindow window = Game.Open<SpaceShipAttireWindow>(panel.m_attireButton);
 		Desc_SpaceShipAttire.SpaceShipAttireNode slot = (Desc_SpaceShipAttire.SpaceShipAttireNode)((UI_SpaceShipAttirePopupNode)window.contentPane).m_node.m_sloganNode;
 		Assert.Equal("none", slot.m_status.selectedPage);
@@ -332,16 +332,15 @@ public class SpaceShipTests
 		UI_SpaceShipSelectItemNode list = (UI_SpaceShipSelectItemNode)select.contentPane;
 		Assert.Equal("NoSlogan", list.m_status.selectedPage);
 		HonourShopWindow honour = Game.Open<HonourShopWindow>(list.m_goButton);
-		OnlyShopWindow shop = Game.Open<OnlyShopWindow>(((Desc_Base.ResourceUI)honour.TopView.m_resource.m_resource.GetChild("gem")).m_resourceNode.m_addBtn);
-		Desc_Shop.OnlyShopNode items = (Desc_Shop.OnlyShopNode)((Desc_Shop.UI_OnlyShopPopupNode)shop.contentPane).m_shop;
-		Assert.True(Game.Tap(items.m_tab3));
-		GList cells = items.m_list;
-		Desc_Shop.ShopCellNode2 sloganCell = Enumerable.Range(0, cells.numChildren).Select(i => (Desc_Shop.ShopCellNode2)cells.GetChildAt(i)).First(c => c.ProductData.ProductId == 122);
+		GList cells = ((Desc_Shop.HonourShopNode)honour.MainNode.m_shop).m_list;
+		Desc_Shop.ShopCellNode2 sloganCell = null;
+		Assert.True(Game.RunUntil(() => (sloganCell = Enumerable.Range(0, cells.numChildren).Select(i => (Desc_Shop.ShopCellNode2)cells.GetChildAt(i))
+			.FirstOrDefault(c => c.m_status.selectedPage != "slotLock" && ShopDataHandler.Instance.GetProductData(c.ShopSlotData.productId)?.Key == "itemSlogan41")) != null), "no slogan in the market");
 		List<GObject> before = Game.Windows();
 		Assert.True(Game.Tap(sloganCell.m_purchaseButton));
 		Assert.True(Game.RunUntil(() => ItemDataHandler.Instance.GetItemData((ItemId)41).Count == 1), "no slogan bought");
+		Assert.Equal(10, Game.Count("honour"));
 		Game.Close(before);
-		Game.Close(shop);
 		Game.Close(honour);
 		Assert.Equal("HasSlogan", list.m_status.selectedPage);
 		SelectItemCellNode cell = (SelectItemCellNode)list.m_list.GetChildAt(0);
