@@ -353,7 +353,7 @@ public class GuideDataHandler : DataHandler<GuideDataHandler, Dictionary<string,
 			for (int i = 0; i < guideIds.Count; i++) {
 				int guideId = guideIds.intValue (i);
 				GuideData data = GetGuideInstanceData (guideId);
-				if (data != null) {
+				if (data != null && !IsGuiding) {
 					if (!data.UserData.Complete) {
 						CheckGuideTrigger (data);
 					}

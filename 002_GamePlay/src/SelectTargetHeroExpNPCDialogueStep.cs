@@ -43,6 +43,7 @@ public class SelectTargetHeroExpNPCDialogueStep : NPCGuideStep {
 			return;
 		}
 
+		GlobalController.Instance.SetTouchStatus(GuideNodeLayerTouchStatus.Block);
 		GObject btn = node.m_icon;
 		// The icon gets the finger, and the whole item node is passed as the second target.
 		this.SetGestures(btn, node, null);

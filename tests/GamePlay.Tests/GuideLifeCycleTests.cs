@@ -593,4 +593,205 @@ public class GuideLifeCycleTests
 	}
 
 	#endregion
+
+	#region The info card (30), the first ship reward (10009), hero EXP (11) and part upgrades (10003, 10004)
+
+	/// <summary>
+	/// The dialogue of the step running now has typed out its text.
+	/// </summary>
+	static bool TextOut()
+	{
+		return Step() is NPCGuideStep step && step.TextStatus == NPCGuideStepStatus.ShowTextEnd;
+	}
+
+	/// <summary>
+	/// The ship rewards set to these records on the server and the client; the records before.
+	/// </summary>
+	static JObject ShipRewards(params (int id, bool claimed, bool unlock)[] rewards)
+	{
+		JObject before = null;
+		Game.Arrange(t =>
+		{
+			before = (JObject)t["spaceShipReward"].DeepClone();
+			foreach ((int id, bool claimed, bool unlock) in rewards)
+				t["spaceShipReward"][id.ToString()] = new JObject { ["id"] = id, ["claimed"] = claimed, ["unlock"] = unlock };
+		}, "spaceShipReward");
+		return before;
+	}
+
+	/// <summary>
+	/// The first info card (guide 30, here the daily reward's final hero): its dialogue, then the
+	/// hand on the card's Close, where it stays until Close is tapped, which ends the guide.
+	/// </summary>
+	[Fact]
+	public void TheInfoCardGuideKeepsItsHandOnCloseUntilTheCardIsClosed()
+	{
+		UI_EduMainNode home = Game.Home();
+		List<GObject> before = Game.Windows();
+		int steps = Steps.Count, updates = Game.Sent("guide.update").Count;
+		Reopen(30);
+		try
+		{
+			SideMainWindow side = Game.Open<SideMainWindow>(home.m_sideButton);
+			GList buttons = ((SideMainNode)side.contentPane).m_buttonList;
+			DailyRewardWindow rewards = Game.Open<DailyRewardWindow>(Enumerable.Range(0, buttons.numChildren).Select(i => buttons.GetChildAt(i)).First(b => ((UI_SideFunctionButton)b).m_type.selectedPage == "daily"));
+			// Once the side list and the rewards have shown (a show after the card's ends the guide).
+			Game.Run(1);
+			InfoViewMainWindow card = Game.Open<InfoViewMainWindow>(((DailyReward.UI_DailyRewardNode)rewards.contentPane).m_finalReward);
+			Assert.Equal(Common.LocalizedStringForKey("GuideInfoCardText"), DialogueAt(30, 1));
+			Assert.True(Game.RunUntil(() => At(30, 2)), "no step 30.2: " + string.Join(",", Steps.Skip(steps)));
+			// A second later the hand is still on Close.
+			Game.Run(1);
+			TapPointed(30, 2, card.MainNode.m_closeButton);
+			Assert.True(Game.RunUntil(() => card.parent == null && Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 30 not ended");
+			SavedAndSent(30, updates);
+		}
+		finally
+		{
+			Game.Close(before);
+			Steps.RemoveRange(steps, Steps.Count - steps);
+		}
+	}
+
+	/// <summary>
+	/// The first ship reward guide (10009) once the ship guide (3) is complete: the player comes into
+	/// the ship with a reward left to claim. Its dialogue opens the reward list, the hand takes the
+	/// reward, then shows the locked reward that the next upgrade opens.
+	/// </summary>
+	[Fact]
+	public void TheFirstShipRewardGuideStartsInTheShipWithARewardToClaimAndTakesIt()
+	{
+		SpaceShipEduNode panel = (SpaceShipEduNode)Game.Home().m_spaceShipNode;
+		List<GObject> before = Game.Windows();
+		int steps = Steps.Count;
+		// Reward 1 taken (by the reward guide 10008 right after the ship guide), 2 left, 3 locked.
+		JObject rewards = ShipRewards((1, true, true), (2, false, true), (3, false, false));
+		Reopen(10009);
+		try
+		{
+			Game.Open<SpaceShipWindow>(panel.m_upgradeButton);
+			Assert.Equal(Common.LocalizedStringForKey("GuideShipRewardText"), DialogueAt(10009, 1));
+			SpaceShipRewardPopupWindow popup = null;
+			Assert.True(Game.RunUntil(() => At(10009, 4) && TextOut() && (popup = Game.Top<SpaceShipRewardPopupWindow>()) != null), "no step 10009.4");
+			TapPointed(10009, 4, popup.GetSpaceShipRewardCellNode(2).m_rewardNode);
+			Assert.True(Game.RunUntil(() => At(10009, 5)), "no step 10009.5");
+			TapPointed(10009, 5, Game.Top<RewardWindow>().MainNode.m_node.m_okButton);
+			Assert.Equal(Common.LocalizedStringForKey("GuideShipRewardNextText"), DialogueAt(10009, 8));
+			// The hand on the locked reward; a tap anywhere ends the guide.
+			Assert.True(Game.RunUntil(() => At(10009, 10)), "no step 10009.10");
+			Assert.True(Game.Tap(GlobalController.Instance.GuideLayer.m_touchGuideNode));
+			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 10009 not ended");
+			Assert.Equal("2", Game.Sent("spaceShip.claimSpaceShipReward").Last().Params["spaceShipRewardId"]);
+			Assert.True(SpaceShipRewardDataHandler.Instance.GetSpaceShipRewardData(2).claimed);
+		}
+		finally
+		{
+			Game.Close(before);
+			Steps.RemoveRange(steps, Steps.Count - steps);
+			Game.Arrange(t => t["spaceShipReward"] = rewards, "spaceShipReward");
+			Game.ArrangeGuides(g => g["10009"] = GuideRecord(10009, true));
+		}
+	}
+
+	/// <summary>
+	/// The hero EXP guide (11): a tap on the text of 11.4 once it is out leaves the hand on the
+	/// potion; the potion, the upgrade and the last word end the guide.
+	/// </summary>
+	[Fact]
+	public void TheHeroExpGuideWaitsForAPotionNotATapOnItsText()
+	{
+		BattleTeamNode team = (BattleTeamNode)Game.Home().m_battleTeamNode;
+		List<GObject> before = Game.Windows();
+		int steps = Steps.Count, updates = Game.Sent("guide.update").Count;
+		string host = DictionaryConvert.listValue<EduHeroData>(BattlePrepareDataHandler.Instance.GetTeamDataNotFriend("main"), BattlePrepareDataHandler.HerosKey, null)[0].heroId.ToString();
+		Game.Arrange(t =>
+		{
+			t["hero"]["heros"][host]["level"] = 1;
+			t["hero"]["heros"][host]["exp"] = 0;
+			t["item"]["items"]["7"]["count"] = 1;
+			t["resource"]["gold"]["count"] = 1000;
+		}, "hero/heros/" + host, "item/items/7", "resource/gold");
+		Reopen(11);
+		try
+		{
+			Game.Close(Game.Open<HeroMonsterComponentWindow>(team.m_heroButton));
+			Assert.Equal(Common.LocalizedStringForKey("GuideHeroExpText"), DialogueAt(11, 1));
+			TapPointed(11, 2, team.m_heroButton);
+			HeroMonsterComponentWindow heroes = null;
+			Assert.True(Game.RunUntil(() => At(11, 3) && (heroes = Game.Top<HeroMonsterComponentWindow>()) != null), "no step 11.3");
+			TapPointed(11, 3, heroes.GetHeroItem(int.Parse(host)).m_normalNode.m_upgradeButton);
+			Assert.Equal(Common.LocalizedStringForKey("GuideSelectHeroExpText"), DialogueAt(11, 4));
+			Game.Run(1);
+			Desc_EduHeroMonster.HeroExpListNode potions = Game.Top<HeroUpgradeWindow>().HeroFeatureNode.HeroExpListNode;
+			TapPointed(11, 4, potions.m_itemListNode.GetChildAt(0));
+			TapPointed(11, 7, potions.m_upgradeButton);
+			Assert.Equal(Common.LocalizedStringForKey("GuideHeroExpDoneText"), DialogueAt(11, 9));
+			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 11 not ended");
+			Assert.Equal(2, HeroDataHandler.Instance.GetHeroData(int.Parse(host)).level);
+			SavedAndSent(11, updates);
+		}
+		finally
+		{
+			Game.Close(before);
+			Steps.RemoveRange(steps, Steps.Count - steps);
+		}
+	}
+
+	/// <summary>
+	/// The part upgrade guides: 10003 points at a part, then 10004 after each upgrade, a second
+	/// later, as long as a part can be upgraded. The player leaves the ship at once after an upgrade
+	/// and 10003 starts again at home: the check of 10004 a second later starts nothing over it.
+	/// </summary>
+	[Fact]
+	public void ThePartUpgradeGuideStartsNoGuideOverAnotherGuide()
+	{
+		UI_EduMainNode home = Game.Home();
+		SpaceShipEduNode panel = (SpaceShipEduNode)home.m_spaceShipNode;
+		List<GObject> before = Game.Windows();
+		int steps = Steps.Count;
+		// No reward to pop up; the parts at level 0 with gold for them.
+		JObject rewards = ShipRewards((1, true, true), (2, true, true), (3, true, true));
+		Game.Arrange(t =>
+		{
+			foreach (JProperty part in ((JObject)t["spaceShip"]["spaceShips"]["1"]["parts"]).Properties())
+				part.Value["level"] = 0;
+			t["resource"]["gold"]["count"] = 10000;
+		}, "spaceShip/spaceShips/1", "resource");
+		Reopen(10003, 10004);
+		try
+		{
+			Game.Close(Game.Open<HeroMonsterComponentWindow>(((BattleTeamNode)home.m_battleTeamNode).m_heroButton));
+			DialogueAt(10003, 2);
+			TapPointed(10003, 3, panel.m_upgradeButton);
+			SpaceShipWindow ship = null;
+			Assert.True(Game.RunUntil(() => At(10003, 5) && (ship = Game.Top<SpaceShipWindow>()) != null), "no step 10003.5");
+			TapPointed(10003, 5, ship.SpaceShipPartListNode.GetUpgradePartItem((int)GuideDataHandler.Instance.CurrentGuideData.ExtraData["partId"]).m_costBtn);
+			Assert.True(Game.RunUntil(() => At(10004, 1)), "no step 10004.1");
+			TapPointed(10004, 1, ship.SpaceShipPartListNode.GetUpgradePartItem((int)GuideDataHandler.Instance.CurrentGuideData.ExtraData["partId"]).m_costBtn);
+			Assert.True(Game.RunUntil(() => Step() == null), "guide 10004 not ended");
+			Game.Close(ship);
+			Assert.True(Game.RunUntil(() => At(10003, 2)), "no 10003 again");
+			Game.Run(1.5f);
+			Assert.True(At(10003, 2), "10003 cut off: " + string.Join(",", Steps.Skip(steps)));
+
+			// Without gold for a part the guide ends in the ship.
+			Game.Arrange(t => t["resource"]["gold"]["count"] = 0, "resource");
+			DialogueAt(10003, 2);
+			TapPointed(10003, 3, panel.m_upgradeButton);
+			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer() && Game.Top<SpaceShipWindow>() != null), "guide 10003 not ended");
+		}
+		finally
+		{
+			Game.Close(before);
+			Steps.RemoveRange(steps, Steps.Count - steps);
+			Game.Arrange(t => t["spaceShipReward"] = rewards, "spaceShipReward");
+			Game.ArrangeGuides(g =>
+			{
+				g["10003"] = GuideRecord(10003, true);
+				g["10004"] = GuideRecord(10004, true);
+			});
+		}
+	}
+
+	#endregion
 }
