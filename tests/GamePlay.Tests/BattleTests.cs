@@ -19,7 +19,7 @@ using Xunit;
 /// </summary>
 public class BattleTests
 {
-	static BattleNode Battle()
+	internal static BattleNode Battle()
 	{
 		return (BattleNode)GameObject.Find("BattleScene")?.GetComponent<BattleScene>()?.baseNode;
 	}
@@ -372,7 +372,7 @@ public class BattleTests
 	/// <summary>
 	/// The pause window's End, then the end window's Home: the home scene (see GoHome).
 	/// </summary>
-	static List<GObject> EndFlightShoot()
+	internal static List<GObject> EndFlightShoot()
 	{
 		int ends = Game.Sent("FlightShoot.end").Count;
 		BattleSettingWindow pause = Game.Open<BattleSettingWindow>(((BattleUI)Battle().baseUI).controlBtn);

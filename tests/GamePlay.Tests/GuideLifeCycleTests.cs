@@ -593,4 +593,127 @@ public class GuideLifeCycleTests
 	}
 
 	#endregion
+
+	#region The flight shoot guide (18) and the fix part guide (10012)
+
+	/// <summary>
+	/// The flight shoot guide (18) waits for the map's flight shoot, which shows with the second
+	/// area's ship: on the first area's map no guide starts; on the second's the guide points at
+	/// flight shoot, its open button, the team's pet and Go, and is saved complete.
+	/// </summary>
+	[Fact]
+	public void TheFlightShootGuideWaitsForTheSecondAreaWhereTheMapShowsFlightShoot()
+	{
+		Game.Home();
+		List<GObject> before = Game.Windows();
+		int area = AreaDataHandler.Instance.AreaId, steps = Steps.Count;
+		try
+		{
+			Game.ArrangeGuides(g => g["18"] = GuideRecord(18, false));
+			AreaMapWindow map = Game.OpenMap();
+			Game.Run(2);
+			Assert.False(map.GetAreaMapNode().m_friendBoss.visible);
+			Assert.True(Step() == null, "on the first area's map: " + string.Join(",", Steps.Skip(steps)));
+			Game.Close(map);
+			Assert.False(GuideDataHandler.Instance.GetGuideComplete(18));
+
+			int updates = Game.Sent("guide.update").Count;
+			Game.Arrange(t =>
+			{
+				t["area"]["areaId"] = 2;
+				t["resource"]["energy"]["count"] = 99;
+			}, "area", "resource");
+			map = Game.OpenMap();
+			Desc_AreaMap.AreaMapNode node = map.GetAreaMapNode();
+			Assert.True(node.m_friendBoss.visible);
+			string[] texts = { DialogueAt(18, 1), null };
+			TapPointed(18, 2, node.m_friendBoss.m_top);
+			FlightShootWindow shoot = null;
+			Assert.True(Game.RunUntil(() => (shoot = Game.Top<FlightShootWindow>()) != null), "no flight shoot window");
+			TapPointed(18, 3, shoot.MainNode.m_myChallengeNode.m_openBtn);
+			FlightShootStartWindow start = null;
+			Assert.True(Game.RunUntil(() => (start = Game.Top<FlightShootStartWindow>()) != null), "no start window");
+			FlightShootUI.UI_SquadMainNode squad = ((FlightShootUI.UI_FlightShootPrepareMainNode)start.contentPane).m_squadNode;
+			TapPointed(18, 4, squad.m_team1Node.m_monsterNodeInfo);
+			HeroMonsterComponentWindow pets = null;
+			Assert.True(Game.RunUntil(() => At(18, 5) && (pets = Game.Top<HeroMonsterComponentWindow>()) != null), "no pet list");
+			pets.CloseBtnEvent();
+			texts[1] = DialogueAt(18, 6);
+			TapPointed(18, 7, squad.m_goBtn);
+			Assert.True(Game.RunUntil(() => Step() == null && GuideDataHandler.Instance.GetGuideComplete(18)), "guide 18 not ended");
+			Assert.Equal(new[] { "18.1 AreaMapSelectFunctionButtonStep", "18.2 SelectFlightShootButtonStep", "18.3 StartFlightShootStep", "18.4 TouchFlightShootPrepareMonsterStep", "18.5 WaithLoadWindowStep", "18.6 WaitBattlePrepareStep", "18.7 EnterFlightShootBattleStep" }, Steps.Skip(steps));
+			Assert.Equal(new[] { "GuideFlightShootText", "GuideFlightShootGoText" }.Select(key => Common.LocalizedStringForKey(key)), texts);
+			SavedAndSent(18, updates);
+			Assert.True(Game.RunUntil(() => BattleTests.Battle()?.getBattleBegin() == true), "no battle");
+			before = BattleTests.EndFlightShoot();
+		}
+		finally
+		{
+			Steps.RemoveRange(steps, Steps.Count - steps);
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
+		}
+	}
+
+	/// <summary>
+	/// Back home from the map (the returns home that check the home guides).
+	/// </summary>
+	static void BackHome()
+	{
+		Game.Close(Game.OpenMap());
+		Game.Run(2);
+	}
+
+	/// <summary>
+	/// The fix part guide (10012) comes only for a broken part: back home with parts to upgrade
+	/// and none broken no guide starts; with a part broken by raiders it says so, points at the
+	/// ship and at the part's repair, and once the part is repaired it does not come again.
+	/// </summary>
+	[Fact]
+	public void TheFixPartGuideComesHomeOnlyForABrokenPartAndPointsAtItsRepair()
+	{
+		SpaceShipEduNode panel = (SpaceShipEduNode)Game.Home().m_spaceShipNode;
+		List<GObject> before = Game.Windows();
+		string ship = SpaceShipDataHandler.Instance.GetCurrentSpaceShipData().SpaceShipId.ToString();
+		int steps = Steps.Count;
+		try
+		{
+			Game.ArrangeGuides(g => g["10012"] = GuideRecord(10012, false));
+			Game.Arrange(t => t["resource"]["gold"]["count"] = 10000, "resource");
+			for (int i = 0; i < 2; i++)
+			{
+				BackHome();
+				Assert.True(Step() == null, "nothing broken: " + string.Join(",", Steps.Skip(steps)));
+			}
+
+			Game.Arrange(t =>
+			{
+				JToken part = t["spaceShip"]["spaceShips"][ship]["parts"]["3"];
+				part["level"] = System.Math.Max(1, (int)part["level"]);
+				part["status"] = 1;
+			}, "spaceShip/spaceShips/" + ship);
+			BackHome();
+			Assert.Equal(Common.LocalizedStringForKey("GuideFixShipPartText"), DialogueAt(10012, 1));
+			TapPointed(10012, 2, panel.m_status.selectedPage == "NoProduce" ? panel.m_noProductionButton : panel.m_status.selectedPage == "HasProduce" ? panel.m_upgradeButton : panel.m_attireUpgradeButton);
+			SpaceShipWindow window = null;
+			Assert.True(Game.RunUntil(() => (window = Game.Top<SpaceShipWindow>()) != null), "no ship window");
+			TapPointed(10012, 3, window.SpaceShipPartListNode.GetUpgradePartItem(3).m_costBtn);
+			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 10012 not ended");
+			Assert.Equal(new[] { "10012.1 NPCDialogueStep", "10012.2 SelectShipUpgradeButtonStep", "10012.3 SelectFixShipPartButtonStep" }, Steps.Skip(steps));
+			Assert.Equal(Desc_SpaceShip.SpaceShipPartDataStatus.Normal, SpaceShipDataHandler.Instance.GetCurrentSpaceShipData().GetPartData(3).Status);
+
+			// Repaired, the next return home brings no guide.
+			Game.Close(window);
+			BackHome();
+			Assert.True(Step() == null, "repaired: " + string.Join(",", Steps.Skip(steps + 3)));
+		}
+		finally
+		{
+			Steps.RemoveRange(steps, Steps.Count - steps);
+			Game.Close(before);
+			Game.ArrangeGuides(g => g["10012"] = GuideRecord(10012, true));
+		}
+	}
+
+	#endregion
 }
