@@ -30,7 +30,6 @@ namespace GameServer
         public int LastLoginTime;
         public int NextInstanceId = 1;
         public int NextMailId = 1;
-        public int DailyRewardTime;
         public List<JObject> Pushes = new List<JObject>(); // {mod, act, data} waiting for the player's socket
         public JObject OfflineReward = new JObject();   // {descKey, rewardId} owed for the time away, until accepted
         public JArray AttackedReward = new JArray();    // [{rewardId, userId, time}] owed for raids suffered, until accepted
@@ -419,6 +418,7 @@ namespace GameServer
             if (user == null)
                 return (ErrorCode.GAME_ERR_USER_NOT_FOUND, new JObject());
             user.Row("user")["timeZone"] = Int(p, "timeZone");
+            DailyDays(new Change(user));
             return Ok(LoginData(user, true));
         }
 
@@ -433,7 +433,7 @@ namespace GameServer
                 ["socketToken"] = NewToken(user),
                 ["userGameData"] = user.Tables.DeepClone(),
                 // Signed up = today's daily reward already claimed.
-                ["isSignUp"] = login && user.DailyRewardTime / 86400 == Now / 86400,
+                ["isSignUp"] = login && Int(user.Row("user"), "dailyRewardTime") / 86400 == Now / 86400,
                 ["offlineReward"] = user.OfflineReward.DeepClone(),
                 ["attackedReward"] = user.AttackedReward.DeepClone(),
             };
@@ -566,23 +566,33 @@ namespace GameServer
         }
 
         // Plain rule: the next unclaimed day of dailyReward.json (by "day") is claimed, once a day;
-        // after the last day the days start over.
-        private static (int, JToken) DailyReward(Change c)
+        // after the last day the days start over, on a day after the last claim (at log-in, too).
+        // The days, or null when today's is claimed (user.dailyRewardTime).
+        private static List<JObject> DailyDays(Change c)
         {
             JObject row = c.User.Row("dailyReward");
-            if (c.User.DailyRewardTime / 86400 == Now / 86400)
-                return (ErrorCode.Unknown, new JObject());
+            if (Int(c.User.Row("user"), "dailyRewardTime") / 86400 == Now / 86400)
+                return null;
             var days = (GameData.Section("dailyReward.json", "config")?.Properties().Select(d => (JObject)d.Value) ?? Enumerable.Empty<JObject>()).OrderBy(d => Int(d, "day")).ToList();
-            if (days.Count == 0)
-                return c.Reply();
             if (days.All(d => (bool?)row[Int(d, "day").ToString()]?["status"] == true))
             {
                 foreach (JObject d in days)
                     c.Set("dailyReward", Int(d, "day").ToString(), new JObject { ["day"] = Int(d, "day"), ["status"] = false });
             }
+            return days;
+        }
+
+        private static (int, JToken) DailyReward(Change c)
+        {
+            JObject row = c.User.Row("dailyReward");
+            List<JObject> days = DailyDays(c);
+            if (days == null)
+                return (ErrorCode.Unknown, new JObject());
+            if (days.Count == 0)
+                return c.Reply();
             JObject day = days.First(d => (bool?)row[Int(d, "day").ToString()]?["status"] != true);
             c.Set("dailyReward", Int(day, "day").ToString(), new JObject { ["day"] = Int(day, "day"), ["status"] = true });
-            c.User.DailyRewardTime = Now;
+            c.User.Row("user")["dailyRewardTime"] = Now;
             c.Give(GameData.RewardList(Int(day, "rewardId")));
             return c.Reply();
         }

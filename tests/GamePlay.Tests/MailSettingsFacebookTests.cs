@@ -113,8 +113,8 @@ public class MailSettingsFacebookTests
 	public void TheDailyRewardClaimsTodaysRewardOnce()
 	{
 		Game.Home();
-		// The window shows seven days (six day cells and the final prize): with all seven claimed,
-		// the next day finds the calendar done and the side menu has no daily button.
+		// The window shows seven days (six day cells and the final prize): with all seven claimed
+		// the calendar is done and the side menu has no daily button, until a log-in on a later day.
 		Func<bool, JObject> week = status => new JObject(Enumerable.Range(1, 7).Select(day => new JProperty(day.ToString(), new JObject { ["day"] = day, ["status"] = status })));
 		Game.Arrange(t => t["dailyReward"] = week(true), "dailyReward");
 		SideMainWindow menu = SideMenu();
@@ -160,6 +160,28 @@ public class MailSettingsFacebookTests
 		Assert.Equal("notReward", ((DailyReward.UI_DayReward)node.m_dayRewardList.GetChildAt(today)).m_status.selectedPage);
 		Game.Close(daily, node.m_dailyButton);
 		CloseSideMenu(menu);
+
+		// All seven claimed, the last one yesterday: a log-in today finds the days started over,
+		// the calendar with day 1 to claim among the pop-ups, and its GRAB claims it.
+		Game.Arrange(t => { t["dailyReward"] = week(true); t["user"]["dailyRewardTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 86400; });
+		int scenes = Game.Scenes.Count;
+		GlobalController.Instance.ReloadGame(true);
+		Assert.True(Game.RunUntil(() => Game.Scenes.Count == scenes + 2 && Game.Find<EduController>() != null), "not home again");
+		daily = null;
+		for (int i = 0; i < 8 && (daily = Game.Top<DailyRewardWindow>()) == null; i++)
+		{
+			Game.Top<PopupWindow>()?.CloseBtnEvent();
+			Game.Run(0.5f);
+		}
+		Assert.NotNull(daily);
+		node = (DailyReward.UI_DailyRewardNode)daily.contentPane;
+		cell = (DailyReward.UI_DayReward)node.m_dayRewardList.GetChildAt(0);
+		Assert.Equal((1, "wait"), (DailyDataHandler.Instance.today, cell.m_status.selectedPage));
+		grab = Game.Open<RewardWindow>(node.m_dailyButton);
+		Game.Close(grab, grab.MainNode.m_node.m_okButton);
+		Assert.True(Game.RunUntil(() => cell.m_status.selectedPage == "rewarded"));
+		Assert.Equal(claims + 2, Sent("user.getDailyReward"));
+		Game.Close(daily, node.m_dailyButton);
 	}
 
 	[Fact]
