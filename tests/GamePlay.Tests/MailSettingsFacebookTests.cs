@@ -287,7 +287,7 @@ public class MailSettingsFacebookTests
 		int clicks = Game.Sent("Statistic.add").Count(r => r.Params["statisticKey"] == "Statistic_ClickFacebookBindButtonCount"), binds = Sent("user.bindThirdId");
 		AlertWindow failed = Game.Open<AlertWindow>(button);
 		Assert.Equal(Common.LocalizedStringForKey("FaceBook 登录失败"), ((Desc_Base.UI_AlertNode)failed.contentPane).m_contentLabel.text);
-		Assert.Equal(clicks + 1, Game.Sent("Statistic.add").Count(r => r.Params["statisticKey"] == "Statistic_ClickFacebookBindButtonCount"));
+		Assert.True(Game.RunUntil(() => clicks + 1 == Game.Sent("Statistic.add").Count(r => r.Params["statisticKey"] == "Statistic_ClickFacebookBindButtonCount")));
 		Assert.Equal(binds, Sent("user.bindThirdId"));
 		Assert.Equal(("bind", "Connect", true), (node.m_status.selectedPage, button.m_status.selectedPage, button.touchable));
 
