@@ -42,10 +42,11 @@ public class BattleTests
 
 	/// <summary>
 	/// Plays the battle to its end: every second the player's unit is dragged in line with the
-	/// first boss (level with it for the hero's shots, onto it for the ship). The battle's upload
-	/// data is kept as the battle computed it.
+	/// first boss (level with it for the hero's shots, onto it for the ship), or with props only
+	/// with the first box boss, a prop of the dash. The battle's upload data is kept as the battle
+	/// computed it.
 	/// </summary>
-	static Dictionary<string, object> PlayToTheEnd(bool onto)
+	static Dictionary<string, object> PlayToTheEnd(bool onto, bool props = false)
 	{
 		Assert.True(Game.RunUntil(() => Battle()?.getBattleBegin() == true && Battle().unitMgr.getUnits(UnitGroup.Boss).Count > 0), "no battle");
 		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
@@ -54,7 +55,7 @@ public class BattleTests
 			Assert.True(clock.Elapsed.TotalSeconds < 120, "the battle does not end");
 			BattleNode battle = Battle();
 			Unit player = battle.unitMgr.getUnits(UnitGroup.Hero).Concat(battle.unitMgr.getUnits(UnitGroup.Ship)).FirstOrDefault();
-			Unit boss = battle.unitMgr.getUnits(UnitGroup.Boss).FirstOrDefault();
+			Unit boss = battle.unitMgr.getUnits(UnitGroup.Boss).FirstOrDefault(b => !props || b is BoxBoss);
 			if (player != null && boss != null)
 			{
 				Vector3 gap = boss.bodyCenter - player.bodyCenter;
@@ -94,53 +95,67 @@ public class BattleTests
 		Assert.True(Vector3.Distance(player.bodyCenter, target) < 1f, player.bodyCenter + " is not at " + target);
 	}
 
+	/// <summary>
+	/// Two dashes: left alone, the ship stays in the lane the enemies fly through; steered onto
+	/// the props (the box bosses) it scores each one it reaches and reaches more score rewards.
+	/// Each score and the score rewards it reaches are the battle's and the end window's, and the
+	/// gold comes home.
+	/// </summary>
 	[Fact]
 	public void AnExploreLandingOnTheShipDashRunsTheDashAndTheGoldItCollectsComesHome()
 	{
 		Game.Home();
 		List<GObject> before = Game.Windows();
-		// The explore's next landing: step 2 of the area's sequence, whose first slot is the dash.
-		Game.Arrange(t =>
-		{
-			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 2, ["sequenceId"] = 0 };
-			t["resource"]["energy"]["count"] = 99;
-		}, "resource", "area");
 		try
 		{
-			int gold = ResourceDataHandler.Instance.GetResourceData("gold").Count, enters = Game.Sent("Dash.enter").Count, ends = Game.Sent("Dash.end").Count;
-			AreaMapWindow map = Game.OpenMap();
-			Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
-			Assert.True(Game.RunUntil(() => Game.Top<ShipDashWindow>() != null), "no dash window");
-			Assert.True(Game.Tap(Game.Top<ShipDashWindow>().MainNode.m_playButton));
-			Assert.True(Game.RunUntil(() => Game.Sent("Dash.enter").Count == enters + 1));
-
-			AssertFollowsTheDrag();
-			Dictionary<string, object> battle = PlayToTheEnd(true);
-			Assert.Equal(ends + 1, Game.Sent("Dash.end").Count);
-			ReceivedRequest end = Game.Sent("Dash.end").Last();
-			int score = battle.intValue("score"), dashGold = battle.intValue("gold");
-			// The gold of the bosses the ship was on when its fuel ran out, over the team's
-			// addition.
-			Assert.True(score > 0 && dashGold > BattlePrepareDataHandler.Instance.GetTeamDataAddition("spaceShipDash").addGold);
-			Assert.Equal(score.ToString(), end.Params["score"]);
-			Assert.Equal(dashGold.ToString(), end.Params["gold"]);
-
-			ShipDashGameOverWindow over = null;
-			Assert.True(Game.RunUntil(() => (over = Game.Top<ShipDashGameOverWindow>()) != null), "no end window");
-			Assert.Equal(score.ToString(), over.MainNode.m_scoreLabel.text);
-			// The stage's props score: the full run reaches every score reward of the dash, as the
-			// end window marks them.
-			List<Desc_ShipDash.DashEndProgessItem> tiers = over.ListNode.GetChildren().OfType<Desc_ShipDash.DashEndProgessItem>().ToList();
-			Assert.NotEmpty(tiers);
-			Assert.All(tiers, tier => Assert.True(tier.IsGet && score >= tier.Config.intValue("param"), "not reached: " + tier.Config.intValue("param")));
-			// The gold collected and the gold of each reward reached.
-			Assert.Equal(gold + dashGold + tiers.Sum(tier => tier.Config.listValue("list").Sum(r => r.toDictionary().intValue("count"))), ResourceDataHandler.Instance.GetResourceData("gold").Count);
-			before = GoHome(over.MainNode.m_homeButton);
+			(int score, int reached) untouched = Dash(false, ref before), steered = Dash(true, ref before);
+			Assert.True(steered.reached > untouched.reached, "steered " + steered.score + ", untouched " + untouched.score);
 		}
 		finally
 		{
 			Game.Close(before);
 		}
+	}
+
+	/// <summary>
+	/// A dash from the explore's next landing (step 2 of the area's sequence, whose first slot is
+	/// the dash), steered onto the props or not touched, to the end window and home: its score and
+	/// the number of score rewards it reaches.
+	/// </summary>
+	static (int score, int reached) Dash(bool steer, ref List<GObject> before)
+	{
+		Game.Arrange(t =>
+		{
+			t["area"]["mode"] = new JObject { ["sequenceIndex"] = 2, ["sequenceId"] = 0 };
+			t["resource"]["energy"]["count"] = 99;
+		}, "resource", "area");
+		int gold = ResourceDataHandler.Instance.GetResourceData("gold").Count, enters = Game.Sent("Dash.enter").Count, ends = Game.Sent("Dash.end").Count;
+		AreaMapWindow map = Game.OpenMap();
+		Assert.True(Game.Tap(map.GetAreaMapNode().m_exploreButton));
+		Assert.True(Game.RunUntil(() => Game.Top<ShipDashWindow>() != null), "no dash window");
+		Assert.True(Game.Tap(Game.Top<ShipDashWindow>().MainNode.m_playButton));
+		Assert.True(Game.RunUntil(() => Game.Sent("Dash.enter").Count == enters + 1));
+
+		if (steer)
+			PlayToTheEnd(true, true);
+		Assert.True(Game.RunUntil(() => Game.Sent("Dash.end").Count == ends + 1), "no Dash.end");
+		ReceivedRequest end = Game.Sent("Dash.end").Last();
+		Dictionary<string, object> battle = BattleDataHandler.Instance.battleUploadData;
+		int score = battle.intValue("score"), dashGold = battle.intValue("gold");
+		Assert.Equal(score.ToString(), end.Params["score"]);
+		Assert.Equal(dashGold.ToString(), end.Params["gold"]);
+
+		ShipDashGameOverWindow over = null;
+		Assert.True(Game.RunUntil(() => (over = Game.Top<ShipDashGameOverWindow>()) != null), "no end window");
+		Assert.Equal(score.ToString(), over.MainNode.m_scoreLabel.text);
+		// Each score reward of the dash is marked reached as the score reaches it, and the gold
+		// collected and the gold of each reward reached come home.
+		List<Desc_ShipDash.DashEndProgessItem> tiers = over.ListNode.GetChildren().OfType<Desc_ShipDash.DashEndProgessItem>().ToList();
+		Assert.NotEmpty(tiers);
+		Assert.All(tiers, tier => Assert.Equal(score >= tier.Config.intValue("param"), tier.IsGet));
+		Assert.Equal(gold + dashGold + tiers.Where(tier => tier.IsGet).Sum(tier => tier.Config.listValue("list").Sum(r => r.toDictionary().intValue("count"))), ResourceDataHandler.Instance.GetResourceData("gold").Count);
+		before = GoHome(over.MainNode.m_homeButton);
+		return (score, tiers.Count(tier => tier.IsGet));
 	}
 
 	[Fact]

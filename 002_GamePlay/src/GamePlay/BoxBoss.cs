@@ -52,7 +52,6 @@ namespace GamePlay
 
 		public override void suicide(bool byDamage)
 		{
-			base.suicide(byDamage);
 			// Drops of every kind are granted only when killed by damage.
 			if (byDamage)
 			{
@@ -61,6 +60,7 @@ namespace GamePlay
 				otherData.UnitDropItem = true;
 				otherData.UnitDropEnergy = true;
 			}
+			base.suicide(byDamage);
 		}
 
 		public override void presolveContactWithHero(Contact contact)
