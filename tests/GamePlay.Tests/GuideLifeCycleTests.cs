@@ -94,11 +94,19 @@ public class GuideLifeCycleTests
 	}
 
 	/// <summary>
+	/// The dialogue of the step running now has typed out its text.
+	/// </summary>
+	static bool TextOut()
+	{
+		return Step() is NPCGuideStep step && step.TextStatus == NPCGuideStepStatus.ShowTextEnd;
+	}
+
+	/// <summary>
 	/// A dialogue step of the guide: its text typed out, then a tap on the guide layer; the text.
 	/// </summary>
 	static string DialogueAt(int guideId, int stepId)
 	{
-		Assert.True(Game.RunUntil(() => At(guideId, stepId) && ((NPCGuideStep)Step()).TextStatus == NPCGuideStepStatus.ShowTextEnd), "no dialogue " + guideId + "." + stepId + ": " + string.Join(",", Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i).GetType().Name)) + " " + string.Join(",", Steps));
+		Assert.True(Game.RunUntil(() => At(guideId, stepId) && TextOut()), "no dialogue " + guideId + "." + stepId + ": " + string.Join(",", Enumerable.Range(0, GRoot.inst.numChildren).Select(i => GRoot.inst.GetChildAt(i).GetType().Name)) + " " + string.Join(",", Steps));
 		GuideNodeLayer layer = GlobalController.Instance.GuideLayer;
 		Assert.True(layer.m_npcDialogBoxNode.visible);
 		string text = layer.GetNpcDialogNode().m_npcText.text;
@@ -595,14 +603,6 @@ public class GuideLifeCycleTests
 	#endregion
 
 	#region The info card (30), the first ship reward (10009), hero EXP (11) and part upgrades (10003, 10004)
-
-	/// <summary>
-	/// The dialogue of the step running now has typed out its text.
-	/// </summary>
-	static bool TextOut()
-	{
-		return Step() is NPCGuideStep step && step.TextStatus == NPCGuideStepStatus.ShowTextEnd;
-	}
 
 	/// <summary>
 	/// The ship rewards set to these records on the server and the client; the records before.
