@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using Desc_SpaceShip;
 
 /// <summary>
-/// Triggers when a part of the current spaceship is broken and can be fixed.
+/// Triggers when the first broken part of the current spaceship, the one SelectFixShipPartButtonStep
+/// points at, can be fixed with gold, the repair of the button it points at.
 /// </summary>
 public class CheckShipCanFixTrigger : GuideTrigger
 {
@@ -9,6 +11,14 @@ public class CheckShipCanFixTrigger : GuideTrigger
     {
         SpaceShipData data = DataHandler<SpaceShipDataHandler, Dictionary<string, object>>.Instance.GetCurrentSpaceShipData();
 
-        Triggered = data.CanFixPart != null;
+        Triggered = false;
+        foreach (SpaceShipPartData part in data.Parts.Values)
+        {
+            if (part.Status == SpaceShipPartDataStatus.Broken)
+            {
+                Triggered = part.canFix("cost");
+                return;
+            }
+        }
     }
 }

@@ -656,7 +656,7 @@ public class GuideLifeCycleTests
 	/// <summary>
 	/// The first ship reward guide (10009) once the ship guide (3) is complete: the player comes into
 	/// the ship with a reward left to claim. Its dialogue opens the reward list, the hand takes the
-	/// reward, then shows the locked reward that the next upgrade opens.
+	/// reward, then shows the locked reward that the next upgrade opens, then the list's back button.
 	/// </summary>
 	[Fact]
 	public void TheFirstShipRewardGuideStartsInTheShipWithARewardToClaimAndTakesIt()
@@ -677,10 +677,11 @@ public class GuideLifeCycleTests
 			Assert.True(Game.RunUntil(() => At(10009, 5)), "no step 10009.5");
 			TapPointed(10009, 5, Game.Top<RewardWindow>().MainNode.m_node.m_okButton);
 			Assert.Equal(Common.LocalizedStringForKey("GuideShipRewardNextText"), DialogueAt(10009, 8));
-			// The hand on the locked reward; a tap anywhere ends the guide.
+			// The hand on the locked reward; a tap anywhere moves it to the back button.
 			Assert.True(Game.RunUntil(() => At(10009, 10)), "no step 10009.10");
 			Assert.True(Game.Tap(GlobalController.Instance.GuideLayer.m_touchGuideNode));
-			Assert.True(Game.RunUntil(() => Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 10009 not ended");
+			TapPointed(10009, 11, popup.MainNode.m_rewardNode.m_backButoun);
+			Assert.True(Game.RunUntil(() => popup.parent == null && Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 10009 not ended");
 			Assert.Equal("2", Game.Sent("spaceShip.claimSpaceShipReward").Last().Params["spaceShipRewardId"]);
 			Assert.True(SpaceShipRewardDataHandler.Instance.GetSpaceShipRewardData(2).claimed);
 		}
@@ -795,7 +796,7 @@ public class GuideLifeCycleTests
 
 	#endregion
 
-	#region The flight shoot guide (18) and the fix part guide (10012)
+	#region The flight shoot guides (18, 10000) and the fix part guide (10012)
 
 	/// <summary>
 	/// The flight shoot guide (18) waits for the map's flight shoot, which shows with the second
@@ -857,6 +858,41 @@ public class GuideLifeCycleTests
 	}
 
 	/// <summary>
+	/// The idle map's explore guide (10000) with energy for a flight shoot: on the first area's map,
+	/// where flight shoot does not show, it does not start; on the second's the hand is on flight
+	/// shoot, whose tap opens it and ends the guide.
+	/// </summary>
+	[Fact]
+	public void TheMapsExploreGuidePointsAtFlightShootOnlyWhereTheMapShowsIt()
+	{
+		Game.Home();
+		List<GObject> before = Game.Windows();
+		int area = AreaDataHandler.Instance.AreaId, steps = Steps.Count;
+		Reopen(10000);
+		try
+		{
+			Game.Arrange(t => t["resource"]["energy"]["count"] = 99, "resource");
+			AreaMapWindow map = Game.OpenMap();
+			Game.Run(3);
+			Assert.False(map.GetAreaMapNode().m_friendBoss.visible);
+			Assert.True(Step() == null, "on the first area's map: " + string.Join(",", Steps.Skip(steps)));
+			Game.Close(map);
+
+			Game.Arrange(t => t["area"]["areaId"] = 2, "area");
+			map = Game.OpenMap();
+			TapPointed(10000, 1, map.GetAreaMapNode().m_friendBoss.m_top);
+			Assert.True(Game.RunUntil(() => Game.Top<FlightShootWindow>() != null && Step() == null && !GlobalController.Instance.HadGuideLayer()), "guide 10000 not ended");
+		}
+		finally
+		{
+			Steps.RemoveRange(steps, Steps.Count - steps);
+			Game.Close(before);
+			Game.Arrange(t => t["area"]["areaId"] = area, "area");
+			Game.ArrangeGuides(g => g["10000"] = GuideRecord(10000, true));
+		}
+	}
+
+	/// <summary>
 	/// Back home from the map (the returns home that check the home guides).
 	/// </summary>
 	static void BackHome()
@@ -867,8 +903,8 @@ public class GuideLifeCycleTests
 
 	/// <summary>
 	/// The fix part guide (10012) comes only for a broken part: back home with parts to upgrade
-	/// and none broken no guide starts; with a part broken by raiders it says so, points at the
-	/// ship and at the part's repair, and once the part is repaired it does not come again.
+	/// and none broken no guide starts, nor for a broken part with no gold for its repair; with gold
+	/// it says so, points at the ship and at the part's repair, and once repaired it does not come again.
 	/// </summary>
 	[Fact]
 	public void TheFixPartGuideComesHomeOnlyForABrokenPartAndPointsAtItsRepair()
@@ -887,12 +923,18 @@ public class GuideLifeCycleTests
 				Assert.True(Step() == null, "nothing broken: " + string.Join(",", Steps.Skip(steps)));
 			}
 
+			// Broken, with no gold for its repair but a repair kit: no guide points at the gold repair.
 			Game.Arrange(t =>
 			{
 				JToken part = t["spaceShip"]["spaceShips"][ship]["parts"]["3"];
 				part["level"] = System.Math.Max(1, (int)part["level"]);
 				part["status"] = 1;
-			}, "spaceShip/spaceShips/" + ship);
+				t["resource"]["gold"]["count"] = 0;
+				t["item"]["items"]["17"]["count"] = 1;
+			}, "spaceShip/spaceShips/" + ship, "resource", "item/items/17");
+			BackHome();
+			Assert.True(Step() == null, "no gold: " + string.Join(",", Steps.Skip(steps)));
+			Game.Arrange(t => t["resource"]["gold"]["count"] = 10000, "resource");
 			BackHome();
 			Assert.Equal(Common.LocalizedStringForKey("GuideFixShipPartText"), DialogueAt(10012, 1));
 			TapPointed(10012, 2, panel.m_status.selectedPage == "NoProduce" ? panel.m_noProductionButton : panel.m_status.selectedPage == "HasProduce" ? panel.m_upgradeButton : panel.m_attireUpgradeButton);
