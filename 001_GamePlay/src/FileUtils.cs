@@ -95,13 +95,14 @@ public class FileUtils : SingletonData<FileUtils>
 
 	private IEnumerator LoadAssetBundleAssetAsync<T>(string path, Action<T> callback) where T : UnityEngine.Object
 	{
-		// On bundle failure the callback is never invoked, so callers must not wait on it.
+		// On bundle failure the callback is invoked with null.
 		AssetBundleCreateRequest abRequest = AssetBundle.LoadFromFileAsync(path);
 		yield return abRequest;
 		AssetBundle ab = abRequest.assetBundle;
 		if (ab == null)
 		{
 			Debug.LogWarningFormat("Failed to load AssetBundle: {0}", path);
+			callback(null);
 			yield break;
 		}
 		// The asset is looked up by the file name of the bundle path, and the bundle is unloaded
@@ -130,7 +131,7 @@ public class FileUtils : SingletonData<FileUtils>
 		{
 			return (T)null;
 		}
-		// This bundle is never unloaded here, and loading it again while it is still loaded fails.
+		// This bundle is unloaded (keeping the loaded assets) once its assets are loaded.
 		AssetBundle assetBundle = AssetBundle.LoadFromFile(fullPathForFile);
 		if (assetBundle == null)
 		{
@@ -140,6 +141,7 @@ public class FileUtils : SingletonData<FileUtils>
 		// Returns the first asset of type T in the bundle; with several, which one is returned is
 		// up to the bundle.
 		T[] array = assetBundle.LoadAllAssets<T>();
+		assetBundle.Unload(false);
 		if (0 < array.Length)
 		{
 			return array[0];
@@ -180,6 +182,7 @@ public class FileUtils : SingletonData<FileUtils>
 		if (ab == null)
 		{
 			Debug.LogWarningFormat("Failed to load AssetBundle: {0}", fullPath);
+			callback(null);
 		}
 		else
 		{
