@@ -35,7 +35,7 @@ public static class GameObjectCreate
 	/// Spawns a node from a prefab.
 	/// </summary>
 	public static T createByPrefab<T>(string name, string rename = null) where T : UnityEngine.MonoBehaviour{
-		var go = TrashMan.spawn (name, Vector3.zero, default(Quaternion));
+		var go = TrashMan.spawn (name, Vector3.zero, Quaternion.identity);
 		if (rename != null) {
 			go.name = rename;
 		}
