@@ -37,6 +37,7 @@ public interface INode : INodeSetter
     void addChild(INode child);
     void addChild(INode child, int floor);
     void addChild(INode child, int floor, string name);
+    void resortChild(INode child);
     void removeFromParent();
     void removeChild(INode child, bool cleanup);
     void cleanup();

@@ -216,9 +216,8 @@ namespace GamePlay
             get { return _zLayer; }
             set
             {
-                // Whatever value is passed, the layer stored, applied to the renderer and pushed
-                // to children is the same fixed name.
-                _zLayer = "1";
+                // The given layer is stored, applied to the renderer and pushed to children.
+                _zLayer = value;
                 if (renderExist)
                 {
                     render.sortingLayerName = _zLayer;
@@ -247,6 +246,10 @@ namespace GamePlay
                 _zOrder = value;
                 // SortingList
                 removeSortingList();
+                if (parentExist)
+                {
+                    parent.resortChild(this);
+                }
                 addSortingList();
                 if (protocolExist)
                 {
@@ -258,6 +261,26 @@ namespace GamePlay
         /// 渲染顺序
         /// </summary>
         protected int _zOrder = 0;
+        /// <summary>
+        /// Moves the child to its zOrder position in the children list.
+        /// </summary>
+        public void resortChild(INode child)
+        {
+            if (_children.Remove(child) == false)
+            {
+                return;
+            }
+            int index = 0;
+            for (int i = _children.Count - 1; i >= 0; i--)
+            {
+                if (_children[i].zOrder <= child.zOrder)
+                {
+                    index = i + 1;
+                    break;
+                }
+            }
+            _children.Insert(index, child);
+        }
         /// <summary>
         /// enabled
         /// </summary>

@@ -467,6 +467,9 @@ namespace Spine.Unity {
 			set {
 				_zOrder = value;
 				removeSortingList();
+				if (parentExist) {
+					parent.resortChild(this);
+				}
 				addSortingList();
 				if (protocolExist) {
 					protocol.zOrderDirty = true;
@@ -824,6 +827,22 @@ namespace Spine.Unity {
 			_children.Insert(i, child);
 			child.onEnter();
 			child.onEnterTransitionDidFinish();
+		}
+		/// <summary>
+		/// Moves the child to its zOrder position in the children list.
+		/// </summary>
+		public void resortChild(INode child) {
+			if (!_children.Remove(child)) {
+				return;
+			}
+			var i = 0;
+			for (var j = _children.Count - 1;j >= 0;j--) {
+				if (_children[j].zOrder <= child.zOrder) {
+					i = j + 1;
+					break;
+				}
+			}
+			_children.Insert(i, child);
 		}
 
 		#endregion
