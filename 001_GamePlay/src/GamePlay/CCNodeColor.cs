@@ -535,5 +535,19 @@ namespace GamePlay
 				meshFilter.mesh = mesh;
 			}
 		}
+
+		public override void onDestroy()
+		{
+			base.onDestroy();
+			if (meshRenderer != null && meshRenderer.material != null)
+			{
+				var mat = meshRenderer.material;
+				if (mat.mainTexture != null)
+					Destroy(mat.mainTexture);
+				Destroy(mat);
+			}
+			if (mesh != null)
+				Destroy(mesh);
+		}
 	}
 }
