@@ -22,6 +22,7 @@ namespace GamePlay
 					// The old effect is removed at once, before the new one is instantiated.
 					DestroyImmediate(_particle.gameObject);
 					_particle = null;
+					_particleChildren = null;
 					render = null;
 				}
 				// A null or empty name leaves the node with no effect and no renderer.
@@ -102,7 +103,7 @@ namespace GamePlay
 
         public override void onExit()
         {
-	        name = null;
+	        _particleName = null;
 	        _particleChildren = null;
 	        base.onExit();
         }
