@@ -4,11 +4,13 @@ using Photon;
 using UnityEngine;
 
 /// <summary>
-/// Logs Photon callbacks, drives PhotonUtils each frame and reconnects after a disconnect.
+/// Logs Photon callbacks, drives PhotonUtils each frame and reconnects after an unexpected disconnect.
 /// </summary>
 public class PhotonBehaviour : PunBehaviour
 {
 	private PhotonUtils _photonUtils;
+
+	private bool _reconnectOnDisconnect;
 
 	private void Start()
 	{
@@ -64,11 +66,18 @@ public class PhotonBehaviour : PunBehaviour
 	public override void OnFailedToConnectToPhoton(DisconnectCause cause)
 	{
 		Debug.Log("PhotonBehaviour.OnFailedToConnectToPhoton:" + cause);
+		_reconnectOnDisconnect = true;
 	}
 
 	public override void OnDisconnectedFromPhoton()
 	{
 		Debug.Log("PhotonBehaviour.OnDisconnectedFromPhoton");
+		// A disconnect requested on purpose is not preceded by a failure callback and stays.
+		if (!_reconnectOnDisconnect)
+		{
+			return;
+		}
+		_reconnectOnDisconnect = false;
 		// In Stay status the client reconnects and rejoins the room; otherwise it reconnects to
 		// the server only.
 		if (_photonUtils.status == PhotonUtilsStatus.Stay)
@@ -84,6 +93,7 @@ public class PhotonBehaviour : PunBehaviour
 	public override void OnConnectionFail(DisconnectCause cause)
 	{
 		Debug.Log("PhotonBehaviour.OnConnectionFail:" + cause);
+		_reconnectOnDisconnect = true;
 	}
 
 	public override void OnPhotonInstantiate(PhotonMessageInfo info)
