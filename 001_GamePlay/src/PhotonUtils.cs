@@ -130,7 +130,7 @@ public class PhotonUtils: SingletonData<PhotonUtils>{
     public PhotonUtilsStatus status;
 
     public void joinOrCreateRoom(string roomName){
-        if(!connected || _currentRoomName != null){
+        if(!connected || (_currentRoomName != null && PhotonNetwork.inRoom)){
             return;
         }
         if(PhotonNetwork.JoinOrCreateRoom(roomName, roomOptions, TypedLobby.Default)){

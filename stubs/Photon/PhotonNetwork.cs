@@ -54,6 +54,11 @@ public static class PhotonNetwork
         get { return false; }
     }
 
+    public static bool inRoom
+    {
+        get { return false; }
+    }
+
     public static PhotonPlayer[] playerList
     {
         get { return new PhotonPlayer[0]; }
