@@ -304,7 +304,7 @@ public class ProtocolUtils: SingletonData<ProtocolUtils>
 
     private void updateBUIProtocolId(BUIProtocol protocol)
     {
-        if(protocol.id == _maxBUIProtocolId){
+        if(protocol.id != 0 && protocol.id == _maxBUIProtocolId){
             return;
         }
         protocol.id = _buiProtocolId;
