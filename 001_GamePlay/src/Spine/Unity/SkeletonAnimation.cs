@@ -446,7 +446,7 @@ namespace Spine.Unity {
 				return _zLayer;
 			}
 			set {
-				_zLayer = "1";
+				_zLayer = value;
 				if (renderExist) {
 					render.sortingLayerName = _zLayer;
 				}
