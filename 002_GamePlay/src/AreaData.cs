@@ -479,6 +479,7 @@ public class AreaData
 			if (rewardConfig == null)
 			{
 				Debug.LogError("奖励id 没有找到配置 " + num2);
+				continue;
 			}
 			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
 			for (int j = 0; j < value2.Count; j++)
