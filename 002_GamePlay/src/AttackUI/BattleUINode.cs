@@ -258,7 +258,7 @@ namespace AttackUI
 			foreach(UI_HeroNode heroNode in _heroNodes)
 			{
 				runMoveInAction(heroNode,						new Vector3(-300.0f, 0.0f),
-				                new Vector2(15.0f, 0.0f),		heroNode.position);
+				                new Vector2(15.0f, 0.0f),		new Vector2(-_leftOffset.x, heroNode.position.y));
 			}
 		}
 		
