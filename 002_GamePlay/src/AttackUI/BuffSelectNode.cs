@@ -87,9 +87,9 @@ namespace AttackUI
 
                     updateSelectIconNode();
 
-                    // The card nearest the centre was just used, so it is emptied and refilled by
-                    // the loop below together with any other empty slot.
-                    _currentIconNode.buffObj = null;
+                    // The card nearest the centre was just used, so it is refilled here (which
+                    // also blocks it by ageing); the loop below fills any other empty slot.
+                    fillIcon(_currentIconNode);
 
                     foreach (BuffSelectIconNode node in _iconNodes.ToArray)
                     {
