@@ -435,9 +435,9 @@ namespace AttackUI
             sa.setAnimationForTrack(0, animate, true);
 
             var fSpeed = FloatConvert.toMP(30);
-            // position is measured against itself, so fTime is always 0. Energy is credited and
-            // the effect removed on the next tween step rather than after a flight.
-            var fTime = Vector3.Distance(position, position) / fSpeed;
+            // fTime grows with the distance from the effect to the button. Energy is credited and
+            // the effect removed once the flight ends.
+            var fTime = Vector3.Distance(graph.position, position) / fSpeed;
 
             var seq = DOTween.Sequence();
             // Targeting the graph lets actions stopped by target also kill this sequence.
