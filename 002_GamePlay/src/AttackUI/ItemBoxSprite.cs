@@ -108,6 +108,8 @@ namespace AttackUI
                         cooldowning = false;
                     }
 
+                    reloading = effectData.reloadingData != null && effectData.reloadingData.cooldowning;
+
                     if (effectData.isActive)
                     {
                         status = ItemBoxSpriteStatus.Pick;
