@@ -440,7 +440,7 @@ internal sealed class BattlePrepareDataHandler
             return null;
         }
         List<MonsterInstanceData> monsters = DictionaryConvert.listValue<MonsterInstanceData>(data, MonstersKey, null);
-        if (monsters == null)
+        if (monsters == null || monsters.Count == 0)
         {
             return null;
         }

@@ -539,6 +539,33 @@ public class GuideLifeCycleTests
 		}
 	}
 
+	/// <summary>
+	/// With no pet in the team the pet upgrade guide (10) has no pet to upgrade: the pet list
+	/// opens and the guide waits.
+	/// </summary>
+	[Fact]
+	public void WithNoTeamPetThePetListOpensAndThePetUpgradeGuideWaits()
+	{
+		BattleTeamNode team = (BattleTeamNode)Game.Home().m_battleTeamNode;
+		List<GObject> before = Game.Windows();
+		Dictionary<string, object> main = (Dictionary<string, object>)BattlePrepareDataHandler.Instance.GetUserData("main");
+		object pets = main["monsters"];
+		main["monsters"] = new List<object> { 0, 0, 0 };
+		Reopen(10);
+		try
+		{
+			Game.Open<HeroMonsterComponentWindow>(team.m_monsterButton);
+			Game.Run(1);
+			Assert.Null(Step());
+		}
+		finally
+		{
+			main["monsters"] = pets;
+			Game.ArrangeGuides(g => g["10"] = GuideRecord(10, true));
+			Game.Close(before);
+		}
+	}
+
 	#endregion
 
 	#region The raid guide (6) and the area map's guide timer (10000, 10007)
