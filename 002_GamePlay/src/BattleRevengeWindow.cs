@@ -159,6 +159,7 @@ public class BattleRevengeWindow : PopupWindow
 	public Desc_BattleRevenge.RevengeCellItem GetRevengeCellItem(){
 		// Index 0 is the first child the list has created, which in a virtual list is the first
 		// visible row, not record 0. Returns null when no cell exists.
+		if (this._mainNode.m_node.m_node.m_listNode.numChildren == 0) return null;
 		GObject firstCell = this._mainNode.m_node.m_node.m_listNode.GetChildAt(0);//第一个可见的cell
         if (firstCell == null) return null;
 		Desc_BattleRevenge.RevengeCellItem cell = firstCell as Desc_BattleRevenge.RevengeCellItem;
