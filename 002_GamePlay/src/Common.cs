@@ -388,14 +388,14 @@ public class Common{
 
     public static string timeFormatTimer(float time, bool full = false)
     {
-        // Breaks whole seconds into minutes and seconds. hSec is always 0 here because any
-        // fraction is lost when converted to an int. For example, 75.4 gives 01'15.00".
-        int timeInt = ObjectConvert.toInt(time);
+        // Breaks whole seconds into minutes and seconds. hSec holds the hundredths taken from
+        // the fractional part. For example, 75.4 gives 01'15.40".
+        int timeInt = (int)time;
         int day = timeInt/(24*60*60);
         int hour = (timeInt - day*24*60*60)/(60*60);
         int min = (timeInt - day*24*60*60 - hour*60*60)/(60);
         int sec = (timeInt - day*24*60*60 - hour*60*60 - min*60);
-        int hSec = (timeInt - day*24*60*60 - hour*60*60 - min*60 - sec) * 100;
+        int hSec = (int)((time - timeInt) * 100);
 
         string minStr = ObjectConvert.toString(min);
         if(minStr.Length == 1)
