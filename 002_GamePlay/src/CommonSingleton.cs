@@ -150,12 +150,16 @@ internal sealed class CommonSingleton  {
         string content = null;
         // The path always uses the Android APK jar form, so the null and "://" branches below
         // always take the same route.
-        filePath = "jar:file://" + UnityEngine.Application.dataPath + "/!assets/" + relativeURL;
+        filePath = "jar:file://" + UnityEngine.Application.dataPath + "!/assets/" + relativeURL;
         if(filePath != null)
         {
             if (filePath.Contains("://"))
             {
-                content=System.IO.File.ReadAllText(filePath);
+                using (WWW www = new WWW(filePath))
+                {
+                    while (!www.isDone) { }
+                    content = www.text;
+                }
             }
             else
             {
