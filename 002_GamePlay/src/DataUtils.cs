@@ -144,7 +144,7 @@ public class DataUtils : SingletonData<DataUtils>
     public static readonly HashSet<string> bulletCheckContactSpaceLTStrings = new HashSet<string> { Lowercase.ExtraLeft, Lowercase.ExtraTop };
     public static readonly HashSet<string> bulletCheckContactSpaceLBStrings = new HashSet<string> { Lowercase.ExtraLeft, Lowercase.ExtraBottom };
     public static readonly HashSet<string> bulletCheckContactSpaceRTStrings = new HashSet<string> { Lowercase.ExtraRight, Lowercase.ExtraTop };
-    public static readonly HashSet<string> bulletCheckContactSpaceRBStrings = new HashSet<string> { Lowercase.ExtraLeft, Lowercase.ExtraBottom };
+    public static readonly HashSet<string> bulletCheckContactSpaceRBStrings = new HashSet<string> { Lowercase.ExtraRight, Lowercase.ExtraBottom };
     public static readonly HashSet<string> bulletCheckContactSpaceOriginStrings = new HashSet<string> { Lowercase.Top, Lowercase.Bottom, Lowercase.Left, Lowercase.Right };
     public static readonly List<string> bulletMixHurtAnimationNames = new List<string> { "hurt" };
     // bullet初始化
