@@ -90,8 +90,8 @@ namespace Desc_AreaMap
 
             // Dividing by timeScale keeps the dwell close to wall-clock time when the game is
             // slowed or sped up, e.g. 0.008 s at timeScale 0.5 counts as 0.016 s. A timeScale of
-            // zero would make this divide by zero.
-            float deltaTime = Time.deltaTime / Time.timeScale;
+            // zero counts as no elapsed time.
+            float deltaTime = Time.timeScale > 0 ? Time.deltaTime / Time.timeScale : 0;
             _curTime = _curTime + deltaTime;
 
             if (_curTime >= _showTime)
@@ -201,6 +201,8 @@ namespace Desc_AreaMap
                 }
 
                 string status = string.Empty;
+                m_status.selectedPage = "normal";
+                m_specialIcon.data = null;
                 if (attacked)
                 {
                     List<object> items = DictionaryConvert.listValue(_showData, "useItemId");
