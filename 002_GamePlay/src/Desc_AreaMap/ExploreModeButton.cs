@@ -120,10 +120,11 @@ public void PlayShowEnergrAnimation(PlayCostEnergyAnimationCallBack callback)
 		m_exploreCostNode.alpha = 1;
 		m_exploreCostNode.scale = new Vector2(0, 0);
 
-		// The old sequence is only dropped, not killed, so a quick second call can leave two scale
-		// tweens running on the same node.
+		// Kill any running show animation first so its OnComplete callback does not fire for an
+		// older request.
 		if (_showEnergrAnimation != null)
 		{
+				_showEnergrAnimation.Kill();
 				_showEnergrAnimation = null;
 		}
 
