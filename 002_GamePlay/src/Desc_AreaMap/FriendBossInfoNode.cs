@@ -66,7 +66,7 @@ public void Reload()
 				_isOpened = false;
 		}
 
-		ReloadLabel();
+		if (_closeTime > NTPManger.Instance.time) { ReloadLabel(); }
 }
 
 private void ReloadLabel()
