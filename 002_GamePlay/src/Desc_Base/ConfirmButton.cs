@@ -115,10 +115,10 @@ namespace Desc_Base
 			{
 				enough = DataHandler<ResourceDataHandler, Dictionary<string, object>>.Instance.GetResourceCount (_resourceType) >= _cost;
 			}
-			// The affordable branch colors m_title while the short one colors m_titleText.
+			// Both branches color m_titleText and m_countLabel.
 			if (enough)
 			{
-				m_title.color = Color.white;
+				m_titleText.color = Color.white;
 				m_countLabel.color = Color.white;
 			} else
 			{
