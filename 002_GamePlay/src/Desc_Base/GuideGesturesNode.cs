@@ -57,6 +57,7 @@ namespace Desc_Base
 
         public override void Dispose()
         {
+            DOTween.Kill(this);
             base.Dispose();
         }
 
