@@ -14,6 +14,11 @@ namespace Desc_Base
 
         public override void Dispose()
         {
+            if (_loopAnimation != null)
+            {
+                _loopAnimation.Kill();
+                _loopAnimation = null;
+            }
             base.Dispose();
         }
 
