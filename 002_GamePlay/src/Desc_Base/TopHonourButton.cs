@@ -46,6 +46,8 @@ namespace Desc_Base
 
 		public override void Dispose ()
 		{
+			if (_sequence != null)
+				_sequence.Kill ();
 			base.Dispose ();
 		}
 	}
