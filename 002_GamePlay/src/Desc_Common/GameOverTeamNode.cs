@@ -284,6 +284,9 @@ namespace Desc_Common
             expBarEaseSeq.Append (scaleTi);
             expBarEaseSeq.Append (easeTi);
             expBarEaseSeq.SetTarget (expBar).Play ();
+            if (exp == 0 && _curHeroExp > 0) {
+                UpdateHeroExpBarData (0);
+            }
         }
 
         /// <summary>
@@ -359,6 +362,9 @@ namespace Desc_Common
             expBarEaseSeq.Append (scaleTi);
             expBarEaseSeq.Append (easeTi);
             expBarEaseSeq.SetTarget (expBar).Play ();
+            if (exp == 0 && _curMonsterExp > 0) {
+                UpdateMonsterExpBarData (0);
+            }
         }
     }
 }
