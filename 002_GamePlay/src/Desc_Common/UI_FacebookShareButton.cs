@@ -45,7 +45,11 @@ namespace Desc_Common
 
         public override void Dispose()
         {
-
+            if (_loopAnimation != null)
+            {
+                _loopAnimation.Kill();
+                _loopAnimation = null;
+            }
             base.Dispose();
         }
 
