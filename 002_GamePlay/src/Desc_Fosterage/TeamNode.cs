@@ -32,10 +32,10 @@ namespace Desc_Fosterage
 				// Data without a config counts as empty.
 				if(value==null || value.config==null)
 				{
-					// Clearing a slot does not recompute the totals, so the old fuel and attack
-					// values stay on screen.
+					// Clearing a slot recomputes the totals without the removed hero.
 					_heroData=null;
 					this.m_hasHero.selectedPage="NO";
+					this.ReloadFuel();
 				}else{
 					_heroData = value ;
 					this.m_hasHero.selectedPage="YES";
@@ -54,6 +54,7 @@ namespace Desc_Fosterage
 				{
 					_monsterData=null ;
 					this.m_hasMonster.selectedPage="NO";
+					this.ReloadFuel();
 				}else{
 					_monsterData = value ;
 					this.m_hasMonster.selectedPage="YES";
