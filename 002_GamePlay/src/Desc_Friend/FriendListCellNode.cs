@@ -80,12 +80,13 @@ namespace Desc_Friend
         }
 
         /// <summary>
-        /// Unregistering before base.Dispose stops later notifications from touching a disposed
-        /// row.
+        /// Unregistering and removing the per-frame update before base.Dispose stops later
+        /// notifications and updates from touching a disposed row.
         /// </summary>
         public override void Dispose()
         {
             NotificationCenter.Default.RemoveRegister(this);
+            Timers.inst.Remove(new TimerCallback(this.OnUpdating));
             base.Dispose();
         }
 
