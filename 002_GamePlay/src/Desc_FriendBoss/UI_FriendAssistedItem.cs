@@ -132,6 +132,8 @@ namespace Desc_FriendBoss
 			
 			this.ReloadBattling();
 			
+			this.m_claimButton.touchable = true;
+			
 			// Status 1 means no reward, 3 means already claimed, and any other value shows the
 			// claimable state.
 			if (helpData.Status == 1)
