@@ -62,6 +62,8 @@ namespace Desc_FriendBoss
 			
 			this.m_nameLabel.text = this._friendData.UserName;
 			
+			this.m_inviteBtn.touchable = true;
+			
 			bool hadVIP = this._friendData.HadVIP;
 			
 			commomNode.Reload(this._friendData.UserId,this._friendData.Avatar.toString(),hadVIP,true);
@@ -88,7 +90,7 @@ namespace Desc_FriendBoss
 		
 		private void InviteBtnEvent()
 		{
-			// Disabled at once so one tap sends one invite; nothing shown here turns it back on.
+			// Disabled at once so one tap sends one invite; Reload turns it back on.
 			this.m_inviteBtn.touchable = false;
 			DataHandler<FriendDataHandler,Dictionary<string,object>>.Instance.InviteFriend(_friendData.UserId);
 		}
