@@ -172,10 +172,10 @@ public  class GameOverDetailNode : UI_GameOverDetailNode
 		monsterGoldDic.Add("key", "monsterAddGold");
 		monsterGoldDic.Add("count", monsterAddGold);
 		_transformDetailList.Add(monsterGoldDic);
-		// Battle gold is total gold minus ship and pet gold. Ship gold is then taken off a second
-		// time, and each step is clamped at zero. Example: gold 500, ship 100, pet 50 gives 350,
-		// then 250.
-		int battleGold = Mathf.Max(0, DictionaryConvert.intValue<String, Object>(_detail, "gold") - shipGetGold - monsterAddGold);   // 战斗获得	battleGold	总的金币-monsterAddGold-shipGetGold
+		// Battle gold is total gold minus pet gold. Ship gold is then taken off, and each step is
+		// clamped at zero. Example: gold 500, ship 100, pet 50 gives 450,
+		// then 350.
+		int battleGold = Mathf.Max(0, DictionaryConvert.intValue<String, Object>(_detail, "gold") - monsterAddGold);   // 战斗获得	battleGold	总的金币-monsterAddGold-shipGetGold
 		battleGold = battleGold - shipGetGold;//飞行器加成不在战斗获得显示，改为飞行器加成
 		battleGold = Mathf.Max(0, battleGold);
 		var battleGoldDic = new Dictionary<String, Object>();
