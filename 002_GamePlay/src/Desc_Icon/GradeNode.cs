@@ -37,6 +37,7 @@ namespace Desc_Icon
 
         public override void Dispose()
         {
+            DOTween.Kill(this);
             base.Dispose();
         }
 
