@@ -63,8 +63,8 @@ namespace Desc_Icon {
                 }
             }
 
-            // Resizing uses the filled count, not the slot total.
-            m_shields.ResizeToFit(count);
+            // Resizing uses the slot total, so empty slots stay visible.
+            m_shields.ResizeToFit(total);
             SetSize(m_shields.viewWidth, m_shields.viewHeight);
         }
 	}
