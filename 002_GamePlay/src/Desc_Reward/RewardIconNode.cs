@@ -58,9 +58,13 @@ namespace Desc_Reward
 
             this.m_icon.url = url;
             this.m_title.text = Common.LocalizedStringForKey(title);
-            if (string.IsNullOrEmpty(tips))
+            if (!string.IsNullOrEmpty(tips))
             {
                 m_tipsLabel.text = Common.LocalizedStringForKey(tips);
+            }
+            else
+            {
+                m_tipsLabel.text = string.Empty;
             }
             // A "tips" entry in the reward config replaces any tip text from the UI config and
             // turns the label cyan.
