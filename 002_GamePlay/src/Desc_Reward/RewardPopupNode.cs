@@ -74,8 +74,8 @@ namespace Desc_Reward
 
         /// <summary>
         /// Finds the last tile whose object is a monster egg with this id and scrolls so that it
-        /// shows. The page is ceil(index/3)-1 with three tiles per page: index 4 gives page 1, and
-        /// index 3 gives page 0.
+        /// shows. The page is floor(index/3) with three tiles per page: index 4 gives page 1, and
+        /// index 2 gives page 0.
         /// </summary>
         public RewardIconNode GotoMonsterEggNode(int eggId)
         {
@@ -105,7 +105,7 @@ namespace Desc_Reward
             if(index > -1)
             {
                 float value = index / 3.0f;
-                int page = Mathf.CeilToInt(value) - 1;
+                int page = Mathf.FloorToInt(value);
                 this.m_node.m_listNode.m_list.scrollPane.SetCurrentPageX(page, false);
             }
             return goIconNode;
@@ -140,7 +140,7 @@ namespace Desc_Reward
             if (index > -1)
             {
                 float value = index / 3.0f;
-                int page = Mathf.CeilToInt(value) - 1;
+                int page = Mathf.FloorToInt(value);
                 this.m_node.m_listNode.m_list.scrollPane.SetCurrentPageX(page, false);
             }
             return goIconNode;
