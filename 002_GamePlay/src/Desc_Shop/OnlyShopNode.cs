@@ -154,6 +154,8 @@ namespace Desc_Shop
         private void TabBtnEvent(EventContext context)
         {
             var btn = context.sender as UI_NormalTabButton3;
+            var productData = ListConvert.dictionaryValue(_shopData.Products, _tabs.IndexOf(btn));
+            _subTabName = DictionaryConvert.stringValue(productData, "type");
             TabBtn(btn);
         }
         /// <summary>
