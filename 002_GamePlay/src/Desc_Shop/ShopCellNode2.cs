@@ -482,7 +482,8 @@ namespace Desc_Shop
                 return;
             }
 
-            int temporaryTime = Mathf.Max(0, _productData.RefreshTimeStamp - NTPManger.Instance.time);
+            ShopProductData temporaryProductData = _shopSubName.Equals("normal") ? DataHandler<ShopDataHandler, Dictionary<string, object>>.Instance.GetProductData(_shopSlotData.productId) : _productData;
+            int temporaryTime = Mathf.Max(0, temporaryProductData.RefreshTimeStamp - NTPManger.Instance.time);
 
             string text = string.Empty;
             if (temporaryTime <= 0)
@@ -741,7 +742,7 @@ namespace Desc_Shop
                 }
                 else if (result == ServerErrorCode.GEM_NOT_ENOUGH)
                 {
-                    Dictionary<string, object> resourceData = ListConvert.dictionaryValue<object>(DictionaryConvert.listValue<string, object>(_productData.Config, "cost"), 0);
+                    Dictionary<string, object> resourceData = ListConvert.dictionaryValue<object>(DictionaryConvert.listValue<string, object>(temporaryProductData.Config, "cost"), 0);
 
                     IAPAlertWindow iapAlertWindow = new IAPAlertWindow(
                         DictionaryConvert.intValue<string, object>(resourceData, "count"),
