@@ -63,13 +63,17 @@ namespace Desc_Shop
 
 
         /// <summary>
-        /// CostConfig must be set before this runs, because the foreach throws on null. With
+        /// Does nothing until CostConfig is set. With
         /// several cost entries, the last non-money entry sets the icon and count. A "money" cost
         /// shows the store's localized price when a Product is set, and otherwise "$" with the
         /// configured amount.
         /// </summary>
         public void Reload()
         {
+            if (this._costConfig == null)
+            {
+                return;
+            }
             foreach (var value in this._costConfig)
             {
                 var resourceData = ObjectConvert.toDictionary(value);
