@@ -63,11 +63,15 @@ namespace Desc_Shop
 
 
         /// <summary>
-        /// CostConfig must be set before this runs. Registration in ConstructFromResource can call
+        /// Does nothing until CostConfig has been set. Registration in ConstructFromResource can call
         /// this on a notification before any cost has been assigned.
         /// </summary>
         public void Reload()
         {
+            if (this._costConfig == null)
+            {
+                return;
+            }
             foreach (var value in this._costConfig)
             {
                 var resourceData = ObjectConvert.toDictionary(value);
