@@ -92,7 +92,8 @@ namespace Desc_SpaceShip
                     m_comingSoon.selectedPage = "NO";
                 }
                 // The lock animation still plays when the icon is hidden for coming soon.
-                _spaceShipSa.setAnimationForTrack(0, "lock", true);
+                if (_spaceShipSa != null)
+                    _spaceShipSa.setAnimationForTrack(0, "lock", true);
             }
 
             Desc_Icon.GradeNode grade = m_grade as Desc_Icon.GradeNode;
