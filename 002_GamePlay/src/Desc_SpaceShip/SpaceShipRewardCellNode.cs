@@ -199,8 +199,8 @@ namespace Desc_SpaceShip
 			if(_rewardList == null){
 				Common.Log ("_rewardData _rewardData.rewardId" + _rewardData.rewardId);
 			}
-			// This throws if the reward config has no "list". The null branch above only logs.
-			m_rewardNode.m_rewardList.numItems = _rewardList.Count;
+			// A reward config with no "list" shows no reward items.
+			m_rewardNode.m_rewardList.numItems = _rewardList == null ? 0 : _rewardList.Count;
 			Desc_Icon.GradeNode _gradeNode = m_gradeNode as Desc_Icon.GradeNode;
 			_gradeNode.Count = _rewardData.spaceShipId;
 			//飞船解锁文案
@@ -272,8 +272,8 @@ namespace Desc_SpaceShip
 			String type = DictionaryConvert.stringValue<String, System.Object>(uiConfig, "type");
 			String fid = DictionaryConvert.stringValue<String, System.Object>(uiConfig, "fid");
 
-			// For an "item", only fid 20 and 22 map to gold buffs. Any other item keeps whatever
-			// type page the reused renderer last had.
+			// For an "item", only fid 20 and 22 map to gold buffs. Any other item shows the
+			// common type page.
 			if (type.Equals("item"))
 			{
 				ItemData itemData = null;
@@ -285,6 +285,11 @@ namespace Desc_SpaceShip
 				else if (ObjectConvert.toInt(fid) == 22)
 				{
 					itemData = DataHandler<ItemDataHandler, Dictionary<String, System.Object>>.Instance.GetItemData(ItemId.GoldFifthBuff);
+				}
+				if (itemData == null)
+				{
+					rewardNode.m_type.selectedPage = "common";
+					rewardNode.m_graph.SetNativeObject(null);
 				}
 				if (itemData != null)
 				{
