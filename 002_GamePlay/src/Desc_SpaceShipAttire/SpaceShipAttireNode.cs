@@ -97,8 +97,12 @@ namespace Desc_SpaceShipAttire
 					// A timed item with no effective timestamp gets no countdown and keeps the
 					// label it had.
 					if(_itemData.EffectiveTimeStamp > 0){
-						Timers.inst.Add (1.0f, -1, OnUpdating);
-						OnUpdating (null);
+						if(_itemData.EffectiveTimeStamp > NTPManger.Instance.time){
+							Timers.inst.Add (1.0f, -1, OnUpdating);
+							OnUpdating (null);
+						} else {
+							m_timeLabel.text = Common.RemainingTimeHMS(0);
+						}
 					}
 				} else {
 					m_timeLabel.text = string.Format (Common.LocalizedStringForKey("[color=#FFFFFF]REMAIN:[/color]{0}"), _itemData.Count);
