@@ -61,6 +61,8 @@ namespace Desc_SpaceShipBattle
 
 			m_countLabel.visible = false;
 			m_goldIcon.visible = false;
+			m_status.selectedPage = "normal";
+			m_specialIcon.data = null;
 
 			m_button.title = Common.LocalizedStringForKey("复仇");
 
