@@ -171,6 +171,7 @@ namespace Desc_UpgradeShipStory
 			_textList.Clear();
 			List<object> textList = DictionaryConvert.listValue(_storyConfig, "textList");
 			_textList.AddRange(textList);
+			PlayTextIndex = 0;
 
 			// The story starts on the next ProcessUpdateTextRun call, not here.
 			this.TextStatus = NPCTextStepStatus.ShowInPrepare;
