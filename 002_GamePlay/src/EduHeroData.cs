@@ -229,7 +229,7 @@ public class EduHeroData: NSObject
         this.config = data;
         this.basic = DictionaryConvert.dictionaryValue(data, "basic", null);
         this.skills = DictionaryConvert.dictionaryValue(data, "skills", null);
-        this.rarity = DictionaryConvert.stringValue(data, "rarity", null);
+        this.rarity = DictionaryConvert.stringValue(data, "rarity", string.Empty);
     }
 
     /// <summary>
@@ -307,7 +307,7 @@ public class EduHeroData: NSObject
 
     /// <summary>
     /// Maps rarity to a sort weight from SS=1000 down to B=700, and -1 for anything else. It throws
-    /// when rarity is null, which ReloadData can set.
+    /// when rarity is null.
     /// </summary>
     public int GetRarityNumber() {
         int value = -1;
