@@ -66,7 +66,7 @@ public class EspecialRewardWindow: PopupWindow {
     {
         _type = type;
         _rank = rank;
-        _rewards = rewards;
+        _rewards = rewards ?? new List<object>();
 
         InitUI();
     }
