@@ -62,7 +62,7 @@ public class ExploreSelectSequenceGuideTrigger : GuideTrigger
 
             return;
         }
-        else if (currentSequenceId >= sequenceId && currentSequenceIndex < sequenceIndex)
+        else if (currentSequenceId == sequenceId && currentSequenceIndex < sequenceIndex)
         {
             Triggered = false;
 
