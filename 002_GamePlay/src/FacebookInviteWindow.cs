@@ -227,6 +227,7 @@ public class FacebookInviteWindow : PopupWindow
 		if (_showFriendList.Count <= 0)
 		{
 			_facebookFriendShow.m_FriendStatus.selectedPage = "searchNoFriend";
+			_friendList.numItems = 0;
 		}
 		else
 		{
