@@ -18,8 +18,8 @@ public class FirstOpenBoxGuideTrigger : GuideTrigger
 
         MonsterEggData eggData = DataHandler<MonsterEggDataHandler, Dictionary<string, object>>.Instance.GetMonsterEggData(eggId);
 
-        // Only a negative egg count blocks this guide, so a count of 0 still allows it.
-        if (eggData.count < 0)
+        // An egg count of 0 or less blocks this guide, since there is no egg to open.
+        if (eggData.count <= 0)
         {
             Triggered = false;
         }

@@ -491,6 +491,18 @@ public class GuideLifeCycleTests
 	{
 		BattleTeamNode team = (BattleTeamNode)Game.Home().m_battleTeamNode;
 		List<GObject> before = Game.Windows();
+		// With no egg of kind 1, only one of kind 2, the guide that opens egg 1 does not start.
+		Game.Arrange(t =>
+		{
+			t["monsterEgg"]["1"] = new JObject { ["eggId"] = 1, ["count"] = 0, ["openCount"] = 0 };
+			t["monsterEgg"]["2"] = new JObject { ["eggId"] = 2, ["count"] = 1, ["openCount"] = 0 };
+		}, "monsterEgg/1", "monsterEgg/2");
+		MonsterEggDataHandler.Instance.LoadUserData();
+		Reopen(9);
+		Game.Close(Game.Open<HeroMonsterComponentWindow>(team.m_heroButton));
+		Game.Run(2);
+		Assert.Null(Step());
+		Game.Arrange(t => t["monsterEgg"]["2"]["count"] = 0, "monsterEgg/2");
 		// A new user's pets: two of kind 1 at level 1, and an unopened egg.
 		Game.Arrange(t =>
 		{
