@@ -895,8 +895,8 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	}
 
 	/// <summary>
-	/// Runs on any response that has a data dictionary, whatever its error code. confirmResultDic
-	/// must not be null, since the loop enumerates it directly.
+	/// Runs on any response that has a data dictionary, whatever its error code. When
+	/// confirmResultDic is null the merge loop is skipped.
 	/// </summary>
 	public void ConfirmFriendHandler(HTTPRequest request, HTTPMessage response)
 	{
@@ -913,6 +913,7 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 			
 			Dictionary<string, System.Object> friends = DictionaryConvert.dictionaryValue(_userData, "friends");
 
+			if(confirmResultDic != null)
 			foreach(KeyValuePair<string, System.Object> rawFriend in confirmResultDic)
 			{
 				String key = rawFriend.Key;
