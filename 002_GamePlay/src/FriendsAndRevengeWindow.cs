@@ -54,11 +54,13 @@ public class FriendsAndRevengeWindow : PopupWindow
 		_mainNode.m_node.m_addFriendsButton.onClick.Add(AddFriendsEvent);
 
 		NotificationCenter.Default.Register("FriendsListReloadNotification", this, (NotificationMessage msg) => {
-			ReloadFriendsList();
+			if(_type.Equals(FriendsType))
+				ReloadFriendsList();
 		});
 
 		NotificationCenter.Default.Register("RevengeListReloadNotification", this, (NotificationMessage msg) => {
-			ReloadRevengeList();
+			if(!_type.Equals(FriendsType))
+				ReloadRevengeList();
 		});
 
 		NotificationCenter.Default.Register("SurpriseAttackSelectNotification", this, SurpriseAttackSelect);
