@@ -168,9 +168,9 @@ namespace GamePlay
             foreach (BambooHatThirdSkillWaitObject obj in objs)
             {
                 obj.delay -= dt;
-                // Fires only when the countdown lands on zero as FloatConvert.isZero judges it,
-                // rather than below zero.
-                if (!FloatConvert.isZero(obj.delay))
+                // Fires once the countdown reaches zero as FloatConvert.isZero judges it, or
+                // drops below zero.
+                if (obj.delay > 0f && !FloatConvert.isZero(obj.delay))
                 {
                     continue;
                 }
@@ -181,7 +181,7 @@ namespace GamePlay
             {
                 _waitObjs.RemoveAll(x =>
                 {
-                    return FloatConvert.isZero(x.delay);
+                    return x.delay <= 0f || FloatConvert.isZero(x.delay);
                 });
             }
         }
