@@ -193,6 +193,10 @@ namespace GamePlay
 				}
 				MonsterConfigData monsterConfigData = battleData.monsterTeamData.getMonsterConfigDataForIndex(monsterUnitData.robotIndex);
 				List<object> dictionary = monsterConfigData.getOtherConfig(monsterUnitData.qualityType).toList();
+				if (dictionary == null)
+				{
+					continue;
+				}
 				addSpineData(dictionary, monsterConfigData.skeletonScale, true);
 			}
 		}
@@ -352,6 +356,10 @@ namespace GamePlay
 			}
 
 			T skeletonAnimation = getSkeletonAnimationForKey<T>(key, addSpineData);
+			if (skeletonAnimation == null)
+			{
+				return null;
+			}
 			graph.SetNativeObject(new GoWrapper(skeletonAnimation.gameObject));
 			// The sorting layer is matched to FairyGUI's so the skeleton draws inside the UI
 			// graph.
