@@ -171,8 +171,10 @@ namespace GamePlay
         public override Dictionary<string, object> getCSVWaveConfig(){
             string key = _userDataKey+"csv";
             Dictionary<string, object> userDataValue = SingletonData<DataUtils>.Instance.getUserRoomData(key);
-            // The cast requires the csv entry to already hold an index; an empty dictionary throws
-            // here.
+            // A csv entry that holds no index yet starts from 0.
+            if(!userDataValue.ContainsKey("index")){
+                userDataValue["index"] = 0;
+            }
             int index = (int)userDataValue["index"];
             BattleWaveObject bossWaveObject = null;
             for(int i=0;i<_bossWaveObjects.Count;i++){
