@@ -175,7 +175,19 @@ namespace GamePlay{
         {
             // Deep copy, so replacing type names with display labels does not change the schedule
             // that getTotalWaveProperty returns.
-            List<List<string>> totalWavesProperty = ListConvert.deepCopy(getTotalWaveProperty());
+            List<BattleWaveObject> savedPrevWaveObjects = new List<BattleWaveObject>(_prevWaveObjects);
+            List<List<string>> totalWavesProperty = new List<List<string>>();
+            if(_userDataValue != null && _userDataValue.ContainsKey("waveProperty")){
+                foreach(object group in ObjectConvert.toList(_userDataValue["waveProperty"])){
+                    List<string> cells = new List<string>();
+                    foreach(string cell in ObjectConvert.toList(group)){
+                        cells.Add(cell);
+                    }
+                    totalWavesProperty.Add(cells);
+                }
+            }else{
+                totalWavesProperty = ListConvert.deepCopy(getTotalWaveProperty());
+            }
             foreach(List<string> cellGroup in totalWavesProperty){
                 for(int i=0;i<cellGroup.Count;i++){
                     string cell = cellGroup[i];
@@ -183,8 +195,8 @@ namespace GamePlay{
                         cellGroup[i] = string.Empty;
                     }else{
                         bool finalWave = false;
-                        // Calls getWaveConfig here for its labels, and that call also updates the
-                        // shared wave history.
+                        // Calls getWaveConfig here for its labels; the shared wave history it
+                        // updates is restored afterwards.
                         Dictionary<string, object> config = getWaveConfig(i, cellGroup, ref finalWave);
                         List<Dictionary<string, object>> enemys = ObjectConvert.toList<Dictionary<string, object>>(config["enemy"]);
                         int index = (int)enemys[0]["robotIndex"];
@@ -204,6 +216,8 @@ namespace GamePlay{
                     cellGroup.Add(string.Empty);
                 }
             }
+            _prevWaveObjects.Clear();
+            _prevWaveObjects.AddRange(savedPrevWaveObjects);
             SingletonData<DataUtils>.Instance.saveUserRoomData();
             return totalWavesProperty;
         }
