@@ -67,6 +67,7 @@ namespace GamePlay
             if (waveConfig == null)
             {
                 Debug.Log("no config, waveId:" + this.waveId);
+                waveConfig = new Dictionary<string, object>();
             }
             // A wave config holding "waveId" points at another wave; its config is used instead,
             // one level deep only.
