@@ -330,7 +330,12 @@ namespace GamePlay
 				dis = d;
 			}
 			BezierIndexObject curr = _vecIndexes[idx];
-			_index = curr.index;
+			if (_index != curr.index)
+			{
+				_index = curr.index;
+				_ls = _tls[_index];
+				updateSpeed(_cs[_index]);
+			}
 			_lIdx = curr.lIdx;
 
 			BezierPointObject p = _tls[_index][_lIdx];
