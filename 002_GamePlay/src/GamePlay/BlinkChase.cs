@@ -166,10 +166,12 @@ namespace GamePlay
             Vector3 vec = unit.getRoomLocationVec(getLocationObject(locationObj), false);
             float distance = Vector3.Distance(vec, unit.bodyCenter);
             // When the boss is already within 0.1 of the target, the animations are skipped and
-            // the step ends at once.
+            // the step ends on the next update.
             if(distance < 0.1)
             {
-                stopMove();
+                _status = BlinkChaseStatus.Appear;
+                _delay = 0.0f;
+                _currentDelay = 0.0f;
                 return;
             }
             status = BlinkChaseStatus.Disappear;
