@@ -90,7 +90,7 @@ namespace GamePlay {
 		}
 		/// <summary>
 		/// Runs from startWithUnit before the bar node exists, so a visible flag in that first
-		/// object meets a null _livesProgressNodeObj.
+		/// object is skipped while _livesProgressNodeObj is null.
 		/// </summary>
 		public override void refreshLives(UnitLivesDisplayObject obj) {
 			base.refreshLives(obj);
@@ -113,7 +113,7 @@ namespace GamePlay {
 				currentLives = Mathf.Clamp(lives, 0, maxLives);
 				updateChange(change);
 			}
-			if (obj.visibleExist) {
+			if (obj.visibleExist && _livesProgressNodeObj != null) {
 				_livesProgressNodeObj.visible = obj.visible;
 			}
 		}
@@ -421,14 +421,16 @@ namespace GamePlay {
 			get {
 				return _displayVisible;
 			}
-			// Only called once _livesProgressNodeObj exists. After maxLives drops below 1 the node
-			// is removed, so a later visibility change would touch null.
+			// The value is always stored; the node is updated only while _livesProgressNodeObj
+			// exists, and a later createProgressNodeObject picks up the stored value.
 			set {
 				if (_displayVisible == value) {
 					return;
 				}
 				_displayVisible = value;
-				_livesProgressNodeObj.visible = _displayVisible;
+				if (_livesProgressNodeObj != null) {
+					_livesProgressNodeObj.visible = _displayVisible;
+				}
 			}
 		}
 		public override void initialize(Dictionary<string, object> parameters) {
@@ -463,12 +465,12 @@ namespace GamePlay {
 			updateTime(dt);
 		}
 		/// <summary>
-		/// Assumes the node is a MonsterProgressNodeObject and that it exists. The countdown runs
+		/// Assumes the node is a MonsterProgressNodeObject and does nothing while it is absent. The countdown runs
 		/// only while the time bar is visible and is shown as 0 to 100 percent of maxTime.
 		/// </summary>
 		private void updateTime(float dt) {
 			MonsterProgressNodeObject monsterProgressNodeObject = (MonsterProgressNodeObject)_livesProgressNodeObj;
-			if (!monsterProgressNodeObject.timeVisible) {
+			if (monsterProgressNodeObject == null || !monsterProgressNodeObject.timeVisible) {
 				return;
 			}
 			currentTime -= dt;
@@ -677,19 +679,21 @@ namespace GamePlay {
 				if (boneName != null && skeletonAnimation != null) {
 					vector = skeletonAnimation.getBonePosition(unit.baseNode, boneName);
 				}
-				iNode.position = vector;
-				iNode.rotation = unit.node.rotation;
-				if (_config.ContainsKey("scaleNode")) {
-					CCNode cCNode = _config["scaleNode"] as CCNode;
-					iNode.scaleX = cCNode.scaleX;
-					iNode.scaleY = cCNode.scaleY;
-				}
-				if (_config.ContainsKey("opactiy")) {
-					iNode.opacity = ObjectConvert.toFloat(_config["opactiy"]);
-				}
-				if (_config.ContainsKey("fadeTime")) {
-					float duration = ObjectConvert.toFloat(_config["fadeTime"]);
-					INodeAction.runRemoveActionByFadeOut(iNode, duration);
+				if (iNode != null) {
+					iNode.position = vector;
+					iNode.rotation = unit.node.rotation;
+					if (_config.ContainsKey("scaleNode")) {
+						CCNode cCNode = _config["scaleNode"] as CCNode;
+						iNode.scaleX = cCNode.scaleX;
+						iNode.scaleY = cCNode.scaleY;
+					}
+					if (_config.ContainsKey("opactiy")) {
+						iNode.opacity = ObjectConvert.toFloat(_config["opactiy"]);
+					}
+					if (_config.ContainsKey("fadeTime")) {
+						float duration = ObjectConvert.toFloat(_config["fadeTime"]);
+						INodeAction.runRemoveActionByFadeOut(iNode, duration);
+					}
 				}
 				num++;
 				// The list must not be empty before this loop starts, since a random index is
