@@ -559,7 +559,7 @@ namespace GamePlay {
 		}
 		
 		public void suicideByFail() {
-			var animeConfig = data.getAnimeConfig(BossTrack.Fail);
+			var animeConfig = getAnimateConfig(BossTrack.Fail);
 			if(animeConfig == null) {
 				suicide();
 				return;
@@ -571,7 +571,7 @@ namespace GamePlay {
 		/// whereas a missing Fail animation still ends in a plain suicide.
 		/// </summary>
 		public void suicideByWin() {
-			var animeConfig = data.getAnimeConfig(BossTrack.Win);
+			var animeConfig = getAnimateConfig(BossTrack.Win);
 			if(animeConfig == null) {
 				return;
 			}

@@ -121,8 +121,8 @@ namespace GamePlay {
 			}
 
 			UnitAnimeObject returnObj;
-			// A null key2 (the default) makes Dictionary.TryGetValue throw ArgumentNullException.
-			if(!dict1.TryGetValue(key2, out returnObj)) {
+			// A null key2 (the default) returns null, as Dictionary.TryGetValue would throw ArgumentNullException.
+			if(key2 == null || !dict1.TryGetValue(key2, out returnObj)) {
 				return null;
 			}
 
