@@ -89,7 +89,7 @@ namespace GamePlay
 
 		/// <summary>
 		/// With several waves, ones already in appearWaves are skipped so repeats are avoided; if
-		/// all have appeared the key list is empty.
+		/// all have appeared, any of them may be chosen again.
 		/// </summary>
 		public BattleWaveObject getWaveConfig()
 		{
@@ -112,6 +112,9 @@ namespace GamePlay
 						continue;
 					}
 					keys.Add (key);
+				}
+				if (keys.Count == 0) {
+					keys.AddRange (_waveConfigs.Keys);
 				}
 				var index = IntConvert.toWDRandomIndex (keys.Count);
 				var waveId = keys [index];
