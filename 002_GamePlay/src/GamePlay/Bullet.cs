@@ -710,12 +710,12 @@ namespace GamePlay
 				return null;
 			}
 
-			Vector3 position = contact.contactPoint;
-			// A zero contact point, which includes hits with no contact at all, falls back to the
-			// target's position.
+			Vector3 position = contact != null ? contact.contactPoint : Vector3.zero;
+			// A zero contact point falls back to the target's position; a hit with no contact at
+			// all is placed on its target by triggerTargetDamageByContact.
 			if(position == Vector3.zero)
 			{
-				position = contact.otherUnit.position;
+				position = contact != null ? contact.otherUnit.position : this.position;
 			}
 			
 			SkeletonAnimation sa = getDeleteAnime(baseNode.getChild(ShowTag.BattleForeAnimateNode), _triggerDamageAnimeString);
@@ -849,7 +849,11 @@ namespace GamePlay
 			}
 			// Runs on every hit, including the non-battle branch; returns null when no trigger
 			// animation is configured.
-			playTriggerTargetDamageAnimate(contact);
+			SkeletonAnimation sa = playTriggerTargetDamageAnimate(contact);
+			if(sa != null && contact == null)
+			{
+				sa.position = unit.position;
+			}
 		}
 
 		protected virtual void updateHurtObj(HurtObj obj)
