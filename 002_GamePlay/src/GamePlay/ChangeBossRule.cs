@@ -154,10 +154,11 @@ namespace GamePlay
 				return;
 			}
 			this._changeBossStayTime -= dt;
-			if (FloatConvert.isZero(this._changeBossStayTime) == false)
+			if (this._changeBossStayTime > 0f && FloatConvert.isZero(this._changeBossStayTime) == false)
 			{
 				return;
 			}
+			this._changeBossStayTime = 0f;
 			if (this._roomData.needStopBattle() == true)
 			{
 				return;
