@@ -30,16 +30,16 @@ namespace GamePlay {
                 object1.sa.position = unit.baseNode.convertToNodeSpace(unit.sa.convertToWorldSpace(object1.bone.WorldX, object1.bone.WorldY));
                 // The delay counts down from d1, so a piece is tracked for about 1.1 seconds.
                 object1.delay = object1.delay - dt;
-                // Removal happens only when the delay reads as zero under FloatConvert.isZero, so
-                // tracking ends when the countdown reaches that zero test.
-                if (FloatConvert.isZero(object1.delay)) {
+                // Removal happens when the delay reads as zero under FloatConvert.isZero or has
+                // gone below zero, so tracking ends when the countdown runs out.
+                if (object1.delay <= 0 || FloatConvert.isZero(object1.delay)) {
                     removeObjects = true;
                 }
             }
             if (removeObjects) {
                 // Entries are removed after the loop, because removing them from _sas inside the
                 // foreach would break the enumeration.
-                _sas.RemoveAll((x) => FloatConvert.isZero(x.delay));
+                _sas.RemoveAll((x) => x.delay <= 0 || FloatConvert.isZero(x.delay));
             }
         }
 
