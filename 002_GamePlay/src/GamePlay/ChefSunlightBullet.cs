@@ -214,9 +214,8 @@ public class ChefSunlightBullet : BossBullet {
 		foreach (ChefSunlightSaInfoObject info in _saInfos) {
 			
 			float delay = info.delay - dt;
-			// Spawns only when the remaining delay is exactly zero as isZero judges it; a delay
-			// stepping past zero to a negative value never spawns again.
-			if (FloatConvert.isZero (delay)) {
+			// Spawns once the remaining delay reaches or passes zero.
+			if (delay <= 0f || FloatConvert.isZero (delay)) {
 				// 创建
 				float radian = info.radian;
 				SkeletonAnimation sa = cacheMgr.getSkeletonAnimationForKey("eft_ammo_65");
