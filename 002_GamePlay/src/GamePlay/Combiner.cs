@@ -209,13 +209,15 @@ namespace GamePlay
 		public override void stop()
 		{
 			Monster monster = (Monster)unit;
+			bool ridingEntered = _combinerStatus == MonsterCombinerStatus.Riding || _combinerStatus == MonsterCombinerStatus.Over;
 			combinerStatus = MonsterCombinerStatus.Over;
 
 			// _originCooldown is set only when Riding was entered, so it stays 0 if stop comes
 			// earlier.
-			_combineHero.data.attackCooldownData.cooldown = _originCooldown;
+			if (ridingEntered)
+				_combineHero.data.attackCooldownData.cooldown = _originCooldown;
 			// Input goes back to the hero only if this skill still owns the skill box.
-			if (_skillBox.listener == this) {
+			if (_skillBox != null && _skillBox.listener == this) {
 				_skillBox.listener = _combineHero;
 			}
 			attackBox = null;
