@@ -27,8 +27,10 @@ namespace GamePlay
             // The pooled contact buffer is returned to the pool right after use, so no reference
             // to it is kept.
             var contacts = SingletonData<DataUtils>.Instance.popContactPoint2D();
-            other.GetContacts(contacts);
-            updateContactPoint(contacts);
+            var count = other.GetContacts(contacts);
+            var used = new ContactPoint2D[count];
+            System.Array.Copy(contacts, used, count);
+            updateContactPoint(used);
             SingletonData<DataUtils>.Instance.pushContactPoint2D(contacts, true);
             updateOtherColliderName();
         }
