@@ -114,6 +114,10 @@ public class DailyPVPBattleData
 		{
 			return _hadVIP;
 		}
+		set
+		{
+			_hadVIP = value;
+		}
 	}
 
 	/// <summary>

@@ -193,6 +193,7 @@ namespace GamePlay
 				previous.Name = current.Name;
 				previous.Rank = current.Rank;
 				previous.UserId = current.UserId;
+				previous.HadVIP = current.HadVIP;
 				previous.Score = current.Score;
 			}
 			return;

@@ -24,7 +24,8 @@ namespace GamePlay {
 			this.data.Name = data.Name;
 			this.data.Rank = data.Rank;
 			this.data.UserId = data.UserId;
-			// HadVIP is not copied, so the copy keeps the default value.
+			// HadVIP is copied as well, so the copy keeps the caller's value.
+			this.data.HadVIP = data.HadVIP;
 			this.data.Score = data.Score;
 		}
 		#endregion
