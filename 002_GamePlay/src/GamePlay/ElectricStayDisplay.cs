@@ -104,7 +104,7 @@ namespace GamePlay
 			this._sa.position = hero.sa.getBonePosition(hero.node.parent, "d1");
 			if (hero.status == HeroStatus.Invisible)
 			{
-				this.invisibleCount++;
+				this.visible = false;
 			}
 
 			this.noticeCenter.Register(ElectricStayDisplay.ElectricStayDisplayNotification, this, (msg) =>
