@@ -47,7 +47,7 @@ namespace GamePlay
 				else if (_status == ExchangeLocusStatus.Stay)
 				{
 					unit.removeLinearVelocity();
-					unit.otherData.BossExchangeGroupControlExchangeOver = false;
+					unit.otherData.BossExchangeGroupControlExchangeOver = true;
 				}
 			}
 		}
