@@ -21,8 +21,8 @@ namespace GamePlay
 		{
 			base.startWithUnit(unit);
 			Monster monster = (Monster)(object)this.unit;
-			// If monster.hero is null, the target is absent and getTargetVec follows the
-			// follow-bone branch.
+			// If monster.hero is null, the target is absent and getTargetVec returns the
+			// fixed start position.
 			targetUnit = monster.hero;
 			_beginVec = this.unit.damageCenter;
 		}
@@ -43,9 +43,9 @@ namespace GamePlay
 		
 		protected override UnityEngine.Vector3 getTargetVec()
 		{
-			// While the target exists, the fixed start position is returned and target tracking is
+			// While the target is absent, the fixed start position is returned and target tracking is
 			// turned off.
-			if (targetExist)
+			if (!targetExist)
 			{
 				_updateTargetVec = false;
 				return _beginVec;
