@@ -171,6 +171,19 @@ public class BattleTests
 			Assert.Equal(begins + 1, Game.Sent("FlightShoot.begin").Count);
 
 			AssertFollowsTheDrag();
+			// The hero flies to where a drag sends it and does not jump there: a frame after the
+			// move it is still on its way.
+			Unit hero = Battle().unitMgr.getUnits(UnitGroup.Hero).First();
+			OperationNode layer = ((BattleUI)Battle().baseUI).skillBox.operationNode;
+			Vector3 start = new Vector3(400, 300), back = new Vector3(-200, 0);
+			layer.listener.operationMoveStart(start, Vector3.zero);
+			Game.Run(0.1f);
+			layer.listener.operationMove(start + back, back);
+			Game.Run(Game.Step);
+			Vector3 early = hero.bodyCenter;
+			Game.Run(0.6f);
+			layer.listener.operationMoveEnd();
+			Assert.True(Vector3.Distance(early, hero.bodyCenter) > 1f, "the hero jumped to " + early);
 			Dictionary<string, object> battle = PlayToTheEnd(false);
 			Assert.Equal(ends + 1, Game.Sent("FlightShoot.end").Count);
 			ReceivedRequest end = Game.Sent("FlightShoot.end").Last();

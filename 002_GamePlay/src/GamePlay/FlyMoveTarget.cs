@@ -268,7 +268,7 @@ public class FlyMoveTarget : SkillInterval
             {
                 // Overshooting the target, measured from the start point, snaps the unit onto it
                 // and ends that target.
-                if (Vector3.Magnitude(heroPos - moveTarget.unitPos) > Vector3.Distance(moveTarget.targetPos, moveTarget.unitPos))
+                if (Vector3.Distance(moveTarget.targetPos, moveTarget.unitPos) < Vector3.Magnitude(heroPos - moveTarget.unitPos))
                 {
                     unit.removeLinearVelocity();
                     unit.setBodyPosition(moveTarget.targetPos);
@@ -319,7 +319,7 @@ public class FlyMoveTarget : SkillInterval
             bool needDeleteMoveTarget = false;
             foreach (var moveTarget in _moveTargets.ToArray)
             {
-                if (Vector3.Distance(monsterPos, moveTarget.unitPos) > Vector3.Distance(moveTarget.targetPos, moveTarget.unitPos))
+                if (Vector3.Distance(moveTarget.targetPos, moveTarget.unitPos) < Vector3.Distance(monsterPos, moveTarget.unitPos))
                 {
                     unit.removeLinearVelocity();
                     unit.setBodyPosition(moveTarget.targetPos);

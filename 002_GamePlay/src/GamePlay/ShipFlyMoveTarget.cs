@@ -83,7 +83,7 @@ namespace GamePlay {
                 // then snapped onto it. The first target not yet done steers the ship, and the
                 // break keeps it the only active one.
                 foreach (MoveTargetData t in _moveTargets.ToArray) {
-                    if (Vector3.Magnitude(currentPoint - t.unitPos) > Vector3.Distance(t.targetPos, t.unitPos)) {
+                    if (Vector3.Distance(t.targetPos, t.unitPos) < Vector3.Magnitude(currentPoint - t.unitPos)) {
                         unit.removeLinearVelocity();
                         unit.setBodyPosition(t.targetPos);
                         t.stop();
