@@ -42,9 +42,8 @@ namespace GamePlay
 				else if (_status == FrogSecondSkillStatus.WaitOver)
 				{
 					float delay = boss.getTrackAnimateDelay(boss.track);
-					// Padding to the loop boundary uses the time spent in Wait, since the status
-					// setter reset _currentDelay when Wait began.
-					_delay = Mathf.Ceil(_currentDelay / delay) * delay - _currentDelay;
+					// Padding to the loop boundary uses the time since the loop began in Stay.
+					_delay = Mathf.Ceil(_currentEffectTime / delay) * delay - _currentEffectTime;
 				}
 				else if (_status == FrogSecondSkillStatus.Over)
 				{
