@@ -98,7 +98,10 @@ namespace GamePlay
 		public override void stop()
 		{
 			_currentHero = null;
-			_effectSa.removeFromParent();
+			if (_effectSa)
+			{
+				_effectSa.removeFromParent();
+			}
 			
 			base.stop();
 		}
