@@ -35,7 +35,7 @@ namespace GamePlay
 			_currentDelay = 0;
 			// Travel time is distance over speed; for example 6 units at speed 3 gives a delay of
 			// 2, so the move reaches the target after 2 seconds.
-			_delay = FloatConvert.toDP(Vector3.Distance(startPos, targetPos)) / _speed;
+			_delay = FloatConvert.isZero(_speed) ? 0 : FloatConvert.toDP(Vector3.Distance(startPos, targetPos)) / _speed;
 			// A zero delay would make the scale below divide by zero, so the smallest positive
 			// float stands in and the move finishes on the first update.
 			if (FloatConvert.isZero(_delay)) {
