@@ -103,7 +103,7 @@ namespace GamePlay
 				return;
 			}
 
-			if(animationNode == null) {
+			if(animationNode == null || _bone == null) {
 				return;
 			}
 
