@@ -106,9 +106,8 @@ namespace GamePlay
             var type = DictionaryConvert.stringValue(config, "type", null);
             this.bulletType = this.configType = type;
             this.count = DictionaryConvert.intValue(config, "count", 1);
-            // Indexes "number" directly, so a config without that key throws instead of falling
-            // back to null.
-            this.numberConfig = ObjectConvert.toDictionary(config["number"], null);
+            // A config without a "number" key falls back to null.
+            this.numberConfig = ObjectConvert.toDictionary(config.ContainsKey("number") ? config["number"] : null, null);
             this.speed = DictionaryConvert.floatValue(config, "speed", 0.0f);
             this.cooldown = DictionaryConvert.floatValue(config, "cooldown", 0.0f);
             this.waveType = DictionaryConvert.stringValue(config, "waveType", HeroBulletData.HeroBulletWaveTypeSingle);
@@ -365,7 +364,7 @@ namespace GamePlay
                 {
                     chose = new HeroChargeUnitObject();
                     chose.unit = i;
-                    chose.count = 1;
+                    chose.count = 0;
                     sharedUnits.Add(chose);
                     break;
                 }
@@ -373,8 +372,8 @@ namespace GamePlay
                 {
                     var item = this.sharedUnits[index];
                     var count = item.count;
-                    // Ties keep the earlier unit. The count of an already tracked unit is never
-                    // raised here, so only first picks are spread.
+                    // Ties keep the earlier unit. The chosen unit's count is raised below, so
+                    // later picks are spread too.
                     if (chose == null || count < chose.count)
                     {
                         chose = item;
@@ -384,6 +383,7 @@ namespace GamePlay
 
             if (chose != null)
             {
+                chose.count++;
                 locusConfig["targetUnit"] = chose.unit;
             }
         }
