@@ -383,11 +383,11 @@ namespace GamePlay
         }
 
         /// <summary>
-        /// Checks energyExist but divides by chargeData.time.
+        /// Checks timeExist and divides by chargeData.time.
         /// </summary>
         public void chargeCooldown(float cooldown)
         {
-            if (chargeData.energyExist)
+            if (chargeData.timeExist)
             {
                 currentEnergy += cooldown / chargeData.time;
             }
@@ -484,6 +484,10 @@ namespace GamePlay
         public bool needHeroSkillPrompt()
         {
             List<object> skillList = sourceData.dictionaryValue("params").dictionaryValue("prompt").listValue("heroSkill");
+            if (skillList == null)
+            {
+                return false;
+            }
             
             int chapterId = battleData.stageData.chapterId;
             int groupId = battleData.stageData.groupId;
