@@ -123,6 +123,7 @@ namespace GamePlay
                 heroDie(msg);
             });
 
+            _status = HeroLaserBulletStatus.Over;
             status = HeroLaserBulletStatus.Prepare;
         }
 
