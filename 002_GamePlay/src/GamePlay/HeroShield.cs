@@ -67,7 +67,8 @@ namespace GamePlay
 			{
 				Hero hero = (Hero)unit;
 				hero.data.additionHealth -= _shield;
-				hero.data.health = hero.data.maxHealth;
+				if(hero.data.health > hero.data.maxHealth)
+					hero.data.health = hero.data.maxHealth;
 				UnitLivesDisplayObject obj = new UnitLivesDisplayObject();
 				obj.maxLives = hero.data.maxHealth;
 				unit.skillManager.refreshLives(obj);
