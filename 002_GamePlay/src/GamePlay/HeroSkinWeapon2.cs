@@ -182,7 +182,10 @@ namespace GamePlay
                 }
                 else if (_animeStatus == HeroSkin2AnimeStatus.Over)
                 {
-                    _sa.clearTrack(2);
+                    if (_sa != null)
+                    {
+                        _sa.clearTrack(2);
+                    }
                     _sa = null;
                     _shootBone = null;
 
@@ -266,6 +269,7 @@ namespace GamePlay
             base.startSkinWeapon();
             hasCritical = false;
             _criticalDelay = 0;
+            _criticalBulletDatas.Clear();
             var hero = (Hero)this.unit;
             // Scans rounds in order up to the first one with a critical bullet, adding up delays
             // as it goes. Later rounds are ignored.
