@@ -29,6 +29,7 @@ namespace GamePlay {
 				// rounding never leaves it short.
 				if (duration <= dt) {
 					tmp += _obj.percentage;
+					_obj.duration = 0f;
 					result = true;
 				} else {
 					var deltaPercent = _obj.speed * dt;
@@ -39,11 +40,10 @@ namespace GamePlay {
 			}
 
 			if (result) {
-				// Only entries with duration below dt are removed, so one that ends exactly on dt
-				// is added in full and stays listed; nothing is applied twice only when durations
-				// stay below dt.
+				// Entries whose time ran out this frame have no duration left and are removed, so
+				// nothing is applied twice.
 				_list.RemoveAll((x) => {
-					return x.duration < dt;
+					return x.duration <= 0f;
 				});
 			}
 			
