@@ -14,6 +14,7 @@ namespace GamePlay
 		private float _delay;
 
 		private MonsterChickenStatus _status;
+		private MonsterStatus _previousMonsterStatus;
 
 		private MonsterChickenStatus status
 		{
@@ -81,6 +82,7 @@ namespace GamePlay
 			skillBox.updateSkillBoxOption(SkillBoxOption.HideItem | SkillBoxOption.DisableAttack);
 
 			Monster monster = (Monster)this.unit;
+			_previousMonsterStatus = monster.status;
 			monster.status = MonsterStatus.AnimateEffect;
 			status = MonsterChickenStatus.Prepare;
 		}
@@ -112,8 +114,12 @@ namespace GamePlay
 		{
 			Monster monster = (Monster)unit;
 			// Puts the monster back into the combiner status, so a chicken transform during a ride
-			// hands back to the ride.
-			monster.status = MonsterStatus.Combiner;
+			// hands back to the ride; otherwise restores the status it had before the transform.
+			if (monster.hero != null && monster.hero.combineMonster == monster) {
+				monster.status = MonsterStatus.Combiner;
+			} else {
+				monster.status = _previousMonsterStatus;
+			}
 			status = MonsterChickenStatus.Over;
 			skillBox.updateSkillBoxOption(SkillBoxOption.EnableAttack | SkillBoxOption.ShowItem);
 			base.stop();
