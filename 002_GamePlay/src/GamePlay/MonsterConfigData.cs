@@ -115,7 +115,7 @@ namespace GamePlay
                 return null;
             }
             UnitAnimeObject animeObject;
-            if (!animeObjects.TryGetValue(key2, out animeObject))
+            if (key2 == null || !animeObjects.TryGetValue(key2, out animeObject))
             {
                 return null;
             }
