@@ -34,7 +34,7 @@ namespace GamePlay {
             // 0. Index 3 gives number slot 2.
             this._numberObject.numberIndex = Mathf.Max(0, index-1);
 
-            this.sa.setAnimationForTrack(0, "ammo%li" + index, true);
+            this.sa.setAnimationForTrack(0, "ammo" + index, true);
         }
     }
 }
