@@ -174,7 +174,7 @@ namespace GamePlay
 				}
 			}
 			
-			if(_hurtStatus == MonsterMudShieldBulletHurtStatus.Hurt)
+			if(_hurtStatus == MonsterMudShieldBulletHurtStatus.Hurt && _status == MonsterMudShieldBulletStatus.Stay)
 			{
 				_currentHurtDelay += dt;
 				
