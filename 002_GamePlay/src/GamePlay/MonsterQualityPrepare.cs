@@ -292,11 +292,14 @@ namespace GamePlay
             effectNodeOver.position =  proxiedMonster.getAnimateBodyCenter();
             effectNodeOver.runRemoveActionByAnimation(proxiedMonster.monsterData.qualityType + "_4");
 
-            // playOverAnimation needs _screenNode to exist, and only Waiting creates it. The node
+            // Only Waiting creates _screenNode, so it may be absent here. The node
             // is handed to its own remove action and dropped here so that Over does not remove it
             // a second time.
-            this._screenNode.runRemoveActionByAnimation("petskills3");
-            this._screenNode = null;
+            if(this._screenNode != null)
+            {
+                this._screenNode.runRemoveActionByAnimation("petskills3");
+                this._screenNode = null;
+            }
         }
 
         private void triggerQualitySkill()
