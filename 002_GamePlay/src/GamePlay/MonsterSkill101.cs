@@ -49,8 +49,10 @@ namespace GamePlay
 					// first checks them.
 					this.createBullet();
 				} else if (_status == MonsterSkill101Status.Attack) {
+					this._currentDelay = 0f;
 					this.triggerEnemeyDamage();
 				} else if (_status == MonsterSkill101Status.AttackOver) {
+					this._currentDelay = 0f;
 					this._saNode.visible = false;
 				} else if (_status == MonsterSkill101Status.Over) {
 					//销毁
