@@ -52,9 +52,12 @@ namespace GamePlay
 					// Waits until the next full track loop. With 0.5 s loops and 1.2 s elapsed, it
 					// waits 1.5 − 1.2 = 0.3 s.
 					_delay = Mathf.Ceil(_currentEffectTime / trackAnimateDelay) * trackAnimateDelay - _currentEffectTime;
-					// Over is set straight away here, and the WaitOver timer branch is then never
-					// reached.
-					status = MonsterSkill108Status.Over;
+					// Over is set straight away only when already on a loop boundary; otherwise the
+					// WaitOver timer branch in update finishes the skill.
+					if (_delay <= 0f)
+					{
+						status = MonsterSkill108Status.Over;
+					}
 				}
 				else if (_status == MonsterSkill108Status.Over)
 				{
