@@ -331,7 +331,7 @@ namespace GamePlay
 		{
 			// Ignores repeated contacts with the wall just bounced from, so one wall cannot
 			// trigger two rebounds in a row.
-			if (this._reboundString != this._prevReboundString || (this._reboundString == null && this._prevReboundString == null))
+			if (contact.otherColliderName != this._prevReboundString || (contact.otherColliderName == null && this._prevReboundString == null))
 			{
 				this._needRebound = true;
 				this._reboundString = contact.otherColliderName;
