@@ -117,6 +117,7 @@ namespace GamePlay {
 
         public override void stop() {
             _bullets.Clear();
+            _enableMonsterBoxCount = 0;
             disableMonsterBox = false;
             base.stop();
         }
