@@ -131,8 +131,8 @@ namespace GamePlay
                 }
             }
 
-            // Runs every frame, so _bookSa must already exist when update is called.
-            if (_bookSa.visible)
+            // Runs every frame; _bookSa exists only once Prepare has been set.
+            if (_bookSa != null && _bookSa.visible)
             {
                 var monster = (Monster)unit;
                 _bookSa.position = monster.sa.getBonePosition(unit.baseNode, "eft_3");
