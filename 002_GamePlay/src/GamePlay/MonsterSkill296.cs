@@ -94,6 +94,7 @@ namespace GamePlay
 
         protected override void playEffectAction()
         {
+            _status = MonsterSkill296Status.Over;
             status = (MonsterSkill296Status.Attack);
             float stopTime = _config.dictionaryValue("stop").floatValue("effectTime");
             // Relies on _delay having just been set by the Attack transition above; stop time is
