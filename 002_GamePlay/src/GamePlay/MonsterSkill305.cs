@@ -171,9 +171,13 @@ namespace GamePlay
             Monster monster = unit as Monster;
 
             MonsterLivesDisplay display = monster.skillManager.getSkillByTag(CommonDefine.LivesDisplay) as MonsterLivesDisplay;
-            // Timer bars show the remaining lives display time as 0–100. This path does not check
-            // display for null, unlike createBirdNodeForBone.
-            float percent = Mathf.Clamp(display.currentTime / display.maxTime, 0.0f, 1.0f) * 100.0f;
+            // Timer bars show the remaining lives display time as 0–100, or 100 when no lives
+            // display skill is found, as in createBirdNodeForBone.
+            float percent = 100.0f;
+            if (display != null)
+            {
+                percent = Mathf.Clamp(display.currentTime / display.maxTime, 0.0f, 1.0f) * 100.0f;
+            }
 
             foreach (string key in _nodes.Keys)
             {
@@ -209,6 +213,11 @@ namespace GamePlay
             {
                 soundManager.removeSoundByData(soundData);
                 soundData = null;
+            }
+
+            if (_status != MonsterSkill305Status.None && _status != MonsterSkill305Status.Over)
+            {
+                playOverAction();
             }
 
             // Birds and their bars are removed on any stop, not only after AttackOver.
