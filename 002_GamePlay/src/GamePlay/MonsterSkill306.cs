@@ -188,9 +188,12 @@ namespace GamePlay
 			//记录比例
 			var livesDisplay = monster.skillManager.getSkillByTag(CommonDefine.LivesDisplay) as MonsterLivesDisplay;
 			// Ring fill is the lives display ratio clamped to 0..100; currentTime 3 of maxTime 6
-			// gives 50. Unlike createBirdNodeForBone, this path does not check for a missing lives
-			// display.
-			var progress = Mathf.Clamp(livesDisplay.currentTime / livesDisplay.maxTime, 0, 1) * 100;
+			// gives 50. As in createBirdNodeForBone, a missing lives display keeps the ring full.
+			var progress = 100f;
+			if (livesDisplay != null)
+			{
+				progress = Mathf.Clamp(livesDisplay.currentTime / livesDisplay.maxTime, 0, 1) * 100;
+			}
 			foreach (var key in _nodes.Keys)
 			{
 				var node = _nodes[key];
@@ -235,6 +238,13 @@ namespace GamePlay
 			}
 			//移除节点
 			removeNodes();
+			//恢复身体
+			var monster = unit as Monster;
+			if (monster != null && _status != MonsterSkill306Status.Over)
+			{
+				monster.visible = true;
+				monster.isFaceFollow = true;
+			}
 			base.stop();
 		}
 
