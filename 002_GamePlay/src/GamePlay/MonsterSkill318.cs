@@ -33,6 +33,7 @@ namespace GamePlay
 
 		public void start(String track)
 		{
+			_targetPos = targetPos;
 			TrackEntry te = setAnimationForTrack(0, track);
 			// Lifetime is the length of the animation set on track 0.
 			_delay = te.Animation.Duration;
