@@ -53,6 +53,7 @@ namespace GamePlay
 					// Over only acts on a skill that was interrupted.
 					this._effectSa = null;
 				} else if ( _status == MonsterSkill322Status.Over ) {
+					me.sa.visible = true;
 					(me as BattleUnit).setTrack(MonsterTrack.PetCombineFloat, false, false);
 					INodeChild.removeFromParent<SkeletonAnimation>(ref this._effectSa);
 					this._normalOver = true;
