@@ -15,13 +15,13 @@ namespace GamePlay
         }
 
         /// <summary>
-        /// Ready only when the countdown lands at about zero. The timer then restarts from
+        /// Ready when the countdown reaches about zero or goes below it. The timer then restarts from
         /// chargeDelay.
         /// </summary>
         public void update(float dt)
         {
             delay -= dt;
-            if (delay.isZero())
+            if (delay <= 0f || delay.isZero())
             {
                 isDone = true;
                 delay = chargeDelay;
