@@ -22,6 +22,8 @@ namespace GamePlay
 		{
 			Spine.TrackEntry entry = this.setAnimationForTrack(0, track, false);
 			_delay = entry.Animation.Duration;
+			deleteLater = false;
+			_currentDelay = 0;
 		}
 
 		public override void update(float dt)

@@ -34,6 +34,8 @@ namespace GamePlay
 		public void start(String track)
 		{
 			_targetPos = targetPos;
+			deleteLater = false;
+			_currentDelay = 0;
 			TrackEntry te = setAnimationForTrack(0, track);
 			// Lifetime is the length of the animation set on track 0.
 			_delay = te.Animation.Duration;

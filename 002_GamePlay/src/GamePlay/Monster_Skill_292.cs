@@ -241,6 +241,8 @@ namespace GamePlay {
 
 		public void start(string track) {
 			Spine.TrackEntry trackEntry = setAnimationForTrack(0, track, false);
+			deleteLater = false;
+			_currentDelay = 0;
 			_delay = trackEntry.Animation.Duration;
 			_attackDelay = 0.2f;
 			if (targetUnit != null) {
