@@ -144,10 +144,11 @@ namespace GamePlay
             foreach (MultiplyRuleObject x in this._objs.ToArray)
             {
                 // Counts the lifetime down by frame time.
+                float before = x.delay;
                 x.delay -= dt;
-                // Only a value that isZero treats as zero removes the object; whether a delay that
-                // jumps past zero into the negatives still counts depends on that helper.
-                if (FloatConvert.isZero(x.delay))
+                // A value that isZero treats as zero, or a delay that jumps past zero into the
+                // negatives, removes the object.
+                if (FloatConvert.isZero(x.delay) || (before > 0f && x.delay < 0f))
                 {
                     x.deleteLater = true;
                     removeAny = true;
