@@ -18,7 +18,7 @@ namespace GamePlay {
 		/// transform request overrides it because it is set last.
 		/// </summary>
 		protected override bool checkStopMove() {
-			bool result = base.checkStartMove();
+			bool result = base.checkStopMove();
 			if (!result) {
 				return result;
 			}
