@@ -40,6 +40,10 @@ namespace GamePlay {
                     return config;
                 }
                 var list = ObjectConvert.toList(obj);
+                // An empty list is also treated like Normal.
+                if (list.Count == 0) {
+                    return config;
+                }
                 // The config is copied so the listener's own dictionary keeps the full list.
                 config = DictionaryConvert.copy(config);
                 // The index is clamped to the last entry: with 3 entries and numberIndex 5, entry
