@@ -59,7 +59,7 @@ namespace GamePlay
                 else if (_status == OldDaddySunlightBulletStatus.Stay)
                 {
                     // Picks one of three looping beam animations, ammo2 to ammo4.
-                    string ani = "ammo" +(IntConvert.toWDRandomIndex(4) + 2);
+                    string ani = "ammo" +(IntConvert.toWDRandomIndex(3) + 2);
                     sa.setAnimationForTrack(0, ani, true);
                     _delay = DictionaryConvert.floatValue(_config, NC.K_DURATION);
                     maskType = BulletMaskType.None;
