@@ -232,6 +232,7 @@ namespace GamePlay
         {
             base.update(dt);
             updateNode(dt);
+            _timestampObj.update(dt);
             updateUI(dt);
         }
 
