@@ -164,6 +164,7 @@ namespace GamePlay
 				// Moves 5 units per converted time step (dt.toMP()) in the facing direction.
 				position = new Vector3(position.x + (ds * 5f) * dt.toMP(), position.y );
 				_sa.position = position;
+				updateCollision(dt);
 
 				if (direction == DailyPVPRuleMoveObjectDirection.Left)
 				{
