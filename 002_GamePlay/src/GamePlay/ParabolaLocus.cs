@@ -103,6 +103,7 @@ namespace GamePlay
 			_targetVec = parameters.vector3Value("targetVec");
 			_vertex = parameters.vector3Value("vertex");
 			_moveTime = parameters.floatValue("moveTime");
+			_checkTargetVec = parameters.vector3Value("checkTargetVec");
 
 			updateParabolaParams();
 		}
