@@ -61,7 +61,7 @@ namespace GamePlay
 
         void dropOutGold(int gold, string type)
         {
-            if (_gold == 0) {
+            if (gold == 0) {
                 return;
             }
             if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.DamageDisplay) > 0) {
