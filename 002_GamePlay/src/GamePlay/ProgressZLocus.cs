@@ -51,9 +51,9 @@ namespace GamePlay
 			}
 			else
 			{
-				// Moving right sorts progress in descending order, and moving left sorts it
+				// Moving left sorts progress in descending order, and moving right sorts it
 				// ascending.
-				if (_beginVec.x < _endVec.x)
+				if (_beginVec.x > _endVec.x)
 				{
 					_ps.Sort(delegate(object x, object y) {
 						Dictionary<string, object> xd = x.toDictionary();
