@@ -110,7 +110,7 @@ namespace GamePlay
 			{
 				// Hitting the same wall twice in a row is ignored, so a body still touching that
 				// wall is not counted again.
-				if (_reboundString != _prevReboundString || (_reboundString == null && _prevReboundString == null))
+				if (contact.otherColliderName != _prevReboundString || (contact.otherColliderName == null && _prevReboundString == null))
 				{
 					_needRebound = true;
 					_reboundString = contact.otherColliderName;
