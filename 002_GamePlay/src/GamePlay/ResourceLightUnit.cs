@@ -86,12 +86,6 @@ namespace GamePlay {
             node.runRemoveActionByFadeOut(0.3f);
         }
 
-        protected override void deleteNode() {
-            if (_needDeleteNode)
-                return;
-            base.deleteNode();
-        }
-
         protected override void deleteExtraParts() {
             _units = null;
             base.deleteExtraParts();
