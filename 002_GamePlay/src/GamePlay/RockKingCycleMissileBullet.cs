@@ -79,7 +79,7 @@ namespace GamePlay
             foreach (Unit aUnit in associatedUnits)
             {
                 if (aUnit == this) continue;
-                if (unit.waitingDelete)
+                if (aUnit.waitingDelete)
                 {
                     needTrigger = false;
                 }
