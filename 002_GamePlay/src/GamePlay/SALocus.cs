@@ -131,7 +131,7 @@ namespace GamePlay
 				Vector3 extraTargetPoint = extra.vector3Value("targetPoint");
 				float oa = extraPoint.radian(extraTargetPoint);
 				float orbitAngle = oa.toAngle();
-				float distance = Vector3.Distance(point, extraTargetPoint);
+				float distance = Vector3.Distance(extraPoint, extraTargetPoint);
 
 				Bone bone = _sa.skeleton.FindBone(extra.stringValue("bone"));
 				Bone targetBone = _sa.skeleton.FindBone(extra.stringValue("targetBone"));
