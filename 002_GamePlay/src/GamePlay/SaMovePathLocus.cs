@@ -110,7 +110,7 @@ namespace GamePlay
 			_sa.position = _startSaBonePoint;
 
 			// 计算缩放比例
-			Vector3 tempP = _startSaBonePoint - _locusStartPoint;
+			Vector3 tempP = _startSaBonePoint;
 			float dis = Vector3.Distance(tempP, _stopSaBonePoint);
 			_sa.scale = dis / _locusDistance;
 
