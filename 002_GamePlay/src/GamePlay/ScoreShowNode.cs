@@ -154,11 +154,11 @@ namespace GamePlay
 				Color color = Color.clear;
 				if(_level == 2)
 				{
-					color = new Color(255,112,16);
+					color = new Color32(255,112,16,255);
 				}
 				else if(_level == 3)
 				{
-					color = new Color(255,42,39);
+					color = new Color32(255,42,39,255);
 				}
 
 				char[] chars = str.ToCharArray();
