@@ -36,6 +36,7 @@ namespace GamePlay
 		public void reloadWithSource( BattleInput battleInput)
 		{
             this.teamData.Clear();
+            this.shipExist = false;
 
 			Dictionary<string, object> config = battleInput.GetShipData ();
 			if( config == null )
