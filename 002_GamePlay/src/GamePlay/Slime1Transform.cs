@@ -107,8 +107,8 @@ namespace GamePlay
                     Vector3 smallEndVec = unit.getRoomLocationVec(slime.listValue("location")[2].toDictionary(), false);
                     subBoss.updateFaceToTargetVec(smallEndVec);
                     // The small body's speed is chosen so it arrives when the big one does. It is
-                    // the distance from the big body's center divided by the same _delay.
-                    subBoss.updateLinearVelocity(Vector3.Distance(boss.bodyCenter, smallEndVec).toDP() / _delay, smallEndVec);
+                    // the distance from the small body's center divided by the same _delay.
+                    subBoss.updateLinearVelocity(Vector3.Distance(subBoss.bodyCenter, smallEndVec).toDP() / _delay, smallEndVec);
                 }
                 else if (_status == Slime1TransfromStatus.Over)
                 {
