@@ -45,7 +45,7 @@ namespace GamePlay
                     string animationName = "showdown" + index;
                     string boneName = "bone" + index;
                     string word = "zi" + index;
-                    createSkeletonAnimation(animationName, boneName, word);
+                    createSkeletonAnimation(boneName, animationName, word);
                     _currentCount++;
                 }
             }
