@@ -33,7 +33,7 @@ namespace GamePlay {
                     if (_currentCount == 0) {
                         _curveIndex = IntConvert.toWDRandomIndex(curves.Count);
                     } else {
-                        _curveIndex++;
+                        _curveIndex = (_curveIndex + 1) % curves.Count;
                     }
                     var curve = curves[_curveIndex % curves.Count].toList();
                     var parameters = new Dictionary<string, object>();
