@@ -32,7 +32,7 @@ namespace GamePlay{
 			_directions.Add (new Vector2(-1,-1));
 			_directions.Add (new Vector2(1,-1));
 			_directions.Add (new Vector2(1,1));
-			_directions.Add (new Vector2(-1,-1));
+			_directions.Add (new Vector2(-1,1));
 		}
 
 		public uint gridWidth
