@@ -149,6 +149,7 @@ namespace GamePlay
 				}
 				this.removeOtherMoveNodes(k, false);
 			}
+			this._index = 0;
 		}
     }
 }
