@@ -105,6 +105,11 @@ namespace GamePlay
 
 		public override void stop()
 		{
+			if (_ruleState == MultiplyRuleState.SpeedUpBySkill) {
+				this.unit.skillManager.changeParticleSystem("Particle12","Particle2");
+				((Ship)this.unit).beAttackedObject.result = true;
+				MultiplyRule.screenAttract = false;
+			}
 			foreach(var speedUpDisplayFollowObject in _tailObjs.ToArray) { speedUpDisplayFollowObject.sa.removeFromParent(); }
 			_tailObjs.Clear();
 			INodeChild.removeFromParent(ref this._lineSa);
