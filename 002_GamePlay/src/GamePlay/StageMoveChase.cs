@@ -36,11 +36,11 @@ namespace GamePlay
                         _delay = prepareDelay + Mathf.Ceil((_currentChaseTime - prepareDelay) / walkDelay) * walkDelay - _currentChaseTime;
                     }
 
-                    // Extra stay is rounded up to whole walk cycles; with walkDelay at zero this
-                    // division is not guarded like the one above.
+                    // Extra stay is rounded up to whole walk cycles; with walkDelay at zero it is
+                    // added unrounded.
                     if (!_extraStayTime.isZero())
                     {
-                        _delay += Mathf.Ceil(_extraStayTime / walkDelay) * walkDelay;
+                        _delay += walkDelay.isZero() ? _extraStayTime : Mathf.Ceil(_extraStayTime / walkDelay) * walkDelay;
                     }
                 }
                 else if (_status == StageMoveChaseStatus.Over)
