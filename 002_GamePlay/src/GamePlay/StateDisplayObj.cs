@@ -133,8 +133,8 @@ namespace GamePlay
 		public bool checkDamage (float damage)
 		{
 			// The "damage" key also sets the Skill flag in setStage, so damage is checked under
-			// that flag.
-			if ((_option & StateDisplayOption.Skill) > 0) {
+			// that flag and only when the key is present.
+			if ((_option & StateDisplayOption.Skill) > 0 && _currentConfig.ContainsKey ("damage")) {
 				_currentDamage += damage;
 				Dictionary<string, object> dicDamage = _currentConfig.dictionaryValue ("damage");
 				float healthRate = dicDamage.floatValue ("healthRate", 0);
