@@ -523,6 +523,10 @@ namespace GamePlay
 		private SoundData soundData;
 		private void addSoundSewerBGM()
 		{
+			if (!_soundChanged)
+			{
+				return;
+			}
 			if (soundData != null)
 			{
 				soundManager.removeSoundByData(soundData);
