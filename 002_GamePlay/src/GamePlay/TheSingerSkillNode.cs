@@ -75,6 +75,7 @@ namespace GamePlay {
 					status = TheSingerSkillNodeStatus.Prepare;
 				} else if (_status == TheSingerSkillNodeStatus.Safe) {
 					playDeleteAnimation("boss5");
+					_track = null;
 					status = TheSingerSkillNodeStatus.None;
 					// Hidden after the switch to None, which runs no branch.
 					visible = false;
