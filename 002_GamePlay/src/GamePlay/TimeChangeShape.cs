@@ -57,7 +57,7 @@ namespace GamePlay
 				// The size is capped at the configured size projected on the facing. For example,
 				// speed 100, elapsed 0.5 and width 80 at radian 0 give min(50, 80) = 50.
 				width = Mathf.Min(_speed*_elapsed*Mathf.Cos(radian), _width*Mathf.Cos(radian));
-				height = Mathf.Min(_speed*_elapsed*Mathf.Sin(radian), _height*Mathf.Cos(radian));
+				height = Mathf.Min(_speed*_elapsed*Mathf.Sin(radian), _height*Mathf.Sin(radian));
                 vec = new Vector3(width * 0.5f, height * 0.5f);
 			}
 			else if (_type == ChangeShapeType.Horizontal)
