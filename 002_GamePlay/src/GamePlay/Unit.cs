@@ -351,7 +351,7 @@ namespace GamePlay
 				var yPriority = y.priority;
 				if (xPriority == yPriority)
 				{
-					return -1;
+					return 0;
 				}
 				return xPriority.CompareTo(yPriority);
 			});
@@ -446,8 +446,8 @@ namespace GamePlay
 			var radian = Vector3Convert.radian (point, Mathf.Cos (FC.PI_2), Mathf.Sin (FC.PI_2), pVec);
 			var angle = radian.toAngle ();
 
-			// The result is flipped by scaleX, so mirrored units get mirrored angles.
-			var result = (90.0f - angle) * (-1.0f) * scaleX;
+			// The result is flipped by the sign of scaleX, so mirrored units get mirrored angles.
+			var result = (90.0f - angle) * (-1.0f) * (scaleX / Mathf.Abs(scaleX));
 
 			return result;
 		}
