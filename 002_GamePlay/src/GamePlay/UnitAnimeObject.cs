@@ -29,7 +29,7 @@ namespace GamePlay{
 			// Turns a "%@" placeholder into a string.Format "{0}" slot. The key is read directly,
 			// so it must be present in the dictionary.
 			this.animateName = ObjectConvert.toString(parameters["animateName"]).Replace("%@", "{0}");
-			this.loop = ObjectConvert.toBool(parameters["loop"]);
+			this.loop = DictionaryConvert.boolValue(parameters, "loop");
 			this.setupPose = DictionaryConvert.boolValue(parameters, "setupPose");
 			this.spliceAnimate = DictionaryConvert.boolValue(parameters, "spliceAnimate");
 			this.configKey = DictionaryConvert.stringValue(parameters, "configKey");
