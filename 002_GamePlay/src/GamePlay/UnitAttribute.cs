@@ -405,8 +405,8 @@ namespace GamePlay{
 							{
 								scaleValue = UnitLivesObject.getValue(targetUnit, attribute, valueType);
 							}
-							// Unlike the damage formula, baseValue is not added here.
-							change = scaleValue * ratioValue;
+							// As in the damage formula, baseValue is added here.
+							change = baseValue + scaleValue * ratioValue;
 						}
 						else if(item.equals(UnitLivesObject.SkillNumberAttackAttribute))
 						{
