@@ -824,7 +824,11 @@ public class GuideLifeCycleTests
 		{
 			Game.Close(before);
 			Steps.RemoveRange(steps, Steps.Count - steps);
-			Game.Arrange(t => t["spaceShipReward"] = rewards, "spaceShipReward");
+			Game.Arrange(t =>
+			{
+				t["spaceShipReward"] = rewards;
+				t["resource"]["gold"]["count"] = 10000;
+			}, "spaceShipReward", "resource");
 			Game.ArrangeGuides(g =>
 			{
 				g["10003"] = GuideRecord(10003, true);
