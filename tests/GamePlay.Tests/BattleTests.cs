@@ -29,13 +29,18 @@ public class BattleTests
 	/// listener, the skill box: a start with no move, the move, the end (while the layer still has
 	/// its listener, which the battle's end takes away).
 	/// </summary>
-	static void Drag(BattleNode battle, Vector3 vector)
+	static void Drag(BattleNode battle, Vector3 vector, Action moving = null)
 	{
 		OperationNode layer = ((BattleUI)battle.baseUI).skillBox.operationNode;
 		Vector3 start = new Vector3(400, 300);
 		layer.listener?.operationMoveStart(start, Vector3.zero);
 		Game.Run(0.1f);
 		layer.listener?.operationMove(start + vector, vector);
+		if (moving != null)
+		{
+			Game.Run(Game.Step);
+			moving();
+		}
 		Game.Run(0.6f);
 		layer.listener?.operationMoveEnd();
 	}
@@ -174,15 +179,8 @@ public class BattleTests
 			// The hero flies to where a drag sends it and does not jump there: a frame after the
 			// move it is still on its way.
 			Unit hero = Battle().unitMgr.getUnits(UnitGroup.Hero).First();
-			OperationNode layer = ((BattleUI)Battle().baseUI).skillBox.operationNode;
-			Vector3 start = new Vector3(400, 300), back = new Vector3(-200, 0);
-			layer.listener.operationMoveStart(start, Vector3.zero);
-			Game.Run(0.1f);
-			layer.listener.operationMove(start + back, back);
-			Game.Run(Game.Step);
-			Vector3 early = hero.bodyCenter;
-			Game.Run(0.6f);
-			layer.listener.operationMoveEnd();
+			Vector3 early = Vector3.zero;
+			Drag(Battle(), new Vector3(-200, 0), () => early = hero.bodyCenter);
 			Assert.True(Vector3.Distance(early, hero.bodyCenter) > 1f, "the hero jumped to " + early);
 			Dictionary<string, object> battle = PlayToTheEnd(false);
 			Assert.Equal(ends + 1, Game.Sent("FlightShoot.end").Count);
