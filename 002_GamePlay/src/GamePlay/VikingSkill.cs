@@ -237,12 +237,12 @@ namespace GamePlay
 		/// </summary>
 		public override void startWithUnit(Unit unit)
 		{
-			// Starts as true so that a round which ends without a shot notice does not hold the
-			// skill in WaitOver forever.
+			// Starts as false; the ship's disappear notice marks the shot animation as finished
+			// and lets the skill leave WaitOver.
 			base.startWithUnit(unit);
 
-			// 射击动画是播放完
-			_shotAnimeOver = true;
+			// 射击动画未播放完
+			_shotAnimeOver = false;
 
 			// 注册显示飞船 射击的 的通知
 			this.noticeCenter.Register(
