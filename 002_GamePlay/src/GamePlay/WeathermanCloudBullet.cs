@@ -199,9 +199,9 @@ namespace GamePlay
                 }
             }
 
-            // If the boss is being deleted, cut short to AttackOver. Over is never assigned, so
-            // this can fire every frame and keeps restarting the AttackOver timer.
-            if (_status < WeathermanCloudBulletStatus.Over && sourceUnit.waitingDelete) {
+            // If the boss is being deleted, cut short to AttackOver. This fires only once, since
+            // AttackOver itself is excluded.
+            if (_status < WeathermanCloudBulletStatus.AttackOver && sourceUnit.waitingDelete) {
                 status = WeathermanCloudBulletStatus.AttackOver;
             }
         }
