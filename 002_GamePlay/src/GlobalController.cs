@@ -202,6 +202,7 @@ public class GlobalController : MonoBehaviour {
     public void ResetGuideLayer(){
 		if(_guideLayer == null){
 			GuideLog(null, "GuideLayer ResetGuideLayer");
+			return;
 		}
         _guideLayer.ResetGuideLayer();
     }
