@@ -560,7 +560,7 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 	/// </summary>
 	public Dictionary<string, object> GetHeroInitDataConfig(int heroId)
 	{
-		List<Dictionary<string, object>> heroConfig = DataBaseGetHeroList();
+		List<Dictionary<string, object>> heroConfig = DataBaseGetHeroList(true);
 		for (int i = 0; i < heroConfig.Count; i++)
 		{
 			Dictionary<string, object> hero = heroConfig.dictionaryValue(i);
