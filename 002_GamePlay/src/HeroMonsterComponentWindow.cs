@@ -679,9 +679,9 @@ public class HeroMonsterComponentWindow : PopupWindow
         
         this._mainNode.m_heroMainNode.m_listNode.scrollPane.SetPosX(scrollLength, false, true);
 
-        // Only hero rows that are built after the scroll are searched, so null is returned if the
-        // target row is not built.
-        this._mainNode.m_heroMainNode.m_listNode.SetBoundsChangedFlag();
+        // Forces the virtual list to rebuild its children at the new position before they are
+        // searched.
+        this._mainNode.m_heroMainNode.m_listNode.EnsureBoundsCorrect();
         var count = this._mainNode.m_heroMainNode.m_listNode.numChildren;
         for (int  i = 0; i < count; i++)
         {
