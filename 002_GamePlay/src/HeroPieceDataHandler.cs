@@ -34,7 +34,7 @@ sealed class HeroPieceDataHandler : DataHandler<HeroPieceDataHandler, Dictionary
 		{
 			HeroPieceData data = new HeroPieceData();
 			data.ReloadConfig(kv.Value.toDictionary());
-			data.ReloadData(userDict.dictionaryValue(data.heroPieceId.toString()));
+			data.ReloadData(userDict.dictionaryValue(data.heroPieceId.toString()) ?? new Dictionary<string, object>());
 
 			_heroPieceDatas.Add(data);
 		}
