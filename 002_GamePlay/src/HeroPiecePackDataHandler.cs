@@ -88,6 +88,7 @@ public class HeroPiecePackDataHandler : DataHandler<HeroPiecePackDataHandler, Di
                 heroPiecePack.isNew = true;
             }
             heroPiecePack.count = count;
+            heroPiecePack.openCount = DictionaryConvert.intValue<string, object>(dic, "openCount", 0);
         }
         SaveUserData();
         QuavoLin.NotificationCenter.NotificationCenter.Default.Post("ReloadHeroPiecePackDataNotification", null, null, false);
