@@ -241,7 +241,7 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 	{
 		ItemData data = GetItemData(itemId);
 		data.ChangeCount(change, checkLimit);
-		SetUserDataById(ObjectConvert.toString(itemId, null), data.Data);
+		SetUserDataById(ObjectConvert.toString((int)itemId, null), data.Data);
 		NotificationCenter.Default.Post(ItemNotification.ItemDataReloadNotification, null, ObjectConvert.toString((int)itemId, null), false);
 	}
 
@@ -261,7 +261,7 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 				// 获取原先的时间戳
 				int timestamp = data.EffectiveTimeStamp;
 				data.ReloadData(itemData);
-				SetUserDataById(ObjectConvert.toString(itemId, null), data.Data, false);
+				SetUserDataById(ObjectConvert.toString((int)itemId, null), data.Data, false);
 				// A message is added only when the item moves from expired to effective by server
 				// time, not on every refresh.
 				if (timestamp < NTPManger.Instance.time && data.EffectiveTimeStamp > NTPManger.Instance.time)
