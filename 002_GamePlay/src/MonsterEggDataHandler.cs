@@ -79,9 +79,13 @@ public class MonsterEggDataHandler : DataHandler<MonsterEggDataHandler, Dictiona
             // the new values even if the lookup below finds nothing.
             SetUserData(eggId, monsterEgg);
 
-            // Returns null when the egg id is not in the config table, and the next line would
-            // then throw.
+            // Returns null when the egg id is not in the config table; such an entry then has no
+            // list entry to update.
             MonsterEggData monsterEggData = GetMonsterEggData(ObjectConvert.toInt(eggId, 0));
+            if (monsterEggData == null)
+            {
+                continue;
+            }
 
             // Only a rise in count marks the egg new; for example going from 2 to 3 sets it, going
             // from 3 to 1 does not.
