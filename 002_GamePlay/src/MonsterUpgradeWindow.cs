@@ -94,17 +94,18 @@ public class MonsterUpgradeWindow : PopupWindow
 	}
 
 	/// <summary>
-	/// Re-fetches by the old instance id; if the pet no longer exists the fields become null and
-	/// the nodes keep their last data.
+	/// Re-fetches by the old instance id; if the pet no longer exists the field and the nodes keep
+	/// their last data.
 	/// </summary>
 	private void ReloadMonsterData()
 	{
 		// Throws if the id given to the constructor found no instance, because the id is read from
 		// the previous value.
-		this._instanceData = MonsterDataHandler.Instance.GetMonsterInstanceData (this._instanceData.instanceId);
+		MonsterInstanceData instanceData = MonsterDataHandler.Instance.GetMonsterInstanceData (this._instanceData.instanceId);
 
-		if (this._instanceData != null)
+		if (instanceData != null)
 		{
+			this._instanceData = instanceData;
 			this._monsterInfoNode.ReloadData (this._instanceData);
 			this._monsterFeatureNode.ReloadData (this._instanceData);
 		}
