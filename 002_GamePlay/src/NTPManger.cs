@@ -49,7 +49,7 @@ public class NTPManger
 
 			// Shifts by the user's time zone relative to the server's zone of 8 hours. Example:
 			// zone 9 adds 3600 seconds.
-			DateTime now = System.DateTime.Now.AddSeconds(_networkOffset + ((time - serverTimeZone) * 3600));
+			DateTime now = System.DateTime.UtcNow.AddHours(serverTimeZone).AddSeconds(_networkOffset + ((time - serverTimeZone) * 3600));
 			return now;
 		}
 
