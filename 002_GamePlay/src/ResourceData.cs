@@ -123,7 +123,7 @@ public class ResourceData{
             // While still refilling, shift the full time by how many ticks the change added or
             // removed; otherwise restart the countdown from now.
             if(this._fullTime > NTPManger.Instance.time){
-                int dealta = this.RecoverTimes(oldCount) - this.RecoverTimes(this._count);
+                int dealta = this.RecoverTimes(this._count) - this.RecoverTimes(oldCount);
                 this._fullTime = this._fullTime + (dealta * this._cooldown);
             }
             else{
