@@ -316,21 +316,19 @@ sealed class ServerInterface : SingletonData<ServerInterface>
 
 	public void ReloadServerStatus(Dictionary<String, object> data)
 	{
-		// Stored even when null or not a maintenance warning; ReloadCloseTime reads closeTime from
-		// it.
-		_serverData = data;
-
-		if (_serverData == null)
+		if (data == null)
 		{
 			return;
 		}
-		ServerStatus status = (ServerStatus)DictionaryConvert.intValue(_serverData, "status");
+		ServerStatus status = (ServerStatus)DictionaryConvert.intValue(data, "status");
 		// Only a pending-maintenance status is applied here; other statuses leave ServerStatus
-		// unchanged.
+		// and a running countdown's closeTime unchanged.
 		if (status != ServerStatus.WillMaintenance)
 		{
 			return;
 		}
+		// ReloadCloseTime reads closeTime from it.
+		_serverData = data;
 		ServerStatus = status;
 
 		NotificationCenter.Default.Post("ReloadStatus", null);
