@@ -274,8 +274,12 @@ internal sealed class ShopDataHandler : DataHandler<ShopDataHandler,Dictionary<s
 				foreach (var normalItem in normalCountData)
 				{
 					// GetProductData returns null for an unknown id, so a saved or server key with
-					// no matching product throws here.
+					// no matching product is skipped here.
 					ShopProductData product = GetProductData(ObjectConvert.toInt(normalItem.Key));
+					if (product == null)
+					{
+						continue;
+					}
 					product.ReloadData(new Dictionary<string, object>() { { "boughtCount", ObjectConvert.toInt(normalItem.Value) } });
 				}
 			}
@@ -303,6 +307,10 @@ internal sealed class ShopDataHandler : DataHandler<ShopDataHandler,Dictionary<s
 				foreach (var uniqueItem in uniqueCountData)
 				{
 					ShopProductData product = GetProductData(ObjectConvert.toInt(uniqueItem.Key));
+					if (product == null)
+					{
+						continue;
+					}
 					product.ReloadData(new Dictionary<string, object>() { { "boughtCount", ObjectConvert.toInt(uniqueItem.Value) } });
 				}
 			}
