@@ -104,10 +104,10 @@ sealed class SkillDataHandler : DataHandler<SkillDataHandler, Dictionary<string,
         }
 
         Dictionary<string, object> outputs = DictionaryConvert.copy(ObjectConvert.toDictionary(levels[0]));
-        // The loop starts at index 1 because levels[0] is the base copy, and it stops before index
-        // level - 1. For level 4, the overlays applied are levels[1] and levels[2]. Level 1 or 2
+        // The loop starts at index 1 because levels[0] is the base copy, and it ends at index
+        // level - 1. For level 4, the overlays applied are levels[1], levels[2] and levels[3]. Level 1
         // returns the base values unchanged.
-        for (int i = 1; i < level - 1; i++) {
+        for (int i = 1; i < level; i++) {
             Dictionary<string, object> iterator = ObjectConvert.toDictionary(levels[i]);
             ObjectConvert.replaceValue(ref outputs, ref iterator);
         }
