@@ -252,9 +252,8 @@ internal sealed class SpaceShipDataHandler : DataHandler<SpaceShipDataHandler, D
 			Dictionary<string, object> reportData = ObjectConvert.toDictionary (temp.Value);
 			if(!reportData.ContainsKey("isAdd"))
 				reportData.Add("isAdd", true);
-			// Dictionary.Add throws on a duplicate key, so a record id already in the cache makes
-			// this call fail before the cache is saved.
-			cacheRecordList.Add(temp.Key, reportData);
+			// A record id already in the cache is replaced by the pushed record.
+			cacheRecordList[temp.Key] = reportData;
 		}
 
 		string recordDataJson = JsonParse.SerializeObject(cacheRecordList);
