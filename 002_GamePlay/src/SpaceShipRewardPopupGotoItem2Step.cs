@@ -37,6 +37,7 @@ public class SpaceShipRewardPopupGotoItem2Step : NPCGuideStep {
         bool hadGo = node.boolValue("hadGo",false);
         if(!hadGo) {
             this.StepComplete();
+            return;
         }
         MainView = window;
         GList glist = window.MainNode.m_rewardNode.m_rewardListNode.m_list;
