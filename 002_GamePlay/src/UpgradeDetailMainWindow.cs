@@ -137,9 +137,9 @@ public class UpgradeDetailMainWindow : PopupWindow
 			});
 			//攻击力
 			int nextAttack = ObjectConvert.toInt (heroData.GetLevelAndGradeAddition (1, nextGrade, "attack", "int"), 0);
-			// Attack is compared at level 1 for both grades, unlike fuel, which uses the current
-			// level for the current value.
-			int curAttack = ObjectConvert.toInt (heroData.GetLevelAndGradeAddition (1, grade, "attack", "int"), 0);
+			// As with fuel, the current attack uses the current level and the next attack uses
+			// level 1.
+			int curAttack = ObjectConvert.toInt (heroData.GetLevelAndGradeAddition (level, grade, "attack", "int"), 0);
 			if (nextAttack > curAttack) {
 				labelColor = _greenColor;
 			} else if (nextAttack < curAttack) {
@@ -305,7 +305,7 @@ public class UpgradeDetailMainWindow : PopupWindow
 			var nextGradeNode = _node.m_nextGradeNode as Desc_Icon.GradeNode;
 			gradeNode.Count = monsterData.grade;
 			nextGradeNode.Count = nextGrade;
-			_list = monsterData.GetAttributeListWithCompare (monsterData.level, nextGrade, monsterData.monsterData.skillId, upgradeSkillLevel, "compare");
+			_list = monsterData.GetAttributeListWithCompare (1, nextGrade, monsterData.monsterData.skillId, upgradeSkillLevel, "compare");
 			int nextMaxLevel = monsterData.GetMaxLevel (nextGrade);
 			string maxLevelString = Common.LocalizedStringForKey ("最大等级：");
 			string maxLevelTitle = string.Format (Common.LocalizedStringForKey ("{0}{1}"), maxLevelString, monsterData.maxLevel);

@@ -191,7 +191,7 @@ namespace Desc_EduHeroMonster
             _attrubuteList.Clear();
             // Fills the level rows first, then the stat comparison rows are appended after them.
             GetMaxLevelAttrubuteList(curGrade, nextGrade);
-            List<Dictionary<string, object>> attrubuteList = _monsterData.GetAttributeListWithCompare(_monsterData.level, nextGrade, _monsterData.monsterData.skillId, _monsterData.skillLevel, "compare");
+            List<Dictionary<string, object>> attrubuteList = _monsterData.GetAttributeListWithCompare(1, nextGrade, _monsterData.monsterData.skillId, _monsterData.skillLevel, "compare");
             foreach (object item in attrubuteList)
             {
                 _attrubuteList.Add(item);
@@ -410,7 +410,7 @@ namespace Desc_EduHeroMonster
             int nextGrade = System.Math.Min(_monsterData.maxGrade, curGrade + 1);
             _attrubuteList.Clear();
             GetMaxLevelAttrubuteList(curGrade, nextGrade);
-            List<Dictionary<string, object>> attrubuteList = _monsterData.GetAttributeListWithCompare(level, nextGrade, _monsterData.monsterData.skillId, _upgradeSkillLevel, "compare");
+            List<Dictionary<string, object>> attrubuteList = _monsterData.GetAttributeListWithCompare(1, nextGrade, _monsterData.monsterData.skillId, _upgradeSkillLevel, "compare");
             foreach (object item in attrubuteList)
             {
                 _attrubuteList.Add(item);
