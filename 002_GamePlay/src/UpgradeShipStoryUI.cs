@@ -237,9 +237,9 @@ public class UpgradeShipStoryWindow : PopupWindow
 
     private void UpdateAnimationRun()
     {
-        // Dividing by timeScale keeps playback at real-time speed; with timeScale 0.5 and
+        // Unscaled time keeps playback at real-time speed; with timeScale 0.5 and
         // deltaTime 0.01, 0.02 s is added.
-        float deltaTime = Time.deltaTime / Time.timeScale;
+        float deltaTime = Time.unscaledDeltaTime;
 
         _currentDelay += deltaTime;
 
