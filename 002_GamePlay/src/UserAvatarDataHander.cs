@@ -540,7 +540,7 @@ public class UserAvatarDataHander : DataHandler<UserAvatarDataHander, Dictionary
     }
     public void RemoveUserAvatarTexture(string userId, string avatarId)
     {
-        string token = string.Format("{0}{1}{2}", userId, avatarId);
+        string token = string.Format("{0}{1}", userId, avatarId);
         List<UserAvatarData> datas = _userAvatarDatas.FindAll((UserAvatarData x) =>
         {
             return x.Token == token;
@@ -556,7 +556,7 @@ public class UserAvatarDataHander : DataHandler<UserAvatarDataHander, Dictionary
     }
     public void RemovePlatformAvatarTexture(string platformKey, string platformId)
     {
-        string token = string.Format("{0}{1}{2}", platformKey, platformId);
+        string token = string.Format("{0}{1}", platformKey, platformId);
         List<UserAvatarData> datas = _userAvatarDatas.FindAll((UserAvatarData x) =>
         {
             return x.Token == token;
