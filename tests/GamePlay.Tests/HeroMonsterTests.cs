@@ -173,6 +173,12 @@ public class HeroMonsterTests
 			Assert.Equal(3, HeroDataHandler.Instance.GetHeroData(1).level);
 			Assert.Equal("LV.3", ((HeroInfoNode)window.MainNode.m_heroInfoNode).m_levelText.text);
 			Assert.Equal(0, ItemDataHandler.Instance.GetItemData(ItemId.HeroExpSalve1).Count);
+			// A restart builds the item table anew from the saved data (a handler of its own, so
+			// the live one and the items the screens hold stay as they are).
+			ItemDataHandler restarted = new ItemDataHandler();
+			restarted.ReloadUserData();
+			int saved = restarted.GetItemData(ItemId.HeroExpSalve1).Count;
+			Assert.True(saved == 0, $"after a restart the player has {saved} EXP potions again, not the 0 left after using them");
 			Assert.Equal(940, Gold);
 		});
 	}
