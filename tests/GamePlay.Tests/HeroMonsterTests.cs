@@ -195,11 +195,17 @@ public class HeroMonsterTests
 			HeroUpgradeNode grade = (HeroUpgradeNode)window.HeroFeatureNode.m_upgradeNode;
 			Assert.Equal("(10/10)", grade.m_heroPieceCountText.text);
 			Assert.Equal("500", ((HeroMonsterResourceButton)grade.m_upgradeButton).m_countLabel.text);
-			Game.Open<UpgradeDetailMainWindow>(grade.m_upgradeButton);
+			UpgradeDetailMainWindow detail = Game.Open<UpgradeDetailMainWindow>(grade.m_upgradeButton);
 
 			Assert.Equal("1", Game.Sent("hero.upgradeGrade").Last().Params["heroId"]);
 			EduHeroData hero = HeroDataHandler.Instance.GetHeroData(1);
 			Assert.Equal((2, 1), (hero.grade, hero.level));
+			// Rows: max level, level (red, back to 1), fuel, attack. The attack was the grade 1 Lv5
+			// one (35) and is the grade 2 Lv1 one (34): lower, so red like the level row.
+			GList rows = detail.MainNode.m_node.m_growthListNode;
+			UI_UpgradeDetailAttributeNode level = ((UI_UpgradeDetailCellNode)rows.GetChildAt(1)).m_attributeNode, attack = ((UI_UpgradeDetailCellNode)rows.GetChildAt(3)).m_attributeNode;
+			Assert.True(attack.m_title.text == "35" && attack.m_countLabel.text == "34" && attack.m_countLabel.color == level.m_countLabel.color,
+				$"the attack row shows {attack.m_title.text} -> {attack.m_countLabel.text} ({(attack.m_countLabel.color == level.m_countLabel.color ? "red" : "not red")}), not the Lv5 attack 35 -> 34 in red");
 			Assert.Equal(0, HeroPieceDataHandler.Instance.GetHeroPieceData(1).count);
 			Assert.Equal(500, Gold);
 		});
