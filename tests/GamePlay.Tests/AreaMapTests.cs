@@ -217,6 +217,15 @@ public class AreaMapTests
 			loot.CloseBtnEvent();
 			// Back in the records, the revenged raid is gone.
 			Assert.True(Game.RunUntil(() => !SpaceShipDataHandler.Instance.RecordList.Any(r => DictionaryConvert.intValue(r, "userId") == raider)));
+
+			// A raid, then the records opened at once: their reply keeps the record that the raid's
+			// queued push brings again, and the push still merges into the kept records.
+			Game.Close(before);
+			Game.Arrange(t => t["item"]["items"]["1"]["count"] = 1, "item");
+			Assert.True(Game.RunUntil(() => NTPManger.Instance.time >= SpaceShipDataHandler.Instance.GetRecordListTime, 40));
+			Game.Call(raider, "spaceShip.surpriseAttack", ("opponentId", Game.Me), ("revengeListId", 0), ("surpriseRevenge", 0));
+			Game.Open<BattleRevengeWindow>(home.m_messageNode.m_messageButton);
+			Assert.True(Game.RunUntil(() => JObject.Parse(Common.StringFromUserDefaults(SpaceShipDataHandler.CacheRecordListKey)).Properties().Any(r => (int)r.Value["userId"] == raider && r.Value["isAdd"] != null)), "the raid's push of a record the records' reply had kept was not merged");
 		}
 		finally
 		{
