@@ -1,5 +1,5 @@
 // Game-server stand-in: the result codes the stand-in answers with ("ret"), the numbers of the
-// game's ServerErrorCode enum (002_GamePlay/src/ServerErrorCode.cs).
+// game's ServerErrorCode enum (src/ServerErrorCode.cs).
 namespace GameServer
 {
     public static class ErrorCode
