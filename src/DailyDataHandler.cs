@@ -126,7 +126,7 @@ internal sealed class DailyDataHandler : DataHandler<DailyDataHandler, Dictionar
         // itself.
         foreach (KeyValuePair<string, object> item in _rewardConfig)
         {
-            Dictionary<string, object> dictionary = DictionaryConvert.copy((Dictionary<string, object>)item.Value.toDictionary());
+            Dictionary<string, object> dictionary = DictionaryConvert.copy(item.Value.toDictionary());
             string day = DictionaryConvert.stringValue(dictionary, "day");
 
             // With no user data every day starts unclaimed.

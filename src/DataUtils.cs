@@ -432,7 +432,7 @@ public class DataUtils : SingletonData<DataUtils>
             // The prototype is built once through reflection from the class name derived from the
             // name. The same name must always be asked for with a compatible T, because the cached
             // object is cast to T on every call.
-            _object = getActivator<T>(GamePlay.GamePlayCommon.getClassName(name)) as NSObject;
+            _object = getActivator<T>(GamePlay.GamePlayCommon.getClassName(name));
             _objects[name] = _object;
         }
         // Each name keeps one prototype, and every call returns a shallow copy of it. Value fields

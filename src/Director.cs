@@ -116,7 +116,7 @@ public class Director : SingletonData<Director>
 			// Resets the shared ID counter so each new battle scene numbers its nodes from 1.
 			INodeProtocolID = 1;
 			GameObject gameObject = new GameObject("BattleScene");
-			_battleScene = (CCNode)gameObject.AddComponent<T>();
+			_battleScene = gameObject.AddComponent<T>();
 			refreshZorder(true);
 		}
 	}
@@ -154,8 +154,8 @@ public class Director : SingletonData<Director>
 			// View height in units is the screen height divided by scale, and the width keeps the
 			// screen aspect. For example, 1920x1080 at scale 2 gives 960x540, orthographic size
 			// 270, and the camera at (480,270) so the origin is the bottom-left corner.
-			float num = (float)Screen.height / scale;
-			float num2 = (float)Screen.width * num / (float)Screen.height;
+			float num = Screen.height / scale;
+			float num2 = Screen.width * num / Screen.height;
 			camera.orthographicSize = num / 2f;
 			camera.transform.position = new Vector3(num2 * 0.5f, num * 0.5f, -10f);
 			viewSize = new Vector3(num2, num);

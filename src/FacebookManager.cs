@@ -350,7 +350,7 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
 
     public Texture GetInvitableFriendAvatar(string token)
     {
-        return DictionaryConvert.objectValue(_avatarTextures, token, (Texture)null);
+        return DictionaryConvert.objectValue(_avatarTextures, token, null);
     }
 
     public void SetInvitableFriends(List<object> datas)

@@ -17,7 +17,7 @@ public class FacebookScreenshots : MonoBehaviour
 	{
 		if (grab)
 		{
-			CaptureCamera((Stage.inst as Container).GetRenderCamera());
+			CaptureCamera(Stage.inst.GetRenderCamera());
 			// Cleared before posting so one request gives exactly one capture.
 			grab = false;
 

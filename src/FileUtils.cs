@@ -120,7 +120,7 @@ public class FileUtils : SingletonData<FileUtils>
 		if (relativePathForFile == null)
 		{
 			Debug.LogWarningFormat("Can't find file name {0}", fileName);
-			return (T)null;
+			return null;
 		}
 		if (type == FilePathType.Resources)
 		{
@@ -129,14 +129,14 @@ public class FileUtils : SingletonData<FileUtils>
 		string fullPathForFile = GetFullPathForFile(relativePathForFile, type);
 		if (fullPathForFile == null)
 		{
-			return (T)null;
+			return null;
 		}
 		// This bundle is unloaded (keeping the loaded assets) once its assets are loaded.
 		AssetBundle assetBundle = AssetBundle.LoadFromFile(fullPathForFile);
 		if (assetBundle == null)
 		{
 			Debug.LogWarningFormat("Can't find assetbundle name {0}", fullPathForFile);
-			return (T)null;
+			return null;
 		}
 		// Returns the first asset of type T in the bundle; with several, which one is returned is
 		// up to the bundle.
@@ -147,7 +147,7 @@ public class FileUtils : SingletonData<FileUtils>
 			return array[0];
 		}
 		Debug.LogWarningFormat("Can't find assetbundle asset {0}", fileName);
-		return (T)null;
+		return null;
 	}
 
 	public AssetBundle LoadBundleFromFile(string fileName)

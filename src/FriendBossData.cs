@@ -357,7 +357,7 @@ public class FriendBossData {
             if (!hadHelpMe) {
                 DataHandler<MessageDataHandler, Dictionary<string, object>>.Instance.ViewMessage(
                     "friendBossInvite", 
-                    (string)curFriendBossTId);
+                    curFriendBossTId);
             }
         } else {
             if (hadInviteMe) {
@@ -366,7 +366,7 @@ public class FriendBossData {
                     curFriendBossTId)) {
                     DataHandler<MessageDataHandler, Dictionary<string, object>>.Instance.AddViewMessage(
                         "friendBossInvite", 
-                        (string)curFriendBossTId);
+                        curFriendBossTId);
                 }
             }
         }

@@ -72,7 +72,7 @@ public class FriendBossInviteHighlightedNPCDialogueStep : NPCGuideStep {
 
         MainView = window;
         if (CheckListHadScrollPane(list)) {
-            (list as FairyGUI.GComponent).scrollPane.touchEffect = false;
+            list.scrollPane.touchEffect = false;
         }
     }
 
@@ -83,7 +83,7 @@ public class FriendBossInviteHighlightedNPCDialogueStep : NPCGuideStep {
         if (MainView != null) {
             FairyGUI.GList list = MainView.MainNode.m_node.m_listNode.m_list;
             if (CheckListHadScrollPane(list)) {
-                (list as FairyGUI.GComponent).scrollPane.touchEffect = true;
+                list.scrollPane.touchEffect = true;
             }
         }
     }

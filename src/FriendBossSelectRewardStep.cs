@@ -45,7 +45,7 @@ public class FriendBossSelectRewardStep : NPCGuideStep {
         
         MainView = window;
         if (CheckListHadScrollPane(list)) {
-            (list as FairyGUI.GComponent).scrollPane.touchEffect = false;
+            list.scrollPane.touchEffect = false;
         }
     }
 
@@ -56,7 +56,7 @@ public class FriendBossSelectRewardStep : NPCGuideStep {
         if (MainView != null) {
             FairyGUI.GList list = MainView.MainNode.m_rewardNode.m_rewards;
             if (CheckListHadScrollPane(list)) {
-                (list as FairyGUI.GComponent).scrollPane.touchEffect = true;
+                list.scrollPane.touchEffect = true;
             }
         }
     }

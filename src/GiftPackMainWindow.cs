@@ -637,7 +637,7 @@ public class GiftPackMainWindow : PopupWindow
 				_node.m_buyButton.touchable = false;
 				_mainNode.m_closeButton.touchable = false;
 			}else if(result == ServerErrorCode.GEM_NOT_ENOUGH){
-				Dictionary<string,object> moneyCost = (productData.Config.listValue ("cost") as List<object>).dictionaryValue (0);
+				Dictionary<string,object> moneyCost = productData.Config.listValue ("cost").dictionaryValue (0);
 				// When gems run short, the gem top-up window retries this same purchase through
 				// the callback, using the count of the first cost entry.
 				IAPAlertWindow win = new IAPAlertWindow (moneyCost.intValue ("count"), () => { BuyEvent(); }, null);
@@ -669,7 +669,7 @@ public class GiftPackMainWindow : PopupWindow
 	private void TabEvent( EventContext context )
 	{
 		GButton button = context.data as GButton;
-		GiftPackData data = (button as GObject).data as GiftPackData;
+		GiftPackData data = button.data as GiftPackData;
 		if (data == null) {
 			return;
 		}

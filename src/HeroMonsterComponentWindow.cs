@@ -122,8 +122,8 @@ public class HeroMonsterComponentWindow : PopupWindow
         this._topView.ReloadUI(UIProtocol.ResourceReloadNoAvatar);
 
         _mainNode = this.contentPane as UI_HeroMonsterComponent;
-        _monsterTabButton = _mainNode.m_heroMainNode.m_monsterTabButton as UI_HeroMonsterTabButton;
-       _heroTabButton = _mainNode.m_heroMainNode.m_heroTabButton as UI_HeroMonsterTabButton;
+        _monsterTabButton = _mainNode.m_heroMainNode.m_monsterTabButton;
+       _heroTabButton = _mainNode.m_heroMainNode.m_heroTabButton;
 
         _monsterTabButton.m_status.selectedPage = "hadCount";
         _mainNode.m_heroMainNode.m_monsterTabButton.onClick.Add(MonsterTabEvent);
@@ -225,7 +225,7 @@ public class HeroMonsterComponentWindow : PopupWindow
         int flag = 0;
         foreach (var item in _teamNodeList)
         {
-            var teamNode = item as HeroMonsterTeamComponent;
+            var teamNode = item;
             teamNode.Ban = false;
             teamNode.Selected = false;
             
@@ -250,7 +250,7 @@ public class HeroMonsterComponentWindow : PopupWindow
             MonsterInstanceData monsterData = monsterList[i];
             var teamNode = _teamNodeList[i];
 
-            var item = teamNode as HeroMonsterTeamComponent;
+            var item = teamNode;
             if (heroData.isUnlock) 
             {
                 item.UpdateHeroData(heroData);
@@ -448,7 +448,7 @@ public class HeroMonsterComponentWindow : PopupWindow
             {
                 item.m_status.selectedPage = "addButton";
                 item.m_addMonster.onClick.Set(AddMonsterSlotEvent);
-                (item as GComponent).visible = false;
+                item.visible = false;
             }
             else if (dataIndex < _monsterList.Count)
             {
@@ -483,7 +483,7 @@ public class HeroMonsterComponentWindow : PopupWindow
     private void TouchTeamNodeEevent(NotificationMessage msg)
     {
         NotificationCenter.Default.Post("GuideStepInHeroMonsterTabTouchNotification", null, null, false);
-        var userInfo = ObjectConvert.toDictionary(msg.UserInfo, (Dictionary<string, object>)null);
+        var userInfo = ObjectConvert.toDictionary(msg.UserInfo, null);
         var teamIndex = userInfo.intValue("teamIndex");
         var touchHero = userInfo.boolValue("touchHero");
 

@@ -70,7 +70,7 @@ public class MonsterArchiveDetailMainWindow : PopupWindow
     private void RenderMonsterAttributeListItem(int index, FairyGUI.GObject obj)
     {
         UI_MonsterAttributeInfoNode item = obj as UI_MonsterAttributeInfoNode;
-        var attributeData = ObjectConvert.toDictionary(_attrubuteList[index], (Dictionary<string, object>)null);
+        var attributeData = ObjectConvert.toDictionary(_attrubuteList[index], null);
         var key = attributeData.stringValue("key");
         var title = attributeData.stringValue("title");
         var value = attributeData.stringValue("value");

@@ -641,7 +641,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
 
     private void WebHandlerUpgradeExp(HTTPRequest request, HTTPMessage response) {
         // Any nonzero error code leaves the local state unchanged.
-        if ((int)response.ErrorCode != 0) {
+        if (response.ErrorCode != 0) {
             return;
         }
         Dictionary<string, object> dict = ObjectConvert.toDictionary(response.Data, null);
@@ -665,7 +665,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
     /// Same steps as the exp upgrade, but it posts the grade-upgrade end notice.
     /// </summary>
     private void WebHandlerUpgradeGrade(HTTPRequest request, HTTPMessage response) {
-        if ((int)response.ErrorCode != 0) {
+        if (response.ErrorCode != 0) {
             return;
         }
         Dictionary<string, object> dict = ObjectConvert.toDictionary(response.Data, null);

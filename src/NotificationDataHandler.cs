@@ -337,8 +337,8 @@ public sealed class NotificationDataHandler : SingletonData<NotificationDataHand
 		TextAsset asset = SingletonData<FileUtils>.Instance.LoadFromFile<TextAsset>("event.json");		
 		string fileContent = asset.text;
 		Dictionary<string,object> jsonData = JsonParse.DeserializeObject<Dictionary<string,object>>(fileContent);
-		Dictionary<string,object> eventFreeConfig = (Dictionary<string,object>)(DictionaryConvert.dictionaryValue(jsonData, "config"));
-		Dictionary<string,object> allEvent = (Dictionary<string, object>)(DictionaryConvert.dictionaryValue(eventFreeConfig, "1"));
+		Dictionary<string,object> eventFreeConfig = DictionaryConvert.dictionaryValue(jsonData, "config");
+		Dictionary<string,object> allEvent = DictionaryConvert.dictionaryValue(eventFreeConfig, "1");
 		bool processing = DictionaryConvert.boolValue(allEvent, "processing");
 		if (!processing) {
 			return;

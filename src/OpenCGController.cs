@@ -80,9 +80,9 @@ public class OpenCGController : MonoBehaviour
         _mainView.m_dialogueNode.scale = new Vector2(0, 0);
         _dialogueAppear = false;
 
-        _skeletonSa = Spine.Unity.SkeletonAnimation_Init.getSkeletonAnimationGGraph("OpenCG", 2, (GGraph)(_mainView.m_openCGSaNode.m_saNode));
+        _skeletonSa = Spine.Unity.SkeletonAnimation_Init.getSkeletonAnimationGGraph("OpenCG", 2, _mainView.m_openCGSaNode.m_saNode);
         _skeletonSa.setAnimationForTrack(0, "setup", false, 0);
-        _skeletonSa1 = Spine.Unity.SkeletonAnimation_Init.getSkeletonAnimationGGraph("Smoke", 2, (GGraph)(_mainView.m_smokeSaNode.m_saNode));
+        _skeletonSa1 = Spine.Unity.SkeletonAnimation_Init.getSkeletonAnimationGGraph("Smoke", 2, _mainView.m_smokeSaNode.m_saNode);
         _skeletonSa1.setAnimationForTrack(0, "smoke3", false, 0);
         _skeletonSa1.visible = false;
 

@@ -467,7 +467,7 @@ sealed class PopupDataHandler : DataHandler<PopupDataHandler, Dictionary<string,
 	/// </summary>
 	public void HideAllWindow()
 	{
-		var windows = ((GComponent)GRoot.inst).GetChildren();
+		var windows = GRoot.inst.GetChildren();
 		foreach (FairyGUI.GObject child in windows)
 		{
 			if (child is PopupWindow)

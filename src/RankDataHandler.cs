@@ -156,7 +156,7 @@ internal sealed class RankDataHandler : DataHandler<RankDataHandler, Dictionary<
         FinalTime = DictionaryConvert.intValue(responseDict, "endTime");
 
         // The cache window starts only after a successful response.
-        _getCacheTime = (int)NTPManger.Instance.time + _cacheTime;
+        _getCacheTime = NTPManger.Instance.time + _cacheTime;
 
         NotificationCenter.Default.Post("RankListReloadData");
     }

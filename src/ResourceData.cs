@@ -55,7 +55,7 @@ public class ResourceData{
     /// the limit it is 0.
     /// </summary>
     public int RecoverTimes(int count){
-        int num = Mathf.CeilToInt((float)(this._limit - count) / (float)this.CooldownCount);
+        int num = Mathf.CeilToInt((this._limit - count) / (float)this.CooldownCount);
         return Mathf.Max(0, num);
     }
 
@@ -143,7 +143,7 @@ public class ResourceData{
             return this._count;
         if(this._count >= this._limit)
             return this._count;
-        int recoverTimes = Mathf.CeilToInt((float)(this._fullTime - NTPManger.Instance.time) / (float)this._cooldown);
+        int recoverTimes = Mathf.CeilToInt((this._fullTime - NTPManger.Instance.time) / (float)this._cooldown);
         recoverTimes = Mathf.Max(0, recoverTimes);
         return this._count + (this.RecoverTimes(this._count) - recoverTimes) * this._cooldownCount;
     }

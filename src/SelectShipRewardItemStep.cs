@@ -35,7 +35,7 @@ public class SelectShipRewardItemStep : NPCGuideStep {
         GList list = window.MainNode.m_rewardNode.m_rewardListNode.m_list;
         // Dragging is locked so the selected cell stays under the gesture until the step finishes.
         if (CheckListHadScrollPane(list)) {
-            (list as GComponent).scrollPane.touchEffect = false;
+            list.scrollPane.touchEffect = false;
         }
     }
 
@@ -43,7 +43,7 @@ public class SelectShipRewardItemStep : NPCGuideStep {
         if (MainView != null) {
             GList list = MainView.MainNode.m_rewardNode.m_rewardListNode.m_list;
             if (CheckListHadScrollPane(list)) {
-                (list as GComponent).scrollPane.touchEffect = true;
+                list.scrollPane.touchEffect = true;
             }
         }
     }

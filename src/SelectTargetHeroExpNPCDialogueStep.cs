@@ -36,7 +36,7 @@ public class SelectTargetHeroExpNPCDialogueStep : NPCGuideStep {
 		}
 
 		// Only child 0 of the item list is used. If it is not a hero item node, the step ends.
-		GObject firstBindNode = ((GComponent)window.MainNode.m_heroFeatureNode.m_levelNode.m_itemListNode).GetChildAt(0);
+		GObject firstBindNode = window.MainNode.m_heroFeatureNode.m_levelNode.m_itemListNode.GetChildAt(0);
 		Desc_EduHeroMonster.UI_HeroItemNode node = firstBindNode as Desc_EduHeroMonster.UI_HeroItemNode;
 		if(node == null) {
 			this.StepEnd();

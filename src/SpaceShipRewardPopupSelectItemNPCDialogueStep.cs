@@ -75,7 +75,7 @@ public class SpaceShipRewardPopupSelectItemNPCDialogueStep : NPCGuideStep {
         MainView = window;
         GList list = window.MainNode.m_rewardNode.m_rewardListNode.m_list;
         if (CheckListHadScrollPane(list)) {
-            (list as GComponent).scrollPane.touchEffect = false;
+            list.scrollPane.touchEffect = false;
         }
         _canTouchEvent = true;
     }
@@ -84,7 +84,7 @@ public class SpaceShipRewardPopupSelectItemNPCDialogueStep : NPCGuideStep {
         if (MainView != null) {
             GList list = MainView.MainNode.m_rewardNode.m_rewardListNode.m_list;
             if (CheckListHadScrollPane(list)) {
-                (list as GComponent).scrollPane.touchEffect = true;
+                list.scrollPane.touchEffect = true;
             }
         }
     }

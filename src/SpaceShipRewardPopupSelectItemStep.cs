@@ -62,7 +62,7 @@ public class SpaceShipRewardPopupSelectItemStep : NPCGuideStep {
         GList list = window.MainNode.m_rewardNode.m_rewardListNode.m_list;
         // Dragging is locked so the highlighted cell stays under the gesture.
         if (CheckListHadScrollPane(list)) {
-            (list as GComponent).scrollPane.touchEffect = false;
+            list.scrollPane.touchEffect = false;
         }
     }
 
@@ -73,7 +73,7 @@ public class SpaceShipRewardPopupSelectItemStep : NPCGuideStep {
         if (MainView != null) {
             GList list = MainView.MainNode.m_rewardNode.m_rewardListNode.m_list;
             if (CheckListHadScrollPane(list)) {
-                (list as GComponent).scrollPane.touchEffect = true;
+                list.scrollPane.touchEffect = true;
             }
         }
     }

@@ -58,7 +58,7 @@ public class TouchMonsterUgradeButtonStep : NPCGuideStep {
             // List dragging is turned off so the highlighted button cannot scroll away while the
             // gesture points at it.
             if (CheckListHadScrollPane(list)) {
-                (list as GComponent).scrollPane.touchEffect = false;
+                list.scrollPane.touchEffect = false;
             }
         }
 	}
@@ -71,7 +71,7 @@ public class TouchMonsterUgradeButtonStep : NPCGuideStep {
         if (MainView != null) {
             GList list = MainView.MainNode.m_heroMainNode.m_listNode;
             if (CheckListHadScrollPane(list)) {
-                (list as GComponent).scrollPane.touchEffect = true;
+                list.scrollPane.touchEffect = true;
             }
         }
     }

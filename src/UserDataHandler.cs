@@ -879,7 +879,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     }
     public FriendData GetUserSummaryData(int userId)
     {
-        var data = DictionaryConvert.objectValue(_userSummaryDatas, ObjectConvert.toString(userId), (FriendData)null);
+        var data = DictionaryConvert.objectValue(_userSummaryDatas, ObjectConvert.toString(userId), null);
         return data;
     }
 
@@ -1334,7 +1334,7 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
             return;
         }
 
-        string ipInfo = DictionaryConvert.stringValue((Dictionary<string, object>)request.Params,"ipInfo");
+        string ipInfo = DictionaryConvert.stringValue(request.Params,"ipInfo");
         SetUserData("ipInfo", ipInfo);
     }
     //--------------   WEB SOCKET  结束   ----------------

@@ -119,7 +119,7 @@ public class UserSetNameMainWindow : PopupWindow
 		_mainNode.m_userNode.m_nationalFlagList.numItems = _flagList.Count;
 		// Flag pages hold 30 items each, so 61 flags give CeilToInt(61 / 30) = 3 pages; an empty
 		// list gives 0 pages.
-		_allPage = Mathf.CeilToInt((float)_flagList.Count / 30f);
+		_allPage = Mathf.CeilToInt(_flagList.Count / 30f);
 
 		if(_userName != null)
 		{

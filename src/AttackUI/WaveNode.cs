@@ -50,7 +50,7 @@ namespace AttackUI
                 this.status = WaveNodeStatus.Stay;
             } else if (status == WaveNodeStatus.Anime) {
                 // Target fill percent; wave 2 of 4 gives 50.
-                float value = ((float)_currentWave / (float)_maxWave * 100);
+                float value = (_currentWave / (float)_maxWave * 100);
                 // The bar grows by 50 percent per second (dt*100/2) until it reaches the target.
                 float time = dt * 100 / 2 + (float)m_timeBar.value;
                 if (time >= value) {

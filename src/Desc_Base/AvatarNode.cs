@@ -68,7 +68,7 @@ namespace Desc_Base
 						Texture2D value = results.objectValue ("texture") as Texture2D;
 						if (value != null)
 						{
-							Rect region = new Rect (0f, 0f, (float)value.width, (float)value.height);
+							Rect region = new Rect (0f, 0f, value.width, value.height);
 							this.m_icon.texture  = new NTexture(value, region);
 						}
 					}

@@ -38,7 +38,7 @@ namespace Desc_Base
             m_shopButton.onClick.Add(ShopBtnEvent);
             _honourShopButton.onClick.Add(HonourShopBtnEvent);
 
-            _avatarNode = m_avatarNode as UI_UserAvatarNode;
+            _avatarNode = m_avatarNode;
             _avatarNode.m_avatar.onClick.Add(AvatarBtnEvent);
 
             // resource nodes

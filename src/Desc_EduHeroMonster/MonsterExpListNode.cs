@@ -624,7 +624,7 @@ namespace Desc_EduHeroMonster
 
             // Assumes 4 items per row and a row gap of -18. Item 9 is in row 3, so the list
             // scrolls to 2 item heights minus 36, the top of that row.
-            float _temp1 = (float)(index + 1) / (float)4;
+            float _temp1 = (index + 1) / (float)4;
             int _temp2 = Mathf.CeilToInt(_temp1);
             // Uses child 0 for its height, so the list must already have at least one rendered
             // child.

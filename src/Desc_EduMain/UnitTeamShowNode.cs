@@ -36,7 +36,7 @@ namespace Desc_EduMain
 				}
 				heroIconNode.m_isAdd.selectedPage = "NO";
 				heroIconNode.m_icon.m_isAdd.selectedPage = "NO";
-				UI_GradeNode gradeNode = (UI_GradeNode)heroIconNode.m_gradeNode;
+				UI_GradeNode gradeNode = heroIconNode.m_gradeNode;
 				(gradeNode as GradeNode).Count = this._heroData.grade;
 				string levelString = Common.LocalizedStringForKey("Lv.{0}");
 				heroIconNode.m_levelLabel.text = string.Format(levelString, this._heroData.level.ToString());
@@ -60,7 +60,7 @@ namespace Desc_EduMain
 				}
 				monsterIconNode.m_isAdd.selectedPage = "NO";
 				monsterIconNode.m_icon.m_isAdd.selectedPage = "NO";
-				UI_GradeNode gradeNode = (UI_GradeNode)monsterIconNode.m_gradeNode;
+				UI_GradeNode gradeNode = monsterIconNode.m_gradeNode;
 				(gradeNode as GradeNode).Count = this._monsterData.grade;
 
 				string levelString = Common.LocalizedStringForKey("Lv.{0}");

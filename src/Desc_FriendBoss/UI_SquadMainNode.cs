@@ -124,7 +124,7 @@ namespace Desc_FriendBoss
 				
 
 				
-				UI_TeamInfoCellNode teamNode = _teamNodeList[i] as UI_TeamInfoCellNode;
+				UI_TeamInfoCellNode teamNode = _teamNodeList[i];
 				
 				// A locked hero is treated like an empty hero slot.
 				if(eduHeroData != null && eduHeroData.isUnlock)

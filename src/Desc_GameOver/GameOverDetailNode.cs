@@ -104,7 +104,7 @@ public  class GameOverDetailNode : UI_GameOverDetailNode
 		_detail.Add("shipGetGold", shipGetGold);
 		_transformDetailList = new List<Dictionary<String, Object>>();
 		_goldTransformLabelList = new List<Object>();
-		_growthListNode = m_teamGrowNode.m_growthListNode as GList;
+		_growthListNode = m_teamGrowNode.m_growthListNode;
 		_growthListNode.itemRenderer = RenderGrowthListItem;
 		if(_heros == null || _heros.Count == 0)
 		{
@@ -119,7 +119,7 @@ public  class GameOverDetailNode : UI_GameOverDetailNode
 			_growthListNode.numItems = _heros.Count;
 			m_teamGrowNode.m_growtLabel.visible = true;
 		}
-		_rewardListNode = m_rewardListNode as GList;
+		_rewardListNode = m_rewardListNode;
 		_rewardListNode.itemRenderer = RenderRewardListItem;
 		_rewardListNode.numItems = _rewards.Count;
 		if(_rewards.Count == 0)

@@ -118,7 +118,7 @@ namespace Desc_InfoView
         {
             UI_InfoItemNode node = obj as UI_InfoItemNode;
            
-            Dictionary<string, object> dic = _attrubuteList[index] as Dictionary<string, object>;
+            Dictionary<string, object> dic = _attrubuteList[index];
             string key = DictionaryConvert.stringValue(dic, "key");
             string title = DictionaryConvert.stringValue(dic, "title");
             string value = DictionaryConvert.stringValue(dic, "value");

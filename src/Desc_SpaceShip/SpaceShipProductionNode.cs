@@ -76,7 +76,7 @@ namespace Desc_SpaceShip
                 _spaceShipSa = null;
             }
 
-            string sname = "SpaceShip" + ObjectConvert.toString((object)_spaceShipData.SpaceShipId, null);
+            string sname = "SpaceShip" + ObjectConvert.toString(_spaceShipData.SpaceShipId, null);
             // The model is created at scale 2, then the icon is set to -1.5 on x, which mirrors
             // the ship horizontally and shrinks it for display.
             m_icon.SetScale(2f, 2f);

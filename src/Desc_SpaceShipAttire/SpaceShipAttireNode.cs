@@ -76,7 +76,7 @@ namespace Desc_SpaceShipAttire
 		/// </summary>
 		private void Reload(){
 			ItemId itemId = DataHandler<ItemDataHandler, Dictionary<string, object>>.Instance.GetSelectedItem (_itemType);
-			if((int)itemId == 0){
+			if(itemId == 0){
 				_itemData = null;
 			}
 			else{

@@ -122,7 +122,7 @@ namespace Desc_SpaceShipBattle
                     // Shows Count + 1 instead of the stored count.
                     m_countLabel.text = string.Format("{0} [color=#ff431e]{1}[/color]", Common.LocalizedStringForKey("已拥有"), itemData.Count + 1);
                 }
-                string itemIdStr = ((int)_itemData.ItemId).ToString();
+                string itemIdStr = _itemData.ItemId.ToString();
                 var uiconfig = ObjectDataHandler.Instance.GetObjectUIConfig("item", itemIdStr);
                 string url = uiconfig.stringValue("url");
 

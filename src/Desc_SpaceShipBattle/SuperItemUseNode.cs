@@ -35,7 +35,7 @@ namespace Desc_SpaceShipBattle
                 if (itemData != null)
                 {
                     _itemData = itemData;
-                    string itemIdStr = ((int)_itemData.ItemId).ToString();
+                    string itemIdStr = _itemData.ItemId.ToString();
                     var uiconfig = ObjectDataHandler.Instance.GetObjectUIConfig("item", itemIdStr);
                     string url = uiconfig.stringValue("url");
                     string desc = uiconfig.stringValue("desc");
@@ -60,7 +60,7 @@ namespace Desc_SpaceShipBattle
             {
                 _itemData = itemData;
 
-                string itemIdStr = ((int)_itemData.ItemId).ToString();
+                string itemIdStr = _itemData.ItemId.ToString();
                 var uiconfig = ObjectDataHandler.Instance.GetObjectUIConfig("item", itemIdStr);
                 string url = uiconfig.stringValue("url");
                 string desc = uiconfig.stringValue("desc");

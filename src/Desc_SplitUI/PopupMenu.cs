@@ -69,7 +69,7 @@ namespace Desc_SplitUI
                 m_arrow.xy = _anchorPoint;
                 if (_asRoot)
                 {
-                    this.SetPivot((float)_anchorPoint.x / size.x, (float)_anchorPoint.y / size.y);
+                    this.SetPivot(_anchorPoint.x / size.x, _anchorPoint.y / size.y);
                 }
             }
         }

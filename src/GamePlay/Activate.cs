@@ -44,9 +44,9 @@ namespace GamePlay
         public override void startWithUnit(Unit unit) {
             base.startWithUnit(unit);
             Boss bossUnit = (Boss)this.unit;
-            BossData bossData = (BossData)bossUnit.data;
+            BossData bossData = bossUnit.data;
             // reduceMusicGain is read before reduceBGMusicGain, which checks it.
-            this.reduceMusicGain = ((BossOtherActivateObject)bossData.activateObj).reduceMusicGain;
+            this.reduceMusicGain = bossData.activateObj.reduceMusicGain;
             this.reduceBGMusicGain();
             // Setting Prepare here runs setPrepareStatus at once.
             this.status = ActivateStatus.Prepare;
@@ -112,8 +112,8 @@ namespace GamePlay
             bossUnit.presolveContactEnemyCount += 1;
 
             BossType bossType = bossUnit.getBasicType();
-            BossData bossData = (BossData)bossUnit.data;
-            bool controlUI = ((BossOtherActivateObject)bossData.activateObj).controlUI;
+            BossData bossData = bossUnit.data;
+            bool controlUI = bossData.activateObj.controlUI;
             // Boss-type bosses, or those flagged controlUI, pause timers and block touch. Every step
             // in this block is undone in setOverStatus under the same flag.
             if (bossType == BossType.Boss || controlUI==true) {
@@ -223,7 +223,7 @@ namespace GamePlay
             base.setAnimateStatus();
             Boss bossUnit = (Boss)this.unit;
 
-            BossData bossData = (BossData)bossUnit.data;
+            BossData bossData = bossUnit.data;
             string spliceKey = bossData.getSpliceKey("activate");
             BossUnitData unitData = (BossUnitData)bossUnit.unitData;
             BossActivateObject bossActivate = unitData.activateObj;

@@ -78,7 +78,7 @@ namespace GamePlay {
                 float distanceDP = Vector3.Distance(targetVec, bodyCenter).toDP();
                 // Speed is capped: a distance of 0.1 gives 6*3=18, and anything from 1/3 upward
                 // gives 20*3=60.
-                float attractSpeed = Mathf.Min(distanceDP * (float)60, 20f) * 3;
+                float attractSpeed = Mathf.Min(distanceDP * 60, 20f) * 3;
                 updateLinearVelocity(attractSpeed, targetVec);
             }
         }

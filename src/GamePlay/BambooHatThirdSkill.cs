@@ -229,8 +229,8 @@ namespace GamePlay
             {
                 // A copy is made so the per-bullet fields written below never change the shared
                 // config.
-                Dictionary<string, object> dict = DictionaryConvert.copy((Dictionary<string, object>)bulletConfigs[i].toDictionary());
-                Vector3 vec = unit.getRoomLocationVec((Dictionary<string, object>)dict.dictionaryValue("targetLocation"), false);
+                Dictionary<string, object> dict = DictionaryConvert.copy(bulletConfigs[i].toDictionary());
+                Vector3 vec = unit.getRoomLocationVec(dict.dictionaryValue("targetLocation"), false);
                 dict["point"] = vec;
                 dict["animationIndex"] = i;
                 updateBulletProperty(dict, null);

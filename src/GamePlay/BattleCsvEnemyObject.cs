@@ -257,7 +257,7 @@ namespace GamePlay{
                 {
                     continue;
                 }
-                float rate = (float)secCount / (float)firCount;
+                float rate = secCount / (float)firCount;
                 if (min_weight_rate < rate && rate < max_weight_rate)
                 {
                     break;

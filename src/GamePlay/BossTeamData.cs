@@ -384,7 +384,7 @@ namespace GamePlay
                         itemConfigs.Add(obj.toDictionary());
                     }
                     object t = GamePlayCommon.getObjectByWeight(itemConfigs);
-                    string key = ((Dictionary<string, object>)t.toDictionary())["key"].toString();
+                    string key = t.toDictionary()["key"].toString();
                     resourceConfig = new Dictionary<string, object> { [key] = resourceConfig[key] };
                 }
             }

@@ -400,7 +400,7 @@ namespace GamePlay
 			sr = sprite;
 			
 			Dictionary<string, object> animate = DictionaryConvert.dictionaryValue<string, object>(_config, "animate");
-			if((object) animate != null)
+			if(animate != null)
 			{
 				sr.frameName = DictionaryConvert.stringValue(animate, "name");
 				object value;

@@ -82,7 +82,7 @@ namespace GamePlay
 				// data in ms.loadConfig.
 				if (config.data != null && config.data.Count > i)
 				{
-					ms.skillData = config.data[i] as MutableSkillData;
+					ms.skillData = config.data[i];
 				}
 				ms.loadConfig(additionConfig);
 				_mutableSkills.Add(ms);

@@ -64,7 +64,7 @@ namespace GamePlay {
 		    _elapsed = 0f;
 		    _effectTime -= _damageDelay;
 		    
-		    var hurtObj = new BattleHurtObj((Unit)_sourceUnit, (Unit)unit, 0f);
+		    var hurtObj = new BattleHurtObj(_sourceUnit, unit, 0f);
 		    hurtObj.type = UnitHurtType.SkillStateHurt;
 		    hurtObj.ignoreCheck = true;
 		    hurtObj.numberConfig = _numberConfig;

@@ -39,7 +39,7 @@ namespace GamePlay
                     string spliceKey = boss.data.getSpliceKey(_otherConfigName);
                     // Picks one of three fail animation variants, a value from 1 to 3, before the
                     // track is set so the track can use it.
-                    unit.setOtherInfo(spliceKey, ((int)(IntConvert.toWDRandomIndex(3) + 1)).ToString());
+                    unit.setOtherInfo(spliceKey, (IntConvert.toWDRandomIndex(3) + 1).ToString());
 
                     // The Fail track loops, and its returned length becomes the wait before the
                     // next Fail or Prepare.

@@ -154,7 +154,7 @@ namespace GamePlay
         {
             // Move ends only on exact equality with the target, so whatever drives the unit must
             // land on the grid point exactly.
-            if (targetPos == (Vector3)unit.position)
+            if (targetPos == unit.position)
             {
                 status = GridLocusStatus.Stay;
             }

@@ -1478,11 +1478,11 @@ namespace GamePlay
 			base.createExtraParts();
 			// Battle options can each add one invincibility count. Invincible-until-over also
 			// hides the hero.
-			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::BattleOption.InvincibleMonster) > (global::BattleOption)0)
+			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::BattleOption.InvincibleMonster) > 0)
 			{
 				this.invincibleCount++;
 			}
-			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::BattleOption.InvincibleUntilBattleOver) > (global::BattleOption)0)
+			if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & global::BattleOption.InvincibleUntilBattleOver) > 0)
 			{
 				this.invincibleCount++;
 				this.visible = false;

@@ -141,7 +141,7 @@ namespace GamePlay
 			var bulletConfigValues = _bulletConfigs.getValues();
 			// index wraps over the configured bullets: with 3 configs, index 4 uses the second
 			// one. The dictionary is copied so writing "angle" leaves the shared config unchanged.
-			var bulletConfigs = ((Dictionary<string, object>)bulletConfigValues[index % bulletConfigValues.Length].toDictionary()).copy();
+			var bulletConfigs = bulletConfigValues[index % bulletConfigValues.Length].toDictionary().copy();
 			if (bulletConfigs == null) {
 				return;
 			}

@@ -170,7 +170,7 @@ namespace GamePlay
 					BattleData battleData = (BattleData)curHero.baseNode.baseData;
 					nodeSA.position = battleData.adaptDevicePoint;
 					CCNodeColor nodeMask = CCNodeColor.nodeColor(Color.white, (Vector2)SingletonData<Director>.Instance.viewSize);
-					((CCNode)nodeMask).opacity = 0;
+					nodeMask.opacity = 0;
 					curHero.baseNode.baseScene.addChild(nodeMask, Floor.FirstFloor);
 					
 					DG.Tweening.Sequence seq = DG.Tweening.DOTween.Sequence();

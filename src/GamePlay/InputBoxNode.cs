@@ -127,12 +127,12 @@ namespace GamePlay
         {
             set
             {
-                if ((Color)this._progressColor == value)
+                if (_progressColor == value)
                     return;
                 this._progressColor = value;
                 if (this._progressNode != null) {
                     // The colour goes to the bar's fill image, not to the ring background.
-                    GImage tmpComponent = (GImage)(this._progressNode._barObjectH.asImage);
+                    GImage tmpComponent = _progressNode._barObjectH.asImage;
                     tmpComponent.color = this._progressColor;
                 }
             }

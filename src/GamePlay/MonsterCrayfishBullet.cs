@@ -54,7 +54,7 @@ namespace GamePlay {
                 var angles = crackDict.listValue("angle");
                 var distance = crackDict.floatValue("distance").toMP();
                 for (var i = 0; i < angles.Count; i++) {
-                    var angle = (angles[i] as object).toFloat().toRadian();
+                    var angle = angles[i].toFloat().toRadian();
                     Dictionary<string, object> newConfig = crackDict.copy<string, object>();
                     newConfig["point"] = this.position;
 

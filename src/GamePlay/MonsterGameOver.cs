@@ -99,7 +99,7 @@ namespace GamePlay
 		protected virtual void  setOverStatus() {
 			Monster monster = this.unit as Monster;
 
-			((BattleUnit)monster).setTrack(MonsterTrack.PetCombineFloat, true, false);
+			monster.setTrack(MonsterTrack.PetCombineFloat, true, false);
 			this._normalOver = true;
 		}
     }

@@ -48,7 +48,7 @@ namespace GamePlay
 
 					soundData.fadeOut(_delay);
 				} else if (_status == MonsterSkill100Status.Over) {
-					((BattleUnit)monster).setTrack(MonsterTrack.PetCombineFloat, true, false);
+					monster.setTrack(MonsterTrack.PetCombineFloat, true, false);
 					if (_bullet != null) {
 						this._bullet.deleteLater = true;
 						this._bullet = null;

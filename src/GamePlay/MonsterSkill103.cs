@@ -42,7 +42,7 @@ namespace GamePlay
 					_delay = _attackDelay-_delay;
 					createBullet();
 				} else if (_status == MonsterSkill103Status.Over) {
-					((BattleUnit)monster).setTrack(MonsterTrack.PetCombineFloat, true, false);
+					monster.setTrack(MonsterTrack.PetCombineFloat, true, false);
 					this._normalOver = true;
 				}
 				_currentDelay = 0f;

@@ -38,7 +38,7 @@ namespace GamePlay
 					SkeletonAnimation eftNode2 = this.createEffect("petskills2", me.sa, "shadow_ctrl");
 					eftNode2.zOrder = me.node.zOrder - 1;
 				} else if ( _status == MonsterSkill319Status.Stay ) {
-					(me as BattleUnit).setTrack(MonsterTrack.PetCombineFloat, false, false);
+					me.setTrack(MonsterTrack.PetCombineFloat, false, false);
 
 					// One clone is spawned per entry in the configured locations list; an empty
 					// list leaves _nodes empty, which later states index into.

@@ -134,7 +134,7 @@ namespace GamePlay
 				_currentDelay += dt;
 				if (_currentDelay >= _delay) {
 					Monster me = (Monster)this.unit;
-					(me as BattleUnit).setTrack(MonsterTrack.PetCombineFloat, false, false);
+					me.setTrack(MonsterTrack.PetCombineFloat, false, false);
 					this._normalOver = true;
 				}
 			}

@@ -54,7 +54,7 @@ namespace GamePlay
 					this._effectSa = null;
 				} else if ( _status == MonsterSkill322Status.Over ) {
 					me.sa.visible = true;
-					(me as BattleUnit).setTrack(MonsterTrack.PetCombineFloat, false, false);
+					me.setTrack(MonsterTrack.PetCombineFloat, false, false);
 					INodeChild.removeFromParent<SkeletonAnimation>(ref this._effectSa);
 					this._normalOver = true;
 				}

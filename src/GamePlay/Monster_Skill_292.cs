@@ -135,7 +135,7 @@ namespace GamePlay {
 			}
 			List<Unit> backup = ListConvert.copy(targets);
 			while (currentCount > 0) {
-				int count = Mathf.Min(Mathf.Max(1, Mathf.RoundToInt((float)(currentCount / backup.Count))), currentCount);
+				int count = Mathf.Min(Mathf.Max(1, Mathf.RoundToInt(currentCount / backup.Count)), currentCount);
 				Dictionary<string, object> target = new Dictionary<string, object>();
 				target["unit"] = backup[0];
 				target["count"] = count;

@@ -35,7 +35,7 @@ namespace GamePlay
 
 			_currentCount = 0;
 			// Number of entries in "path"; pathStop compares the finished count against it.
-			_count = ((List<object>)parameters["path"].toList()).Count;
+			_count = parameters["path"].toList().Count;
 
 			_pathLoop = parameters.boolValue("pathLoop", false);
 		}

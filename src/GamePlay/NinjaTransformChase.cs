@@ -96,7 +96,7 @@ namespace GamePlay {
 		// 播放特效动画
 		private void createEffectAnimation() {
 			SkeletonAnimation sp = cacheMgr.getSkeletonAnimationForKey("eft_boss_8");
-			unit.parent.addChild((INode)sp, unit.zOrder);
+			unit.parent.addChild(sp, unit.zOrder);
 			sp.runRemoveActionByAnimation("boss2");
 			sp.position = unit.position;
 		}

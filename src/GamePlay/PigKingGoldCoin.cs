@@ -132,7 +132,7 @@ namespace GamePlay {
                     float distanceDP = Vector3.Distance(targetVec, bodyCenter).toDP();
                     // Unlike AttractUnit, this uses Max, so speed is at least 20 and grows with
                     // distance with no cap.
-                    float attractSpeed = Mathf.Max(distanceDP * (float)60, 20f);
+                    float attractSpeed = Mathf.Max(distanceDP * 60, 20f);
                     updateLinearVelocity(attractSpeed, targetVec);
                 }
             }

@@ -34,7 +34,7 @@ namespace GamePlay
 
 			bool haveShoot = false;
 			foreach (string tag in bulletObjs) {
-				Dictionary<string, object> bulletObj = ((Dictionary<string, object>)_config.dictionaryValue("bullet")).dictionaryValue(tag);
+				Dictionary<string, object> bulletObj = _config.dictionaryValue("bullet").dictionaryValue(tag);
 				string type = bulletObj.stringValue("type");
 				if (type == "shot") {
 					haveShoot = true;

@@ -152,7 +152,7 @@ namespace GamePlay
 			// reason from the start.
 			if(!DataHandler<OtherDataHandler, Dictionary<string, object>>.Instance.alwaysShowBody)
 			{
-				BattleUI battleUI = this.battleUI as BattleUI;
+				BattleUI battleUI = this.battleUI;
 				
 				if(battleUI.skillBox.operationNode.touching) invisibleCount++;
 			}

@@ -65,8 +65,8 @@ namespace GamePlay
                 else if (_status == Slime1TransfromStatus.Move)
                 {
                     Dictionary<string, object> slime = boss.config.listValue("stage2slimeSecondStage")[0].toDictionary();
-                    Vector3 smallBonePoint = boss.sa.getBonePosition((INode)unit.baseNode, "small");
-                    Vector3 bigBonePoint = boss.sa.getBonePosition((INode)unit.baseNode, "big");
+                    Vector3 smallBonePoint = boss.sa.getBonePosition(unit.baseNode, "small");
+                    Vector3 bigBonePoint = boss.sa.getBonePosition(unit.baseNode, "big");
 
                     // The big body takes the position of the "big" bone, read before the track
                     // changes so the bone still reflects the split pose.

@@ -80,7 +80,7 @@ namespace GamePlay
                     var sa = cacheMgr.getSkeletonAnimationForKey("eft_impact_27");
                     // The impact effect shares the boss's z order and removes itself after
                     // "impact1".
-                    boss.node.parent.addChild((INode)sa, boss.node.zOrder);
+                    boss.node.parent.addChild(sa, boss.node.zOrder);
                     sa.position = boss.sa.getBonePosition(boss.node.parent, "root");
                     sa.runRemoveActionByAnimation("impact1");
                     boss.addFixNextFunc("removeSkill", CommonDefine.Display, true, 0);

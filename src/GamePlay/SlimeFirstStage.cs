@@ -85,7 +85,7 @@ namespace GamePlay
 		private void createBullets(List<object> bulletObjs)
 		{
 			foreach (string tag in bulletObjs) {
-				Dictionary<string, object> bulletObj = ((Dictionary<string, object>)_config.dictionaryValue("bullet")).dictionaryValue(tag);
+				Dictionary<string, object> bulletObj = _config.dictionaryValue("bullet").dictionaryValue(tag);
 				string type = bulletObj.stringValue("type");
 				if (type == SlimeFirstStageBulletTypeLine) {
 					createLineBullet(bulletObj);

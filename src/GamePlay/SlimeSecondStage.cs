@@ -107,7 +107,7 @@ namespace GamePlay
 		private void createBullets(List<object> bulletObjs)
 		{
 			foreach (string tag in bulletObjs) {
-				Dictionary<string, object> bulletObj = ((Dictionary<string, object>)_config.dictionaryValue("bullet")).dictionaryValue(tag);
+				Dictionary<string, object> bulletObj = _config.dictionaryValue("bullet").dictionaryValue(tag);
 				string type = bulletObj.stringValue("type");
 				// A line bullet uses one fixed angle from its config, while a shot bullet fans
 				// over a list of angles.

@@ -71,7 +71,7 @@ namespace GamePlay
 			}
 
 			foreach(var node in _particleSystemNodes) {
-				(node.Value as CCNode).removeFromParent();
+				node.Value.removeFromParent();
 			}
 			_particleSystemNodes.Clear();
 

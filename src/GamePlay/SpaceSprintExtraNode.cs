@@ -593,7 +593,7 @@ namespace GamePlay
 		{
 			foreach (DashEffectNode dashEffectNode in _dashEffectNodes)
 			{
-				if (dashEffectNode.spine == spine && dashEffectNode.bone == bone && (object)dashEffectNode.parent == (object)parent)
+				if (dashEffectNode.spine == spine && dashEffectNode.bone == bone && dashEffectNode.parent == parent)
 				{
 					return dashEffectNode;
 				}
@@ -647,7 +647,7 @@ namespace GamePlay
 			List<WindEffectNode> list = new List<WindEffectNode>();
 			// Rounds up, so any positive rate picks at least one node if one is free; e.g. 5 nodes
 			// at rate 0.3 gives 2.
-			int count = Mathf.CeilToInt((float)_windEffectNodes.Count * rate);
+			int count = Mathf.CeilToInt(_windEffectNodes.Count * rate);
 			for (int i = 0; i < _windEffectNodes.Count; i++)
 			{
 				// Assumes every wind node is a WindEffectNode; nodes already animating are

@@ -434,8 +434,8 @@ namespace GamePlay
 
 			// Cell counts round up so the grid fully covers the box; a 100 wide box with 30 point
 			// cells gives 4 columns, 120 wide.
-			int horizontalCount = (int)Mathf.CeilToInt(spaceBox.width / _textureSize.x);
-			int verticalCount = (int)Mathf.CeilToInt(spaceBox.height / _textureSize.y);
+			int horizontalCount = Mathf.CeilToInt(spaceBox.width / _textureSize.x);
+			int verticalCount = Mathf.CeilToInt(spaceBox.height / _textureSize.y);
 
 			// 贴图绝对尺寸
 			int width = ObjectConvert.toInt((horizontalCount * _textureSize.x), 0);

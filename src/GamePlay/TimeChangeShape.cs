@@ -70,7 +70,7 @@ namespace GamePlay
 			}
 			else if (_type == ChangeShapeType.Vertical)
 			{
-				width = (float)_width;
+				width = _width;
 				height = Mathf.Min(_speed*_elapsed, _height);
                 vec = new Vector3(0, height * 0.5f);
 			}

@@ -248,7 +248,7 @@ namespace GamePlay
 				var method = DataUtils.getMethod (this, func, ps);
 				if (method != null)
 				{
-					d = (T)(Delegate.CreateDelegate(typeof(T), this, method) as T) ;
+					d = Delegate.CreateDelegate(typeof(T), this, method) as T;
 				}
 				delegates[func] = d;
 			}
@@ -1933,7 +1933,7 @@ namespace GamePlay
 		
 		protected Rigidbody2D createBody(GameObject go)
 		{
-			var comp = go.AddComponent<Rigidbody2D>() as Rigidbody2D;
+			var comp = go.AddComponent<Rigidbody2D>();
 			comp.bodyType = bodyType;
 			if (comp.bodyType != RigidbodyType2D.Static)
 			{
@@ -1965,7 +1965,7 @@ namespace GamePlay
 		
 		public virtual PolygonCollider2D createFixture(PolygonCollider2DShape shape, string userData, GameObject go, bool append = false)
 		{
-			var collider = go.AddComponent<PolygonCollider2D>() as PolygonCollider2D;
+			var collider = go.AddComponent<PolygonCollider2D>();
 			collider.isTrigger = sensor;
 
 			collider.SetPath(0, shape.points);
@@ -1986,7 +1986,7 @@ namespace GamePlay
 		
 		public virtual CircleCollider2D createFixture(CircleCollider2DShape shape, string userData, GameObject go, bool append = false)
 		{
-			var collider = go.AddComponent<CircleCollider2D>() as CircleCollider2D;
+			var collider = go.AddComponent<CircleCollider2D>();
 			collider.isTrigger = sensor;
 
 			collider.radius = shape.radius;

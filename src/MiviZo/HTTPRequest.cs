@@ -143,7 +143,7 @@ namespace MiviZo
             _params["act"] = this.Action;
 
             // Read even when SetUserIdAsParam is false; the id is sent only when it is positive.
-            int userId = (int)DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.GetUserId();
+            int userId = DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.GetUserId();
             if (SetUserIdAsParam && userId > 0)
             {
                 _params["userId"] = userId;

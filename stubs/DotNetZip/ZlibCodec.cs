@@ -107,7 +107,7 @@ namespace Ionic.Zlib
         private Stream Decoder(Stream source)
         {
             return _rfc1950Header
-                ? (Stream)new ZLibStream(source, CompressionMode.Decompress)
+                ? new ZLibStream(source, CompressionMode.Decompress)
                 : new DeflateStream(source, CompressionMode.Decompress);
         }
 
@@ -115,7 +115,7 @@ namespace Ionic.Zlib
         {
             var result = new MemoryStream();
             using (Stream encoder = _rfc1950Header
-                ? (Stream)new ZLibStream(result, _level, true)
+                ? new ZLibStream(result, _level, true)
                 : new DeflateStream(result, _level, true))
             {
                 encoder.Write(data, 0, data.Length);

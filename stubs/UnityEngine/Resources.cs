@@ -202,7 +202,7 @@ namespace UnityEngine
 				EngineHost.s_CreatingAsset = true;
 				GameObject prefab = new GameObject(Path.GetFileName(path));
 				EngineHost.s_CreatingAsset = false;
-				placeholder = type == typeof(GameObject) ? (Object)prefab : prefab.AddComponent(type);
+				placeholder = type == typeof(GameObject) ? prefab : prefab.AddComponent(type);
 			}
 			if (placeholder != null)
 			{

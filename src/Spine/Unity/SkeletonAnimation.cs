@@ -502,7 +502,7 @@ namespace Spine.Unity {
 				if (!value) {
 					var node = (INode)this;
 					while (node.parentExist) {
-						node = node.parent as INode;
+						node = node.parent;
 						if (node.paused) {
 							value = true;
 							break;
@@ -762,7 +762,7 @@ namespace Spine.Unity {
 				if (value) {
 					var node = (INode)this;
 					while (node.parentExist) {
-						node = node.parent as INode;
+						node = node.parent;
 						if (!node.visible) {
 							value = false;
 							break;
