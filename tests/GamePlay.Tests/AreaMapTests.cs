@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// J5 area map and explore, J6 PVP ship attack, J7 battle records and revenge, J33 offline and
+/// Area map and explore, PVP ship attack, battle records and revenge, offline and
 /// raided rewards. Raiders are other players registered over HTTP, who raid through the same
 /// protocol.
 /// </summary>

@@ -13,7 +13,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J8 ship dash, J9 flight shoot, J10 in-battle play and pause: from the area map through the
+/// Ship dash, flight shoot, in-battle play and pause: from the area map through the
 /// battle scene (scene 2) to the end windows (scene 4) and back home. In battle the player's drag
 /// is given to the battle's skill box as its touch layer (OperationNode) gives it, in node space.
 /// </summary>

@@ -11,9 +11,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J3 name, avatar and flag and J34 tutorial guide (the guides of guide.json as a new user meets
-/// them, once, on the way home: Tutorial), J37 server notices, maintenance and forced update (the server
-/// stand-in's fault setting, set for the test's own requests), J40 resume after background.
+/// Name, avatar and flag and tutorial guide (the guides of guide.json as a new user meets
+/// them, once, on the way home: Tutorial), server notices, maintenance and forced update (the server
+/// stand-in's fault setting, set for the test's own requests), resume after background.
 /// </summary>
 public class GuideLifeCycleTests
 {

@@ -10,7 +10,7 @@ using QuavoLin.NotificationCenter;
 using Xunit;
 
 /// <summary>
-/// J12 teams, J13 hero upgrade, J14 pet upgrade, J15 eggs and shard packs, J16 pet archive and
+/// Teams, hero upgrade, pet upgrade, eggs and shard packs, pet archive and
 /// info cards: from the home team row through HeroMonsterComponentWindow and what it opens. Each
 /// test arranges the heroes, pets and resources it needs in the server's tables and has the
 /// client fetch them with the game's resync command.
@@ -84,7 +84,7 @@ public class HeroMonsterTests
 		return JArray.Parse(Game.Sent("lendTeam.setUsingTeam").Last().Params["usingTeam"]);
 	}
 
-	// ---------------------------------------------------------------- J12 teams
+	// ---------------------------------------------------------------- teams
 
 	[Fact]
 	public void TheSecondTeamTakesTheHeroAndPetThePlayerChooses()
@@ -143,7 +143,7 @@ public class HeroMonsterTests
 		});
 	}
 
-	// ---------------------------------------------------------------- J13 hero upgrade
+	// ---------------------------------------------------------------- hero upgrade
 
 	static HeroUpgradeWindow OpenHero(BattleTeamNode teams, int heroId)
 	{
@@ -255,7 +255,7 @@ public class HeroMonsterTests
 		});
 	}
 
-	// ---------------------------------------------------------------- J14 pet upgrade
+	// ---------------------------------------------------------------- pet upgrade
 
 	static MonsterUpgradeWindow OpenPet(BattleTeamNode teams, int instanceId)
 	{
@@ -341,7 +341,7 @@ public class HeroMonsterTests
 		});
 	}
 
-	// ---------------------------------------------------------------- J15 eggs and shard packs
+	// ---------------------------------------------------------------- eggs and shard packs
 
 	[Fact]
 	public void AnEggHatchesIntoANewPet()
@@ -413,7 +413,7 @@ public class HeroMonsterTests
 		});
 	}
 
-	// ---------------------------------------------------------------- J16 archive and info cards
+	// ---------------------------------------------------------------- archive and info cards
 
 	[Fact]
 	public void TheArchiveListsEveryPetAndShowsOnesDetails()

@@ -13,8 +13,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J26 mail, J27 daily reward, J29 settings, J30 Facebook like, J31 Facebook bind and invite,
-/// J32 Facebook share, J36 local notifications, as a player taps them from the home screen. The
+/// Mail, daily reward, settings, Facebook like, Facebook bind and invite,
+/// Facebook share, local notifications, as a player taps them from the home screen. The
 /// Facebook stand-in is never logged in: its log-in and its share answer cancelled.
 /// </summary>
 public class MailSettingsFacebookTests

@@ -12,7 +12,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// J23 shop and in-app purchase, J24 honour shop, J25 gift and energy packs, J35 rewarded ads: from
+/// Shop and in-app purchase, honour shop, gift and energy packs, rewarded ads: from
 /// the home screen's top bar and gift button, and from the area map when energy runs out. The
 /// billing stand-in answers unpaid unless a test sets it paid, and the ads stand-in has no ad.
 /// </summary>

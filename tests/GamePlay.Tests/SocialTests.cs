@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// J20 friends and honour, J21 free energy for friend requests, J22 visit and fosterage, J28 rank.
+/// Friends and honour, free energy for friend requests, visit and fosterage, rank.
 /// The other players are registered over HTTP, as the game registers, and act through the same
 /// protocol. A sub-tab of the friend window is shown by a tap on its tab button.
 /// </summary>

@@ -12,7 +12,7 @@ using QuavoLin.NotificationCenter;
 using Xunit;
 
 /// <summary>
-/// J17 ship parts, rewards and the next area, J18 ship production, J19 ship attire: from the home
+/// Ship parts, rewards and the next area, ship production, ship attire: from the home
 /// ship panel (SpaceShipEduNode) through the ship screen and the windows it opens.
 /// </summary>
 public class SpaceShipTests

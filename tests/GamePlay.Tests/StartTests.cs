@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J1 log in, J2 opening cutscene, J4 home hub: the start to the home screen as the Player joins
+/// Log in, opening cutscene, home hub: the start to the home screen as the Player joins
 /// it, as a new user and on a second start.
 /// </summary>
 public class StartTests
