@@ -82,9 +82,9 @@ PathObjectDelegate {
 
 				}
 				// 获取路径数量
-				int max = (DictionaryConvert.listValue (_config, "path")).Count;
+				int pathCount = (DictionaryConvert.listValue (_config, "path")).Count;
 				// If the config "path" list is empty this is a modulo by zero and throws.
-				_pathIndex = _pathIndex % max;
+				_pathIndex = _pathIndex % pathCount;
 				_pathObject.start (_pathIndex, _locationIndex);
 
 			} else if (_status == BambooHatMirrorBulletStatus.Stay) {

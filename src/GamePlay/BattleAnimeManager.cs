@@ -20,23 +20,23 @@ namespace GamePlay
 		/// </summary>
 		public int getZOrder(string parentName, string imageName)
 		{
-			Dictionary<string, int> dictionary = null;
-			if (!_parameters.TryGetValue(parentName, out dictionary))
+			Dictionary<string, int> zOrders = null;
+			if (!_parameters.TryGetValue(parentName, out zOrders))
 			{
-				dictionary = new Dictionary<string, int>();
+				zOrders = new Dictionary<string, int>();
 				// The running counter shares the map with image names, so an image named
 				// customZOrder would clash with it.
-				dictionary["customZOrder"] = 0;
-				_parameters[parentName] = dictionary;
+				zOrders["customZOrder"] = 0;
+				_parameters[parentName] = zOrders;
 			}
 			int zOrder;
-			if (dictionary.TryGetValue(imageName, out zOrder))
+			if (zOrders.TryGetValue(imageName, out zOrder))
 			{
 				return zOrder;
 			}
-			zOrder = dictionary["customZOrder"] + 2;
-			dictionary["customZOrder"] = zOrder;
-			dictionary[imageName] = zOrder;
+			zOrder = zOrders["customZOrder"] + 2;
+			zOrders["customZOrder"] = zOrder;
+			zOrders[imageName] = zOrder;
 			return zOrder;
 		}
 
@@ -124,18 +124,18 @@ namespace GamePlay
 		public void preloadHeroSpineData(BattleData battleData)
 		{
 			List<Dictionary<string, object>> heroConfigs = battleData.heroTeamData.heroConfigs;
-			foreach (Dictionary<string, object> dictionary in heroConfigs)
+			foreach (Dictionary<string, object> heroConfig in heroConfigs)
 			{
-				List<object> list1 = dictionary.listValue<string, object>("spine");
-				if (list1 == null)
+				List<object> spineConfigs = heroConfig.listValue<string, object>("spine");
+				if (spineConfigs == null)
 				{
 					continue;
 				}
-				foreach (Dictionary<string, object> dictionary1 in list1)
+				foreach (Dictionary<string, object> spineConfig in spineConfigs)
 				{
-					string key1 = dictionary1.stringValue<string, object>("key");
-					float num = dictionary1.floatValue<string, object>("scale");
-					addSpineDataForKey(key1, num, true);
+					string spineKey = spineConfig.stringValue<string, object>("key");
+					float scale = spineConfig.floatValue<string, object>("scale");
+					addSpineDataForKey(spineKey, scale, true);
 				}
 			}
 		}
@@ -155,17 +155,17 @@ namespace GamePlay
 
 		public void loadHeroSpineDataByHeroData(HeroData heroData)
 		{
-			List<object> list = heroData.getOtherConfig("spine").toList();
-			if (list == null)
+			List<object> spineConfigs = heroData.getOtherConfig("spine").toList();
+			if (spineConfigs == null)
 			{
 				return;
 			}
 			// Every entry overwrites skeletonScale, so the hero keeps the last entry's scale.
-			foreach (Dictionary<string, object> dictionary in list)
+			foreach (Dictionary<string, object> spineConfig in spineConfigs)
 			{
-				string key1 = dictionary.stringValue<string, object>("key");
-				heroData.skeletonScale = dictionary.floatValue<string, object>("scale");
-				addSpineDataForKey(key1, heroData.skeletonScale, true);
+				string spineKey = spineConfig.stringValue<string, object>("key");
+				heroData.skeletonScale = spineConfig.floatValue<string, object>("scale");
+				addSpineDataForKey(spineKey, heroData.skeletonScale, true);
 			}
 		}
 
@@ -192,12 +192,12 @@ namespace GamePlay
 					continue;
 				}
 				MonsterConfigData monsterConfigData = battleData.monsterTeamData.getMonsterConfigDataForIndex(monsterUnitData.robotIndex);
-				List<object> dictionary = monsterConfigData.getOtherConfig(monsterUnitData.qualityType).toList();
-				if (dictionary == null)
+				List<object> qualitySpines = monsterConfigData.getOtherConfig(monsterUnitData.qualityType).toList();
+				if (qualitySpines == null)
 				{
 					continue;
 				}
-				addSpineData(dictionary, monsterConfigData.skeletonScale, true);
+				addSpineData(qualitySpines, monsterConfigData.skeletonScale, true);
 			}
 		}
 
@@ -232,10 +232,10 @@ namespace GamePlay
 
 		public void addSpineData(List<object> spineConfigs, float skeletonScale = 0.5f, bool prefab = false)
 		{
-			foreach (Dictionary<string, object> dictionary in spineConfigs)
+			foreach (Dictionary<string, object> spineConfig in spineConfigs)
 			{
-				string key = dictionary.stringValue<string, object>("key");
-				float scale = dictionary.floatValue<string, object>("scale", skeletonScale);
+				string key = spineConfig.stringValue<string, object>("key");
+				float scale = spineConfig.floatValue<string, object>("scale", skeletonScale);
 				addSpineDataForKey(key, scale, prefab);
 			}
 		}

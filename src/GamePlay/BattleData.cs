@@ -111,11 +111,11 @@ namespace GamePlay {
 			foreach (var key in preloadKeys) {
 				var data = SingletonData<DataUtils>.Instance.getPlistData(key);
 				if (data is List<object>) {
-					var list = ((List<object>)data).toList(null);
-					cacheMgr.addSpineData(list);
+					var spineDatas = ((List<object>)data).toList(null);
+					cacheMgr.addSpineData(spineDatas);
 				} else if (data is Dictionary<string, object>) {
-					var dic = (Dictionary<string, object>)data;
-					cacheMgr.addSpineData(dic.getValuesList());
+					var spineDataMap = (Dictionary<string, object>)data;
+					cacheMgr.addSpineData(spineDataMap.getValuesList());
 				}
 			}
 		}
@@ -131,17 +131,17 @@ namespace GamePlay {
 			monsterTeamData.reloadWithSource(battleInput);
 			// Runs after the monster team reload because the hero team reads additions from it.
 			heroTeamData.reloadAdditionSource(monsterTeamData);
-			var retry = bossTeamData;
+			var bossTeam = bossTeamData;
 			// Try stages always clear hasPreload, so boss spine data is loaded here rather than
 			// taken from an earlier preload.
 			if (stageData.stageType.equals(StageType.Try)) {
-				retry.hasPreload = false;
+				bossTeam.hasPreload = false;
 			}
 			// Read before preloadWithSource, which may change hasPreload; the boss spine load
 			// further down depends on the value from before that call.
-			var noPreload = !retry.hasPreload;
-			retry.preloadWithSource(battleInput);
-			retry.reloadWithSource(battleInput);
+			var noPreload = !bossTeam.hasPreload;
+			bossTeam.preloadWithSource(battleInput);
+			bossTeam.reloadWithSource(battleInput);
 			shipTeamData.reloadWithSource(battleInput);
 			var attacker = battleInput.attacker;
 			requireAttack = attacker.floatValue("requireAttack", 0);

@@ -17,9 +17,9 @@ namespace GamePlay {
 
 			_waveDatas = new List<BossWaveData>();
 
-			List<object> list = ObjectConvert.toList(_config["wave"]);
+			List<object> waveList = ObjectConvert.toList(_config["wave"]);
 
-			foreach(Dictionary<string,object> waves in list){
+			foreach(Dictionary<string,object> waves in waveList){
 				BossWaveData waveData = new BossWaveData();
 				string[] waveIds = waveData.getWaves(waves);
 

@@ -18,11 +18,11 @@ namespace GamePlay {
 
 			_waveDatas = new List<BossWaveData>();
 
-			List<object> list = DictionaryConvert.listValue(_config, "wave");
+			List<object> waveList = DictionaryConvert.listValue(_config, "wave");
 
-			if(list == null)return;
+			if(waveList == null)return;
 
-			foreach(Dictionary<string,object> waves in list){
+			foreach(Dictionary<string,object> waves in waveList){
 				BossWaveData waveData = new BossWaveData();
 				string[] waveIds = waveData.getWaves(waves);
 

@@ -20,11 +20,11 @@ namespace GamePlay {
 			_waveDatas = new List<BossSprintWaveData>();
 
 			BossSprintWaveData lastWaveData = null;
-			List<object> list = DictionaryConvert.listValue(_config, "sprintWave");
+			List<object> waveList = DictionaryConvert.listValue(_config, "sprintWave");
 
-			if(list == null)return;
+			if(waveList == null)return;
 
-			foreach(Dictionary<string,object> waves in list){
+			foreach(Dictionary<string,object> waves in waveList){
 				BossSprintWaveData waveData = new BossSprintWaveData();
 				string[] waveIds = waveData.getWaves(waves);
 

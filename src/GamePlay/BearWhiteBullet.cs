@@ -100,14 +100,14 @@ namespace GamePlay
 
         public override bool checkContact(Contact contact)
         {
-            bool b1 = base.checkContact(contact);
+            bool validContact = base.checkContact(contact);
 
-            if (b1 && status == BearWhiteBulletStatus.Move)
+            if (validContact && status == BearWhiteBulletStatus.Move)
             {
                 status = BearWhiteBulletStatus.CreateBomb;
             }
 
-            return b1;
+            return validContact;
         }
 
         public override bool checkContactSpace(Contact contact)

@@ -133,12 +133,12 @@ namespace GamePlay
 						BezierPointObject pointObj = _ls[_lIdx - 1];
 						nVec = pointObj.stopVec;
 						over = true;
-						BezierIndexObject obj = new BezierIndexObject();
-						obj.vec = nVec;
-						obj.index = _index;
-						obj.lIdx = _lIdx - 1;
-						obj.remainRate = 0;
-						_vecIndexes.Add(obj);
+						BezierIndexObject record = new BezierIndexObject();
+						record.vec = nVec;
+						record.index = _index;
+						record.lIdx = _lIdx - 1;
+						record.remainRate = 0;
+						_vecIndexes.Add(record);
 						break;
 					}
 					BezierPointObject point = _ls[_lIdx];
@@ -155,12 +155,12 @@ namespace GamePlay
 						Vector3 svec = point.startVec;
 						float radian = point.radian;
 						nVec = new Vector3(svec.x + Mathf.Cos(radian) * l * (1 - n), svec.y + Mathf.Sin(radian) * l * (1 - n));
-						BezierIndexObject obj = new BezierIndexObject();
-						obj.vec = nVec;
-						obj.index = _index;
-						obj.lIdx = _lIdx;
-						obj.remainRate = rRate;
-						_vecIndexes.Add(obj);
+						BezierIndexObject record = new BezierIndexObject();
+						record.vec = nVec;
+						record.index = _index;
+						record.lIdx = _lIdx;
+						record.remainRate = rRate;
+						_vecIndexes.Add(record);
 						break;
 					}
 					else
@@ -204,11 +204,11 @@ namespace GamePlay
 				if (_loop)
 				{
 					_index = 0;
-					foreach (var ls2 in _tls.ToArray)
+					foreach (var curveChords in _tls.ToArray)
 					{
-						foreach (var ls3 in ls2.ToArray)
+						foreach (var chord in curveChords.ToArray)
 						{
-							ls3.remainRate = 1;
+							chord.remainRate = 1;
 						}
 					}
 				}
@@ -246,7 +246,7 @@ namespace GamePlay
 				int nFac = getFac(n);
 				float nRate = 1.0f / N;
 				float rate = 0;
-				ExtendList<BezierPointObject> ls = new ExtendList<BezierPointObject>();
+				ExtendList<BezierPointObject> chords = new ExtendList<BezierPointObject>();
 				for (int i = 0; i < N; i++)
 				{
 					rate += nRate;
@@ -266,14 +266,14 @@ namespace GamePlay
 					var stopV = new Vector3(xSum, ySum);
 					var dis = Vector3.Distance(new Vector3(x0, y0), new Vector3(xSum, ySum));
 
-					BezierPointObject obj = new BezierPointObject();
-					obj.startVec = startV;
-					obj.stopVec = stopV;
-					obj.l = dis;
-					obj.remainRate = 1;
-					obj.radian = startV.radian(stopV);
+					BezierPointObject chord = new BezierPointObject();
+					chord.startVec = startV;
+					chord.stopVec = stopV;
+					chord.l = dis;
+					chord.remainRate = 1;
+					chord.radian = startV.radian(stopV);
 
-					ls.Add(obj);
+					chords.Add(chord);
 
 					x0 = xSum;
 					y0 = ySum;
@@ -281,7 +281,7 @@ namespace GamePlay
 					_totalLength += dis;
 				}
 
-				_tls.Add(ls);
+				_tls.Add(chords);
 				srcVec = vs[vs.Count - 1];
 			}
 		}
@@ -338,33 +338,32 @@ namespace GamePlay
 			}
 			_lIdx = curr.lIdx;
 
-			BezierPointObject p = _tls[_index][_lIdx];
-			float r = curr.remainRate;
-			p.remainRate = r;
+			BezierPointObject restoredChord = _tls[_index][_lIdx];
+			restoredChord.remainRate = curr.remainRate;
 
 			// Chords after the restored point are marked untravelled again so they are walked
 			// anew.
 			for (int i = idx + 1; i < _vecIndexes.Count; i++)
 			{
-				BezierIndexObject j = _vecIndexes[i];
-				int k = j.index;
-				int l = j.lIdx;
+				BezierIndexObject record = _vecIndexes[i];
+				int curveIndex = record.index;
+				int chordIndex = record.lIdx;
 
-				if (k >= _tls.Count || k < 0)
+				if (curveIndex >= _tls.Count || curveIndex < 0)
 					continue;
 
-				var ls = _tls[k];
-				if (l >= ls.Count || l < 0)
+				var chords = _tls[curveIndex];
+				if (chordIndex >= chords.Count || chordIndex < 0)
 					continue;
 
-				var bp = ls[l];
-				bp.remainRate = 1;
+				var chord = chords[chordIndex];
+				chord.remainRate = 1;
 			}
 
 			// The restored record itself is kept; only later records are removed.
-			int idx2 = Mathf.Min(idx + 1, _vecIndexes.Count - 1);
-			int length = _vecIndexes.Count - idx2;
-			_vecIndexes.RemoveRange(idx2, length);
+			int removeStart = Mathf.Min(idx + 1, _vecIndexes.Count - 1);
+			int length = _vecIndexes.Count - removeStart;
+			_vecIndexes.RemoveRange(removeStart, length);
 		}
 	}
 }

@@ -66,15 +66,15 @@ namespace GamePlay
 			// whose parent is gone is dropped here.
 			if (this._nodes.Count > 0)
 			{
-				bool b = false;
-				foreach (var i in this._nodes.ToArray)
+				bool anyDetached = false;
+				foreach (var label in this._nodes.ToArray)
 				{
-					if (i.parent == null)
+					if (label.parent == null)
 					{
-						b = true;
+						anyDetached = true;
 					}
 				}
-				if (b)
+				if (anyDetached)
 				{
 					this._nodes.RemoveAll(x => x.parent == null);
 				}
@@ -82,15 +82,15 @@ namespace GamePlay
 
 			if (this._sas.Count > 0)
 			{
-				bool b = false;
-				foreach (var i in this._sas.ToArray)
+				bool anyDetached = false;
+				foreach (var effect in this._sas.ToArray)
 				{
-					if (!i.parentExist)
+					if (!effect.parentExist)
 					{
-						b = true;
+						anyDetached = true;
 					}
 				}
-				if (b)
+				if (anyDetached)
 				{
 					this._sas.RemoveAll(x => !x.parentExist);
 				}
@@ -131,16 +131,16 @@ namespace GamePlay
 				// buff1, buff2.
 				this._saCount++;
 				var name = "eft_buff_15";
-				var E = this.cacheMgr.getSkeletonAnimationForKey(name, true);
+				var burstSa = this.cacheMgr.getSkeletonAnimationForKey(name, true);
 				var parentName = ShowTag.BattleForeAnimateNode;
 				var zOrder = this.animeMgr.getZOrder(parentName, name);
-				this.unit.baseNode.getChild(parentName).addChild(E, zOrder);
+				this.unit.baseNode.getChild(parentName).addChild(burstSa, zOrder);
 
-				E.position = this.unit.getAnimateBodyHead();
+				burstSa.position = this.unit.getAnimateBodyHead();
 
-				E.runRemoveActionByAnimation("buff" + (this._saCount % 3 + 1));
+				burstSa.runRemoveActionByAnimation("buff" + (this._saCount % 3 + 1));
 
-				this._sas.Add(E);
+				this._sas.Add(burstSa);
 			}
 			else
 			{
@@ -154,10 +154,10 @@ namespace GamePlay
 				Vector3 position = Vector3.zero;
 				if (this.unit.group == UnitGroup.Boss || this.unit.group == UnitGroup.Monster)
 				{
-					var p = this.unit.damageCenter;
+					var damageCenter = this.unit.damageCenter;
 					// Places the number above the damage centre by half the body-collision height
 					// plus 1.
-					position = new Vector3(p.x, p.y + this.unit.getBodyCollisionSize().y * 0.5f + 1f);
+					position = new Vector3(damageCenter.x, damageCenter.y + this.unit.getBodyCollisionSize().y * 0.5f + 1f);
 					beginScale = 3f;
 					endScale = 1f;
 					distance = new Vector3(0, 40);
@@ -205,14 +205,14 @@ namespace GamePlay
 				if (!parameters.change.isZero())
 				{
 					ComputeMode? mode = parameters.mode;
-					string flag = null;
+					string sign = null;
 					if (mode == ComputeMode.Sub)
 					{
 						if (color == null)
 						{
 							color = TextColor.Red;
 						}
-						flag = "-";
+						sign = "-";
 					}
 					else if (mode == ComputeMode.Add)
 					{
@@ -220,10 +220,10 @@ namespace GamePlay
 						{
 							color = TextColor.Green;
 						}
-						flag = "+";
+						sign = "+";
 					}
 
-					text += flag;
+					text += sign;
 					// Mathf.RoundToInt rounds halves to even, so 2.5 shows as 2.
 					text += Mathf.RoundToInt(parameters.change);
 					if (color == TextColor.Green)

@@ -48,8 +48,8 @@ namespace GamePlay
                     // Waits for the end of the current loop cycle. Example: a cycle of 0.8s after
                     // 2.0s of Stay gives ceil(2.5)*0.8 = 2.4, so 0.4s is left.
                     float animateDelay = boss.getTrackAnimateDelay(boss.track);
-                    float num = Mathf.Ceil(_currentDelay / animateDelay) * animateDelay;
-                    _delay = num - _currentDelay;
+                    float loopEnd = Mathf.Ceil(_currentDelay / animateDelay) * animateDelay;
+                    _delay = loopEnd - _currentDelay;
                 }
                 else if (_status == BoarFirstSkillStatus.Over)
                 {

@@ -54,8 +54,8 @@ namespace GamePlay
                     float animateDelay = boss.getTrackAnimateDelay(boss.track);
                     // Uses the total effect time across every Stay and Wait, not the timer of one
                     // stage, so the loop cycle is rounded up as a whole.
-                    float num = Mathf.Ceil(_currentEffectTime / animateDelay) * animateDelay;
-                    _delay = num - _currentEffectTime;
+                    float loopEnd = Mathf.Ceil(_currentEffectTime / animateDelay) * animateDelay;
+                    _delay = loopEnd - _currentEffectTime;
                 }
                 else if (_status == BoarSecondSkillStatus.Over)
                 {

@@ -27,7 +27,7 @@ namespace GamePlay {
 			if(count <= 0) {
 				yield break;
 			}
-			var cnt = Mathf.CeilToInt(totalCount / count);
+			var countPerPoint = Mathf.CeilToInt(totalCount / count);
 			var point = getResourcePointObj();
 			var angle = FC.PIX2 / count;
 			var radius = count * 5f * FloatConvert.toCCRandom01(1f);
@@ -37,7 +37,7 @@ namespace GamePlay {
 				// getResourcePointObj then reads it. Consumers must use the item before asking for
 				// the next one.
 				otherData.UnitDropResourcePoint = point + new Vector3(Mathf.Cos(angle * i), Mathf.Sin(angle * i)) * radius;
-				yield return new BossResourceObject(cnt, duration);
+				yield return new BossResourceObject(countPerPoint, duration);
 			}
 		}
 		
@@ -104,11 +104,11 @@ namespace GamePlay {
 			var battleData = (BattleData)baseNode.baseData;
 			
 			var parameters = new Dictionary<string, object>();
-			var list = battleData.monsterTeamData.monsterDatas;
-			if(list.Count == 0) {
+			var monsterDatas = battleData.monsterTeamData.monsterDatas;
+			if(monsterDatas.Count == 0) {
 				return;
 			}
-			parameters[CCD.Str_List] = list;
+			parameters[CCD.Str_List] = monsterDatas;
 			parameters[CCD.Str_Interval] = unitData.itemConfig[CCD.Str_Interval];
 			parameters[OtherDefine.Point] = getResourcePointObj();
 			
@@ -186,7 +186,7 @@ namespace GamePlay {
 			
 			var center = getResourcePointObj();
 			var angle = FC.PIX2 / energyCount;
-			var mList = new List<Unit>();
+			var energyUnits = new List<Unit>();
 			for(int i = 0; i < energyCount; i++) {
 				var parameters = new Dictionary<string, object>();
 				var radius = energyCount * 5f * FloatConvert.toCCRandom01(1f);
@@ -195,14 +195,14 @@ namespace GamePlay {
 				parameters[CCD.Str_Energy] = energy;
 				parameters[EnergyDefine.Multiple] = multiple;
 				parameters[OtherDefine.AnimateIndex] = (i % 3);
-				var mUnit = unitMgr.createUnit(UnitGroup.Resource, UnitName.Energy, parameters);
-				mList.Add(mUnit);
+				var energyUnit = unitMgr.createUnit(UnitGroup.Resource, UnitName.Energy, parameters);
+				energyUnits.Add(energyUnit);
 			}
 			if(light) {
 				var parameters = new Dictionary<string, object>();
 				parameters[OtherDefine.Point] = center;
 				parameters[CCD.Str_Type] = OtherDefine.Energy;
-				parameters[CCD.Str_Units] = mList;
+				parameters[CCD.Str_Units] = energyUnits;
 				unitMgr.createUnit(UnitGroup.Resource, UnitName.ResourceLightUnit, parameters);
 			}
 		}

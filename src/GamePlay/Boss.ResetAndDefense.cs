@@ -12,10 +12,10 @@ namespace GamePlay {
 			BossData targetData = null;
 			// Switches to the extra boss data with the matching robot index and rebuilds the
 			// skeleton. An unknown index does nothing.
-			var list = ObjectConvert.toList<BossData>(_config["extraBossDatas"]);
-			foreach(var item in list) {
-				if(item.robotIndex == robotIndex) {
-					targetData = item;
+			var extraBossDatas = ObjectConvert.toList<BossData>(_config["extraBossDatas"]);
+			foreach(var extraData in extraBossDatas) {
+				if(extraData.robotIndex == robotIndex) {
+					targetData = extraData;
 					break;
 				}
 			}

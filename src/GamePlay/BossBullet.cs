@@ -149,14 +149,14 @@ public class BossBullet : Bullet {
 	protected Unit getEnemyByConfig () {
 		Unit enemy = null;
 
-		List<Unit> list = _config ["enemy"] as List<Unit>;
+		List<Unit> enemyList = _config ["enemy"] as List<Unit>;
 
-		if (list != null) {
-			foreach (Unit unit in list) {
-				if (unit.waitingDelete) {
+		if (enemyList != null) {
+			foreach (Unit candidate in enemyList) {
+				if (candidate.waitingDelete) {
 					continue;
 				}
-				enemy = unit;
+				enemy = candidate;
 				break;
 			}
 		}

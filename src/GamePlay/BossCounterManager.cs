@@ -48,7 +48,7 @@ namespace GamePlay {
 		/// Rebuilds all per-stage state from one boss config. Every cache is cleared first, so
 		/// skills from an earlier load never leak into the new one.
 		/// </summary>
-		public void loadConfig(Dictionary<string, object> dict) {
+		public void loadConfig(Dictionary<string, object> counterConfig) {
 			_totalSkills.Clear();
 			_prevSkills.Clear();
 			_currentSkills.Clear();
@@ -60,7 +60,7 @@ namespace GamePlay {
 			
 		////通用反击
 			var commons = _config["common"];
-			foreach(KeyValuePair<string, object> pair in dict) {
+			foreach(KeyValuePair<string, object> pair in counterConfig) {
 				var skillKey = pair.Key;
 				var skillObj = ObjectConvert.toList(pair.Value);
 				if(skillObj == null) continue;
@@ -73,12 +73,12 @@ namespace GamePlay {
 				BossCounterConfigObject skillConfig = null;
 				// A skill found under a numbered stage table is exclusive to that stage. The first
 				// match wins and stops the search; "common" is left for the fallback below.
-				foreach(var pair1 in _config) {
-					var key1 = pair1.Key;
-					if(key1 == "common") continue;
-					var dict1 = pair1.Value;
-					if(dict1.TryGetValue(actualSkill, out skillConfig)) {
-						stage = ObjectConvert.toInt(key1);
+				foreach(var stagePair in _config) {
+					var stageKey = stagePair.Key;
+					if(stageKey == "common") continue;
+					var stageSkills = stagePair.Value;
+					if(stageSkills.TryGetValue(actualSkill, out skillConfig)) {
+						stage = ObjectConvert.toInt(stageKey);
 						break;
 					}
 				}
@@ -101,8 +101,8 @@ namespace GamePlay {
 			#endregion
 			}
 			
-			this.refreshSettingSkills(DictionaryConvert.listValue(dict, "setting"));
-			this.refreshUniqueSkills(DictionaryConvert.listValue(dict, "uniqueSkill"));
+			this.refreshSettingSkills(DictionaryConvert.listValue(counterConfig, "setting"));
+			this.refreshUniqueSkills(DictionaryConvert.listValue(counterConfig, "uniqueSkill"));
 		}
 		
 		private bool loadConfig(int stage, string skill, string actualSkill, List<object> skillObj, BossCounterConfigObject skillConfig) {
@@ -116,16 +116,16 @@ namespace GamePlay {
 			// The parameters are copied so the extra keys written below never change the shared
 			// source config.
 			var parameters = ListConvert.copy(skillObj);
-			var dict = DictionaryConvert.copy(ObjectConvert.toDictionary(parameters[0]));
-			parameters[0] = dict;
-			dict["otherConfigName"] = actualSkill;
-			dict["actualSkillName"] = skill;
-			dict["className"] = skillConfig.func;
+			var firstParams = DictionaryConvert.copy(ObjectConvert.toDictionary(parameters[0]));
+			parameters[0] = firstParams;
+			firstParams["otherConfigName"] = actualSkill;
+			firstParams["actualSkillName"] = skill;
+			firstParams["className"] = skillConfig.func;
 
 			_skillConfigs[skill] = skillConfig;
 			// triggerPossibility is stored as this skill's weight for the weighted pick in
 			// getOtherTrigger.
-			skills[skill] = new UnitSkillConfigObject(skill, parameters, DictionaryConvert.floatValue(dict, "triggerPossibility"));
+			skills[skill] = new UnitSkillConfigObject(skill, parameters, DictionaryConvert.floatValue(firstParams, "triggerPossibility"));
 			return true;
 		}
 		
@@ -183,19 +183,19 @@ namespace GamePlay {
 			if(skills != null) {
 				// The list is sorted by ascending healthRate so FindIndex in getUniqueSkill hits
 				// the lowest threshold above current health first.
-				skills.Sort((object obj1, object obj2) => {
-					var dict1 = ObjectConvert.toDictionary(obj1);
-					var dict2 = ObjectConvert.toDictionary(obj2);
-					var value1 = DictionaryConvert.floatValue(dict1, "healthRate");
-					var value2 = DictionaryConvert.floatValue(dict2, "healthRate");
-					return value1.CompareTo(value2);
+				skills.Sort((object first, object second) => {
+					var firstDict = ObjectConvert.toDictionary(first);
+					var secondDict = ObjectConvert.toDictionary(second);
+					var firstRate = DictionaryConvert.floatValue(firstDict, "healthRate");
+					var secondRate = DictionaryConvert.floatValue(secondDict, "healthRate");
+					return firstRate.CompareTo(secondRate);
 				});
-				var list = new List<BossCounterUniqueObject>();
+				var uniqueObjs = new List<BossCounterUniqueObject>();
 				// Each entry must be a Dictionary<string, object>, or the foreach cast throws.
-				foreach(Dictionary<string, object> dict in skills) {
-					list.Add(new BossCounterUniqueObject(dict));
+				foreach(Dictionary<string, object> uniqueConfig in skills) {
+					uniqueObjs.Add(new BossCounterUniqueObject(uniqueConfig));
 				}
-				_uniqueSkills[stage] = list;
+				_uniqueSkills[stage] = uniqueObjs;
 			} else {
 				_uniqueSkills.Remove(stage);
 			}
@@ -260,20 +260,20 @@ namespace GamePlay {
 
 		private UnitSkillConfigObject getOtherTrigger() {
 			var stage = boss.stageString;
-			var dict = _totalSkills[stage];
+			var stageSkills = _totalSkills[stage];
 			// With one skill the cooldown is not checked, and _prevSkills is not updated.
-			if(dict == null || dict.Count == 0) return null;
-			if(dict.Count == 1) return dict.Values.First();
+			if(stageSkills == null || stageSkills.Count == 0) return null;
+			if(stageSkills.Count == 1) return stageSkills.Values.First();
 			var skills = new List<UnitSkillConfigObject>();
 			var total = 0f;
-			foreach(var pair in dict) {
-				var key = pair.Key;
-				var value = pair.Value;
-				var canTrigger = boss.checkCanTriggerCounterSkill(key);
+			foreach(var pair in stageSkills) {
+				var skillKey = pair.Key;
+				var skillObj = pair.Value;
+				var canTrigger = boss.checkCanTriggerCounterSkill(skillKey);
 				if(!canTrigger) continue;
 				
-				skills.Add(value);
-				total += value.triggerPossibility;
+				skills.Add(skillObj);
+				total += skillObj.triggerPossibility;
 			}
 			if(skills.Count == 0) return null;
 			if(skills.Count == 1) {
@@ -286,13 +286,13 @@ namespace GamePlay {
 			if(FloatConvert.isZero(total)) return null;
 			UnitSkillConfigObject returnObj = null;
 			while(true) {
-				// Cumulative pick. For weights 1 and 3 (total 4), rd < 0.25 picks the first and rd
-				// < 1.0 picks the second. The loop retries only if rd reaches 1.
-				var rd = FloatConvert.toWDRandom01(1f);
+				// Cumulative pick. For weights 1 and 3 (total 4), roll < 0.25 picks the first and roll
+				// < 1.0 picks the second. The loop retries only if roll reaches 1.
+				var roll = FloatConvert.toWDRandom01(1f);
 				var tempTotal = 0f;
 				foreach(var skill in skills) {
 					tempTotal += skill.triggerPossibility;
-					if(rd < tempTotal / total) {
+					if(roll < tempTotal / total) {
 						returnObj = skill;
 						break;
 					}
@@ -314,18 +314,18 @@ namespace GamePlay {
 		public UnitSkillConfigObject getUniqueSkill() {
 			var stage = boss.stageString;
 			if(!_uniqueSkills.ContainsKey(stage)) return null;
-			var list = _uniqueSkills[stage];
-			if(list.Count == 0) return null;
+			var uniqueObjs = _uniqueSkills[stage];
+			if(uniqueObjs.Count == 0) return null;
 			// This is float division only if the lives fields are floats. With int fields the rate
 			// would be 0 until full health.
 			var healthRate = boss.currentLives / boss.maxLives;
-			var index = list.FindIndex(x => x.healthRate > healthRate);
+			var index = uniqueObjs.FindIndex(x => x.healthRate > healthRate);
 			if(IntConvert.isNotFound(index)) return null;
-			var uniqueObj = list[index];
+			var uniqueObj = uniqueObjs[index];
 			var skill = uniqueObj.skill;
 			// Each threshold skill fires at most once per load, because its entry is removed once
 			// used.
-			list.RemoveAt(index);
+			uniqueObjs.RemoveAt(index);
 			return _totalSkills[stage][skill];
 		}
 		
@@ -336,11 +336,11 @@ namespace GamePlay {
             this.getCurrentSkill();
             string stage = this.boss.stageString;
             UnitSkillConfigObject skillObj = this._currentSkills[stage];
-            string str2 = skillObj.skill;
+            string skillName = skillObj.skill;
             this.boss.skillManager.triggerCounter();
             this.boss.otherData.BossTriggerCounterCount++;
             this.boss.triggerCommonSkill(skillObj);
-            this.boss.skillManager.changeState(StateDisplay.StateCounter, str2);
+            this.boss.skillManager.changeState(StateDisplay.StateCounter, skillName);
         }
 	#endregion
 	}

@@ -52,8 +52,8 @@ namespace GamePlay {
 			
 			// collisionSize must contain key "1", or the indexer throws.
 			var size = ObjectConvert.toDictionary(this.getOtherConfig("collisionSize"));
-			var size1 = ObjectConvert.toString(size["1"]);
-			this.collisionSize = Vector2Convert.toMP(StringConvert.sizeValue(size1));
+			var sizeString = ObjectConvert.toString(size["1"]);
+			this.collisionSize = Vector2Convert.toMP(StringConvert.sizeValue(sizeString));
 
 			// If length is 0 or missing, the division gives infinity (or NaN for a zero size)
 			// instead of throwing.
@@ -115,14 +115,14 @@ namespace GamePlay {
 		}
 		
 		public UnitAnimeObject getAnimeConfig(string key1, string key2 = null) {
-			Dictionary<string, UnitAnimeObject> dict1;
-			if(!_animeConfig.TryGetValue(key1, out dict1)) {
+			Dictionary<string, UnitAnimeObject> stageAnimes;
+			if(!_animeConfig.TryGetValue(key1, out stageAnimes)) {
 				return null;
 			}
 
 			UnitAnimeObject returnObj;
 			// A null key2 (the default) returns null, as Dictionary.TryGetValue would throw ArgumentNullException.
-			if(key2 == null || !dict1.TryGetValue(key2, out returnObj)) {
+			if(key2 == null || !stageAnimes.TryGetValue(key2, out returnObj)) {
 				return null;
 			}
 
@@ -130,9 +130,9 @@ namespace GamePlay {
 		}
 
 		public string getSpliceKey(string name) {
-			var obj = DictionaryConvert.objectValue<string, UnitSpliceObject>(_otherSpliceKeys, name);
-			if(obj == null) return null;
-			return obj.key;
+			var spliceObject = DictionaryConvert.objectValue<string, UnitSpliceObject>(_otherSpliceKeys, name);
+			if(spliceObject == null) return null;
+			return spliceObject.key;
 		}
 		
 		public UnitSpliceObject getSpliceObject(string name) {

@@ -22,9 +22,9 @@ namespace GamePlay {
 		public BossExitType type {
 			get {
 				if(_type != BossExitType.None) return _type;
-				var type1 = unit.otherData.exitType;
-				if(type1 != BossExitType.None) {
-					_type = type1;
+				var exitType = unit.otherData.exitType;
+				if(exitType != BossExitType.None) {
+					_type = exitType;
 					return _type;
 				}
 				var boss = unit as Boss;
@@ -40,12 +40,12 @@ namespace GamePlay {
 		
 		private void postNotification() {
 			if(type == BossExitType.Death || type == BossExitType.Win || type == BossExitType.Fail) {
-				var flag1 = !this.unit.battleData.needStopBattle();
+				var battleContinues = !this.unit.battleData.needStopBattle();
 				var boss = (unit as Boss);
 				var isMiniBoss = boss.getBasicType() != BossType.Boss;
 				// Only non-Boss types (minions, mini bosses) send removal here, and only while the
 				// battle continues.
-				if(flag1 && isMiniBoss) {
+				if(battleContinues && isMiniBoss) {
 					postRemoveNotification();
 				}
 			}

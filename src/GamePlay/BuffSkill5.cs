@@ -30,8 +30,8 @@ namespace GamePlay
 			_stayTimeObj.delay = DictionaryConvert.floatValue(_config, "cooldown");
 			// Shot count is rounded up like BuffSkill1; stayTime 5 with cooldown 2 gives 3 shots.
 			_count = Mathf.CeilToInt(DictionaryConvert.floatValue(_config, "stayTime") / _stayTimeObj.delay);
-			Vector3 vec1 = ObjectConvert.toVector3(_config["point"]);
-			_config["point"] = new Vector3(0, vec1.y);
+			Vector3 point = ObjectConvert.toVector3(_config["point"]);
+			_config["point"] = new Vector3(0, point.y);
 		}
 		
 		public override void startWithUnit(Unit unit)
@@ -78,16 +78,16 @@ namespace GamePlay
 		
 		private void updateAttack(float dt)
 		{
-			bool result = false;
+			bool anyDone = false;
 			foreach (HeroBulletData bulletData in _bulletDatas.ToArray)
 			{
 				bulletData.update(dt);
 				if (bulletData.isDone())
 				{
-					result = true;
+					anyDone = true;
 				}
 			}
-			if (result)
+			if (anyDone)
 			{
 				// Done entries are removed after the walk over the snapshot, not during it.
 				_bulletDatas.RemoveAll((HeroBulletData x) => x.isDone());
@@ -119,8 +119,8 @@ namespace GamePlay
 		/// </summary>
 		public void addAttackInstance(HeroAttackInstance instance)
 		{
-			Dictionary<string, object> dictionary = createBulletConfig(instance);
-			unitMgr.createUnit(UnitGroup.Bullet, "HeroDogBullet", dictionary);
+			Dictionary<string, object> bulletConfig = createBulletConfig(instance);
+			unitMgr.createUnit(UnitGroup.Bullet, "HeroDogBullet", bulletConfig);
 		}
 		
 		private Dictionary<string, object> createBulletConfig(HeroAttackInstance instance)
@@ -130,12 +130,12 @@ namespace GamePlay
 			instance.locusConfig = instance.bulletData
 											.updateLocusConfig(1f, ref bornVec, null);
 			
-			Dictionary<string, object> dictionary = instance.bulletData.config;
-			dictionary["data"] = instance;
-			dictionary["sourceUnit"] = unit;
-			dictionary["spineKey"] = "RobotDog";
-			dictionary["skillId"] = skillId;
-			return dictionary;
+			Dictionary<string, object> bulletConfig = instance.bulletData.config;
+			bulletConfig["data"] = instance;
+			bulletConfig["sourceUnit"] = unit;
+			bulletConfig["spineKey"] = "RobotDog";
+			bulletConfig["skillId"] = skillId;
+			return bulletConfig;
 		}
 	}
 }

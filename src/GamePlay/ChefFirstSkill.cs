@@ -41,8 +41,8 @@ namespace GamePlay
                     float animateDelay = boss.getTrackAnimateDelay(boss.track);
                     // Rounds up to the next full loop cycle so Stay never cuts off mid-cycle; an
                     // exact multiple gives zero wait.
-                    float num = Mathf.Ceil(_currentDelay / animateDelay) * animateDelay;
-                    _delay = num - _currentDelay;
+                    float loopEnd = Mathf.Ceil(_currentDelay / animateDelay) * animateDelay;
+                    _delay = loopEnd - _currentDelay;
                 }
                 else if (_status == ChefFirstSkillStatus.Over)
                 {

@@ -51,8 +51,8 @@ namespace GamePlay
                 else if (_status == ChefSecondSkillStatus.WaitOver)
                 {
                     float animateDelay = boss.getTrackAnimateDelay(boss.track);
-                    float num = Mathf.Ceil(_currentEffectTime / animateDelay) * animateDelay;
-                    _delay = num - _currentEffectTime;
+                    float loopEnd = Mathf.Ceil(_currentEffectTime / animateDelay) * animateDelay;
+                    _delay = loopEnd - _currentEffectTime;
                 }
                 else if (_status == ChefSecondSkillStatus.Over)
                 {

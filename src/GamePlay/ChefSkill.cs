@@ -44,11 +44,11 @@ namespace GamePlay
 		{
 			Boss _boss = (Boss)unit;
 			Dictionary<string, object> parameters = DictionaryConvert.copy(bulletObj);
-			Vector3 vector3 = getBonePointByOtherConfig();
-			parameters["point"] = vector3;
+			Vector3 bonePoint = getBonePointByOtherConfig();
+			parameters["point"] = bonePoint;
 			updateBulletProperty(parameters, "parabola");
 
-			Vector3 mePos = vector3;
+			Vector3 mePos = bonePoint;
 			Vector3 enemyPos = _boss.getCurrentEnemy().damageCenter;
 			parameters["radian"] = FC.PI_2;
             parameters["startVec"] = mePos;
@@ -66,12 +66,12 @@ namespace GamePlay
         private void createSunlightBullet(Dictionary<string, object> bulletObj)
         {
             Dictionary<string, object> parameters = DictionaryConvert.copy(bulletObj);
-            Vector3 vector3 = getBonePointByOtherConfig();
-            parameters["point"] = vector3;
+            Vector3 bonePoint = getBonePointByOtherConfig();
+            parameters["point"] = bonePoint;
 			parameters["parent"] = ShowTag.BattleBackAnimateNode;
             updateBulletProperty(parameters, "sunlight");
-            Unit unit = unitMgr.createUnit(UnitGroup.Bullet, "ChefSunlightBullet", parameters);
-			_sunlights.Add(unit);
+            Unit sunlightBullet = unitMgr.createUnit(UnitGroup.Bullet, "ChefSunlightBullet", parameters);
+			_sunlights.Add(sunlightBullet);
         }
 
 		public override void updateShotBulletProperty(Dictionary<string, object> parameters)

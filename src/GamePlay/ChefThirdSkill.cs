@@ -55,8 +55,8 @@ namespace GamePlay
                 else if (_status == ChefThirdSkillStatus.StayOver)
                 {
                     float animateDelay = boss.getTrackAnimateDelay(boss.track);
-                    float num = Mathf.Ceil(_currentDelay / animateDelay) * animateDelay;
-                    _delay = num - _currentDelay;
+                    float loopEnd = Mathf.Ceil(_currentDelay / animateDelay) * animateDelay;
+                    _delay = loopEnd - _currentDelay;
                 }
                 else if (_status == ChefThirdSkillStatus.Over)
                 {

@@ -99,8 +99,8 @@ namespace GamePlay
 		{
 			UnityEngine.Vector3 targetVec = getTargetVec();
 			UnityEngine.Vector3 damageCenter = unit.damageCenter;
-			float num = UnityEngine.Vector3.Distance(damageCenter, targetVec);
-			if (num >= _minDistance)
+			float distance = UnityEngine.Vector3.Distance(damageCenter, targetVec);
+			if (distance >= _minDistance)
 			{
 				if (status == FlyFollowLocusStatus.Float)
 				{
@@ -112,7 +112,7 @@ namespace GamePlay
 				}
 				else if (status == FlyFollowLocusStatus.Move)
 				{
-					if (num > _maxDistance)
+					if (distance > _maxDistance)
 					{
 						if (status == FlyFollowLocusStatus.Move)
 						{
@@ -123,8 +123,8 @@ namespace GamePlay
 					{
 						// Braking distance v²/2a. At speed 5 with a = 25 it is 0.5, and the unit
 						// starts slowing when it is that close.
-						float num2 = _followSpeed * _followSpeed / _acceleration / 2f;
-						if (num2 >= num)
+						float brakingDistance = _followSpeed * _followSpeed / _acceleration / 2f;
+						if (brakingDistance >= distance)
 						{
 							// Speed is not clamped at 0 here, so it can go negative if braking
 							// continues.
@@ -135,9 +135,9 @@ namespace GamePlay
 							_followSpeed += _acceleration * dt;
 							_followSpeed = UnityEngine.Mathf.Min(_speed, _followSpeed);
 						}
-						UnityEngine.Vector3 vector = targetVec - damageCenter;
-						vector.Normalize();
-						unit.updateLinearVelocity(_followSpeed * vector);
+						UnityEngine.Vector3 direction = targetVec - damageCenter;
+						direction.Normalize();
+						unit.updateLinearVelocity(_followSpeed * direction);
 					}
 				}
 			}
@@ -186,26 +186,26 @@ namespace GamePlay
 		
 		protected override UnityEngine.Vector3 getTargetVec()
 		{
-			Unit unit = targetUnit;
-			float num = 0f;
-			float num2 = 0f;
+			Unit target = targetUnit;
+			float followX = 0f;
+			float followY = 0f;
 			if (_updateTargetVec)
 			{
-				bool flag = true;
-				if (unit.group == UnitGroup.Boss)
+				bool canFollow = true;
+				if (target.group == UnitGroup.Boss)
 				{
-					Boss boss = (Boss)(object)unit;
-					// The null check comes after unit.group has already been read, so a null
+					Boss boss = (Boss)(object)target;
+					// The null check comes after target.group has already been read, so a null
 					// target still fails on that read.
-					flag = ((unit != null) && boss.getAssailable());
+					canFollow = ((target != null) && boss.getAssailable());
 				}
-				if (flag)
+				if (canFollow)
 				{
-					UnityEngine.Vector3 damageCenter = unit.damageCenter;
-					UnityEngine.Vector2 bodyCollisionSize = unit.getBodyCollisionSize();
-					num = damageCenter.x + unit.scaleX * bodyCollisionSize.x * _followPoint.x;
-					num2 = damageCenter.y + unit.scaleY * bodyCollisionSize.y * _followPoint.y;
-					_beginVec = new UnityEngine.Vector3(num, num2) + _followOffset;
+					UnityEngine.Vector3 damageCenter = target.damageCenter;
+					UnityEngine.Vector2 bodyCollisionSize = target.getBodyCollisionSize();
+					followX = damageCenter.x + target.scaleX * bodyCollisionSize.x * _followPoint.x;
+					followY = damageCenter.y + target.scaleY * bodyCollisionSize.y * _followPoint.y;
+					_beginVec = new UnityEngine.Vector3(followX, followY) + _followOffset;
 				}
 				else
 				{

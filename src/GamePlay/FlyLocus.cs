@@ -126,9 +126,9 @@ namespace GamePlay
 			}
 			else
 			{
-				UnityEngine.Vector3 vector = targetVec - damageCenter;
-				vector.Normalize();
-				unit.updateLinearVelocity(_speed * vector);
+				UnityEngine.Vector3 direction = targetVec - damageCenter;
+				direction.Normalize();
+				unit.updateLinearVelocity(_speed * direction);
 			}
 		}
 		
@@ -146,9 +146,9 @@ namespace GamePlay
 			}
 			else
 			{
-				UnityEngine.Vector3 vector = targetVec - damageCenter;
-				vector.Normalize();
-				u.updateLinearVelocity(_speed * vector);
+				UnityEngine.Vector3 direction = targetVec - damageCenter;
+				direction.Normalize();
+				u.updateLinearVelocity(_speed * direction);
 			}
 			updateSourceUnitFace(targetVec);
 		}

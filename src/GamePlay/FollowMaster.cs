@@ -90,8 +90,8 @@ namespace GamePlay
 			monster.data.collisionSize = _petCollisionSize;
 			monster.createNormalFixture();
 
-			Dictionary<string, object> dict = monster.data.getOtherConfig("followMaster").toDictionary();
-			Vector3 _offset = dict.stringValue("offset").pointValue();
+			Dictionary<string, object> followConfig = monster.data.getOtherConfig("followMaster").toDictionary();
+			Vector3 _offset = followConfig.stringValue("offset").pointValue();
 
 			// The config offset is scaled relative to a base skeleton scale of 0.5; for example,
 			// skeletonScale 1 doubles it.
@@ -113,8 +113,8 @@ namespace GamePlay
 		{
 			Monster monster = this.unit as Monster;
 
-			Dictionary<string, object> dict = monster.data.getOtherConfig("collisionSize").toDictionary();
-			string size = dict.stringValue("1");
+			Dictionary<string, object> sizeConfig = monster.data.getOtherConfig("collisionSize").toDictionary();
+			string size = sizeConfig.stringValue("1");
 			Vector2 collisionSize = size.sizeValue().toMP();
 			monster.data.collisionSize = collisionSize;
 			monster.createNormalFixture();
@@ -286,12 +286,12 @@ namespace GamePlay
 			
 			
 			if (status == FollowMasterStatus.Move) {
-				Vector3 vector2 = monster.getBodyVelocity();
+				Vector3 velocity = monster.getBodyVelocity();
 
 				// The x value is mirrored to positive so the angle depends only on vertical
 				// motion; the facing direction itself comes from scaleX.
-				vector2 = new Vector3(Mathf.Abs(vector2.x), vector2.y);
-				float targetVelocityRadian = vector2.radian(0);
+				velocity = new Vector3(Mathf.Abs(velocity.x), velocity.y);
+				float targetVelocityRadian = velocity.radian(0);
 				if (Mathf.Abs(targetVelocityRadian) > 0f) {
 					// The tilt keeps its sign but its size is capped at FC.PI_2/3, which is 30° if
 					// PI_2 is π/2.

@@ -63,9 +63,9 @@ namespace GamePlay
 			// thresholds 0.5 and 0.8, the 0.5 wave fires, and both entries are removed, so 0.8
 			// never fires.
 			float rate = unit.currentLives / unit.maxLives;
-			foreach (FollowMinionObject obj in _healthObjs) {
-				if ((rate < obj.rate)) {
-					waveId = obj.waveId;
+			foreach (FollowMinionObject healthObj in _healthObjs) {
+				if ((rate < healthObj.rate)) {
+					waveId = healthObj.waveId;
 					break;
 				}
 			}
@@ -104,19 +104,19 @@ namespace GamePlay
 			this.skillTrigger(_stopObjs, obj.actualSkillName);
 		}
 
-		private void skillTrigger(List<object> ss, string skillName)
+		private void skillTrigger(List<object> triggerConfigs, string skillName)
 		{
-			if ((ss == null)) {
+			if ((triggerConfigs == null)) {
 				return;
 			}
 			// Only the first entry whose name matches spawns a wave.
-			object obj = ss.Find(delegate(object s) {
-				Dictionary<string, object> config = s.toDictionary(null);
+			object matched = triggerConfigs.Find(delegate(object entry) {
+				Dictionary<string, object> config = entry.toDictionary(null);
 				string name = config.stringValue("name", null);
 				return (name == skillName);
 			});
-			if ((obj != null)) {
-				Dictionary<string, object> config = obj.toDictionary(null);
+			if ((matched != null)) {
+				Dictionary<string, object> config = matched.toDictionary(null);
 				string waveId = config.stringValue("waveId", null);
 				this.createMinion(waveId);
 			}

@@ -39,22 +39,22 @@ namespace GamePlay
 		{
 			base.update(dt);
 			
-			foreach(var obj in this._objs)
+			foreach(var follower in this._objs)
 			{
 				// Runs after the base update so the bone positions are from the current frame.
-				obj.node.position = new Vector3(obj.bone.WorldX, obj.bone.WorldY);
+				follower.node.position = new Vector3(follower.bone.WorldX, follower.bone.WorldY);
 			}
 		}
 
 		public void addFollowObject(INode node, string boneName)
 		{
-			FollowSkeletonAnimationObject obj = new FollowSkeletonAnimationObject();
+			FollowSkeletonAnimationObject follower = new FollowSkeletonAnimationObject();
 			// If the bone name is not found, the position read just below fails.
-			obj.bone = this.Skeleton.FindBone(boneName);
-			obj.node = node;
-			this._objs.Add(obj);
+			follower.bone = this.Skeleton.FindBone(boneName);
+			follower.node = node;
+			this._objs.Add(follower);
 			
-			obj.node.position = new Vector3(obj.bone.WorldX, obj.bone.WorldY);
+			follower.node.position = new Vector3(follower.bone.WorldX, follower.bone.WorldY);
 		}
 	}
 }

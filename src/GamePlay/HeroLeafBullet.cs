@@ -155,8 +155,8 @@ namespace GamePlay
                 _currentDelay += dt;
                 // Linear interpolation; for example 0.5 s into the 1 s walk puts the body halfway
                 // to the target.
-                float per = Mathf.Clamp01(_currentDelay / _delay);
-                Vector3 point = (targetPoint - startPoint) * per + startPoint;
+                float progress = Mathf.Clamp01(_currentDelay / _delay);
+                Vector3 point = (targetPoint - startPoint) * progress + startPoint;
                 setBodyPosition(point);
 
                 if (_currentDelay >= _delay)
@@ -208,9 +208,9 @@ namespace GamePlay
 
         public override bool hurtWithObj(HurtObj obj)
         {
-            bool can = base.hurtWithObj(obj);
+            bool accepted = base.hurtWithObj(obj);
 
-            if (can)
+            if (accepted)
             {
                 soundManager.addSound("HeroSkillShieldAttacked");
 
@@ -222,7 +222,7 @@ namespace GamePlay
                 }
             }
 
-            return can;
+            return accepted;
         }
     }
 }

@@ -112,8 +112,8 @@ namespace GamePlay {
 
 		public override void startWithUnit(Unit unit) {
 			base.startWithUnit(unit);
-			UnitLivesDisplayObject lv = (UnitLivesDisplayObject)DictionaryConvert.objectValue(_config, "obj", null);
-			refreshLives(lv);
+			UnitLivesDisplayObject livesDisplay = (UnitLivesDisplayObject)DictionaryConvert.objectValue(_config, "obj", null);
+			refreshLives(livesDisplay);
 			createProgressNodeObject();
 		}
 
@@ -142,9 +142,9 @@ namespace GamePlay {
 			
 			if (obj.changeExist) {
 				float change = obj.change;
-				float currentLives = _currentLives + change;
+				float newLives = _currentLives + change;
 				// For example, current 8, change -10 and max 20 gives 0, not -2.
-				this.currentLives = Mathf.Clamp(currentLives, 0f, this.maxLives);
+				this.currentLives = Mathf.Clamp(newLives, 0f, this.maxLives);
 				updateChange(change);
 			}
 			
@@ -165,15 +165,15 @@ namespace GamePlay {
 		private void updateLives(float lives) {
 			currentLives = lives;
 			if (_livesProgressNodeObj != null) {
-				HeroProgressNodeObject _obj = (HeroProgressNodeObject)_livesProgressNodeObj;
-				_obj.currentLives = currentLives;
+				HeroProgressNodeObject progressNode = (HeroProgressNodeObject)_livesProgressNodeObj;
+				progressNode.currentLives = currentLives;
 			}
 		}
 
 		private void updateChange(float change) {
 			if (_livesProgressNodeObj != null) {
-				HeroProgressNodeObject _obj = (HeroProgressNodeObject)_livesProgressNodeObj;
-				_obj.currentLives = currentLives;
+				HeroProgressNodeObject progressNode = (HeroProgressNodeObject)_livesProgressNodeObj;
+				progressNode.currentLives = currentLives;
 			}
 		}
 		
@@ -182,16 +182,16 @@ namespace GamePlay {
 		/// </summary>
 		private void runRecoverAction() {
 			if (_livesProgressNodeObj != null) {
-				HeroProgressNodeObject _obj = (HeroProgressNodeObject)_livesProgressNodeObj;
-				_obj.runRecoverMaxAction();
+				HeroProgressNodeObject progressNode = (HeroProgressNodeObject)_livesProgressNodeObj;
+				progressNode.runRecoverMaxAction();
 			}
 		}
 
 		public override void resetElapsed(Dictionary<string, object> parameters) {
 			base.resetElapsed(parameters);
 			_config = parameters;
-			UnitLivesDisplayObject lv = (UnitLivesDisplayObject)DictionaryConvert.objectValue(_config, "obj", null);
-			refreshLives(lv);
+			UnitLivesDisplayObject livesDisplay = (UnitLivesDisplayObject)DictionaryConvert.objectValue(_config, "obj", null);
+			refreshLives(livesDisplay);
 		}
 		
 		/// <summary>
@@ -199,18 +199,18 @@ namespace GamePlay {
 		/// </summary>
 		private void createProgressNodeObject() {
 			if (_livesProgressNodeObj == null) {
-				HeroProgressNodeObject _obj = new HeroProgressNodeObject();
+				HeroProgressNodeObject progressNode = new HeroProgressNodeObject();
 				// The new bar takes the current values and visibility so it does not show stale
 				// defaults.
-				_obj.baseNode = unit.baseNode;
-				_obj.maxLives = maxLives;
-				_obj.currentLives = currentLives;
-				_obj.visible = displayVisible;
-				_livesProgressNodeObj = _obj;
+				progressNode.baseNode = unit.baseNode;
+				progressNode.maxLives = maxLives;
+				progressNode.currentLives = currentLives;
+				progressNode.visible = displayVisible;
+				_livesProgressNodeObj = progressNode;
 			} else {
-				HeroProgressNodeObject _obj = (HeroProgressNodeObject)_livesProgressNodeObj;
-				_obj.maxLives = maxLives;
-				_obj.currentLives = currentLives;
+				HeroProgressNodeObject progressNode = (HeroProgressNodeObject)_livesProgressNodeObj;
+				progressNode.maxLives = maxLives;
+				progressNode.currentLives = currentLives;
 			}
 		}
 		

@@ -69,9 +69,9 @@ namespace GamePlay
 				hero.data.additionHealth -= _shield;
 				if(hero.data.health > hero.data.maxHealth)
 					hero.data.health = hero.data.maxHealth;
-				UnitLivesDisplayObject obj = new UnitLivesDisplayObject();
-				obj.maxLives = hero.data.maxHealth;
-				unit.skillManager.refreshLives(obj);
+				UnitLivesDisplayObject livesDisplay = new UnitLivesDisplayObject();
+				livesDisplay.maxLives = hero.data.maxHealth;
+				unit.skillManager.refreshLives(livesDisplay);
 			}
 		}
 		
@@ -96,10 +96,10 @@ namespace GamePlay
 		private void updateLivesDisplay()
 		{
 			Hero hero = (Hero)this.unit;
-			UnitLivesDisplayObject obj = new UnitLivesDisplayObject();
-			obj.maxLives = hero.data.maxHealth;
-			obj.lives = hero.data.health;
-			unit.skillManager.refreshLives(obj);
+			UnitLivesDisplayObject livesDisplay = new UnitLivesDisplayObject();
+			livesDisplay.maxLives = hero.data.maxHealth;
+			livesDisplay.lives = hero.data.health;
+			unit.skillManager.refreshLives(livesDisplay);
 		}
 		
 		#endregion

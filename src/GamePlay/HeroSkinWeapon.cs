@@ -242,12 +242,12 @@ namespace GamePlay
             }
 
             var isRemove = false;
-            // The loop iterates a snapshot so data.update can change the list. Finished entries
+            // The loop iterates a snapshot so bulletData.update can change the list. Finished entries
             // are removed afterwards in one pass.
-            foreach (HeroBulletData data in _bulletDatas.ToArray)
+            foreach (HeroBulletData bulletData in _bulletDatas.ToArray)
             {
-                data.update(dt);
-                if (data.isDone())
+                bulletData.update(dt);
+                if (bulletData.isDone())
                 {
                     isRemove = true;
                 }
@@ -274,18 +274,18 @@ namespace GamePlay
         {
             var hero = (Hero)this.unit;
             // Unknown bullet keys are skipped without an error.
-            foreach (string bulletObj in bulletObjs)
+            foreach (string bulletKey in bulletObjs)
             {
-                var dictionary = getBulletConfig(bulletObj);
-                if (dictionary == null)
+                var bulletConfig = getBulletConfig(bulletKey);
+                if (bulletConfig == null)
                 {
                     continue;
                 }
-                var type = dictionary.stringValue("type");
-                HeroBulletData data = HeroBulletData.getBulletData(type);
-                data.listener = hero.attackManager;
-                data.loadConfig(dictionary);
-                _bulletDatas.Add(data);
+                var type = bulletConfig.stringValue("type");
+                HeroBulletData bulletData = HeroBulletData.getBulletData(type);
+                bulletData.listener = hero.attackManager;
+                bulletData.loadConfig(bulletConfig);
+                _bulletDatas.Add(bulletData);
             }
         }
 

@@ -219,10 +219,10 @@ namespace GamePlay
 
             skillBox.updateSkillBoxOption(SkillBoxOption.DisableAttack | SkillBoxOption.None);
 
-            var pHero = (Hero)this.unit;
-            pHero.status = HeroStatus.DashMove;
+            var hero = (Hero)this.unit;
+            hero.status = HeroStatus.DashMove;
             // Paired with the decrement in stop; the two must stay balanced.
-            pHero.invincibleCount += 1;
+            hero.invincibleCount += 1;
 
             var bData = battleData;
             bData.fuelData.increaseSpeedRate();
@@ -236,9 +236,9 @@ namespace GamePlay
             unit.baseNode.unitMgr.deleteUnits(UnitGroup.Bullet);
 
             _birdSa = cacheMgr.getSkeletonAnimationForKey("bird");
-            pHero.node.parent.addChild(_birdSa, pHero.node.zOrder - 1);
+            hero.node.parent.addChild(_birdSa, hero.node.zOrder - 1);
             _birdSa.Skeleton.SetSkin("default");
-            _birdSa.position = new Vector3(bData.spaceBox.x - 2.0f.toMP(), pHero.position.y);
+            _birdSa.position = new Vector3(bData.spaceBox.x - 2.0f.toMP(), hero.position.y);
             noticeCenter.Post(GamePlayNoticeDefine.HeroShowBodyNotification, false);
             noticeCenter.Post(ElectricStayDisplay.ElectricStayDisplayNotification, new Dictionary<string, object> { 
                 {"show", false}

@@ -31,17 +31,17 @@ namespace GamePlay
 		public override void update(float dt)
 		{
 			base.update(dt);
-			bool b = false;
-			foreach (var i in this._hurtObjs.ToArray)
+			bool anyDone = false;
+			foreach (var hurtObj in this._hurtObjs.ToArray)
 			{
-				if (i.isDone())
+				if (hurtObj.isDone())
 				{
-					b = true;
+					anyDone = true;
 					continue;
 				}
-				i.update(dt);
+				hurtObj.update(dt);
 			}
-			if (b)
+			if (anyDone)
 			{
 				this._hurtObjs.RemoveAll(x => x.isDone());
 			}
@@ -67,13 +67,13 @@ namespace GamePlay
 			base.addMixEffect(obj);
 
 			HurtEffectObject effect = null;
-			foreach (var i in this._hurtObjs.ToArray)
+			foreach (var hurtObj in this._hurtObjs.ToArray)
 			{
 				// A repeated hit reuses the matching effect instead of stacking another copy. The
 				// effect restarts only when checkStatus allows it.
-				if (i.checkEqual(obj))
+				if (hurtObj.checkEqual(obj))
 				{
-					effect = i;
+					effect = hurtObj;
 					break;
 				}
 			}

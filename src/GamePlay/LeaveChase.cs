@@ -305,9 +305,9 @@ namespace GamePlay {
 			// angle, vertically away through the nearer half: three quarter-turns when it is below
 			// the center.
 			if (leaveType == null) {
-				object obj;
-				if (_config.TryGetValue("leaveAngle", out obj)) {
-					angle = ObjectConvert.toFloat(obj).toRadian();
+				object leaveAngle;
+				if (_config.TryGetValue("leaveAngle", out leaveAngle)) {
+					angle = ObjectConvert.toFloat(leaveAngle).toRadian();
 				} else {
 					angle = FC.PI_2;
 					if (unit.bodyCenter.y < battleData.spaceCenter.y) {

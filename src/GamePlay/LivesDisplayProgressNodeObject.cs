@@ -20,26 +20,26 @@ namespace GamePlay {
 			if (objs.Count == 0) return;
 			var _list = objs;
 			var _bar = bar;
-			float tmp = 0f;
-			var result = false;
-			foreach (UnitBloodProgressObject _obj in _list.ToArray) {
-				if (!_obj.start) continue;
-				var duration = _obj.duration;
+			float addedPercentage = 0f;
+			var anyExpired = false;
+			foreach (UnitBloodProgressObject entry in _list.ToArray) {
+				if (!entry.start) continue;
+				var duration = entry.duration;
 				// When an entry's time is up, whatever percentage remains is added in one step, so
 				// rounding never leaves it short.
 				if (duration <= dt) {
-					tmp += _obj.percentage;
-					_obj.duration = 0f;
-					result = true;
+					addedPercentage += entry.percentage;
+					entry.duration = 0f;
+					anyExpired = true;
 				} else {
-					var deltaPercent = _obj.speed * dt;
-					tmp += deltaPercent;
-					_obj.duration = duration - dt;
-					_obj.percentage -= deltaPercent;
+					var deltaPercent = entry.speed * dt;
+					addedPercentage += deltaPercent;
+					entry.duration = duration - dt;
+					entry.percentage -= deltaPercent;
 				}
 			}
 
-			if (result) {
+			if (anyExpired) {
 				// Entries whose time ran out this frame have no duration left and are removed, so
 				// nothing is applied twice.
 				_list.RemoveAll((x) => {
@@ -47,7 +47,7 @@ namespace GamePlay {
 				});
 			}
 			
-			float _percentage = ObjectConvert.toFloat(_bar.value) + tmp;
+			float _percentage = ObjectConvert.toFloat(_bar.value) + addedPercentage;
 			// The value stays between startPercentage and startPercentage plus totalPercentage.
 			_bar.value = Mathf.Clamp(_percentage, startPercentage, totalPercentage + startPercentage);
 		}
