@@ -137,20 +137,20 @@ namespace GamePlay
                     StageScoreObject scoreObj = new StageScoreObject();
                     scoreObj.robotIndexes = score.listValue("robotIndex");
                     scoreObj.scoreObj = new BossStageScoreObject();
-                    object report = score.objectValue("score");
+                    object scoreValue = score.objectValue("score");
                     // A dictionary score is tied to health and carries a base and a kill value;
                     // any other value is taken as a flat base score.
-                    if (report is Dictionary<string, object>)
+                    if (scoreValue is Dictionary<string, object>)
                     {
                         // 和血量挂钩的积分
-                        Dictionary<string, object> scoreDict = (report as Dictionary<string, object>).toDictionary();
+                        Dictionary<string, object> scoreDict = (scoreValue as Dictionary<string, object>).toDictionary();
                         scoreObj.scoreObj.baseValue = scoreDict.floatValue("base");
                         scoreObj.scoreObj.kill = scoreDict.floatValue("kill");
                         scoreObj.scoreObj.relyHealth = true;
                     }
                     else
                     {
-                        scoreObj.scoreObj.baseValue = report.toFloat();
+                        scoreObj.scoreObj.baseValue = scoreValue.toFloat();
                     }
                     _scoreObjs.Add(scoreObj);
                 }
@@ -189,12 +189,12 @@ namespace GamePlay
             {
                 foreach (List<object> phaseConfig in scoreRateConfig)
                 {
-                    List<PhaseScoreRateObject> list = new List<PhaseScoreRateObject>();
+                    List<PhaseScoreRateObject> phaseRates = new List<PhaseScoreRateObject>();
                     foreach(Dictionary<string, object> rateConfig in phaseConfig)
                     {
-                        list.Add(new PhaseScoreRateObject(rateConfig));
+                        phaseRates.Add(new PhaseScoreRateObject(rateConfig));
                     }
-                    phaseScoreRateObjs.Add(list);
+                    phaseScoreRateObjs.Add(phaseRates);
                 }
             }
 
@@ -335,15 +335,15 @@ namespace GamePlay
         /// </summary>
         public BossStageScoreObject getScore(int robotIndex, int time)
         {
-            Dictionary<int, BossStageScoreObject> dict;
-            if (!_scoreDatas.TryGetValue(time, out dict))
+            Dictionary<int, BossStageScoreObject> robotScores;
+            if (!_scoreDatas.TryGetValue(time, out robotScores))
             {
-                dict = new Dictionary<int, BossStageScoreObject>();
-                _scoreDatas[time] = dict;
+                robotScores = new Dictionary<int, BossStageScoreObject>();
+                _scoreDatas[time] = robotScores;
             }
 
             BossStageScoreObject scoreObj;
-            if (dict.TryGetValue(robotIndex, out scoreObj))
+            if (robotScores.TryGetValue(robotIndex, out scoreObj))
             {
                 return scoreObj;
             }
@@ -362,7 +362,7 @@ namespace GamePlay
             {
                 scoreObj.rate = this.getScoreRate(time);
             }
-            dict[robotIndex] = scoreObj;
+            robotScores[robotIndex] = scoreObj;
             return scoreObj;
         }
 
@@ -372,25 +372,25 @@ namespace GamePlay
         /// </summary>
         public float getScoreRate(int time)
         {
-            float value0 = 0;
-            if (_scoreRateDatas.TryGetValue(time, out value0))
+            float cachedRate = 0;
+            if (_scoreRateDatas.TryGetValue(time, out cachedRate))
             {
-                return value0;
+                return cachedRate;
             }
-            float value = 0;
-            foreach (StageScoreRateObject obj in _scoreRateObjs)
+            float rate = 0;
+            foreach (StageScoreRateObject rateObj in _scoreRateObjs)
             {
-                if (obj.time <= time)
+                if (rateObj.time <= time)
                 {
-                    value = obj.rate;
+                    rate = rateObj.rate;
                 }
                 else
                 {
                     break;
                 }
             }
-            _scoreRateDatas[time] = value;
-            return value;
+            _scoreRateDatas[time] = rate;
+            return rate;
         }
 
         /// <summary>
@@ -400,32 +400,32 @@ namespace GamePlay
         /// </summary>
         public StageHealthObject getHealthConfig(int level, int batch)
         {
-            Dictionary<int, StageHealthObject> dict;
-            if (!_healthDatas.TryGetValue(level, out dict))
+            Dictionary<int, StageHealthObject> batchHealths;
+            if (!_healthDatas.TryGetValue(level, out batchHealths))
             {
-                dict = new Dictionary<int, StageHealthObject>();
-                _healthDatas[level] = dict;
+                batchHealths = new Dictionary<int, StageHealthObject>();
+                _healthDatas[level] = batchHealths;
             }
 
-            StageHealthObject obj;
-            if (dict.TryGetValue(batch, out obj))
+            StageHealthObject healthObj;
+            if (batchHealths.TryGetValue(batch, out healthObj))
             {
-                return obj;
+                return healthObj;
             }
 
             foreach (StageHealthObject hpObj in _healthObjs)
             {
                 if (hpObj.level < level || (hpObj.level == level && hpObj.batch <= batch))
                 {
-                    obj = hpObj;
+                    healthObj = hpObj;
                 }
                 else
                 {
                     break;
                 }
             }
-            dict[batch] = obj;
-            return obj;
+            batchHealths[batch] = healthObj;
+            return healthObj;
         }
 
         public Dictionary<string, object> getBuffConfig(int level)

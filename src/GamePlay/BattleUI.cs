@@ -315,12 +315,12 @@ namespace GamePlay
 			Vector2 bigScale = new Vector2(1.2f, 1.2f);
 			component.scale = normalScale;
 
-			Sequence se = DOTween.Sequence();
-			se.target = component;
-			se.id = CommonDefine.Animate;
+			Sequence sequence = DOTween.Sequence();
+			sequence.target = component;
+			sequence.id = CommonDefine.Animate;
 			// Two steps of 1/15 s each give a 0.13 s pop to 1.2x and back.
-			se.Append(component.TweenScale(bigScale, 0.06666667f));
-			se.Append(component.TweenScale(normalScale, 0.06666667f));
+			sequence.Append(component.TweenScale(bigScale, 0.06666667f));
+			sequence.Append(component.TweenScale(normalScale, 0.06666667f));
 		}
 
 		public void runSpeedUpScoreAnimation(byte id)
@@ -362,12 +362,12 @@ namespace GamePlay
 			com.SetSize(uiNode.size.x, uiNode.size.y, true);
 			com.position = startPos;
 
-			Sequence se = DOTween.Sequence();
-			se.target = this;
-			se.AppendInterval(1f);
+			Sequence sequence = DOTween.Sequence();
+			sequence.target = this;
+			sequence.AppendInterval(1f);
 			// The pivot, size and position are restored to zero so later layout of uiExtraNode is
 			// unaffected by the zoom setup.
-			se.OnComplete(()=>{
+			sequence.OnComplete(()=>{
 				com.SetPivot(0f, 0f, true);
 				com.SetSize(0f, 0f, true);
 				com.position = Vector3.zero;
@@ -449,12 +449,12 @@ namespace GamePlay
 				this.waveLabel = label;
 			}
 
-			BattleScene bScene = baseScene as BattleScene;
+			BattleScene scene = baseScene as BattleScene;
 			// These three pooled gold effects cap how many pickup bursts can overlap at once. They
 			// start hidden, because visibility marks a slot as busy.
 			for(int i = 0 ; i < 3 ; ++ i)
 			{
-				Spine.Unity.SkeletonAnimation anim = bScene.cacheMgr.getSkeletonAnimationGGraph("eft_ui_15" , false);
+				Spine.Unity.SkeletonAnimation anim = scene.cacheMgr.getSkeletonAnimationGGraph("eft_ui_15" , false);
 				FairyGUI.GGraph graph = anim.graph;
 				uiNode.m_goldNode.m_node.AddChild(graph);
 				graph.scale = new Vector2{x = 2 , y = 2};
@@ -542,8 +542,8 @@ namespace GamePlay
 		public void StopGame()
 		{
 			this._alertNode = null;
-			BattleNode node2 = (BattleNode)baseNode;
-			node2.stopGameByForce(BattleStopCause.Default);
+			BattleNode battleNode = (BattleNode)baseNode;
+			battleNode.stopGameByForce(BattleStopCause.Default);
 		}
 
 		/// <summary>

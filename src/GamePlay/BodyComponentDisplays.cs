@@ -70,12 +70,12 @@ namespace GamePlay {
 			// The numeric label exists only when the LivesDisplay battle option bit is set; it shows the
 			// current lives truncated to an int.
 			if ((BattleDataHandler.Instance.option & BattleOption.LivesDisplay) > 0) {
-				FairyGUI.GTextField gTextField = new FairyGUI.GTextField();
-				gTextField.singleLine = true;
-				gTextField.textFormat.size = 60;
-				gTextField.color = Color.white;
-				ui.AddChild(gTextField);
-				_label = gTextField;
+				FairyGUI.GTextField label = new FairyGUI.GTextField();
+				label.singleLine = true;
+				label.textFormat.size = 60;
+				label.color = Color.white;
+				ui.AddChild(label);
+				_label = label;
 			}
 		}
 		public override void stop() {
@@ -123,8 +123,8 @@ namespace GamePlay {
 				_livesProgressNodeObj.percentage = _totalPercentage * _currentLives / maxLives + _startPercentage + _extraPercentage;
 				// Setting lives directly jumps the bar there and drops any running change
 				// animation.
-				foreach (LivesDisplayProgressNodeObject item in _bloodProgress.ToArray) {
-					item.clear();
+				foreach (LivesDisplayProgressNodeObject progress in _bloodProgress.ToArray) {
+					progress.clear();
 				}
 			}
 		}
@@ -139,8 +139,8 @@ namespace GamePlay {
 		public override void update(float dt) {
 			base.update(dt);
 			if (_bloodProgress.Count > 0) {
-				foreach (LivesDisplayProgressNodeObject item in _bloodProgress.ToArray) {
-					item.update(dt);
+				foreach (LivesDisplayProgressNodeObject progress in _bloodProgress.ToArray) {
+					progress.update(dt);
 				}
 			}
 			if (_label != null) {
@@ -159,19 +159,19 @@ namespace GamePlay {
 		/// from the unit node into UI space.
 		/// </summary>
 		public override Vector3 updatePosition(Vector3 point) {
-			Vector3 vector = point;
+			Vector3 position = point;
 			if (_livesProgressNodeObj != null) {
-				vector += new Vector3(0f, _livesProgressNodeObj.contentSize.y);
-				_livesProgressNodeObj.position = vector;
-				vector += new Vector3(0f, _livesProgressNodeObj.contentSize.y);
+				position += new Vector3(0f, _livesProgressNodeObj.contentSize.y);
+				_livesProgressNodeObj.position = position;
+				position += new Vector3(0f, _livesProgressNodeObj.contentSize.y);
 			}
 			if (_label != null) {
-				float num = _label.size.y;
-				vector += new Vector3(0f, num * 0.5f);
-				_label.position = FairyGUI.FairyGUIConvert.convertToNodeSpace(ui, unit.baseNode.convertToWorldSpace(vector));
-				vector += new Vector3(0f, num * 0.5f);
+				float labelHeight = _label.size.y;
+				position += new Vector3(0f, labelHeight * 0.5f);
+				_label.position = FairyGUI.FairyGUIConvert.convertToNodeSpace(ui, unit.baseNode.convertToWorldSpace(position));
+				position += new Vector3(0f, labelHeight * 0.5f);
 			}
-			return vector;
+			return position;
 		}
 		public override void updateOpacity(float opacity) {
 			if (_livesProgressNodeObj != null) {
@@ -189,15 +189,15 @@ namespace GamePlay {
 			// Damage is turned into bar percent and played at that rate over 0.5 s. For example,
 			// -20 of 200 lives on a total of 100 is -10 percent at -20 percent per second.
 			float percentage = change / maxLives * _totalPercentage;
-			float num = 0.5f;
-			float speed = percentage / num;
-			foreach (LivesDisplayProgressNodeObject item in _bloodProgress) {
+			float changeDuration = 0.5f;
+			float speed = percentage / changeDuration;
+			foreach (LivesDisplayProgressNodeObject progress in _bloodProgress) {
 				UnitBloodProgressObject unitBloodProgressObject = new UnitBloodProgressObject();
 				unitBloodProgressObject.percentage = percentage;
-				unitBloodProgressObject.duration = num;
+				unitBloodProgressObject.duration = changeDuration;
 				unitBloodProgressObject.speed = speed;
 				unitBloodProgressObject.start = true;
-				item.add(unitBloodProgressObject);
+				progress.add(unitBloodProgressObject);
 			}
 		}
 	}
@@ -219,15 +219,15 @@ namespace GamePlay {
 		}
 		protected override void updateChange(float change) {
 			float percentage = change / maxLives * _totalPercentage;
-			float num = 0.5f;
-			float speed = percentage / num;
-			foreach (LivesDisplayProgressNodeObject item in _bloodProgress) {
+			float changeDuration = 0.5f;
+			float speed = percentage / changeDuration;
+			foreach (LivesDisplayProgressNodeObject progress in _bloodProgress) {
 				UnitBloodProgressObject unitBloodProgressObject = new UnitBloodProgressObject();
 				unitBloodProgressObject.percentage = percentage;
 				unitBloodProgressObject.duration = 0;
 				unitBloodProgressObject.speed = speed;
 				unitBloodProgressObject.start = true;
-				item.add(unitBloodProgressObject);
+				progress.add(unitBloodProgressObject);
 			}
 			if (_livesProgressNodeObj != null) {
 				_livesProgressNodeObj.visible = true;
@@ -253,15 +253,15 @@ namespace GamePlay {
 	public class DirectUpdateLivesDisplay : LivesDisplay {
 		protected override void updateChange(float change) {
 			float percentage = change / maxLives * _totalPercentage;
-			float num = 0.5f;
-			float speed = percentage / num;
-			foreach (LivesDisplayProgressNodeObject item in _bloodProgress) {
+			float changeDuration = 0.5f;
+			float speed = percentage / changeDuration;
+			foreach (LivesDisplayProgressNodeObject progress in _bloodProgress) {
 				UnitBloodProgressObject unitBloodProgressObject = new UnitBloodProgressObject();
 				unitBloodProgressObject.percentage = percentage;
 				unitBloodProgressObject.duration = 0;
 				unitBloodProgressObject.speed = speed;
 				unitBloodProgressObject.start = true;
-				item.add(unitBloodProgressObject);
+				progress.add(unitBloodProgressObject);
 			}
 		}
 	}
@@ -474,8 +474,8 @@ namespace GamePlay {
 				return;
 			}
 			currentTime -= dt;
-			float num = Mathf.Clamp(currentTime / maxTime, 0f, 1f) * 100f;
-			monsterProgressNodeObject.timePercentage = num;
+			float timePercentage = Mathf.Clamp(currentTime / maxTime, 0f, 1f) * 100f;
+			monsterProgressNodeObject.timePercentage = timePercentage;
 		}
 		public override void refreshLives(UnitLivesDisplayObject obj) {
 			base.refreshLives(obj);
@@ -564,11 +564,11 @@ namespace GamePlay {
 			if (_livesProgressNodeObj == null) {
 				return point;
 			}
-			Vector3 vector = point;
-			vector += new Vector3(0f, _livesProgressNodeObj.contentSize.y / 2f);
-			_livesProgressNodeObj.position = vector;
-			vector += new Vector3(0f, _livesProgressNodeObj.contentSize.y / 2f + 0.5f);
-			return vector;
+			Vector3 position = point;
+			position += new Vector3(0f, _livesProgressNodeObj.contentSize.y / 2f);
+			_livesProgressNodeObj.position = position;
+			position += new Vector3(0f, _livesProgressNodeObj.contentSize.y / 2f + 0.5f);
+			return position;
 		}
 		public override void updateOpacity(float opacity) {
 			if (_livesProgressNodeObj != null) {
@@ -604,12 +604,12 @@ namespace GamePlay {
 		public override void initialize(Dictionary<string, object> parameters) {
 			base.initialize(parameters);
 			_config = parameters;
-			int num = DictionaryConvert.intValue(parameters, "boneNameMaxNum", 0);
-			int num2 = DictionaryConvert.intValue(parameters, "boneNameMinNum", 0);
+			int boneNameMax = DictionaryConvert.intValue(parameters, "boneNameMaxNum", 0);
+			int boneNameMin = DictionaryConvert.intValue(parameters, "boneNameMinNum", 0);
 			_boneNames = new List<string>();
 			// Bone names run from boneNameMinNum to boneNameMaxNum inclusive; if the minimum is
 			// above the maximum the list is empty.
-			for (int i = num2; i <= num; i++) {
+			for (int i = boneNameMin; i <= boneNameMax; i++) {
 				_boneNames.Add("bone" + i);
 			}
 			_boneCount = DictionaryConvert.intValue(parameters, "boneCount", 0);
@@ -651,55 +651,55 @@ namespace GamePlay {
 			string parent = DictionaryConvert.stringValue(_config, "parent", ShowTag.BattleForeAnimateNode);
 			int zOrder = DictionaryConvert.intValue(_config, "zOrder", 0);
 			string type = DictionaryConvert.stringValue(_config, "type", null);
-			List<string> list = ListConvert.copy(_boneNames);
-			int num = 0;
+			List<string> remainingBones = ListConvert.copy(_boneNames);
+			int smokeCount = 0;
 			// Each burst picks up to boneCount distinct bones at random, removing each pick so
 			// none repeats. At least one smoke is made even when boneCount is 0.
 			while (true) {
-				int num2 = IntConvert.toWDRandomIndex(list.Count);
-				INode iNode = null;
+				int boneIndex = IntConvert.toWDRandomIndex(remainingBones.Count);
+				INode smoke = null;
 				if (type == null) {
-					Spine.Unity.SkeletonAnimation skeletonAnimationForKey = cacheMgr.getSkeletonAnimationForKey(spineKey, false);
-					unit.baseNode.getChild(parent).addChild(skeletonAnimationForKey, zOrder);
-					float duration = skeletonAnimationForKey.runRemoveActionByAnimation(DictionaryConvert.stringValue(_config, "animationName", null));
+					Spine.Unity.SkeletonAnimation smokeSa = cacheMgr.getSkeletonAnimationForKey(spineKey, false);
+					unit.baseNode.getChild(parent).addChild(smokeSa, zOrder);
+					float duration = smokeSa.runRemoveActionByAnimation(DictionaryConvert.stringValue(_config, "animationName", null));
 					// A spine with no "animationName" length is removed straight away.
 					if (!FloatConvert.isZero(duration)) {
-						iNode = skeletonAnimationForKey;
+						smoke = smokeSa;
 					} else {
-						skeletonAnimationForKey.removeFromParent();
+						smokeSa.removeFromParent();
 					}
 				} else if (type == "sprite") {
-					CCSprite cCSprite = CCSprite.sprite(spineKey);
-					unit.baseNode.getChild(parent).addChild(cCSprite, zOrder);
-					iNode = cCSprite;
+					CCSprite sprite = CCSprite.sprite(spineKey);
+					unit.baseNode.getChild(parent).addChild(sprite, zOrder);
+					smoke = sprite;
 				}
-				Vector3 vector = unit.position;
+				Vector3 smokePoint = unit.position;
 				Spine.Unity.SkeletonAnimation skeletonAnimation = _config["skeletonAnimation"] as Spine.Unity.SkeletonAnimation;
-				string boneName = list[num2];
+				string boneName = remainingBones[boneIndex];
 				if (boneName != null && skeletonAnimation != null) {
-					vector = skeletonAnimation.getBonePosition(unit.baseNode, boneName);
+					smokePoint = skeletonAnimation.getBonePosition(unit.baseNode, boneName);
 				}
-				if (iNode != null) {
-					iNode.position = vector;
-					iNode.rotation = unit.node.rotation;
+				if (smoke != null) {
+					smoke.position = smokePoint;
+					smoke.rotation = unit.node.rotation;
 					if (_config.ContainsKey("scaleNode")) {
-						CCNode cCNode = _config["scaleNode"] as CCNode;
-						iNode.scaleX = cCNode.scaleX;
-						iNode.scaleY = cCNode.scaleY;
+						CCNode scaleNode = _config["scaleNode"] as CCNode;
+						smoke.scaleX = scaleNode.scaleX;
+						smoke.scaleY = scaleNode.scaleY;
 					}
 					if (_config.ContainsKey("opactiy")) {
-						iNode.opacity = ObjectConvert.toFloat(_config["opactiy"]);
+						smoke.opacity = ObjectConvert.toFloat(_config["opactiy"]);
 					}
 					if (_config.ContainsKey("fadeTime")) {
 						float duration = ObjectConvert.toFloat(_config["fadeTime"]);
-						INodeAction.runRemoveActionByFadeOut(iNode, duration);
+						INodeAction.runRemoveActionByFadeOut(smoke, duration);
 					}
 				}
-				num++;
+				smokeCount++;
 				// The list must not be empty before this loop starts, since a random index is
 				// drawn from it.
-				list.RemoveAt(num2);
-				if (list.Count == 0 || num >= _boneCount) {
+				remainingBones.RemoveAt(boneIndex);
+				if (remainingBones.Count == 0 || smokeCount >= _boneCount) {
 					break;
 				}
 			}
@@ -817,8 +817,8 @@ namespace GamePlay {
 				this._effects = DictionaryConvert.listValue(_config, "effects", null);
 				this._duration = DictionaryConvert.floatValue(_config, "duration", 0f);
 				this._offset = DictionaryConvert.vector3Value(_config, "offset", default(Vector3));
-				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(_effects[0]);
-				this.key = DictionaryConvert.stringValue(dictionary, "key", null);
+				Dictionary<string, object> firstEffect = ObjectConvert.toDictionary(_effects[0]);
+				this.key = DictionaryConvert.stringValue(firstEffect, "key", null);
 				this.status = CastEffectStatus.Prepare;
 			}
 		}
@@ -838,33 +838,33 @@ namespace GamePlay {
 					return;
 				}
 				_spineKey = value;
-				float num = 0.5f;
+				float unitFactor = 0.5f;
 				if (unit.group == UnitGroup.Hero) {
 					Hero hero = (Hero)unit;
-					num = hero.data.skeletonScale;
+					unitFactor = hero.data.skeletonScale;
 					_opacitySlot = hero.sa.Skeleton.FindSlot("buff1");
 				} else if (unit.group == UnitGroup.Boss) {
 					Boss boss = (Boss)unit;
 					BossType basicType = boss.getBasicType();
 					if (basicType == BossType.Boss) {
-						num = boss.data.skeletonScale * 1.5f;
+						unitFactor = boss.data.skeletonScale * 1.5f;
 					} else {
-						num = boss.data.skeletonScale;
+						unitFactor = boss.data.skeletonScale;
 					}
 					_opacitySlot = boss.sa.Skeleton.FindSlot("buff1");
 				} else if (unit.group == UnitGroup.Monster) {
 					Monster monster = (Monster)unit;
-					string basicType2 = monster.getBasicType();
-					if (basicType2 == MonsterType.Combiner) {
-						num = monster.data.skeletonScale * 1.5f;
+					string monsterBasicType = monster.getBasicType();
+					if (monsterBasicType == MonsterType.Combiner) {
+						unitFactor = monster.data.skeletonScale * 1.5f;
 					} else {
-						num = monster.data.skeletonScale * 0.5f;
+						unitFactor = monster.data.skeletonScale * 0.5f;
 					}
 					_opacitySlot = monster.sa.Skeleton.FindSlot("buff1");
 				}
 				INodeChild.removeFromParent(ref _effectNode);
 				Spine.Unity.SkeletonAnimation skeletonAnimation = unit.cacheMgr.getSkeletonAnimationForKey(_spineKey);
-				skeletonAnimation.scale = baseScale * num / skeletonAnimation.SkeletonDataAsset.scale;
+				skeletonAnimation.scale = baseScale * unitFactor / skeletonAnimation.SkeletonDataAsset.scale;
 				base.addChild(skeletonAnimation);
 				skeletonAnimation.Skeleton.SetSkin("default");
 				this._effectNode = skeletonAnimation;
@@ -894,12 +894,12 @@ namespace GamePlay {
 					return;
 				}
 				if (_status == CastEffectStatus.Animate) {
-					Dictionary<string, object> dictionary = ObjectConvert.toDictionary(_effects[_currentCount]);
-					float rotation = DictionaryConvert.floatValue(dictionary, "rotation", 0f);
-					string text = DictionaryConvert.stringValue(dictionary, "key", null);
-					float effectScale = DictionaryConvert.floatValue(dictionary, "scale", 1f);
+					Dictionary<string, object> effectConfig = ObjectConvert.toDictionary(_effects[_currentCount]);
+					float rotation = DictionaryConvert.floatValue(effectConfig, "rotation", 0f);
+					string effectKey = DictionaryConvert.stringValue(effectConfig, "key", null);
+					float effectScale = DictionaryConvert.floatValue(effectConfig, "scale", 1f);
 					SkillEffectAnimeObject spineConfig;
-					if (DataUtils.Instance.skillEffectAnimes.TryGetValue(text, out spineConfig)) {
+					if (DataUtils.Instance.skillEffectAnimes.TryGetValue(effectKey, out spineConfig)) {
 						addSpineWithKey(spineConfig, rotation, effectScale);
 					}
 					// The count goes up even when the key has no skillEffectAnimes entry, so an

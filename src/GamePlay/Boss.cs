@@ -242,25 +242,25 @@ namespace GamePlay {
 			Dictionary<string, object> boomAnime = DictionaryConvert.containsKey(otherConfig, Lowercase.BoomAnime) ? 
 				ObjectConvert.toDictionary(otherConfig[Lowercase.BoomAnime]) : null;
 			object anime = null;
-			object anime1 = null;
+			object stageOneAnime = null;
 			if(boomAnime != null) {
 				boomAnime.TryGetValue(key, out anime);
-				boomAnime.TryGetValue(CCD.Str_1, out anime1);
+				boomAnime.TryGetValue(CCD.Str_1, out stageOneAnime);
 			}
 			if(anime == null) {
-				if(stage > 1 && anime1 != null) {
-					anime = anime1;
+				if(stage > 1 && stageOneAnime != null) {
+					anime = stageOneAnime;
 				} else {
 					return;
 				}
 			}
-			var list = ObjectConvert.toList(anime);
+			var boomConfigs = ObjectConvert.toList(anime);
 			Dictionary<string, object> config = null;
 			// With several candidate configs, one is picked at random.
-			if(list.Count == 1) {
-				config = ObjectConvert.toDictionary(list[0]);
+			if(boomConfigs.Count == 1) {
+				config = ObjectConvert.toDictionary(boomConfigs[0]);
 			} else {
-				config = ObjectConvert.toDictionary(list[IntConvert.toCCRandomIndex(list.Count)]);
+				config = ObjectConvert.toDictionary(boomConfigs[IntConvert.toCCRandomIndex(boomConfigs.Count)]);
 			}
 			var name = DictionaryConvert.stringValue(config, CCD.Str_Name);
 			var scale = DictionaryConvert.floatValue(config, CCD.Str_Scale, 1f);
@@ -588,14 +588,14 @@ namespace GamePlay {
 		public void suicideOfficial(bool visible) {
 			otherData.UnitSuicide = true;
 			otherData.UnitSuicideHealth = currentLives;
-			var obj = new HurtObj(this, currentLives) {
+			var hurtObj = new HurtObj(this, currentLives) {
 				hasAnimate = false,
 				hasBloodDisplay = false,
 				hasSoundEffect = false,
 				
 				ignoreCheck = true
 			};
-			hurtWithObj(obj);
+			hurtWithObj(hurtObj);
 			skillManager.removeAllMixAnimation();
 			if(!checkInsideLeaveBox() || !visible) {
 				this.visible = false;
@@ -774,8 +774,8 @@ namespace GamePlay {
 				nextAction = null;
 				
 				if(currentLives > 0f) {
-					var result = invokeMethod(methodName, null);
-					if(!result) {
+					var invoked = invokeMethod(methodName, null);
+					if(!invoked) {
 						break;
 					}
 				}

@@ -60,10 +60,10 @@ namespace GamePlay
                 // A null or "scatter" type uses scatter layout; an unknown type adds nothing for
                 // that week.
                 string configType = groupConfig ["type"].toString ();
-                foreach (var item in _bossConfigs) {
+                foreach (var weekEntry in _bossConfigs) {
                     // _week is read by getSourceConfigs, so it must be set before each week's
                     // builder runs.
-                    _week = item.Key;
+                    _week = weekEntry.Key;
                     List<Dictionary<string, object>> configs = null;
                     if (configType == null || configType == "scatter") {
                         configs = getBossConfigsByScatter (groupConfig);
@@ -80,9 +80,9 @@ namespace GamePlay
                     }
                     if (configs != null) {
                         // Configs are appended to the list returned by toList on the week's list.
-                        List<Dictionary<string, object>> list = item.Value.toList<Dictionary<string, object>> ();
+                        List<Dictionary<string, object>> weekConfigs = weekEntry.Value.toList<Dictionary<string, object>> ();
                         foreach (var configObj in configs) {
-                            list.Add (configObj);
+                            weekConfigs.Add (configObj);
                         }
                     }
                 }
@@ -125,9 +125,9 @@ namespace GamePlay
             List<Dictionary<string, object>> sourceConfigs = getSourceConfigs (config ["sourceId"].toList (), true);
             List<Dictionary<string, object>> _bossConfigList = new List<Dictionary<string, object>> ();
             for (int t = 0; t < sourceConfigs.Count; t++) {
-                Dictionary<string, object> obj = getObj (_bossConfigList, sourceConfigs, t);
+                Dictionary<string, object> bossConfig = getObj (_bossConfigList, sourceConfigs, t);
                 Dictionary<string, object> activateObj = getActivateObj (config, null, t);
-                updateActivateObj (obj, activateObj);
+                updateActivateObj (bossConfig, activateObj);
             }
             return _bossConfigList;
         }
@@ -174,7 +174,7 @@ namespace GamePlay
             List<Dictionary<string, object>> _bossConfigList = new List<Dictionary<string, object>> ();
             // A type other than null or "offset" leaves totalCount at zero, so no bosses are made.
             for (int t = 0; t < totalCount; t++) {
-                Dictionary<string, object> obj = getObj (_bossConfigList, sourceConfigs, t);
+                Dictionary<string, object> bossConfig = getObj (_bossConfigList, sourceConfigs, t);
 
                 Dictionary<string, object> parameters = new Dictionary<string, object> ();
                 Dictionary<string, object> location = new Dictionary<string, object> ();
@@ -186,7 +186,7 @@ namespace GamePlay
 
 
                 parameters = getActivateObj (config, parameters, t);
-                updateActivateObj (obj, parameters);
+                updateActivateObj (bossConfig, parameters);
             }
             return _bossConfigList;
         }
@@ -211,8 +211,8 @@ namespace GamePlay
                     continue;
                 }
 
-                Dictionary<string, object> obj = getObj (_bossConfigList, sourceConfigs, z);
-                updateActivateObj (obj, new Dictionary<string, object> (){ { "delay", startTime + z * delay } });
+                Dictionary<string, object> bossConfig = getObj (_bossConfigList, sourceConfigs, z);
+                updateActivateObj (bossConfig, new Dictionary<string, object> (){ { "delay", startTime + z * delay } });
             }
             return _bossConfigList;
         }
@@ -235,15 +235,15 @@ namespace GamePlay
             int communityMin = communityConfig.intValue ("min");
             List<Dictionary<string, object>> _bossConfigList = new List<Dictionary<string, object>> ();
             for (int z = 0; z < totalCount; z++) {
-                Dictionary<string, object> obj = getObj (_bossConfigList, sourceConfigs, z);
+                Dictionary<string, object> bossConfig = getObj (_bossConfigList, sourceConfigs, z);
 
                 var parameters = communityConfig.copy ();
                 // Bone names start at the formation's "min"; min 1 makes boss 0 use "community1".
                 parameters ["bone"] = "community" + (z + communityMin).ToString ();
-                updateObj (obj, "communityControl", parameters, null);
+                updateObj (bossConfig, "communityControl", parameters, null);
 				
                 Dictionary<string, object> activateObj = getActivateObj (config, null, z);
-                updateActivateObj (obj, activateObj);
+                updateActivateObj (bossConfig, activateObj);
             }
             return _bossConfigList;
         }
@@ -300,36 +300,36 @@ namespace GamePlay
                     for (int zz = 0; zz < communityTotalCount; zz++) {
                         // idx runs across all orbits so sources keep cycling instead of restarting
                         // each orbit.
-                        Dictionary<string, object> obj = getObj (_bossConfigList, sourceConfigs, idx);
+                        Dictionary<string, object> bossConfig = getObj (_bossConfigList, sourceConfigs, idx);
 
                         var _community = community.copy ();
                         _community ["bone"] = "community" + (zz + communityMin).ToString ();
                         _community ["idx"] = zz;
-                        updateObj (obj, "communityControl", _community, null);
+                        updateObj (bossConfig, "communityControl", _community, null);
 						
                         var _orbit = orbitConfig.copy ();
                         _orbit ["bone"] = "orbit" + (z + orbitMin).ToString ();
                         _orbit ["idx"] = idx;
                         // Only the first "saChase" entry is changed, and only if the source
                         // already has that key.
-                        updateSkillObj (obj, "saChase", z, new Dictionary<string, object>{ { "orbit", _orbit } }, null);
+                        updateSkillObj (bossConfig, "saChase", z, new Dictionary<string, object>{ { "orbit", _orbit } }, null);
 						
                         // The activation delay follows the orbit slot z, so a whole formation on
                         // one orbit activates together.
                         Dictionary<string, object> activateObj = getActivateObj (config, null, z);
-                        updateActivateObj (obj, activateObj);
+                        updateActivateObj (bossConfig, activateObj);
 						
                         idx++;
                     }
                 } else {
-                    Dictionary<string, object> obj = getObj (_bossConfigList, sourceConfigs, z);
+                    Dictionary<string, object> bossConfig = getObj (_bossConfigList, sourceConfigs, z);
 
                     var _orbit = orbitConfig.copy ();
                     _orbit ["bone"] = "orbit" + (z + orbitMin).ToString ();
                     _orbit ["idx"] = z;
-                    updateSkillObj (obj, "saChase", z, new Dictionary<string, object>{ { "orbit", _orbit } }, null);
+                    updateSkillObj (bossConfig, "saChase", z, new Dictionary<string, object>{ { "orbit", _orbit } }, null);
                     Dictionary<string, object> activateObj = getActivateObj (config, null, z);
-                    updateActivateObj (obj, activateObj);
+                    updateActivateObj (bossConfig, activateObj);
                 }
             }
             return _bossConfigList;
@@ -346,11 +346,11 @@ namespace GamePlay
             var orbitConfigs = DataUtils.Instance.getDictionaryData (DataUtils.PlistBossOrbit);
             var orbitConfig = orbitConfigs.dictionaryValue (orbitKey);
             for (int z = 0; z < sourceConfigs.Count; z++) {	
-                Dictionary<string, object> obj = getObj (_bossConfigList, sourceConfigs, z);
+                Dictionary<string, object> bossConfig = getObj (_bossConfigList, sourceConfigs, z);
                 Dictionary<string, object> activateObj = getActivateObj (config, null, z);
-                updateActivateObj (obj, activateObj);
+                updateActivateObj (bossConfig, activateObj);
                 // Numeric orbit values are added to any the boss already has, not replaced.
-                updateObj (obj, "orbit", orbitConfig, null);
+                updateObj (bossConfig, "orbit", orbitConfig, null);
             }
             return _bossConfigList;
         }
@@ -361,73 +361,73 @@ namespace GamePlay
         /// </summary>
         List<Dictionary<string, object>> getSourceConfigs (List<object> bossIds, bool updateIndex)
         {
-            List<Dictionary<string, object>> list = new List<Dictionary<string, object>> ();
+            List<Dictionary<string, object>> sourceConfigs = new List<Dictionary<string, object>> ();
             foreach (string bId in bossIds) {
-                Dictionary<string, object> obj = StageDataHandler.Instance.luaCallGetBossConfig (bId, _week);
+                Dictionary<string, object> bossConfig = StageDataHandler.Instance.luaCallGetBossConfig (bId, _week);
                 // Only debug battles skip a missing config; otherwise the copy below is made
                 // from null.
-                if ((BattleDataHandler.Instance.option & BattleOption.DebugMode) != 0 && obj == null) {	
+                if ((BattleDataHandler.Instance.option & BattleOption.DebugMode) != 0 && bossConfig == null) {	
                     Debug.Log ("not getSourceConfigs,bIdObj:" + bId);
                     continue;
                 }
                 Debug.Log ("getSourceConfigs,bIdObj:" + bId);
                 if (updateIndex) {
-                    obj = obj.copy ();
-                    obj ["bossIndex"] = bId;
+                    bossConfig = bossConfig.copy ();
+                    bossConfig ["bossIndex"] = bId;
                 }
-                list.Add (obj);
+                sourceConfigs.Add (bossConfig);
             }
-            return list;
+            return sourceConfigs;
         }
 
         /// <summary>
         /// Merges parameters into the boss's "activate" dictionary.
         /// </summary>
-        void updateActivateObj (Dictionary<string, object> obj, Dictionary<string, object> parameters)
+        void updateActivateObj (Dictionary<string, object> target, Dictionary<string, object> parameters)
         {
-            updateObj (obj, "activate", parameters, null);
+            updateObj (target, "activate", parameters, null);
         }
 
         /// <summary>
         /// Changes only the first entry of a list-valued skill key, copying list and entry so the
         /// source config is not altered.
         /// </summary>
-        void updateSkillObj (Dictionary<string, object> obj, string key, int t, Dictionary<string, object> parameters, Dictionary<string, object> otherparameters)
+        void updateSkillObj (Dictionary<string, object> target, string key, int t, Dictionary<string, object> parameters, Dictionary<string, object> otherparameters)
         {
-            if (!obj.ContainsKey (key)) {
+            if (!target.ContainsKey (key)) {
                 return;
             }
-            List<object> activate = obj.listValue (key);
-            List<object> _copy = activate.copy ();
-            obj [key] = _copy;
+            List<object> skillList = target.listValue (key);
+            List<object> listCopy = skillList.copy ();
+            target [key] = listCopy;
 			
-            Dictionary<string, object> act = _copy.dictionaryValue (0).copy ();
-            _copy [0] = act;
+            Dictionary<string, object> firstEntry = listCopy.dictionaryValue (0).copy ();
+            listCopy [0] = firstEntry;
             foreach (string k in parameters.Keys) {
-                act [k] = parameters [k];
+                firstEntry [k] = parameters [k];
             }
-            updateObj (act, otherparameters);
+            updateObj (firstEntry, otherparameters);
         }
 
         /// <summary>
         /// Copies the nested dictionary before writing so configs shared between bosses are not
         /// changed.
         /// </summary>
-        void updateObj (Dictionary<string, object> obj, string key, Dictionary<string, object> parameters, Dictionary<string, object> otherparameters)
+        void updateObj (Dictionary<string, object> target, string key, Dictionary<string, object> parameters, Dictionary<string, object> otherparameters)
         {
-            var _obj = obj.dictionaryValue (key);
-            if (_obj == null) {
-                _obj = new Dictionary<string, object> ();
+            var nested = target.dictionaryValue (key);
+            if (nested == null) {
+                nested = new Dictionary<string, object> ();
             } else {
-                _obj = _obj.copy ();
+                nested = nested.copy ();
             }
             if (parameters != null) {
                 foreach (string k in parameters.Keys) {
-                    _obj [k] = parameters [k];
+                    nested [k] = parameters [k];
                 }
             }
-            updateObj (_obj, otherparameters);
-            obj [key] = _obj;
+            updateObj (nested, otherparameters);
+            target [key] = nested;
         }
 
         /// <summary>
@@ -440,32 +440,32 @@ namespace GamePlay
                 return;
             }
             foreach (string k in otObj.Keys) {
-                object otObjV = otObj [k];
-                if (otObjV is Dictionary<string, object>) {
-                    Dictionary<string, object> value = null;
+                object otherValue = otObj [k];
+                if (otherValue is Dictionary<string, object>) {
+                    Dictionary<string, object> nested = null;
                     if (!orObj.ContainsKey (k)) {
-                        value = new Dictionary<string, object> ();
+                        nested = new Dictionary<string, object> ();
                     } else {
-                        value = orObj [k].toDictionary ().copy ();
+                        nested = orObj [k].toDictionary ().copy ();
                     }
-                    orObj [k] = value;
-                    updateObj (value, otObjV.toDictionary ());
-                } else if (otObjV is int || otObjV is float) {
-                    float i = orObj.floatValue (k, 0);
-                    float t = otObjV is int ? (int)otObjV : (float)otObjV;
+                    orObj [k] = nested;
+                    updateObj (nested, otherValue.toDictionary ());
+                } else if (otherValue is int || otherValue is float) {
+                    float current = orObj.floatValue (k, 0);
+                    float added = otherValue is int ? (int)otherValue : (float)otherValue;
                     string type = orObj.stringValue ("valueType");
                     // When the target has valueType "float", x and y are divided by the group size
                     // to stay fractions.
                     if (k == "x") {
                         if (type == "float") {
-                            t = t / size.x;
+                            added = added / size.x;
                         }
                     } else if (k == "y") {
                         if (type == "float") {
-                            t = t / size.y;
+                            added = added / size.y;
                         }
                     }
-                    orObj [k] = i + t;
+                    orObj [k] = current + added;
                 }	
             }
         }
@@ -484,14 +484,14 @@ namespace GamePlay
         /// Copies source t modulo the source count, so 2 sources give 0, 1, 0, 1; an empty source
         /// list divides by zero.
         /// </summary>
-        Dictionary<string, object> getObj (List<Dictionary<string, object>> lbs, List<Dictionary<string, object>> bs, int t)
+        Dictionary<string, object> getObj (List<Dictionary<string, object>> bossConfigList, List<Dictionary<string, object>> sourceConfigs, int t)
         {			
-            int index = t % (bs.Count);
-            var obj = bs [index].copy ();
+            int index = t % (sourceConfigs.Count);
+            var bossConfig = sourceConfigs [index].copy ();
             // Keeps the source id before getBossConfigs writes the final bossIndex.
-            obj ["originBossIndex"] = obj ["bossIndex"];
-            lbs.Add (obj);
-            return obj;
+            bossConfig ["originBossIndex"] = bossConfig ["bossIndex"];
+            bossConfigList.Add (bossConfig);
+            return bossConfig;
         }
 
         Dictionary<string, object> getActivateObj (Dictionary<string, object> config, Dictionary<string, object> parameters, int t)

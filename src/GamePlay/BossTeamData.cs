@@ -375,16 +375,16 @@ namespace GamePlay
             // "gold" leaves only gold.
             if (resourceConfig.ContainsKey("item"))
             {
-                var list = resourceConfig["item"].toList();
-                if (list.Count > 0)
+                var itemList = resourceConfig["item"].toList();
+                if (itemList.Count > 0)
                 {
                     var itemConfigs = new List<Dictionary<string, object>>();
-                    foreach (var obj in list)
+                    foreach (var item in itemList)
                     {
-                        itemConfigs.Add(obj.toDictionary());
+                        itemConfigs.Add(item.toDictionary());
                     }
-                    object t = GamePlayCommon.getObjectByWeight(itemConfigs);
-                    string key = t.toDictionary()["key"].toString();
+                    object picked = GamePlayCommon.getObjectByWeight(itemConfigs);
+                    string key = picked.toDictionary()["key"].toString();
                     resourceConfig = new Dictionary<string, object> { [key] = resourceConfig[key] };
                 }
             }

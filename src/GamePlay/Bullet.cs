@@ -465,22 +465,22 @@ namespace GamePlay
 
 			if(collisionbox is BulletCollisionBoxObject)
 			{
-				BulletCollisionBoxObject cb = collisionbox as BulletCollisionBoxObject;
-				bodyX = cb.x;
-				bodyY = cb.y;
-				bodyW = cb.w;
-				bodyH = cb.h;
-				valueType = cb.valueType;
+				BulletCollisionBoxObject box = collisionbox as BulletCollisionBoxObject;
+				bodyX = box.x;
+				bodyY = box.y;
+				bodyW = box.w;
+				bodyH = box.h;
+				valueType = box.valueType;
 			}
 			else
 			{
-				Dictionary<string, object> cb = collisionbox as Dictionary<string, object>;
-				bodyX = DictionaryConvert.floatValue(cb, "x", 0);
-				bodyY = DictionaryConvert.floatValue(cb, "y", 0);
-				bodyW = DictionaryConvert.floatValue(cb, "width", 0);
-				bodyH = DictionaryConvert.floatValue(cb, "height", 0);
+				Dictionary<string, object> box = collisionbox as Dictionary<string, object>;
+				bodyX = DictionaryConvert.floatValue(box, "x", 0);
+				bodyY = DictionaryConvert.floatValue(box, "y", 0);
+				bodyW = DictionaryConvert.floatValue(box, "width", 0);
+				bodyH = DictionaryConvert.floatValue(box, "height", 0);
 				// A dictionary box without "valueType" is read as absolute ("IC") values.
-				valueType = DictionaryConvert.stringValue(cb, "valueType", IC.Type);
+				valueType = DictionaryConvert.stringValue(box, "valueType", IC.Type);
 			}
 
 
@@ -731,8 +731,7 @@ namespace GamePlay
 
 		public virtual bool checkContact(Contact contact)
 		{
-			Unit unit = contact.otherUnit;
-			return checkContactUnit(unit);
+			return checkContactUnit(contact.otherUnit);
 		}
 
 		public virtual bool checkContactUnit(Unit unit)
@@ -765,52 +764,52 @@ namespace GamePlay
 
 		public virtual void triggerTargetDamageByParameters(Unit unit, DamageUnitObject parameters)
 		{
-			Contact cts = null;
+			Contact contact = null;
 			if(parameters != null)
 			{
-				cts = parameters.cts;
+				contact = parameters.cts;
 			}
-			triggerTargetDamageByContact(unit, cts);
+			triggerTargetDamageByContact(unit, contact);
 		}
 
 		public virtual void triggerTargetDamageByContact(Unit unit, Contact contact)
 		{
-			Unit sUnit = null;
-			Unit dUnit = null;
+			Unit attacker = null;
+			Unit defender = null;
 			bool hasBattleUnit = unit is BattleUnit;
-			bool dependS = false;
+			bool dependsOnSource = false;
 			// A bullet that resists enemy bullets takes no damage and shows no hit animation from
 			// this one.
 			if(unit.group == UnitGroup.Bullet)
 			{
-				Bullet b = (Bullet)unit;
-				if(b.canResistEnemyBullet)
+				Bullet bullet = (Bullet)unit;
+				if(bullet.canResistEnemyBullet)
 				{
 					return;
 				}
 				// For a bullet that depends on its source, damage is dealt between the two source
 				// units rather than to the bullet.
-				if(b.dependSource)
+				if(bullet.dependSource)
 				{
-					dependS = true;
+					dependsOnSource = true;
 				}
 			}
-			if(hasBattleUnit || dependS)
+			if(hasBattleUnit || dependsOnSource)
 			{
 				if(hasBattleUnit)
 				{
 					// The casts assume sourceUnit is a BattleUnit whenever the target is one or
 					// depends on its source; a null sourceUnit passes through as null.
-					sUnit = (BattleUnit)sourceUnit;
-					dUnit = (BattleUnit)unit;
+					attacker = (BattleUnit)sourceUnit;
+					defender = (BattleUnit)unit;
 				}
-				else if(dependS)
+				else if(dependsOnSource)
 				{
-					sUnit = (BattleUnit)sourceUnit;
-					Bullet b = (Bullet)unit;
-					dUnit = (BattleUnit)b.sourceUnit;
+					attacker = (BattleUnit)sourceUnit;
+					Bullet bullet = (Bullet)unit;
+					defender = (BattleUnit)bullet.sourceUnit;
 				}
-				BattleHurtObj battleHurtObj = new BattleHurtObj(sUnit, dUnit, 0);
+				BattleHurtObj battleHurtObj = new BattleHurtObj(attacker, defender, 0);
 				updateHurtObj(battleHurtObj);
 				battleHurtObj.contact = contact;
 

@@ -38,17 +38,17 @@ namespace GamePlay
 			{
 				// A fixed hero direction overrides the requested one, so the hero and the monster
 				// always face the same way.
-				HeroDirect d = value;
+				HeroDirect newDirect = value;
 				// _combineHero is read here before the null check below, so this setter needs a
 				// bound hero.
 				if (_combineHero.fixDirect != HeroDirect.None)
-					d = _combineHero.fixDirect;
-				_direct = d;
+					newDirect = _combineHero.fixDirect;
+				_direct = newDirect;
 				if (_combineHero != null) {
 					_combineHero.direct = _direct;
 				}
-				Monster m = (Monster)unit;
-				m.direct = _direct;
+				Monster monster = (Monster)unit;
+				monster.direct = _direct;
 			}
 		}
 		public MonsterCombinerStatus combinerStatus
@@ -337,7 +337,7 @@ namespace GamePlay
 
 		private bool triggerSkillWithSprite(AttackUI.SkillBoxSprite sprite)
 		{
-			bool ret = false;
+			bool handled = false;
 			if (sprite.operationType == OperationType.Attack) {
 				if (!_combineHero.checkCanTriggerSkill()) {
 					// Returns true even when the skill cannot fire, so the touch counts as
@@ -345,10 +345,10 @@ namespace GamePlay
 					return true;
 				}
 				triggerBossSkill();
-				ret = true;
+				handled = true;
 			}
 
-			return ret;
+			return handled;
 		}
 
 		protected virtual void triggerBossSkill()
@@ -358,13 +358,13 @@ namespace GamePlay
 		private void updateMonsterFace(Vector3 targetVec)
 		{
 			Monster monster = (Monster)unit;
-			Vector3 sc = monster.bodyCenter;
+			Vector3 bodyCenter = monster.bodyCenter;
 			// A dead zone of 0.5 stops the facing from flipping when the target is almost straight
 			// above or below.
-			if (Mathf.Abs(targetVec.x - sc.x) > 0.5f) {
-				if (targetVec.x > sc.x) {
+			if (Mathf.Abs(targetVec.x - bodyCenter.x) > 0.5f) {
+				if (targetVec.x > bodyCenter.x) {
 					direct = HeroDirect.Right;
-				} else if (targetVec.x < sc.x) {
+				} else if (targetVec.x < bodyCenter.x) {
 					direct = HeroDirect.Left;
 				}
 			}
@@ -378,8 +378,8 @@ namespace GamePlay
 			// Moves the hero so its animated body center matches the monster's. For example, a
 			// monster center at (5,3), a hero at (0,0) and a hero center at (0,1) give the hero
 			// position (5,2).
-			Vector3 p = monsterAnimateBodyCenter + _combineHero.position - bodyCenter;
-			_combineHero.position = p;
+			Vector3 heroPosition = monsterAnimateBodyCenter + _combineHero.position - bodyCenter;
+			_combineHero.position = heroPosition;
 		}
 
 		private void updateFlyFloatAnimation()
@@ -426,11 +426,11 @@ namespace GamePlay
 			_effectNode = cacheMgr.getSkeletonAnimationForKey(animationName);
 			unit.baseNode.getChild(ShowTag.BattleForeSkeletonNode).addChild(_effectNode, Floor.ThirteenthFloor);
 			_effectNode.Skeleton.SetSkin("default");
-			Spine.TrackEntry t = _effectNode.setAnimationForTrack(0, "eft_disappear", false);
-			if (t != null) {
+			Spine.TrackEntry trackEntry = _effectNode.setAnimationForTrack(0, "eft_disappear", false);
+			if (trackEntry != null) {
 				// The effect length is only a fallback, because playTransformAction then replaces
 				// _transformDelay with the track's duration.
-				_transformDelay = t.Animation.Duration;
+				_transformDelay = trackEntry.Animation.Duration;
 			}
 			_effectNode.position = unit.position;
 		}

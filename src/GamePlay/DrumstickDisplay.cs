@@ -78,12 +78,12 @@ namespace GamePlay
 					_drumstickSa.visible = true;
 					_drumstickSa.setAnimationForTrack(0, "drumstick_hold1", true);
 
-					object obj1 = _config.listValue("health")[0];
-					var dict = ObjectConvert.toDictionary (obj1);
+					object healthEntry = _config.listValue("health")[0];
+					var stageConfig = ObjectConvert.toDictionary (healthEntry);
 					// Targets are fractions of max lives; with a target of 0.1 and 5000 max lives,
 					// 500 damage is needed to pass this stage.
-					_health = dict.floatValue ("target") * unit.maxLives;
-					_cure = dict.floatValue ("cure") * unit.maxLives;
+					_health = stageConfig.floatValue ("target") * unit.maxLives;
+					_cure = stageConfig.floatValue ("cure") * unit.maxLives;
 					_currentHealth = 0;
 
 					_currentEffectTime = 0;
@@ -95,10 +95,10 @@ namespace GamePlay
 				{
 					_drumstickSa.setAnimationForTrack(0, "drumstick_hold2", true);
 
-					object obj1 = _config.listValue ("health") [1];
-					var dict = ObjectConvert.toDictionary (obj1);
-					_health = dict.floatValue ("target") * unit.maxLives;
-					_cure = dict.floatValue ("cure") * unit.maxLives;
+					object healthEntry = _config.listValue ("health") [1];
+					var stageConfig = ObjectConvert.toDictionary (healthEntry);
+					_health = stageConfig.floatValue ("target") * unit.maxLives;
+					_cure = stageConfig.floatValue ("cure") * unit.maxLives;
 					_currentHealth = 0;
 
 					var animationObj = new UnitMixAnimationObject ();
@@ -127,10 +127,10 @@ namespace GamePlay
 				{
 					_drumstickSa.setAnimationForTrack(0, "drumstick_hold3", true);
 
-					object obj1 = _config.listValue ("health") [2];
-					var dict = ObjectConvert.toDictionary (obj1);
-					_health = dict.floatValue ("target") * unit.maxLives;
-					_cure = dict.floatValue ("cure") * unit.maxLives;
+					object healthEntry = _config.listValue ("health") [2];
+					var stageConfig = ObjectConvert.toDictionary (healthEntry);
+					_health = stageConfig.floatValue ("target") * unit.maxLives;
+					_cure = stageConfig.floatValue ("cure") * unit.maxLives;
 					_currentHealth = 0;
 				}
 				else if (_status == DrumstickDisplayStatus.Discard) 
@@ -309,9 +309,9 @@ namespace GamePlay
 
 		public override void stop ()
 		{
-			foreach (var it in _smokeSas) 
+			foreach (var smokeSa in _smokeSas) 
 			{
-				it.removeFromParent ();
+				smokeSa.removeFromParent ();
 			}
 			_smokeSas.Clear ();
 
@@ -367,14 +367,14 @@ namespace GamePlay
 
 			var boss = unit as Boss;
 			var param0 = boss.chaseMgr.getChaseParams ().parameters [0];
-			var list = ObjectConvert.toList (param0);
-			var config = ObjectConvert.toDictionary (list [0]);
-			var dict = config.dictionaryValue ("drumstick");
+			var paramList = ObjectConvert.toList (param0);
+			var config = ObjectConvert.toDictionary (paramList [0]);
+			var drumstickConfig = config.dictionaryValue ("drumstick");
 			// A boss with no drumstick config never leaves None.
-			if (dict != null) 
+			if (drumstickConfig != null) 
 			{
 				boss.setOtherInfo ("takeDrumstick", true);
-				_config = dict;
+				_config = drumstickConfig;
 				status = DrumstickDisplayStatus.Hold1;
 			}
 		}
@@ -389,14 +389,14 @@ namespace GamePlay
 			// Detached smoke is pruned after the loop, because removing entries during foreach
 			// would throw.
 			bool hasDelete = false;
-			foreach (var it in _smokeSas) 
+			foreach (var smokeSa in _smokeSas) 
 			{
-				if (!it.parentExist) 
+				if (!smokeSa.parentExist) 
 				{
 					hasDelete = true;
 					continue;
 				}
-				it.position = new Vector3 (_noseBone.WorldX, _noseBone.WorldY);
+				smokeSa.position = new Vector3 (_noseBone.WorldX, _noseBone.WorldY);
 			}
 
 			if (hasDelete) 
@@ -448,22 +448,22 @@ namespace GamePlay
 			var toPos = new Vector3 (viewSize.x * 0.5f, viewSize.y * 0.5f);
 			toPos = boss.baseNode.convertToNodeSpace (toPos);
 
-			var sa1 = cacheMgr.getSkeletonAnimationForKey (boss.spineKey);
-			boss.baseNode.getChild (ShowTag.BattleSpaceForegroundNode).addChild (sa1, Floor.TenthFloor);
-			sa1.position = pos;
-			sa1.setAnimationForTrack (0, "eat_gutou", false);
-			var seq1 = DOTween.Sequence ();
-			seq1.target = sa1;
+			var boneSa = cacheMgr.getSkeletonAnimationForKey (boss.spineKey);
+			boss.baseNode.getChild (ShowTag.BattleSpaceForegroundNode).addChild (boneSa, Floor.TenthFloor);
+			boneSa.position = pos;
+			boneSa.setAnimationForTrack (0, "eat_gutou", false);
+			var boneSequence = DOTween.Sequence ();
+			boneSequence.target = boneSa;
 			// The bone pops to screen centre, waits, then drops 650 units and removes itself.
-			seq1.Append (sa1.moveTo (toPos, 0.3f).SetEase (Ease.OutBack, 2f));
-			seq1.AppendInterval (0.5666666627f);
-			seq1.Append (sa1.moveBy (new Vector3 (0, -650), 0.4f));
-			seq1.OnComplete (sa1.removeCallBack ());
+			boneSequence.Append (boneSa.moveTo (toPos, 0.3f).SetEase (Ease.OutBack, 2f));
+			boneSequence.AppendInterval (0.5666666627f);
+			boneSequence.Append (boneSa.moveBy (new Vector3 (0, -650), 0.4f));
+			boneSequence.OnComplete (boneSa.removeCallBack ());
 
-			var sa2 = cacheMgr.getSkeletonAnimationForKey (boss.spineKey);
-			boss.baseNode.getChild (ShowTag.BattleSpaceForegroundNode).addChild (sa2, Floor.TenthFloor);
-			sa2.position = toPos;
-			sa2.runRemoveActionByAnimation ("eat_boli", 0.3f, true);
+			var centerEffectSa = cacheMgr.getSkeletonAnimationForKey (boss.spineKey);
+			boss.baseNode.getChild (ShowTag.BattleSpaceForegroundNode).addChild (centerEffectSa, Floor.TenthFloor);
+			centerEffectSa.position = toPos;
+			centerEffectSa.runRemoveActionByAnimation ("eat_boli", 0.3f, true);
 
 			boss.otherData.BossLeave = true;
 			boss.cureWithObj (new CureObj (unit, unit, _cure));

@@ -284,8 +284,8 @@ public class FlyMoveTarget : SkillInterval
                 }
                 else
                 {
-                    float monsterRadian = Vector3Convert.radian(moveTarget.unitPos, moveTarget.targetPos);
-                    hero.stickDirection = new Vector3(Mathf.Cos(monsterRadian), Mathf.Sin(monsterRadian));
+                    float heroRadian = Vector3Convert.radian(moveTarget.unitPos, moveTarget.targetPos);
+                    hero.stickDirection = new Vector3(Mathf.Cos(heroRadian), Mathf.Sin(heroRadian));
                     // The first target still short of being reached sets the heading; break keeps
                     // later targets waiting.
                     hero.updateLinearVelocity(hero.speed, moveTarget.targetPos);

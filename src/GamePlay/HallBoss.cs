@@ -69,7 +69,7 @@ namespace GamePlay
 			setAnimeType(bossUnitData.basicObj.animeType, "basePose");
 			setAnimeType(string.Empty, "walk");
 			loadDisplay("display");
-			if (bossUnitData != null && bossUnitData.resourceType != 0)
+			if (bossUnitData != null && bossUnitData.resourceType != BossResourceType.None)
 			{
 				triggerSkillInterval("ResourceDisplay", global::CommonDefine.ResourceDisplay, true);
 			}

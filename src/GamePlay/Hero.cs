@@ -149,12 +149,12 @@ namespace GamePlay
 		{
 			// A bullet without its own shoot bone falls back to the gun bone from the hero's gun
 			// config.
-			string t0 = data.shootBone;
-			if (t0 == null)
+			string boneName = data.shootBone;
+			if (boneName == null)
 			{
-				t0 = this.data.otherGunObject.gunBone;
+				boneName = this.data.otherGunObject.gunBone;
 			}
-			return t0;
+			return boneName;
 		}
 
 		private global::UnityEngine.Vector3 getShootPositionByData(global::GamePlay.HeroBulletData data)
@@ -170,8 +170,8 @@ namespace GamePlay
 			local = this.baseNode.convertToNodeSpace(local);
 			// Only the X offset is mirrored by scaleX, so a left-facing hero shoots from the
 			// mirrored side. For example, offset (20, 5) with scaleX -1 becomes (-20, 5).
-			Vector3 vector = new Vector3(data.shootOffsetX * scaleX, data.shootOffsetY) + local;
-			return vector;
+			Vector3 shootPosition = new Vector3(data.shootOffsetX * scaleX, data.shootOffsetY) + local;
+			return shootPosition;
 		}
 
 		private Monster getMonsterByData(MonsterUnitData data)
@@ -207,22 +207,22 @@ namespace GamePlay
 
 		public global::GamePlay.HeroBulletPostionObject getBulletPositionConfig(global::GamePlay.HeroAttackInstance instance)
 		{
-			global::System.Collections.Generic.Dictionary<string, object> dictionary = instance.bulletData.config;
-			global::System.Collections.Generic.Dictionary<string, object> dictionary2 = DictionaryConvert.dictionaryValue<string, object>(dictionary, "location", null);
+			global::System.Collections.Generic.Dictionary<string, object> bulletConfig = instance.bulletData.config;
+			global::System.Collections.Generic.Dictionary<string, object> location = DictionaryConvert.dictionaryValue<string, object>(bulletConfig, "location", null);
 			// An explicit "location" in the bullet config overrides the bone-based position
 			// entirely. In that case the hOffset is not applied.
-			if (dictionary2 != null)
+			if (location != null)
 			{
-				Vector3 roomLocationVec = this.getRoomLocationVec(dictionary2, false);
+				Vector3 roomLocationVec = this.getRoomLocationVec(location, false);
 				return new global::GamePlay.HeroBulletPostionObject(roomLocationVec, this.scaleX);
 			}
 			float hOffset = instance.hOffset;
-			Vector3 shootPositionByData = this.getShootPositionByData(instance.bulletData);
+			Vector3 shootPosition = this.getShootPositionByData(instance.bulletData);
 			float scaleX = this.scaleX;
 			// hOffset is converted with toMP before it is added, so it is expressed in the same
 			// units as the shoot position.
-			shootPositionByData = new Vector3(shootPositionByData.x, shootPositionByData.y + FloatConvert.toMP(hOffset));
-			return new global::GamePlay.HeroBulletPostionObject(shootPositionByData, scaleX);
+			shootPosition = new Vector3(shootPosition.x, shootPosition.y + FloatConvert.toMP(hOffset));
+			return new global::GamePlay.HeroBulletPostionObject(shootPosition, scaleX);
 		}
 
 		public override bool hurtWithObj(global::GamePlay.HurtObj obj)
@@ -258,8 +258,8 @@ namespace GamePlay
 			{
 				return false;
 			}
-			string stringFromOtherConfig = this.data.getStringFromOtherConfig("sex", null);
-			if (stringFromOtherConfig == "male")
+			string sex = this.data.getStringFromOtherConfig("sex", null);
+			if (sex == "male")
 			{
 				// CCRANDOM % 2 + 1 picks clip 01 or 02, and the {0:00} format pads it, for example
 				// "HeroHurt_02". Any sex value other than "male" uses the heroine clips.
@@ -270,9 +270,9 @@ namespace GamePlay
 				this.soundManager.addSound(string.Format("HeroineHurt_{0:00}", global::RandomSync.CCRANDOM % 2 + 1));
 			}
 			this.triggerAttackedEffect();
-			global::GamePlay.UnitUnderAttackObject ob = new global::GamePlay.UnitUnderAttackObject(obj.type, this.sa);
-			this.skillManager.unitUnderAttack(ob);
-			this.noticeCenter.Post(GamePlayNoticeDefine.UnitUnderAttackNotification, this, ob, false);
+			global::GamePlay.UnitUnderAttackObject underAttackObj = new global::GamePlay.UnitUnderAttackObject(obj.type, this.sa);
+			this.skillManager.unitUnderAttack(underAttackObj);
+			this.noticeCenter.Post(GamePlayNoticeDefine.UnitUnderAttackNotification, this, underAttackObj, false);
 			return true;
 		}
 
@@ -298,8 +298,8 @@ namespace GamePlay
 
 		public override void hurt(float change, global::GamePlay.Unit triggerUnit)
 		{
-			global::GamePlay.BattleHurtObj obj = new global::GamePlay.BattleHurtObj(triggerUnit, this, change);
-			this.hurtWithObj(obj);
+			global::GamePlay.BattleHurtObj hurtObj = new global::GamePlay.BattleHurtObj(triggerUnit, this, change);
+			this.hurtWithObj(hurtObj);
 		}
 
 		public override bool cureWithObj(global::GamePlay.CureObj obj)
@@ -542,15 +542,15 @@ namespace GamePlay
 			{
 				return;
 			}
-			global::System.Collections.Generic.Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(monsterData.config);
-			dictionary["data"] = monsterData;
-			dictionary["hero"] = this;
+			global::System.Collections.Generic.Dictionary<string, object> monsterConfig = DictionaryConvert.copy<string, object>(monsterData.config);
+			monsterConfig["data"] = monsterData;
+			monsterConfig["hero"] = this;
 			global::GamePlay.BattleData battleData = (global::GamePlay.BattleData)this.baseNode.baseData;
 			// robotIndex defaults to 0 and is clamped to at least 1, so a missing index selects
 			// team slot 1.
-			int num = Math.Max(DictionaryConvert.intValue<string, object>(dictionary, "robotIndex", 0), 1);
-			MonsterConfigData monsterConfigDataForIndex = battleData.monsterTeamData.getMonsterConfigDataForIndex(num);
-			Monster monster = (Monster)this.unitMgr.createUnit(global::UnitGroup.Monster, monsterConfigDataForIndex.getStringFromOtherConfig("class", null), dictionary, -1);
+			int robotIndex = Math.Max(DictionaryConvert.intValue<string, object>(monsterConfig, "robotIndex", 0), 1);
+			MonsterConfigData monsterConfigData = battleData.monsterTeamData.getMonsterConfigDataForIndex(robotIndex);
+			Monster monster = (Monster)this.unitMgr.createUnit(global::UnitGroup.Monster, monsterConfigData.getStringFromOtherConfig("class", null), monsterConfig, -1);
 			// A new monster inherits the hero's current damage-disabled state. The disableDamage
 			// setter keeps existing monsters in step later.
 			monster.disableDamage = this.disableDamage;
@@ -945,17 +945,16 @@ namespace GamePlay
 					return;
 				}
 				this._heroId = value;
-				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(this.data.sourceData, null);
-				Dictionary<string, object> dictionary2 = DictionaryConvert.dictionaryValue<string, object>(dictionary, "params", null);
-				float num = DictionaryConvert.floatValue<string, object>(dictionary2, "defaultSpeed", 0f);
-				this.speed = num;
-				this.changeTime = DictionaryConvert.floatValue<string, object>(dictionary2, "reviveTime", 0f);
+				Dictionary<string, object> sourceConfig = ObjectConvert.toDictionary(this.data.sourceData, null);
+				Dictionary<string, object> paramsConfig = DictionaryConvert.dictionaryValue<string, object>(sourceConfig, "params", null);
+				this.speed = DictionaryConvert.floatValue<string, object>(paramsConfig, "defaultSpeed", 0f);
+				this.changeTime = DictionaryConvert.floatValue<string, object>(paramsConfig, "reviveTime", 0f);
 				this.attackManager.reloadConfig(this.data.sourceData);
-				global::System.Collections.Generic.Dictionary<string, object> dictionary3 = ObjectConvert.toDictionary(this.data.getOtherConfig("body", null), null);
+				global::System.Collections.Generic.Dictionary<string, object> bodyConfig = ObjectConvert.toDictionary(this.data.getOtherConfig("body", null), null);
 				// Width and height are converted with toMP. createFixture builds the body shape
 				// from half of each, so they must be set before the fixture is created.
-				this._width = FloatConvert.toMP(DictionaryConvert.floatValue<string, object>(dictionary3, "width", 0f));
-				this._height = FloatConvert.toMP(DictionaryConvert.floatValue<string, object>(dictionary3, "height", 0f));
+				this._width = FloatConvert.toMP(DictionaryConvert.floatValue<string, object>(bodyConfig, "width", 0f));
+				this._height = FloatConvert.toMP(DictionaryConvert.floatValue<string, object>(bodyConfig, "height", 0f));
 				this.hasGun = this.data.otherGunObject.hasGun;
 				global::GamePlay.HeroData nextHeroData = this.battleData.heroTeamData.nextHeroData;
 				this.battleUI.heroNodeUpdateAnimation(this.battleData.heroTeamData.currentIndex, (nextHeroData == null) ? false : nextHeroData.isRelay);
@@ -1338,12 +1337,12 @@ namespace GamePlay
 		{
 			// The gun collider is rebuilt only on frames where the base reports no fixture update.
 			// A direction flip therefore takes effect on a later frame.
-			bool flag = base.lateUpdateFixture(dt);
-			if (flag == false)
+			bool updated = base.lateUpdateFixture(dt);
+			if (updated == false)
 			{
 				this.resetGunFixture();
 			}
-			return flag;
+			return updated;
 		}
 
 		public override void update(float dt)
@@ -1378,16 +1377,16 @@ namespace GamePlay
 		private void triggerInitSkill()
 		{
 			this.triggerDefaultWeapon();
-			Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue<string, object>(this.data.sourceData, "params", null);
+			Dictionary<string, object> config = DictionaryConvert.dictionaryValue<string, object>(this.data.sourceData, "params", null);
 			// The attract config is copied before "type" is set, so the shared source data is not
 			// modified. The "params" dictionary must contain "attract", or the indexer throws.
-			dictionary = ObjectConvert.toDictionary(dictionary["attract"], null);
-			dictionary = DictionaryConvert.copy<string, object>(dictionary);
-			dictionary["type"] = AttractType.Resource | AttractType.Monster | AttractType.Energy;
-			this.triggerAttract(dictionary);
-			global::System.Collections.Generic.List<object> list = ObjectConvert.toList(this.data.getOtherConfig("initSkills", null), null);
+			config = ObjectConvert.toDictionary(config["attract"], null);
+			config = DictionaryConvert.copy<string, object>(config);
+			config["type"] = AttractType.Resource | AttractType.Monster | AttractType.Energy;
+			this.triggerAttract(config);
+			global::System.Collections.Generic.List<object> initSkills = ObjectConvert.toList(this.data.getOtherConfig("initSkills", null), null);
 			// Each entry in the initSkills list is scheduled by name for the next frame.
-			foreach (string skillKey in list)
+			foreach (string skillKey in initSkills)
 			{
 				this.addNextFunc(skillKey, null, false, 0);
 			}
@@ -1533,25 +1532,25 @@ namespace GamePlay
 
 		public void createBulletWithConfig(global::System.Collections.Generic.Dictionary<string, object> parameters)
 		{
-			string text = DictionaryConvert.stringValue<string, object>(parameters, "class", null);
-			global::GamePlay.Unit unit = this.unitMgr.createUnit(global::UnitGroup.Bullet, text, parameters, -1);
-			this.skillManager.heroCreateBullet(unit);
+			string className = DictionaryConvert.stringValue<string, object>(parameters, "class", null);
+			global::GamePlay.Unit bullet = this.unitMgr.createUnit(global::UnitGroup.Bullet, className, parameters, -1);
+			this.skillManager.heroCreateBullet(bullet);
 		}
 
 		public void createGunFire(global::GamePlay.HeroBulletData bulletData)
 		{
 			global::System.Collections.Generic.Dictionary<string, object> attackConfig = this.getAttackConfig(bulletData.configType);
-			string shootBoneNameByData = this.getShootBoneNameByData(bulletData);
-			global::System.Collections.Generic.Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue<string, object>(attackConfig, "fire", null);
-			if (dictionary != null)
+			string fireBone = this.getShootBoneNameByData(bulletData);
+			global::System.Collections.Generic.Dictionary<string, object> fireConfig = DictionaryConvert.dictionaryValue<string, object>(attackConfig, "fire", null);
+			if (fireConfig != null)
 			{
 				global::GamePlay.HeroGunFireNode heroGunFireNode = CCNode.node<global::GamePlay.HeroGunFireNode>("Node");
 				heroGunFireNode.baseNode = this.baseNode;
 				heroGunFireNode.animationNode = this.sa;
-				heroGunFireNode.fireBone = shootBoneNameByData;
+				heroGunFireNode.fireBone = fireBone;
 				heroGunFireNode.heroNode = this.node;
 				this.node.parent.addChild(heroGunFireNode, Floor.ThirteenthFloor);
-				heroGunFireNode.createGunFire(dictionary);
+				heroGunFireNode.createGunFire(fireConfig);
 			}
 		}
 
@@ -1584,7 +1583,7 @@ namespace GamePlay
 			Vector2 gunSize = this.data.otherGunObject.gunSize;
 			// The gun's center is its position shifted right by half its width. When facing left,
 			// the X of that center is mirrored, for example 30 becomes -30.
-			global::UnityEngine.Vector3 vector = new global::UnityEngine.Vector3(gunPos.x + gunSize.x / 2f, gunPos.y);
+			global::UnityEngine.Vector3 gunCenter = new global::UnityEngine.Vector3(gunPos.x + gunSize.x / 2f, gunPos.y);
 			if (this._gunFixture == null)
 			{
 				global::GamePlay.PolygonCollider2DShape shape = new global::GamePlay.PolygonCollider2DShape(gunSize.x * 0.5f, gunSize.y * 0.5f);
@@ -1592,11 +1591,11 @@ namespace GamePlay
 			}
 			if (this._direct == global::HeroDirect.Left)
 			{
-				RigidHelper.setPath(this._gunFixture, gunSize.x / 2f, gunSize.y / 2f, new Vector2(-vector.x, vector.y), 0f);
+				RigidHelper.setPath(this._gunFixture, gunSize.x / 2f, gunSize.y / 2f, new Vector2(-gunCenter.x, gunCenter.y), 0f);
 			}
 			else
 			{
-				RigidHelper.setPath(this._gunFixture, gunSize.x / 2f, gunSize.y / 2f, vector, 0f);
+				RigidHelper.setPath(this._gunFixture, gunSize.x / 2f, gunSize.y / 2f, gunCenter, 0f);
 			}
 		}
 
@@ -1679,24 +1678,24 @@ namespace GamePlay
 			// Event names are dot-separated. The first part is the type and, for sound effects,
 			// the last part is the action. For example "sfx.Clip.play" gives the sound "Clip",
 			// when those strings match the defined constants.
-			string[] array = name.Split(new char[]
+			string[] parts = name.Split(new char[]
 			{
 				'.'
 			});
-			string text = array[0];
-			if (text == SpineEventType.Sfx)
+			string eventType = parts[0];
+			if (eventType == SpineEventType.Sfx)
 			{
 				// Sound events from a hidden hero are dropped.
 				if (this.visible == false)
 				{
 					return;
 				}
-				string text2 = array[array.Length - 1];
-				if (text2 == SpineEventType.SfxActionPlay)
+				string action = parts[parts.Length - 1];
+				if (action == SpineEventType.SfxActionPlay)
 				{
-					this.soundManager.addSound(array[1]);
+					this.soundManager.addSound(parts[1]);
 				}
-				else if (text2 == SpineEventType.SfxActionLoop)
+				else if (action == SpineEventType.SfxActionLoop)
 				{
 					this.skillManager.runAnimationEvent(eventObject);
 				}

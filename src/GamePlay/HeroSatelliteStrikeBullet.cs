@@ -59,9 +59,9 @@ namespace GamePlay
                         // in update.
                         createStrike(null);
                     }
-                    TrackEntry te = sa.setAnimationForTrack(0, "strokes_appear", false);
+                    TrackEntry trackEntry = sa.setAnimationForTrack(0, "strokes_appear", false);
                     // Prepare lasts exactly as long as the appear animation.
-                    _delay = te.Animation.Duration;
+                    _delay = trackEntry.Animation.Duration;
                     soundManager.addSound("HeroSkillReleaseFinFunnel");
                 }
                 else if (_status == HeroSatelliteStrikeBulletStatus.Ready)
@@ -115,8 +115,8 @@ namespace GamePlay
                         soundManager.removeSoundByData(soundData);
                         soundData = null;
                     }
-                    TrackEntry te = sa.setAnimationForTrack(0, "strokes_disappear", false);
-                    _delay = te.Animation.Duration;
+                    TrackEntry trackEntry = sa.setAnimationForTrack(0, "strokes_disappear", false);
+                    _delay = trackEntry.Animation.Duration;
                 }
                 else if (_status == HeroSatelliteStrikeBulletStatus.Over)
                 {
@@ -177,12 +177,12 @@ namespace GamePlay
 
         private void createStrike(Unit target)
         {
-            var ske = cacheMgr.getSkeletonAnimationForKey<HeroStrikeNode>("eft_ammo_108");
-            ske.Skeleton.SetToSetupPose();
-            ske.target = target;
-            ske.visible = false;
-            node.addChild(ske);
-            _strikes.Add(ske);
+            var strike = cacheMgr.getSkeletonAnimationForKey<HeroStrikeNode>("eft_ammo_108");
+            strike.Skeleton.SetToSetupPose();
+            strike.target = target;
+            strike.visible = false;
+            node.addChild(strike);
+            _strikes.Add(strike);
         }
 
         public override void update(float dt)
@@ -218,8 +218,7 @@ namespace GamePlay
                     if (node.target != null)
                     {
                         var pos = node.targetVec;
-                        var p = pos;
-                        var distance = Vector3.Distance(p, sortPoint);
+                        var distance = Vector3.Distance(pos, sortPoint);
 
                         // A target is dropped once it can no longer be attacked or leaves range.
                         // It is measured from the beam's target point to the bone.
@@ -241,10 +240,9 @@ namespace GamePlay
                             foreach (var enemy in enemys)
                             {
                                 var pos = enemy.damageCenter;
-                                var p = pos;
 
-                                var radian = Vector3Convert.angle(sortPoint, p);
-                                var distance = Vector3.Distance(p, sortPoint);
+                                var radian = Vector3Convert.angle(sortPoint, pos);
+                                var distance = Vector3.Distance(pos, sortPoint);
                                 // Range and angles are inclusive. Note that angle() is used here,
                                 // while HeroStrikeBullet uses radian().
                                 if (distance <= _strikeRange && radian <= _maxAngle && radian >= _minAngle)
@@ -264,10 +262,9 @@ namespace GamePlay
                     if (node.target != null)
                     {
                         var pos = node.targetVec;
-                        var p = pos;
-                        p = baseNode.convertToWorldSpace(p);
-                        p = this.node.convertToNodeSpace(p);
-                        node.updateToTargetPos(p);
+                        pos = baseNode.convertToWorldSpace(pos);
+                        pos = this.node.convertToNodeSpace(pos);
+                        node.updateToTargetPos(pos);
                     }
                 }
 
@@ -439,30 +436,29 @@ namespace GamePlay
         /// </summary>
         public override void updateMultipleTimes(float dt)
         {
-            var damageUnits = _damageObject.damageUnits.ToArray;
-            foreach (var d in damageUnits)
+            foreach (var damageUnit in _damageObject.damageUnits.ToArray)
             {
-                var unit = d.unit;
+                var unit = damageUnit.unit;
                 var node = getStrikeNodeByUnit(unit);
                 if (node.status != HeroStrikeNodeStatus.Attack)
                 {
                     continue;
                 }
-                var contacts = d.contacts;
+                var contacts = damageUnit.contacts;
                 if (contacts <= 0)
                 {
-                    d.damageIndex = 0;
+                    damageUnit.damageIndex = 0;
                     continue;
                 }
 
-                var triggerDelay = d.triggerDamageDelay;
-                var current = d.triggerDamageCurrentDelay + dt;
+                var triggerDelay = damageUnit.triggerDamageDelay;
+                var current = damageUnit.triggerDamageCurrentDelay + dt;
                 if (current >= triggerDelay)
                 {
                     current = 0;
-                    d.damageIndex += 1;
+                    damageUnit.damageIndex += 1;
                 }
-                d.triggerDamageCurrentDelay = current;
+                damageUnit.triggerDamageCurrentDelay = current;
             }
         }
     }

@@ -267,10 +267,10 @@ namespace GamePlay
                 laserStatus == HeroSkinLaserStatus.Attack)
             {
                 var isRemove = false;
-                foreach (HeroBulletData data in _laserBulletDatas.ToArray)
+                foreach (HeroBulletData bulletData in _laserBulletDatas.ToArray)
                 {
-                    data.update(dt);
-                    if (data.isDone())
+                    bulletData.update(dt);
+                    if (bulletData.isDone())
                     {
                         isRemove = true;
                     }
@@ -328,9 +328,9 @@ namespace GamePlay
             }
             var hero = (Hero)this.unit;
 
-            var dictionary = _laserConfigs.dictionaryValue(index);
-            var type = dictionary.stringValue("type");
-            var config = dictionary.copy();
+            var laserConfig = _laserConfigs.dictionaryValue(index);
+            var type = laserConfig.stringValue("type");
+            var config = laserConfig.copy();
 
             var shootOffset = new Dictionary<string, object>();
             shootOffset["bone"] = shootBone;
@@ -339,10 +339,10 @@ namespace GamePlay
             // own shootOffset.
             config["shootOffset"] = shootOffset;
 
-            HeroBulletData data = HeroBulletData.getBulletData(type);
-            data.listener = hero.attackManager;
-            data.loadConfig(config);
-            _laserBulletDatas.Add(data);
+            HeroBulletData bulletData = HeroBulletData.getBulletData(type);
+            bulletData.listener = hero.attackManager;
+            bulletData.loadConfig(config);
+            _laserBulletDatas.Add(bulletData);
         }
         #endregion Laser
 

@@ -289,10 +289,10 @@ namespace GamePlay
                     var type = bulletConfig.stringValue("type");
                     if (type == HeroBulletData.HeroBulletTypeCritical)
                     {
-                        HeroBulletData data = HeroBulletData.getBulletData(type);
-                        data.listener = hero.attackManager;
-                        data.loadConfig(bulletConfig);
-                        _criticalBulletDatas.Add(data);
+                        HeroBulletData bulletData = HeroBulletData.getBulletData(type);
+                        bulletData.listener = hero.attackManager;
+                        bulletData.loadConfig(bulletConfig);
+                        _criticalBulletDatas.Add(bulletData);
                         hasCritical = true;
                     }
                 }
@@ -307,22 +307,22 @@ namespace GamePlay
         public override void roundCreateBullet(List<object> bulletObjs, RoundObject roundObject)
         {
             var hero = (Hero)this.unit;
-            foreach (string bulletObj in bulletObjs)
+            foreach (string bulletKey in bulletObjs)
             {
-                var dictionary = getBulletConfig(bulletObj);
-                if (dictionary == null)
+                var bulletConfig = getBulletConfig(bulletKey);
+                if (bulletConfig == null)
                 {
                     continue;
                 }
-                var type = dictionary.stringValue("type");
-                HeroBulletData data = HeroBulletData.getBulletData(type);
-                data.listener = hero.attackManager;
-                data.loadConfig(dictionary);
+                var type = bulletConfig.stringValue("type");
+                HeroBulletData bulletData = HeroBulletData.getBulletData(type);
+                bulletData.listener = hero.attackManager;
+                bulletData.loadConfig(bulletConfig);
                 // Critical bullets are loaded but never queued from rounds, because the critical
                 // sequence fires them itself.
                 if (type != HeroBulletData.HeroBulletTypeCritical)
                 {
-                    _bulletDatas.Add(data);
+                    _bulletDatas.Add(bulletData);
                 }
             }
         }

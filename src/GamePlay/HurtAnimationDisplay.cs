@@ -61,17 +61,17 @@ namespace GamePlay
 		public override void update(float dt)
 		{
 			base.update(dt);
-			bool b = false;
-			foreach (var i in this._hurtObjs.ToArray)
+			bool anyDone = false;
+			foreach (var hurtObj in this._hurtObjs.ToArray)
 			{
-				i.update(dt);
-				if (i.isDone())
+				hurtObj.update(dt);
+				if (hurtObj.isDone())
 				{
-					i.stop();
-					b = true;
+					hurtObj.stop();
+					anyDone = true;
 				}
 			}
-			if (b)
+			if (anyDone)
 			{
 				this._hurtObjs.RemoveAll(x => x.isDone());
 			}
@@ -79,9 +79,9 @@ namespace GamePlay
 
 		public override void stop()
 		{
-			foreach (var i in this._hurtObjs.ToArray)
+			foreach (var hurtObj in this._hurtObjs.ToArray)
 			{
-				i.stop();
+				hurtObj.stop();
 			}
 			this._hurtObjs.Clear();
 
@@ -167,39 +167,39 @@ namespace GamePlay
 		{
 			if (blockName == HurtAnimationDisplay.HurtAnimationBlockName)
 			{
-				bool can = this.checkMixAnimation(type);
-				if (!can)
+				bool canMix = this.checkMixAnimation(type);
+				if (!canMix)
 				{
 					return;
 				}
 			}
-			HurtAnimationObject obj = null;
-			foreach (var i in this._hurtObjs.ToArray)
+			HurtAnimationObject hurtObj = null;
+			foreach (var existing in this._hurtObjs.ToArray)
 			{
-				if (i.sa == sa && i.blockName == blockName)
+				if (existing.sa == sa && existing.blockName == blockName)
 				{
-					obj = i;
+					hurtObj = existing;
 					break;
 				}
 			}
-			if (obj == null)
+			if (hurtObj == null)
 			{
-				obj = new HurtAnimationObject();
-				obj.blockName = blockName;
-				obj.mixLoop = loop;
-				obj.hurtCount = this._hurtCount;
-				obj.trackIndex = this._trackIndex;
-				obj.startWithSa(sa);
-				this._hurtObjs.Add(obj);
+				hurtObj = new HurtAnimationObject();
+				hurtObj.blockName = blockName;
+				hurtObj.mixLoop = loop;
+				hurtObj.hurtCount = this._hurtCount;
+				hurtObj.trackIndex = this._trackIndex;
+				hurtObj.startWithSa(sa);
+				this._hurtObjs.Add(hurtObj);
 			}
-			else if (obj.mixLoop)
+			else if (hurtObj.mixLoop)
 			{
 				// 如果相同的sa类型是循环播放，不再执行别的动画
 				return;
 			}
 			// Only an object in Stay starts a new animation. A newly created object that does not
 			// start here is removed on the next update.
-			if (obj.checkStatus())
+			if (hurtObj.checkStatus())
 			{
 				var animationName = animation;
 				if (animationName == null)
@@ -244,7 +244,7 @@ namespace GamePlay
 				{
 					animationName = (this.unit as Boss).getAnimeByStatus(animationName);
 				}
-				obj.resetWithAnimationName(animationName);
+				hurtObj.resetWithAnimationName(animationName);
 				// Only the default block announces that a blend started.
 				if (blockName == HurtAnimationDisplay.HurtAnimationBlockName)
 				{
@@ -275,11 +275,11 @@ namespace GamePlay
 				blockName = obj.blockName;
 			}
 			HurtAnimationObject anime = null;
-			foreach (var i in this._hurtObjs)
+			foreach (var hurtObj in this._hurtObjs)
 			{
-				if (i.sa == sa && i.blockName == blockName)
+				if (hurtObj.sa == sa && hurtObj.blockName == blockName)
 				{
-					anime = i;
+					anime = hurtObj;
 					break;
 				}
 			}
@@ -294,9 +294,9 @@ namespace GamePlay
 		/// </summary>
 		public override void removeAllMixAnimation()
 		{
-			foreach (var i in this._hurtObjs.ToArray)
+			foreach (var hurtObj in this._hurtObjs.ToArray)
 			{
-				i.stop();
+				hurtObj.stop();
 			}
 			this._hurtObjs.Clear();
 		}
@@ -356,18 +356,18 @@ namespace GamePlay
 				if (this._status == HurtAnimationDisplayStatus.Mix)
 				{
 					this.sa.clearTrack(this.trackIndex);
-					var e = this.sa.setAnimationForTrack(this.trackIndex, this._animationName, this.mixLoop);
+					var trackEntry = this.sa.setAnimationForTrack(this.trackIndex, this._animationName, this.mixLoop);
 					// A missing animation returns straight to Stay. Otherwise 80% of the length
 					// plays at full weight and the last 20% fades. For example, a 1 s clip holds
 					// for 0.8 s and fades over 0.2 s.
-					if (e == null)
+					if (trackEntry == null)
 					{
 						this.status = HurtAnimationDisplayStatus.Stay;
 					}
 					else
 					{
-						this._mixDelay = e.Animation.Duration * 0.8f;
-						this._mixOverDelay = e.Animation.Duration * 0.2f;
+						this._mixDelay = trackEntry.Animation.Duration * 0.8f;
+						this._mixOverDelay = trackEntry.Animation.Duration * 0.2f;
 					}
 					this._currentMixDelay = 0f;
 					this._currentHurtCount = 0;
@@ -454,20 +454,20 @@ namespace GamePlay
 		{
 			if (this.blockName == HurtAnimationDisplay.HurtAnimationBlockName)
 			{
-				bool b = false;
+				bool canStart = false;
 				if (this._status == HurtAnimationDisplayStatus.Stay)
 				{
-					b = true;
+					canStart = true;
 				}
 				else
 				{
 					this._currentHurtCount++;
 					if (this._currentHurtCount >= this._hurtCount)
 					{
-						b = true;
+						canStart = true;
 					}
 				}
-				if (!b)
+				if (!canStart)
 				{
 					return false;
 				}
