@@ -86,7 +86,7 @@ namespace GamePlay {
         /// checks.
         /// </summary>
         public override bool checkContactUnit(Unit unit) {
-            bool flag = true;
+            bool canContact = true;
 
             if (unit.group == UnitGroup.Boss) {
                 // Any unit in the Boss group must be a Boss, or this cast throws.
@@ -99,14 +99,14 @@ namespace GamePlay {
 
                     this._deleteAnimeType = BulletDeleteAnimeType.Invalid;
 
-                    flag = false;
+                    canContact = false;
                 }
                 else if (bulletHanlde == BulletHandleState.Pass) {
-                    flag = false;
+                    canContact = false;
                 }
             }
 
-            return flag && base.checkContactUnit(unit);
+            return canContact && base.checkContactUnit(unit);
         }
 
         public override void contactResistByUnit(Unit unit) {

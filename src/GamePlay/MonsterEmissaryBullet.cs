@@ -130,15 +130,15 @@ namespace GamePlay{
         }
 
         public override bool hurtWithObj(HurtObj obj) {
-           var flag = base.hurtWithObj(obj);
+           var hurt = base.hurtWithObj(obj);
 
             // A hit only shows the hurt animation during Stay, and never while the bullet is being
             // deleted.
-            if(flag && !this.deleteLater && this.status == MonsterEmissaryBulletStatus.Stay){
+            if(hurt && !this.deleteLater && this.status == MonsterEmissaryBulletStatus.Stay){
                 this.hurtStatus = MonsterEmissaryBulletHurtStatus.Hurt;
             }
 
-            return flag;
+            return hurt;
         }
     }
 

@@ -51,10 +51,10 @@ namespace GamePlay
 					node.addChild(_effectSa, Floor.TwelfthFloor);
 					_effectSa.setAnimationForTrack(0, "petskills1", false, 0f);
 					_effectSa.position = UnityEngine.Vector3.zero;
-					UnityEngine.Vector2 vector = (UnityEngine.Vector2)SingletonData<Director>.Instance.viewSize;
+					UnityEngine.Vector2 viewSize = (UnityEngine.Vector2)SingletonData<Director>.Instance.viewSize;
 					// The effect is stretched vertically to the screen's aspect ratio, using the
 					// space width as the base.
-					float y = Space.OriginSize.x * vector.y / vector.x;
+					float y = Space.OriginSize.x * viewSize.y / viewSize.x;
 					_effectSa.scaleY = y / 12.369f;
 				}
 				else if (_status == MonsterSkill105Status.Attack)
@@ -207,18 +207,18 @@ namespace GamePlay
 			monster.node.parent.addChild(skeletonAnimation, monster.node.zOrder + 1);
 			skeletonAnimation.position = monster.position;
 			skeletonAnimation.runRemoveActionByAnimation("heromode_atk2_3");
-			string text = "root";
-			UnityEngine.Vector3 bonePosition = skeletonAnimation.getBonePosition(monster.baseNode, text);
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(_config);
-			dictionary["point"] = bonePosition;
-			dictionary["sourceUnit"] = unit;
-			dictionary["skillId"] = skillId;
-			dictionary["spineKey"] = "eft_petskills_20";
-			dictionary["track"] = "petskills" + (IntConvert.toWDRandomIndex(2) + 1);
-			dictionary["loop"] = false;
-			dictionary["skeletonNode"] = skeletonAnimation;
-			dictionary["bone"] = text;
-			monster.unitMgr.createUnit(UnitGroup.Bullet, "MonsterCockWarriorBladeBullet", dictionary, -1);
+			string boneName = "root";
+			UnityEngine.Vector3 bonePosition = skeletonAnimation.getBonePosition(monster.baseNode, boneName);
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(_config);
+			bulletConfig["point"] = bonePosition;
+			bulletConfig["sourceUnit"] = unit;
+			bulletConfig["skillId"] = skillId;
+			bulletConfig["spineKey"] = "eft_petskills_20";
+			bulletConfig["track"] = "petskills" + (IntConvert.toWDRandomIndex(2) + 1);
+			bulletConfig["loop"] = false;
+			bulletConfig["skeletonNode"] = skeletonAnimation;
+			bulletConfig["bone"] = boneName;
+			monster.unitMgr.createUnit(UnitGroup.Bullet, "MonsterCockWarriorBladeBullet", bulletConfig, -1);
 		}
 		
 		private void itemBoxDisabledTouch(NotificationMessage msg)

@@ -96,12 +96,12 @@ namespace GamePlay
 		{
 			Monster monster = (Monster)(object)unit;
 			UnityEngine.Vector3 bonePosition = monster.sa.getBonePosition(monster.baseNode, "eft_2");
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(_config);
-			dictionary["point"] = bonePosition;
-			dictionary["sourceUnit"] = unit;
-			dictionary["skillId"] = skillId;
-			dictionary["spineKey"] = "eft_ammo_129";
-			unitMgr.createUnit(UnitGroup.Bullet, "MonsterEmissaryBullet", dictionary, -1);
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(_config);
+			bulletConfig["point"] = bonePosition;
+			bulletConfig["sourceUnit"] = unit;
+			bulletConfig["skillId"] = skillId;
+			bulletConfig["spineKey"] = "eft_ammo_129";
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterEmissaryBullet", bulletConfig, -1);
 		}
 	}
 }

@@ -174,14 +174,14 @@ namespace GamePlay
 			Monster monster = (Monster)(object)unit;
 			monster.node.visible = false;
 			UnityEngine.Vector3 bonePosition = monster.sa.getBonePosition(unit.baseNode, "root");
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(_config);
-			dictionary["point"] = bonePosition;
-			dictionary["sourceUnit"] = unit;
-			dictionary["skillId"] = skillId;
-			dictionary["spineKey"] = "eft_boom_18";
-			dictionary["birdSpineKey"] = monster.spineKey;
-			dictionary["birdTrack"] = "petmode_atk2";
-			bullet = unitMgr.createUnit(UnitGroup.Bullet, "PomponBombBullet", dictionary, -1) as Bullet;
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(_config);
+			bulletConfig["point"] = bonePosition;
+			bulletConfig["sourceUnit"] = unit;
+			bulletConfig["skillId"] = skillId;
+			bulletConfig["spineKey"] = "eft_boom_18";
+			bulletConfig["birdSpineKey"] = monster.spineKey;
+			bulletConfig["birdTrack"] = "petmode_atk2";
+			bullet = unitMgr.createUnit(UnitGroup.Bullet, "PomponBombBullet", bulletConfig, -1) as Bullet;
 		}
 		
 		public override bool checkContactUnit(Unit unit)
@@ -213,17 +213,17 @@ namespace GamePlay
 			BattleData battleData = (BattleData)(object)unit.baseNode.baseData;
 			Monster monster = (Monster)(object)unit;
 			Hero hero = monster.hero;
-			UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
+			UnityEngine.Vector3 followPoint = UnityEngine.Vector3.zero;
 			if (monster.followBone != null)
 			{
-				zero = new UnityEngine.Vector3(monster.followBone.WorldX, monster.followBone.WorldY);
-				zero = hero.sa.convertToWorldSpace(zero);
-				zero = hero.baseNode.convertToNodeSpace(zero);
+				followPoint = new UnityEngine.Vector3(monster.followBone.WorldX, monster.followBone.WorldY);
+				followPoint = hero.sa.convertToWorldSpace(followPoint);
+				followPoint = hero.baseNode.convertToNodeSpace(followPoint);
 			}
-			UnityEngine.Vector3 vector = zero;
+			UnityEngine.Vector3 point = followPoint;
 			UnityEngine.Rect spaceBox = battleData.spaceBox;
-			float x = vector.x;
-			float y = vector.y;
+			float x = point.x;
+			float y = point.y;
 			UnityEngine.Vector2 bodyCollisionSize = monster.getBodyCollisionSize();
 			if (hero.limitInSpace)
 			{

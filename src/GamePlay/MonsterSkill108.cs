@@ -128,42 +128,42 @@ namespace GamePlay
 		
 		private void createShotBullet(Dictionary<string, object> bulletObj)
 		{
-			string text = DictionaryConvert.stringValue<string, object>(bulletObj, "shoot", null);
+			string boneName = DictionaryConvert.stringValue<string, object>(bulletObj, "shoot", null);
 			Monster monster = (Monster)(object)unit;
-			UnityEngine.Vector3 bonePosition = monster.sa.getBonePosition(monster.baseNode, text);
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(bulletObj);
-			dictionary["point"] = bonePosition;
-			dictionary["spineKey"] = "eft_ammo_155";
-			dictionary["track"] = "ammo1";
-			dictionary["loop"] = true;
-			dictionary["sourceUnit"] = unit;
-			dictionary["skillId"] = skillId;
-			dictionary["number"] = numberConfig;
-			dictionary["targetRadian"] = FloatConvert.toRadian(getCurrentAngle(bulletObj));
-			dictionary["needUpdateFixture"] = true;
-			dictionary["deleteAnimate"] = ((FloatConvert.toCCRandomMINUS11(1f) <= 0f) ? "eft_impact_80.impact2" : "eft_impact_80.impact1");
-			unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", dictionary, -1);
+			UnityEngine.Vector3 bonePosition = monster.sa.getBonePosition(monster.baseNode, boneName);
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(bulletObj);
+			bulletConfig["point"] = bonePosition;
+			bulletConfig["spineKey"] = "eft_ammo_155";
+			bulletConfig["track"] = "ammo1";
+			bulletConfig["loop"] = true;
+			bulletConfig["sourceUnit"] = unit;
+			bulletConfig["skillId"] = skillId;
+			bulletConfig["number"] = numberConfig;
+			bulletConfig["targetRadian"] = FloatConvert.toRadian(getCurrentAngle(bulletObj));
+			bulletConfig["needUpdateFixture"] = true;
+			bulletConfig["deleteAnimate"] = ((FloatConvert.toCCRandomMINUS11(1f) <= 0f) ? "eft_impact_80.impact2" : "eft_impact_80.impact1");
+			unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", bulletConfig, -1);
 		}
 		
 		private float getCurrentAngle(Dictionary<string, object> bulletObj)
 		{
-			float num = DictionaryConvert.floatValue<string, object>(bulletObj, "angleSpeed", 0f);
-			Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue<string, object>(bulletObj, "angle", null);
-			float num2 = DictionaryConvert.floatValue<string, object>(dictionary, "max", 0f);
-			float num3 = DictionaryConvert.floatValue<string, object>(dictionary, "min", 0f);
-			float num4 = DictionaryConvert.floatValue<string, object>(bulletObj, "startAngle", 0f);
-			// The angle sweeps back and forth between min and max. num5 is the time for one sweep,
+			float angleSpeed = DictionaryConvert.floatValue<string, object>(bulletObj, "angleSpeed", 0f);
+			Dictionary<string, object> angle = DictionaryConvert.dictionaryValue<string, object>(bulletObj, "angle", null);
+			float max = DictionaryConvert.floatValue<string, object>(angle, "max", 0f);
+			float min = DictionaryConvert.floatValue<string, object>(angle, "min", 0f);
+			float startAngle = DictionaryConvert.floatValue<string, object>(bulletObj, "startAngle", 0f);
+			// The angle sweeps back and forth between min and max. duration is the time for one sweep,
 			// and the phase is the fraction of the range, starting from startAngle.
-			float num5 = (num2 - num3) / Mathf.Abs(num);
-			float num6 = _currentEffectTime / num5;
-			float num7 = (num4 - num3) / (num2 - num3);
-			float num8 = ((!(num > 0f)) ? (-1f) : 1f) * num6 + num7;
+			float duration = (max - min) / Mathf.Abs(angleSpeed);
+			float elapsedPasses = _currentEffectTime / duration;
+			float startFraction = (startAngle - min) / (max - min);
+			float currentNum = ((!(angleSpeed > 0f)) ? (-1f) : 1f) * elapsedPasses + startFraction;
 			// The phase is folded into [0, 2), then mirrored into [0, 1] to give the ping-pong
 			// motion. For example, 1.3 becomes 0.7.
-			num8 -= (int)(num8 / 2f) * 2;
-			num8 = ((!(num8 < 0f)) ? num8 : (num8 + 2f));
-			num8 = ((!(num8 > 1f)) ? num8 : (2f - num8));
-			return num8 * (num2 - num3) + num3;
+			currentNum -= (int)(currentNum / 2f) * 2;
+			currentNum = ((!(currentNum < 0f)) ? currentNum : (currentNum + 2f));
+			currentNum = ((!(currentNum > 1f)) ? currentNum : (2f - currentNum));
+			return currentNum * (max - min) + min;
 		}
 	}
 }

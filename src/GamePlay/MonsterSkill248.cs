@@ -23,20 +23,20 @@ namespace GamePlay
 		{
 			base.initialize(parameters);
 			this._cooldownDatas = new ExtendList<MonsterSkill248BulletData>();
-			List<object> list = ObjectConvert.toObjectList(DictionaryConvert.objectValue<string, object>(parameters, "cooldown", null), null);
-			List<object> list2 = ObjectConvert.toObjectList(DictionaryConvert.objectValue<string, object>(parameters, "angle", null), null);
-			List<object> list3 = ObjectConvert.toObjectList(DictionaryConvert.objectValue<string, object>(parameters, "speed", null), null);
+			List<object> cooldowns = ObjectConvert.toObjectList(DictionaryConvert.objectValue<string, object>(parameters, "cooldown", null), null);
+			List<object> angles = ObjectConvert.toObjectList(DictionaryConvert.objectValue<string, object>(parameters, "angle", null), null);
+			List<object> speeds = ObjectConvert.toObjectList(DictionaryConvert.objectValue<string, object>(parameters, "speed", null), null);
 			// The stream count is the longest of the three lists; shorter lists reuse their last
 			// entry, so cooldown [1, 2] with angle [10, 20, 30] gives three streams with cooldowns
 			// 1, 2, 2. An empty list would make the index negative.
-			int num = Mathf.Max(Mathf.Max(list.Count, list2.Count), list3.Count);
-			for (int i = 0; i < num; i++)
+			int streamCount = Mathf.Max(Mathf.Max(cooldowns.Count, angles.Count), speeds.Count);
+			for (int i = 0; i < streamCount; i++)
 			{
-				MonsterSkill248BulletData monsterSkill248BulletData = new MonsterSkill248BulletData();
-				monsterSkill248BulletData.cooldown = ObjectConvert.toFloat(list[Mathf.Min(i, list.Count - 1)], 0f);
-				monsterSkill248BulletData.angle = ObjectConvert.toFloat(list2[Mathf.Min(i, list2.Count - 1)], 0f);
-				monsterSkill248BulletData.speed = ObjectConvert.toFloat(list3[Mathf.Min(i, list3.Count - 1)], 0f);
-				this._cooldownDatas.Add(monsterSkill248BulletData);
+				MonsterSkill248BulletData bulletData = new MonsterSkill248BulletData();
+				bulletData.cooldown = ObjectConvert.toFloat(cooldowns[Mathf.Min(i, cooldowns.Count - 1)], 0f);
+				bulletData.angle = ObjectConvert.toFloat(angles[Mathf.Min(i, angles.Count - 1)], 0f);
+				bulletData.speed = ObjectConvert.toFloat(speeds[Mathf.Min(i, speeds.Count - 1)], 0f);
+				this._cooldownDatas.Add(bulletData);
 			}
 		}
 
@@ -57,15 +57,15 @@ namespace GamePlay
 			base.updateEffect(dt);
 			// Every stream advances on the same frame time, and at most one bullet per stream
 			// fires per frame even when dt spans several cooldowns.
-			foreach (MonsterSkill248BulletData current in this._cooldownDatas.ToArray)
+			foreach (MonsterSkill248BulletData bulletData in this._cooldownDatas.ToArray)
 			{
-				current.elapsed += dt;
-				if (current.elapsed >= current.cooldown)
+				bulletData.elapsed += dt;
+				if (bulletData.elapsed >= bulletData.cooldown)
 				{
-					this.createBullet(current);
+					this.createBullet(bulletData);
 					// Reset to zero rather than subtracting the cooldown, so any overshoot is
 					// dropped and the real interval drifts a little past the cooldown.
-					current.elapsed = 0f;
+					bulletData.elapsed = 0f;
 				}
 			}
 		}
@@ -78,7 +78,7 @@ namespace GamePlay
 
 		private void createBullet(MonsterSkill248BulletData data)
 		{
-			Vector3 vector = this.bulletFollowPoint();
+			Vector3 point = this.bulletFollowPoint();
 			float angle = data.angle;
 			Monster monster = (Monster)this.unit;
 			// Facing right negates the angle. Facing left mirrors it about 180 degrees, so an
@@ -93,19 +93,19 @@ namespace GamePlay
 			}
 			// The config is copied so per-bullet keys are not written back into the shared skill
 			// config.
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(this._config);
-			dictionary["speed"] = data.speed;
-			dictionary["point"] = vector;
-			dictionary["sourceUnit"] = this.unit;
-			dictionary["skillId"] = this.skillId;
-			dictionary["spineKey"] = "eft_ammo_1";
-			dictionary["track"] = "ammo1";
-			dictionary["loop"] = true;
-			dictionary["collisionBox"] = DataUtils.bulletNormalCollisionBox1;
-			dictionary["deleteAnimate"] = this.deleteAnimationName();
-			dictionary["deleteAnimeType"] = BulletDeleteAnimeType.Valid;
-			dictionary["targetRadian"] = FloatConvert.toRadian(angle);
-			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", dictionary, -1);
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(this._config);
+			bulletConfig["speed"] = data.speed;
+			bulletConfig["point"] = point;
+			bulletConfig["sourceUnit"] = this.unit;
+			bulletConfig["skillId"] = this.skillId;
+			bulletConfig["spineKey"] = "eft_ammo_1";
+			bulletConfig["track"] = "ammo1";
+			bulletConfig["loop"] = true;
+			bulletConfig["collisionBox"] = DataUtils.bulletNormalCollisionBox1;
+			bulletConfig["deleteAnimate"] = this.deleteAnimationName();
+			bulletConfig["deleteAnimeType"] = BulletDeleteAnimeType.Valid;
+			bulletConfig["targetRadian"] = FloatConvert.toRadian(angle);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSLineBullet", bulletConfig, -1);
 			this.soundManager.addSound("MonsterCounterFish");
 		}
 

@@ -43,12 +43,12 @@ namespace GamePlay
 		private void createBullet()
 		{
 			Vector3 point = this.bulletFollowPoint();
-			Dictionary dictionary = DictionaryConvert.copy<string, object>(this._config);
-			dictionary["point"] = point;
-			dictionary["sourceUnit"] = this.unit;
-			dictionary["skillId"] = this.skillId;
-			dictionary["loop"] = true;
-			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterRayBullet", dictionary, -1);
+			Dictionary bulletConfig = DictionaryConvert.copy<string, object>(this._config);
+			bulletConfig["point"] = point;
+			bulletConfig["sourceUnit"] = this.unit;
+			bulletConfig["skillId"] = this.skillId;
+			bulletConfig["loop"] = true;
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterRayBullet", bulletConfig, -1);
 		}
 	}
 }

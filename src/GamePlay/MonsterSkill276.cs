@@ -47,36 +47,36 @@ namespace GamePlay
 		private void createBullet(Dictionary bulletObj)
 		{
 			Monster monster = (Monster)this.unit;
-			Dictionary dictionary = DictionaryConvert.copy<string, object>(bulletObj);
-			dictionary["nodeFixAngle"] = 0;
-			dictionary["bodyFixRadian"] = 0;
-			Vector3 vector = this.bulletFollowPoint();
-			dictionary["point"] = vector;
-			dictionary["sourceUnit"] = this.unit;
-			dictionary["skillId"] = this.skillId;
-			dictionary["spineKey"] = "eft_ammo_73";
-			dictionary["collisionBox"] = DataUtils.bulletNormalCollisionBox;
+			Dictionary bulletConfig = DictionaryConvert.copy<string, object>(bulletObj);
+			bulletConfig["nodeFixAngle"] = 0;
+			bulletConfig["bodyFixRadian"] = 0;
+			Vector3 point = this.bulletFollowPoint();
+			bulletConfig["point"] = point;
+			bulletConfig["sourceUnit"] = this.unit;
+			bulletConfig["skillId"] = this.skillId;
+			bulletConfig["spineKey"] = "eft_ammo_73";
+			bulletConfig["collisionBox"] = DataUtils.bulletNormalCollisionBox;
 			if (this._config.ContainsKey("number"))
 			{
-				dictionary["number"] = this._config["number"];
+				bulletConfig["number"] = this._config["number"];
 			}
 			// Gives +1 or -1 from facing. A zero scaleX would divide by zero.
-			float num = monster.node.scaleX / Mathf.Abs(monster.node.scaleX);
+			float facing = monster.node.scaleX / Mathf.Abs(monster.node.scaleX);
 			BattleData battleData = (BattleData)monster.baseNode.baseData;
 			Rect spaceBox = battleData.spaceBox;
-			Vector3 vector2 = vector;
+			Vector3 startVec = point;
 			// Length and height are fractions of the battle space box. For example, a length of
 			// 0.5 on a 1000-wide box travels 500 units, with the vertex placed at half that
 			// distance.
-			float num2 = DictionaryConvert.floatValue<string, object>(bulletObj, "length", 0f) * spaceBox.width;
-			float x = vector2.x + num * (num2 * 0.5f);
-			float y = vector2.y + DictionaryConvert.floatValue<string, object>(bulletObj, "distance", 0f) * spaceBox.height;
-			dictionary["radian"] = FC.PI_2;
-			dictionary["startVec"] = vector2;
-			dictionary["vertex"] = new Vector3(x, y);
+			float travelLength = DictionaryConvert.floatValue<string, object>(bulletObj, "length", 0f) * spaceBox.width;
+			float x = startVec.x + facing * (travelLength * 0.5f);
+			float y = startVec.y + DictionaryConvert.floatValue<string, object>(bulletObj, "distance", 0f) * spaceBox.height;
+			bulletConfig["radian"] = FC.PI_2;
+			bulletConfig["startVec"] = startVec;
+			bulletConfig["vertex"] = new Vector3(x, y);
 			// The landing point keeps the start height, so the arc is symmetric about the vertex.
-			dictionary["targetVec"] = new Vector3(vector2.x + num * num2, vector2.y);
-			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterParabolaBullet", dictionary, -1);
+			bulletConfig["targetVec"] = new Vector3(startVec.x + facing * travelLength, startVec.y);
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterParabolaBullet", bulletConfig, -1);
 		}
 
 		public override void createOtherBullet(Dictionary bulletObj, string key)

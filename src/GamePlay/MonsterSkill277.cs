@@ -237,39 +237,39 @@ namespace GamePlay
 			{
 				float y = e1.damageCenter.y;
 				float y2 = hero.damageCenter.y;
-				float value = Mathf.Abs(y - y2);
+				float distance1 = Mathf.Abs(y - y2);
 				y = e2.damageCenter.y;
 				y2 = hero.damageCenter.y;
-				float value2 = Mathf.Abs(y - y2);
-				return value.CompareTo(value2);
+				float distance2 = Mathf.Abs(y - y2);
+				return distance1.CompareTo(distance2);
 			}));
-			Unit unit = null;
+			Unit target = null;
 			for (int i = 0; i < currentEnemys.Count; i++)
 			{
-				Unit unit2 = currentEnemys[i];
+				Unit enemy = currentEnemys[i];
 				// Only enemies on the hero's facing side are kept: left of the hero for Left,
 				// right for Right. If none remain, the monster heads directly away from the
 				// hero.
 				if (hero.direct == HeroDirect.Left)
 				{
-					if (unit2.damageCenter.x > hero.damageCenter.x)
+					if (enemy.damageCenter.x > hero.damageCenter.x)
 					{
 						continue;
 					}
 				}
 				if (hero.direct == HeroDirect.Right)
 				{
-					if (unit2.damageCenter.x < hero.damageCenter.x)
+					if (enemy.damageCenter.x < hero.damageCenter.x)
 					{
 						continue;
 					}
 				}
-				unit = unit2;
+				target = enemy;
 				break;
 			}
-			if (unit != null)
+			if (target != null)
 			{
-				this._radian = Vector3Convert.radian(this.unit.bodyCenter, unit.damageCenter, 0);
+				this._radian = Vector3Convert.radian(this.unit.bodyCenter, target.damageCenter, 0);
 			}
 			else
 			{
@@ -280,43 +280,43 @@ namespace GamePlay
 		private bool checkRebound()
 		{
 			Vector2 bodyVelocity = this.unit.getBodyVelocity();
-			float num = Vector3Convert.radian(bodyVelocity, 0);
+			float travelRadian = Vector3Convert.radian(bodyVelocity, 0);
 			// Gives the reverse of the travel direction in whole degrees from 0 to 359.
-			int num2 = ObjectConvert.toInt(FloatConvert.toAngle(num) + 180f, 0) % 360;
-			int num3 = 0;
+			int reverseAngle = ObjectConvert.toInt(FloatConvert.toAngle(travelRadian) + 180f, 0) % 360;
+			int normalAngle = 0;
 			// Each wall maps to a normal angle. An unknown collider name falls back to 0.
 			if (this._reboundString == Lowercase.Left)
 			{
-				num3 = 0;
+				normalAngle = 0;
 			}
 			else if (this._reboundString == Lowercase.Right)
 			{
-				num3 = 180;
+				normalAngle = 180;
 			}
 			else if (this._reboundString == Lowercase.Top)
 			{
-				num3 = 270;
+				normalAngle = 270;
 			}
 			else if (this._reboundString == Lowercase.Bottom)
 			{
-				num3 = 90;
+				normalAngle = 90;
 			}
-			float to = IntConvert.toRadian(num3);
-			float num4 = Vector3Convert.radian(Vector3.zero, Mathf.Cos(num + FC.PI), Mathf.Sin(num + FC.PI), FloatConvert.toV3(to));
-			int num5 = ObjectConvert.toInt(Mathf.Abs(FloatConvert.toAngle(num4)), 0) % 360;
+			float to = IntConvert.toRadian(normalAngle);
+			float offsetRadian = Vector3Convert.radian(Vector3.zero, Mathf.Cos(travelRadian + FC.PI), Mathf.Sin(travelRadian + FC.PI), FloatConvert.toV3(to));
+			int offsetAngle = ObjectConvert.toInt(Mathf.Abs(FloatConvert.toAngle(offsetRadian)), 0) % 360;
 			// Rebounds only when the incoming direction lies within 90 degrees of the wall normal,
 			// which rejects grazing or outgoing contacts.
-			if (num5 > 90)
+			if (offsetAngle > 90)
 			{
 				return false;
 			}
 			// Mirrors the reversed direction about the normal: 2·normal − incoming. For example, a
 			// normal of 0 with an incoming of 150 gives -150.
-			int num6 = num3 * 2 - num2;
-			float num7 = Int.toRadian(num6);
+			int reboundAngle = normalAngle * 2 - reverseAngle;
+			float reboundRadian = Int.toRadian(reboundAngle);
 			this._prevReboundString = this._reboundString;
 			this._reboundString = null;
-			this._reboundTRadian = num7;
+			this._reboundTRadian = reboundRadian;
 			return true;
 		}
 
@@ -379,13 +379,13 @@ namespace GamePlay
 
 		private void createSpaceContactAnimation(Vector3 point)
 		{
-			string[] array = new string[]
+			string[] animationNames = new string[]
 			{
 				"impact1",
 				"impact2"
 			};
-			int num = Int.toCCRandomIndex(array.Length);
-			string name = array[num];
+			int index = Int.toCCRandomIndex(animationNames.Length);
+			string name = animationNames[index];
 			this.createContactAnimation(name, point);
 		}
 
@@ -402,9 +402,9 @@ namespace GamePlay
 		private void createContactAnimation(string name, Vector3 point)
 		{
 			string tag = ShowTag.BattleForeAnimateNode;
-			string text = "eft_impact_36";
-			int zOrder = this.animeMgr.getZOrder(tag, text);
-			SkeletonAnimation skeletonAnimation = this.cacheMgr.getSkeletonAnimationForKey(text, false);
+			string spineKey = "eft_impact_36";
+			int zOrder = this.animeMgr.getZOrder(tag, spineKey);
+			SkeletonAnimation skeletonAnimation = this.cacheMgr.getSkeletonAnimationForKey(spineKey, false);
 			this.unit.baseNode.getChild(tag, false).addChild(skeletonAnimation, zOrder);
 			skeletonAnimation.position = point;
 			skeletonAnimation.runRemoveActionByAnimation(name);

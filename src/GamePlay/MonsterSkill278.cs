@@ -31,11 +31,11 @@ namespace GamePlay
 		{
 			base.startWithUnit(unit);
 			List<Unit> units = this.unit.baseNode.unitMgr.getUnits(UnitGroup.Boss);
-			foreach (Unit current in units)
+			foreach (Unit enemy in units)
 			{
 				// Resets the damage counter that electric bullets keep on every current enemy.
 				// Enemies created later are not reset here.
-				current.setOtherInfo("MonsterElectricBulletDamageCount", 0);
+				enemy.setOtherInfo("MonsterElectricBulletDamageCount", 0);
 			}
 		}
 
@@ -106,12 +106,12 @@ namespace GamePlay
 
 		private void createBullet()
 		{
-			Vector3 vector = this.bulletFollowPoint();
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(this._config);
-			dictionary["point"] = vector;
-			dictionary["sourceUnit"] = this.unit;
-			dictionary["skillId"] = this.skillId;
-			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterElectricBullet", dictionary, -1);
+			Vector3 point = this.bulletFollowPoint();
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(this._config);
+			bulletConfig["point"] = point;
+			bulletConfig["sourceUnit"] = this.unit;
+			bulletConfig["skillId"] = this.skillId;
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterElectricBullet", bulletConfig, -1);
 			this.soundManager.addSound("MonsterCounterRedTailShoot");
 		}
 	}

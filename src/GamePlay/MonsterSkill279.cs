@@ -93,37 +93,37 @@ namespace GamePlay
 
 		private void createPrepareBullet()
 		{
-			Vector3 vector = this.bulletFollowPoint();
+			Vector3 point = this.bulletFollowPoint();
 			Monster monster = (Monster)this.unit;
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(this._config);
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(this._config);
 			// The prepare shot always uses stage 0.
 			this._numberObject.numberIndex = 0;
-			dictionary["number"] = this._numberObject.getNumberConfig();
-			dictionary["point"] = vector;
-			dictionary["sourceUnit"] = this.unit;
-			dictionary["skillId"] = this.skillId;
+			bulletConfig["number"] = this._numberObject.getNumberConfig();
+			bulletConfig["point"] = point;
+			bulletConfig["sourceUnit"] = this.unit;
+			bulletConfig["skillId"] = this.skillId;
 			// Throws left, at PI, when scaleX is zero or negative, and right otherwise.
-			dictionary["targetRadian"] = ((monster.node.scaleX <= 0f) ? FC.PI : 0f);
-			dictionary["bulletIndex"] = this._numberObject.numberIndex;
-			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSpearBullet", dictionary, -1);
+			bulletConfig["targetRadian"] = ((monster.node.scaleX <= 0f) ? FC.PI : 0f);
+			bulletConfig["bulletIndex"] = this._numberObject.numberIndex;
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSpearBullet", bulletConfig, -1);
 			this.soundManager.addSound("MonsterCounterToadKnight");
 		}
 
 		private void createBullet()
 		{
-			Vector3 vector = this.bulletFollowPoint();
+			Vector3 point = this.bulletFollowPoint();
 			Monster monster = (Monster)this.unit;
-			Dictionary<string, object> dictionary = DictionaryConvert.copy<string, object>(this._config);
+			Dictionary<string, object> bulletConfig = DictionaryConvert.copy<string, object>(this._config);
 			// The main shot uses stage 1 after a prepare shot and stage 0 otherwise, so each spear
 			// takes its own damage stage.
 			this._numberObject.numberIndex = ((!this._prepareShoot) ? 0 : 1);
-			dictionary["number"] = this._numberObject.getNumberConfig();
-			dictionary["point"] = vector;
-			dictionary["sourceUnit"] = this.unit;
-			dictionary["skillId"] = this.skillId;
-			dictionary["targetRadian"] = ((monster.node.scaleX <= 0f) ? FC.PI : 0f);
-			dictionary["bulletIndex"] = this._numberObject.numberIndex;
-			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSpearBullet", dictionary, -1);
+			bulletConfig["number"] = this._numberObject.getNumberConfig();
+			bulletConfig["point"] = point;
+			bulletConfig["sourceUnit"] = this.unit;
+			bulletConfig["skillId"] = this.skillId;
+			bulletConfig["targetRadian"] = ((monster.node.scaleX <= 0f) ? FC.PI : 0f);
+			bulletConfig["bulletIndex"] = this._numberObject.numberIndex;
+			base.unitMgr.createUnit(UnitGroup.Bullet, "MonsterSpearBullet", bulletConfig, -1);
 			this.soundManager.addSound("MonsterCounterToadKnight");
 		}
 	}

@@ -31,10 +31,10 @@ namespace GamePlay
 					_effectSa = cacheMgr.getSkeletonAnimationForKey("eft_petskills_21", false);
 					var parent = unit.baseNode.getChild(ShowTag.BattleSpaceForegroundNode);
 					parent.addChild(_effectSa, Floor.TwelfthFloor);
-					Spine.TrackEntry a1 = _effectSa.setAnimationForTrack(0, "petskills1", false);
+					Spine.TrackEntry introEntry = _effectSa.setAnimationForTrack(0, "petskills1", false);
 					// The intro animation is followed by a looping animation that is queued to
 					// start once the intro's duration has passed.
-					_effectSa.state.AddAnimation(0, "petskills2", true, a1.Animation.Duration);
+					_effectSa.state.AddAnimation(0, "petskills2", true, introEntry.Animation.Duration);
 					_effectSa.position = Vector3.zero;
 					Vector2 viewSize = SingletonData<Director>.Instance.viewSize;
 					// Scales the full-screen effect to match the view's aspect ratio: the height

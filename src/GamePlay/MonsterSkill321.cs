@@ -191,12 +191,12 @@ namespace GamePlay
             // Time for one pass; min 0, max 90 at speed 45 gives 2 s.
             float duration = (max - min) / Mathf.Abs(angleSpeed);
 
-            float n = _currentEffectTime / duration;
+            float elapsedPasses = _currentEffectTime / duration;
 
-            float num = (startAngle - min) / (max - min);
+            float startFraction = (startAngle - min) / (max - min);
 
             // Position in units of one pass; the sign of angleSpeed sets the direction.
-            float currentNum = (angleSpeed > 0 ? 1 : -1) * n + num;
+            float currentNum = (angleSpeed > 0 ? 1 : -1) * elapsedPasses + startFraction;
 
             // Fold into 0..2 and mirror the second half, giving a triangle wave between 0 and 1.
             currentNum = currentNum - (int)(currentNum / 2) * 2;

@@ -106,29 +106,29 @@ namespace GamePlay
 			// Quality skills take their id from the first "qualitySkills" entry, or 0 when that
 			// list is missing or empty.
 			Dictionary<string, object> qualitySkillConfig = DictionaryConvert.dictionaryValue (config, "qualitySkillConfig", null);
-			int skillId2 = 0;
+			int qualitySkillId = 0;
 			List<object> tempSkills = DictionaryConvert.listValue (config, "qualitySkills", null);
 			if (tempSkills != null && tempSkills.Count > 0) {
-				skillId2 = DictionaryConvert.intValue(ObjectConvert.toDictionary(tempSkills[0], null), "id", 0);
+				qualitySkillId = DictionaryConvert.intValue(ObjectConvert.toDictionary(tempSkills[0], null), "id", 0);
 			}
 
 
 			if (qualitySkillConfig != null)
 			{
-				foreach( var item in qualitySkillConfig)
+				foreach( var skillEntry in qualitySkillConfig)
 				{
-					string skillName = item.Key;
+					string skillName = skillEntry.Key;
                     if (skillName == "id")
                         continue;
 
-					List<object> skillConfigList = ObjectConvert.toList(item.Value, null);
+					List<object> skillConfigList = ObjectConvert.toList(skillEntry.Value, null);
 
 					
                     if (skillConfigList != null && skillConfigList.Count > 0)
 					{
                         MonsterSkillData skillData = new MonsterSkillData ();
                         skillData.instanceId = this.instanceId;
-						skillData.skillId = skillId2;
+						skillData.skillId = qualitySkillId;
 						skillData.skillName = skillName;
 						skillData.loadData (skillConfigList);
                         this.skillList.Add (skillData);
@@ -142,28 +142,28 @@ namespace GamePlay
 		/// instance id from the battle's current sequence id, passed on to every skill.
 		/// </summary>
 		public override object copy() {
-            MonsterUnitData obj = base.copy() as MonsterUnitData;
-            obj.heroId = this.heroId;
-            obj.battleData = this.battleData;
-            obj.config = this.config;
-            obj.monsterId = this.monsterId;
-            obj.robotIndex = this.robotIndex;
-			obj.index = this.index;
-            obj.level = this.level;
-			obj.heroAdditionAttack = this.heroAdditionAttack;
-            obj.levels = this.levels == null ? null : ListConvert.copy<object>(this.levels);
-            obj.qualityType = this.qualityType;
+            MonsterUnitData copyData = base.copy() as MonsterUnitData;
+            copyData.heroId = this.heroId;
+            copyData.battleData = this.battleData;
+            copyData.config = this.config;
+            copyData.monsterId = this.monsterId;
+            copyData.robotIndex = this.robotIndex;
+			copyData.index = this.index;
+            copyData.level = this.level;
+			copyData.heroAdditionAttack = this.heroAdditionAttack;
+            copyData.levels = this.levels == null ? null : ListConvert.copy<object>(this.levels);
+            copyData.qualityType = this.qualityType;
 
             foreach (MonsterSkillData skillData in this.skillList)
             {
-                obj.skillList.Add(skillData.copy() as MonsterSkillData);
+                copyData.skillList.Add(skillData.copy() as MonsterSkillData);
             }
-            obj.instanceId = obj.battleData.currentSeqId;
-            foreach (MonsterSkillData skillData in obj.skillList)
+            copyData.instanceId = copyData.battleData.currentSeqId;
+            foreach (MonsterSkillData skillData in copyData.skillList)
             {
-                skillData.instanceId = obj.instanceId;
+                skillData.instanceId = copyData.instanceId;
             }
-            return obj;
+            return copyData;
 		}
 		
 		

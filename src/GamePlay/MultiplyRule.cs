@@ -176,26 +176,26 @@ namespace GamePlay
             if (this._objs.Count > 0)
             {
                 //1、取出最后激活的倍率对象
-                MultiplyRuleObject obj = this._objs[this._objs.Count - 1];
+                MultiplyRuleObject currentObj = this._objs[this._objs.Count - 1];
                 //2、取出速率最大的倍率对象
-                if (obj.speedMultiply > 1f)
+                if (currentObj.speedMultiply > 1f)
                 {
                     // Sorts a copy, so the list keeps its order of activation for the newest-first
                     // rule.
-                    List<MultiplyRuleObject> objs = ListConvert.copy(this._objs.list);
-                    objs.Sort(delegate(MultiplyRuleObject x, MultiplyRuleObject y)
+                    List<MultiplyRuleObject> sortedObjs = ListConvert.copy(this._objs.list);
+                    sortedObjs.Sort(delegate(MultiplyRuleObject x, MultiplyRuleObject y)
                     {
                         // Multiplying by -1 sorts from highest to lowest.
                         return x.speedMultiply.CompareTo(y.speedMultiply) * -1;
                     });
-                    obj = objs[0];
+                    currentObj = sortedObjs[0];
                 }
                 //3、来源
-                source = obj.source;
+                source = currentObj.source;
                 //4、加倍
-                scoreMultiply = obj.scoreMultiply;
-                speedMultiply = obj.speedMultiply;
-                bgSpeedMultiply = obj.bgSpeedMultiply;
+                scoreMultiply = currentObj.scoreMultiply;
+                speedMultiply = currentObj.speedMultiply;
+                bgSpeedMultiply = currentObj.bgSpeedMultiply;
                 //5、如果来源中有技能
                 bool hasSkill = !IntConvert.isNotFound(this._objs.FindIndex(delegate(MultiplyRuleObject x)
                 {

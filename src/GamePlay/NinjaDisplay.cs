@@ -153,11 +153,11 @@ namespace GamePlay
             }
             _currentDamage = 0f;
             var boss = (Boss)unit;
-            var p1 = new Dictionary<string, object>();
-            p1["point"] = boss.position;
-            p1["sourceUnit"] = unit;
-            p1["skillId"] = Skill.UnknownId;
-            boss.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "NinjaStandInBullet", p1);
+            var standInConfig = new Dictionary<string, object>();
+            standInConfig["point"] = boss.position;
+            standInConfig["sourceUnit"] = unit;
+            standInConfig["skillId"] = Skill.UnknownId;
+            boss.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Bullet, "NinjaStandInBullet", standInConfig);
             noticeCenter.Post("UnitFinishSkillNotification", unit);
             // Stealth lasts until the next stop-move notice from this unit.
             isStealth = true;
@@ -179,8 +179,8 @@ namespace GamePlay
             }
             isStealth = false;
             var ui = ObjectConvert.toDictionary(msg.UserInfo);
-            var flag = DictionaryConvert.boolValue(ui, "triggerCounter");
-            status = flag ? NinjaDisplayStatus.Stay : NinjaDisplayStatus.None;
+            var counterTriggered = DictionaryConvert.boolValue(ui, "triggerCounter");
+            status = counterTriggered ? NinjaDisplayStatus.Stay : NinjaDisplayStatus.None;
         }
 
         void cloakPrepare(QuavoLin.NotificationCenter.NotificationMessage msg)
@@ -212,21 +212,21 @@ namespace GamePlay
             // One smoke particle per bone; all share one tag so removeSmokeParticles removes them
             // together.
             var names = new string[] {"smoke_1", "smoke_2", "smoke_3", "smoke_4"};
-            var p = unit.baseNode.getChild(ShowTag.BattleBackAnimateNode);
+            var backNode = unit.baseNode.getChild(ShowTag.BattleBackAnimateNode);
             for (var i = 0; i < names.Length; i++) {
                 var name = names[i];
-                var f1 = new Dictionary<string, object>();
-                f1["bone"] = name;
-                f1["hasParticle"] = true;
-                f1["name"] = "eft_smoke_13.plist";
-                f1["fixRotation"] = false;
-                f1["positionType"] = 0;
-                f1["parentNode"] = p;
-                var p1 = new TriggerSkillParamsObject();
-                p1.className = "HeroParticleDisplay";
-                p1.tag = CommonDefine.NinjaSmokeDisplay;
-                p1.parameters = f1;
-                unit.triggerFixNextFuncSkill(p1);
+                var particleParams = new Dictionary<string, object>();
+                particleParams["bone"] = name;
+                particleParams["hasParticle"] = true;
+                particleParams["name"] = "eft_smoke_13.plist";
+                particleParams["fixRotation"] = false;
+                particleParams["positionType"] = 0;
+                particleParams["parentNode"] = backNode;
+                var skillParams = new TriggerSkillParamsObject();
+                skillParams.className = "HeroParticleDisplay";
+                skillParams.tag = CommonDefine.NinjaSmokeDisplay;
+                skillParams.parameters = particleParams;
+                unit.triggerFixNextFuncSkill(skillParams);
             }
         }
 

@@ -74,8 +74,8 @@ namespace GamePlay
         {
             Boss boss = unit as Boss;
             Vector3 bonePoint = getBonePointByOtherConfig();
-            Unit obj = boss.getCurrentEnemy();
-            float baseRadian = Vector3Convert.radian(bonePoint, obj.damageCenter, 0);
+            Unit enemy = boss.getCurrentEnemy();
+            float baseRadian = Vector3Convert.radian(bonePoint, enemy.damageCenter, 0);
             float angle = FloatConvert.toRadian(bulletObj.floatValue("angle", 0));
             // At least one bullet is always made, even with a count of 0 or none given.
             int count = Mathf.Max(bulletObj.intValue("count", 0), 1);
@@ -116,8 +116,8 @@ namespace GamePlay
 
             // The key here is "cycleRound", while the bullet key is "circleRound".
             updateBulletProperty(parameters, "cycleRound");
-            Unit obj = boss.getCurrentEnemy();
-            float radian = Vector3Convert.radian(bonePoint, obj.damageCenter, 0);
+            Unit enemy = boss.getCurrentEnemy();
+            float radian = Vector3Convert.radian(bonePoint, enemy.damageCenter, 0);
             parameters["targetRadian"] = radian;
 
             parameters["className"] = "NinjaCircleRoundBullet";

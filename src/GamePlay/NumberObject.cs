@@ -34,22 +34,22 @@ namespace GamePlay {
             if (numberType == NumberType.Normal) {
                 return config;
             } else if (numberType == NumberType.Multistage) {
-                object obj = DictionaryConvert.objectValue(config, numberKey, null);
+                object numberValue = DictionaryConvert.objectValue(config, numberKey, null);
                 // A missing or non-list value under numberKey is treated like Normal.
-                if (obj == null || obj is List<object> == false) {
+                if (numberValue == null || numberValue is List<object> == false) {
                     return config;
                 }
-                var list = ObjectConvert.toList(obj);
+                var stages = ObjectConvert.toList(numberValue);
                 // An empty list is also treated like Normal.
-                if (list.Count == 0) {
+                if (stages.Count == 0) {
                     return config;
                 }
                 // The config is copied so the listener's own dictionary keeps the full list.
                 config = DictionaryConvert.copy(config);
                 // The index is clamped to the last entry: with 3 entries and numberIndex 5, entry
                 // 2 is used.
-                int index = Mathf.Min(list.Count - 1, numberIndex);
-                config[numberKey] = list[index];
+                int index = Mathf.Min(stages.Count - 1, numberIndex);
+                config[numberKey] = stages[index];
                 return config;
             }
             return null;

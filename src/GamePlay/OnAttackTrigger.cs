@@ -31,15 +31,15 @@ public class OnAttackTrigger : SkillTrigger
     {
         Unit attackedUnit = (Unit)msg.Source;
         this.attackedUnit = attackedUnit;
-        UnitOnAttackObject obj = (UnitOnAttackObject)msg.UserInfo;
-        Unit sourceUnit = obj.sourceUnit;
+        UnitOnAttackObject attackInfo = (UnitOnAttackObject)msg.UserInfo;
+        Unit sourceUnit = attackInfo.sourceUnit;
 
         // Only attacks made by this trigger's own unit count; attacks by other units on the same
         // notice centre are ignored.
         if (sourceUnit == unit)
         {
             // A previousSkillId of zero matches an attack from any skill.
-            if (previousSkillId == obj.skillId || previousSkillId == 0)
+            if (previousSkillId == attackInfo.skillId || previousSkillId == 0)
             {
                 trigger();
             }

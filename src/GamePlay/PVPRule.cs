@@ -49,16 +49,16 @@ namespace GamePlay
         public override void start()
         {
             base.start();
-            List<object> list = DictionaryConvert.listValue(battleData.battleInput.GetModeData(), "scoreList");
-            if (list != null && list.Count > 0)
+            List<object> scoreList = DictionaryConvert.listValue(battleData.battleInput.GetModeData(), "scoreList");
+            if (scoreList != null && scoreList.Count > 0)
             {
-                list.Insert(0, 0);
-                for (int i = 0; i < list.Count - 1; ++i)
+                scoreList.Insert(0, 0);
+                for (int i = 0; i < scoreList.Count - 1; ++i)
                 {
-                    PVPRuleScoreObject pr = new PVPRuleScoreObject();
-                    pr.prevScore = ListConvert.floatValue(list, i);
-                    pr.nextScore = ListConvert.floatValue(list, i + 1);
-                    _enemyScoreList.Add(pr);
+                    PVPRuleScoreObject scoreObject = new PVPRuleScoreObject();
+                    scoreObject.prevScore = ListConvert.floatValue(scoreList, i);
+                    scoreObject.nextScore = ListConvert.floatValue(scoreList, i + 1);
+                    _enemyScoreList.Add(scoreObject);
                 }
             }
 
@@ -178,12 +178,12 @@ namespace GamePlay
         {
             if (_moveObjects.Count > 0)
             {
-                foreach (PVPRuleMoveObject o in _moveObjects.ToArray)
+                foreach (PVPRuleMoveObject moveObject in _moveObjects.ToArray)
                 {
-                    o.update(dt);
-                    if (o.deleteLater)
+                    moveObject.update(dt);
+                    if (moveObject.deleteLater)
                     {
-                        o.stop();
+                        moveObject.stop();
                     }
                 }
                 _moveObjects.RemoveAll(x => x.deleteLater);
@@ -191,13 +191,13 @@ namespace GamePlay
 
             if (_moveObjects.Count == 0 && _prepareMoveObjects.Count > 0)
             {
-                DailyPVPRulePrepareMoveObject obj = _prepareMoveObjects[0];
-                PVPRuleMoveObject mo = new PVPRuleMoveObject();
-                mo.baseNode = this.baseNode;
-                mo.direction = obj.direction;
-                mo.start(obj.data);
-                _moveObjects.Add(mo);
-                obj.deleteLater = true;
+                DailyPVPRulePrepareMoveObject prepareObject = _prepareMoveObjects[0];
+                PVPRuleMoveObject nextMoveObject = new PVPRuleMoveObject();
+                nextMoveObject.baseNode = this.baseNode;
+                nextMoveObject.direction = prepareObject.direction;
+                nextMoveObject.start(prepareObject.data);
+                _moveObjects.Add(nextMoveObject);
+                prepareObject.deleteLater = true;
                 _prepareMoveObjects.RemoveAll(x => x.deleteLater);
             }
         }
@@ -244,9 +244,9 @@ namespace GamePlay
         {
             if (_moveObjects.Count > 0)
             {
-                foreach (PVPRuleMoveObject o in _moveObjects)
+                foreach (PVPRuleMoveObject moveObject in _moveObjects)
                 {
-                    o.direction = direction;
+                    moveObject.direction = direction;
                 }
             }
             else

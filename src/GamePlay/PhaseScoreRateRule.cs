@@ -79,14 +79,14 @@ namespace GamePlay
                 return;
             }
 
-            var obj = _objs[0];
-            if (_currentDelay < obj.time)
+            var phaseRate = _objs[0];
+            if (_currentDelay < phaseRate.time)
             {
                 return;
             }
             _objs.RemoveAt(0);
 
-            scoreMultiply = obj.rate;
+            scoreMultiply = phaseRate.rate;
         }
 
         public override void eventStop()

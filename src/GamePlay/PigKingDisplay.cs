@@ -38,8 +38,8 @@ namespace GamePlay
             base.updateStage(stage);
             var bossStartStage = unit.getOtherInfo("bossStartStage");
             // No stage reward for the stage the boss started in.
-            var flag = !(bossStartStage != null && ObjectConvert.toInt(bossStartStage) == stage);
-            updateStageParameter(stage, flag);
+            var reward = !(bossStartStage != null && ObjectConvert.toInt(bossStartStage) == stage);
+            updateStageParameter(stage, reward);
         }
 
         public override void triggerDamage(HurtObj obj)
@@ -65,11 +65,11 @@ namespace GamePlay
                 return;
             }
             if ((DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.option & BattleOption.DamageDisplay) > 0) {
-                var p1 = new TextDisplayObject();
-                p1.change = gold;
-                p1.mode = ComputeMode.Add;
-                p1.color = "Yellow";
-                unit.skillManager.addTextDisplay(p1);
+                var goldText = new TextDisplayObject();
+                goldText.change = gold;
+                goldText.mode = ComputeMode.Add;
+                goldText.color = "Yellow";
+                unit.skillManager.addTextDisplay(goldText);
             }
             int div;
             string soundName;
@@ -82,19 +82,19 @@ namespace GamePlay
             }
             // Splits gold into about div coins of gold/div each, at least 1; the last pass takes
             // the rest. E.g. 10 gold, div 3: coins 3, 3, then 4.
-            var m1 = Mathf.Max(gold / div, 1);
+            var coinGold = Mathf.Max(gold / div, 1);
             while (gold > 0) {
-                var n1 = div == 1 ? gold : m1;
-                var p2 = new Dictionary<string, object>();
-                p2["gold"] = n1;
-                p2["sourceUnit"] = unit;
-                p2["stayTime"] = 0;
+                var dropGold = div == 1 ? gold : coinGold;
+                var coinConfig = new Dictionary<string, object>();
+                coinConfig["gold"] = dropGold;
+                coinConfig["sourceUnit"] = unit;
+                coinConfig["stayTime"] = 0;
                 // Cycles the six coin paths so consecutive coins spread out.
-                p2["locus"] = _locusIndex % 6 + 1;
-                p2["point"] = unit.position;
-                unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Resource, "PigKingGoldCoin", p2);
+                coinConfig["locus"] = _locusIndex % 6 + 1;
+                coinConfig["point"] = unit.position;
+                unit.baseNode.unitMgr.prepareCreateUnit(UnitGroup.Resource, "PigKingGoldCoin", coinConfig);
                 _locusIndex++;
-                gold -= n1;
+                gold -= dropGold;
                 div--;
             }
             var sa = cacheMgr.getSkeletonAnimationForKey("eft_impact_3");
@@ -109,8 +109,8 @@ namespace GamePlay
             _gold = DictionaryConvert.intValue(config, "count");
             _damage = DictionaryConvert.floatValue(config, "damage");
             if (reward) {
-                var reward1 = DictionaryConvert.intValue(config, "reward");
-                dropOutGold(reward1, "stage");
+                var rewardGold = DictionaryConvert.intValue(config, "reward");
+                dropOutGold(rewardGold, "stage");
             }
         }
         

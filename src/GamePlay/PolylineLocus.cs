@@ -34,17 +34,17 @@ namespace GamePlay
 
 		void updateMove()
 		{
-			var list = _config.listValue("location");
-			var item = list.dictionaryValue(_index);
+			var locations = _config.listValue("location");
+			var location = locations.dictionaryValue(_index);
 			Vector3 curVec = unit.bodyCenter;
-			Vector3 tarVec = unit.getRoomLocationVec(item);
+			Vector3 tarVec = unit.getRoomLocationVec(location);
 			_delay = Vector3.Distance(curVec, tarVec).toDP() / _speed;
 			_currentDelay = 0;
 			unit.updateLinearVelocity(_speed, tarVec);
 			++_index;
 			// After the last location the delay becomes infinite, so the unit keeps its last
 			// velocity and no further hop is read.
-			if (_index >= list.Count)
+			if (_index >= locations.Count)
 			{
 				_delay = float.MaxValue;
 			}

@@ -160,16 +160,16 @@ namespace GamePlay
 			}
 			else if (_status == RockKingFourthStaveStatus.Stay)
 			{
-				Boss boss1 = (Boss)unit;
-				Boolean flag = boss1.checkOutsideLeaveBox();
-				if (flag)
+				Boss boss = (Boss)unit;
+				Boolean outsideLeaveBox = boss.checkOutsideLeaveBox();
+				if (outsideLeaveBox)
 				{
-					boss1.removeLinearVelocity();
+					boss.removeLinearVelocity();
 				}
-				Boolean flag1 = updateMinions(dt);
+				Boolean minionsGone = updateMinions(dt);
 				// Waits until the minions are gone, the round has ended and the boss is off
 				// screen.
-				if (flag1 && _needStayOver && flag)
+				if (minionsGone && _needStayOver && outsideLeaveBox)
 				{
 					status = RockKingFourthStaveStatus.Wait;
 				}
@@ -250,8 +250,8 @@ namespace GamePlay
 		private void updatePrepareDeleteUnit()
 		{
 			// Keeps _minionCount equal to the list by subtracting the units removed here.
-			Int32 num = _minions.RemoveAll((Unit x) => x.waitingDelete);
-			_minionCount -= num;
+			Int32 removedCount = _minions.RemoveAll((Unit x) => x.waitingDelete);
+			_minionCount -= removedCount;
 		}
 	}
 }

@@ -25,21 +25,21 @@ namespace GamePlay
 			set
 			{
 				this._status = value;
-				Boss unit = (Boss) base.unit;
+				Boss boss = (Boss) base.unit;
 				if (this._status == RockKingThirdStaveStatus.Prepare)
 				{
-					unit.removeLinearVelocity();
-					this._delay = unit.setTrackByStatus(base.skillPrepareTrack, false);
+					boss.removeLinearVelocity();
+					this._delay = boss.setTrackByStatus(base.skillPrepareTrack, false);
 				}
 				else if (this._status == RockKingThirdStaveStatus.Stay)
 				{
-					string spliceKey = unit.data.getSpliceKey(this._otherConfigName);
+					string spliceKey = boss.data.getSpliceKey(this._otherConfigName);
 					// The variant sequence is 1,1,2,2,2,3,3,3,3 and repeats, since the index wraps
 					// with a modulo.
-					string[] strArray = new string[] { "1", "1", "2", "2", "2", "3", "3", "3", "3" };
-					string str = strArray[this._currentAnimeCount % strArray.Length];
-					unit.setOtherInfo(spliceKey, str);
-					this._delay = unit.setTrackByStatus(base.skillTrack, true);
+					string[] variants = new string[] { "1", "1", "2", "2", "2", "3", "3", "3", "3" };
+					string variant = variants[this._currentAnimeCount % variants.Length];
+					boss.setOtherInfo(spliceKey, variant);
+					this._delay = boss.setTrackByStatus(base.skillTrack, true);
 					if (this._currentAnimeCount == 0)
 					{
 						this._roundObject.start();
@@ -54,7 +54,7 @@ namespace GamePlay
 				}
 				else if (this._status == RockKingThirdStaveStatus.Over)
 				{
-					this._delay = unit.setTrackByStatus(base.skillOverTrack, false);
+					this._delay = boss.setTrackByStatus(base.skillOverTrack, false);
 				}
 				// The reset comes after the StayOver math, which still needs the elapsed time.
 				this._currentDelay = 0f;
@@ -132,7 +132,7 @@ namespace GamePlay
 
 		protected override void createCycleBullet(Dictionary<string, object> bulletObj)
 		{
-			Boss unit = (Boss) base.unit;
+			Boss boss = (Boss) base.unit;
 			Dictionary<string, object> parameters = DictionaryConvert.copy(bulletObj);
 			parameters["nodeFixAngle"] = 90;
 			parameters["bodyFixRadian"] = -FC.PI_2;
@@ -157,12 +157,12 @@ namespace GamePlay
 				parameters["point"] = point;
 				if (angles != null)
 				{
-					float targetRadian = unit.getRadianByStraightUp(ObjectConvert.toFloat(angles[i], 0f));
+					float targetRadian = boss.getRadianByStraightUp(ObjectConvert.toFloat(angles[i], 0f));
 					parameters["targetRadian"] = targetRadian;
 				}
 				else
 				{
-					Unit currentEnemy = unit.getCurrentEnemy();
+					Unit currentEnemy = boss.getCurrentEnemy();
 					float targetRadian = Vector3Convert.radian(point, currentEnemy.damageCenter, 0);
 					parameters["targetRadian"] = targetRadian;
 				}
@@ -170,8 +170,8 @@ namespace GamePlay
 				for (int j = 0; j < 2; j++)
 				{
 					parameters["startRadian"] = FC.PI * j;
-					Unit item = unit.unitMgr.createUnit(UnitGroup.Bullet, "RockKingCycleMissileBullet", parameters, -1);
-					associatedUnits.Add(item);
+					Unit missile = boss.unitMgr.createUnit(UnitGroup.Bullet, "RockKingCycleMissileBullet", parameters, -1);
+					associatedUnits.Add(missile);
 				}
 				foreach (RockKingCycleMissileBullet bullet in associatedUnits)
 				{
@@ -182,11 +182,11 @@ namespace GamePlay
 
 		protected override void createZoneControlBullet(Dictionary<string, object> bulletObj)
 		{
-			bool flag = DictionaryConvert.boolValue(this._config, "controlZoneControl", false);
+			bool controlZoneControl = DictionaryConvert.boolValue(this._config, "controlZoneControl", false);
 			bool created = this.unit.getBoolFromOtherInfo("CreateZCBullet");
 			// With controlZoneControl on, a zone control bullet is created only until the unit is
 			// marked.
-			if (flag && created)
+			if (controlZoneControl && created)
 			{
 				return;
 			}

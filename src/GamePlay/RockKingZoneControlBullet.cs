@@ -177,27 +177,27 @@ namespace GamePlay
                     Vector3 vec = damageCenter;
                     Vector3 bodyVec = (Vector3)getBodyVelocity();
                     List<Unit> enemys = getCurrentEnemys();
-                    foreach (Unit item in enemys)
+                    foreach (Unit enemy in enemys)
                     {
-                        if (item.waitingDelete)
+                        if (enemy.waitingDelete)
                         {
                             continue;
                         }
-                        Vector3 itemVec = item.damageCenter;
+                        Vector3 enemyVec = enemy.damageCenter;
 
                         // Enemies the laser has already passed in its travel direction are
                         // skipped.
-                        if (bodyVec.x > 0f && vec.x > itemVec.x)
+                        if (bodyVec.x > 0f && vec.x > enemyVec.x)
                         {
                             continue;
                         }
-                        if (bodyVec.x < 0f && vec.x < itemVec.x)
+                        if (bodyVec.x < 0f && vec.x < enemyVec.x)
                         {
                             continue;
                         }
                         // The laser stretches once it is within 0.5 horizontally of an enemy still
                         // ahead of it.
-                        if (Mathf.Abs(vec.x - itemVec.x) < 0.5)
+                        if (Mathf.Abs(vec.x - enemyVec.x) < 0.5)
                         {
                             status = RockKingZoneControlBulletStatus.Stretch;
                             break;
@@ -281,15 +281,15 @@ namespace GamePlay
 
         public override Dictionary<string, object> getNumberConfig()
         {
-            List<object> list = ObjectConvert.toList(numberConfig);
-            if (list == null)
+            List<object> numberConfigs = ObjectConvert.toList(numberConfig);
+            if (numberConfigs == null)
             {
                 return null;
             }
             // Entry 0 of the number config is used for the travel and windup, entry 1 from Pull
             // on. With no list the result is null.
             int index = ((int)_status < (int)RockKingZoneControlBulletStatus.Pull) ? 0 : 1;
-            return ListConvert.dictionaryValue(list, index);
+            return ListConvert.dictionaryValue(numberConfigs, index);
 
         }
 

@@ -36,10 +36,9 @@ namespace GamePlay
         /// </summary>
         private bool checkJson(string jsonkey)
         {
-            bool flag = false;
-            string kk = jsonkey;
+            bool passed = false;
             Dictionary<string, object> dataObj = SingletonData<DataUtils>.Instance.getDictionaryData(DataUtils.PlistBossOrbitJson);
-            String orbitJson = dataObj.stringValue(kk);
+            String orbitJson = dataObj.stringValue(jsonkey);
             if (orbitJson != null)
             {
                 Dictionary<string, object> readObj = JsonParse.DeserializeObject<Dictionary<string, object>>(orbitJson);
@@ -57,7 +56,7 @@ namespace GamePlay
                     string type = orbit.stringValue("type");
                     if (type == null)
                     {
-                        flag = true;
+                        passed = true;
                         List<object> delays = orbit.listValue("delay");
                         // The delay index is clamped to the last entry. For example, with 3 delays
                         // and idx 5, index 2 is used.
@@ -69,7 +68,7 @@ namespace GamePlay
                         int count = orbit.intValue("count");
                         if(currentIndex < count)
                         {
-                            flag = true;
+                            passed = true;
                             List<object> delays = orbit.listValue("delay");
                             int index_0 = Mathf.Min(delays.Count - 1, currentIndex);
                             _extraStayTime = delays[index_0].toFloat();
@@ -78,10 +77,10 @@ namespace GamePlay
                 }
             }else
             {
-                flag = true;
+                passed = true;
             }
 
-            return flag;
+            return passed;
         }
     }
 }

@@ -104,8 +104,6 @@ namespace GamePlay
 			var boss = unit as Boss;
 			var bossData = boss.unitData as BossUnitData;
 
-			var battleData = this.battleData;
-
 			var level = 1;
 			// Tier by damage over the 5s window: over 0.8 times the expected amount is level 2,
 			// over 1.5 times is level 3.

@@ -80,40 +80,40 @@ namespace GamePlay
 				string[] bones = null;
 				string animeName = null;
 
-				string str = null;
+				string scoreText = null;
 				if(score < 1000)
 				{
-					str = _score.ToString();
+					scoreText = _score.ToString();
 				}
 				else if(score < 10000)
 				{
 					// 1000 to 9999 show one decimal, e.g. 1500 gives "1.5k"; from 10000 it rounds,
 					// e.g. 12345 gives "12k".
 					float v = score / 1000.0f;
-					str = string.Format("{0}k",v.ToString("0.0"));
+					scoreText = string.Format("{0}k",v.ToString("0.0"));
 				}
 				else
 				{
 					float v = score / 1000.0f;
-					str = string.Format("{0}k",v.ToString("0"));
+					scoreText = string.Format("{0}k",v.ToString("0"));
 				}
 
 				// A text of five or more characters plays ui1 with no bones, so no digit sprites
 				// are made for it.
-				if (str.Length == 1) {
+				if (scoreText.Length == 1) {
 					animeName = "ui1";
 					bones = boneNames1;
-				} else if(str.Length == 2)
+				} else if(scoreText.Length == 2)
 				{
 					animeName = "ui2";
 					bones = boneNames2;
 				}
-				else if(str.Length == 3)
+				else if(scoreText.Length == 3)
 				{
 					animeName = "ui3";
 					bones = boneNames3;
 				}
-				else if(str.Length == 4)
+				else if(scoreText.Length == 4)
 				{
 					animeName = "ui4";
 					bones = boneNames4;
@@ -161,7 +161,7 @@ namespace GamePlay
 					color = new Color32(255,42,39,255);
 				}
 
-				char[] chars = str.ToCharArray();
+				char[] chars = scoreText.ToCharArray();
 
 				for(int i=0;i<chars.Length;++i)
 				{
@@ -194,11 +194,11 @@ namespace GamePlay
 
 					INodeAction.runShowActionByDuration(sprite,delay);
 
-					ScoreNodeObject obj = new ScoreNodeObject();
-					obj.sprite = sprite;
-					obj.bone = bone;
+					ScoreNodeObject nodeObject = new ScoreNodeObject();
+					nodeObject.sprite = sprite;
+					nodeObject.bone = bone;
 
-					_list.Add(obj);
+					_list.Add(nodeObject);
 				}
 			}
 
@@ -227,10 +227,10 @@ namespace GamePlay
 				return;
 			}
 
-			foreach(ScoreNodeObject obj in _list.ToArray)
+			foreach(ScoreNodeObject nodeObject in _list.ToArray)
 			{
-				CCSprite sprite = obj.sprite;
-				Bone bone = obj.bone;
+				CCSprite sprite = nodeObject.sprite;
+				Bone bone = nodeObject.bone;
 
 				sprite.position = sprite.parent.convertToNodeSpace(_sa.convertToWorldSpace(bone.WorldX,bone.WorldY));
 				sprite.rotation = bone.WorldRotationX;
@@ -242,9 +242,9 @@ namespace GamePlay
 
 		public void stop(){
 			_sa = null;
-			foreach(ScoreNodeObject obj in _list.ToArray)
+			foreach(ScoreNodeObject nodeObject in _list.ToArray)
 			{
-				obj.sprite.removeFromParent();
+				nodeObject.sprite.removeFromParent();
 			}
 			_list.Clear();
 			baseNode = null;

@@ -20,22 +20,22 @@ namespace GamePlay {
         }
 
         /// <summary>
-        /// Each figure follows its bone from the local space of sa1 through world space into
+        /// Each figure follows its bone from the local space of sourceSa through world space into
         /// baseNode. When the source has been removed, its figure is removed as well.
         /// </summary>
         override public void update(float dt) {
             base.update(dt);
             bool removeObjects = false;
-            foreach (var object1 in _sas) {
-                var sa1 = object1.sa;
-                var sa2 = object1.wordSa;
-                if (!sa1.parentExist) {
-                    sa2.removeFromParent();
+            foreach (var activateObject in _sas) {
+                var sourceSa = activateObject.sa;
+                var wordSa = activateObject.wordSa;
+                if (!sourceSa.parentExist) {
+                    wordSa.removeFromParent();
                     removeObjects = true;
                     continue;
                 }
-                var bone = object1.bone;
-                sa2.position = unit.baseNode.convertToNodeSpace(sa1.convertToWorldSpace(new Vector3(bone.WorldX, bone.WorldY)));
+                var bone = activateObject.bone;
+                wordSa.position = unit.baseNode.convertToNodeSpace(sourceSa.convertToWorldSpace(new Vector3(bone.WorldX, bone.WorldY)));
             }
             if (removeObjects) {
                 // Removal uses the same parentExist test after the loop, so the list is never
@@ -51,9 +51,9 @@ namespace GamePlay {
         /// screen.
         /// </summary>
         override public void stop() {
-            foreach (var object1 in _sas) {
-                object1.sa.removeFromParent();
-                object1.wordSa.removeFromParent();
+            foreach (var activateObject in _sas) {
+                activateObject.sa.removeFromParent();
+                activateObject.wordSa.removeFromParent();
             }
             _sas.Clear();
             base.stop();
@@ -63,95 +63,95 @@ namespace GamePlay {
             base.setAnimateStatus();
             // d is the start delay in seconds, from 0 to 1.1. No entry sets scale, so every figure
             // uses 1.
-            var list = new List<Dictionary<string, object>>();
-            list.Add(new Dictionary<string, object>()
+            var figures = new List<Dictionary<string, object>>();
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 0f},
                 {"community", "1"},
                 {"bone", "g1"}
             });
-            list.Add(new Dictionary<string, object>()
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 0.16666667f},
                 {"community", "2"},
                 {"bone", "g2"}
             });
-            list.Add(new Dictionary<string, object>()
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 0.33333334f},
                 {"community", "3"},
                 {"bone", "g3"}
             });
-            list.Add(new Dictionary<string, object>()
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 0.6333333f},
                 {"community", "4"},
                 {"bone", "g4"}
             });
-            list.Add(new Dictionary<string, object>()
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 0.8f},
                 {"community", "5"},
                 {"bone", "g5"}
             });
-            list.Add(new Dictionary<string, object>()
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 0.9f},
                 {"community", "6"},
                 {"bone", "g6"}
             });
-            list.Add(new Dictionary<string, object>()
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 1f},
                 {"community", "7"},
                 {"bone", "g7"}
             });
-            list.Add(new Dictionary<string, object>()
+            figures.Add(new Dictionary<string, object>()
             {
                 {"d", 1.1f},
                 {"community", "8"},
                 {"bone", "g8"}
             });
-            foreach (var obj in list) {
-                createSkeletonAnimation(obj);
+            foreach (var figure in figures) {
+                createSkeletonAnimation(figure);
             }
-            var t5 = cacheMgr.getSkeletonAnimationForKey("eft_boss_22");
+            var bossEffect = cacheMgr.getSkeletonAnimationForKey("eft_boss_22");
             // The boss3 effect is attached to the unit itself at TenthFloor, so it moves with the
             // boss.
-            unit.addChild(t5, Floor.TenthFloor);
-            t5.runRemoveActionByAnimation("boss3");
+            unit.addChild(bossEffect, Floor.TenthFloor);
+            bossEffect.runRemoveActionByAnimation("boss3");
         }
 
-        void createSkeletonAnimation(Dictionary<string, object> obj) {
-            var d = ObjectConvert.toFloat(obj["d"]);
-            var community = ObjectConvert.toString(obj["community"]);
-            var boneName = ObjectConvert.toString(obj["bone"]);
+        void createSkeletonAnimation(Dictionary<string, object> figure) {
+            var d = ObjectConvert.toFloat(figure["d"]);
+            var community = ObjectConvert.toString(figure["community"]);
+            var boneName = ObjectConvert.toString(figure["bone"]);
             var boss = (Boss)unit;
-            var t2 = cacheMgr.getSkeletonAnimationForKey("Boss2106");
-            boss.parent.addChild(t2, boss.zOrder + 1);
-            t2.position = boss.position;
-            t2.visible = false;
-            t2.scaleX = -1;
+            var sourceSa = cacheMgr.getSkeletonAnimationForKey("Boss2106");
+            boss.parent.addChild(sourceSa, boss.zOrder + 1);
+            sourceSa.position = boss.position;
+            sourceSa.visible = false;
+            sourceSa.scaleX = -1;
             // The animation stays hidden until delay d, and it removes itself when it finishes,
             // which ends the figure tracking in update.
-            t2.runRemoveActionByAnimation(community, d, true);
-            var bone = t2.Skeleton.FindBone(boneName);
-            var t3 = cacheMgr.getSkeletonAnimationForKey("Boss2106");
-            boss.parent.addChild(t3, boss.zOrder + 1);
-            t3.position = unit.baseNode.convertToNodeSpace(t2.convertToWorldSpace(new Vector3(bone.WorldX, bone.WorldY)));
-            t3.setAnimationForTrack(0, "fly2", true, 0);
-            t3.visible = false;
+            sourceSa.runRemoveActionByAnimation(community, d, true);
+            var bone = sourceSa.Skeleton.FindBone(boneName);
+            var wordSa = cacheMgr.getSkeletonAnimationForKey("Boss2106");
+            boss.parent.addChild(wordSa, boss.zOrder + 1);
+            wordSa.position = unit.baseNode.convertToNodeSpace(sourceSa.convertToWorldSpace(new Vector3(bone.WorldX, bone.WorldY)));
+            wordSa.setAnimationForTrack(0, "fly2", true, 0);
+            wordSa.visible = false;
             // The figure loops fly2 and becomes visible after the same delay d as its source
             // animation.
-            INodeAction.runShowActionByDuration(t3, d, true);
-            var scale = DictionaryConvert.floatValue(obj, "scale", 1f);
-            t3.scaleX = -1 * scale;
-            t3.scaleY = scale;
-            var object1 = new ShadowDragonActivateObject();
-            object1.sa = t2;
-            object1.bone = bone;
-            object1.wordSa = t3;
-            _sas.Add(object1);
+            INodeAction.runShowActionByDuration(wordSa, d, true);
+            var scale = DictionaryConvert.floatValue(figure, "scale", 1f);
+            wordSa.scaleX = -1 * scale;
+            wordSa.scaleY = scale;
+            var activateObject = new ShadowDragonActivateObject();
+            activateObject.sa = sourceSa;
+            activateObject.bone = bone;
+            activateObject.wordSa = wordSa;
+            _sas.Add(activateObject);
         }
     }
 }

@@ -80,11 +80,11 @@ namespace GamePlay
 						{"positionType", ParticlePostionType.NodeWorld},
 						{"parentNode", backNode},
                     };
-                    TriggerSkillParamsObject obj = new TriggerSkillParamsObject();
-                    obj.className = "HeroParticleDisplay";
-                    obj.tag = CommonDefine.NinjaSmokeDisplay;
-                    obj.parameters = parameters;
-                    unit.triggerFixNextFuncSkill(obj);
+                    TriggerSkillParamsObject skillParams = new TriggerSkillParamsObject();
+                    skillParams.className = "HeroParticleDisplay";
+                    skillParams.tag = CommonDefine.NinjaSmokeDisplay;
+                    skillParams.parameters = parameters;
+                    unit.triggerFixNextFuncSkill(skillParams);
                 }
             }
             base.stop();

@@ -172,22 +172,22 @@ namespace GamePlay
 
         public UnitAnimeObject getAnimeConfig(string key1, string key2 = null)
         {
-            UnitAnimeObject obj4;
-            if (this.animeConfig.TryGetValue(key1, out obj4))
+            UnitAnimeObject animeObject;
+            if (this.animeConfig.TryGetValue(key1, out animeObject))
             {
-                return obj4;
+                return animeObject;
             }
             return null;
         }
 
         public string getSpliceKey(string name)
         {
-            UnitSpliceObject obj2 = DictionaryConvert.objectValue<string, UnitSpliceObject>(this._otherSpliceKeys, name, null);
-            if (obj2 == null)
+            UnitSpliceObject spliceObject = DictionaryConvert.objectValue<string, UnitSpliceObject>(this._otherSpliceKeys, name, null);
+            if (spliceObject == null)
             {
                 return null;
             }
-            return obj2.key;
+            return spliceObject.key;
         }
 
         public UnitSpliceObject getSpliceObject(string name)

@@ -46,10 +46,8 @@ namespace GamePlay {
                 _label = label;
             }
             var owner = (Ship)this.unit;
-            var _battleUi = battleUI;
-            _battleUi.initFuel(AttackUI.FuelNodeType.Ship, owner.data.fuel);
-            var ownerData = owner.data;
-            _fuelData = ownerData.fuelData;
+            battleUI.initFuel(AttackUI.FuelNodeType.Ship, owner.data.fuel);
+            _fuelData = owner.data.fuelData;
             _fuelRate = 1f;
             // The flags are checked in order of precedence: DebugShipFuelMax (no drain at all), then 2x,
             // then 10x.

@@ -17,12 +17,12 @@ namespace GamePlay
         {
             enemys.Sort((u1, u2) =>
             {
-                Boss b1 = u1 as Boss;
-                BossUnitData bud1 = b1.unitData as BossUnitData;
+                Boss boss1 = u1 as Boss;
+                BossUnitData bud1 = boss1.unitData as BossUnitData;
                 int goldCount1 = bud1.goldConfig.toDictionary(null).intValue("count",0);
                 
-                Boss b2 = u2 as Boss;
-                BossUnitData bud2 = b2.unitData as BossUnitData;
+                Boss boss2 = u2 as Boss;
+                BossUnitData bud2 = boss2.unitData as BossUnitData;
                 int goldCount2 = bud2.goldConfig.toDictionary(null).intValue("count", 0);
                 return goldCount1.CompareTo(goldCount2) * -1;
             });

@@ -41,11 +41,11 @@ namespace GamePlay
             // come first.
             enemys.Sort( (u1, u2)=>
             {
-                Boss b1 = u1 as Boss;
-                Boss b2 = u2 as Boss;
-                if (b1.stealthCount > 0 && b2.stealthCount <= 0)
+                Boss boss1 = u1 as Boss;
+                Boss boss2 = u2 as Boss;
+                if (boss1.stealthCount > 0 && boss2.stealthCount <= 0)
                     return ComparisonResult.Ascending;
-                if (b1.stealthCount <= 0 && b2.stealthCount > 0)
+                if (boss1.stealthCount <= 0 && boss2.stealthCount > 0)
                     return ComparisonResult.Descending;
 
                 float d1 = Vector3.Distance(u1.damageCenter, points);

@@ -74,10 +74,10 @@ namespace GamePlay
             // Removal is deferred until after the loop, because the list cannot change while
             // foreach walks it.
             bool hasRemove = false;
-            foreach (SlimeActivateObject o in _sas)
+            foreach (SlimeActivateObject activateObject in _sas)
             {
-                SkeletonAnimation sa = o.sa;
-                SkeletonAnimation wordSa = o.wordSa;
+                SkeletonAnimation sa = activateObject.sa;
+                SkeletonAnimation wordSa = activateObject.wordSa;
                 // When the effect has been removed from its parent, its word sprite is removed
                 // with it.
                 if (!sa.parentExist)
@@ -86,7 +86,7 @@ namespace GamePlay
                     hasRemove = true;
                     continue;
                 }
-                Bone bone = o.bone;
+                Bone bone = activateObject.bone;
                 // Each frame, the word is moved to the bone's current world position in base-node
                 // space, so it follows the bone as it animates.
                 wordSa.position = unit.baseNode.convertToNodeSpace(sa.convertToWorldSpace(new Vector3(bone.WorldX, bone.WorldY)));
@@ -148,11 +148,11 @@ namespace GamePlay
             boss.parent.addChild(wordSa, boss.zOrder + 1);
             wordSa.position = unit.baseNode.convertToNodeSpace(sa.convertToWorldSpace(bone.WorldX, bone.WorldY));
             wordSa.setAnimationForTrack(0, word, true, 0);
-            SlimeActivateObject obj = new SlimeActivateObject();
-            obj.sa = sa;
-            obj.bone = bone;
-            obj.wordSa = wordSa;
-            _sas.Add(obj);
+            SlimeActivateObject activateObject = new SlimeActivateObject();
+            activateObject.sa = sa;
+            activateObject.bone = bone;
+            activateObject.wordSa = wordSa;
+            _sas.Add(activateObject);
             return duration;
         }
     }

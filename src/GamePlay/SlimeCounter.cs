@@ -46,9 +46,9 @@ namespace GamePlay
 			parameters["track"] = bulletAnimationName;
 			parameters["loop"] = true;
 			parameters["number"] = _config["number"];
-			BulletCollisionBoxObject obj = boss.data.getBulletCollisionBox(_otherConfigName);
-			if (obj != null) {
-				parameters["collisionBox"] = obj;
+			BulletCollisionBoxObject collisionBox = boss.data.getBulletCollisionBox(_otherConfigName);
+			if (collisionBox != null) {
+				parameters["collisionBox"] = collisionBox;
 			}
 			unitMgr.createUnit(UnitGroup.Bullet, "SlimeBossBullet", parameters);
 		}
@@ -79,9 +79,9 @@ namespace GamePlay
 			// Faces right when the node is not mirrored, otherwise left.
 			parameters["startRadian"] = (boss.node.scaleX > 0 ? 0 : FC.PI) + dr;
 			parameters["number"] = _config["number"];
-			BulletCollisionBoxObject obj = boss.data.getBulletCollisionBox(_otherConfigName);
-			if (obj != null) {
-				parameters["collisionBox"] = obj;
+			BulletCollisionBoxObject collisionBox = boss.data.getBulletCollisionBox(_otherConfigName);
+			if (collisionBox != null) {
+				parameters["collisionBox"] = collisionBox;
 			}
 			unitMgr.createUnit(UnitGroup.Bullet, "BossHomingMissileSkeletonBullet", parameters);
 		}

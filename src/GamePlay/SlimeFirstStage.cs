@@ -115,9 +115,9 @@ namespace GamePlay
 			parameters["track"] = bulletAnimationName;
 			parameters["loop"] = true;
 			parameters["number"] = _config["number"];
-			BulletCollisionBoxObject obj = boss.data.getBulletCollisionBox(_otherConfigName);
-			if (obj != null) {
-				parameters["collisionBox"] = obj;
+			BulletCollisionBoxObject collisionBox = boss.data.getBulletCollisionBox(_otherConfigName);
+			if (collisionBox != null) {
+				parameters["collisionBox"] = collisionBox;
 			}
 			unitMgr.createUnit(UnitGroup.Bullet, "SlimeBossBullet", parameters);
 		}

@@ -52,13 +52,13 @@ namespace GamePlay
             while (_remainDamage >= _getLives) {
                 _remainDamage -= _getLives;
                 var boss = (Boss)unit;
-                var p1 = boss.position;
-                var f1 = FloatConvert.toMP(3f);
-                var f2 = FloatConvert.toWDRandom01(FC.PIX2);
-                var f3 = p1.x + f1 * FloatConvert.toWDRandom01(Mathf.Cos(f2));
-                var f4 = p1.y + f1 * FloatConvert.toWDRandom01(Mathf.Sin(f2));
+                var bossPos = boss.position;
+                var radius = FloatConvert.toMP(3f);
+                var radian = FloatConvert.toWDRandom01(FC.PIX2);
+                var dropX = bossPos.x + radius * FloatConvert.toWDRandom01(Mathf.Cos(radian));
+                var dropY = bossPos.y + radius * FloatConvert.toWDRandom01(Mathf.Sin(radian));
                 // Each drop lands at a random angle a fixed distance from the boss.
-                boss.otherData.UnitDropResourcePoint = new Vector3(f3, f4);
+                boss.otherData.UnitDropResourcePoint = new Vector3(dropX, dropY);
                 boss.dropOutGold(_getGold, 0f);
             }
         }
@@ -76,14 +76,14 @@ namespace GamePlay
             var gold = DictionaryConvert.intValue(death, "gold");
             var duration = DictionaryConvert.floatValue(death, "duration");
             var boss = (Boss)unit;
-            var p1 = boss.position;
+            var bossPos = boss.position;
             // A single death drop lands on the boss itself; more drops are spaced evenly around a
             // circle.
-            var f1 = count == 1 ? 0f : FloatConvert.toMP(3f);
+            var radius = count == 1 ? 0f : FloatConvert.toMP(3f);
             for (var i = 0; i < count; i++) {
-                var f2 = p1.x + f1 * FloatConvert.toWDRandom01(Mathf.Cos(FC.PIX2 / count * i));
-                var f3 = p1.y + f1 * FloatConvert.toWDRandom01(Mathf.Sin(FC.PIX2 / count * i));
-                boss.otherData.UnitDropResourcePoint = new Vector3(f2, f3);
+                var dropX = bossPos.x + radius * FloatConvert.toWDRandom01(Mathf.Cos(FC.PIX2 / count * i));
+                var dropY = bossPos.y + radius * FloatConvert.toWDRandom01(Mathf.Sin(FC.PIX2 / count * i));
+                boss.otherData.UnitDropResourcePoint = new Vector3(dropX, dropY);
                 boss.dropOutGold(gold, duration);
             }
             // Reset so later drops are not placed at the last death point.

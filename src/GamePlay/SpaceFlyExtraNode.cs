@@ -41,11 +41,11 @@ namespace GamePlay
 			set{
 				base.timeScale = value;
 				
-				foreach(List<SpaceFlyMoveGroup> list in  _otherMoveNodes.Values)
+				foreach(List<SpaceFlyMoveGroup> groups in  _otherMoveNodes.Values)
 				{
-					foreach(SpaceFlyMoveGroup node in list)
+					foreach(SpaceFlyMoveGroup group in groups)
 					{
-						node.timeScale = timeScale;
+						group.timeScale = timeScale;
 					}
 				}
 			}
@@ -129,7 +129,7 @@ namespace GamePlay
 			speed = 0.0f;
 			int idx = parentNodes.Count - 2;
 
-			List<object> list = ObjectConvert.toList(extraData[key],null);
+			List<object> moveConfigs = ObjectConvert.toList(extraData[key],null);
 
 			List<SpaceFlyMoveGroup> flyMoves = null;
 			if(!_otherMoveNodes.TryGetValue(saveKey,out flyMoves)){
@@ -138,7 +138,7 @@ namespace GamePlay
 			}
 
 
-			foreach(Dictionary<string,object> dic in list)
+			foreach(Dictionary<string,object> dic in moveConfigs)
 			{
 				Dictionary<string,object> param = DictionaryConvert.copy(dic);
 				float mspeed = 0.0f;
@@ -151,8 +151,8 @@ namespace GamePlay
 
 				param["speed"] = mspeed;
 
-				int n = DictionaryConvert.intValue(dic,"bgNode",0);
-				INode curNode = parentNodes[n];
+				int bgIndex = DictionaryConvert.intValue(dic,"bgNode",0);
+				INode curNode = parentNodes[bgIndex];
 				param["bgNode"] = curNode;
 
 				SpaceFlyMoveGroup group = new SpaceFlyMoveGroup();
@@ -163,7 +163,7 @@ namespace GamePlay
 
 				flyMoves.Add(group);
 				
-				if(idx == n)
+				if(idx == bgIndex)
 				{
 					speed = Mathf.Max(speed,mspeed);
 				}
@@ -195,39 +195,39 @@ namespace GamePlay
 				curNode.position = new Vector3(_w - v * _w,curNode.position.y);
 			}
 			
-			foreach(List<SpaceFlyMoveGroup> list in _otherMoveNodes.Values)
+			foreach(List<SpaceFlyMoveGroup> groups in _otherMoveNodes.Values)
 			{
-				foreach(SpaceFlyMoveGroup node in list)
+				foreach(SpaceFlyMoveGroup group in groups)
 				{
-					node.update(dt);
+					group.update(dt);
 				}
 			}
 		}
 
 		protected void stopUpdateOtherMoveNodes(string key,int level = 0){
-			List<SpaceFlyMoveGroup> list = null;
+			List<SpaceFlyMoveGroup> groups = null;
 			
-			if(!_otherMoveNodes.TryGetValue(key,out list)){
+			if(!_otherMoveNodes.TryGetValue(key,out groups)){
 				return;
 			}
 
-			foreach(SpaceFlyMoveGroup node in list)
+			foreach(SpaceFlyMoveGroup group in groups)
 			{
-				node.needStopUpdate = true;
-				node.needStopUpdateLevel = level;
+				group.needStopUpdate = true;
+				group.needStopUpdateLevel = level;
 			}
 		}
 
 		protected void removeOtherMoveNodes(string key,bool animate){
 			
-			List<SpaceFlyMoveGroup> list = null;
+			List<SpaceFlyMoveGroup> groups = null;
 			
-			if(!_otherMoveNodes.TryGetValue(key,out list)){
+			if(!_otherMoveNodes.TryGetValue(key,out groups)){
 				return;
 			}
-			foreach(SpaceFlyMoveGroup node in list)
+			foreach(SpaceFlyMoveGroup group in groups)
 			{
-				node.removeNodes(animate);
+				group.removeNodes(animate);
 			}
 
 			// Animated removal leaves the groups registered until they finish.

@@ -105,9 +105,9 @@ namespace GamePlay{
 			}
 			_randomSeed = 0;
 			_currentSpreadingGrids.Clear ();
-			foreach(SpaceOneGridData obj in _grids)
+			foreach(SpaceOneGridData grid in _grids)
 			{
-				obj.filled = false;
+				grid.filled = false;
 			}
 		}
 
@@ -122,11 +122,11 @@ namespace GamePlay{
 			_randomSeed = (int)FloatConvert.toCCRandom01 (100);
 			// gridAtPos returns null off the grid, and the next line then throws, so the start
 			// must lie on the grid.
-			SpaceOneGridData obj = gridAtPos (pos);
-			obj.filled = true;
-			this._currentSpreadingGrids.Add (obj);
+			SpaceOneGridData startGrid = gridAtPos (pos);
+			startGrid.filled = true;
+			this._currentSpreadingGrids.Add (startGrid);
 			this.isSpreading = true;
-			return obj;
+			return startGrid;
 		}
 
 		public List<SpaceOneGridData> spreadGrid()
@@ -179,8 +179,8 @@ namespace GamePlay{
 				}
 			}
 			// Removal happens after the loop so the list is not changed while it is being walked.
-			_currentSpreadingGrids.RemoveAll (delegate(SpaceOneGridData obj) {
-				return indexSet.Contains(obj);
+			_currentSpreadingGrids.RemoveAll (delegate(SpaceOneGridData doneGrid) {
+				return indexSet.Contains(doneGrid);
 			});
 			_currentSpreadingGrids.AddRange (spreadGrids);
 			// The spread ends only when no cell has anything left to fill.
@@ -214,8 +214,8 @@ namespace GamePlay{
 
 		bool isFilledAt(Vector2 pos)
 		{
-			SpaceOneGridData obj = gridAtPos (pos);
-			return obj.filled;
+			SpaceOneGridData grid = gridAtPos (pos);
+			return grid.filled;
 		}
 	}
 }

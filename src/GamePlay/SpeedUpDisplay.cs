@@ -77,13 +77,13 @@ namespace GamePlay
 			var eftTags = (ship.data.shipId == 2) ? new string[] {"eft_tail","eft_tail1"}:new string[] {"eft_tail"};
 			foreach(var eftTag in eftTags)
 			{
-				SpeedUpDisplayFollowObject speedUpDisplayFollowObject = new SpeedUpDisplayFollowObject();
-				_tailObjs.Add(speedUpDisplayFollowObject);
+				SpeedUpDisplayFollowObject tailObj = new SpeedUpDisplayFollowObject();
+				_tailObjs.Add(tailObj);
 				SkeletonAnimation saChild = cacheMgr.getSkeletonAnimationForKey("eft_resource_20");
 				this.unit.node.addChild(saChild);
 				saChild.visible = false;
-				speedUpDisplayFollowObject.sa = saChild;
-				speedUpDisplayFollowObject.bone = this.unit.sa.Skeleton.FindBone(eftTag);
+				tailObj.sa = saChild;
+				tailObj.bone = this.unit.sa.Skeleton.FindBone(eftTag);
 			}
 		}
 
@@ -94,11 +94,11 @@ namespace GamePlay
 			// are children of the unit skeleton itself.
 			_coverByRingObj.sa.position = new Vector3(_coverByRingObj.bone.WorldX, _coverByRingObj.bone.WorldY);
 			_coverBySkillObj.sa.position = new Vector3(_coverBySkillObj.bone.WorldX, _coverBySkillObj.bone.WorldY);
-			foreach(var speedUpDisplayFollowObject in _tailObjs.ToArray)
+			foreach(var tailObj in _tailObjs.ToArray)
 			{
 				// The tails sit under unit.node, so the bone point goes from skeleton space to
 				// world space and then into the tail's parent space.
-				speedUpDisplayFollowObject.sa.position = speedUpDisplayFollowObject.sa.parent.convertToNodeSpace(unit.sa.convertToWorldSpace(speedUpDisplayFollowObject.bone.WorldX, speedUpDisplayFollowObject.bone.WorldY));
+				tailObj.sa.position = tailObj.sa.parent.convertToNodeSpace(unit.sa.convertToWorldSpace(tailObj.bone.WorldX, tailObj.bone.WorldY));
 			}
 			this.ruleState = _scoreNode.ruleState;
 		}
@@ -110,7 +110,7 @@ namespace GamePlay
 				((Ship)this.unit).beAttackedObject.result = true;
 				MultiplyRule.screenAttract = false;
 			}
-			foreach(var speedUpDisplayFollowObject in _tailObjs.ToArray) { speedUpDisplayFollowObject.sa.removeFromParent(); }
+			foreach(var tailObj in _tailObjs.ToArray) { tailObj.sa.removeFromParent(); }
 			_tailObjs.Clear();
 			INodeChild.removeFromParent(ref this._lineSa);
 			INodeChild.removeFromParent(ref this._coverBySkillObj.sa);
@@ -150,12 +150,12 @@ namespace GamePlay
 			INodeAction.stopAllActions(_lineSa);
 			_lineSa.visible = true;
 			_lineSa.runSeriesAnimation("appear", "hold");
-			foreach(var speedUpDisplayFollowObject in _tailObjs.ToArray)
+			foreach(var tailObj in _tailObjs.ToArray)
 			{
-				INodeAction.stopAllActions(speedUpDisplayFollowObject.sa);
-				speedUpDisplayFollowObject.sa.visible = true;
-				var trackEntry = speedUpDisplayFollowObject.sa.setAnimationForTrack(0, "resource1", false);
-				speedUpDisplayFollowObject.sa.runShowActionByDuration(trackEntry.Animation.Duration, false);
+				INodeAction.stopAllActions(tailObj.sa);
+				tailObj.sa.visible = true;
+				var trackEntry = tailObj.sa.setAnimationForTrack(0, "resource1", false);
+				tailObj.sa.runShowActionByDuration(trackEntry.Animation.Duration, false);
 			}
 			battleUI.runSpeedUpScoreAnimation(1);
 			Ship ship = (Ship)this.unit;
@@ -184,11 +184,11 @@ namespace GamePlay
 			_lineSa.runShowActionByDuration(_lineSa.setAnimation("disappear", false, 0), false);
 			Ship ship = (Ship)this.unit;
 			ship.beAttackedObject.result = true;
-			var obj = new Dictionary<string, object>();
-			obj["radius"] = 4;
-			obj["number"] = Unit.getMaxConstantNumberObject();
+			var cleanParams = new Dictionary<string, object>();
+			cleanParams["radius"] = 4;
+			cleanParams["number"] = Unit.getMaxConstantNumberObject();
 			// Ending the skill speed-up clears the screen with radius 4.
-			ship.cleanScreen(obj);
+			ship.cleanScreen(cleanParams);
 			MultiplyRule.screenAttract=false;
 		}
 	}

@@ -30,9 +30,9 @@ namespace GamePlay
 
 			_trackInfos = new List<TangoAtkDisplayObject>();
 			List<object> infos = DictionaryConvert.listValue(parameters, "animation");
-			foreach (object obj in infos)
+			foreach (object entry in infos)
 			{
-				Dictionary<string, object> info = (Dictionary<string, object>)obj;
+				Dictionary<string, object> info = (Dictionary<string, object>)entry;
 				_trackInfos.Add(new TangoAtkDisplayObject(info));
 			}
 		}
@@ -60,19 +60,17 @@ namespace GamePlay
 			_currentDelay += dt;
 
 			// 出现动画
-			foreach (TangoAtkDisplayObject obj in _trackInfos)
+			foreach (TangoAtkDisplayObject trackInfo in _trackInfos)
 			{
-				bool display = obj.display;
-				if (display)
+				if (trackInfo.display)
 				{
 					continue;
 				}
 
-				float delay = obj.delay;
-				if (_currentDelay >= delay)
+				if (_currentDelay >= trackInfo.delay)
 				{
-					createSkeletonAnimation(obj);
-					obj.display = true;
+					createSkeletonAnimation(trackInfo);
+					trackInfo.display = true;
 				}
 			}
 
@@ -80,9 +78,9 @@ namespace GamePlay
 			if (_currentDelay >= _delay)
 			{
 				_currentDelay = 0f;
-				foreach (TangoAtkDisplayObject obj in _trackInfos)
+				foreach (TangoAtkDisplayObject trackInfo in _trackInfos)
 				{
-					obj.display = false;
+					trackInfo.display = false;
 				}
 			}
 		}
@@ -98,7 +96,7 @@ namespace GamePlay
 		/// Each animation name gets its own node copying the boss node's transform and z order, so
 		/// the copy overlays the boss exactly.
 		/// </summary>
-		private void createSkeletonAnimation(TangoAtkDisplayObject obj)
+		private void createSkeletonAnimation(TangoAtkDisplayObject trackInfo)
 		{
 			Boss boss = (Boss)(object)unit;
 			// 创建技能对象
@@ -107,7 +105,7 @@ namespace GamePlay
 			Vector3 position = boss.position;
 			Vector3 pos = boss.sa.position;
 
-			foreach (string key in obj.animationNames)
+			foreach (string key in trackInfo.animationNames)
 			{
 				CCNode node = CCNode.node("Node");
 				boss.node.parent.addChild(node, boss.node.zOrder);

@@ -20,7 +20,7 @@ namespace GamePlay
         // 描述时间
         public float duration = 0f;
         // 源阵营
-        public UnitGroup sourceGroup = (UnitGroup) (-1);
+        public UnitGroup sourceGroup = UnitGroup.None;
         // 开始缩放
         public float beginScale = 0f;
         // 结束缩放

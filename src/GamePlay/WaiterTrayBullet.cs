@@ -186,15 +186,15 @@ namespace GamePlay
 				int totalNum = 15;
 				// Gold is split over up to 15 coins, with the first extraNum coins getting one
 				// more. For example, 32 gold gives 2 each and 3 for the first two.
-				int num = Mathf.FloorToInt(gold / totalNum);
-				int extraNum = gold - num * totalNum;
+				int goldPerCoin = Mathf.FloorToInt(gold / totalNum);
+				int extraNum = gold - goldPerCoin * totalNum;
 				
 				Vector3 point = position;
 				
 				for(int i=0;i<totalNum;i++)
 				{
 					
-					int generateNum = num;
+					int generateNum = goldPerCoin;
 					if(i < extraNum)
 					{
 						++generateNum;
