@@ -429,8 +429,8 @@ namespace GamePlay
 			if (waitingDelete) {
 				return false;
 			}
-			bool flag = disappearCount == 0 && ignoreBulletCount == 0;
-			if (!flag) {
+			bool hittable = disappearCount == 0 && ignoreBulletCount == 0;
+			if (!hittable) {
 				return false;
 			}
 			BattleData bd = baseNode.baseData as BattleData;
@@ -455,8 +455,8 @@ namespace GamePlay
         }
         public override void hurt(float change, Unit triggerUnit)
 		{
-			BattleHurtObj obj = new BattleHurtObj (triggerUnit, this, change);
-			hurtWithObj (obj);
+			BattleHurtObj hurtObj = new BattleHurtObj (triggerUnit, this, change);
+			hurtWithObj (hurtObj);
 		} 
 		public override bool hurtWithObj(HurtObj obj)
 		{	
@@ -467,8 +467,8 @@ namespace GamePlay
 					return false;
 				}
 			}
-            var tmp = obj as BattleHurtObj;
-            if (tmp != null) {
+            var battleHurtObj = obj as BattleHurtObj;
+            if (battleHurtObj != null) {
                 // Only BattleHurtObj goes through the base damage handling; other HurtObj types
                 // skip it and go on to the change check and the skill triggers.
                 if (!base.hurtWithObj(obj)) {
@@ -501,15 +501,15 @@ namespace GamePlay
 		{
             // Healing goes straight to unitData and skips the shield checks used by hurtWithObj.
             unitData.changeLives(obj.actualChange);
-            var tmp = new UnitLivesDisplayObject();
-            tmp.change = obj.actualChange;
-            skillManager.refreshLives(tmp);
+            var livesObj = new UnitLivesDisplayObject();
+            livesObj.change = obj.actualChange;
+            skillManager.refreshLives(livesObj);
             if (obj.hasBloodDisplay)
             {
-                var skill = new TextDisplayObject();
-                skill.change = obj.actualChange;
-                skill.mode = ComputeMode.Add;
-                skillManager.addTextDisplay(skill);
+                var cureText = new TextDisplayObject();
+                cureText.change = obj.actualChange;
+                cureText.mode = ComputeMode.Add;
+                skillManager.addTextDisplay(cureText);
             }
             return true;
 		}
@@ -733,9 +733,9 @@ namespace GamePlay
 		}
 		public void triggerFlyMoveTarget(FlyMoveTargetTouchData parameters)
 		{
-			Dictionary<string, object> dic = new Dictionary<string, object> ();
-			dic ["touchData"] = parameters;
-			triggerSkillInterval ("FlyMoveTarget", CommonDefine.JetPackMove, true, dic);
+			Dictionary<string, object> moveParams = new Dictionary<string, object> ();
+			moveParams ["touchData"] = parameters;
+			triggerSkillInterval ("FlyMoveTarget", CommonDefine.JetPackMove, true, moveParams);
 		}
 		public void triggerGCMoveStart(Vector3 vector)
 		{
@@ -1012,18 +1012,18 @@ namespace GamePlay
 			// loaded twice.
 			removeCommonSkillByName (type);
 			// 解析出技能
-			List<object> list = parameters.parameters;
-			// tmp is a copy of the list, so the parsed entries replace items in the copy and the
+			List<object> skillConfigs = parameters.parameters;
+			// parsedConfigs is a copy of the list, so the parsed entries replace items in the copy and the
 			// shared parameters stay unchanged.
-			List<object> tmp = list.copy ();
-			for (int i = 0; i < tmp.Count; ++i) {
+			List<object> parsedConfigs = skillConfigs.copy ();
+			for (int i = 0; i < parsedConfigs.Count; ++i) {
 				// Each entry must have an "effect" dictionary; its "class" becomes the className.
-				Dictionary<string, object> obj = list[i].toDictionary ().copy ();
-				Dictionary<string, object> effect = obj ["effect"].toDictionary ();
-				obj ["className"] = effect.stringValue ("class");
-				tmp [i] = obj;
+				Dictionary<string, object> skillConfig = skillConfigs[i].toDictionary ().copy ();
+				Dictionary<string, object> effect = skillConfig ["effect"].toDictionary ();
+				skillConfig ["className"] = effect.stringValue ("class");
+				parsedConfigs [i] = skillConfig;
 			}
-			UnitSkillConfigObject tmpConfig = new UnitSkillConfigObject (type, tmp, 0);
+			UnitSkillConfigObject tmpConfig = new UnitSkillConfigObject (type, parsedConfigs, 0);
 			// 获取config data
 			MonsterUnitData unitData = (MonsterUnitData)this.unitData;
 			MonsterSkillData skillData = unitData.getSkillDataByName (type);

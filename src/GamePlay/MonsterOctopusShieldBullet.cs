@@ -158,9 +158,7 @@ namespace GamePlay
 			
 			Vector3 fPosition = fHero.damageCenter;
 			
-			Vector3 fBodyPosition = fPosition;
-			
-			setBodyPosition(fBodyPosition);
+			setBodyPosition(fPosition);
 			
 			if(_status == MonsterOctopusShieldBulletStatus.Prepare)
 			{

@@ -74,7 +74,6 @@ namespace GamePlay
 					// The bullet is fired when stealth ends, so it spawns from the visible pet.
 					createBullet();
 					skillData.useSecondary();
-					BattleUI battleUI = this.battleUI;
 					battleUI.skillBox.itemBox.useSecondary();
 					disableMonsterSkill = true;
 				}

@@ -17,10 +17,10 @@ namespace GamePlay
                     _config = null;
                     var boss = (Boss)unit;
                     var chaseNode = boss.chaseMgr.getChaseParams();
-                    var e = ObjectConvert.toDictionary(chaseNode.parameters[0]);
-                    var d = DictionaryConvert.dictionaryValue(e, "standIn");
-                    if (d != null) {
-                        _config = d;
+                    var chaseParams = ObjectConvert.toDictionary(chaseNode.parameters[0]);
+                    var standIn = DictionaryConvert.dictionaryValue(chaseParams, "standIn");
+                    if (standIn != null) {
+                        _config = standIn;
                         _damage = DictionaryConvert.floatValue(_config, "health") * boss.maxLives;
                     } else {
                         // This recursive set is safe because None differs from Stay and runs none
@@ -252,8 +252,8 @@ namespace GamePlay
             var sa = cacheMgr.getSkeletonAnimationForKey("eft_boss_9");
             unit.baseNode.getChild(ShowTag.BattleSpaceBackgroundInterNode).addChild(sa, Floor.FifthFloor);
             _cloakSa = sa;
-            var a = _cloakSa.setAnimationForTrack(0, "pifeng1", false);
-            _cloakDelay = a.Animation.Duration;
+            var introEntry = _cloakSa.setAnimationForTrack(0, "pifeng1", false);
+            _cloakDelay = introEntry.Animation.Duration;
             // The intro length is published so other components can wait on the cloak.
             unit.setOtherInfo("CloakDelay", _cloakDelay);
         }
@@ -289,9 +289,9 @@ namespace GamePlay
             var boss = (Boss)unit;
             var key = boss.data.getSpliceKey("basePose");
             // Even stages use the "shadow_" pose prefix; odd stages skip the counter transform.
-            var v = boss.stage % 2;
-            boss.setOtherInfo(key, v == 0 ? "shadow_" : string.Empty);
-            boss.otherData.BossIgnoreCounterTransform = v == 1;
+            var stageParity = boss.stage % 2;
+            boss.setOtherInfo(key, stageParity == 0 ? "shadow_" : string.Empty);
+            boss.otherData.BossIgnoreCounterTransform = stageParity == 1;
         }
 
         float _currentDamage;

@@ -27,11 +27,11 @@ namespace GamePlay
 
         private void updateNode(float dt)
         {
-            INode obj = this.baseNode.baseScene;
-            while (obj != null)
+            INode node = this.baseNode.baseScene;
+            while (node != null)
             {
-                obj.observerUpdate(dt);
-                obj = obj.next;
+                node.observerUpdate(dt);
+                node = node.next;
             }
         }
 
@@ -64,13 +64,12 @@ namespace GamePlay
 
             receiveObjs.Sort((x, y) => x.id.CompareTo(y.id));
 
-            ReceiveNodeObject[] os = receiveObjs.ToArray();
-            foreach (ReceiveNodeObject o in os)
+            foreach (ReceiveNodeObject nodeObj in receiveObjs.ToArray())
             {
-                ushort id = o.id;
-                byte classId = o.classId;
-                ushort nameId = o.nameId;
-                byte[] bs = o.bs;
+                ushort id = nodeObj.id;
+                byte classId = nodeObj.classId;
+                ushort nameId = nodeObj.nameId;
+                byte[] bs = nodeObj.bs;
                 MemoryStream bs_ms = new MemoryStream(bs);
                 BinaryReader bs_br = new BinaryReader(bs_ms);
                 INodeProtocol protocol = SingletonData<ProtocolUtils>.Instance.getINodeProtocolById(id);
@@ -111,10 +110,9 @@ namespace GamePlay
 
             removeObjs.Sort((ushort x, ushort y) => x.CompareTo(y));
 
-            ushort[] os = removeObjs.ToArray();
-            foreach (ushort o in os)
+            foreach (ushort nodeId in removeObjs.ToArray())
             {
-                INodeProtocol protocol = SingletonData<ProtocolUtils>.Instance.getINodeProtocolById(o);
+                INodeProtocol protocol = SingletonData<ProtocolUtils>.Instance.getINodeProtocolById(nodeId);
                 if (protocol != null)
                 {
                     protocol.node.removeFromParent();
@@ -124,39 +122,39 @@ namespace GamePlay
 
         private INode createNode(ushort classId, ushort nameId)
         {
-            INode obj = null;
+            INode node = null;
             string className = SingletonData<ProtocolUtils>.Instance.classNames[classId];
             if (StringConvert.equals(className, "CCNode"))
             {
-                obj = GameObjectCreate.createByPrefab<CCNode>("Node", null);
+                node = GameObjectCreate.createByPrefab<CCNode>("Node", null);
             }
             else if (StringConvert.equals(className, "CCSprite"))
             {
-                obj = GameObjectCreate.createByPrefab<CCSprite>("Sprite", null);
+                node = GameObjectCreate.createByPrefab<CCSprite>("Sprite", null);
             }
             else if (StringConvert.equals(className, "CCLabelTTF"))
             {
-                obj = GameObjectCreate.createByPrefab<CCLabelTTF>("CCLabelTTF", null);
+                node = GameObjectCreate.createByPrefab<CCLabelTTF>("CCLabelTTF", null);
             }
             else if (StringConvert.equals(className, "CCNodeColor"))
             {
-                obj = GameObjectCreate.createByPrefab<CCNodeColor>("NodeColor", null);
+                node = GameObjectCreate.createByPrefab<CCNodeColor>("NodeColor", null);
             }
             else if (StringConvert.equals(className, "CCParticleSystem"))
             {
-                obj = GameObjectCreate.createByPrefab<CCParticleSystem>("ParticleSystem", null);
+                node = GameObjectCreate.createByPrefab<CCParticleSystem>("ParticleSystem", null);
             }
             else if (StringConvert.equals(className, "Spine"))
             {
                 string name = SingletonData<ProtocolUtils>.Instance.spineAnimeMap2[nameId];
-                obj = cacheMgr.getSkeletonAnimationForKey(name);
+                node = cacheMgr.getSkeletonAnimationForKey(name);
             }
             else
             {
                 // error
                 Debug.Log("protocol not found:" + className);
             }
-            return obj;
+            return node;
         }
         #endregion
 
@@ -198,11 +196,10 @@ namespace GamePlay
 
             receiveObjs.Sort((x, y) => x.id.CompareTo(y.id));
 
-            ReceiveBUIObject[] os = receiveObjs.ToArray();
-            foreach (ReceiveBUIObject o in os)
+            foreach (ReceiveBUIObject buiObj in receiveObjs.ToArray())
             {
-                byte operatorId = o.operatorId;
-                byte[] bs = o.bs;
+                byte operatorId = buiObj.operatorId;
+                byte[] bs = buiObj.bs;
                 MemoryStream bs_ms = new MemoryStream(bs);
                 BinaryReader bs_br = new BinaryReader(bs_ms);
                 BUIProtocol protocol = SingletonData<ProtocolUtils>.Instance.getBUIProtocol(operatorId);
@@ -359,17 +356,17 @@ namespace GamePlay
                 case 26:
                     {
                         BUIByteProtocol bb = (BUIByteProtocol)protocol;
-                        BattleNode obj = (BattleNode)baseNode;
+                        BattleNode node = (BattleNode)baseNode;
                         switch (bb.byteObject)
                         {
                             case 1:
                                 {
-                                    obj.battleBegin();
+                                    node.battleBegin();
                                 }
                                 break;
                             case 2:
                                 {
-                                    obj.stopGameByForce();
+                                    node.stopGameByForce();
                                 }
                                 break;
                         }
@@ -380,14 +377,14 @@ namespace GamePlay
 
         private void receiveMessageLivesDisplay(BUIProtocol protocol)
         {
-            LivesDisplayProtocol a = (LivesDisplayProtocol)protocol;
-            if (a.operatorType == 1)
+            LivesDisplayProtocol livesProtocol = (LivesDisplayProtocol)protocol;
+            if (livesProtocol.operatorType == 1)
             {
                 ProgressNodeObject pno;
-                if (!_progressNodeObjs.TryGetValue(a.id, out pno))
+                if (!_progressNodeObjs.TryGetValue(livesProtocol.id, out pno))
                 {
                     string name = null;
-                    switch (a.nameId)
+                    switch (livesProtocol.nameId)
                     {
                         case 5:
                             {
@@ -420,19 +417,19 @@ namespace GamePlay
                     pno = SingletonData<DataUtils>.Instance.getActivator<ProgressNodeObject>(type);
                     pno.baseNode = this.baseNode;
                     pno.visible = true;
-                    _progressNodeObjs[a.id] = pno;
+                    _progressNodeObjs[livesProtocol.id] = pno;
                 }
-                pno.visible = a.visible;
-                pno.opacity = a.opacity;
-                pno.position = new Vector3(a.x, a.y);
+                pno.visible = livesProtocol.visible;
+                pno.opacity = livesProtocol.opacity;
+                pno.position = new Vector3(livesProtocol.x, livesProtocol.y);
             }
             else
             {
                 ProgressNodeObject pno;
-                if (_progressNodeObjs.TryGetValue(a.id, out pno))
+                if (_progressNodeObjs.TryGetValue(livesProtocol.id, out pno))
                 {
                     pno.clean();
-                    _progressNodeObjs.Remove(a.id);
+                    _progressNodeObjs.Remove(livesProtocol.id);
                 }
             }
         }

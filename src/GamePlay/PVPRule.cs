@@ -124,27 +124,27 @@ namespace GamePlay
                 _enemyBattleData.Score = _currentScoreObject.getScore(updateRate);
             }
 
-            int es = _enemyBattleData.Score;
-            if (es > 0)
+            int enemyScore = _enemyBattleData.Score;
+            if (enemyScore > 0)
             {
-                int s = statMgr.statScoreInt;
-                DailyPVPRuleMoveObjectDirection d = DailyPVPRuleMoveObjectDirection.None;
-                if (es > s)
+                int ownScore = statMgr.statScoreInt;
+                DailyPVPRuleMoveObjectDirection direction = DailyPVPRuleMoveObjectDirection.None;
+                if (enemyScore > ownScore)
                 {
-                    d = DailyPVPRuleMoveObjectDirection.Right;
+                    direction = DailyPVPRuleMoveObjectDirection.Right;
                 }
-                else if (es < s)
+                else if (enemyScore < ownScore)
                 {
-                    d = DailyPVPRuleMoveObjectDirection.Left;
+                    direction = DailyPVPRuleMoveObjectDirection.Left;
                 }
 
                 if (_prevDirection != DailyPVPRuleMoveObjectDirection.None &&
-                    d != DailyPVPRuleMoveObjectDirection.None && 
-                    _prevDirection != d)
+                    direction != DailyPVPRuleMoveObjectDirection.None && 
+                    _prevDirection != direction)
                 {
-                    addPrepareMoveObject(d);
+                    addPrepareMoveObject(direction);
                 }
-                _prevDirection = d;
+                _prevDirection = direction;
             }
 
             if (updateScore)

@@ -90,16 +90,15 @@ namespace GamePlay
 
             var hasCreateObj = false;
             // Iterates over a snapshot so removals below cannot disturb the loop.
-            foreach (var obj in _monitorObjs.ToArray)
+            foreach (var monitorObj in _monitorObjs.ToArray)
             {
-                float health = obj.health;
                 // Thresholds are fractions of max lives, e.g. 0.5 fires once the boss is at or
                 // below half health; several thresholds crossed in one frame all fire together.
-                if (health >= currHealth)
+                if (monitorObj.health >= currHealth)
                 {
-                    createProp(obj.room,obj.level,obj.index,obj.delay);
+                    createProp(monitorObj.room,monitorObj.level,monitorObj.index,monitorObj.delay);
                     // Flagged and removed after the loop so each threshold spawns only once.
-                    obj.deleteLater = true;
+                    monitorObj.deleteLater = true;
                     hasCreateObj = true;
                 }
             }
@@ -228,15 +227,15 @@ namespace GamePlay
                     superBattleBox = checkSuperBattleBox(level);
                 }                
                 bosSSaveData["superBattleBox"] = superBattleBox;
-                var obj = new UnitCreateObject();
-                obj.unitGroup = UnitGroup.Boss;
-                obj.className = classStr;
-                obj.parameters = bosSSaveData;
-                obj.delay = delay;
+                var createObj = new UnitCreateObject();
+                createObj.unitGroup = UnitGroup.Boss;
+                createObj.className = classStr;
+                createObj.parameters = bosSSaveData;
+                createObj.delay = delay;
                 // index -1 is passed unchanged to unitMgr.createUnit.
-                obj.index = -1;
-                obj.begin();
-                _prepareCreateMinions.Add(obj);
+                createObj.index = -1;
+                createObj.begin();
+                _prepareCreateMinions.Add(createObj);
             }
         }
         
@@ -253,12 +252,12 @@ namespace GamePlay
             // later batches keep the running timer.
             if (batch== 0 && actualLevel == 0)
             {
-                var dic = bossTeamData.getPropTimeObj(level,_sceneType);
-                if (dic!=null)
+                var propTimeObj = bossTeamData.getPropTimeObj(level,_sceneType);
+                if (propTimeObj!=null)
                 {
                     _timeRoom = room;
                     _timeLevel = level;
-                    _timeObjs = dic.listValue<string, object>("time");
+                    _timeObjs = propTimeObj.listValue<string, object>("time");
                     if (_timeObjs.Count>0)
                     {
                         // "time" is either a flat list of intervals or a list of per-stage lists;
@@ -301,12 +300,12 @@ namespace GamePlay
             var maxLevel = int.MaxValue;
             var boxList = new List<Dictionary<string, object>>();
             var index = 0;
-            foreach (Dictionary<string, object> obj in allObj)
+            foreach (Dictionary<string, object> propObj in allObj)
             {
-                var unlockLevel = obj.intValue<string, object>("unlockLevel", 0);
+                var unlockLevel = propObj.intValue<string, object>("unlockLevel", 0);
                 if (unlockLevel <= maxLevel)
                 {
-                    var userObj = obj.copy();
+                    var userObj = propObj.copy();
                     // The original position is stored so createProp can find the same entry again
                     // with getPropConfig.
                     userObj["index"] = index;
@@ -322,30 +321,30 @@ namespace GamePlay
             _monitorObjs.Clear();
             for (int i = 0; i < boxList.Count; i++)
             {
-                var dic = boxList[i].toDictionary();
-                var type = dic.stringValue<string, object>("type");
+                var propConfig = boxList[i].toDictionary();
+                var type = propConfig.stringValue<string, object>("type");
                 if ("wave".Equals(type))
                 {
-                    var waveObjs = dic.listValue<string, object>("wave");
+                    var waveObjs = propConfig.listValue<string, object>("wave");
                     // Wave numbers are stored as strings and are 1-based, so batch 0 matches "1".
                     if (waveObjs.Contains("" + (batch+1)))
                     {
-                        createProp(room,level,dic.intValue<string, object>("index"),dic.floatValue<string, object>("delay"));
+                        createProp(room,level,propConfig.intValue<string, object>("index"),propConfig.floatValue<string, object>("delay"));
                     }
                 }
                 else if ("health".Equals(type))
                 {
-                    var healthObjs = dic.listValue<string, object>("health");
+                    var healthObjs = propConfig.listValue<string, object>("health");
                     // One monitor entry per threshold, so a box listing 0.7 and 0.3 can spawn
                     // twice.
                     foreach (var healthObj in healthObjs)
                     {
                         var monitorObj = new MonitorPropObject();
-                        monitorObj.index = dic.intValue<string, object>("index");
+                        monitorObj.index = propConfig.intValue<string, object>("index");
                         monitorObj.level = level;
                         monitorObj.room = room;
                         monitorObj.health = healthObj.toFloat();
-                        monitorObj.delay = dic.floatValue<string, object>("delay");
+                        monitorObj.delay = propConfig.floatValue<string, object>("delay");
                         _monitorObjs.Add(monitorObj);
                     }
                 }
@@ -364,14 +363,13 @@ namespace GamePlay
             // Clamped so that after the list runs out the last interval repeats; e.g. a 3-entry
             // list on the 5th spawn uses entry 2. An empty list gives index -1 and throws.
             var index = Mathf.Clamp(_timeCount,0,_currentTimeObj.Count-1);
-            var obj = _currentTimeObj[index].toDictionary();
-            var min = obj.floatValue<string, object>("min");
-            var max = obj.floatValue<string, object>("max");
+            var timeObj = _currentTimeObj[index].toDictionary();
+            var min = timeObj.floatValue<string, object>("min");
+            var max = timeObj.floatValue<string, object>("max");
             // The interval is drawn between min and max; e.g. min 10 and max 20 yield a value from
             // 10 to 20 seconds.
             _time = min + FloatConvert.toWDRandom01(max - min);
-            var waveId = obj.stringValue<string, object>("waveId");
-            _timeWaveId = waveId;
+            _timeWaveId = timeObj.stringValue<string, object>("waveId");
         }
         
         private void cleanCreatePropTime()

@@ -73,13 +73,13 @@ namespace GamePlay
 				else if (_status == RockKingFourthStaveStatus.In)
 				{
 					boss.fixDirection = _originDirection;
-					float single = boss.setTrack(BossTrackRockKingFourthStaveMove, true);
-					float single1 = FloatConvert.toDP(UnityEngine.Vector3.Distance(boss.damageCenter, _originVec));
+					float loopTime = boss.setTrack(BossTrackRockKingFourthStaveMove, true);
+					float walkDistance = FloatConvert.toDP(UnityEngine.Vector3.Distance(boss.damageCenter, _originVec));
 					// Rounds the walk-back time up to whole loops of the move track at a speed of
 					// at most 10, then sets the speed to cover the distance exactly. For example,
 					// 25 units with a 0.5s loop gives ceil(5) * 0.5 = 2.5s at speed 10.
-					_delay = UnityEngine.Mathf.Ceil(single1 / 10 / single) * single;
-					boss.updateLinearVelocity(single1 / _delay, FC.PI);
+					_delay = UnityEngine.Mathf.Ceil(walkDistance / 10 / loopTime) * loopTime;
+					boss.updateLinearVelocity(walkDistance / _delay, FC.PI);
 					_roundObject.stop();
 				}
 				else if (_status == RockKingFourthStaveStatus.Roar)

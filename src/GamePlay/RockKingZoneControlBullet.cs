@@ -96,10 +96,10 @@ namespace GamePlay
                     // Without a stayTime the laser holds until its source is deleted, and only
                     // when deleteBySource is set.
                     _delay = float.MaxValue;
-                    Dictionary<string, object> d = DictionaryConvert.dictionaryValue(_config, "laser");
-                    if (DictionaryConvert.containsKey(d, "stayTime"))
+                    Dictionary<string, object> laserConfig = DictionaryConvert.dictionaryValue(_config, "laser");
+                    if (DictionaryConvert.containsKey(laserConfig, "stayTime"))
                     {
-                        _delay = ObjectConvert.toFloat(d["stayTime"]);
+                        _delay = ObjectConvert.toFloat(laserConfig["stayTime"]);
                     }
                 }
                 else if (_status == RockKingZoneControlBulletStatus.Hide)
@@ -144,15 +144,15 @@ namespace GamePlay
             _checkContactSpaceStrings = null;
             _deleteAnimeType = BulletDeleteAnimeType.None;
 
-            Dictionary<string, object> d = DictionaryConvert.dictionaryValue(_config, "laser");
-            _stretchHeight = FloatConvert.toMP(DictionaryConvert.floatValue(d, "height"));
+            Dictionary<string, object> laserConfig = DictionaryConvert.dictionaryValue(_config, "laser");
+            _stretchHeight = FloatConvert.toMP(DictionaryConvert.floatValue(laserConfig, "height"));
             if (FloatConvert.isZero(_stretchHeight))
             {
                 BattleData bd = baseNode.baseData as BattleData;
                 // With no configured height, the laser spans twice the battle area's height.
                 _stretchHeight = bd.spaceBox.height*2f;
             }
-            _stretchWidth = FloatConvert.toMP(DictionaryConvert.floatValue(d, "width"));
+            _stretchWidth = FloatConvert.toMP(DictionaryConvert.floatValue(laserConfig, "width"));
             _needDeleteContactFollow = false;
             status = RockKingZoneControlBulletStatus.Move;
         }

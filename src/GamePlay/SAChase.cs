@@ -60,8 +60,8 @@ namespace GamePlay
                         List<object> delays = orbit.listValue("delay");
                         // The delay index is clamped to the last entry. For example, with 3 delays
                         // and idx 5, index 2 is used.
-                        int index_0 = Mathf.Min(delays.Count - 1, currentIndex);
-                        _extraStayTime = delays[index_0].toFloat();
+                        int delayIndex = Mathf.Min(delays.Count - 1, currentIndex);
+                        _extraStayTime = delays[delayIndex].toFloat();
                     } else if (type == "random")
                     {
                         // A "random" orbit applies only while idx is below count.
@@ -70,8 +70,8 @@ namespace GamePlay
                         {
                             passed = true;
                             List<object> delays = orbit.listValue("delay");
-                            int index_0 = Mathf.Min(delays.Count - 1, currentIndex);
-                            _extraStayTime = delays[index_0].toFloat();
+                            int delayIndex = Mathf.Min(delays.Count - 1, currentIndex);
+                            _extraStayTime = delays[delayIndex].toFloat();
                         }
                     }
                 }

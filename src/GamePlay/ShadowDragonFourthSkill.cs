@@ -251,9 +251,9 @@ namespace GamePlay
 			bool needDel = false;
 			// Iterates a snapshot so entries can be removed below without changing the list being
 			// walked.
-			foreach (ShadowDragonFourthSkillSaObject o in _outSas.ToArray) {
-				Spine.Unity.SkeletonAnimation sa = o.sa;
-				Spine.Unity.SkeletonAnimation wordSa = o.wordSa;
+			foreach (ShadowDragonFourthSkillSaObject saObject in _outSas.ToArray) {
+				Spine.Unity.SkeletonAnimation sa = saObject.sa;
+				Spine.Unity.SkeletonAnimation wordSa = saObject.wordSa;
 				// The parent effect removes itself when its animation ends; its entries are then
 				// dropped.
 				if (!sa.parentExist) {
@@ -261,7 +261,7 @@ namespace GamePlay
 					continue;
 				}
 
-				Spine.Bone bone = o.bone;
+				Spine.Bone bone = saObject.bone;
 				wordSa.position = new Vector3(bone.WorldX, bone.WorldY);
 				wordSa.rotation = bone.WorldRotationX;
 				wordSa.scaleX = bone.WorldScaleX;
@@ -276,8 +276,8 @@ namespace GamePlay
 		
 		private void removeOutAnimation()
 		{
-			foreach (ShadowDragonFourthSkillSaObject o in _outSas.ToArray) {
-				Spine.Unity.SkeletonAnimation sa = o.sa;
+			foreach (ShadowDragonFourthSkillSaObject saObject in _outSas.ToArray) {
+				Spine.Unity.SkeletonAnimation sa = saObject.sa;
 				if (sa.parentExist) {
 					sa.removeFromParent();
 				}
@@ -335,8 +335,8 @@ namespace GamePlay
 					{"bone", "g8"},
 				},
 			};
-			foreach (Dictionary<string, object> obj in dataList) {
-				createSkeletonAnimation(obj);
+			foreach (Dictionary<string, object> figure in dataList) {
+				createSkeletonAnimation(figure);
 			}
 
 			Spine.Unity.SkeletonAnimation sa = cacheMgr.getSkeletonAnimationForKey("eft_boss_22", false);
@@ -350,11 +350,11 @@ namespace GamePlay
 			};
 		}
 
-		private void createSkeletonAnimation(Dictionary<string, object> obj)
+		private void createSkeletonAnimation(Dictionary<string, object> figure)
 		{
-			float d = obj["d"].toFloat();
-			string community = obj["community"].toString();
-			string bone = obj["bone"].toString();
+			float d = figure["d"].toFloat();
+			string community = figure["community"].toString();
+			string boneName = figure["bone"].toString();
 
 			Boss boss = (Boss)unit;
 
@@ -367,22 +367,22 @@ namespace GamePlay
 			sa.scaleX = -1;
 			sa.runRemoveActionByAnimation(community, d, true);
 			
-			Spine.Bone boneOb = sa.Skeleton.FindBone(bone);
+			Spine.Bone bone = sa.Skeleton.FindBone(boneName);
 			Spine.Unity.SkeletonAnimation wordSa = cacheMgr.getSkeletonAnimationForKey("Boss2106", false);
 			boss.parent.addChild(wordSa, boss.zOrder + 1);
 			// The bone position is local to the effect, so it is taken through world space into
 			// the boss's base node space.
-			wordSa.position = unit.baseNode.convertToNodeSpace(sa.convertToWorldSpace(new Vector3(boneOb.WorldX, boneOb.WorldY)));
+			wordSa.position = unit.baseNode.convertToNodeSpace(sa.convertToWorldSpace(new Vector3(bone.WorldX, bone.WorldY)));
 			wordSa.setAnimationForTrack(0, "fly2", true);
 			wordSa.visible = false;
 			wordSa.runShowActionByDuration(d, true);
-			float scale = obj.floatValue("scale", 1);
+			float scale = figure.floatValue("scale", 1);
 			wordSa.scaleX = -1 * scale;
 			wordSa.scaleY = scale;
 			
 			ShadowDragonFourthSkillSaObject inSa = new ShadowDragonFourthSkillSaObject();
 			inSa.sa = sa;
-			inSa.bone = boneOb;
+			inSa.bone = bone;
 			inSa.wordSa = wordSa;
 			_inSas.Add(inSa);
 		}
@@ -390,9 +390,9 @@ namespace GamePlay
 		private void updateInAnimation(float dt)
 		{
 			bool needDel = false;
-			foreach (ShadowDragonFourthSkillSaObject o in _inSas.ToArray) {
-				Spine.Unity.SkeletonAnimation sa = o.sa;
-				Spine.Unity.SkeletonAnimation wordSa = o.wordSa;
+			foreach (ShadowDragonFourthSkillSaObject saObject in _inSas.ToArray) {
+				Spine.Unity.SkeletonAnimation sa = saObject.sa;
+				Spine.Unity.SkeletonAnimation wordSa = saObject.wordSa;
 				// When the carrier effect has removed itself, its follower is removed with it so
 				// none are left in the scene.
 				if (!sa.parentExist) {
@@ -401,7 +401,7 @@ namespace GamePlay
 					continue;
 				}
 				
-				Spine.Bone bone = o.bone;
+				Spine.Bone bone = saObject.bone;
 				wordSa.position = unit.baseNode.convertToNodeSpace(sa.convertToWorldSpace(new Vector3(bone.WorldX, bone.WorldY)));
 			}
 			if (needDel) {
@@ -413,9 +413,9 @@ namespace GamePlay
 		
 		private void removeInAnimation()
 		{
-			foreach (ShadowDragonFourthSkillSaObject o in _inSas.ToArray) {
-				o.sa.removeFromParent();
-				o.wordSa.removeFromParent();
+			foreach (ShadowDragonFourthSkillSaObject saObject in _inSas.ToArray) {
+				saObject.sa.removeFromParent();
+				saObject.wordSa.removeFromParent();
 			}
 			_inSas.Clear();
 		}

@@ -307,8 +307,7 @@ namespace GamePlay
 		{
 			base.createExtraParts();
 
-			ShipData data = this.data;
-			BattleFuelData fuelData = data.fuelData;
+			BattleFuelData fuelData = this.data.fuelData;
 			fuelData.increaseSpeedRate();
 			fuelData.increaseScore();
 		}
@@ -334,9 +333,9 @@ namespace GamePlay
 				ui.skillBox.listener = null;
 			}
 
-			SpaceRuleUpdateObject obj = new SpaceRuleUpdateObject();
-			obj.removeCenterUnit = true;
-			ruleMgr.updateSpace(obj);
+			SpaceRuleUpdateObject spaceUpdate = new SpaceRuleUpdateObject();
+			spaceUpdate.removeCenterUnit = true;
+			ruleMgr.updateSpace(spaceUpdate);
 			base.deleteExtraParts();
 		}
 
@@ -417,9 +416,9 @@ namespace GamePlay
 		// 控制角色往target位置移动
 		public void triggerFlyMoveTarget(FlyMoveTargetTouchData parameters)
 		{
-			Dictionary<string, object> dic = new Dictionary<string, object>();
-			dic["touchData"] = parameters;
-			triggerSkillInterval("ShipFlyMoveTarget", CommonDefine.JetPackMove, true, dic);
+			Dictionary<string, object> moveParams = new Dictionary<string, object>();
+			moveParams["touchData"] = parameters;
+			triggerSkillInterval("ShipFlyMoveTarget", CommonDefine.JetPackMove, true, moveParams);
 		}
 
 		public void triggerSprint()
@@ -665,8 +664,8 @@ namespace GamePlay
 		// 主角受击，默认不触发hurt动作
 		public override void hurt(float change, Unit triggerUnit)
 		{
-			BattleHurtObj obj = new BattleHurtObj(triggerUnit, this, change);
-			hurtWithObj(obj);
+			BattleHurtObj hurtObj = new BattleHurtObj(triggerUnit, this, change);
+			hurtWithObj(hurtObj);
 		}
 
 		// 设置动画
@@ -706,12 +705,12 @@ namespace GamePlay
 			int trackIndex = 0;
 			bool loop = aniObject.loop;
 			float defaultTimeScale = aniObject.timeScale;
-			Spine.TrackEntry track_2 = setTrack(trackIndex, animateName, loop, defaultTimeScale, _track);
-			if(track_2 == null) return 0f;
+			Spine.TrackEntry trackEntry = setTrack(trackIndex, animateName, loop, defaultTimeScale, _track);
+			if(trackEntry == null) return 0f;
 			// The Spine animation's duration is stored per track name and also returned, so
 			// callers can schedule follow-up work.
-			_trackDelayInfo[_track] = track_2.Animation.Duration;
-			return track_2.Animation.Duration;
+			_trackDelayInfo[_track] = trackEntry.Animation.Duration;
+			return trackEntry.Animation.Duration;
 		}
 	}
 }

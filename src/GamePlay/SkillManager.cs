@@ -566,9 +566,9 @@ namespace GamePlay
 		public void update(float dt)
 		{
 			_updateLocked = true;
-			var array = _skills.ToArray;
+			var snapshot = _skills.ToArray;
 			bool cleanTodos = false;
-			foreach (var one in array) {
+			foreach (var one in snapshot) {
 				if (one.state == SkillState.Stay) {
 					one.update (dt);
 				}
@@ -582,7 +582,7 @@ namespace GamePlay
 			if (cleanTodos) {
 				// removeSkill is called with autoRemove false so the list is filtered once below
 				// rather than once per skill.
-				foreach (var skill in array) {
+				foreach (var skill in snapshot) {
 					if (skill.state == SkillState.UpdateRemove) {
 						removeSkill (skill, false);
 					}
@@ -617,8 +617,7 @@ namespace GamePlay
 				return;
 			}
 			bool cleanTodos = false;
-			var array = _skills.ToArray;
-			foreach (var one in array) {
+			foreach (var one in _skills.ToArray) {
 				if (one.state == SkillState.ToRemove) {
 					removeSkill (one, false);
 					cleanTodos = true;
@@ -639,8 +638,7 @@ namespace GamePlay
 			if (_toAdds.Count == 0) {
 				return;
 			}
-			var array = _toAdds.ToArray;
-			foreach (var one in array) {
+			foreach (var one in _toAdds.ToArray) {
 				addSkill (one);
 			}
 			_toAdds.Clear ();

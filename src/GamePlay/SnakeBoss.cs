@@ -387,10 +387,10 @@ namespace GamePlay
             float currentLen = _joints[jointIndex].len;
             bool isEnd = false;
             SnakePointObject[] pointArray = _points.ToArray;
-            foreach (SnakePointObject p in pointArray)
+            foreach (SnakePointObject pathPoint in pointArray)
             {
                 index++;
-                currentDis += p.dis;
+                currentDis += pathPoint.dis;
                 if (currentDis < currentLen)
                 {
                     continue;
@@ -398,9 +398,9 @@ namespace GamePlay
 
                 SnakeJointObject jo = _joints[jointIndex];
                 UnitNode node = jo.node;
-                Vector3 npp = node.position;
-                node.position = p.pos;
-                fixAngle(node, node.position, npp);
+                Vector3 oldPosition = node.position;
+                node.position = pathPoint.pos;
+                fixAngle(node, node.position, oldPosition);
                 // The leftover distance carries into the next segment's spacing.
                 currentDis -= currentLen;
                 jointIndex ++;
@@ -504,9 +504,9 @@ namespace GamePlay
             _skeletonBody.createAllGroupParts();
 
             newJo.key = SnakeHead;
-            SnakeJointObject newJo2 = _joints[1];
+            SnakeJointObject secondJoint = _joints[1];
             // The new second joint takes head-to-body spacing in place of body-to-body spacing.
-            newJo2.len = (SnakeHeadLength + SnakeBodyLength) * FloatConvert.toMP(0.5f);
+            secondJoint.len = (SnakeHeadLength + SnakeBodyLength) * FloatConvert.toMP(0.5f);
 
             _skeletonBody.updateUserBody(this.sa, Lowercase.Body);
 
@@ -573,8 +573,8 @@ namespace GamePlay
             if (animateName == "showdown")
             {
                 string key = isRage ? "rage_{0}_{1}" : "{0}_{1}";
-                string a = string.Format(key, SnakeBody, animateName);
-                return setTrack(sa, trackIndex, a, loop, ts, trackName);
+                string animationKey = string.Format(key, SnakeBody, animateName);
+                return setTrack(sa, trackIndex, animationKey, loop, ts, trackName);
             }
 
             TrackEntry te = null; ;
@@ -584,11 +584,11 @@ namespace GamePlay
             {
                 var sa = jointObject.sa;
                 string key = isRage ? "rage_{0}_{1}{2}" : "{0}_{1}{2}";
-                String a = string.Format(key, jointObject.key, animateName, keyExtra);
-                TrackEntry te2 = setTrack(sa, trackIndex, a, loop, ts, trackName);
+                String animationKey = string.Format(key, jointObject.key, animateName, keyExtra);
+                TrackEntry jointEntry = setTrack(sa, trackIndex, animationKey, loop, ts, trackName);
                 if (te == null)
                 {
-                    te = te2;
+                    te = jointEntry;
                 }
             }
             // Returns the head's track entry.
@@ -643,9 +643,7 @@ namespace GamePlay
                 return;
             }
 
-            Vector3 from = prevPosition;
-            Vector3 to = position;
-            fixAngle(Vector3Convert.radian(from, to, 2), node);
+            fixAngle(Vector3Convert.radian(prevPosition, position, 2), node);
         }
 
         /// <summary>
@@ -663,8 +661,7 @@ namespace GamePlay
         /// </summary>
         public void resetPosition()
         {
-            Vector3 center = bodyCenter;
-            Vector3 position = center;
+            Vector3 position = bodyCenter;
             SnakeJointObject[] jointArray = _joints.ToArray;
             foreach (SnakeJointObject jo in jointArray)
             {

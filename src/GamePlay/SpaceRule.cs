@@ -283,9 +283,9 @@ namespace GamePlay
             var convertRightTopWorldPoint = baseNode.parent.convertToNodeSpace(rightTopWorldPoint);
             var minPoint = new Vector3(-convertLeftBottomWorldPoint.x,
                 -convertLeftBottomWorldPoint.y);
-            var s = Director.Instance.viewSize;
-            var maxPoint = new Vector3(s.x - convertRightTopWorldPoint.x,
-                s.y - convertRightTopWorldPoint.y);
+            var viewSize = Director.Instance.viewSize;
+            var maxPoint = new Vector3(viewSize.x - convertRightTopWorldPoint.x,
+                viewSize.y - convertRightTopWorldPoint.y);
             // Clamped so that no map edge enters the view. Max is applied after Min, so when the
             // map is smaller than the view the max bound wins.
             newMapDelta.x = Mathf.Max(maxPoint.x, Mathf.Min(minPoint.x, newMapDelta.x)) * moveRate.x;

@@ -88,9 +88,9 @@ namespace GamePlay
 						_windStatus = ListConvert.copy(_windConfigs);
 						// Group "1" is hidden during the dash and shown again by
 						// removeAllDashNode; the lookup assumes key "1" is present.
-						foreach (SpaceFlyMoveGroup item in _otherMoveNodes["1"])
+						foreach (SpaceFlyMoveGroup group in _otherMoveNodes["1"])
 						{
-							foreach (global::INode node in item.getNodes())
+							foreach (global::INode node in group.getNodes())
 							{
 								node.visible = false;
 							}
@@ -156,28 +156,28 @@ namespace GamePlay
 				base.baseNode = value;
 				if (baseNode is BattleNode)
 				{
-					BattleNode battleNode2 = (BattleNode)baseNode;
-					battleNode2.noticeCenter.Register(HeroSprint.HeroSprintSpacePrepareNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
+					BattleNode battleNode = (BattleNode)baseNode;
+					battleNode.noticeCenter.Register(HeroSprint.HeroSprintSpacePrepareNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
 					{
 						sprintSpacePrepare(msg);
 					});
-					battleNode2.noticeCenter.Register(HeroSprint.HeroSprintSpaceOverNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
+					battleNode.noticeCenter.Register(HeroSprint.HeroSprintSpaceOverNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
 					{
 						sprintSpaceOver(msg);
 					});
-					battleNode2.noticeCenter.Register(HeroSprint.HeroSprintSpaceDashNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
+					battleNode.noticeCenter.Register(HeroSprint.HeroSprintSpaceDashNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
 					{
 						sprintSpaceStage(msg);
 					});
-					battleNode2.noticeCenter.Register(GamePlayNoticeDefine.SpaceNodeStartChangeNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
+					battleNode.noticeCenter.Register(GamePlayNoticeDefine.SpaceNodeStartChangeNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
 					{
 						startChange(msg);
 					});
-					battleNode2.noticeCenter.Register(GamePlayNoticeDefine.SpaceNodeStopChangeNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
+					battleNode.noticeCenter.Register(GamePlayNoticeDefine.SpaceNodeStopChangeNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
 					{
 						stopChange(msg);
 					});
-					battleNode2.noticeCenter.Register(GamePlayNoticeDefine.GameBattleFinishNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
+					battleNode.noticeCenter.Register(GamePlayNoticeDefine.GameBattleFinishNotification, this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg)
 					{
 						gameBattleFinish(msg);
 					});
@@ -293,9 +293,9 @@ namespace GamePlay
 			{
 				return;
 			}
-			foreach (SpaceFlyMoveGroup item in _otherMoveNodes[key])
+			foreach (SpaceFlyMoveGroup group in _otherMoveNodes[key])
 			{
-				foreach (global::INode node in item.getNodes())
+				foreach (global::INode node in group.getNodes())
 				{
 					Sequence s = DOTween.Sequence();
 					s.target = node;
@@ -329,9 +329,9 @@ namespace GamePlay
 			removeOtherMoveNodes("5", false);
 			removeOtherMoveNodes("6", false);
 			removeOtherMoveNodes("7", false);
-			foreach (SpaceFlyMoveGroup item in _otherMoveNodes["1"])
+			foreach (SpaceFlyMoveGroup group in _otherMoveNodes["1"])
 			{
-				foreach (global::INode node in item.getNodes())
+				foreach (global::INode node in group.getNodes())
 				{
 					node.visible = true;
 				}
@@ -414,11 +414,11 @@ namespace GamePlay
 			for (int i = 0; i < _windEffectNodes.Count; i++)
 			{
 				global::INode iNode = _windEffectNodes[i];
-				Vector3 vector = _windNode.convertToWorldSpace(iNode.position);
-				Vector2 value = iNode.boundingBox.size;
+				Vector3 worldPos = _windNode.convertToWorldSpace(iNode.position);
+				Vector2 size = iNode.boundingBox.size;
 				// Removes a wind node once its world x passes half its own width left of zero; i
 				// is stepped back so the next node, shifted into this slot, is not skipped.
-				if (vector.x < (0f - value.x) / 2f)
+				if (worldPos.x < (0f - size.x) / 2f)
 				{
 					removeWind(iNode);
 					i--;
@@ -438,24 +438,24 @@ namespace GamePlay
 			int i = 0;
 			while (i < _effectStatus.Count)
 			{
-				Dictionary<string, object> dictionary = _effectStatus[i];
-				float delay = DictionaryConvert.floatValue(dictionary, "delay");
+				Dictionary<string, object> effectConfig = _effectStatus[i];
+				float delay = DictionaryConvert.floatValue(effectConfig, "delay");
 				if (_elapsed < delay)
 				{
 					break;
 				}
-				string bone = DictionaryConvert.stringValue(dictionary, "bone");
-				string spine = DictionaryConvert.stringValue(dictionary, "spine");
-				int z = DictionaryConvert.intValue(dictionary, "z");
-				string key = DictionaryConvert.stringValue(dictionary, "key");
-				int order = DictionaryConvert.intValue(dictionary, "order");
+				string bone = DictionaryConvert.stringValue(effectConfig, "bone");
+				string spine = DictionaryConvert.stringValue(effectConfig, "spine");
+				int z = DictionaryConvert.intValue(effectConfig, "z");
+				string key = DictionaryConvert.stringValue(effectConfig, "key");
+				int order = DictionaryConvert.intValue(effectConfig, "order");
 				// Assumes the config's key and order point to an existing move group.
-				SpaceFlyMoveGroup spaceFlyMoveGroup = _otherMoveNodes[key][order];
-				foreach (global::INode node2 in spaceFlyMoveGroup.getNodes())
+				SpaceFlyMoveGroup moveGroup = _otherMoveNodes[key][order];
+				foreach (global::INode groupNode in moveGroup.getNodes())
 				{
-					DashEffectNode dashEffectNode = createDashNode(spine, bone, node2, z);
-					dashEffectNode.defaultAnimation = DictionaryConvert.stringValue(dictionary, "animation");
-					dashEffectNode.duration = DictionaryConvert.floatValue(dictionary, "duration");
+					DashEffectNode dashEffectNode = createDashNode(spine, bone, groupNode, z);
+					dashEffectNode.defaultAnimation = DictionaryConvert.stringValue(effectConfig, "animation");
+					dashEffectNode.duration = DictionaryConvert.floatValue(effectConfig, "duration");
 					dashEffectNode.runDefaultAnimation();
 					_dashEffectNodes.Add(dashEffectNode);
 				}
@@ -468,94 +468,94 @@ namespace GamePlay
 			int j = 0;
 			while (j < _eventStatus.Count)
 			{
-				Dictionary<string, object> dictionary2 = _eventStatus[j];
-				float delay2 = DictionaryConvert.floatValue(dictionary2, "delay");
-				if (_elapsed < delay2)
+				Dictionary<string, object> eventConfig = _eventStatus[j];
+				float eventDelay = DictionaryConvert.floatValue(eventConfig, "delay");
+				if (_elapsed < eventDelay)
 				{
 					break;
 				}
-				string type = DictionaryConvert.stringValue(dictionary2, "type");
-				string spine2 = DictionaryConvert.stringValue(dictionary2, "spine");
+				string type = DictionaryConvert.stringValue(eventConfig, "type");
+				string eventSpine = DictionaryConvert.stringValue(eventConfig, "spine");
 				// Event types: "event" posts a named notification, "static" shows an effect on a
 				// background node, "hero" triggers a hero skill display, and any other type
 				// animates effects on move group bones.
 				if (type == "event")
 				{
-					string key2 = DictionaryConvert.stringValue(dictionary2, "name");
+					string noticeName = DictionaryConvert.stringValue(eventConfig, "name");
 					BattleNode battleNode = (BattleNode)battleScene.baseNode;
-					battleNode.noticeCenter.Post(key2, null, null, false);
+					battleNode.noticeCenter.Post(noticeName, null, null, false);
 				}
 				else if (type == "static")
 				{
-					int nodeIndex = DictionaryConvert.intValue(dictionary2, "bgNode");
-					global::INode parent2 = parentNodes[nodeIndex];
-					int z2 = DictionaryConvert.intValue(dictionary2, "z");
-					DashEffectNode dashEffectNode2 = createDashNode(spine2, parent2, z2);
-					dashEffectNode2.position = new Vector3(0f - point.x, point.y);
-					TrackEntry trackEntry = dashEffectNode2.setAnimationForTrack(0, dictionary2["animation"].toString(null), true, 0f);
-					if (dictionary2.ContainsKey("duration"))
+					int nodeIndex = DictionaryConvert.intValue(eventConfig, "bgNode");
+					global::INode bgNode = parentNodes[nodeIndex];
+					int eventZ = DictionaryConvert.intValue(eventConfig, "z");
+					DashEffectNode staticNode = createDashNode(eventSpine, bgNode, eventZ);
+					staticNode.position = new Vector3(0f - point.x, point.y);
+					TrackEntry trackEntry = staticNode.setAnimationForTrack(0, eventConfig["animation"].toString(null), true, 0f);
+					if (eventConfig.ContainsKey("duration"))
 					{
-						dashEffectNode2.duration = dictionary2["duration"].toFloat(0f);
+						staticNode.duration = eventConfig["duration"].toFloat(0f);
 					}
 					else
 					{
-						dashEffectNode2.duration = trackEntry.Animation.Duration;
+						staticNode.duration = trackEntry.Animation.Duration;
 					}
 					// Scales height by the view height relative to the iPhone 6 reference height
 					// and undoes the battle node's scale; e.g. view 1334, reference 667, scale 2
 					// gives 1.
-					float y = global::SingletonData<Director>.Instance.viewSize.y / global::CommonDefine.DEVICE_ADAPT_IPHONE6_HEIGHT / battleScene.baseNode.scale;
-					dashEffectNode2.scaleY = y;
-					_dashEventNodes.Add(dashEffectNode2);
+					float heightScale = global::SingletonData<Director>.Instance.viewSize.y / global::CommonDefine.DEVICE_ADAPT_IPHONE6_HEIGHT / battleScene.baseNode.scale;
+					staticNode.scaleY = heightScale;
+					_dashEventNodes.Add(staticNode);
 				}
 				else if (type == "hero")
 				{
-					BattleNode battleNode2 = (BattleNode)baseNode;
-					Unit hero = battleNode2.unitMgr.hero;
-					hero.triggerSkillEffectDisplay(spine2);
+					BattleNode battleNode = (BattleNode)baseNode;
+					Unit hero = battleNode.unitMgr.hero;
+					hero.triggerSkillEffectDisplay(eventSpine);
 				}
 				else
 				{
-					string bone2 = DictionaryConvert.stringValue(dictionary2, "bone");
-					string key3 = DictionaryConvert.stringValue(dictionary2, "key");
-					int order2 = DictionaryConvert.intValue(dictionary2, "order");
-					SpaceFlyMoveGroup spaceFlyMoveGroup2 = _otherMoveNodes[key3][order2];
-					foreach (global::INode node3 in spaceFlyMoveGroup2.getNodes())
+					string eventBone = DictionaryConvert.stringValue(eventConfig, "bone");
+					string groupKey = DictionaryConvert.stringValue(eventConfig, "key");
+					int groupOrder = DictionaryConvert.intValue(eventConfig, "order");
+					SpaceFlyMoveGroup moveGroup = _otherMoveNodes[groupKey][groupOrder];
+					foreach (global::INode groupNode in moveGroup.getNodes())
 					{
 						// Reuses an effect already on this spine, bone and parent: it plays the
 						// event animation once for its length, then goes back to its default
 						// animation.
-						DashEffectNode dashEffectNode3 = getDashNode(spine2, bone2, node3);
-						if (dashEffectNode3 != null)
+						DashEffectNode dashNode = getDashNode(eventSpine, eventBone, groupNode);
+						if (dashNode != null)
 						{
-							TrackEntry trackEntry2 = dashEffectNode3.setAnimationForTrack(0, dictionary2["animation"].toString(null), true, 0f);
+							TrackEntry trackEntry2 = dashNode.setAnimationForTrack(0, eventConfig["animation"].toString(null), true, 0f);
 							if (trackEntry2 != null)
 							{
 								TweenCallback callback = delegate
 								{
-									dashEffectNode3.runDefaultAnimation();
+									dashNode.runDefaultAnimation();
 								};
-								INodeAction.runCallbackByDuration(dashEffectNode3, trackEntry2.Animation.Duration, callback);
+								INodeAction.runCallbackByDuration(dashNode, trackEntry2.Animation.Duration, callback);
 							}
 							else
 							{
-								dashEffectNode3.runDefaultAnimation();
+								dashNode.runDefaultAnimation();
 							}
 						}
 						else
 						{
-							int z3 = DictionaryConvert.intValue(dictionary2, "z");
-							dashEffectNode3 = createDashNode(spine2, bone2, node3, z3);
-							TrackEntry trackEntry3 = dashEffectNode3.setAnimationForTrack(0, dictionary2["animation"].toString(null), true, 0f);
-							if (dictionary2.ContainsKey("duration"))
+							int eventZ = DictionaryConvert.intValue(eventConfig, "z");
+							dashNode = createDashNode(eventSpine, eventBone, groupNode, eventZ);
+							TrackEntry trackEntry3 = dashNode.setAnimationForTrack(0, eventConfig["animation"].toString(null), true, 0f);
+							if (eventConfig.ContainsKey("duration"))
 							{
-								dashEffectNode3.duration = DictionaryConvert.floatValue(dictionary2, "duration");
+								dashNode.duration = DictionaryConvert.floatValue(eventConfig, "duration");
 							}
 							else
 							{
-								dashEffectNode3.duration = trackEntry3.Animation.Duration;
+								dashNode.duration = trackEntry3.Animation.Duration;
 							}
-							_dashEventNodes.Add(dashEffectNode3);
+							_dashEventNodes.Add(dashNode);
 						}
 					}
 				}
@@ -566,19 +566,19 @@ namespace GamePlay
 			int k = 0;
 			while (k < _windStatus.Count)
 			{
-				Dictionary<string, object> dictionary3 = _windStatus[k];
-				float delay3 = DictionaryConvert.floatValue(dictionary3, "delay");
-				if (_elapsed < delay3)
+				Dictionary<string, object> windConfig = _windStatus[k];
+				float windDelay = DictionaryConvert.floatValue(windConfig, "delay");
+				if (_elapsed < windDelay)
 				{
 					break;
 				}
-				float rate = DictionaryConvert.floatValue(dictionary3, "rate");
+				float rate = DictionaryConvert.floatValue(windConfig, "rate");
 				List<WindEffectNode> windNodes = getWindNodes(rate);
-				foreach (WindEffectNode item in windNodes)
+				foreach (WindEffectNode windNode in windNodes)
 				{
 					// Wind animation lasts from this entry's delay to its "end"; e.g. delay 1 and
 					// end 3 give 2 seconds.
-					item.runWindAnimation(DictionaryConvert.floatValue(dictionary3, "end") - delay3);
+					windNode.runWindAnimation(DictionaryConvert.floatValue(windConfig, "end") - windDelay);
 				}
 				_windStatus.RemoveAt(k);
 				k--;
@@ -617,12 +617,12 @@ namespace GamePlay
 			// Assumes parent is a SpaceFlyContainerNode and the bone exists; the effect copies the
 			// bone's position, rotation and scale.
 			Spine.Unity.SkeletonAnimation skeletonNode = (parent as SpaceFlyContainerNode).skeletonNode;
-			Bone bone2 = skeletonNode.Skeleton.FindBone(bone);
-			Vector3 position = new Vector3(bone2.WorldX, bone2.WorldY);
+			Bone spineBone = skeletonNode.Skeleton.FindBone(bone);
+			Vector3 position = new Vector3(spineBone.WorldX, spineBone.WorldY);
 			dashEffectNode.position = parent.convertToNodeSpace(skeletonNode.convertToWorldSpace(position));
-			dashEffectNode.rotation = bone2.Rotation;
-			dashEffectNode.scaleX = bone2.ScaleX;
-			dashEffectNode.scaleY = bone2.ScaleY;
+			dashEffectNode.rotation = spineBone.Rotation;
+			dashEffectNode.scaleX = spineBone.ScaleX;
+			dashEffectNode.scaleY = spineBone.ScaleY;
 			return dashEffectNode;
 		}
 
@@ -644,7 +644,7 @@ namespace GamePlay
 
 		private List<WindEffectNode> getWindNodes(float rate)
 		{
-			List<WindEffectNode> list = new List<WindEffectNode>();
+			List<WindEffectNode> freeNodes = new List<WindEffectNode>();
 			// Rounds up, so any positive rate picks at least one node if one is free; e.g. 5 nodes
 			// at rate 0.3 gives 2.
 			int count = Mathf.CeilToInt(_windEffectNodes.Count * rate);
@@ -655,14 +655,14 @@ namespace GamePlay
 				WindEffectNode windEffectNode = _windEffectNodes[i] as WindEffectNode;
 				if (!windEffectNode.animated)
 				{
-					list.Add(windEffectNode);
-					if (list.Count >= count)
+					freeNodes.Add(windEffectNode);
+					if (freeNodes.Count >= count)
 					{
 						break;
 					}
 				}
 			}
-			return list;
+			return freeNodes;
 		}
 	}
 }

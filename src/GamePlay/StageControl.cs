@@ -91,7 +91,6 @@ namespace GamePlay
 
 			updateOption();
 
-			var battleData = this.battleData;
 			var modeType = battleData.battleInput.Type;
 			var isModeOver = BattleData.CheckModeTypeOver(modeType);
 			// When the stage has no condition and the mode is not one that ends, the control
@@ -234,10 +233,10 @@ namespace GamePlay
 				return;
 			}
 			_currentDelay = 0f;
-			var f0 = delayConfig[0].toFloat();
-			var f1 = delayConfig[1].toFloat();
-			// Picks a random delay between f0 and f1.
-			_delay = (f1 - f0).toWDRandom01() + f0;
+			var minDelay = delayConfig[0].toFloat();
+			var maxDelay = delayConfig[1].toFloat();
+			// Picks a random delay between minDelay and maxDelay.
+			_delay = (maxDelay - minDelay).toWDRandom01() + minDelay;
 			_option |= ControlOption.Delay;
 		}
 
@@ -282,20 +281,20 @@ namespace GamePlay
 			_currentCountCounter = 0;
 			_currentCount = 0;
 
-			object o;
-			if (countConfig.TryGetValue("delay", out o))
+			object configValue;
+			if (countConfig.TryGetValue("delay", out configValue))
 			{
-				_countDelay = o.toFloat();
+				_countDelay = configValue.toFloat();
 				_option |= ControlOption.DelayCount;
 			}
-			if (countConfig.TryGetValue("hit", out o))
+			if (countConfig.TryGetValue("hit", out configValue))
 			{
-				_countHit = o.toInt();
+				_countHit = configValue.toInt();
 				_option |= ControlOption.HitCount;
 			}
-			if (countConfig.TryGetValue("counter", out o))
+			if (countConfig.TryGetValue("counter", out configValue))
 			{
-				_countCounter = o.toInt();
+				_countCounter = configValue.toInt();
 				_option |= ControlOption.CounterCount;
 			}
 

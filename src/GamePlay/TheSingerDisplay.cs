@@ -410,26 +410,25 @@ namespace GamePlay
 			Vector3 p3 = new Vector3(p2.x, p2.y + _textureSize.y);
 			Vector3 p4 = new Vector3(p1.x, p1.y + _textureSize.y);
 
-			Vector3 rtn = p1;
-			if (Vector3.Distance(rtn, point) > Vector3.Distance(p2, point))
+			Vector3 nearest = p1;
+			if (Vector3.Distance(nearest, point) > Vector3.Distance(p2, point))
 			{
-				rtn = p2;
+				nearest = p2;
 			}
-			if (Vector3.Distance(rtn, point) > Vector3.Distance(p3, point))
+			if (Vector3.Distance(nearest, point) > Vector3.Distance(p3, point))
 			{
-				rtn = p3;
+				nearest = p3;
 			}
-			if (Vector3.Distance(rtn, point) > Vector3.Distance(p4, point))
+			if (Vector3.Distance(nearest, point) > Vector3.Distance(p4, point))
 			{
-				rtn = p4;
+				nearest = p4;
 			}
 
-			return rtn;
+			return nearest;
 		}
 
 		private void createGridNode(Color color, Color lineColor)
 		{
-			BattleData battleData = this.battleData;
 			Rect spaceBox = battleData.spaceBox;
 
 			// Cell counts round up so the grid fully covers the box; a 100 wide box with 30 point

@@ -309,30 +309,30 @@ namespace GamePlay
 			{
 				parameters = new List<object>() { parameters };
 			}
-			var obj = new UnitFunc();
-			obj.func = func;
+			var unitFunc = new UnitFunc();
+			unitFunc.func = func;
 			if (parameters != null)
 			{
-				obj.parameters = ObjectConvert.toList(parameters);
+				unitFunc.parameters = ObjectConvert.toList(parameters);
 			}
-			obj.priority = priority;
+			unitFunc.priority = priority;
 			// With force, every call adds a new entry, so the same function can be queued several
 			// times. Without force, an entry with the same name is replaced, which keeps one
 			// pending call per name.
 			if (force)
 			{
-				funcs.Add(obj);
+				funcs.Add(unitFunc);
 				sortFuncs(funcs);
 				return ;
 			}
 			var index = funcs.FindIndex(s => s.func == func);
 			if (IntConvert.isNotFound(index))
 			{
-				funcs.Add(obj);
+				funcs.Add(unitFunc);
 			}
 			else
 			{
-				funcs[index] = obj;
+				funcs[index] = unitFunc;
 			}
 			sortFuncs(funcs);
 		}
@@ -378,31 +378,31 @@ namespace GamePlay
 			{
 				return;
 			}
-			foreach (var obj in funcs.ToArray)
+			foreach (var unitFunc in funcs.ToArray)
 			{
-				runFunc(obj);
+				runFunc(unitFunc);
 			}
 			funcs.RemoveAll(x => x.deleteLater);
 		}
 		
-		public void runFunc(UnitFunc obj)
+		public void runFunc(UnitFunc unitFunc)
 		{
 			// The entry is marked before it is invoked, so it is removed even if the target queues
 			// something else.
-			obj.deleteLater = true;
+			unitFunc.deleteLater = true;
 			//必须赋值父类类型的数组，直接赋值子类型会有问题
 			object [] ps = null;
-			var list = obj.parameters;
-			if (list != null)
+			var funcParams = unitFunc.parameters;
+			if (funcParams != null)
 			{
-				ps = new object[list.Count];
-				for (int i = 0; i < list.Count; ++i)
+				ps = new object[funcParams.Count];
+				for (int i = 0; i < funcParams.Count; ++i)
 				{
-					ps[i] = list[i];
+					ps[i] = funcParams[i];
 				}
 			}
 			
-			invokeMethod(obj.func, ps);
+			invokeMethod(unitFunc.func, ps);
 		}
 		
 		/// <summary>
@@ -423,8 +423,8 @@ namespace GamePlay
 		
 		public float getRadianByStraightUp(float angle, float rate)
 		{
-			var a = getAngleByStraightUp(angle, rate);
-			return a.toRadian();
+			var upAngle = getAngleByStraightUp(angle, rate);
+			return upAngle.toRadian();
 		}
 		
 		public float getRadianByStraightUp(float angle)
@@ -471,8 +471,8 @@ namespace GamePlay
 		
 		public Vector3 getRoomVec(float x, float y, bool available = false)
 		{
-			var stageData = ((BattleData)baseNode.baseData).spaceBox;
-			return getVec(x, y, available, stageData);
+			var spaceBox = ((BattleData)baseNode.baseData).spaceBox;
+			return getVec(x, y, available, spaceBox);
 		}
 		
 		/// <summary>
@@ -481,10 +481,10 @@ namespace GamePlay
 		/// </summary>
 		public virtual Vector3 getRoomAvailableVec(Vector3 vec)
 		{
-			var stageData = ((BattleData)baseNode.baseData).spaceBox;
+			var spaceBox = ((BattleData)baseNode.baseData).spaceBox;
 			var size = collisionSize;
-			var _x = Mathf.Max(Mathf.Min(vec.x, stageData.x + stageData.width - size.x * 0.5f), stageData.x + size.x * 0.5f);
-			var _y = Mathf.Max(Mathf.Min(vec.y, stageData.y + stageData.height - size.y * 0.5f), stageData.y + size.y * 0.5f);
+			var _x = Mathf.Max(Mathf.Min(vec.x, spaceBox.x + spaceBox.width - size.x * 0.5f), spaceBox.x + size.x * 0.5f);
+			var _y = Mathf.Max(Mathf.Min(vec.y, spaceBox.y + spaceBox.height - size.y * 0.5f), spaceBox.y + size.y * 0.5f);
 
 			return new Vector3(_x, _y, 0.0f);
 		}
@@ -528,17 +528,17 @@ namespace GamePlay
 		{
 			var objCenter = bodyCenter;
 			var result = new List<Dictionary<string, object>>();
-			foreach (var v in curvesObj)
+			foreach (var entry in curvesObj)
 			{
-				var d = (Dictionary<string, object>)v;
-				var curve = d.copy();
+				var curveConfig = (Dictionary<string, object>)entry;
+				var curve = curveConfig.copy();
 				var vecs = new List<Vector3>();
 				var locations = curve.listValue("location", null);
 				// Each location must be a dictionary. The copied curve gets the resolved points
 				// under "vs", and the input dictionaries are left unchanged.
-				foreach (Dictionary<string, object> p in locations)
+				foreach (Dictionary<string, object> location in locations)
 				{
-					var vec = getRoomLocationVec(p, false);
+					var vec = getRoomLocationVec(location, false);
 					if (relative)
 					{
 						vec += objCenter;
@@ -565,8 +565,7 @@ namespace GamePlay
 		public virtual Rect getLeaveBox()
 		{
 			var collisionSize = this.collisionSize;
-			var stageData = ((BattleData)baseNode.baseData).spaceBox;
-			var box = stageData;
+			var box = ((BattleData)baseNode.baseData).spaceBox;
 			box.x -= collisionSize.x;
 			box.y -= collisionSize.y;
 			box.width += collisionSize.x * 1.5f;
@@ -809,18 +808,18 @@ namespace GamePlay
 		
 		public void triggerSkillEffectDisplay(string key)
 		{
-			var d1 = new Dictionary<string, object>() {
+			var effect = new Dictionary<string, object>() {
 				{ "key", key },
 			};
-			var d2 = new List<object>() { d1 };
-			var d3 = new Dictionary<string, object>() {
-				{ "effects", d2 },
+			var effects = new List<object>() { effect };
+			var effectGroup = new Dictionary<string, object>() {
+				{ "effects", effects },
 			};
-			var d4 = new List<object>() { d3 };
-			var d5 = new Dictionary<string, object>() {
-				{ "effectConfig", d4 },
+			var effectConfig = new List<object>() { effectGroup };
+			var displayParams = new Dictionary<string, object>() {
+				{ "effectConfig", effectConfig },
 			};
-			triggerSkillEffectDisplay(d5);
+			triggerSkillEffectDisplay(displayParams);
 		}
 		
 		public void triggerSkillEffectDisplay(Dictionary<string, object> parameters)
@@ -884,17 +883,17 @@ namespace GamePlay
 		
 		public void triggerFixNextFuncLocus(Dictionary<string, object> parameters, string locusType, bool needReset = false, string tag = "Locus", bool needRemove = false, bool locusBegin = false)
 		{
-			var obj = new TriggerSkillParamsObject();
-			obj.className = locusType;
-			obj.tag = tag;
-			obj.needReset = needReset;
-			obj.needRemove = needRemove;
-			obj.parameters = parameters;
+			var skillParams = new TriggerSkillParamsObject();
+			skillParams.className = locusType;
+			skillParams.tag = tag;
+			skillParams.needReset = needReset;
+			skillParams.needRemove = needRemove;
+			skillParams.parameters = parameters;
 			// int.MaxValue is passed as the order. The call is forced, so repeated calls queue
 			// repeated triggers.
-			obj.order = int.MaxValue;
+			skillParams.order = int.MaxValue;
 			
-			triggerFixNextFuncSkill(obj);
+			triggerFixNextFuncSkill(skillParams);
 			if (locusBegin)
 			{
 				otherData.UnitLocusOver = false;
@@ -922,11 +921,11 @@ namespace GamePlay
 		/// </summary>
 		public void splitMinion(Dictionary<string, object> config)
 		{
-			var p = damageCenter;
+			var center = damageCenter;
 			var suicideHealthRate = config.floatValue("healthRate", 0.0f);
 			var suicideHealth = maxLives * suicideHealthRate;
 			var points = config.listValue<Vector3>("points", null);
-			var r = config.floatValue("range", 0.0f);
+			var range = config.floatValue("range", 0.0f);
 			var angle = config.floatValue("startAngle", 0.0f).toRadian();
 			var datas = (BattleData)baseNode.baseData;
 			var cfgKey = config.stringValue("waveId", null);
@@ -953,9 +952,9 @@ namespace GamePlay
 				}
 				else
 				{
-					var a = angle + i * FC.PIX2 / count;
-					x = p.x + r * Mathf.Cos(a);
-					y = p.y + r * Mathf.Sin(a);
+					var minionAngle = angle + i * FC.PIX2 / count;
+					x = center.x + range * Mathf.Cos(minionAngle);
+					y = center.y + range * Mathf.Sin(minionAngle);
 				}
 				
 				Dictionary<string, object> activate = null;
@@ -986,11 +985,11 @@ namespace GamePlay
 				// with maxLives * healthRate.
 				if (!suicideHealth.isZero())
 				{
-					var unitData_2 = (enemy["unitData"] as BossUnitData).copy() as BossUnitData;
-					unitData_2.originHealth = suicideHealth;
-					unitData_2.additionHealth = 0f;
-					unitData_2.health = unitData_2.maxHealth;
-					enemy["unitData"] = unitData_2;
+					var scaledData = (enemy["unitData"] as BossUnitData).copy() as BossUnitData;
+					scaledData.originHealth = suicideHealth;
+					scaledData.additionHealth = 0f;
+					scaledData.health = scaledData.maxHealth;
+					enemy["unitData"] = scaledData;
 				}
 				
 			}
@@ -1890,10 +1889,10 @@ namespace GamePlay
 			parentNode.addChild(node, sortingOrder);
 
 			// An optional "point" entry sets the starting position. It must hold a Vector3.
-			var p = _config.objectValue("point");
-			if (p != null)
+			var point = _config.objectValue("point");
+			if (point != null)
 			{
-				node.position = (Vector3)p;
+				node.position = (Vector3)point;
 			}
 			
 			if (_animeType == UnitAnimeType.Sprite)
@@ -2178,14 +2177,14 @@ namespace GamePlay
 				var vec = bodyCenter;
 				var angle = radian;
 				
-				var vec2 = new Vector3(vec.x + Mathf.Cos(angle), vec.y + Mathf.Sin(angle), vec.z);
+				var tipVec = new Vector3(vec.x + Mathf.Cos(angle), vec.y + Mathf.Sin(angle), vec.z);
 				
-				var radian_2 = Vector3Convert.radian (vec, Mathf.Cos (FC.PI_2), Mathf.Sin (FC.PI_2), vec2);
-				var angle_2 = radian_2.toAngle ();
+				var fromUpRadian = Vector3Convert.radian (vec, Mathf.Cos (FC.PI_2), Mathf.Sin (FC.PI_2), tipVec);
+				var fromUpAngle = fromUpRadian.toAngle ();
 				
 				var nodeScaleX = node.scaleX;
 				// The angle from straight up is mirrored by the node's facing sign.
-				var result = (90.0f - angle_2) * nodeScaleX / Mathf.Abs (nodeScaleX);
+				var result = (90.0f - fromUpAngle) * nodeScaleX / Mathf.Abs (nodeScaleX);
 				
 				node.rotation = fixRotation + result;
 			}

@@ -62,13 +62,13 @@ namespace GamePlay
 						locusType = LocusType.Sin;
 						
 						float time = sinConfig.floatValue("time");
-						float angle2 = sinConfig.floatValue("angle").toRadian();
-						// The amplitude is the travel over a quarter period times tan(angle2). For
-						// example, time 2, speed 4, angle 0 and angle2 45° give 2·0.25·4·1·1 = 2.
-						float a = time * 0.25f * speed * Mathf.Abs(Mathf.Cos(angle)) * Mathf.Tan(angle2);
-						config["a"] = a;
+						float sinAngle = sinConfig.floatValue("angle").toRadian();
+						// The amplitude is the travel over a quarter period times tan(sinAngle). For
+						// example, time 2, speed 4, angle 0 and sinAngle 45° give 2·0.25·4·1·1 = 2.
+						float amplitude = time * 0.25f * speed * Mathf.Abs(Mathf.Cos(angle)) * Mathf.Tan(sinAngle);
+						config["a"] = amplitude;
 						
-						config["k"] = bodyCenter.y + a * sinConfig.floatValue("k");
+						config["k"] = bodyCenter.y + amplitude * sinConfig.floatValue("k");
 						config["t"] = sinConfig.floatValue("t").toRadian();
 						// w makes one full sine period last "time".
 						config["w"] = FC.PIX2 / time;
