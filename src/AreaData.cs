@@ -87,12 +87,12 @@ public class AreaData
 	/// </summary>
 	public UnlockStatus HasUnlockMode(string mode)
 	{
-		Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(_config, mode);
+		Dictionary<string, object> modeConfig = DictionaryConvert.dictionaryValue(_config, mode);
 		if (mode.Equals("friendBoss"))
 		{
 			return GetUnlockStatus("friendBoss");
 		}
-		if (dictionary == null)
+		if (modeConfig == null)
 		{
 			return UnlockStatus.Locked;
 		}
@@ -107,14 +107,14 @@ public class AreaData
 	public UnlockStatus GetUnlockStatus(string system)
 	{
 		Dictionary<string, object> unlockConfig = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.GetUnlockConfig(system);
-		int num = DictionaryConvert.intValue(unlockConfig, "spaceShipId");
-		SpaceShipData spaceShipDataById = DataHandler<SpaceShipDataHandler, Dictionary<string, object>>.Instance.GetSpaceShipDataById(num);
+		int spaceShipId = DictionaryConvert.intValue(unlockConfig, "spaceShipId");
+		SpaceShipData spaceShipDataById = DataHandler<SpaceShipDataHandler, Dictionary<string, object>>.Instance.GetSpaceShipDataById(spaceShipId);
 		if (spaceShipDataById.AreaId > AreaId)
 		{
 			return UnlockStatus.Locked;
 		}
-		bool flag = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.IsSystemUnlocked(system);
-		if (flag)
+		bool isSystemUnlocked = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.IsSystemUnlocked(system);
+		if (isSystemUnlocked)
 		{
 			return UnlockStatus.Unlocked;
 		}
@@ -137,15 +137,15 @@ public class AreaData
 	public Dictionary<string, object> GetModeEnterCostConfig(string mode)
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig(mode);
-		List<object> value = DictionaryConvert.listValue(modeConfig, "enterCost");
-		return ListConvert.dictionaryValue(value, 0);
+		List<object> enterCosts = DictionaryConvert.listValue(modeConfig, "enterCost");
+		return ListConvert.dictionaryValue(enterCosts, 0);
 	}
 
 	public Dictionary<string, object> GetModeOpenCostConfig(string mode)
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig(mode);
-		List<object> value = DictionaryConvert.listValue(modeConfig, "openCost");
-		return ListConvert.dictionaryValue(value, 0);
+		List<object> openCosts = DictionaryConvert.listValue(modeConfig, "openCost");
+		return ListConvert.dictionaryValue(openCosts, 0);
 	}
 
 	public Dictionary<string, object> GetModeData(string mode)
@@ -155,8 +155,8 @@ public class AreaData
 
 	public bool GetCanOpen(string mode)
 	{
-		bool flag = GetCanOpenErrorCode(mode) == ServerErrorCode.NoError;
-		return flag;
+		bool canOpen = GetCanOpenErrorCode(mode) == ServerErrorCode.NoError;
+		return canOpen;
 	}
 
 	/// <summary>
@@ -165,12 +165,12 @@ public class AreaData
 	public ServerErrorCode GetCanOpenErrorCode(string mode)
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig(mode);
-		List<object> value = DictionaryConvert.listValue(modeConfig, "openCost");
-		if (value == null)
+		List<object> openCosts = DictionaryConvert.listValue(modeConfig, "openCost");
+		if (openCosts == null)
 		{
 			return ServerErrorCode.Unknown;
 		}
-		ServerErrorCode serverErrorCode = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.CheckEnough(value);
+		ServerErrorCode serverErrorCode = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.CheckEnough(openCosts);
 		return serverErrorCode;
 	}
 
@@ -200,16 +200,16 @@ public class AreaData
 	/// </summary>
 	public List<object> GetExploreRewards()
 	{
-		Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(DictionaryConvert.dictionaryValue(_config, "mode"), "sequence");
-		int value = DictionaryConvert.intValue(dictionary, "start");
-		int value2 = DictionaryConvert.intValue(dictionary, "end");
-		int value3 = DictionaryConvert.intValue(dictionary, "loopStart");
-		int value4 = DictionaryConvert.intValue(dictionary, "loopEnd");
-		List<object> list = new List<object>();
-		List<string> list2 = new List<string>();
-		LoadExploreRewards(list, list2, value, value2);
-		LoadExploreRewards(list, list2, value3, value4);
-		return list;
+		Dictionary<string, object> sequence = DictionaryConvert.dictionaryValue(DictionaryConvert.dictionaryValue(_config, "mode"), "sequence");
+		int start = DictionaryConvert.intValue(sequence, "start");
+		int end = DictionaryConvert.intValue(sequence, "end");
+		int loopStart = DictionaryConvert.intValue(sequence, "loopStart");
+		int loopEnd = DictionaryConvert.intValue(sequence, "loopEnd");
+		List<object> rewards = new List<object>();
+		List<string> rewardModes = new List<string>();
+		LoadExploreRewards(rewards, rewardModes, start, end);
+		LoadExploreRewards(rewards, rewardModes, loopStart, loopEnd);
+		return rewards;
 	}
 
 	/// <summary>
@@ -218,25 +218,25 @@ public class AreaData
 	/// </summary>
 	public int GetExploreMaxCount()
 	{
-		int num = 0;
+		int maxGoldCount = 0;
 		List<object> exploreRewards = ExploreRewards;
 		for (int i = 0; i < exploreRewards.Count; i++)
 		{
-			Dictionary<string, object> dictionary = ObjectConvert.toDictionary(exploreRewards[i]);
-			int value = DictionaryConvert.intValue(dictionary, "count");
-			string text = DictionaryConvert.stringValue(dictionary, "key");
-			Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectConfig(text);
+			Dictionary<string, object> reward = ObjectConvert.toDictionary(exploreRewards[i]);
+			int count = DictionaryConvert.intValue(reward, "count");
+			string key = DictionaryConvert.stringValue(reward, "key");
+			Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectConfig(key);
 			if (objectConfig != null)
 			{
-				string a = DictionaryConvert.stringValue(objectConfig, "type");
-				string a2 = DictionaryConvert.stringValue(objectConfig, "fid");
-				if (a.Equals("resource") && a2.Equals("gold"))
+				string type = DictionaryConvert.stringValue(objectConfig, "type");
+				string fid = DictionaryConvert.stringValue(objectConfig, "fid");
+				if (type.Equals("resource") && fid.Equals("gold"))
 				{
-					num = Mathf.Max(num, value);
+					maxGoldCount = Mathf.Max(maxGoldCount, count);
 				}
 			}
 		}
-		return num;
+		return maxGoldCount;
 	}
 
 	/// <summary>
@@ -247,30 +247,30 @@ public class AreaData
 	{
 		for (int i = start; i < end; i++)
 		{
-			List<object> value = DictionaryConvert.listValue(_sequenceConfig, ObjectConvert.toString(i));
-			for (int j = 0; j < value.Count; j++)
+			List<object> sequenceEntries = DictionaryConvert.listValue(_sequenceConfig, ObjectConvert.toString(i));
+			for (int j = 0; j < sequenceEntries.Count; j++)
 			{
-				string text = ListConvert.stringValue(value, j).Split('|')[0];
-				if (rewardModes.Contains(text))
+				string rewardMode = ListConvert.stringValue(sequenceEntries, j).Split('|')[0];
+				if (rewardModes.Contains(rewardMode))
 				{
 					continue;
 				}
-				rewardModes.Add(text);
-				if (text.StartsWith("surprise"))
+				rewardModes.Add(rewardMode);
+				if (rewardMode.StartsWith("surprise"))
 				{
 					rewards.Add(new Dictionary<string, object> { 
 					{
 						"key",
-						text
+						rewardMode
 					} });
 					continue;
 				}
-				if (text.StartsWith("spaceShipDash"))
+				if (rewardMode.StartsWith("spaceShipDash"))
 				{
 					rewards.Add(new Dictionary<string, object> { 
 					{
 						"key",
-						text
+						rewardMode
 					} });
 					continue;
 				}
@@ -278,14 +278,14 @@ public class AreaData
 				// message. It stays in rewardModes, so later copies of it are skipped as well.
 				try
 				{
-					int @int = ObjectConvert.toInt(text);
-					Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(@int);
+					int rewardId = ObjectConvert.toInt(rewardMode);
+					Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
 					if (rewardConfig != null)
 					{
-						Dictionary<string, object> dictionary = ListConvert.dictionaryValue(DictionaryConvert.listValue(rewardConfig, "list"), 0);
-						if (dictionary != null)
+						Dictionary<string, object> reward = ListConvert.dictionaryValue(DictionaryConvert.listValue(rewardConfig, "list"), 0);
+						if (reward != null)
 						{
-							rewards.Add(DictionaryConvert.copy(dictionary));
+							rewards.Add(DictionaryConvert.copy(reward));
 						}
 					}
 				}
@@ -302,22 +302,21 @@ public class AreaData
 	/// </summary>
 	public List<object> GetModeReward(string mode)
 	{
-		Dictionary<string, object> config = Config;
-		Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(config, mode);
-		List<object> list = new List<object>();
-		List<object> list2 = DictionaryConvert.listValue(dictionary, "rewards");
-		if (list2 == null)
+		Dictionary<string, object> modeConfig = DictionaryConvert.dictionaryValue(Config, mode);
+		List<object> rewards = new List<object>();
+		List<object> rewardIds = DictionaryConvert.listValue(modeConfig, "rewards");
+		if (rewardIds == null)
 		{
-			return list;
+			return rewards;
 		}
-		foreach (object item in list2)
+		foreach (object item in rewardIds)
 		{
-			int @int = ObjectConvert.toInt(item);
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(@int);
-			List<object> list3 = DictionaryConvert.listValue(rewardConfig, "list");
-			list = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.MergeRewardList(list, list3);
+			int rewardId = ObjectConvert.toInt(item);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
+			List<object> rewardItems = DictionaryConvert.listValue(rewardConfig, "list");
+			rewards = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.MergeRewardList(rewards, rewardItems);
 		}
-		return list;
+		return rewards;
 	}
 
 	/// <summary>
@@ -335,30 +334,30 @@ public class AreaData
 		}
 		if (mode.Equals("reward"))
 		{
-			Dictionary<string, object> dictionary = null;
+			Dictionary<string, object> mostGold = null;
 			for (int i = 0; i < _exploreRewards.Count; i++)
 			{
-				Dictionary<string, object> dictionary2 = ListConvert.dictionaryValue(_exploreRewards, i);
-				Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectConfig(DictionaryConvert.stringValue(dictionary2, "key"));
+				Dictionary<string, object> reward = ListConvert.dictionaryValue(_exploreRewards, i);
+				Dictionary<string, object> objectConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectConfig(DictionaryConvert.stringValue(reward, "key"));
 				if (objectConfig == null)
 				{
 					continue;
 				}
-				string a = DictionaryConvert.stringValue(objectConfig, "type");
-				string a2 = DictionaryConvert.stringValue(objectConfig, "fid");
-				if (!a.Equals("resource") || !a2.Equals("gold"))
+				string type = DictionaryConvert.stringValue(objectConfig, "type");
+				string fid = DictionaryConvert.stringValue(objectConfig, "fid");
+				if (!type.Equals("resource") || !fid.Equals("gold"))
 				{
 					continue;
 				}
-				// dictionary starts as null, so the first gold entry with a count above 0 (the
+				// mostGold starts as null, so the first gold entry with a count above 0 (the
 				// value read from null) is chosen. After that, only a larger count replaces it;
 				// when counts are equal the first one stays.
-				if (DictionaryConvert.intValue(dictionary, "count") < DictionaryConvert.intValue(dictionary2, "count"))
+				if (DictionaryConvert.intValue(mostGold, "count") < DictionaryConvert.intValue(reward, "count"))
 				{
-					dictionary = dictionary2;
+					mostGold = reward;
 				}
 			}
-			return new List<object> { DictionaryConvert.copy(dictionary) };
+			return new List<object> { DictionaryConvert.copy(mostGold) };
 		}
 		return null;
 	}
@@ -370,29 +369,29 @@ public class AreaData
 	public List<object> GetFriendBossEnterReward()
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
-		List<object> value = DictionaryConvert.listValue(modeConfig, "enterRewardId");
-		List<object> list = new List<object>();
-		for (int i = 0; i < value.Count; i++)
+		List<object> rewardIds = DictionaryConvert.listValue(modeConfig, "enterRewardId");
+		List<object> rewards = new List<object>();
+		for (int i = 0; i < rewardIds.Count; i++)
 		{
-			int num = ListConvert.intValue(value, i);
-			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetCalculateConfig(num);
+			int rewardId = ListConvert.intValue(rewardIds, i);
+			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetCalculateConfig(rewardId);
 			if (calculateConfig != null)
 			{
 				continue;
 			}
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
-			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
-			for (int j = 0; j < value2.Count; j++)
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
+			List<object> rewardItems = DictionaryConvert.listValue(rewardConfig, "list");
+			for (int j = 0; j < rewardItems.Count; j++)
 			{
-				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(value2[j]);
-				string text = DictionaryConvert.stringValue(dictionary, "key");
-				if (!text.Equals("resourceHeroExp") && !text.Equals("resourceMonsterExp"))
+				Dictionary<string, object> reward = ObjectConvert.toDictionary(rewardItems[j]);
+				string key = DictionaryConvert.stringValue(reward, "key");
+				if (!key.Equals("resourceHeroExp") && !key.Equals("resourceMonsterExp"))
 				{
-					list.Add(dictionary);
+					rewards.Add(reward);
 				}
 			}
 		}
-		return list;
+		return rewards;
 	}
 
 	/// <summary>
@@ -402,63 +401,63 @@ public class AreaData
 	public List<object> GetFriendBossEnterGoldReward()
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
-		List<object> value = DictionaryConvert.listValue(modeConfig, "enterRewardId");
-		List<object> list = new List<object>();
-		for (int i = 0; i < value.Count; i++)
+		List<object> rewardIds = DictionaryConvert.listValue(modeConfig, "enterRewardId");
+		List<object> rewards = new List<object>();
+		for (int i = 0; i < rewardIds.Count; i++)
 		{
-			int num = ListConvert.intValue(value, i);
-			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetCalculateConfig(num);
+			int rewardId = ListConvert.intValue(rewardIds, i);
+			Dictionary<string, object> calculateConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetCalculateConfig(rewardId);
 			if (calculateConfig != null)
 			{
 				continue;
 			}
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
-			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
-			for (int j = 0; j < value2.Count; j++)
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
+			List<object> rewardItems = DictionaryConvert.listValue(rewardConfig, "list");
+			for (int j = 0; j < rewardItems.Count; j++)
 			{
-				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(value2[j]);
-				string text = DictionaryConvert.stringValue(dictionary, "key");
-				if (list.Count == 0)
+				Dictionary<string, object> reward = ObjectConvert.toDictionary(rewardItems[j]);
+				string key = DictionaryConvert.stringValue(reward, "key");
+				if (rewards.Count == 0)
 				{
-					if (text.Equals("resourceUniqueHonour"))
+					if (key.Equals("resourceUniqueHonour"))
 					{
-						list.Add(dictionary);
+						rewards.Add(reward);
 					}
-					else if (text.Equals("monsterEgg1"))
+					else if (key.Equals("monsterEgg1"))
 					{
-						list.Add(dictionary);
+						rewards.Add(reward);
 					}
-					else if (text.Equals("resourceGold"))
+					else if (key.Equals("resourceGold"))
 					{
-						list.Add(dictionary);
+						rewards.Add(reward);
 					}
 				}
 			}
 		}
-		return list;
+		return rewards;
 	}
 
 	public List<object> GetFriendBossMateBonusReward()
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
-		int num = DictionaryConvert.intValue(modeConfig, "mateBonusRewardId");
-		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
+		int rewardId = DictionaryConvert.intValue(modeConfig, "mateBonusRewardId");
+		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
 		return DictionaryConvert.listValue(rewardConfig, "list");
 	}
 
 	public List<object> GetFriendBossHelpReward()
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
-		int num = DictionaryConvert.intValue(modeConfig, "helpRewardId");
-		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
+		int rewardId = DictionaryConvert.intValue(modeConfig, "helpRewardId");
+		Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
 		return DictionaryConvert.listValue(rewardConfig, "list");
 	}
 
 	public List<object> GetFriendBossKillBossReward()
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("friendBoss");
-		List<object> value = DictionaryConvert.listValue(modeConfig, "killBossReward");
-		return value;
+		List<object> killBossRewards = DictionaryConvert.listValue(modeConfig, "killBossReward");
+		return killBossRewards;
 	}
 
 	/// <summary>
@@ -469,39 +468,39 @@ public class AreaData
 	public List<object> GetSpaceShipReward()
 	{
 		Dictionary<string, object> modeConfig = GetModeConfig("spaceShipDash");
-		List<object> value = DictionaryConvert.listValue(modeConfig, "rewardId");
-		List<object> list = new List<object>();
-		int num = 0;
-		for (int i = 0; i < value.Count; i++)
+		List<object> rewardIds = DictionaryConvert.listValue(modeConfig, "rewardId");
+		List<object> rewards = new List<object>();
+		int goldCount = 0;
+		for (int i = 0; i < rewardIds.Count; i++)
 		{
-			int num2 = ListConvert.intValue(value, i);
-			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num2);
+			int rewardId = ListConvert.intValue(rewardIds, i);
+			Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
 			if (rewardConfig == null)
 			{
-				Debug.LogError("奖励id 没有找到配置 " + num2);
+				Debug.LogError("奖励id 没有找到配置 " + rewardId);
 				continue;
 			}
-			List<object> value2 = DictionaryConvert.listValue(rewardConfig, "list");
-			for (int j = 0; j < value2.Count; j++)
+			List<object> rewardItems = DictionaryConvert.listValue(rewardConfig, "list");
+			for (int j = 0; j < rewardItems.Count; j++)
 			{
-				Dictionary<string, object> dictionary = ObjectConvert.toDictionary(value2[j]);
-				string text = DictionaryConvert.stringValue(dictionary, "key");
-				if (text.Equals("resourceGold"))
+				Dictionary<string, object> reward = ObjectConvert.toDictionary(rewardItems[j]);
+				string key = DictionaryConvert.stringValue(reward, "key");
+				if (key.Equals("resourceGold"))
 				{
-					num += DictionaryConvert.intValue(dictionary, "count");
+					goldCount += DictionaryConvert.intValue(reward, "count");
 				}
 			}
 		}
-		Dictionary<string, object> item = new Dictionary<string, object>
+		Dictionary<string, object> goldReward = new Dictionary<string, object>
 		{
 			{ "key", "resourceGold" },
 			{
 				"count",
-				num
+				goldCount
 			}
 		};
-		list.Add(item);
-		return list;
+		rewards.Add(goldReward);
+		return rewards;
 	}
 
 	public void ReloadConfig(Dictionary<string, object> config)

@@ -18,12 +18,12 @@ public class AreaMapSelectFunctionButtonStep : NPCGuideStep {
             return;
         }
         Desc_AreaMap.AreaMapNode node = window.GetAreaMapNode();
-        FairyGUI.GObject obj = null;
-        // Only "friendBoss" maps to a node. Any other name leaves obj null, and null is then
+        FairyGUI.GObject buttonNode = null;
+        // Only "friendBoss" maps to a node. Any other name leaves buttonNode null, and null is then
         // passed to SetGestures.
         if (button.Equals("friendBoss")) {
-            obj = node.m_friendBoss;
+            buttonNode = node.m_friendBoss;
         }
-		SetGestures(obj, obj);
+		SetGestures(buttonNode, buttonNode);
 	}
 }

@@ -143,11 +143,11 @@ public class AreaMapWindow : PopupWindow
 
 		AddCaptureToAllButton ();
 
-		NotificationCenter.Default.Register ("ExploreStartAnimationNotification", this, (a) => {
-			ExploreStartAnimationNotification(a);
+		NotificationCenter.Default.Register ("ExploreStartAnimationNotification", this, (msg) => {
+			ExploreStartAnimationNotification(msg);
 		});
-		NotificationCenter.Default.Register ("ExploreFinishAnimationNotification", this, (a) => {
-			ExploreFinishAnimationNotification(a);
+		NotificationCenter.Default.Register ("ExploreFinishAnimationNotification", this, (msg) => {
+			ExploreFinishAnimationNotification(msg);
 		});
 		NotificationCenter.Default.Register ("ExploreFinishStandbyAnimationNotification", this, (a) => {
 			UpdateExploreEndStatus();
@@ -505,9 +505,9 @@ public class AreaMapWindow : PopupWindow
 		// end-of-exploration checks run directly.
 		if (msg.UserInfo != null) {
 			NotificationCenter.Default.Post ("GuideStepInWaitExploreAnimationNotification");
-			Dictionary<string, object> dic = msg.UserInfo.toDictionary (null);
-			string key = DictionaryConvert.stringValue<string, object> (dic, "key", null);
-			_maskNode.ShowView (dic);
+			Dictionary<string, object> userInfo = msg.UserInfo.toDictionary (null);
+			string key = DictionaryConvert.stringValue<string, object> (userInfo, "key", null);
+			_maskNode.ShowView (userInfo);
 			// Any key other than "reward" takes the mode-animation branch, which ends in
 			// MaskTitleAnimationEnd instead of MaskResourceAnimationEnd.
 			if (key.Equals ("reward")) {
@@ -638,9 +638,9 @@ public class AreaMapWindow : PopupWindow
 		//close
 		_mainNode.m_closeButton.onClick.AddCapture (CaptureAllEvent);
 
-		List<GObject> obList = TopView.GetAllButton ();
-		foreach (GObject item in obList) {
-			item.onClick.AddCapture (CaptureAllEvent);
+		List<GObject> buttons = TopView.GetAllButton ();
+		foreach (GObject button in buttons) {
+			button.onClick.AddCapture (CaptureAllEvent);
 		}
 
 		_mapButton.onClick.AddCapture (CaptureAllEvent);

@@ -300,16 +300,16 @@ internal sealed class BuffDataHandler : DataHandler<BuffDataHandler, Dictionary<
     /// The result follows config order, not the order of the given keys, and keys with no config
     /// entry are dropped.
     /// </summary>
-    public List<BuffObject> getCurrentBuffObjects(List<string> list)
+    public List<BuffObject> getCurrentBuffObjects(List<string> keys)
     {
         List<BuffObject> datas = new List<BuffObject>();
 
-        List<BuffData> _datas = buffDatas.FindAll(x =>
+        List<BuffData> matchedDatas = buffDatas.FindAll(x =>
         {
-            return list.Contains(x.key);
+            return keys.Contains(x.key);
         });
 
-        foreach (var data in _datas)
+        foreach (var data in matchedDatas)
         {
             datas.Add(new BuffObject(data));
         }

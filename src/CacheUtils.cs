@@ -41,25 +41,25 @@ public class CacheUtils : SingletonData<CacheUtils>
 	/// </summary>
 	public AssetBundle AddAssetBundle(string name)
 	{
-		AssetBundle value = null;
-		if (_assetBundles.TryGetValue(name, out value))
+		AssetBundle bundle = null;
+		if (_assetBundles.TryGetValue(name, out bundle))
 		{
-			return value;
+			return bundle;
 		}
 		// The bundle is looked up by the lower-cased name, but it is cached under the name as
 		// given.
-		value = FileUtils.Instance.LoadBundleFromFile(name.ToLower());
-		_assetBundles.Add(name, value);
-		return value;
+		bundle = FileUtils.Instance.LoadBundleFromFile(name.ToLower());
+		_assetBundles.Add(name, bundle);
+		return bundle;
 	}
 
 	public void RemoveAssetBundle(string name)
 	{
-		AssetBundle value = null;
-		if (_assetBundles.TryGetValue(name, out value))
+		AssetBundle bundle = null;
+		if (_assetBundles.TryGetValue(name, out bundle))
 		{
 			// Unload(false) keeps assets already loaded from the bundle alive.
-			value.Unload(false);
+			bundle.Unload(false);
 			_assetBundles.Remove(name);
 		}
 	}
@@ -80,10 +80,10 @@ public class CacheUtils : SingletonData<CacheUtils>
 		{
 			return null;
 		}
-		Font value;
-		if (_fonts.TryGetValue(prefix, out value))
+		Font cachedFont;
+		if (_fonts.TryGetValue(prefix, out cachedFont))
 		{
-			return value;
+			return cachedFont;
 		}
 		// Null results are cached as well, so a missing font is not searched for again.
 		Font font = FileUtils.Instance.LoadFromFile<Font>(prefix);
@@ -104,52 +104,52 @@ public class CacheUtils : SingletonData<CacheUtils>
 
 	public SkeletonDataAsset addSkeletonDataAsset(string name, float scale = 0.01f, bool runtime = false)
 	{
-		SkeletonDataAsset value = null;
+		SkeletonDataAsset skeletonDataAsset = null;
 		// Runtime and imported skeleton data live in separate caches, and the same name can exist
 		// in both.
-		Dictionary<string, SkeletonDataAsset> dictionary = (!runtime) ? _skeletonCache : _runtimeSkeletonCache;
-		if (dictionary.TryGetValue(name, out value))
+		Dictionary<string, SkeletonDataAsset> cache = (!runtime) ? _skeletonCache : _runtimeSkeletonCache;
+		if (cache.TryGetValue(name, out skeletonDataAsset))
 		{
-			return value;
+			return skeletonDataAsset;
 		}
-		value = SkeletonAnimation_Static.getSkeletonDataAsset(name, scale, runtime);
+		skeletonDataAsset = SkeletonAnimation_Static.getSkeletonDataAsset(name, scale, runtime);
 		// Only non-null results are cached, so a failed load is retried on the next call.
-		if (value != null)
+		if (skeletonDataAsset != null)
 		{
-			dictionary.Add(name, value);
+			cache.Add(name, skeletonDataAsset);
 		}
-		return value;
+		return skeletonDataAsset;
 	}
 
 	public void removeSkeletonDataAsset(string name, bool runtime = false)
 	{
-		SkeletonDataAsset value = null;
-		Dictionary<string, SkeletonDataAsset> dictionary = (!runtime) ? _skeletonCache : _runtimeSkeletonCache;
-		if (dictionary.TryGetValue(name, out value))
+		SkeletonDataAsset skeletonDataAsset = null;
+		Dictionary<string, SkeletonDataAsset> cache = (!runtime) ? _skeletonCache : _runtimeSkeletonCache;
+		if (cache.TryGetValue(name, out skeletonDataAsset))
 		{
 			if (runtime)
 			{
-				if (value.atlasAssets != null)
+				if (skeletonDataAsset.atlasAssets != null)
 				{
-					for (int i = 0; i < value.atlasAssets.Length; i++)
+					for (int i = 0; i < skeletonDataAsset.atlasAssets.Length; i++)
 					{
-						AtlasAsset atlasAsset = value.atlasAssets[i];
+						AtlasAsset atlasAsset = skeletonDataAsset.atlasAssets[i];
 						if (atlasAsset.atlasFile != null)
 						{
 							Resources.UnloadAsset(atlasAsset.atlasFile);
 						}
 					}
 				}
-				if (value.skeletonJSON != null)
+				if (skeletonDataAsset.skeletonJSON != null)
 				{
-					Resources.UnloadAsset(value.skeletonJSON);
+					Resources.UnloadAsset(skeletonDataAsset.skeletonJSON);
 				}
 			}
 			else
 			{
-				Resources.UnloadAsset(value);
+				Resources.UnloadAsset(skeletonDataAsset);
 			}
-			dictionary.Remove(name);
+			cache.Remove(name);
 		}
 	}
 
@@ -169,10 +169,10 @@ public class CacheUtils : SingletonData<CacheUtils>
 		// The cache key joins the name and the pivot text with '&', so the same image with two
 		// pivots gives two sprites.
 		string key = string.Format("{0}&{1}", name, pivot.ToString());
-		Sprite value;
-		if (_sprites.TryGetValue(key, out value))
+		Sprite sprite;
+		if (_sprites.TryGetValue(key, out sprite))
 		{
-			return value;
+			return sprite;
 		}
 		if (name.StartsWith(URL_PREFIX))
 		{
@@ -185,22 +185,22 @@ public class CacheUtils : SingletonData<CacheUtils>
 			uvRect.height *= texture2D.height;
 			// Director.scale is used as pixels per unit, so each sprite matches the battle
 			// camera's view units.
-			value = Sprite.Create(texture2D, uvRect, pivot, Director.Instance.scale);
+			sprite = Sprite.Create(texture2D, uvRect, pivot, Director.Instance.scale);
 		}
 		else
 		{
-			Texture2D texture2D2 = CacheManager.AddTexture(name, bundleName);
-			value = Sprite.Create(texture2D2, new Rect(0f, 0f, texture2D2.width, texture2D2.height), pivot, Director.Instance.scale);
+			Texture2D fileTexture = CacheManager.AddTexture(name, bundleName);
+			sprite = Sprite.Create(fileTexture, new Rect(0f, 0f, fileTexture.width, fileTexture.height), pivot, Director.Instance.scale);
 		}
-		_sprites[key] = value;
-		return value;
+		_sprites[key] = sprite;
+		return sprite;
 	}
 
 	public void RemoveSprite(string name, Vector2 pivot)
 	{
 		string key = string.Format("{0}&{1}", name, pivot.ToString());
-		Sprite value;
-		if (_sprites.TryGetValue(key, out value))
+		Sprite sprite;
+		if (_sprites.TryGetValue(key, out sprite))
 		{
 			// Package textures belong to FairyGUI, so only file textures are released here.
 			if (!name.StartsWith(URL_PREFIX))
@@ -213,10 +213,10 @@ public class CacheUtils : SingletonData<CacheUtils>
 
 	public Texture2D AddTexture(string name, string bundleName = null)
 	{
-		Texture2D value;
-		if (_textures.TryGetValue(name, out value))
+		Texture2D cachedTexture;
+		if (_textures.TryGetValue(name, out cachedTexture))
 		{
-			return value;
+			return cachedTexture;
 		}
 		Texture2D texture2D = null;
 		// Both branches load the same way; bundleName does not change the result.
@@ -238,10 +238,10 @@ public class CacheUtils : SingletonData<CacheUtils>
 
 	public void RemoveTexture(string name)
 	{
-		Texture2D value;
-		if (_textures.TryGetValue(name, out value))
+		Texture2D texture;
+		if (_textures.TryGetValue(name, out texture))
 		{
-			Resources.UnloadAsset(value);
+			Resources.UnloadAsset(texture);
 			_textures.Remove(name);
 		}
 	}
@@ -252,11 +252,11 @@ public class CacheUtils : SingletonData<CacheUtils>
 		{
 			// Recovers the name from the "name&pivot" key; a name that itself contains '&' would
 			// be cut short.
-			string[] array = sprite.Key.Split('&');
-			string text = array[0];
-			if (!text.StartsWith(URL_PREFIX))
+			string[] keyParts = sprite.Key.Split('&');
+			string spriteName = keyParts[0];
+			if (!spriteName.StartsWith(URL_PREFIX))
 			{
-				CacheManager.RemoveTexture(text);
+				CacheManager.RemoveTexture(spriteName);
 			}
 		}
 		_sprites.Clear();

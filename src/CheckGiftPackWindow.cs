@@ -50,8 +50,8 @@ public class CheckGiftPackWindow : PopupWindow
             GiftPackData giftPackData = GiftPackDataHandler.Instance.GetGiftPackData(_needCheckGiftPackId);
             if (!giftPackData.IsTakeEffect)
             {
-                List<object> list = new List<object> { _needCheckGiftPackId };
-                GiftPackDataHandler.Instance.WebSellGiftPack(list);
+                List<object> giftPackIds = new List<object> { _needCheckGiftPackId };
+                GiftPackDataHandler.Instance.WebSellGiftPack(giftPackIds);
                 return;
             }
 
@@ -61,10 +61,10 @@ public class CheckGiftPackWindow : PopupWindow
         }
         else
         {
-            List<object> list2 = GiftPackDataHandler.Instance.CheckCanTakeEffectRevengeGiftPack();
-            if (list2.Count > 0)
+            List<object> revengeGiftPackIds = GiftPackDataHandler.Instance.CheckCanTakeEffectRevengeGiftPack();
+            if (revengeGiftPackIds.Count > 0)
             {
-                GiftPackDataHandler.Instance.WebSellGiftPack(list2);
+                GiftPackDataHandler.Instance.WebSellGiftPack(revengeGiftPackIds);
             }
             else
             {

@@ -70,11 +70,11 @@ public class CheckHonourShopCanBuyTrigger : GuideTrigger
 
                 if (reward != null)
                 {
-                    List<object> list = DictionaryConvert.listValue<string, object>(reward, "list");
+                    List<object> rewardItems = DictionaryConvert.listValue<string, object>(reward, "list");
 
                     // Only the first entry of the reward list is compared, so a wanted key in a
                     // later entry never triggers.
-                    Dictionary<string, object> info = ListConvert.dictionaryValue<object>(list, 0);
+                    Dictionary<string, object> info = ListConvert.dictionaryValue<object>(rewardItems, 0);
 
                     string key = DictionaryConvert.stringValue<string, object>(info, "key");
 

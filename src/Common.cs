@@ -35,9 +35,9 @@ public class Common{
         // detail for sequences.
         Debug.Log("DOTween.start----------");
         Debug.Log("DOTween.TotalPlayingTweens:"+DOTween.TotalPlayingTweens());
-        List<Tween> list = DOTween.PlayingTweens();
-        if(list != null){
-            foreach(Tween tween in list){
+        List<Tween> tweens = DOTween.PlayingTweens();
+        if(tweens != null){
+            foreach(Tween tween in tweens){
                 Debug.Log("DOTween.PlayingTweens:" + tween);
                 Debug.Log("DOTween.PlayingTweens.id:" + tween.id);
                 Debug.Log("DOTween.PlayingTweens.target:" + tween.target);
@@ -53,9 +53,9 @@ public class Common{
                 Debug.Log("---");
             }
         }
-        list = DOTween.PausedTweens();
-        if(list != null){
-            foreach(Tween tween in list){
+        tweens = DOTween.PausedTweens();
+        if(tweens != null){
+            foreach(Tween tween in tweens){
                 Debug.Log("DOTween.PausedTweens.id:" + tween.id);
                 Debug.Log("DOTween.PausedTweens.target:" + tween.target);
                 Debug.Log("---");
@@ -78,9 +78,9 @@ public class Common{
             return 0; 
         System.Text.ASCIIEncoding ascii = new System.Text.ASCIIEncoding(); 
         int tempLen = 0; 
-        byte[] s = ascii.GetBytes(str); 
-        for (int i = 0; i < s.Length; i++) { 
-            if (s[i] == 63) { 
+        byte[] bytes = ascii.GetBytes(str); 
+        for (int i = 0; i < bytes.Length; i++) { 
+            if (bytes[i] == 63) { 
                 tempLen += 2; 
             } else { 
                 tempLen += 1; 

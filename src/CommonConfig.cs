@@ -99,15 +99,15 @@ public class CommonConfig
 	/// </summary>
 	public static string GetSaveShareImgUrl()
 	{
-		string text = string.Empty;
+		string url = string.Empty;
 		try
 		{
-			text = "/sdcard/DCIM/Camera";
+			url = "/sdcard/DCIM/Camera";
 		}
 		catch
 		{
-			text = Application.persistentDataPath;
+			url = Application.persistentDataPath;
 		}
-		return text;
+		return url;
 	}
 }

@@ -126,22 +126,22 @@ internal sealed class DailyDataHandler : DataHandler<DailyDataHandler, Dictionar
         // itself.
         foreach (KeyValuePair<string, object> item in _rewardConfig)
         {
-            Dictionary<string, object> dictionary = DictionaryConvert.copy(item.Value.toDictionary());
-            string day = DictionaryConvert.stringValue(dictionary, "day");
+            Dictionary<string, object> dayData = DictionaryConvert.copy(item.Value.toDictionary());
+            string day = DictionaryConvert.stringValue(dayData, "day");
 
             // With no user data every day starts unclaimed.
             if (_userData == null)
             {
-                dictionary.Add("status", false);
+                dayData.Add("status", false);
             }
             else
             {
                 Dictionary<string, object> userData = DictionaryConvert.dictionaryValue(_userData, day);
 
-                dictionary.Add("status", DictionaryConvert.boolValue(userData, "status", false));
+                dayData.Add("status", DictionaryConvert.boolValue(userData, "status", false));
             }
 
-            _dailyDataList.Add(dictionary);
+            _dailyDataList.Add(dayData);
         }
 
         // Sorted by day number so list order matches days even if config keys are not in order.
@@ -154,9 +154,9 @@ internal sealed class DailyDataHandler : DataHandler<DailyDataHandler, Dictionar
     /// <summary>
     /// Entries are stored under their own "day" field, not under the incoming key.
     /// </summary>
-    public void UpdateData(Dictionary<string, object> dictionary)
+    public void UpdateData(Dictionary<string, object> changedDays)
     {
-        foreach (KeyValuePair<string, object> item in dictionary)
+        foreach (KeyValuePair<string, object> item in changedDays)
         {
             string day = DictionaryConvert.stringValue(item.Value.toDictionary(), "day");
 

@@ -126,19 +126,19 @@ public class DailyPVPBattleData
 	/// </summary>
 	public Dictionary<string, object> GetData()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("userId", _userId);
-		dictionary.Add("userName", _name);
-		dictionary.Add("avatar", _avatar);
-		dictionary.Add("score", Mathf.Max(0, _score));
-		dictionary.Add("rank", _rank);
-		dictionary.Add("cup", _cup);
-		dictionary.Add("hadVIP", _hadVIP);
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data.Add("userId", _userId);
+		data.Add("userName", _name);
+		data.Add("avatar", _avatar);
+		data.Add("score", Mathf.Max(0, _score));
+		data.Add("rank", _rank);
+		data.Add("cup", _cup);
+		data.Add("hadVIP", _hadVIP);
 		if (_battleTeam != null)
 		{
-			dictionary.Add("battleTeam", _battleTeam);
+			data.Add("battleTeam", _battleTeam);
 		}
-		return dictionary;
+		return data;
 	}
 
 	/// <summary>

@@ -200,9 +200,9 @@ public class DailyRewardWindow : PopupWindow
 
 		// Only today's unclaimed prize gets a claim button; any other day just previews its
 		// reward.
-		bool flag = day == _today && _unClaim;
+		bool canClaim = day == _today && _unClaim;
 
-		if (flag)
+		if (canClaim)
 		{
 			RewardWindow rw = new RewardWindow(new List<object>() { reward }, false);
             DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(rw);
@@ -225,8 +225,8 @@ public class DailyRewardWindow : PopupWindow
             if (type == "heroPiece")
             {
 				Dictionary<string, object> heroInfo = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardHeroPice(rewardId);
-				int rId = DictionaryConvert.intValue(heroInfo, "fid");
-				HeroPieceData heroPiece = DataHandler<HeroPieceDataHandler, Dictionary<string, object>>.Instance.GetHeroPieceData(rId);
+				int pieceId = DictionaryConvert.intValue(heroInfo, "fid");
+				HeroPieceData heroPiece = DataHandler<HeroPieceDataHandler, Dictionary<string, object>>.Instance.GetHeroPieceData(pieceId);
 				EduHeroData hero = DataHandler<HeroDataHandler, Dictionary<string, object>>.Instance.GetHeroData(heroPiece.relateId);
                 InfoViewMainWindow window = new InfoViewMainWindow(hero, string.Empty);
                 DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(window);

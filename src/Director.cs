@@ -154,13 +154,13 @@ public class Director : SingletonData<Director>
 			// View height in units is the screen height divided by scale, and the width keeps the
 			// screen aspect. For example, 1920x1080 at scale 2 gives 960x540, orthographic size
 			// 270, and the camera at (480,270) so the origin is the bottom-left corner.
-			float num = Screen.height / scale;
-			float num2 = Screen.width * num / Screen.height;
-			camera.orthographicSize = num / 2f;
-			camera.transform.position = new Vector3(num2 * 0.5f, num * 0.5f, -10f);
-			viewSize = new Vector3(num2, num);
-			viewRect = new Rect(0f, 0f, num2, num);
-			viewCenter = new Vector3(num2 * 0.5f, num * 0.5f);
+			float viewHeight = Screen.height / scale;
+			float viewWidth = Screen.width * viewHeight / Screen.height;
+			camera.orthographicSize = viewHeight / 2f;
+			camera.transform.position = new Vector3(viewWidth * 0.5f, viewHeight * 0.5f, -10f);
+			viewSize = new Vector3(viewWidth, viewHeight);
+			viewRect = new Rect(0f, 0f, viewWidth, viewHeight);
+			viewCenter = new Vector3(viewWidth * 0.5f, viewHeight * 0.5f);
 			_battleCamera = camera;
 			// Called after the camera is tagged MainCamera so FairyGUI picks up the new camera.
 			StageCamera.CheckMainCamera();

@@ -479,11 +479,11 @@ public class EduController : MonoBehaviour {
 		if (rewards == null) {
 			return;
 		}
-		List<object> list = new List<object>{
+		List<object> rewardGroups = new List<object>{
 			new Dictionary<string, object>{{"title", title}, {"rewards", rewards}}
 		};
 
-		RewardWindow window = new RewardWindow(list);
+		RewardWindow window = new RewardWindow(rewardGroups);
 		DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow (window);
 	}
 

@@ -136,17 +136,17 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
         }
         else
         {
-            List<string> list = new List<string>();
+            List<string> removedMailIds = new List<string>();
             foreach (KeyValuePair<string, object> item in _userData)
             {
                 Dictionary<string, object> userDic = item.Value.toDictionary();
-                string _mailId = DictionaryConvert.stringValue(userDic, "mailId");
+                string storedMailId = DictionaryConvert.stringValue(userDic, "mailId");
                 bool userIsNew = DictionaryConvert.boolValue(userDic, "isNew");
                 bool localMailHas = false;
                 foreach (Dictionary<string, object> serverDic in MailList)
                 {
                     string mailId = DictionaryConvert.stringValue(serverDic, "mailId");
-                    if (mailId.Equals(_mailId))
+                    if (mailId.Equals(storedMailId))
                     {
                         localMailHas = true;
                         serverDic["isNew"] = userIsNew;
@@ -155,13 +155,13 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
                 }
                 if (localMailHas == false)
                 {
-                    list.Add(_mailId);
+                    removedMailIds.Add(storedMailId);
                 }
             }
 
             // Deleted after the loop because removing entries from _userData while iterating it
             // would throw.
-            foreach (string mailId in list)
+            foreach (string mailId in removedMailIds)
             {
                 DelUserData(mailId);
             }
@@ -185,9 +185,9 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
         {
             Dictionary<string, object> item = ListConvert.dictionaryValue<object>(MailList, i);
 
-            string _mailId = DictionaryConvert.stringValue(item, "mailId");
+            string itemMailId = DictionaryConvert.stringValue(item, "mailId");
 
-            if (_mailId.Equals(mailId))
+            if (itemMailId.Equals(mailId))
             {
                 MailList.RemoveAt(i);
                 i--;
@@ -311,18 +311,18 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
         string mailId = DictionaryConvert.stringValue(request.Params, "mailId");
         if (mailId != null)
         {
-            Dictionary<string, object> dictionary = GetUserMailData(mailId);
-            if (dictionary != null)
+            Dictionary<string, object> userMail = GetUserMailData(mailId);
+            if (userMail != null)
             {
                 DelMailList(mailId);
 
                 // The rewards are read before the post so they can go out with the notification.
-                List<object> listValue = DictionaryConvert.listValue(dictionary, "rewards");
+                List<object> rewards = DictionaryConvert.listValue(userMail, "rewards");
 
                 //重置getMailDataTime
                 this.GetMailListTime = 0;
                 QuavoLin.NotificationCenter.NotificationCenter.Default.Post(EmailDataNotification.EmailDataReloadNotification);
-                QuavoLin.NotificationCenter.NotificationCenter.Default.Post(EmailDataNotification.EmailDataGetMailRewardNotification, null, listValue);
+                QuavoLin.NotificationCenter.NotificationCenter.Default.Post(EmailDataNotification.EmailDataGetMailRewardNotification, null, rewards);
             }
         }
     }
@@ -352,8 +352,8 @@ public class EmailDataHandler : DataHandler<EmailDataHandler, Dictionary<string,
         string mailId = DictionaryConvert.stringValue(request.Params, "mailId");
         if (mailId != null)
         {
-            Dictionary<string, object> dictionary = GetUserMailData(mailId);
-            if (dictionary != null)
+            Dictionary<string, object> userMail = GetUserMailData(mailId);
+            if (userMail != null)
             {
                 DelMailList(mailId);
                 //重置getMailDataTime

@@ -109,19 +109,19 @@ public class EmailInfoMainWindow: PopupWindow
 			// Closes first, then shows what was received, taking the reward ids sent with the
 			// notification rather than the ones shown here.
 			CloseBtnEvent();
-			List<object> rIds = ObjectConvert.toList(msg.UserInfo, null);
-			if(rIds != null && rIds.Count > 0)
+			List<object> sentRewardIds = ObjectConvert.toList(msg.UserInfo, null);
+			if(sentRewardIds != null && sentRewardIds.Count > 0)
 			{
-				int rewardId = ListConvert.intValue(rIds, 0);
+				int rewardId = ListConvert.intValue(sentRewardIds, 0);
 				Dictionary<string, object> reward = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
 				this._rewards = DictionaryConvert.listValue(reward, "list");
 
-				Dictionary<string, object> r = new Dictionary<string, object>();
-				List<object> lists = DictionaryConvert.listValue(reward, "list");
-				r.Add("title", Common.LocalizedStringForKey("获得", true));
-				r.Add("rewards", lists);
+				Dictionary<string, object> rewardGroup = new Dictionary<string, object>();
+				List<object> rewardItems = DictionaryConvert.listValue(reward, "list");
+				rewardGroup.Add("title", Common.LocalizedStringForKey("获得", true));
+				rewardGroup.Add("rewards", rewardItems);
 
-				RewardWindow window = new RewardWindow(new List<object>(){r});
+				RewardWindow window = new RewardWindow(new List<object>(){rewardGroup});
             	DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(window);
 			}
 		});

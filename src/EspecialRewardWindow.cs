@@ -216,14 +216,14 @@ public class EspecialRewardWindow: PopupWindow {
     /// times with config list {gold:10, gem:1} gives gold 30 and gem 3. Entries with rewardId 0 are
     /// skipped, and a null or empty list leaves _rewards unchanged.
     /// </summary>
-    private void UpdateRewards(List<object> list)
+    private void UpdateRewards(List<object> attackedRewards)
     {
-        if (list != null && list.Count > 0) {
+        if (attackedRewards != null && attackedRewards.Count > 0) {
             _rewards.Clear();
             //1. 先统计各个奖励出现的次数
             Dictionary<string, object> countDic = new Dictionary<string, object>{};
-            for (int i = 0; i < list.Count; i++) {
-                Dictionary<string, object> attackedRewardDic = ListConvert.dictionaryValue(list, i);
+            for (int i = 0; i < attackedRewards.Count; i++) {
+                Dictionary<string, object> attackedRewardDic = ListConvert.dictionaryValue(attackedRewards, i);
                 int attackedRewardId = DictionaryConvert.intValue<string, object>(attackedRewardDic, "rewardId");
                 if (attackedRewardId != 0) 
                 {
@@ -294,9 +294,9 @@ public class EspecialRewardWindow: PopupWindow {
     private void RenderListItem(int index, GObject obj)
     {
         UI_EspecialRewardItemNode node = obj as UI_EspecialRewardItemNode;
-        Dictionary<string, object> dic = ListConvert.dictionaryValue(_rewards, index);
-        string key = DictionaryConvert.stringValue(dic, "key");
-        int count = DictionaryConvert.intValue(dic, "count");
+        Dictionary<string, object> reward = ListConvert.dictionaryValue(_rewards, index);
+        string key = DictionaryConvert.stringValue(reward, "key");
+        int count = DictionaryConvert.intValue(reward, "count");
         node.m_countLabel.text = string.Format("+{0}", count);
         
         Dictionary<string,object> objectConfig = DataHandler<ObjectDataHandler,Dictionary<string, object>>.Instance.GetObjectUIConfig(key);

@@ -248,11 +248,11 @@ public class FacebookGiftPopupWindow : PopupWindow
             if (bindRewardID > 0)
             {
                 var config = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(bindRewardID);
-                var list = DictionaryConvert.listValue(config, "list", null);
+                var rewards = DictionaryConvert.listValue(config, "list", null);
                 
                 var item = new Dictionary<string, object>();
                 item.Add("title", Common.LocalizedStringForKey("获得"));
-                item.Add("rewards", list);
+                item.Add("rewards", rewards);
                 
                 var popup = new RewardWindow(new List<object>() { item }, false);
                 DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(popup);

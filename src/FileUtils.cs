@@ -46,18 +46,17 @@ public class FileUtils : SingletonData<FileUtils>
 	/// </summary>
 	protected void LoadFilePaths(Dictionary<string, FileStruct> files, string path)
 	{
-		string @string = ObjectConvert.toString(Resources.Load(path));
-		string[] array = @string.Split('\n');
-		string[] array2 = array;
-		foreach (string text in array2)
+		string content = ObjectConvert.toString(Resources.Load(path));
+		string[] lines = content.Split('\n');
+		foreach (string line in lines)
 		{
-			string[] array3 = text.Split(',');
-			if (array3.Length == 4)
+			string[] fields = line.Split(',');
+			if (fields.Length == 4)
 			{
 				FileStruct fileStruct = new FileStruct();
-				fileStruct.name = array3[0];
-				fileStruct.pathType = (FilePathType)ObjectConvert.toInt(array3[1]);
-				fileStruct.path = array3[2];
+				fileStruct.name = fields[0];
+				fileStruct.pathType = (FilePathType)ObjectConvert.toInt(fields[1]);
+				fileStruct.path = fields[2];
 				files.Add(fileStruct.name, fileStruct);
 			}
 		}
@@ -140,11 +139,11 @@ public class FileUtils : SingletonData<FileUtils>
 		}
 		// Returns the first asset of type T in the bundle; with several, which one is returned is
 		// up to the bundle.
-		T[] array = assetBundle.LoadAllAssets<T>();
+		T[] assets = assetBundle.LoadAllAssets<T>();
 		assetBundle.Unload(false);
-		if (0 < array.Length)
+		if (0 < assets.Length)
 		{
-			return array[0];
+			return assets[0];
 		}
 		Debug.LogWarningFormat("Can't find assetbundle asset {0}", fileName);
 		return null;
@@ -209,11 +208,11 @@ public class FileUtils : SingletonData<FileUtils>
 		{
 			fileName = fileName.Replace(".plist", ".json");
 		}
-		FileStruct value;
-		if (_files.TryGetValue(fileName, out value))
+		FileStruct fileStruct;
+		if (_files.TryGetValue(fileName, out fileStruct))
 		{
-			type = value.pathType;
-			return value.path;
+			type = fileStruct.pathType;
+			return fileStruct.path;
 		}
 		Debug.LogWarningFormat("File: {0} not exist", fileName);
 		// On a miss, type is set only to satisfy the out parameter; callers must check for null.
@@ -227,29 +226,29 @@ public class FileUtils : SingletonData<FileUtils>
 		{
 			return relativePath;
 		}
-		string text = null;
+		string fullPath = null;
 		switch (type)
 		{
 		case FilePathType.StreamingAssets:
 			// "!assets" addresses the streaming assets inside the Android APK from dataPath.
-			text = Path.Combine(Application.dataPath + "!assets", relativePath);
+			fullPath = Path.Combine(Application.dataPath + "!assets", relativePath);
 			break;
 		case FilePathType.PersistentDataPath:
-			text = Path.Combine(Application.persistentDataPath, relativePath);
+			fullPath = Path.Combine(Application.persistentDataPath, relativePath);
 			break;
 		case FilePathType.DataPath:
-			text = Path.Combine(Application.dataPath, relativePath);
+			fullPath = Path.Combine(Application.dataPath, relativePath);
 			break;
 		case FilePathType.TemporaryCachePath:
-			text = Path.Combine(Application.temporaryCachePath, relativePath);
+			fullPath = Path.Combine(Application.temporaryCachePath, relativePath);
 			break;
 		}
-		if (null == text)
+		if (null == fullPath)
 		{
-			Debug.LogWarningFormat("File: {0} not exist in PathType: {1}, fullPath: {2}", relativePath, type, text);
+			Debug.LogWarningFormat("File: {0} not exist in PathType: {1}, fullPath: {2}", relativePath, type, fullPath);
 			return null;
 		}
-		return text;
+		return fullPath;
 	}
 
 	/// <summary>

@@ -67,8 +67,8 @@ public class FlightShootWindow : PopupWindow
         // to pick a header cell, and real rewards have no "key". Example: 3 rewards give 4 items,
         // with the header at index 0.
         _killBossRewardList = new List<Dictionary<string, object>>();
-        Dictionary<string, object> dictionary = new Dictionary<string, object> { { "key", "flightShoot" } };
-        _killBossRewardList.Add(dictionary);
+        Dictionary<string, object> headerMarker = new Dictionary<string, object> { { "key", "flightShoot" } };
+        _killBossRewardList.Add(headerMarker);
         List<Dictionary<string, object>> shootRewards = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.GetFlightShootRewardList();
         _killBossRewardList.AddRange(shootRewards);
         _mainNode.m_myChallengeNode.m_rewardList.numItems = _killBossRewardList.Count;

@@ -106,21 +106,21 @@ public class FriendBossAddFriendWindow : PopupWindow {
     /// otherwise false.
     /// </summary>
     private bool HadInvite() {
-        bool result = false;
+        bool canInvite = false;
         FriendBossModeData modeData = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.FriendBossModeData;
         FriendBossData boss = modeData.FriendBossOfMine;
         bool canOpen = modeData.CanOpen;
         if (boss.IsNoneData || canOpen) {
-            return result;
+            return canInvite;
         }
         foreach (FriendData friendData in _friendList) {
             bool hadInvite = boss.HasInviteFriend(friendData.UserId);
             if (!hadInvite) {
-                result = true;
+                canInvite = true;
                 break;
             }
         }
-        return result;
+        return canInvite;
     }
 
     private void RenderListItem(int index, GObject obj) {

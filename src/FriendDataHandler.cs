@@ -67,16 +67,16 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	/// </summary>
 	public FriendBossData GetFriendBossBattleData(int friendId)
 	{
-		FriendBossData ret = null;
+		FriendBossData match = null;
 		foreach(FriendBossData data in _friendBossOfMyFriendList)
 		{
 			if(friendId == data.friendId)
 			{
-				ret = data;
+				match = data;
 				break;
 			}
 		}
-		return ret;
+		return match;
 	}
 	public bool InviteFriend(int friendId)
 	{
@@ -115,15 +115,15 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	/// only for a friendId-closeTime pair that is not already recorded, so reloading never
 	/// duplicates invites.
 	/// </summary>
-	public void ReloadMyFriendMessage(List<System.Object> list)
+	public void ReloadMyFriendMessage(List<System.Object> friendBossInfos)
 	{
 		_friendBossOfMyFriendList.Clear();
-		if(null != list)
+		if(null != friendBossInfos)
 		{
-			for(int i = 0 ; i < list.Count; ++i)
+			for(int i = 0 ; i < friendBossInfos.Count; ++i)
 			{
 
-			Dictionary<string, System.Object> infoDic = ListConvert.dictionaryValue(list, i);
+			Dictionary<string, System.Object> infoDic = ListConvert.dictionaryValue(friendBossInfos, i);
 			FriendBossData data =  new FriendBossData();
 			data.ReloadData(infoDic);
 			_friendBossOfMyFriendList.Add(data);
@@ -326,18 +326,17 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	public bool CanClaimPendingReward
 	{
 		get { 
-			bool ret = false;
-			Dictionary<string, System.Object> pendingRewardConfig = PendingRewardConfig;
-			foreach(KeyValuePair<string, System.Object> pair in pendingRewardConfig)
+			bool canClaim = false;
+			foreach(KeyValuePair<string, System.Object> pair in PendingRewardConfig)
 			{
 				bool countReward = DictionaryConvert.boolValue(DictionaryConvert.dictionaryValue(PendingRewardData, pair.Key), "countReward");
 				if(countReward)
 				{
-					ret = true;
+					canClaim = true;
 					break;
 				}
 			}
-			return ret;
+			return canClaim;
 		}
 	}
 
@@ -348,30 +347,29 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	public bool IsPendingRewardAllClaimed
 	{
 		get { 
-			bool ret = (PendingRewardData != null);
-			if(ret)
+			bool allClaimed = (PendingRewardData != null);
+			if(allClaimed)
 			{
-				Dictionary<string, System.Object> pendingRewardConfig = PendingRewardConfig;
-				foreach(KeyValuePair<string, System.Object> pair in pendingRewardConfig)
+				foreach(KeyValuePair<string, System.Object> pair in PendingRewardConfig)
 				{
-					System.Object tmp;
-					if(PendingRewardData.TryGetValue(pair.Key, out tmp))
+					System.Object tierData;
+					if(PendingRewardData.TryGetValue(pair.Key, out tierData))
 					{
-						bool countReward = DictionaryConvert.boolValue(ObjectConvert.toDictionary(tmp), "countReward");
+						bool countReward = DictionaryConvert.boolValue(ObjectConvert.toDictionary(tierData), "countReward");
 						if(countReward)
 						{
-							ret = false;
+							allClaimed = false;
 							break;
 						}
 					}
 					else
 					{
-						ret = false;
+						allClaimed = false;
 						break;
 					}
 				}
 			}
-			return ret;
+			return allClaimed;
 		}
 	}
 
@@ -485,15 +483,15 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	/// </summary>
 	public bool ReloadSummary(bool chrysanthemumTurn = true)
 	{
-		Dictionary<string, FriendData> tmp = new Dictionary<string, FriendData>();
+		Dictionary<string, FriendData> allPlayers = new Dictionary<string, FriendData>();
 
-		DictionaryConvert.addEntriesFromDictionary(tmp, FriendDatas);
-		DictionaryConvert.addEntriesFromDictionary(tmp, RequestDatas);
-		DictionaryConvert.addEntriesFromDictionary(tmp, PendingDatas);
+		DictionaryConvert.addEntriesFromDictionary(allPlayers, FriendDatas);
+		DictionaryConvert.addEntriesFromDictionary(allPlayers, RequestDatas);
+		DictionaryConvert.addEntriesFromDictionary(allPlayers, PendingDatas);
 
 		List<int>	userIDs = new List<int>();
 
-		foreach(KeyValuePair<string, FriendData> item in tmp)
+		foreach(KeyValuePair<string, FriendData> item in allPlayers)
 		{
 			userIDs.Add(item.Value.UserId);
 		}
@@ -569,8 +567,8 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 		{
 			Dictionary<string, System.Object> acceptDic = ObjectConvert.toDictionary(rcvPair.Value);
 			int userId = DictionaryConvert.intValue(acceptDic, "userId");
-			FriendData data1 = GetFriendById(userId);
-			data1.AcceptStatus = (FriendDataDonateStatus)DictionaryConvert.intValue(acceptDic, "status");
+			FriendData friendData = GetFriendById(userId);
+			friendData.AcceptStatus = (FriendDataDonateStatus)DictionaryConvert.intValue(acceptDic, "status");
 		}
 		
 		NotificationCenter.Default.Post(
@@ -593,8 +591,8 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 		{
 			Dictionary<string, System.Object> donateDic = ObjectConvert.toDictionary(rcvPair.Value);
 			int userId = DictionaryConvert.intValue(donateDic, "userId");
-			FriendData data1 = GetFriendById(userId);
-			data1.DonateStatus = (FriendDataDonateStatus)DictionaryConvert.intValue(donateDic, "status");
+			FriendData friendData = GetFriendById(userId);
+			friendData.DonateStatus = (FriendDataDonateStatus)DictionaryConvert.intValue(donateDic, "status");
 		}
 		NotificationCenter.Default.Post(
 			"FriendDataReloadNotification",
@@ -638,11 +636,11 @@ internal sealed class FriendDataHandler : DataHandler<FriendDataHandler, Diction
 	
 	public bool CanAddToPending(int userId)
 	{
-		FriendData frendData = DictionaryConvert.objectValue(_pendingDatas, ObjectConvert.toString(userId), null);
-		if(frendData == null)
+		FriendData pendingData = DictionaryConvert.objectValue(_pendingDatas, ObjectConvert.toString(userId), null);
+		if(pendingData == null)
 			return true;
 		
-		return frendData.Status == false;
+		return pendingData.Status == false;
 	}
 	public FriendData GetPendingById(int userId)
 	{

@@ -105,7 +105,7 @@ public class FriendRequestWindow : PopupWindow
 
 		DataHandler<MessageDataHandler, Dictionary<string, object>>.Instance.ViewMessage ("friendMessage");
 
-		QuavoLin.NotificationCenter.NotificationCenter.Default.Register("RequestDataReloadNotification", this, delegate(QuavoLin.NotificationCenter.NotificationMessage a) {
+		QuavoLin.NotificationCenter.NotificationCenter.Default.Register("RequestDataReloadNotification", this, delegate(QuavoLin.NotificationCenter.NotificationMessage msg) {
 			this.Reload();
 		});
 	}

@@ -21,8 +21,7 @@ public static class GameObjectConvert{
 	}
 	
 	public static Vector3 convertToNodeSpace(this GameObject go, Vector3 vector){
-		Vector3 vec = go.transform.InverseTransformPoint (vector);
-		return vec;
+		return go.transform.InverseTransformPoint (vector);
 	}
 	
 	/// <summary>
@@ -41,7 +40,6 @@ public static class GameObjectConvert{
 	}
 	
 	public static Vector3 convertToWorldSpace(this GameObject go, Vector3 vector){
-		Vector3 vec = go.transform.TransformPoint (vector);
-		return vec;
+		return go.transform.TransformPoint (vector);
 	}
 }

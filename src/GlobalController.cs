@@ -267,12 +267,12 @@ public class GlobalController : MonoBehaviour {
         if(jsonString != null && jsonString != string.Empty) {
             Dictionary<string, object> response = JsonParse.DeserializeObject<Dictionary<string, object>>(jsonString);
             if(response != null){
-                Dictionary<string, object> result = new Dictionary<string, object>();
+                Dictionary<string, object> ipInfo = new Dictionary<string, object>();
                 String ip = DictionaryConvert.stringValue(response, "ip", "unknown");
                 String country = DictionaryConvert.stringValue(response, "country_code", "unknown");
-                result.Add("ip", ip);
-                result.Add("ipcountry", country);
-                DataHandler <UserDataHandler, Dictionary<string, object>>.Instance.WebUploadIpInfo(JsonParse.SerializeObject(result));
+                ipInfo.Add("ip", ip);
+                ipInfo.Add("ipcountry", country);
+                DataHandler <UserDataHandler, Dictionary<string, object>>.Instance.WebUploadIpInfo(JsonParse.SerializeObject(ipInfo));
             }
         }
     }

@@ -184,14 +184,14 @@ public class GuideData {
 	/// </summary>
 	public void CreateCondition() {
 		Dictionary<string, object> condition = DictionaryConvert.dictionaryValue(TriggerConfig, "condition", null);
-		List<object> list = DictionaryConvert.listValue(condition, "list", null);
+		List<object> triggerNames = DictionaryConvert.listValue(condition, "list", null);
 		ConditionList.Clear();
 		// Every entry in the condition list is cast to string, so a non-string entry throws here.
 		// A missing list also fails, because the foreach runs over null.
-		foreach (string triggerName in list) {
-			GuideTrigger obj = GuideObjectFactory.NewGuideTrigger(triggerName, this);
-			GlobalController.Instance.GuideLog(this, "创建触发条件 " + obj);
-			ConditionList.Add(obj);
+		foreach (string triggerName in triggerNames) {
+			GuideTrigger trigger = GuideObjectFactory.NewGuideTrigger(triggerName, this);
+			GlobalController.Instance.GuideLog(this, "创建触发条件 " + trigger);
+			ConditionList.Add(trigger);
 		}
 	}
 
@@ -202,20 +202,20 @@ public class GuideData {
 	public bool GuideTriggered() {
 		// All triggers must pass, and the check stops at the first failure. An empty ConditionList
 		// counts as triggered.
-		bool tem = true;
+		bool allTriggered = true;
 		foreach (GuideTrigger trigger in ConditionList) {
-			bool tigge = trigger.GuideTriggered();
-			if (tigge == false) {
-				tem = false;
+			bool triggered = trigger.GuideTriggered();
+			if (triggered == false) {
+				allTriggered = false;
 				break;
 			}
 		}
-		if (tem == false) {
+		if (allTriggered == false) {
 			// After a failed check every trigger is reset, so partial progress is not carried over
 			// to the next check.
 			ResetTrigger();
 		}
-		return tem;
+		return allTriggered;
 	}
 
 	/// <summary>
@@ -272,9 +272,9 @@ public class GuideData {
 	public void InitStep() {
 		// Steps are created in config order, and StepIndex indexes into this list.
 		foreach (object stepData in StepConfig) {
-			GuideStep obj = GuideObjectFactory.NewGuideStep(ObjectConvert.toDictionary(stepData, null), this);
-			GlobalController.Instance.GuideLog(this, "guide data 初始化步骤 " + obj);
-			StepList.Add(obj);
+			GuideStep step = GuideObjectFactory.NewGuideStep(ObjectConvert.toDictionary(stepData, null), this);
+			GlobalController.Instance.GuideLog(this, "guide data 初始化步骤 " + step);
+			StepList.Add(step);
 		}
 	}
 
@@ -313,10 +313,10 @@ public class GuideData {
 	/// </summary>
 	public Dictionary<string, object> GetStepConfig(int stepId) {
 		foreach (object stepData in StepConfig) {
-			Dictionary<string, object> dic = ObjectConvert.toDictionary(stepData, null);
-			int id = DictionaryConvert.intValue(dic, "id", 0);
+			Dictionary<string, object> stepConfig = ObjectConvert.toDictionary(stepData, null);
+			int id = DictionaryConvert.intValue(stepConfig, "id", 0);
 			if (id == stepId) {
-				return dic;
+				return stepConfig;
 			}
 		}
 		return null;

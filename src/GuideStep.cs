@@ -103,8 +103,8 @@ public class GuideStep{
     /// Notifications are global, so completion only happens if this step is the current one.
     /// </summary>
     public virtual void HandlerStepComplete(){
-        bool result = IsGuidingStep();
-        if(result)
+        bool isGuidingStep = IsGuidingStep();
+        if(isGuidingStep)
             StepComplete();
     }
 

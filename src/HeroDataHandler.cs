@@ -607,18 +607,18 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 		Dictionary<string, object> dirHero = data.dictionaryValue("heros");
 		foreach (KeyValuePair<string, object> kv in dirHero)
 		{
-			Dictionary<string, object> value = kv.Value.toDictionary();
-			int heroId = value.intValue("heroId");
+			Dictionary<string, object> changedHero = kv.Value.toDictionary();
+			int heroId = changedHero.intValue("heroId");
 			Dictionary<string,object> userData = DataBaseGetUserData(heroId);
 			if (userData == null)
 			{
-				heros.Add(heroId.toString(), value);
+				heros.Add(heroId.toString(), changedHero);
 			}
 			else
 			{
-				heros[heroId.toString()] = value;
+				heros[heroId.toString()] = changedHero;
 			}
-			bool unlock = value.boolValue("unlock");
+			bool unlock = changedHero.boolValue("unlock");
 			EduHeroData hero = GetHeroData(heroId);
 			// Reads isUnlock before ReloadData runs below, which is what lets the code detect the
 			// locked-to-unlocked change.
@@ -730,11 +730,11 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 		ObjectDataHandler.Instance.SetObjects(changeObjectDict);
 	}
 
-	public void WebUsedItemAddExp(int heroId, List<Dictionary<string, object>> list)
+	public void WebUsedItemAddExp(int heroId, List<Dictionary<string, object>> expItems)
 	{
 		WebSocketRequest request = new WebSocketRequest(WebSocketModuleHero, "usedItemAddExp", WebHandlerUsedItemAddExp);
 		request.SetParams("heroId", heroId);
-		request.SetParams("expItemList", JsonParse.SerializeObject(list));
+		request.SetParams("expItemList", JsonParse.SerializeObject(expItems));
 		request.RequestStart();
 	}
 

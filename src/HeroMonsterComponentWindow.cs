@@ -222,20 +222,19 @@ public class HeroMonsterComponentWindow : PopupWindow
         // 更新队伍战斗阵容格子数量
         int teamCount = DataHandler<BattlePrepareDataHandler,Dictionary<string, object>>.Instance.GetBattleTeamCount(_modelType);
         // 根据队伍战斗阵容格子数量
-        int flag = 0;
-        foreach (var item in _teamNodeList)
+        int teamPosition = 0;
+        foreach (var teamNode in _teamNodeList)
         {
-            var teamNode = item;
             teamNode.Ban = false;
             teamNode.Selected = false;
             
             // Team nodes at positions at or past teamCount are banned; with teamCount 2, only the
             // third node is banned.
-            if (flag > teamCount - 1)
+            if (teamPosition > teamCount - 1)
             {
                 teamNode.Ban = true;
             }
-            flag++;
+            teamPosition++;
         }
         
         // 获取当前战斗阵容的数据
@@ -250,30 +249,29 @@ public class HeroMonsterComponentWindow : PopupWindow
             MonsterInstanceData monsterData = monsterList[i];
             var teamNode = _teamNodeList[i];
 
-            var item = teamNode;
             if (heroData.isUnlock) 
             {
-                item.UpdateHeroData(heroData);
+                teamNode.UpdateHeroData(heroData);
             }else{
-                item.UpdateHeroData(null);
+                teamNode.UpdateHeroData(null);
             }
             // An instanceId of 0 marks an empty monster position in the team.
             if (monsterData.instanceId != 0) 
             {
-                item.UpdateMonsterData(monsterData);
+                teamNode.UpdateMonsterData(monsterData);
             }else{
-                item.UpdateMonsterData(null);
+                teamNode.UpdateMonsterData(null);
             }
             // _selectTeamIndex is 1-based, matching the TeamIndex values 1 to 3 set in OnInit.
             if (i + 1 == _selectTeamIndex)
             {
-                item.Selected = true;
-                item.SelectedHero = _selectHero;
+                teamNode.Selected = true;
+                teamNode.SelectedHero = _selectHero;
             }
             else
             {
-                item.Selected = false;
-                item.SelectedHero = _selectHero;
+                teamNode.Selected = false;
+                teamNode.SelectedHero = _selectHero;
             }
 
         }
@@ -322,10 +320,10 @@ public class HeroMonsterComponentWindow : PopupWindow
             bool canUpLevelHero = DataHandler<HeroDataHandler, Dictionary<string, object>>.Instance.CheckHeroCanUpgradeLevel(0);
             _heroTabButton.m_canUpgrade.selectedPage = canUnlockHero || canUpHero || canUpLevelHero? "YES": "NO";
             // 更新英雄的碎片袋
-            bool new1 = DataHandler<HeroPiecePackDataHandler, Dictionary<string, object>>.Instance.GetHeroPiecePackNew();
+            bool hadNewPiecePack = DataHandler<HeroPiecePackDataHandler, Dictionary<string, object>>.Instance.GetHeroPiecePackNew();
             NewIconNode newIcon = _heroTabButton.m_newIcon as NewIconNode;
             // A "new" badge overrides the upgrade badge, so both are never shown at once.
-            if (new1)
+            if (hadNewPiecePack)
             {
                 newIcon.PlayUI1();
                 _heroTabButton.m_hadNew.selectedPage = "YES";
@@ -340,11 +338,11 @@ public class HeroMonsterComponentWindow : PopupWindow
         {
             bool canUpLevelMonster = DataHandler<MonsterDataHandler, Dictionary<string, object>>.Instance.CheckCanUpgrade();
             _monsterTabButton.m_canUpgrade.selectedPage = canUpLevelMonster? "YES": "NO";
-            bool new2 = DataHandler<MonsterEggDataHandler, Dictionary<string, object>>.Instance.GetMonsterEggDataNew();
-            NewIconNode newIcon2 = _monsterTabButton.m_newIcon as NewIconNode;
-            if (new2)
+            bool hadNewMonsterEgg = DataHandler<MonsterEggDataHandler, Dictionary<string, object>>.Instance.GetMonsterEggDataNew();
+            NewIconNode newIcon = _monsterTabButton.m_newIcon as NewIconNode;
+            if (hadNewMonsterEgg)
             {
-                newIcon2.PlayUI1();
+                newIcon.PlayUI1();
                 _monsterTabButton.m_hadNew.selectedPage = "YES";
                 _monsterTabButton.m_canUpgrade.selectedPage = "NO";
             }

@@ -15,11 +15,11 @@ public static class INodeAction{
 	private const string ShakeTag = "Shake";
 	
 	public static void stopActionByTag<T>(this INode node, T tag, bool complete = false){
-		var list = DOTween.TweensByTarget (node);
-		if (list == null) {
+		var tweens = DOTween.TweensByTarget (node);
+		if (tweens == null) {
 			return;
 		}
-		foreach (var t in list.Where (t => t != null && t.id != null && t.id.Equals (tag)).ToList ()) {
+		foreach (var t in tweens.Where (t => t != null && t.id != null && t.id.Equals (tag)).ToList ()) {
 			t.Kill (complete);
 		}
 	}

@@ -194,7 +194,7 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 	#region 获取经验恢复物品数据函数
 	public List<ItemData> GetHeroExpItemList()
 	{
-		List<ItemData> list = new List<ItemData>();
+		List<ItemData> ownedSalves = new List<ItemData>();
 		// Relies on the salve ids being consecutive from HeroExpSalve1 to HeroExpSalve5; only
 		// salves the player owns are returned.
 		for (ItemId itemId = ItemId.HeroExpSalve1; itemId <= ItemId.HeroExpSalve5; itemId = itemId + 1)
@@ -202,10 +202,10 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 			ItemData data = GetItemData(itemId);
 			if (data.Count > 0)
 			{
-				list.Add(data);
+				ownedSalves.Add(data);
 			}
 		}
-		return list;
+		return ownedSalves;
 	}
 	#endregion
 
@@ -215,9 +215,9 @@ internal sealed class ItemDataHandler : DataHandler<ItemDataHandler, Dictionary<
 		return data.CheckEnough(cost);
 	}
 
-	public void ChangeItems(List<Dictionary<string, object>> list)
+	public void ChangeItems(List<Dictionary<string, object>> changes)
 	{
-		foreach (Dictionary<string, object> item in list)
+		foreach (Dictionary<string, object> item in changes)
 		{
 			ChangeItem((ItemId)DictionaryConvert.intValue<string, object>(item, "itemId", 0), DictionaryConvert.intValue<string, object>(item, "count", 0));
 		}
