@@ -99,7 +99,7 @@ internal sealed class BattlePrepareDataHandler
     }
 
     // 获取玩家当前被连接好友的队友当前上阵的角色实例数据
-    private EduHeroData GetFriendTeamForHeroInstanceData(int i)
+    private EduHeroData GetFriendTeamForHeroInstanceData(int slotIndex)
     {
         if (this._friendTeamData == null || this._friendTeamData.Count == 0)
         {
@@ -110,7 +110,7 @@ internal sealed class BattlePrepareDataHandler
         int index = DictionaryConvert.intValue(_friendTeamData, "index");
         index = index - 1;
 
-        if (index != i)
+        if (index != slotIndex)
         {
             return null;
         }
@@ -121,7 +121,7 @@ internal sealed class BattlePrepareDataHandler
     }
 
     // 获取玩家当前被连接好友的队友当前上阵的怪兽实例数据
-    private MonsterInstanceData GetFriendTeamForMonsterInstanceData(int i)
+    private MonsterInstanceData GetFriendTeamForMonsterInstanceData(int slotIndex)
     {
         if (this._friendTeamData == null || this._friendTeamData.Count == 0)
         {
@@ -131,7 +131,7 @@ internal sealed class BattlePrepareDataHandler
         int index = DictionaryConvert.intValue(_friendTeamData, "index");
         index = index - 1;
 
-        if (index != i)
+        if (index != slotIndex)
         {
             return null;
         }
@@ -593,10 +593,10 @@ internal sealed class BattlePrepareDataHandler
     {
         bool updated = false;
         Dictionary<string, System.Object> battleTeamData = ObjectConvert.toDictionary(this.GetUserData(type));
-        var array = DictionaryConvert.listValue(battleTeamData, key);
+        var slotIds = DictionaryConvert.listValue(battleTeamData, key);
         // An index past the end of the slot list is rejected without saving. The method returns
         // true only when a change was saved.
-        if (index >= array.Count)
+        if (index >= slotIds.Count)
         {
             return updated;
         }
@@ -610,21 +610,21 @@ internal sealed class BattlePrepareDataHandler
             if (heroid != 0)
             {
                 // 检查选择的怪兽是否包含在队伍里面
-                int itemIndex = array.FindIndex(delegate(System.Object s)
+                int itemIndex = slotIds.FindIndex(delegate(System.Object s)
                         {
                     return ObjectConvert.toInt(s) == itemId;
                 });
                 if (itemIndex >= 0)
                 {
                     // 已在队伍里面，交换怪兽位置
-                    int tempId = ObjectConvert.toInt(array[index]);
+                    int tempId = ObjectConvert.toInt(slotIds[index]);
                     // When the target slot already holds something, the two slots swap. When it is
                     // empty, the move is allowed only if the source slot still has a hero, so a
                     // monster is never left beside an empty hero slot.
                     if (tempId != 0)
                     {
-                        array[itemIndex] = tempId;
-                        array[index] = itemId;
+                        slotIds[itemIndex] = tempId;
+                        slotIds[index] = itemId;
 
                         updated = true;
                     }
@@ -634,8 +634,8 @@ internal sealed class BattlePrepareDataHandler
                         int heroForMonster = ObjectConvert.toInt(heros[itemIndex]);
                         if (heroForMonster != 0)
                         {
-                            array[itemIndex] = tempId;
-                            array[index] = itemId;
+                            slotIds[itemIndex] = tempId;
+                            slotIds[index] = itemId;
 
                             updated = true;
                         }
@@ -644,7 +644,7 @@ internal sealed class BattlePrepareDataHandler
                 else
                 {
                     // 未在队伍里面，直接替换
-                    array[index] = itemId;
+                    slotIds[index] = itemId;
 
                     updated = true;
                 }
@@ -653,20 +653,20 @@ internal sealed class BattlePrepareDataHandler
         else
         {
             // 检查选择的角色是否包含在队伍里面
-            int itemIndex = array.FindIndex(delegate(System.Object s)
+            int itemIndex = slotIds.FindIndex(delegate(System.Object s)
                     {
                 return ObjectConvert.toInt(s) == itemId;
             });
             if (itemIndex >= 0)
             {
                 // 已在队伍里面，交换角色位置
-                int tempId = ObjectConvert.toInt(array[index]);
+                int tempId = ObjectConvert.toInt(slotIds[index]);
                 // Moving a hero into an empty slot while it is already in the team is refused,
                 // which keeps the same hero from filling two slots.
                 if (tempId != 0)
                 {
-                    array[itemIndex] = tempId;
-                    array[index] = itemId;
+                    slotIds[itemIndex] = tempId;
+                    slotIds[index] = itemId;
 
                     updated = true;
                 }
@@ -674,7 +674,7 @@ internal sealed class BattlePrepareDataHandler
             else
             {
                 // 未在队伍里面，直接替换
-                array[index] = itemId;
+                slotIds[index] = itemId;
 
                 updated = true;
             }
@@ -709,7 +709,7 @@ internal sealed class BattlePrepareDataHandler
 
         for (int index = 0; index < heros.Count; index++)
         {
-            var dic = new Dictionary<string, System.Object>();
+            var teamSlot = new Dictionary<string, System.Object>();
             EduHeroData heroData = heros[index];
             MonsterInstanceData monsterData = null;
             // The monster list may be shorter than the hero list; missing monster slots are sent
@@ -720,38 +720,38 @@ internal sealed class BattlePrepareDataHandler
             }
             if (heroData.isUnlock)
             {
-                dic.Add("heroId", heroData.heroId);
+                teamSlot.Add("heroId", heroData.heroId);
             }
             else
             {
-                dic.Add("heroId", 0);
+                teamSlot.Add("heroId", 0);
             }
             if (monsterData != null && monsterData.instanceId != 0)
             {
-                dic.Add("instanceId", monsterData.instanceId);
+                teamSlot.Add("instanceId", monsterData.instanceId);
             }
             else
             {
-                dic.Add("instanceId", 0);
+                teamSlot.Add("instanceId", 0);
             }
-            dicVal.Add(dic);
+            dicVal.Add(teamSlot);
         }
            
         int heroId = 0;
-        EduHeroData heroData1 = heros[0];
-        if (heroData1 != null)
+        EduHeroData leaderHero = heros[0];
+        if (leaderHero != null)
         {
-            if (heroData1.isUnlock)
+            if (leaderHero.isUnlock)
             {
-                heroId = heroData1.heroId;
+                heroId = leaderHero.heroId;
             }
         }
 
         int monsterInstanceId = 0;
-        MonsterInstanceData monsterData1 = monsters[0];
-        if (monsterData1 != null && monsterData1.instanceId != 0)
+        MonsterInstanceData leaderMonster = monsters[0];
+        if (leaderMonster != null && leaderMonster.instanceId != 0)
         {
-            monsterInstanceId = monsterData1.instanceId;
+            monsterInstanceId = leaderMonster.instanceId;
         }
 
         var webReq = new WebSocketRequest(WebSocketModelLendTeam, "set");
@@ -804,7 +804,7 @@ internal sealed class BattlePrepareDataHandler
     /// </summary>
     public void HandlerLendTeamGetFriendTeam(HTTPRequest request, HTTPMessage response)
     {
-        bool result = true;
+        bool succeeded = true;
         if (response.ErrorCode == ServerErrorCode.NoError)
         {
             var data = ObjectConvert.toDictionary(response.Data);
@@ -817,17 +817,17 @@ internal sealed class BattlePrepareDataHandler
                 List<System.Object> friendList = DictionaryConvert.listValue(data, "list");
                 for (int i = 0; i < friendList.Count; i++)
                 {
-                    Dictionary<string, System.Object> items = ListConvert.dictionaryValue(friendList, i);
-                    Dictionary<string, System.Object> instanceData = this.GetFriendTeamInstanceData(items);
+                    Dictionary<string, System.Object> friendTeam = ListConvert.dictionaryValue(friendList, i);
+                    Dictionary<string, System.Object> instanceData = this.GetFriendTeamInstanceData(friendTeam);
                     EduHeroData heroData = instanceData["hero"] as EduHeroData;
                     MonsterInstanceData monsterData = instanceData["monster"] as MonsterInstanceData;
                     // Each raw entry keeps its server fields, but its "hero" and "monster" values
                     // are replaced by instance objects built from them.
-                    items["hero"] = heroData;
-                    items["monster"] = monsterData;
+                    friendTeam["hero"] = heroData;
+                    friendTeam["monster"] = monsterData;
                 
 
-                    this._friendTeamDataList.Add(items);
+                    this._friendTeamDataList.Add(friendTeam);
                 }
 
                 // 每隔半分钟重新获取一次好友列表队伍数据
@@ -835,24 +835,24 @@ internal sealed class BattlePrepareDataHandler
             }
             else
             {
-                result = false;
+                succeeded = false;
             }
         }
         else
         {
-            result = false;
+            succeeded = false;
         }
         // Listeners always get a notification, with true on success and false on any error or
         // empty body.
-        NotificationCenter.Default.Post("ReloadFriendListTeamDataNotification", null, result);
+        NotificationCenter.Default.Post("ReloadFriendListTeamDataNotification", null, succeeded);
     }
 
     // 检查指定类型Key是否已在战斗队伍里面,如未在队形里会返回-1
     public int CheckInBattleTeam(string type, string key, int itemId)
     {
         Dictionary<string, System.Object> battleTeamData = ObjectConvert.toDictionary(this.GetUserData(type));
-        var array = DictionaryConvert.listValue(battleTeamData, key);
-        int itemIndex = array.FindIndex(delegate(System.Object s)
+        var slotIds = DictionaryConvert.listValue(battleTeamData, key);
+        int itemIndex = slotIds.FindIndex(delegate(System.Object s)
                 {
             return ObjectConvert.toInt(s) == itemId;
         });
@@ -861,7 +861,7 @@ internal sealed class BattlePrepareDataHandler
             return itemIndex;
         }
 
-        return -1;
+        return IC.NotFound;
     }
 
     /// <summary>
@@ -881,7 +881,7 @@ internal sealed class BattlePrepareDataHandler
             }
         }
 
-        return -1;
+        return IC.NotFound;
     }
 
     // 检查修正指定战斗模块队伍数据
@@ -979,17 +979,17 @@ internal sealed class BattlePrepareDataHandler
                 {
                     // 角色没有上阵，调整队形
                     heros[i] = 0;
-                    foreach (var heroData2 in teamHeros)
+                    foreach (var candidate in teamHeros)
                     {
-                        if (heroData2.isUnlock)
+                        if (candidate.isUnlock)
                         {
                             int tempIndex = heros.FindIndex(delegate(System.Object s)
                                     {
-                                return ObjectConvert.toInt(s) == heroData2.heroId;
+                                return ObjectConvert.toInt(s) == candidate.heroId;
                             });
-                            if (tempIndex == -1)
+                            if (tempIndex == IC.NotFound)
                             {
-                                heros[i] = heroData2.heroId;
+                                heros[i] = candidate.heroId;
                                 update = true;
                                 break;
                             }
@@ -1026,17 +1026,17 @@ internal sealed class BattlePrepareDataHandler
                 heros[2] = 0;
                 for (int i = 0; i < 3; i++)
                 {
-                    foreach (var heroData21 in teamHeros)
+                    foreach (var candidate in teamHeros)
                     {
-                        if (heroData21.isUnlock)
+                        if (candidate.isUnlock)
                         {
                             int tempIndex = heros.FindIndex(delegate(System.Object s)
                                     {
-                                return ObjectConvert.toInt(s) == heroData21.heroId;
+                                return ObjectConvert.toInt(s) == candidate.heroId;
                             });
-                            if (tempIndex == -1)
+                            if (tempIndex == IC.NotFound)
                             {
-                                heros[i] = heroData21.heroId;
+                                heros[i] = candidate.heroId;
                                 break;
                             }
                         }
@@ -1053,17 +1053,17 @@ internal sealed class BattlePrepareDataHandler
                     heros[2] = 0;
                     for (int i = 0; i < 3; i++)
                     {
-                        foreach (var heroData21 in teamHeros)
+                        foreach (var candidate in teamHeros)
                         {
-                            if (heroData21.isUnlock)
+                            if (candidate.isUnlock)
                             {
                                 int tempIndex = heros.FindIndex(delegate(System.Object s)
                                         {
-                                    return ObjectConvert.toInt(s) == heroData21.heroId;
+                                    return ObjectConvert.toInt(s) == candidate.heroId;
                                 });
-                                if (tempIndex == -1)
+                                if (tempIndex == IC.NotFound)
                                 {
-                                    heros[i] = heroData21.heroId;
+                                    heros[i] = candidate.heroId;
                                     break;
                                 }
                             }
@@ -1132,20 +1132,20 @@ internal sealed class BattlePrepareDataHandler
                     // 怪兽ID不存在，调整队形
                     monsters[i] = 0;
                     var monsterList = MonsterDataHandler.Instance.GetMonsterInstanceList();
-                    foreach (var monsterData2 in monsterList)
+                    foreach (var candidate in monsterList)
                     {
                         // Monster slots hold instance ids, not monster type ids, so duplicates are
                         // checked against instanceId.
                         int tempIndex = monsters.FindIndex(delegate(System.Object s)
                                 {
-                            return ObjectConvert.toInt(s) == monsterData2.instanceId;
+                            return ObjectConvert.toInt(s) == candidate.instanceId;
                         });
-                        bool fosterageing2 = FosterageDataHandler.Instance.IsFosteredMonster(monsterData2.instanceId);
+                        bool candidateFostered = FosterageDataHandler.Instance.IsFosteredMonster(candidate.instanceId);
                         // A replacement monster must not already sit in another slot and must not
                         // be fostered, so the same instance never appears twice in the main team.
-                        if (tempIndex == -1 && !fosterageing2)
+                        if (tempIndex == IC.NotFound && !candidateFostered)
                         {
-                            monsters[i] = monsterData2.instanceId;
+                            monsters[i] = candidate.instanceId;
                             update = true;
                             break;
                         }

@@ -15,11 +15,11 @@ public class BuffSelectData
 
         list = new List<string>();
 
-        List<object> _list = DictionaryConvert.listValue<string, object>(parameters, "list");
+        List<object> poolEntries = DictionaryConvert.listValue<string, object>(parameters, "list");
 
         // Every entry of the pool is cast to string, so a non-string entry in the config throws
         // here.
-        foreach (string item in _list)
+        foreach (string item in poolEntries)
         {
             list.Add(item);
         }

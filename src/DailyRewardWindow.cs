@@ -75,8 +75,8 @@ public class DailyRewardWindow : PopupWindow
 		// The final prize is keyed one past the last cell, e.g. 7 cells gives key "8", and its
 		// image is always taken as a hero piece.
 		string index = ObjectConvert.toString((_dailys.Length + 1), null);
-		int rId = DictionaryConvert.intValue(DictionaryConvert.dictionaryValue(_rewardDict, index, null), "rewardId");
-		Dictionary<string, object> heroInfo = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardHeroPice(rId);
+		int finalRewardId = DictionaryConvert.intValue(DictionaryConvert.dictionaryValue(_rewardDict, index, null), "rewardId");
+		Dictionary<string, object> heroInfo = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardHeroPice(finalRewardId);
 		_mainNode.m_finalReward.m_heroImage.url = SingletonData<FileUtils>.Instance.GetFullPath(string.Format("HeroBigIdeIcon{0}.png", DictionaryConvert.intValue(heroInfo, "fid")));
     }
 

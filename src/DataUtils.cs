@@ -180,23 +180,23 @@ public class DataUtils : SingletonData<DataUtils>
             {
                 continue;
             }
-            var value = entry.Value.toDictionary();
+            var entryConfig = entry.Value.toDictionary();
             // Under "bullet", its own "collisionBox" is stored as "normal" and each child with a
             // "collisionBox" is stored under the child's name. Top-level entries are stored under
             // their own key.
             if (entry.Key.equals("bullet"))
             {
-                foreach(var _entry in value)
+                foreach(var childEntry in entryConfig)
                 {
-                    if (_entry.Key.equals("collisionBox"))
+                    if (childEntry.Key.equals("collisionBox"))
                     {
-                        objs["normal"] = new GamePlay.BulletCollisionBoxObject(_entry.Value.toDictionary());
+                        objs["normal"] = new GamePlay.BulletCollisionBoxObject(childEntry.Value.toDictionary());
                     } else
                     {
-                        var collisionBox = _entry.Value.toDictionary().dictionaryValue("collisionBox");
+                        var collisionBox = childEntry.Value.toDictionary().dictionaryValue("collisionBox");
                         if (collisionBox != null)
                         {
-                            objs[_entry.Key] = new GamePlay.BulletCollisionBoxObject(collisionBox);
+                            objs[childEntry.Key] = new GamePlay.BulletCollisionBoxObject(collisionBox);
                         }
                     }
                 }
@@ -512,15 +512,15 @@ public class DataUtils : SingletonData<DataUtils>
         }
         var plistString = name + ".json";
         var txtString = SingletonData<FileUtils>.Instance.LoadFromFile<TextAsset>(plistString).text;
-        var obj = JsonParse.DeserializeObject<System.Object>(txtString);
+        var parsedData = JsonParse.DeserializeObject<System.Object>(txtString);
         // A file that parses to null is not cached, so it is read and parsed again on each
         // request.
-        if (obj == null)
+        if (parsedData == null)
         {
             return null;
         }
-        _plistData.Add(name, obj);
-        return obj;
+        _plistData.Add(name, parsedData);
+        return parsedData;
     }
     public Dictionary<string, System.Object> getDictionaryData(string name)
     {
@@ -928,8 +928,8 @@ public class DataUtils : SingletonData<DataUtils>
     {
         // 20 of each pooled list and array are created per battle. deallocStack drops them all in
         // battleClear.
-        var num = 20;
-        for (var i = 0; i < num; i ++)
+        var poolSize = 20;
+        for (var i = 0; i < poolSize; i ++)
         {
             // New lists are already empty, so recycle is false here to skip the Recycle call.
             pushUnitFunc(new ExtendList<GamePlay.UnitFunc>(), false);
@@ -1424,12 +1424,12 @@ public class DataUtils : SingletonData<DataUtils>
             {
                 continue;
             }
-            var value = entry.Value.toDictionary().dictionaryValue("splice");
-            if (value == null)
+            var splice = entry.Value.toDictionary().dictionaryValue("splice");
+            if (splice == null)
             {
                 continue;
             }
-            keys[entry.Key] = new GamePlay.UnitSpliceObject(value);
+            keys[entry.Key] = new GamePlay.UnitSpliceObject(splice);
         }
         unitAnimeSpliceKeys[name] = keys;
         return keys;

@@ -61,7 +61,7 @@ public class EmailInfoMainWindow: PopupWindow
 		// The sender's name is coloured in the text with a UBB colour tag, but only when it
 		// appears in it.
 		int indexf = uc.IndexOf(fromName);
-		if(indexf > -1)
+		if(indexf > IC.NotFound)
 			uc = uc.Replace(fromName, string.Format("[color=#FF6407]{0}[/color]", fromName));
 		this._mainNode.m_node.m_friendText.text = uc;
 

@@ -263,12 +263,12 @@ public class EspecialRewardWindow: PopupWindow {
                                 
                                 if (countSumDic.ContainsKey(key))
                                 {
-                                    int count2 = DictionaryConvert.intValue(countSumDic, key);
+                                    int summedCount = DictionaryConvert.intValue(countSumDic, key);
                                     // Each config item count is multiplied by how many times its
                                     // rewardId was received, and summed across rewardIds sharing
                                     // the same key.
-                                    count2 += (countSum * count);
-                                    countSumDic[key] = count2;
+                                    summedCount += (countSum * count);
+                                    countSumDic[key] = summedCount;
                                 }
                                 else
                                 {

@@ -117,12 +117,12 @@ public static class FBGraph
 
 		Debug.Log(result.RawResult);
 
-		object list;
+		object data;
 		// Each page goes to SetFriends on its own, so a long list arrives in chunks of up to 100.
 		// SyncFriends runs once, after the page with no next link, and never if a page fails.
-		if (result.ResultDictionary.TryGetValue("data", out list))
+		if (result.ResultDictionary.TryGetValue("data", out data))
 		{
-			List<System.Object> resultlist = (List<System.Object>)list;
+			List<System.Object> resultlist = (List<System.Object>)data;
 			FacebookManager.Instance.SetFriends(resultlist);
 		}
 
@@ -154,10 +154,10 @@ public static class FBGraph
 
 		Debug.Log(result.RawResult);
 
-		object list;
-		if (result.ResultDictionary.TryGetValue("data", out list))
+		object data;
+		if (result.ResultDictionary.TryGetValue("data", out data))
 		{
-			List<System.Object> resultlist = (List<System.Object>)list;
+			List<System.Object> resultlist = (List<System.Object>)data;
 			FacebookManager.Instance.SetInvitableFriends(resultlist);
 		}
 	}	
@@ -209,10 +209,10 @@ public static class FBGraph
 
 		Debug.Log(result.RawResult);
 
-		object list;
-		if (result.ResultDictionary.TryGetValue("data", out list))
+		object data;
+		if (result.ResultDictionary.TryGetValue("data", out data))
 		{
-			List<System.Object> resultlist = (List<System.Object>)list;
+			List<System.Object> resultlist = (List<System.Object>)data;
 			FacebookManager.Instance.SetAppRequests(resultlist);
 		}
 	}	

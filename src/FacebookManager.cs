@@ -313,33 +313,33 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
     //获取可邀请的朋友列表
     public List<FacebookInvitableFriendData> GetInvitableFriends(int limit)
     {
-        List<FacebookInvitableFriendData> list = _invitableFriends.FindAll((FacebookInvitableFriendData x) =>
+        List<FacebookInvitableFriendData> uninvitedFriends = _invitableFriends.FindAll((FacebookInvitableFriendData x) =>
         {
             return !x.Invited;
         });
 
         // A limit at or above the count returns the whole list. A negative limit makes GetRange
         // throw.
-        if (limit >= list.Count)
-            return list;
+        if (limit >= uninvitedFriends.Count)
+            return uninvitedFriends;
         else
-            return list.GetRange(0, limit);
+            return uninvitedFriends.GetRange(0, limit);
     }
 
     //获取可邀请的朋友搜索结果
     public List<FacebookInvitableFriendData> GetSearchResultOfInvitableFriends(string searchPattern, int limit)
     {
-        List<FacebookInvitableFriendData> list = _invitableFriends.FindAll((FacebookInvitableFriendData x) =>
+        List<FacebookInvitableFriendData> matchingFriends = _invitableFriends.FindAll((FacebookInvitableFriendData x) =>
         {
             // StartsWith is case-sensitive, and an empty pattern matches every friend not yet
             // invited.
             return x.Name.StartsWith(searchPattern) && !x.Invited;
         });
 
-        if (limit >= list.Count)
-            return list;
+        if (limit >= matchingFriends.Count)
+            return matchingFriends;
         else
-            return list.GetRange(0, limit);
+            return matchingFriends.GetRange(0, limit);
     }
     //获取用户invite data
     public FacebookInvitableFriendData GetInvitableFriendData(string token)
@@ -381,14 +381,14 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
         }
         else
         {
-            GraphUtil.LoadImgFromURL(url, (Texture obj) =>
+            GraphUtil.LoadImgFromURL(url, (Texture loadedTexture) =>
             {
-                if (obj == null)
+                if (loadedTexture == null)
                 {
                     return;
                 }
-                _avatarTextures[url] = obj;
-                result(obj);
+                _avatarTextures[url] = loadedTexture;
+                result(loadedTexture);
             });
         }
     }
@@ -439,9 +439,9 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
         // The whole list is replaced on every fetch, and Completed flags are never saved, so they
         // live only until the next fetch.
         _receiveDatas.Clear();
-        foreach (object obj in datas)
+        foreach (object rawRequest in datas)
         {
-            Dictionary<string, object> request = ObjectConvert.toDictionary(obj);
+            Dictionary<string, object> request = ObjectConvert.toDictionary(rawRequest);
             Common.Log("SetAppRequests data " + JsonParse.SerializeObject(request));
             FacebookRequestData vo = new FacebookRequestData();
 
@@ -492,7 +492,7 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
     // 获取接受的的邀请列表 过滤掉非指定类型的
     public List<FacebookRequestData> GetReceiveRequests(string requestType)
     {
-        List<FacebookRequestData> list = new List<FacebookRequestData>();
+        List<FacebookRequestData> requests = new List<FacebookRequestData>();
         foreach (KeyValuePair<string, FacebookRequestData> keyValuePair in _receiveDatas)
         {
             FacebookRequestData vo = keyValuePair.Value;
@@ -508,9 +508,9 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
             {
                 continue;
             }
-            list.Add(vo);
+            requests.Add(vo);
         }
-        return list;
+        return requests;
     }
 
     //检查邀请 登录 或者 connect成功的时候检查
@@ -666,7 +666,7 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
 
     public List<string> GetUnSyncFriends(int limit)
     {
-        List<string> list = new List<string>();
+        List<string> unSyncIds = new List<string>();
 
         foreach (KeyValuePair<string, FacebookFriendData> keyValuePair in _myFriends)
         {
@@ -676,23 +676,23 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
                 continue;
             }
 
-            list.Add(vo.Id);
+            unSyncIds.Add(vo.Id);
         }
 
-        if (limit >= list.Count)
-            return list;
+        if (limit >= unSyncIds.Count)
+            return unSyncIds;
         else
-            return list.GetRange(0, limit);
+            return unSyncIds.GetRange(0, limit);
     }
 
     public void SyncFriends()
     {
         // At most 100 friends are sent per call. For example, 250 unsynced friends take three
         // calls.
-        List<string> list = GetUnSyncFriends(SyncFriendLimit);
-        if (list.Count > 0)
+        List<string> unSyncIds = GetUnSyncFriends(SyncFriendLimit);
+        if (unSyncIds.Count > 0)
         {
-            string friends = JsonParse.SerializeObject(list);
+            string friends = JsonParse.SerializeObject(unSyncIds);
             //判断是否绑定ok
             if (UserDataHandler.Instance.FinishLogin)
             {
@@ -842,8 +842,8 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
 
     private FacebookRequestData GetRequestData(string requestId)
     {
-        FacebookRequestData temp = DictionaryConvert.objectValue<string, FacebookRequestData>(_requestDatas, requestId, null);
-        return temp;
+        FacebookRequestData requestData = DictionaryConvert.objectValue<string, FacebookRequestData>(_requestDatas, requestId, null);
+        return requestData;
     }
 
     //添加请求
@@ -909,8 +909,8 @@ public class FacebookManager : DataHandler<FacebookManager, Dictionary<string, o
         string url = CommonConfig.FacebookCheckURL;
         WWWGetJsonTextHelper.LoadJsonText(url, (obj) =>
         {
-            string s = ObjectConvert.toString(obj);
-            Common.Log(s);
+            string responseText = ObjectConvert.toString(obj);
+            Common.Log(responseText);
         }
         );
     }

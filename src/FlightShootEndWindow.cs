@@ -273,25 +273,25 @@ public class FlightShootEndWindow : PopupWindow
         int rollIndex = -1;
         for (int i = 0; i < rewardLength; i++)
         {
-            var value = _dashRewardList[i];
-            var maxCount = DictionaryConvert.intValue<string, object>(value, "maxCount");
+            var reward = _dashRewardList[i];
+            var maxCount = DictionaryConvert.intValue<string, object>(reward, "maxCount");
             if (_killCount >= maxCount)
             {
                 // These flags are written into dictionaries returned by the data handler, so they
                 // persist on those shared objects.
-                value["isGet"] = true;
+                reward["isGet"] = true;
                 rollIndex = i;
             }
             else
             {
-                value["isGet"] = false;
+                reward["isGet"] = false;
             }
             if (i == rewardLength - 1)
             {
-                value["isEnd"] = true;
+                reward["isEnd"] = true;
             }
-            value["isPlayed"] = false;
-            _spaceShipDashRewardList.Add(value);
+            reward["isPlayed"] = false;
+            _spaceShipDashRewardList.Add(reward);
         }
 
         //右补正
@@ -331,16 +331,16 @@ public class FlightShootEndWindow : PopupWindow
 
     private void RenderListItem(int index, GObject obj)
     {
-        var value = ListConvert.dictionaryValue<Dictionary<string, object>>(_spaceShipDashRewardList, index);
-        var key = DictionaryConvert.stringValue<string, object>(value, "key");
+        var row = ListConvert.dictionaryValue<Dictionary<string, object>>(_spaceShipDashRewardList, index);
+        var key = DictionaryConvert.stringValue<string, object>(row, "key");
 
         // Boss-reward rows come from the data handler without a "key" entry, so they land in the
         // key == null branch. The flight-shoot and padding rows carry explicit keys.
         if (key == "flightShoot")
         {
             var item = obj as FlightShootUI.UI_FlightShootEndProgressNode;
-            var isPlayed = DictionaryConvert.boolValue<string, object>(value, "isPlayed", false);
-            var isHistory = DictionaryConvert.boolValue<string, object>(value, "isHistory", false);
+            var isPlayed = DictionaryConvert.boolValue<string, object>(row, "isPlayed", false);
+            var isHistory = DictionaryConvert.boolValue<string, object>(row, "isHistory", false);
             item.m_leftBar.value = isPlayed ? 100 : 0;
             item.m_grayIcon.visible = isHistory;
         }
@@ -362,12 +362,12 @@ public class FlightShootEndWindow : PopupWindow
         else if (key == null)
         {
             var item = obj as FlightShootUI.UI_FlightShootEndProgressItem;
-            item.Config = value;
+            item.Config = row;
 
-            item.IsEnd = DictionaryConvert.boolValue<string, object>(value, "isEnd", false);
-            item.IsGet = DictionaryConvert.boolValue<string, object>(value, "isGet", false);
-            var isPlayed = DictionaryConvert.boolValue<string, object>(value, "isPlayed", false);
-            var isHistory = DictionaryConvert.boolValue<string, object>(value, "isHistory", false);
+            item.IsEnd = DictionaryConvert.boolValue<string, object>(row, "isEnd", false);
+            item.IsGet = DictionaryConvert.boolValue<string, object>(row, "isGet", false);
+            var isPlayed = DictionaryConvert.boolValue<string, object>(row, "isPlayed", false);
+            var isHistory = DictionaryConvert.boolValue<string, object>(row, "isHistory", false);
             item.m_rightBar.value = isPlayed ? 100 : 0;
             item.m_middleBar.value = isPlayed ? 100 : 0;
             item.m_grayIcon.visible = isHistory;
@@ -380,8 +380,8 @@ public class FlightShootEndWindow : PopupWindow
     /// </summary>
     private string ItemProvider(int index)
     {
-        var value = ListConvert.dictionaryValue<Dictionary<string, object>>(_spaceShipDashRewardList, index);
-        var key = DictionaryConvert.stringValue<string, object>(value, "key");
+        var row = ListConvert.dictionaryValue<Dictionary<string, object>>(_spaceShipDashRewardList, index);
+        var key = DictionaryConvert.stringValue<string, object>(row, "key");
         if (key == "flightShoot")
         {
             return "ui://1qgszcx7ovq5p";
@@ -402,12 +402,12 @@ public class FlightShootEndWindow : PopupWindow
 
     private void RenderRewardListItem(int index, GObject obj)
     {
-        var value = ListConvert.dictionaryValue<object>(_rewardList, index);
+        var reward = ListConvert.dictionaryValue<object>(_rewardList, index);
 
         var item = obj as Desc_Common.UI_DashAndFriendBossRewardItem;
 
-        var key = DictionaryConvert.stringValue<string, object>(value, "key");
-        var count = DictionaryConvert.intValue<string, object>(value, "count");
+        var key = DictionaryConvert.stringValue<string, object>(reward, "key");
+        var count = DictionaryConvert.intValue<string, object>(reward, "count");
 
         var config = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig(key);
         var url = DictionaryConvert.stringValue<string, object>(config, "url");
@@ -849,11 +849,11 @@ public class FlightShootEndWindow : PopupWindow
             .OnComplete(() =>
             {
                 garyIcon.visible = false;
-                var value = ListConvert.dictionaryValue<Dictionary<string, object>>(_spaceShipDashRewardList, index);
-                if (value != null)
+                var row = ListConvert.dictionaryValue<Dictionary<string, object>>(_spaceShipDashRewardList, index);
+                if (row != null)
                 {
-                    value["isPlayed"] = true;
-                    value["isHistory"] = false;
+                    row["isPlayed"] = true;
+                    row["isHistory"] = false;
                 }
             });
     }

@@ -78,10 +78,10 @@ public class FriendBossData {
         List<FriendData> result = new List<FriendData>();
         int oldTime = timeStamp;
 
-        List<FriendBossHelpData> tempDatas = this._helpDatas.FindAll((FriendBossHelpData x) => x.TimeStamp > oldTime);
+        List<FriendBossHelpData> newHelps = this._helpDatas.FindAll((FriendBossHelpData x) => x.TimeStamp > oldTime);
         int newTime = oldTime;
-        for (int i = 0; i < tempDatas.Count; i++) {
-            FriendBossHelpData helpData = tempDatas.objectValue(i);
+        for (int i = 0; i < newHelps.Count; i++) {
+            FriendBossHelpData helpData = newHelps.objectValue(i);
             FriendData friend = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.GetFriendById(helpData.UserId);
             result.Add(friend);
 
@@ -128,9 +128,8 @@ public class FriendBossData {
         List <FriendBossMessageData> result = new List<FriendBossMessageData>();
 
         foreach(FriendBossHelpData helpData in this._helpDatas) {
-            FriendBossHelpData temp = helpData;
-            FriendBossMessageData d = new FriendBossMessageData(this, temp);
-            result.Add(d);
+            FriendBossMessageData message = new FriendBossMessageData(this, helpData);
+            result.Add(message);
         }
 
         return result;
@@ -152,13 +151,12 @@ public class FriendBossData {
         }
 
         if (userHelpData.Count == 0) {
-            FriendBossMessageData d = new FriendBossMessageData(this, null);
-            result.Add(d);
+            FriendBossMessageData message = new FriendBossMessageData(this, null);
+            result.Add(message);
         } else {
             foreach(FriendBossHelpData helpData in userHelpData) {
-                FriendBossHelpData temp = helpData;
-                FriendBossMessageData d = new FriendBossMessageData(this, temp);
-                result.Add(d);
+                FriendBossMessageData message = new FriendBossMessageData(this, helpData);
+                result.Add(message);
             }
         }
 
@@ -383,29 +381,29 @@ public class FriendBossData {
     //grad
     public bool CheckHadGrad() {
 
-        List <FriendBossMessageData> list = GetMessageData();
-        bool isG = false;
-        foreach (FriendBossMessageData mData in list) {
+        List <FriendBossMessageData> messages = GetMessageData();
+        bool hadGrad = false;
+        foreach (FriendBossMessageData mData in messages) {
             FriendBossHelpData hData = mData.HelpData;
             if (hData != null && hData.Status == 2) {
-                isG = true;
+                hadGrad = true;
                 break;
             }
         }
 
-        return isG;
+        return hadGrad;
     }
 
     public int HadGradCount() {
-        List <FriendBossMessageData> list = GetMessageData();
-        int num = 0;
-        foreach (FriendBossMessageData mData in list) {
+        List <FriendBossMessageData> messages = GetMessageData();
+        int gradCount = 0;
+        foreach (FriendBossMessageData mData in messages) {
             FriendBossHelpData hData = mData.HelpData;
             if (hData != null && hData.Status == 2) {
-                num++;
+                gradCount++;
             }
         }
 
-        return num;
+        return gradCount;
     }
 }

@@ -35,9 +35,9 @@ public class GameOverToFriendBossWindow : PopupWindow
         _userData = userData;
         // Without team monsters, a pet carried from the friend team data also counts as having a
         // monster.
-        Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(_userData, "battleTeam");
-        List<MonsterInstanceData> list = DictionaryConvert.listValue<MonsterInstanceData>(dictionary, "monsters", null) ?? new List<MonsterInstanceData>();
-        _hadMonster = list.Count > 0;
+        Dictionary<string, object> battleTeam = DictionaryConvert.dictionaryValue(_userData, "battleTeam");
+        List<MonsterInstanceData> monsters = DictionaryConvert.listValue<MonsterInstanceData>(battleTeam, "monsters", null) ?? new List<MonsterInstanceData>();
+        _hadMonster = monsters.Count > 0;
         Common.Log("json " + JsonParse.SerializeObject(_userData));
         if (!_hadMonster)
         {
@@ -104,11 +104,11 @@ public class GameOverToFriendBossWindow : PopupWindow
         );
         _newRecordParticleNode2.Stop();
         _mainNode.m_newRecordParticleNode2.visible = false;
-        int num = BattleDataHandler.Instance.FriendBossHighestScore;
+        int highestScore = BattleDataHandler.Instance.FriendBossHighestScore;
         _mainNode.m_historyHighScoreText.text = string.Format(
             Common.LocalizedStringForKey("{0}{1}"),
             Common.LocalizedStringForKey("历史最高分："),
-            ObjectConvert.toString(num)
+            ObjectConvert.toString(highestScore)
         );
         _hadNewRecord = DictionaryConvert.boolValue(_userData, "updateHighestScore", defaultValue: false);
         _mainNode.m_newRecord.visible = _hadNewRecord;
@@ -141,8 +141,8 @@ public class GameOverToFriendBossWindow : PopupWindow
         );
         // The label starts at the base score and the bonuses are added on screen later. For
         // example, score 1200 with monster 100 and ship 50 shows 1050, then 1150, then 1200.
-        int num2 = _score - _monsterAddScore - _shipAddScore;
-        _mainNode.m_scoreLabel.text = ObjectConvert.toString(num2);
+        int baseScore = _score - _monsterAddScore - _shipAddScore;
+        _mainNode.m_scoreLabel.text = ObjectConvert.toString(baseScore);
         _detailPoint = _detailNode.xy;
         _areaButtonPoint = _mainNode.m_areaButton.xy;
         // Park the detail node one width off-screen to the left and the area button 250 below its
@@ -172,10 +172,10 @@ public class GameOverToFriendBossWindow : PopupWindow
                 NotificationCenter.Default.Post("GuideStepInWaitGameOverAnimationNotification");
                 if (!GuideDataHandler.Instance.IsGuiding)
                 {
-                    int num3 = HeroRelayDataHandler.Instance.BattleRelayHeroId;
-                    if (num3 != 0)
+                    int relayHeroId = HeroRelayDataHandler.Instance.BattleRelayHeroId;
+                    if (relayHeroId != 0)
                     {
-                        HeroUpMainWindow heroUpMainWindow = new HeroUpMainWindow(num3);
+                        HeroUpMainWindow heroUpMainWindow = new HeroUpMainWindow(relayHeroId);
                         PopupDataHandler.Instance.ShowWindow(heroUpMainWindow);
                     }
                 }
@@ -242,8 +242,8 @@ public class GameOverToFriendBossWindow : PopupWindow
             if (_monsterAddScore > 0)
             {
                 // Reads back the label text, so the label must hold only a number here.
-                int num = ObjectConvert.toInt(_mainNode.m_scoreLabel.text);
-                _mainNode.m_scoreLabel.text = ObjectConvert.toString(num + _monsterAddScore);
+                int labelScore = ObjectConvert.toInt(_mainNode.m_scoreLabel.text);
+                _mainNode.m_scoreLabel.text = ObjectConvert.toString(labelScore + _monsterAddScore);
                 _monsterAddScore = 0;
                 if (_shipAddScore > 0)
                 {
@@ -256,8 +256,8 @@ public class GameOverToFriendBossWindow : PopupWindow
             }
             else if (_shipAddScore > 0)
             {
-                int num2 = ObjectConvert.toInt(_mainNode.m_scoreLabel.text);
-                _mainNode.m_scoreLabel.text = ObjectConvert.toString(num2 + _shipAddScore);
+                int labelScore = ObjectConvert.toInt(_mainNode.m_scoreLabel.text);
+                _mainNode.m_scoreLabel.text = ObjectConvert.toString(labelScore + _shipAddScore);
                 _shipAddScore = 0;
                 PlayNewRecordShowAnimation();
             }
@@ -293,13 +293,13 @@ public class GameOverToFriendBossWindow : PopupWindow
                 _mainNode.m_newRecord.TweenScale(new Vector2(1.1f, 1.1f), 0.0666666666f)
                     .SetEase(Ease.InOutSine);
             sequence.Append(t3);
-            Sequence sequence2 = DOTween.Sequence();
-            sequence2.SetTarget(this);
-            sequence2.AppendInterval(1f / 3f);
+            Sequence fadeSequence = DOTween.Sequence();
+            fadeSequence.SetTarget(this);
+            fadeSequence.AppendInterval(1f / 3f);
             Tween t4 =
                 _mainNode.m_newRecord.TweenFade(1f, 1f / 6f)
                     .SetEase(Ease.InOutSine);
-            sequence2.Append(t4);
+            fadeSequence.Append(t4);
         }
     }
 
@@ -359,10 +359,10 @@ public class GameOverToFriendBossWindow : PopupWindow
 
     private void PlayTeamShowExpAnimation()
     {
-        Dictionary<string, object> dictionary = DictionaryConvert.dictionaryValue(_userData, "battleTeam");
-        List<EduHeroData> list = DictionaryConvert.listValue<EduHeroData>(dictionary, "heros");
+        Dictionary<string, object> battleTeam = DictionaryConvert.dictionaryValue(_userData, "battleTeam");
+        List<EduHeroData> heros = DictionaryConvert.listValue<EduHeroData>(battleTeam, "heros");
         // With no heroes there is no exp animation to wait on, so the gold buff plays directly.
-        if (list == null || list.Count == 0)
+        if (heros == null || heros.Count == 0)
         {
             PlayGoldBuff();
         }

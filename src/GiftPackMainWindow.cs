@@ -268,16 +268,16 @@ public class GiftPackMainWindow : PopupWindow
 			if(productData != null){
 				Dictionary<string,object> rewardConfig = DataHandler<RewardDataHandler,Dictionary<string,object>>.Instance.GetRewardConfig(productData.RewardId);
 				if(rewardConfig != null){
-					List<object> arr = rewardConfig.listValue("list");
-					if(arr != null){
-						_rewards = ListConvert.copy(arr);
+					List<object> rewardList = rewardConfig.listValue("list");
+					if(rewardList != null){
+						_rewards = ListConvert.copy(rewardList);
 						// The VIP pack adds a daily energy entry of 10 that is not in the reward
 						// config; RenderListItem marks it through its "daily" type.
 						if ( _giftPackData.GiftPackId == 4 ) 
 						{
 							//玩家获得的“每日精力”
-							Dictionary<string,object> dic = new Dictionary<string, object>() {{"key", "resourceEnergy"}, {"count" , 10}, {"type", "daily"}};
-							_rewards.Add(dic);
+							Dictionary<string,object> dailyEnergy = new Dictionary<string, object>() {{"key", "resourceEnergy"}, {"count" , 10}, {"type", "daily"}};
+							_rewards.Add(dailyEnergy);
 						}
 
 					}
@@ -387,11 +387,11 @@ public class GiftPackMainWindow : PopupWindow
 		// The reward pop-up uses the purchased product's own reward list, not the list now shown,
 		// which may already belong to another pack.
 		Dictionary<string,object> rewardConfig = DataHandler<RewardDataHandler,Dictionary<string,object>>.Instance.GetRewardConfig(productData.RewardId);
-		List<object> arr = rewardConfig.listValue("list");
+		List<object> rewardList = rewardConfig.listValue("list");
 
 		Dictionary<string, object> rewardData = new Dictionary<string, object>();
 		rewardData.Add("title", Common.LocalizedStringForKey("获得"));
-		rewardData.Add("rewards", arr);
+		rewardData.Add("rewards", rewardList);
 		RewardWindow win = new RewardWindow(new List<object>{ rewardData });
 		DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(win);
 	}
@@ -492,14 +492,14 @@ public class GiftPackMainWindow : PopupWindow
 
 		string itemKey = reward.stringValue ("key");
 
-		int value = reward.intValue ("count");
+		int count = reward.intValue ("count");
 		Dictionary<string,object> itemUIConfig = DataHandler<ObjectDataHandler,Dictionary<string,object>>.Instance.GetObjectUIConfig(itemKey);
 
 		node.m_title.text = Common.LocalizedStringForKey(itemUIConfig.stringValue ("title"));
 		node.m_smallLabelNode.visible = false;
 		node.m_icon.visible = true;
 		node.m_icon2.visible = false;
-		node.m_countLabel.text = "+" + value.ToString ();
+		node.m_countLabel.text = "+" + count.ToString ();
 
 		if (itemKey.Equals ("resourceEnergy")) {
 			node.m_icon.url = UIPackage.NormalizeURL ("ui://Resource_Icon/EnergyItem");
@@ -630,20 +630,20 @@ public class GiftPackMainWindow : PopupWindow
 
 		string type =  DictionaryConvert.stringValue(_giftPackData.Config,"type");
 		if(type.Equals("gem")){
-			ServerErrorCode result = DataHandler<ShopDataHandler,Dictionary<string,object>>.Instance.BuyProduct(ShopId.Normal, productData.ProductId, "item");
-			if (result == ServerErrorCode.NoError) {
+			ServerErrorCode errorCode = DataHandler<ShopDataHandler,Dictionary<string,object>>.Instance.BuyProduct(ShopId.Normal, productData.ProductId, "item");
+			if (errorCode == ServerErrorCode.NoError) {
 				// Buy and close buttons stay locked until a purchase success or failure
 				// notification re-enables them.
 				_node.m_buyButton.touchable = false;
 				_mainNode.m_closeButton.touchable = false;
-			}else if(result == ServerErrorCode.GEM_NOT_ENOUGH){
+			}else if(errorCode == ServerErrorCode.GEM_NOT_ENOUGH){
 				Dictionary<string,object> moneyCost = productData.Config.listValue ("cost").dictionaryValue (0);
 				// When gems run short, the gem top-up window retries this same purchase through
 				// the callback, using the count of the first cost entry.
 				IAPAlertWindow win = new IAPAlertWindow (moneyCost.intValue ("count"), () => { BuyEvent(); }, null);
 				DataHandler<PopupDataHandler,Dictionary<string,object>>.Instance.ShowWindow(win);
 			}else{
-				AlertWindow win = new AlertWindow(string.Empty, Common.LocalizedStringForKey((result).ToString()), AlertWindowStatus.OkTitle);
+				AlertWindow win = new AlertWindow(string.Empty, Common.LocalizedStringForKey((errorCode).ToString()), AlertWindowStatus.OkTitle);
 				DataHandler<PopupDataHandler,Dictionary<string,object>>.Instance.ShowWindow(win);
 			}
 		}else{

@@ -257,8 +257,8 @@ public class GlobalController : MonoBehaviour {
 
     public void GetIpInfo() {
         WWWGetJsonTextHelper.LoadJsonText(CommonConfig.GetIPInfoURL, (obj) => {
-            var result = ObjectConvert.toString(obj, null);
-            GetIpInfoHandler(result);
+            var jsonString = ObjectConvert.toString(obj, null);
+            GetIpInfoHandler(jsonString);
         });
     }
     private void GetIpInfoHandler(string jsonString) {
@@ -561,7 +561,7 @@ public class GlobalController : MonoBehaviour {
                 bool requestPhoTime = timegap >= _reloadTime;
                 ReloadGame(requestPhoTime);
                 var facebookLikeRewardStatus = DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.GetFacebookLikeRewardStatus();
-                if(facebookLikeRewardStatus != 2 && facebookLikeRewardStatus != 3) {
+                if(facebookLikeRewardStatus != (int)FacebookLikeRewardStatus.GetReward && facebookLikeRewardStatus != (int)FacebookLikeRewardStatus.Finish) {
                     var hadSaveFacebookLikeStatus = Common.BoolFromUserDefaults("LocalSaveFacebookLikeStatus");
                     if(hadSaveFacebookLikeStatus) {
                         DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.WebChangeFacebookLikeRewardStatus(true);

@@ -301,7 +301,7 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 		{
 			// -1 means the hero is not in the team for this modelType.
 			int order = DataHandler<BattlePrepareDataHandler, Dictionary<string,object>>.Instance.CheckInBattleTeam(modelType, "heros", data.heroId);
-			if (order != -1)
+			if (order != IC.NotFound)
 			{
 				selectedList.Add(data);
 			}
@@ -452,13 +452,13 @@ sealed class HeroDataHandler : DataHandler<HeroDataHandler, Dictionary<string, o
 	/// </summary>
 	public void UpdateHeroData(Dictionary<string,object> userData)
 	{
-		Dictionary<string, object> dict = new Dictionary<string, object>();
-		Dictionary<string, object> dict2 = new Dictionary<string, object>();
+		Dictionary<string, object> batch = new Dictionary<string, object>();
+		Dictionary<string, object> heros = new Dictionary<string, object>();
 		string heroId = userData.stringValue("heroId");
-		dict2.Add(heroId, userData);
-		dict.Add("heros", dict2);
+		heros.Add(heroId, userData);
+		batch.Add("heros", heros);
 
-		BatchUpdateHeroData(dict);
+		BatchUpdateHeroData(batch);
 	}
 
 	/// <summary>
