@@ -38,40 +38,40 @@ internal sealed class MessageDataHandler : DataHandler<MessageDataHandler, Dicti
 
     public void ReceiveMessage(WebSocketMessage message)
     {
-        Dictionary<string, object> dict = ObjectConvert.toDictionary(message.Data);
-        List<object> list = ObjectConvert.toList(message.Data);
+        Dictionary<string, object> payload = ObjectConvert.toDictionary(message.Data);
+        List<object> payloadList = ObjectConvert.toList(message.Data);
         string push = message.Module + "." + message.Action;
         switch (push)
         {
             case "system.serverStatus":
-                ServerInterface.Instance.ReloadServerStatus(dict);
+                ServerInterface.Instance.ReloadServerStatus(payload);
                 break;
             case "system.notice":
-                ServerInterface.Instance.ReloadNotifyData(list ?? new List<object>());
+                ServerInterface.Instance.ReloadNotifyData(payloadList ?? new List<object>());
                 break;
             case SpaceShipDataHandler.WebSocketModuleSpaceShip + ".surpriseAttack":
-                SpaceShipDataHandler.Instance.SurpriseAttackMessage(dict);
+                SpaceShipDataHandler.Instance.SurpriseAttackMessage(payload);
                 break;
             case SpaceShipDataHandler.WebSocketModuleSpaceShip + ".revengeList":
-                SpaceShipDataHandler.Instance.AddRecordList(dict);
+                SpaceShipDataHandler.Instance.AddRecordList(payload);
                 break;
             case FriendDataHandler.WebSocketModuleFriend + ".addFriend":
-                FriendDataHandler.Instance.AddFriendMessage(dict);
+                FriendDataHandler.Instance.AddFriendMessage(payload);
                 break;
             case FriendDataHandler.WebSocketModuleFriend + ".confirmFriend":
-                FriendDataHandler.Instance.ConfirmFriendMessage(dict);
+                FriendDataHandler.Instance.ConfirmFriendMessage(payload);
                 break;
             case FriendDataHandler.WebSocketModuleFriend + "." + FriendBossInviteModule:
-                FriendDataHandler.Instance.ReloadMyFriendMessage(list);
+                FriendDataHandler.Instance.ReloadMyFriendMessage(payloadList);
                 break;
             case FriendDataHandler.WebSocketModuleFriend + ".friendBossHelpMe":
-                FriendDataHandler.Instance.HelpMeMessage(dict);
+                FriendDataHandler.Instance.HelpMeMessage(payload);
                 break;
             case "fosterage.settle":
-                FosterageDataHandler.Instance.SettleMessage(dict);
+                FosterageDataHandler.Instance.SettleMessage(payload);
                 break;
             case UserDataHandler.WebSocketModuleUser + ".attackedReward":
-                UserDataHandler.Instance.SettleAttackedRewardMessage(dict);
+                UserDataHandler.Instance.SettleAttackedRewardMessage(payload);
                 break;
             case RankDataHandler.WebSocketModuleRank + "." + RankDataHandler.WebSocketActionUpdateLeagueRankCycleTime:
                 RankDataHandler.Instance.ClearCacheTime();
@@ -155,16 +155,16 @@ internal sealed class MessageDataHandler : DataHandler<MessageDataHandler, Dicti
     public void ViewMessage(string module, string key)
     {
         Dictionary<string, object> moduleData = GetMessageData(module, true);
-        Dictionary<string, object> list = GetMessageList(module, true);
-        Dictionary<string, object> messageData = DictionaryConvert.dictionaryValue(list, key);
+        Dictionary<string, object> messageList = GetMessageList(module, true);
+        Dictionary<string, object> messageData = DictionaryConvert.dictionaryValue(messageList, key);
         if (messageData == null)
         {
             messageData = new Dictionary<string, object>();
-            list[key] = messageData;
+            messageList[key] = messageData;
         }
         messageData[MessageViewedKey] = true;
         bool allViewed = true;
-        foreach (object other in list.Values)
+        foreach (object other in messageList.Values)
         {
             allViewed = allViewed && DictionaryConvert.boolValue(ObjectConvert.toDictionary(other), MessageViewedKey);
         }
@@ -192,12 +192,12 @@ internal sealed class MessageDataHandler : DataHandler<MessageDataHandler, Dicti
     private Dictionary<string, object> GetMessageList(string module, bool create)
     {
         Dictionary<string, object> moduleData = GetMessageData(module, create);
-        Dictionary<string, object> list = DictionaryConvert.dictionaryValue(moduleData, MessageListKey);
-        if (list == null && create)
+        Dictionary<string, object> messageList = DictionaryConvert.dictionaryValue(moduleData, MessageListKey);
+        if (messageList == null && create)
         {
-            list = new Dictionary<string, object>();
-            moduleData[MessageListKey] = list;
+            messageList = new Dictionary<string, object>();
+            moduleData[MessageListKey] = messageList;
         }
-        return list;
+        return messageList;
     }
 }

@@ -66,10 +66,10 @@ public class MonsterArchiveDetailMainWindow : PopupWindow
     /// 渲染界面属性页签
     /// </summary>
     /// <param name="index"></param>
-    /// <param name="obj"></param>
-    private void RenderMonsterAttributeListItem(int index, FairyGUI.GObject obj)
+    /// <param name="listItem"></param>
+    private void RenderMonsterAttributeListItem(int index, FairyGUI.GObject listItem)
     {
-        UI_MonsterAttributeInfoNode item = obj as UI_MonsterAttributeInfoNode;
+        UI_MonsterAttributeInfoNode item = listItem as UI_MonsterAttributeInfoNode;
         var attributeData = ObjectConvert.toDictionary(_attrubuteList[index], null);
         var key = attributeData.stringValue("key");
         var title = attributeData.stringValue("title");

@@ -40,15 +40,15 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
     
     protected override void OnLoadUserData()
     {
-        Dictionary<string, object> dict = ObjectConvert.toDictionary(_userData, null);
-        MonsterSlotCount = DictionaryConvert.intValue<String, object>(dict, "count", 0);
+        Dictionary<string, object> userTable = ObjectConvert.toDictionary(_userData, null);
+        MonsterSlotCount = DictionaryConvert.intValue<String, object>(userTable, "count", 0);
 
         this._monsterInstanceDatas.Clear();
 
-        Dictionary<string, object> list = this.DataBaseGetUserData();
-        if (list != null)
+        Dictionary<string, object> monsters = this.DataBaseGetUserData();
+        if (monsters != null)
         {
-            foreach (KeyValuePair<string, object> item in list)
+            foreach (KeyValuePair<string, object> item in monsters)
             {
                 Dictionary<string, object> monster = ObjectConvert.toDictionary(item.Value, null);
                 this.AddMonsterInstanceData(monster);
@@ -108,7 +108,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
         // The grade doubles as the number of spare copies required. For grade 3, three instances
         // of grade 3 must sit outside every team. The monster being ranked up counts toward that
         // total if it is not in a team.
-        int num = grade;
+        int requiredCount = grade;
         int count = 0;
         for (int i = 0; i < _monsterInstanceDatas.Count; i++)
         {
@@ -119,7 +119,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
             if (monster.grade == grade && teamIndex == -1)
             {
                 count++;
-                if (count >= num)
+                if (count >= requiredCount)
                 {
                     return true;
                 }
@@ -157,9 +157,9 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
     }
 
     private void AddMonsterHandler(HTTPRequest request, HTTPMessage response) {
-        Dictionary<string, object> dict =  ObjectConvert.toDictionary(response.Data, null);
-        if (dict == null) { return; }
-        Dictionary<string, object> newData = DictionaryConvert.dictionaryValue<string, object>(dict, "changeObject", null);
+        Dictionary<string, object> responseData =  ObjectConvert.toDictionary(response.Data, null);
+        if (responseData == null) { return; }
+        Dictionary<string, object> newData = DictionaryConvert.dictionaryValue<string, object>(responseData, "changeObject", null);
         if (newData != null) {
             ObjectDataHandler.Instance.SetObjects(newData);
         }
@@ -193,8 +193,8 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
             foreach (KeyValuePair<string, object> item in configs)
             {
                 Dictionary<string, object> monster = ObjectConvert.toDictionary(item.Value, null);
-                int m_monsterId = DictionaryConvert.intValue<String, object>(monster, "monsterId", 0);
-                if (m_monsterId == monsterId) 
+                int configMonsterId = DictionaryConvert.intValue<String, object>(monster, "monsterId", 0);
+                if (configMonsterId == monsterId) 
                 {
                     return monster;
                 }
@@ -297,8 +297,8 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
         return monster;
     }
 
-    public void BatchDelMonsterInstanceData(List<object> list) {
-        this.DataBaseBatchDelMonsterInstanceData(list);
+    public void BatchDelMonsterInstanceData(List<object> instanceIds) {
+        this.DataBaseBatchDelMonsterInstanceData(instanceIds);
         // 通知怪物数据刷新
         QuavoLin.NotificationCenter.NotificationCenter.Default.Post("ReloadMonsterDataNotification");
         QuavoLin.NotificationCenter.NotificationCenter.Default.Post("CheckMonsterStatusNotification");
@@ -358,10 +358,10 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
         return retList;
     }
 
-    private void GradeLevelFuelSortList(List<MonsterInstanceData> list) 
+    private void GradeLevelFuelSortList(List<MonsterInstanceData> monsters) 
     {
         // Sorts spares by grade descending, then by level descending.
-        list.Sort(delegate(MonsterInstanceData x, MonsterInstanceData y) {
+        monsters.Sort(delegate(MonsterInstanceData x, MonsterInstanceData y) {
             if (x.grade > y.grade) {
                 return -1;
             } else if (x.grade < y.grade) {
@@ -497,8 +497,8 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
     }
 
     private Dictionary<string, object> DataBaseGetUserData() {
-        Dictionary<string, object> dict = ObjectConvert.toDictionary(_userData, null);
-        Dictionary<string, object> monsters = DictionaryConvert.dictionaryValue<string, object>(dict, "monsters", null);
+        Dictionary<string, object> userTable = ObjectConvert.toDictionary(_userData, null);
+        Dictionary<string, object> monsters = DictionaryConvert.dictionaryValue<string, object>(userTable, "monsters", null);
         if (monsters == null) {
             monsters = new Dictionary<string, object>();
             // Creates the "monsters" node when it is missing, so later writes always have a
@@ -509,8 +509,8 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
     }
 
     public Dictionary<string, object> DataBaseGetUserData(int instanceId) {
-        Dictionary<string, object> list = this.DataBaseGetUserData();
-        return DictionaryConvert.dictionaryValue<string, object>(list, ObjectConvert.toString(instanceId, null), null);
+        Dictionary<string, object> monsters = this.DataBaseGetUserData();
+        return DictionaryConvert.dictionaryValue<string, object>(monsters, ObjectConvert.toString(instanceId, null), null);
     }
 
     private Dictionary<string, object> DataBaseGetMonsterConfigs(string key) 
@@ -606,12 +606,12 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
         return levelConfig;
     }
 
-    private void DataBaseBatchDelMonsterInstanceData(List<object> list) {
+    private void DataBaseBatchDelMonsterInstanceData(List<object> instanceIds) {
         Dictionary<string, object> currentList = this.DataBaseGetUserData();
         bool needSave = false;
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < instanceIds.Count; i++)
         {
-            string key = ObjectConvert.toString(list[i], null);
+            string key = ObjectConvert.toString(instanceIds[i], null);
             if (currentList.ContainsKey(key))
             {
                 currentList.Remove(key);
@@ -644,12 +644,12 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
         if (response.ErrorCode != 0) {
             return;
         }
-        Dictionary<string, object> dict = ObjectConvert.toDictionary(response.Data, null);
-        string strList = DictionaryConvert.stringValue<string, object>(request.Params, "monsterList", null);
-        List<object> list = JsonParse.DeserializeObject<List<object>>(strList);
+        Dictionary<string, object> responseData = ObjectConvert.toDictionary(response.Data, null);
+        string monsterListJson = DictionaryConvert.stringValue<string, object>(request.Params, "monsterList", null);
+        List<object> monsterList = JsonParse.DeserializeObject<List<object>>(monsterListJson);
         // Consumed monsters are removed locally before the server's changeObject is applied.
-        DataHandler<MonsterDataHandler, Dictionary<string, object>>.Instance.BatchDelMonsterInstanceData(list);
-        Dictionary<string, object> changeObject = DictionaryConvert.dictionaryValue<string, object>(dict, "changeObject", null);
+        DataHandler<MonsterDataHandler, Dictionary<string, object>>.Instance.BatchDelMonsterInstanceData(monsterList);
+        Dictionary<string, object> changeObject = DictionaryConvert.dictionaryValue<string, object>(responseData, "changeObject", null);
         DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.SetObjects(changeObject);
         QuavoLin.NotificationCenter.NotificationCenter.Default.Post("MonsterUpgradeLevelEndNotification");
     }
@@ -668,11 +668,11 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
         if (response.ErrorCode != 0) {
             return;
         }
-        Dictionary<string, object> dict = ObjectConvert.toDictionary(response.Data, null);
-        string strList = DictionaryConvert.stringValue<string, object>(request.Params, "monsterList", null);
-        List<object> list = JsonParse.DeserializeObject<List<object>>(strList);
-        DataHandler<MonsterDataHandler, Dictionary<string, object>>.Instance.BatchDelMonsterInstanceData(list);
-        Dictionary<string, object> changeObject = DictionaryConvert.dictionaryValue<string, object>(dict, "changeObject", null);
+        Dictionary<string, object> responseData = ObjectConvert.toDictionary(response.Data, null);
+        string monsterListJson = DictionaryConvert.stringValue<string, object>(request.Params, "monsterList", null);
+        List<object> monsterList = JsonParse.DeserializeObject<List<object>>(monsterListJson);
+        DataHandler<MonsterDataHandler, Dictionary<string, object>>.Instance.BatchDelMonsterInstanceData(monsterList);
+        Dictionary<string, object> changeObject = DictionaryConvert.dictionaryValue<string, object>(responseData, "changeObject", null);
         DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.SetObjects(changeObject);
         QuavoLin.NotificationCenter.NotificationCenter.Default.Post("MonsterUpgradeEndNotification");
     }

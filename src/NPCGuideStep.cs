@@ -328,8 +328,8 @@ public class NPCGuideStep : GuideStep
         }
         // Every registered step instance receives the tap, so only the step currently guiding
         // handles it.
-        bool yes = this.IsGuidingStep();
-        if(yes == false)
+        bool isGuiding = this.IsGuidingStep();
+        if(isGuiding == false)
         {
             return;
         }

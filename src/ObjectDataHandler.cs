@@ -40,11 +40,11 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
     {
         _objectMap = new Dictionary<string, object>();
 
-        List<object> list = DictionaryConvert.listValue<string, object>(_config, "config", null);
+        List<object> configs = DictionaryConvert.listValue<string, object>(_config, "config", null);
 
-        foreach (object obj in list)
+        foreach (object entry in configs)
         {
-            Dictionary<string, object> objDict = ObjectConvert.toDictionary(obj, null);
+            Dictionary<string, object> objDict = ObjectConvert.toDictionary(entry, null);
 
             string name = DictionaryConvert.stringValue<string, object>(objDict, "name", null);
 
@@ -81,11 +81,11 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
     /// </summary>
     public Dictionary<string, object> GetObjectUIConfig(Dictionary<string, object> config)
     {
-        Dictionary<string, object> dict = DictionaryConvert.copy(config);
+        Dictionary<string, object> uiConfig = DictionaryConvert.copy(config);
 
-        string type = DictionaryConvert.stringValue<string, object>(dict, "type", null);
+        string type = DictionaryConvert.stringValue<string, object>(uiConfig, "type", null);
 
-        string fid = DictionaryConvert.stringValue<string, object>(dict, "fid", null);
+        string fid = DictionaryConvert.stringValue<string, object>(uiConfig, "fid", null);
 
         // The gold icon is the fallback for any type or resource fid not matched below.
         string smallIcon = UIPackage.NormalizeURL("ui://Resource_Base/GoldIcon");
@@ -200,15 +200,15 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
         }
 
         // Add throws if the config already holds a "url" key.
-        dict.Add("url", smallIcon);
+        uiConfig.Add("url", smallIcon);
 
         object tips = null;
-        if (!dict.TryGetValue("tips", out tips))
+        if (!uiConfig.TryGetValue("tips", out tips))
         {
-            dict.Add("tips", string.Empty);
+            uiConfig.Add("tips", string.Empty);
         }
         
-        return dict;
+        return uiConfig;
     }
 
     public Dictionary<string, object> GetObjectConfig(string name)
@@ -231,16 +231,16 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
     {
         foreach (KeyValuePair<string, object> kvPair in _objectMap)
         {
-            Dictionary<string, object> dict = ObjectConvert.toDictionary(kvPair.Value, null);
+            Dictionary<string, object> objectConfig = ObjectConvert.toDictionary(kvPair.Value, null);
 
-            string dictType = DictionaryConvert.stringValue<string, object>(dict, "type", null);
+            string configType = DictionaryConvert.stringValue<string, object>(objectConfig, "type", null);
 
-            string dictFid = DictionaryConvert.stringValue<string, object>(dict, "fid", null);
+            string configFid = DictionaryConvert.stringValue<string, object>(objectConfig, "fid", null);
 
             // An entry without "type" or "fid" makes this comparison throw.
-            if (dictType.Equals(type) && dictFid.Equals(fid))
+            if (configType.Equals(type) && configFid.Equals(fid))
             {
-                return dict;
+                return objectConfig;
             }
         }
 
@@ -370,9 +370,9 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
 
         ServerErrorCode code = ServerErrorCode.NoError;
 
-        foreach (object obj in objects)
+        foreach (object entry in objects)
         {
-            Dictionary<string, object> objDict = ObjectConvert.toDictionary(obj, null);
+            Dictionary<string, object> objDict = ObjectConvert.toDictionary(entry, null);
 
             string key = DictionaryConvert.stringValue<string, object>(objDict, "key", null);
 
@@ -441,9 +441,9 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
     /// </summary>
     public void ChangeObjects(List<object> objects)
     {
-        foreach (object obj in objects)
+        foreach (object entry in objects)
         {
-            Dictionary<string, object> objDict = ObjectConvert.toDictionary(obj, null);
+            Dictionary<string, object> objDict = ObjectConvert.toDictionary(entry, null);
 
             string key = DictionaryConvert.stringValue<string, object>(objDict, "key", null);
 
@@ -483,7 +483,7 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
             return objects1;
         }
 
-        List<object> list = new List<object>();
+        List<object> diff = new List<object>();
 
         foreach (object obj2 in objects2)
         {
@@ -511,15 +511,15 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
 
             if (foundDict == null)
             {
-                list.Add(obj2Dict);
+                diff.Add(obj2Dict);
             }
             else if (obj2Count > DictionaryConvert.intValue<string, object>(foundDict, "count", 0))
             {
-                list.Add(obj2Dict);
+                diff.Add(obj2Dict);
             }
         }
 
-        return list;
+        return diff;
     }
 
     /// <summary>
@@ -539,7 +539,7 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
             return objects1;
         }
 
-        List<object> list = new List<object>();
+        List<object> merged = new List<object>();
 
         foreach (object obj2 in objects2)
         {
@@ -567,7 +567,7 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
                 }
             }
 
-            list.Add(obj2Dict);
+            merged.Add(obj2Dict);
         }
 
         foreach (object obj1 in objects1)
@@ -576,7 +576,7 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
 
             string obj1Key = DictionaryConvert.stringValue<string, object>(obj1Dict, "key", null);
 
-            bool flag = false;
+            bool inObjects2 = false;
 
             foreach (object obj2 in objects2)
             {
@@ -586,19 +586,19 @@ internal sealed class ObjectDataHandler : DataHandler<ObjectDataHandler, Diction
 
                 if (obj1Key.Equals(obj2Key))
                 {
-                    flag = true;
+                    inObjects2 = true;
 
                     break;
                 }
             }
 
-            if (flag == false)
+            if (inObjects2 == false)
             {
-                list.Add(obj1Dict);
+                merged.Add(obj1Dict);
             }
         }
 
-        return list;
+        return merged;
     }
 
 

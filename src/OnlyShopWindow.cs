@@ -178,12 +178,12 @@ public class OnlyShopWindow : PopupWindow
         {
             // 特殊处理
             Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(shopProduct.RewardId);
-            List<object> list = rewardConfig.listValue("list");
-            // RewardWindow takes a list of sections, each with "title" and "rewards"; here there
+            List<object> rewards = rewardConfig.listValue("list");
+            // RewardWindow takes a rewards of sections, each with "title" and "rewards"; here there
             // is one.
             var rd = new Dictionary<string, object>();
             rd.Add("title", Common.LocalizedStringForKey("获得"));
-            rd.Add("rewards", list);
+            rd.Add("rewards", rewards);
             var rewardWindow = new RewardWindow(new List<object>() { rd });
             DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(rewardWindow);
         }

@@ -330,22 +330,22 @@ public class OpenCGController : MonoBehaviour
 
     void PlayButtonInAnimation()
     {
-        Sequence seq1 = DOTween.Sequence();
-        seq1.SetTarget(_mainView);
+        Sequence ignoreSeq = DOTween.Sequence();
+        ignoreSeq.SetTarget(_mainView);
         // Each button overshoots its resting slot by 12 px and then settles. It becomes touchable
         // only once the tween completes.
-        seq1.Append(_mainView.m_ignoreButton.TweenMove(new Vector2(_mainView.m_ignoreButton1.x + 12, _mainView.m_ignoreButton1.y), 5.0f / 30).SetEase(Ease.InOutSine))
+        ignoreSeq.Append(_mainView.m_ignoreButton.TweenMove(new Vector2(_mainView.m_ignoreButton1.x + 12, _mainView.m_ignoreButton1.y), 5.0f / 30).SetEase(Ease.InOutSine))
             .Append(_mainView.m_ignoreButton.TweenMove(_mainView.m_ignoreButton1.xy, 5.0f / 30).SetEase(Ease.InOutSine));
-        seq1.OnComplete(() =>
+        ignoreSeq.OnComplete(() =>
         {
             _mainView.m_ignoreButton.touchable = true;
         });
 
-        Sequence seq2 = DOTween.Sequence();
-        seq2.SetTarget(_mainView);
-        seq2.Append(_mainView.m_saveButton.TweenMove(new Vector2(_mainView.m_saveButton1.x - 12, _mainView.m_saveButton.y), 5.0f / 30).SetEase(Ease.InOutSine))
+        Sequence saveSeq = DOTween.Sequence();
+        saveSeq.SetTarget(_mainView);
+        saveSeq.Append(_mainView.m_saveButton.TweenMove(new Vector2(_mainView.m_saveButton1.x - 12, _mainView.m_saveButton.y), 5.0f / 30).SetEase(Ease.InOutSine))
             .Append(_mainView.m_saveButton.TweenMove(_mainView.m_saveButton1.xy, 5.0f / 30).SetEase(Ease.InOutSine));
-        seq2.OnComplete(() =>
+        saveSeq.OnComplete(() =>
         {
             _mainView.m_saveButton.touchable = true;
         });
@@ -519,16 +519,16 @@ public class OpenCGController : MonoBehaviour
                     DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.StatisticOpenCGSceneStep(StatisticOpenCGScene.OpenCGSceneStep2);
                     break;
                 case OpenCGStep.ShipPlay:
-                    var entry = _skeletonSa.setAnimationForTrack(0, "start1", false);
+                    var startEntry = _skeletonSa.setAnimationForTrack(0, "start1", false);
                     _currentTime = 0;
-                    _time = entry.Animation.Duration;
+                    _time = startEntry.Animation.Duration;
                     Debug.Log("飞船动画");
                     break;
                 case OpenCGStep.StartPrepare:
                     _skeletonSa1.setAnimationForTrack(0, "smoke1", true);
-                    string ani = "start2";
+                    string startAnimation = "start2";
                     _skeletonSa1.visible = true;
-                    _skeletonSa.setAnimationForTrack(0, ani, true);
+                    _skeletonSa.setAnimationForTrack(0, startAnimation, true);
                     _currentTime = 0;
                     // A fixed 70 frames at 60 fps, about 1.17 s, of smoke before the buttons
                     // appear.
@@ -565,26 +565,26 @@ public class OpenCGController : MonoBehaviour
                     this.Status = DialogueStatus.Appear;
                     break;
                 case OpenCGStep.Save:
-                    string ani2 = "save1";
+                    string saveAnimation = "save1";
                     // The more often the player ignored, the more dramatic the save animation: 0
                     // to 2 ignores plays save1, 3 to 6 plays save2, and 7 or more plays save3.
                     if (_ignoreIndex >= 0 && _ignoreIndex <= 2)
                     {
-                        ani2 = "save1";
+                        saveAnimation = "save1";
                     }
                     else if (_ignoreIndex >= 3 && _ignoreIndex <= 6)
                     {
-                        ani2 = "save2";
+                        saveAnimation = "save2";
                     }
                     else if (_ignoreIndex >= 7)
                     {
-                        ani2 = "save3";
+                        saveAnimation = "save3";
                     }
                     _mainView.m_ignoreButton.enabled = false;
                     _mainView.m_saveButton.enabled = false;
-                    var entry2 = _skeletonSa.setAnimationForTrack(0, ani2, false);
+                    var saveEntry = _skeletonSa.setAnimationForTrack(0, saveAnimation, false);
                     _currentTime = 0;
-                    _time = entry2.Animation.Duration;
+                    _time = saveEntry.Animation.Duration;
                     _textIdex = 0;
                     _textStatus = TextStatus.SaveText;
                     this.Status = DialogueStatus.Appear;
@@ -629,9 +629,9 @@ public class OpenCGController : MonoBehaviour
                     break;
                 case OpenCGStep.Boom:
                     _skeletonSa1.setAnimationForTrack(0, "smoke2", false);
-                    var entry3 = _skeletonSa.setAnimationForTrack(0, "boom", false);
+                    var boomEntry = _skeletonSa.setAnimationForTrack(0, "boom", false);
                     _currentTime = 0;
-                    _time = entry3.Animation.Duration;
+                    _time = boomEntry.Animation.Duration;
                     this.PlayButtonOutAnimation();
                     _mainView.m_ignoreButton.touchable = false;
                     _mainView.m_saveButton.touchable = false;

@@ -22,18 +22,18 @@ public class OpenCGDataHandler : DataHandler<OpenCGDataHandler, Dictionary<strin
     /// </summary>
     public List<object> GetPlayConfig(string type)
     {
-        Dictionary<string, object> dict = DictionaryConvert.dictionaryValue<string, object>(DictionaryConvert.dictionaryValue<string, object>(_config, "config", null), type, null);
+        Dictionary<string, object> typeConfig = DictionaryConvert.dictionaryValue<string, object>(DictionaryConvert.dictionaryValue<string, object>(_config, "config", null), type, null);
 
-        if (dict != null)
+        if (typeConfig != null)
         {
-            List<object> list = DictionaryConvert.listValue<string, object>(dict, "play", null);
+            List<object> playConfig = DictionaryConvert.listValue<string, object>(typeConfig, "play", null);
 
-            if (list == null)
+            if (playConfig == null)
             {
-                list = new List<object>();
+                playConfig = new List<object>();
             }
 
-            return list;
+            return playConfig;
         }
 
         return new List<object>();

@@ -26,61 +26,61 @@ public class PVPBonusDetailsWindow : PopupWindow
         // sources are skipped, except the score conversion row, which always shows.
         if (_goldBuffCount > 0)
         {
-            Dictionary<string, object> item = new()
+            Dictionary<string, object> buffRow = new()
             {
                 { "key", "buffGold" },
                 { "count", _goldBuffCount }
             };
-            _list.Add(item);
+            _list.Add(buffRow);
         }
-        int num = DictionaryConvert.intValue(_detail, "stealGold");
-        if (num > 0)
+        int stealGold = DictionaryConvert.intValue(_detail, "stealGold");
+        if (stealGold > 0)
         {
-            Dictionary<string, object> item2 = new()
+            Dictionary<string, object> stealRow = new()
             {
                 { "key", "stealGold" },
-                { "count", num }
+                { "count", stealGold }
             };
-            _list.Add(item2);
+            _list.Add(stealRow);
         }
-        int num2 = DictionaryConvert.intValue(_detail, "scoreToGold");
-        Dictionary<string, object> item3 = new()
+        int scoreGold = DictionaryConvert.intValue(_detail, "scoreToGold");
+        Dictionary<string, object> scoreRow = new()
         {
             { "key", "scoreToGold" },
-            { "count", num2 }
+            { "count", scoreGold }
         };
-        _list.Add(item3);
-        int num3 = DictionaryConvert.intValue(_detail, "shipGetGold");
-        if (num3 > 0)
+        _list.Add(scoreRow);
+        int shipGold = DictionaryConvert.intValue(_detail, "shipGetGold");
+        if (shipGold > 0)
         {
-            Dictionary<string, object> item4 = new()
+            Dictionary<string, object> shipRow = new()
             {
                 { "key", "shipGetGold" },
-                { "count", num3 }
+                { "count", shipGold }
             };
-            _list.Add(item4);
+            _list.Add(shipRow);
         }
-        int num4 = DictionaryConvert.intValue(_detail, "monsterAddGold");
-        if (num4 > 0)
+        int monsterGold = DictionaryConvert.intValue(_detail, "monsterAddGold");
+        if (monsterGold > 0)
         {
-            Dictionary<string, object> item5 = new()
+            Dictionary<string, object> monsterRow = new()
             {
                 { "key", "monsterAddGold" },
-                { "count", num4 }
+                { "count", monsterGold }
             };
-            _list.Add(item5);
+            _list.Add(monsterRow);
         }
         // Battle gold is the "gold" value minus the ship and monster gold, floored at 0. For
         // example, gold 500 with ship 120 and monster 80 gives 300.
-        int num5 = Mathf.Max(0, DictionaryConvert.intValue(_detail, "gold") - num3 - num4);
-        if (num5 > 0)
+        int battleGold = Mathf.Max(0, DictionaryConvert.intValue(_detail, "gold") - shipGold - monsterGold);
+        if (battleGold > 0)
         {
-            Dictionary<string, object> item6 = new()
+            Dictionary<string, object> battleRow = new()
             {
                 { "key", "battleGold" },
-                { "count", num5 }
+                { "count", battleGold }
             };
-            _list.Add(item6);
+            _list.Add(battleRow);
         }
         HadTopUI = false;
         HadGaussianBlur = true;
@@ -98,48 +98,48 @@ public class PVPBonusDetailsWindow : PopupWindow
         _node.m_bonusListNode.numItems = _list.Count;
     }
 
-    private void RenderRewardListItem(int index, GObject obj)
+    private void RenderRewardListItem(int index, GObject listItem)
     {
         // Keys that match no branch keep the item's default title.
-        Dictionary<string, object> dictionary = _list[index];
-        string text = DictionaryConvert.stringValue(dictionary, "key");
-        int num = DictionaryConvert.intValue(dictionary, "count");
-        Desc_GameOver.UI_PVPBonusItemNode uI_PVPBonusItemNode =
-            obj as Desc_GameOver.UI_PVPBonusItemNode;
-        uI_PVPBonusItemNode.m_countLabel.text = "+" + ObjectConvert.toString(num);
-        if (text.Equals("stealGold"))
+        Dictionary<string, object> row = _list[index];
+        string key = DictionaryConvert.stringValue(row, "key");
+        int count = DictionaryConvert.intValue(row, "count");
+        Desc_GameOver.UI_PVPBonusItemNode itemNode =
+            listItem as Desc_GameOver.UI_PVPBonusItemNode;
+        itemNode.m_countLabel.text = "+" + ObjectConvert.toString(count);
+        if (key.Equals("stealGold"))
         {
-            uI_PVPBonusItemNode.m_titleLabel.text = string.Format("{0}{1}",
+            itemNode.m_titleLabel.text = string.Format("{0}{1}",
                 Common.LocalizedStringForKey("掠夺获得"), Common.LocalizedStringForKey("：")
             );
         }
-        else if (text.Equals("battleGold"))
+        else if (key.Equals("battleGold"))
         {
-            uI_PVPBonusItemNode.m_titleLabel.text = string.Format("{0}{1}",
+            itemNode.m_titleLabel.text = string.Format("{0}{1}",
                 Common.LocalizedStringForKey("战斗获得"), Common.LocalizedStringForKey("：")
             );
         }
-        else if (text.Equals("scoreToGold"))
+        else if (key.Equals("scoreToGold"))
         {
-            uI_PVPBonusItemNode.m_titleLabel.text = string.Format("{0}{1}",
+            itemNode.m_titleLabel.text = string.Format("{0}{1}",
                 Common.LocalizedStringForKey("积分转换"), Common.LocalizedStringForKey("：")
             );
         }
-        else if (text.Equals("monsterAddGold"))
+        else if (key.Equals("monsterAddGold"))
         {
-            uI_PVPBonusItemNode.m_titleLabel.text = string.Format("{0}{1}",
+            itemNode.m_titleLabel.text = string.Format("{0}{1}",
                 Common.LocalizedStringForKey("宠物加成"), Common.LocalizedStringForKey("：")
             );
         }
-        else if (text.Equals("shipGetGold"))
+        else if (key.Equals("shipGetGold"))
         {
-            uI_PVPBonusItemNode.m_titleLabel.text = string.Format("{0}{1}",
+            itemNode.m_titleLabel.text = string.Format("{0}{1}",
                 Common.LocalizedStringForKey("飞船加成"), Common.LocalizedStringForKey("：")
             );
         }
-        else if (text.Equals("buffGold"))
+        else if (key.Equals("buffGold"))
         {
-            uI_PVPBonusItemNode.m_titleLabel.text = string.Format("{0}{1}",
+            itemNode.m_titleLabel.text = string.Format("{0}{1}",
                 Common.LocalizedStringForKey("Buff加成"), Common.LocalizedStringForKey("：")
             );
         }

@@ -607,10 +607,10 @@ public class PVPShipAttackWindow : PopupWindow
 			string shipAimResourcePath = "eft_ui_19";
 			_shipAimSa = SkeletonAnimation_Init.getSkeletonAnimationGGraph(shipAimResourcePath, 2f, _mainNode.m_aimSaNode.m_saNode);
 			_shipAimSa.visible = false;
-			float specialScale1 = GlobalController.Instance.FullScreenSaScale;
-			if (specialScale1 != 1)
+			float aimScale = GlobalController.Instance.FullScreenSaScale;
+			if (aimScale != 1)
 			{
-				_mainNode.m_aimSaNode.scale = new Vector2(specialScale1, specialScale1);
+				_mainNode.m_aimSaNode.scale = new Vector2(aimScale, aimScale);
 
 				// The aim node is centred on the whole screen, not inside its parent.
 				float offsetX = (GRoot.inst.width - _mainNode.m_aimSaNode.actualWidth) / 2;

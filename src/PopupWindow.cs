@@ -296,16 +296,16 @@ public class PopupWindow : Window
     {
         // Searches GRoot from the topmost child down for another open popup with a different
         // ResourceName; only if none is found does it fall back to the main scene UI.
-        int me = GRoot.inst.numChildren;
-        for (int i = me - 1; i >= 0; i--)
+        int childCount = GRoot.inst.numChildren;
+        for (int i = childCount - 1; i >= 0; i--)
         {
-            GObject obj = GRoot.inst.GetChildAt(i);
-            if (obj is PopupWindow)
+            GObject child = GRoot.inst.GetChildAt(i);
+            if (child is PopupWindow)
             {
-                var window = obj as PopupWindow;
+                var window = child as PopupWindow;
                 if (!window.ResourceName.Equals(ResourceName) &&!window.Closeing)
                 {
-                    return obj;
+                    return child;
                 }              
             }
 

@@ -147,8 +147,8 @@ internal sealed class RankDataHandler : DataHandler<RankDataHandler, Dictionary<
         }
 
         Dictionary<string, object> responseDict = ObjectConvert.toDictionary(response.Data);
-        List<object> list = DictionaryConvert.listValue(responseDict, "list");
-        HandlerCacheData(list);
+        List<object> rankList = DictionaryConvert.listValue(responseDict, "list");
+        HandlerCacheData(rankList);
 
         Dictionary<string, object> myUserData = DictionaryConvert.dictionaryValue(responseDict, "myUserData");
         HandlerUserData(myUserData);

@@ -67,9 +67,9 @@ public class RankWindow : PopupWindow
 		DataHandler<RankDataHandler, Dictionary<string, object>>.Instance.GetAllRank (); 
 	}
 
-	private void RenderListItem(int index, GObject obj)
+	private void RenderListItem(int index, GObject item)
 	{
-		Desc_Rank.RankCellNode node = obj as Desc_Rank.RankCellNode;
+		Desc_Rank.RankCellNode node = item as Desc_Rank.RankCellNode;
 		// The index must stay below _rankList.Length, which is guaranteed because numItems is set
 		// from that length.
 		node.RankData = _rankList [index];

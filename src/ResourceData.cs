@@ -55,8 +55,8 @@ public class ResourceData{
     /// the limit it is 0.
     /// </summary>
     public int RecoverTimes(int count){
-        int num = Mathf.CeilToInt((this._limit - count) / (float)this.CooldownCount);
-        return Mathf.Max(0, num);
+        int times = Mathf.CeilToInt((this._limit - count) / (float)this.CooldownCount);
+        return Mathf.Max(0, times);
     }
 
     /// <summary>
@@ -64,8 +64,8 @@ public class ResourceData{
     /// With 4 ticks left and cooldown 60, that is fullTime - 180.
     /// </summary>
     public int NextTime(){
-        int num = this._fullTime - Mathf.Max(0, this.RecoverTimes(this._count) - 1) * this._cooldown;
-        return Mathf.Max(0, num);
+        int nextTime = this._fullTime - Mathf.Max(0, this.RecoverTimes(this._count) - 1) * this._cooldown;
+        return Mathf.Max(0, nextTime);
     }
 
     public void ReloadConfig(Dictionary<string, object> config){

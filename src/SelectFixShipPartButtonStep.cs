@@ -19,8 +19,8 @@ public class SelectFixShipPartButtonStep : NPCGuideStep
 
     private void HideGesture()
     {
-        bool yes = this.IsGuidingStep();
-        if (!yes)
+        bool isGuiding = this.IsGuidingStep();
+        if (!isGuiding)
         {
             return;
         }
@@ -86,8 +86,8 @@ public class SelectFixShipPartButtonStep : NPCGuideStep
             this.StepEnd();
             return;
         }
-        FairyGUI.GObject obj = node.m_costBtn;
-        this.SetGestures(obj, obj);
+        FairyGUI.GObject costButton = node.m_costBtn;
+        this.SetGestures(costButton, costButton);
         this.MainView = win;
 
         FairyGUI.GList list = win.SpaceShipPartListNode.m_list;

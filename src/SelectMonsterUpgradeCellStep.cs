@@ -26,8 +26,8 @@ public class SelectMonsterUpgradeCellStep : NPCGuideStep
             this.StepEnd();
             return;
         }
-        FairyGUI.GObject obj = monsterNode.m_icon;
-        this.SetGestures(obj, obj);
+        FairyGUI.GObject icon = monsterNode.m_icon;
+        this.SetGestures(icon, icon);
         this.MainView = win;
 
         // List dragging is turned off while the gesture is shown, so the targeted cell stays under

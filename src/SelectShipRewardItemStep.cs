@@ -27,10 +27,10 @@ public class SelectShipRewardItemStep : NPCGuideStep {
         }
         // Here the reward node gets the gesture and the temp node is the tap target, the reverse
         // of the dialogue step.
-        GObject obj = cellNode.m_rewardNode;
+        GObject rewardNode = cellNode.m_rewardNode;
         GObject buttonObj = cellNode.m_tempNode;
 
-        SetGestures(obj, buttonObj);
+        SetGestures(rewardNode, buttonObj);
         MainView = window;
         GList list = window.MainNode.m_rewardNode.m_rewardListNode.m_list;
         // Dragging is locked so the selected cell stays under the gesture until the step finishes.

@@ -276,13 +276,13 @@ public class ShipDashGameOverWindow : PopupWindow
         _null2SizeW = this._listNode.size.x / 2 - _spaceShipRewardEndW;
     }
 
-    private void RenderListItem(int index, GObject obj)
+    private void RenderListItem(int index, GObject listItem)
     {
         Dictionary<string, object> config = ListConvert.dictionaryValue<Dictionary<string, object>>(this._spaceShipDashRewardList, index);
         string key = DictionaryConvert.stringValue<string, object>(config, "key");
         if (key == "spaceShip")
         {
-            Desc_ShipDash.UI_DashEndProgessShipNode spaceShipNode = obj as Desc_ShipDash.UI_DashEndProgessShipNode;
+            Desc_ShipDash.UI_DashEndProgessShipNode spaceShipNode = listItem as Desc_ShipDash.UI_DashEndProgessShipNode;
 
             bool isPlayed = DictionaryConvert.boolValue<string, object>(config, "isPlayed", false);
             bool isHistory = DictionaryConvert.boolValue<string, object>(config, "isHistory", false);
@@ -292,7 +292,7 @@ public class ShipDashGameOverWindow : PopupWindow
         }
         else if (key == null)
         {
-            Desc_ShipDash.DashEndProgessItem item = obj as Desc_ShipDash.DashEndProgessItem;
+            Desc_ShipDash.DashEndProgessItem item = listItem as Desc_ShipDash.DashEndProgessItem;
             item.Config = config;
             item.IsEnd = DictionaryConvert.boolValue<string, object>(config, "isEnd", false);
             item.IsGet = DictionaryConvert.boolValue<string, object>(config, "isGet", false);
@@ -306,13 +306,13 @@ public class ShipDashGameOverWindow : PopupWindow
         }
         else if (key == "null")
         {
-            Desc_CommonDashAndFriend.UI_DashEndNullNode node = obj as Desc_CommonDashAndFriend.UI_DashEndNullNode;
+            Desc_CommonDashAndFriend.UI_DashEndNullNode node = listItem as Desc_CommonDashAndFriend.UI_DashEndNullNode;
             Vector2 size = node.m_node.size;
             node.size = new Vector2(this._nullSizeW, size.y);
         }
         else if (key == "null2")
         {
-            Desc_CommonDashAndFriend.UI_DashEndNullNode2 node = obj as Desc_CommonDashAndFriend.UI_DashEndNullNode2;
+            Desc_CommonDashAndFriend.UI_DashEndNullNode2 node = listItem as Desc_CommonDashAndFriend.UI_DashEndNullNode2;
             Vector2 size = node.m_node.size;
             node.size = new Vector2(this._null2SizeW, size.y);
         }
@@ -343,10 +343,10 @@ public class ShipDashGameOverWindow : PopupWindow
         }
     }
 
-    private void RenderRewardListItem(int index, GObject obj)
+    private void RenderRewardListItem(int index, GObject listItem)
     {
         Dictionary<string, object> reward = ListConvert.dictionaryValue<object>(this._rewardList, index) as Dictionary<string, object>;
-        Desc_Common.UI_DashAndFriendBossRewardItem item = obj as Desc_Common.UI_DashAndFriendBossRewardItem;
+        Desc_Common.UI_DashAndFriendBossRewardItem item = listItem as Desc_Common.UI_DashAndFriendBossRewardItem;
         // Icon comes from the object UI config looked up by reward key, and the count is shown as
         // "+n".
         string key = DictionaryConvert.stringValue<string, object>(reward, "key");
@@ -453,23 +453,23 @@ public class ShipDashGameOverWindow : PopupWindow
             _toothedSaNode.visible = true;
             _toothedSaNode.PlayAnimation();
 
-            Sequence seq1 = DOTween.Sequence();
-            seq1.SetTarget(this);
-            seq1.AppendInterval(1 / 3f);
+            Sequence scaleSeq = DOTween.Sequence();
+            scaleSeq.SetTarget(this);
+            scaleSeq.AppendInterval(1 / 3f);
             // Scale goes 10, then 0.9, then 1.1 and holds; the last step tweens to the same value,
             // adding only a pause.
             Tween anim = _mainNode.m_newRecord.TweenScale(new Vector2(0.9f, 0.9f), 1 / 6f).SetEase(Ease.InOutSine);
-            seq1.Append(anim);
+            scaleSeq.Append(anim);
             anim = _mainNode.m_newRecord.TweenScale(new Vector2(1.1f, 1.1f), 1 / 15f).SetEase(Ease.InOutSine);
-            seq1.Append(anim);
+            scaleSeq.Append(anim);
             anim = _mainNode.m_newRecord.TweenScale(new Vector2(1.1f, 1.1f), 1 / 15f).SetEase(Ease.InOutSine);
-            seq1.Append(anim);
+            scaleSeq.Append(anim);
 
-            Sequence seq2 = DOTween.Sequence();
-            seq2.SetTarget(this);
-            seq2.AppendInterval(1 / 3f);
+            Sequence fadeSeq = DOTween.Sequence();
+            fadeSeq.SetTarget(this);
+            fadeSeq.AppendInterval(1 / 3f);
             Tween fade = _mainNode.m_newRecord.TweenFade(1, 1 / 6f).SetEase(Ease.InOutSine);
-            seq2.Append(fade);
+            fadeSeq.Append(fade);
         }
     }
 

@@ -71,11 +71,11 @@ public class ShipDashWindow : PopupWindow
         // follow it, so reward indices are shifted by one.
         _spaceShipDashRewardList = new List<Dictionary<string, object>>();
         {
-            Dictionary<string, object> dic = new Dictionary<string, object>()
+            Dictionary<string, object> headerRow = new Dictionary<string, object>()
             {
                 {"key", "spaceShip"},
             };
-            _spaceShipDashRewardList.Add(dic);
+            _spaceShipDashRewardList.Add(headerRow);
         }
         var spaceShipDashRewardList = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.GetDashRewardList();
         _spaceShipDashRewardList.AddRange(spaceShipDashRewardList);
@@ -97,15 +97,15 @@ public class ShipDashWindow : PopupWindow
         DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.WebDashEnter();
     }
 
-    private void RenderListItem(int index, GObject obj)
+    private void RenderListItem(int index, GObject item)
     {
-        var dic = _spaceShipDashRewardList.dictionaryValue(index);
-        var key = dic.stringValue("key");
+        var rowConfig = _spaceShipDashRewardList.dictionaryValue(index);
+        var key = rowConfig.stringValue("key");
         // Only reward rows lack "key"; the header row is a plain picture and needs no data.
         if (key == null)
         {
-            var itemNode = obj as Desc_ShipDash.DashRewardItemNode;
-            itemNode.Config = dic;
+            var itemNode = item as Desc_ShipDash.DashRewardItemNode;
+            itemNode.Config = rowConfig;
 
             var isEnd = false;
             // The last row is flagged so its node can draw the end of the track; with three
@@ -121,8 +121,8 @@ public class ShipDashWindow : PopupWindow
 
     private string ItemProvider(int index)
     {
-        var dic = _spaceShipDashRewardList.dictionaryValue(index);
-        var key = dic.stringValue("key");
+        var rowConfig = _spaceShipDashRewardList.dictionaryValue(index);
+        var key = rowConfig.stringValue("key");
         // Entries with "key" (the header) use the picture resource, all others the reward
         // component.
         if (key != null)
@@ -137,9 +137,9 @@ public class ShipDashWindow : PopupWindow
         // Re-enables the button on every reply, even one with no usable payload.
         _mainNode.m_playButton.touchable = true;
 
-        Dictionary<string, object> dic = msg.UserInfo.toDictionary();
-        if (dic == null) return;
-        var stageId = dic.intValue("stageId", 0);
+        Dictionary<string, object> dashInfo = msg.UserInfo.toDictionary();
+        if (dashInfo == null) return;
+        var stageId = dashInfo.intValue("stageId", 0);
 
         // stageType and stageId must be set before the scene reload, since the game scene reads
         // them from the battle handler.

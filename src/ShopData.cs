@@ -33,15 +33,15 @@ public class ShopData{
         this._shopId = (ShopId)DictionaryConvert.intValue(this._config, "shopId", 0);
         this._name = DictionaryConvert.stringValue(this._config, "name", null);
         // A config without "products" gives null here and the sort below then throws.
-        List<object> list = DictionaryConvert.listValue(this._config, "products", null);
-        list.Sort(delegate(object x, object y){
+        List<object> products = DictionaryConvert.listValue(this._config, "products", null);
+        products.Sort(delegate(object x, object y){
             Dictionary<string, object> dict1 = x.toDictionary();
             Dictionary<string, object> dict2 = y.toDictionary();
             return DictionaryConvert.intValue(dict1, "order", 0).CompareTo(DictionaryConvert.intValue(dict2, "order", 0));
         });
         this._products.Clear();
-        for(int i = 0; i < list.Count; i++){
-            object product = list[i];
+        for(int i = 0; i < products.Count; i++){
+            object product = products[i];
             this._products.Add(product);
         }
     }

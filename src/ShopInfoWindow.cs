@@ -49,9 +49,9 @@ public class ShopInfoWindow : PopupWindow
         _mainNode.m_okButton.onClick.Add(this.CloseBtnEvent);
 
         Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(_productData.RewardId);
-        List<object> list = rewardConfig.listValue("list");
-        // Only the first entry of the reward list is used for the display.
-        Dictionary<string, object> rewardInfo = list.dictionaryValue(0);
+        List<object> rewards = rewardConfig.listValue("list");
+        // Only the first entry of the reward rewards is used for the display.
+        Dictionary<string, object> rewardInfo = rewards.dictionaryValue(0);
         string rewardKey = rewardInfo.stringValue("key");
 
         Dictionary<string, object> config = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig(rewardKey);

@@ -54,8 +54,8 @@ public class ShopRefreshWindow : PopupWindow
         _mainNode = contentPane as Desc_Shop.UI_ShopRefreshNode;
 
         Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(_productData.RewardId);
-        List<object> list = rewardConfig.listValue("list");
-        Dictionary<string, object> rewardInfo = list.dictionaryValue(0);
+        List<object> rewards = rewardConfig.listValue("list");
+        Dictionary<string, object> rewardInfo = rewards.dictionaryValue(0);
         string rewardKey = rewardInfo.stringValue("key");
 
         Dictionary<string, object> config = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig(rewardKey);

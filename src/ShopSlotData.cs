@@ -42,18 +42,18 @@ public class ShopSlotData{
         this.productId = 0;
     }
 
-    public void UpdateShopSlotsCount(int count, List<object> list) {
+    public void UpdateShopSlotsCount(int count, List<object> productIds) {
         this.shopSlotsCount = count;
         // Once unlocked a slot stays unlocked even if the count later drops.
         if(!this.isUnlock){
             this.isUnlock = this.shopSlotsCount >= this.slotId;
         }
 
-        // slotId is 1-based, so slot 1 reads list[0]; slots past the list keep their previous
+        // slotId is 1-based, so slot 1 reads productIds[0]; slots past the list keep their previous
         // productId.
         int idx = this.slotId - 1;
-        if (idx < list.Count) {
-            this.productId = list.intValue(idx);
+        if (idx < productIds.Count) {
+            this.productId = productIds.intValue(idx);
         }
 
         // Example: with 3 slots open, slots 5 and up get needLock, and slot 4, the next one to

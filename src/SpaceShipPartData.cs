@@ -172,11 +172,11 @@ public class SpaceShipPartData
 
 		if(type.Equals("cost"))
 		{
-			List<object> list = DictionaryConvert.listValue<string, object> (curLevel, "cost");
+			List<object> levelCost = DictionaryConvert.listValue<string, object> (curLevel, "cost");
 			float rate = ObjectConvert.toFloat (brokenLevel ["recoverRate"]);
 			cost = new List<object> ();
 
-			foreach (var item in list) 
+			foreach (var item in levelCost) 
 			{
 				// Each cost entry is copied so scaling the count leaves the shared config
 				// untouched.
@@ -323,7 +323,7 @@ public class SpaceShipPartData
 		if (next == null)
 			return null;
 		
-		var dic = new Dictionary<string, object> ();
+		var delta = new Dictionary<string, object> ();
 
 		foreach (var kp in next) 
 		{
@@ -333,12 +333,12 @@ public class SpaceShipPartData
 
 				var upgrade = GetUpgradeConfig(curValue, next_Value);
 				if(upgrade != null)
-					dic[kp.Key] = upgrade;
+					delta[kp.Key] = upgrade;
 			} 
 			else 
-				dic [kp.Key] = DictionaryConvert.floatValue<string, object> (next, kp.Key) - DictionaryConvert.floatValue<string, object> (current, kp.Key);
+				delta [kp.Key] = DictionaryConvert.floatValue<string, object> (next, kp.Key) - DictionaryConvert.floatValue<string, object> (current, kp.Key);
 		}
-		return dic;
+		return delta;
 	}
 
 	public Dictionary<string, object> GetCurrentBattleConfig()
@@ -365,14 +365,13 @@ public class SpaceShipPartData
             return null;
         }
 
-		int _level = level;
 		string key = null;
 
         foreach (var keyStr in _battleLevelKeys)
         {
 			// The early break relies on the keys being sorted ascending by the BattleConfig
 			// setter.
-			if (ObjectConvert.toInt (keyStr) <= _level)
+			if (ObjectConvert.toInt (keyStr) <= level)
 				key = keyStr;
 			else
 				break;
@@ -425,8 +424,8 @@ public class SpaceShipPartData
 		var levels = DictionaryConvert.dictionaryValue<string, object>(_config,"levels");
 		if (levels == null)
 			return null;
-		var dic = DictionaryConvert.dictionaryValue<string, object>(levels, ObjectConvert.toString(level));
-		return dic;
+		var levelConfig = DictionaryConvert.dictionaryValue<string, object>(levels, ObjectConvert.toString(level));
+		return levelConfig;
 	}
 
 	/// <summary>
@@ -440,15 +439,15 @@ public class SpaceShipPartData
             return null;
         }
 
-		var dic = new Dictionary<string, object> ();
+		var abilityData = new Dictionary<string, object> ();
 		var config = GetCurrentBattleConfig ();
 
 		// The result starts empty and every key is first seen once, so entries are copied across
 		// as they stand.
 		foreach (var kp in config) 
 		{
-			if (DictionaryConvert.containsKey(dic, kp.Key) ) {
-				var value = DictionaryConvert.objectValue<string, object> (dic, kp.Key);
+			if (DictionaryConvert.containsKey(abilityData, kp.Key) ) {
+				var value = DictionaryConvert.objectValue<string, object> (abilityData, kp.Key);
 
 				if (value is Dictionary<string, object>) {
 					var related = DictionaryConvert.dictionaryValue<string, object> (config, kp.Key);
@@ -457,12 +456,12 @@ public class SpaceShipPartData
 						value_Dic [kp.Key] = DictionaryConvert.floatValue<string, object> (related, kp2.Key) + ObjectConvert.toFloat (kp2.Value);
 					}
 				} else
-					dic [kp.Key] = ObjectConvert.toFloat (value) + ObjectConvert.toFloat (kp.Value);
+					abilityData [kp.Key] = ObjectConvert.toFloat (value) + ObjectConvert.toFloat (kp.Value);
 			}
 			else
-				dic.Add (kp.Key, kp.Value);
+				abilityData.Add (kp.Key, kp.Value);
 		}
 
-		return dic;
+		return abilityData;
 	}
 }

@@ -21,17 +21,17 @@ public class SpaceShipRewardPopupSelectItemNPCDialogueStep : NPCGuideStep {
             return;
         }
         int spaceShipRewardId = DictionaryConvert.intValue(GuideData.ExtraData, "spaceShipRewardId", 0);
-        Dictionary<string, object> dic = window.GuideGotoNode(spaceShipRewardId);
-        if (dic == null) {
+        Dictionary<string, object> gotoResult = window.GuideGotoNode(spaceShipRewardId);
+        if (gotoResult == null) {
             StepEnd();
             return;
         }
         // An explicit key check guards the indexer below against a KeyNotFoundException.
-        if (dic.ContainsKey("cellNode") == false) {
+        if (gotoResult.ContainsKey("cellNode") == false) {
             StepEnd();
             return;
         }
-        SpaceShipRewardCellNode cellNode = dic["cellNode"] as SpaceShipRewardCellNode;
+        SpaceShipRewardCellNode cellNode = gotoResult["cellNode"] as SpaceShipRewardCellNode;
         if (cellNode == null) {
             StepEnd();
             return;
@@ -55,22 +55,22 @@ public class SpaceShipRewardPopupSelectItemNPCDialogueStep : NPCGuideStep {
             return;
         }
         int spaceShipRewardId = DictionaryConvert.intValue(GuideData.ExtraData, "spaceShipRewardId", 0);
-        Dictionary<string, object> dic = window.GuideGotoNode(spaceShipRewardId);
-        if (dic == null) {
+        Dictionary<string, object> gotoResult = window.GuideGotoNode(spaceShipRewardId);
+        if (gotoResult == null) {
             StepEnd();
             return;
         }
         // Unlike prepare, there is no ContainsKey check here, so a missing "cellNode" key throws.
-        SpaceShipRewardCellNode cellNode = dic["cellNode"] as SpaceShipRewardCellNode;
+        SpaceShipRewardCellNode cellNode = gotoResult["cellNode"] as SpaceShipRewardCellNode;
         if (cellNode == null) {
             StepEnd();
             return;
         }
         GlobalController.Instance.SetTouchStatus(GuideNodeLayerTouchStatus.Block);
-        GObject obj = cellNode.m_tempNode;
+        GObject tempNode = cellNode.m_tempNode;
         GObject buttonObj = cellNode.m_rewardNode;
         // The tap target is the reward node, while the gesture is drawn on the temp node.
-        SetGestures(buttonObj, obj);
+        SetGestures(buttonObj, tempNode);
 
         MainView = window;
         GList list = window.MainNode.m_rewardNode.m_rewardListNode.m_list;

@@ -20,13 +20,13 @@ public class SpaceShipRewardPopupSelectItemStep : NPCGuideStep {
             return;
         }
         int spaceShipRewardId = DictionaryConvert.intValue(GuideData.ExtraData, "spaceShipRewardId", 0);
-        Dictionary<string, object> dic = window.GuideGotoNode(spaceShipRewardId);
-        if (dic == null) {
+        Dictionary<string, object> gotoResult = window.GuideGotoNode(spaceShipRewardId);
+        if (gotoResult == null) {
             StepEnd();
             return;
         }
         // Indexing "cellNode" throws if GuideGotoNode returns a dictionary without that key.
-        SpaceShipRewardCellNode cellNode = dic["cellNode"] as SpaceShipRewardCellNode;
+        SpaceShipRewardCellNode cellNode = gotoResult["cellNode"] as SpaceShipRewardCellNode;
         if (cellNode == null) {
             StepEnd();
             return;
@@ -42,20 +42,20 @@ public class SpaceShipRewardPopupSelectItemStep : NPCGuideStep {
         }
         // Looked up again because the list may have been rebuilt or scrolled since prepare.
         int spaceShipRewardId = DictionaryConvert.intValue(GuideData.ExtraData, "spaceShipRewardId", 0);
-        Dictionary<string, object> dic = window.GuideGotoNode(spaceShipRewardId);
-        if (dic == null) {
+        Dictionary<string, object> gotoResult = window.GuideGotoNode(spaceShipRewardId);
+        if (gotoResult == null) {
             StepEnd();
             return;
         }
-        SpaceShipRewardCellNode cellNode = dic["cellNode"] as SpaceShipRewardCellNode;
+        SpaceShipRewardCellNode cellNode = gotoResult["cellNode"] as SpaceShipRewardCellNode;
         if (cellNode == null) {
             StepEnd();
             return;
         }
         // Touch is blocked so only the highlighted cell can be interacted with.
         GlobalController.Instance.SetTouchStatus(GuideNodeLayerTouchStatus.Block);
-        GObject obj = cellNode.m_tempNode;
-        SetGestures(obj, obj);
+        GObject tempNode = cellNode.m_tempNode;
+        SetGestures(tempNode, tempNode);
 
         
         MainView = window;

@@ -203,9 +203,9 @@ public class SpaceShipRewardPopupWindow : PopupWindow
 
 				var rewardList = DictionaryConvert.listValue (rewardConfig, "list");
 
-				var dic =  ListConvert.dictionaryValue (rewardList, 0);
+				var firstReward =  ListConvert.dictionaryValue (rewardList, 0);
 
-				var key = DictionaryConvert.stringValue (dic, "key");
+				var key = DictionaryConvert.stringValue (firstReward, "key");
 
 				var dicUIConfig  = ObjectDataHandler.Instance.GetObjectUIConfig (key);
 
@@ -226,9 +226,9 @@ public class SpaceShipRewardPopupWindow : PopupWindow
 				} 
 				else 
 				{
-					var dicData = new Dictionary<string, object> (){ { "title", Common.LocalizedStringForKey("获得")}, {"rewards", rewardList } };
+					var rewardSection = new Dictionary<string, object> (){ { "title", Common.LocalizedStringForKey("获得")}, {"rewards", rewardList } };
 
-					List<object> windowDatas = new List<object> (){ dicData };
+					List<object> windowDatas = new List<object> (){ rewardSection };
 
 					var windowData = new RewardWindow (windowDatas, false);
 
@@ -280,21 +280,19 @@ public class SpaceShipRewardPopupWindow : PopupWindow
 				// the animation.
 				if (topWindow != null && topWindow.ResourceName.Equals (this.ResourceName)) {
 
-					var unlockHeroId = _unlockHeroId;
-
-					var heroData = HeroDataHandler.Instance.GetHeroData (unlockHeroId);
+					var heroData = HeroDataHandler.Instance.GetHeroData (_unlockHeroId);
 
 					// Cleared before opening the piece window, so its later hide event goes to the
 					// OpenBoxToHeroPieceMainNode branch instead of repeating this one.
 					_unlockHeroId = 0;
 
-					var list = RewardDataHandler.Instance.GetRewardHeroPice (_getRewardId);
+					var heroPiece = RewardDataHandler.Instance.GetRewardHeroPice (_getRewardId);
 
-					if (list.Count > 0) 
+					if (heroPiece.Count > 0) 
 					{
-						var fid = DictionaryConvert.intValue (list, "fid");
+						var fid = DictionaryConvert.intValue (heroPiece, "fid");
 
-						var count = DictionaryConvert.intValue (list, "count");
+						var count = DictionaryConvert.intValue (heroPiece, "count");
 
 						var unlockSlotRewardWindow = new OpenBoxToHeroPieceWindow (fid, count, heroData.heroId, PlayAnimationStatus.RewardToPieceHero);
 
@@ -470,11 +468,11 @@ public class SpaceShipRewardPopupWindow : PopupWindow
 		NotificationCenter.Default.Post ("SpaceShipRewardAnimationEndNotification");
 	}
 
-	void RenderListItem(int index, GObject obj)
+	void RenderListItem(int index, GObject item)
 	{
 		var data = _list [index];
 
-		var node = obj as Desc_SpaceShip.SpaceShipRewardCellNode;
+		var node = item as Desc_SpaceShip.SpaceShipRewardCellNode;
 
 		node.ReloadRewardData (data);
 	}
@@ -578,17 +576,17 @@ public class SpaceShipRewardPopupWindow : PopupWindow
 	{
 		var index =  SpaceShipRewardDataHandler.Instance.GetSpaceShipRewardIndex (spaceShipRewardId);
 
-		var result = this.GotoNode (index, true);
+		var hadGo = this.GotoNode (index, true);
 
 		var node = this.GetSpaceShipRewardCellNode (spaceShipRewardId);
 
-		var dic = new Dictionary<string, object> () { {"hadGo", result } };
+		var gotoResult = new Dictionary<string, object> () { {"hadGo", hadGo } };
 
 		if (node != null) {
-			dic.Add ("cellNode", node);
+			gotoResult.Add ("cellNode", node);
 		}
 
-		return dic;
+		return gotoResult;
 	}
 
 	public Desc_SpaceShip.SpaceShipRewardCellNode GetSpaceShipRewardCellNode(int spaceShipRewardId)

@@ -63,10 +63,10 @@ sealed class StageDataHandler : DataHandler<StageDataHandler, Dictionary<string,
         _stageEnemyConfig = allocConfig(new string[] { "stageEnemy.json", string.Format("stageEnemy{0}.json", stageId) });
         _stagePropConfig = allocConfig(new string[] { "stageProp.json", string.Format("stageProp{0}.json", stageId) });
         // 按照 round, wave 排序 stage health config
-        foreach (object obj in _stageHealthConfig.Values)
+        foreach (object healthConfig in _stageHealthConfig.Values)
         {
-            List<object> l = obj.toList();
-            l.Sort((x, y) =>
+            List<object> healthRows = healthConfig.toList();
+            healthRows.Sort((x, y) =>
             {
                 
                 Dictionary<string, object> d1 = x.toDictionary();
@@ -126,13 +126,13 @@ sealed class StageDataHandler : DataHandler<StageDataHandler, Dictionary<string,
 
         GC.Collect();
     }
-     List<StageData> reloadList(List<object> array)
+     List<StageData> reloadList(List<object> stageConfigs)
     {
         List<StageData> target = new List<StageData>();
-        // Each array element must be a dictionary or the foreach cast throws.
-        foreach (Dictionary<string, object> obj in array)
+        // Each stageConfigs element must be a dictionary or the foreach cast throws.
+        foreach (Dictionary<string, object> stageConfig in stageConfigs)
         {
-            StageData data = createData(obj, StageType.Normal);
+            StageData data = createData(stageConfig, StageType.Normal);
             target.Add(data);
         }
         return target;
@@ -271,8 +271,7 @@ sealed class StageDataHandler : DataHandler<StageDataHandler, Dictionary<string,
     }
     Dictionary<string, object> getExtendBossConfig(string bossId, int week)
     {
-        Dictionary<string, object> dic = _extendBossConfig;
-        return ObjectConvert.toDictionary(dic.objectValue<string, object>(bossId));
+        return ObjectConvert.toDictionary(_extendBossConfig.objectValue<string, object>(bossId));
     }
     /// <summary>
     /// An extendBoss entry may point to another boss via originId; its fields override a deep copy

@@ -50,12 +50,11 @@ public class SurpriseDataHandler : DataHandler<SurpriseDataHandler, Dictionary<s
         // Both lists empty gives null.
         return null;
     }
-    Dictionary<string, object>GetFriendsListData(List<object> list)
+    Dictionary<string, object>GetFriendsListData(List<object> friendsList)
     {
-        int rest = list.Count;
         // Chooses one friend at random from those that can be attacked.
-        int randomIndex = IntConvert.toWDRandomIndex(rest);
-        Dictionary<string, object> data = list.dictionaryValue<object>(randomIndex);
+        int randomIndex = IntConvert.toWDRandomIndex(friendsList.Count);
+        Dictionary<string, object> data = friendsList.dictionaryValue<object>(randomIndex);
         if(data.ContainsKey("selectType"))
         {
             data["selectType"] = FriendsAndRevengeWindow.FriendsType;
@@ -66,12 +65,12 @@ public class SurpriseDataHandler : DataHandler<SurpriseDataHandler, Dictionary<s
         }
         return data;
     }
-    Dictionary<string, object> GetRevengeListData(int userId, List<object> list)
+    Dictionary<string, object> GetRevengeListData(int userId, List<object> revengeList)
     {
         // Always takes the first revenge entry; returns null if it is the given user.
-        Dictionary<string, object> data = list.dictionaryValue<object>(0);
-        int tempId = data.intValue("userId");
-        if(tempId == userId)
+        Dictionary<string, object> data = revengeList.dictionaryValue<object>(0);
+        int targetUserId = data.intValue("userId");
+        if(targetUserId == userId)
         {
             return null;
         }
@@ -88,18 +87,18 @@ public class SurpriseDataHandler : DataHandler<SurpriseDataHandler, Dictionary<s
     /// <summary>
     /// Keeps only entries whose attack flag is true.
     /// </summary>
-    List<object> GetCanAttackList(List<object> tempList)
+    List<object> GetCanAttackList(List<object> candidates)
     {
-        List<object> list = new List<object>();
-        for(int i=0; i<tempList.Count; i++)
+        List<object> canAttackList = new List<object>();
+        for(int i=0; i<candidates.Count; i++)
         {
-            Dictionary<string, object> data = tempList.dictionaryValue<object>(i);
+            Dictionary<string, object> data = candidates.dictionaryValue<object>(i);
             bool attack = data.boolValue("attack");
             if(attack)
             {
-                list.Add(data);
+                canAttackList.Add(data);
             }
         }
-        return list;
+        return canAttackList;
     }
 }

@@ -50,9 +50,9 @@ public class TestHeroPopupWindow : PopupWindow
         // replaced on every ReloadHeroNotification.
         _heroListNode.numItems = _list.Count;
     }
-    private void RenderMonsterListItem(int index, GObject obj)
+    private void RenderMonsterListItem(int index, GObject item)
     {
-        Desc_Icon.UnitIconNode node = obj as Desc_Icon.UnitIconNode;
+        Desc_Icon.UnitIconNode node = item as Desc_Icon.UnitIconNode;
         EduHeroData data = _list[index];
         node.HeroData = data;
         node.data = data;

@@ -99,11 +99,11 @@ public class TestListWindow : PopupWindow
 		_w2 = GRoot.inst.width - (aw - w);
 	}
 
-	void RenderListItem (int index, GObject obj)
+	void RenderListItem (int index, GObject item)
 	{
-		Desc_TestUI.UI_TestUINode2 node = obj as Desc_TestUI.UI_TestUINode2;
-		Dictionary<string, object> _temp = ListConvert.dictionaryValue (_actions, index);
-		string key = DictionaryConvert.stringValue (_temp, "key");
+		Desc_TestUI.UI_TestUINode2 node = item as Desc_TestUI.UI_TestUINode2;
+		Dictionary<string, object> action = ListConvert.dictionaryValue (_actions, index);
+		string key = DictionaryConvert.stringValue (action, "key");
 		node.m_white.visible = false;
 		node.m_black.visible = false;
 		node.m_red.visible = false;

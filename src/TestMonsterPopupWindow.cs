@@ -52,17 +52,17 @@ public class TestMonsterPopupWindow : PopupWindow
 
     private void ReloadData()
     {
-        List<MonsterInstanceData> list = DataHandler<MonsterDataHandler, Dictionary<string, System.Object>>.Instance.GetMonsterInstanceList();
-        _listNode.numItems = list.Count;
+        List<MonsterInstanceData> instanceList = DataHandler<MonsterDataHandler, Dictionary<string, System.Object>>.Instance.GetMonsterInstanceList();
+        _listNode.numItems = instanceList.Count;
     }
 
-    private void RenderMonsterListItem(int index, GObject obj)
+    private void RenderMonsterListItem(int index, GObject item)
     {
         // The list is fetched again for each row. Index is assumed to be within the count set in
         // ReloadMonsterData.
         List<MonsterData> monsterList = DataHandler<MonsterDataHandler, Dictionary<string, System.Object>>.Instance.GetMonsterList();
 
-        Desc_Icon.UnitIconNode node = obj as Desc_Icon.UnitIconNode;
+        Desc_Icon.UnitIconNode node = item as Desc_Icon.UnitIconNode;
         MonsterData data = monsterList[index];
         node.data = data;
         // Rows with monsterId 0 keep the template's icon and text. The level text is fixed at 1
@@ -80,12 +80,12 @@ public class TestMonsterPopupWindow : PopupWindow
     }
 
 
-    private void RenderListItem(int index, GObject obj)
+    private void RenderListItem(int index, GObject item)
     {
-        List<MonsterInstanceData> list = DataHandler<MonsterDataHandler, Dictionary<string, System.Object>>.Instance.GetMonsterInstanceList();
+        List<MonsterInstanceData> instanceList = DataHandler<MonsterDataHandler, Dictionary<string, System.Object>>.Instance.GetMonsterInstanceList();
 
-        Desc_Icon.UnitIconNode node = obj as Desc_Icon.UnitIconNode;
-        MonsterInstanceData data = list[index];
+        Desc_Icon.UnitIconNode node = item as Desc_Icon.UnitIconNode;
+        MonsterInstanceData data = instanceList[index];
         node.data = data;
         node.MonsterData = data;
     }

@@ -68,10 +68,10 @@ public class TestUIMainWindow : PopupWindow
 	{
 		// Fixed sample result passed to the results screen. Its keys must match what
 		// GameOverPVEWindow reads.
-		string str = "{\"rewards\":[{\"key\":\"resourceGold\",\"count\":17075},{\"key\":\"resourceHeroExp\",\"count\":160},{\"key\":\"resourceMonsterExp\",\"count\":160},{\"key\":\"heroPieceAstronaut\",\"count\":1}],\"detail\":{\"gold\":15,\"monsterAddGold\":0,\"scoreToGold\":2060},\"changeObject\":{\"resource\":{\"gold\":{\"count\":128375}},\"hero\":{\"heros\":{\"4\":{\"exp\":30,\"grade\":1,\"level\":3,\"heroId\":4,\"skills\":{\"4\":{\"level\":1,\"skillId\":4}},\"unlock\":true,\"isMaster\":true}}},\"heroPiece\":{\"list\":{\"4\":{\"count\":24,\"heroPieceId\":4}}}},\"battleTeam\":{\"heros\":[\"EduHeroData\"],\"monsters\":[]},\"uploadData\":{\"score\":2060,\"gold\":15,\"victory\":true,\"battleId\":\"239\",\"addition\":{\"addGold\":0,\"addGoldRate\":0},\"battleTeam\":{\"heros\":[{\"heroId\":4,\"level\":1,\"grade\":1}],\"monsters\":[]},\"originalScore\":0}}";
+		string resultJson = "{\"rewards\":[{\"key\":\"resourceGold\",\"count\":17075},{\"key\":\"resourceHeroExp\",\"count\":160},{\"key\":\"resourceMonsterExp\",\"count\":160},{\"key\":\"heroPieceAstronaut\",\"count\":1}],\"detail\":{\"gold\":15,\"monsterAddGold\":0,\"scoreToGold\":2060},\"changeObject\":{\"resource\":{\"gold\":{\"count\":128375}},\"hero\":{\"heros\":{\"4\":{\"exp\":30,\"grade\":1,\"level\":3,\"heroId\":4,\"skills\":{\"4\":{\"level\":1,\"skillId\":4}},\"unlock\":true,\"isMaster\":true}}},\"heroPiece\":{\"list\":{\"4\":{\"count\":24,\"heroPieceId\":4}}}},\"battleTeam\":{\"heros\":[\"EduHeroData\"],\"monsters\":[]},\"uploadData\":{\"score\":2060,\"gold\":15,\"victory\":true,\"battleId\":\"239\",\"addition\":{\"addGold\":0,\"addGoldRate\":0},\"battleTeam\":{\"heros\":[{\"heroId\":4,\"level\":1,\"grade\":1}],\"monsters\":[]},\"originalScore\":0}}";
 
-		Dictionary<string, object> _dataDic = JsonParse.DeserializeObject<Dictionary<string, object>> (str);
-		GameOverPVEWindow node = new GameOverPVEWindow (_dataDic);
+		Dictionary<string, object> resultData = JsonParse.DeserializeObject<Dictionary<string, object>> (resultJson);
+		GameOverPVEWindow node = new GameOverPVEWindow (resultData);
 		DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow (node);
 
 

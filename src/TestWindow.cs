@@ -432,11 +432,11 @@ public class TestWindow : PopupWindow
 				Debug.Log("DOTween.PlayingTweens.id:" + playingTween.id);
 				Debug.Log("DOTween.PlayingTweens.target:" + playingTween.target);
 				if (playingTween is Sequence) {
-					Sequence s = (Sequence)playingTween;
-					Debug.Log("DOTween.PlayingTweens.s.IsComplete:" + s.IsComplete());
-					Debug.Log("DOTween.PlayingTweens.s.Duration:" + s.Duration());
-					Debug.Log("DOTween.PlayingTweens.s.Loops:" + s.Loops());
-					Debug.Log("DOTween.PlayingTweens.s.CompletedLoops:" + s.CompletedLoops());
+					Sequence sequence = (Sequence)playingTween;
+					Debug.Log("DOTween.PlayingTweens.s.IsComplete:" + sequence.IsComplete());
+					Debug.Log("DOTween.PlayingTweens.s.Duration:" + sequence.Duration());
+					Debug.Log("DOTween.PlayingTweens.s.Loops:" + sequence.Loops());
+					Debug.Log("DOTween.PlayingTweens.s.CompletedLoops:" + sequence.CompletedLoops());
 				}
 				Debug.Log("---");
 			}
@@ -669,10 +669,10 @@ public class TestWindow : PopupWindow
 		request.SetParams("expireTime", 0);
 		request.RequestStart();
 
-		WebSocketRequest request1 = new WebSocketRequest(WebSocketModuleTest, "sellGiftPack", TestTriggerGiftHandler);
-		request1.SetParams("giftPackId", 3);
-		request1.SetParams("expireTime", 0);
-		request1.RequestStart();
+		WebSocketRequest secondRequest = new WebSocketRequest(WebSocketModuleTest, "sellGiftPack", TestTriggerGiftHandler);
+		secondRequest.SetParams("giftPackId", 3);
+		secondRequest.SetParams("expireTime", 0);
+		secondRequest.RequestStart();
 	}
 
 	private void TestTriggerRevengeGiftEvent2()
@@ -683,11 +683,11 @@ public class TestWindow : PopupWindow
 		request.SetParams("expireTime", currentTime + 60);
 		request.RequestStart();
 
-		WebSocketRequest request1 = new WebSocketRequest(WebSocketModuleTest, "sellGiftPack", TestTriggerGiftHandler);
-		request1.SetParams("giftPackId", 3);
-		int currentTime1 = NTPManger.Instance.time;
-		request1.SetParams("expireTime", currentTime1 + 60);
-		request1.RequestStart();
+		WebSocketRequest secondRequest = new WebSocketRequest(WebSocketModuleTest, "sellGiftPack", TestTriggerGiftHandler);
+		secondRequest.SetParams("giftPackId", 3);
+		int secondCurrentTime = NTPManger.Instance.time;
+		secondRequest.SetParams("expireTime", secondCurrentTime + 60);
+		secondRequest.RequestStart();
 	}
 
 	private void TestTriggerRevengeGiftEvent3()
@@ -699,12 +699,12 @@ public class TestWindow : PopupWindow
 		request.SetParams("expireTime", currentTime + giftData.DurationTime);
 		request.RequestStart();
 
-		GiftPackData giftData1 = DataHandler<GiftPackDataHandler, Dictionary<string, object>>.Instance.GetGiftPackData (3);
-		WebSocketRequest request1 = new WebSocketRequest(WebSocketModuleTest, "sellGiftPack", TestTriggerGiftHandler);
-		request1.SetParams("giftPackId", giftData1.GiftPackId);
-		int currentTime1 = NTPManger.Instance.time;
-		request1.SetParams("expireTime", currentTime1 + giftData1.DurationTime);
-		request1.RequestStart();
+		GiftPackData secondGiftData = DataHandler<GiftPackDataHandler, Dictionary<string, object>>.Instance.GetGiftPackData (3);
+		WebSocketRequest secondRequest = new WebSocketRequest(WebSocketModuleTest, "sellGiftPack", TestTriggerGiftHandler);
+		secondRequest.SetParams("giftPackId", secondGiftData.GiftPackId);
+		int secondCurrentTime = NTPManger.Instance.time;
+		secondRequest.SetParams("expireTime", secondCurrentTime + secondGiftData.DurationTime);
+		secondRequest.RequestStart();
 	}
 
 	private void TestTriggerGiftHandler(HTTPRequest request, HTTPMessage response)

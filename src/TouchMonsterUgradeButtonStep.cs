@@ -50,8 +50,8 @@ public class TouchMonsterUgradeButtonStep : NPCGuideStep {
             HeroMonsterComponentWindow window = GetTopWindow<HeroMonsterComponentWindow>();
             int instanceId = DictionaryConvert.intValue(GuideData.ExtraData, "instanceId", 0);
             HeroMonsterItemNode item = window.GetMonsterItem(instanceId);
-            GObject obj = item.m_normalNode.m_upgradeButton;
-            SetGestures(obj, obj);
+            GObject upgradeButton = item.m_normalNode.m_upgradeButton;
+            SetGestures(upgradeButton, upgradeButton);
 
             GList list = window.MainNode.m_heroMainNode.m_listNode;
             MainView = window;

@@ -18,8 +18,8 @@ public class TouchShipUpgradeLevelToMaxLevelStep : NPCGuideStep
 
     private void HideGesture()
     {
-        bool yes = this.IsGuidingStep();
-        if (!yes)
+        bool isGuiding = this.IsGuidingStep();
+        if (!isGuiding)
         {
             return;
         }
@@ -74,8 +74,8 @@ public class TouchShipUpgradeLevelToMaxLevelStep : NPCGuideStep
             return;
         }
 
-        FairyGUI.GObject obj = node.m_costBtn;
-        this.SetGestures(obj, obj);
+        FairyGUI.GObject costButton = node.m_costBtn;
+        this.SetGestures(costButton, costButton);
         this.MainNode = win;
 
         FairyGUI.GList list = win.SpaceShipPartListNode.m_list;

@@ -10,8 +10,8 @@ public static class TransformConvert
 		return tf.convertToNodeSpace (new Vector3 (x, y));
 	}
 	
-	public static Vector3 convertToNodeSpace(this Transform tf, Vector3 vector){
-		return tf.InverseTransformPoint (vector);
+	public static Vector3 convertToNodeSpace(this Transform tf, Vector3 point){
+		return tf.InverseTransformPoint (point);
 	}
 	
 	/// <summary>
@@ -22,9 +22,9 @@ public static class TransformConvert
 	}
 	
 	/// <summary>
-	/// vector is taken as local to tf, not to its parent.
+	/// point is taken as local to tf, not to its parent.
 	/// </summary>
-	public static Vector3 convertToWorldSpace(this Transform tf, Vector3 vector){
-		return tf.TransformPoint (vector);
+	public static Vector3 convertToWorldSpace(this Transform tf, Vector3 point){
+		return tf.TransformPoint (point);
 	}
 }

@@ -330,9 +330,9 @@ public class UpgradeDetailMainWindow : PopupWindow
 		_node.m_growthListNode.itemRenderer = RenderAttributeListItem;
 		_node.m_growthListNode.numItems = _list.Count;
 	}
-	private void RenderAttributeListItem (int index, GObject obj)
+	private void RenderAttributeListItem (int index, GObject item)
 	{
-		var node = obj as Desc_EduHeroMonster.UI_UpgradeDetailCellNode;
+		var node = item as Desc_EduHeroMonster.UI_UpgradeDetailCellNode;
 		// Every row is read by key, and missing keys fall back to DictionaryConvert defaults.
 		Dictionary<string,object> data = ObjectConvert.toDictionary (_list [index]);
 		string value = DictionaryConvert.stringValue (data, "value");

@@ -36,18 +36,18 @@ public class UserAvatarData
         string saveUrl=string.Format("file://{0}", savePath);
 
         // The cache entry is created if absent; a null Texture means nothing is cached yet.
-        ZalvaRix.AvatarTextureCacheObject co = CacheManager.AddAvatarTexture(saveUrl);
-		if (co.Texture != null)
+        ZalvaRix.AvatarTextureCacheObject cacheObject = CacheManager.AddAvatarTexture(saveUrl);
+		if (cacheObject.Texture != null)
 		{
 			Common.Log("LoadUserAvatarTexture 读取本地缓存图片");
-			LoadUserAvatarTextureHandle(co.Texture);
+			LoadUserAvatarTextureHandle(cacheObject.Texture);
 		}
 		else
 		{
             Common.Log("LoadUserAvatarTexture URL:" + URL);
-			WWWLoadTextureHelper.LoadTexture(URL, delegate(object obj)
+			WWWLoadTextureHelper.LoadTexture(URL, delegate(object loaded)
 			{
-				Texture2D texture = obj as Texture2D;
+				Texture2D texture = loaded as Texture2D;
 				if (texture == null)
 				{
                     Common.Log("LoadUserAvatarTexture 获取不到纹理 texture is null");
@@ -65,8 +65,8 @@ public class UserAvatarData
 					{
 						// The entry is fetched again inside the callback instead of reusing the
 						// earlier one.
-						ZalvaRix.AvatarTextureCacheObject co2 = CacheManager.AddAvatarTexture(saveUrl);
-						co2.SaveTexture(texture);
+						ZalvaRix.AvatarTextureCacheObject latestCacheObject = CacheManager.AddAvatarTexture(saveUrl);
+						latestCacheObject.SaveTexture(texture);
 					}
 					
 					if(SaveFile)
@@ -90,18 +90,18 @@ public class UserAvatarData
 
         string saveUrl = string.Format("file://{0}", savePath);
 
-        ZalvaRix.AvatarTextureCacheObject co = CacheManager.AddAvatarTexture(saveUrl);
-        if (co.Texture != null)
+        ZalvaRix.AvatarTextureCacheObject cacheObject = CacheManager.AddAvatarTexture(saveUrl);
+        if (cacheObject.Texture != null)
         {
             Common.Log("LoadPlatformAvatarTexture 读取本地缓存图片");
-            LoadPlatformAvatarTextureHandle(co.Texture);
+            LoadPlatformAvatarTextureHandle(cacheObject.Texture);
         }
         else
         {
             Common.Log("LoadPlatformAvatarTexture URL:" + URL);
-            WWWLoadTextureHelper.LoadTexture(URL, delegate(object obj)
+            WWWLoadTextureHelper.LoadTexture(URL, delegate(object loaded)
             {
-                Texture2D texture = obj as Texture2D;
+                Texture2D texture = loaded as Texture2D;
                 if (texture == null)
                 {
                     Common.Log("LoadPlatformAvatarTexture 获取不到纹理 texture is null");
@@ -117,8 +117,8 @@ public class UserAvatarData
                 {
                     if (SaveCache)
                     {
-                        ZalvaRix.AvatarTextureCacheObject co2 = CacheManager.AddAvatarTexture(saveUrl);
-                        co2.SaveTexture(texture);
+                        ZalvaRix.AvatarTextureCacheObject latestCacheObject = CacheManager.AddAvatarTexture(saveUrl);
+                        latestCacheObject.SaveTexture(texture);
                     }
 
                     if (SaveFile)

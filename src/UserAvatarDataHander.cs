@@ -416,8 +416,8 @@ public class UserAvatarDataHander : DataHandler<UserAvatarDataHander, Dictionary
     {
 
         List<object> headLists = DictionaryConvert.listValue(this._config, "nationalFlag");
-        object result = headLists.Find((object obj) =>{
-            Dictionary<string, object> scObject = ObjectConvert.toDictionary(obj);
+        object result = headLists.Find((object entry) =>{
+            Dictionary<string, object> scObject = ObjectConvert.toDictionary(entry);
             string itemId = DictionaryConvert.stringValue(scObject, "id");
             return itemId == id;
         }
@@ -433,8 +433,8 @@ public class UserAvatarDataHander : DataHandler<UserAvatarDataHander, Dictionary
     {
 
         List<object> headLists = DictionaryConvert.listValue(this._config, "avatarFrameList");
-        object result = headLists.Find((object obj) =>{
-            Dictionary<string, object> scObject = ObjectConvert.toDictionary(obj);
+        object result = headLists.Find((object entry) =>{
+            Dictionary<string, object> scObject = ObjectConvert.toDictionary(entry);
             string itemId = DictionaryConvert.stringValue(scObject, "id");
             return itemId == id;
         }
@@ -450,8 +450,8 @@ public class UserAvatarDataHander : DataHandler<UserAvatarDataHander, Dictionary
     {
 
         List<object> headLists = DictionaryConvert.listValue(this._config, "headList");
-        object result = headLists.Find((object obj) =>{
-            Dictionary<string, object> scObject = ObjectConvert.toDictionary(obj);
+        object result = headLists.Find((object entry) =>{
+            Dictionary<string, object> scObject = ObjectConvert.toDictionary(entry);
             string itemId = DictionaryConvert.stringValue(scObject, "id");
             return itemId == id;
         }

@@ -44,18 +44,18 @@ public class UserCustomMainWindow : PopupWindow
         {
             // If the server's user id differs from the locally stored id, the local database is
             // dropped so data from the previous user is not kept.
-            var dic = msg.UserInfo.toDictionary();
-            if(dic != null)
+            var userInfo = msg.UserInfo.toDictionary();
+            if(userInfo != null)
             {
-                var userGameData = dic.dictionaryValue("userGameData");
+                var userGameData = userInfo.dictionaryValue("userGameData");
                 if(userGameData != null)
                 {
                     var user = userGameData.dictionaryValue("user");
                     if(user != null)
                     {
 						int dataUserId = user.intValue("id");
-						int userid = UserDataHandler.Instance.GetUserId();
-						if(dataUserId != userid)
+						int storedUserId = UserDataHandler.Instance.GetUserId();
+						if(dataUserId != storedUserId)
                         {
                             DatabaseManager.Instance.Drop();
 						}
@@ -74,8 +74,7 @@ public class UserCustomMainWindow : PopupWindow
             // The id is parsed on Return and on focus loss, so the OK button uses whatever was
             // last committed.
             case KeyCode.Return:                                            //回车键
-                var text = _mainNode.m_inputLabel.text;
-                CheckUserId(text);
+                CheckUserId(_mainNode.m_inputLabel.text);
                 break;
             default:
                 break;
@@ -86,8 +85,7 @@ public class UserCustomMainWindow : PopupWindow
 
     private void InputFocusOut()
     {
-        var text = _mainNode.m_inputLabel.text;
-        CheckUserId(text);
+        CheckUserId(_mainNode.m_inputLabel.text);
     }
 
 	/// <summary>

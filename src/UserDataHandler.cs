@@ -910,14 +910,14 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
         {
             for (int i = 0; i < responseDataObject.Count; i++)
             {
-                Dictionary<string, object> obj = ListConvert.dictionaryValue(responseDataObject, i);
-                DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.SetObjects(obj);
+                Dictionary<string, object> changeObject = ListConvert.dictionaryValue(responseDataObject, i);
+                DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.SetObjects(changeObject);
             }
         }
         for (int i = 0; i < keys.Count; i++)
         {
-            List<object> item = ObjectConvert.toList(ListConvert.objectValue(keys, i));
-            string socket = ListConvert.stringValue(item, 0);
+            List<object> keyParts = ObjectConvert.toList(ListConvert.objectValue(keys, i));
+            string socket = ListConvert.stringValue(keyParts, 0);
             NotificationCenter.Default.Post("SyncDataResult", null, socket);
         }
     }
@@ -1453,16 +1453,16 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
     /// <summary>
     /// Writes every key without saving, then saves once at the end.
     /// </summary>
-    public void UpdateUserData(Dictionary<string, object> dictionary)
+    public void UpdateUserData(Dictionary<string, object> userChanges)
     {
-        var enume = dictionary.GetEnumerator();
+        var enume = userChanges.GetEnumerator();
         
         while (enume.MoveNext())
         {
             string key = enume.Current.Key;
-            object obj = enume.Current.Value;
+            object value = enume.Current.Value;
 
-            this.SetUserData(key, obj, false);
+            this.SetUserData(key, value, false);
         }
         
         SaveUserData();
@@ -1506,8 +1506,8 @@ sealed class UserDataHandler : DataHandler<UserDataHandler, Dictionary<string, o
                 
                 for (int j = 0; j < mobileRegion.Count; j++)
                 {
-                    string item = ObjectConvert.toString(mobileRegion[j]);
-                    if (name.Contains(item) || code.Contains(item))
+                    string region = ObjectConvert.toString(mobileRegion[j]);
+                    if (name.Contains(region) || code.Contains(region))
                     {
                         val = imgId;
                         break;

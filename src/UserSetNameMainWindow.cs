@@ -216,12 +216,12 @@ public class UserSetNameMainWindow : PopupWindow
 	{
 		if(userId != 0)
 		{
-			UserAvatarData obj = DataHandler<UserAvatarDataHander, Dictionary<string, object>>.Instance.LoadUserAvatarTexture(icon, userId.toString(), "0");
-			if(obj != null)
+			UserAvatarData avatarData = DataHandler<UserAvatarDataHander, Dictionary<string, object>>.Instance.LoadUserAvatarTexture(icon, userId.toString(), "0");
+			if(avatarData != null)
 			{
-				obj.AutoDelete = true;
+				avatarData.AutoDelete = true;
 				// 發請求
-				obj.DoLoadAvatarTexture(delegate(Dictionary<string, object> results) {
+				avatarData.DoLoadAvatarTexture(delegate(Dictionary<string, object> results) {
 					int resultUserId = results.intValue("userId");
 					// A recycled virtual list item may have been rebound to another user before
 					// the request returns; the id check keeps a late result from overwriting it.
@@ -321,9 +321,9 @@ public class UserSetNameMainWindow : PopupWindow
 		}
 	}
 
-	private void RenderAvatarListItem(int index, GObject obj)
+	private void RenderAvatarListItem(int index, GObject listItem)
 	{
-		Desc_Icon.UI_AvatarIconNode node = obj as Desc_Icon.UI_AvatarIconNode;
+		Desc_Icon.UI_AvatarIconNode node = listItem as Desc_Icon.UI_AvatarIconNode;
 		Dictionary<string, object> item = _avatarList[index].toDictionary();
 		string id = item.stringValue("id");
 		bool isSelected = id.Equals(_avatarId);
@@ -356,9 +356,9 @@ public class UserSetNameMainWindow : PopupWindow
 		ReloadAvatarIconNode();
 	}
 
-	private void RenderFlagListItem(int index, GObject obj)
+	private void RenderFlagListItem(int index, GObject listItem)
 	{
-		Desc_Icon.UI_NationalFlagIconNode node = obj as Desc_Icon.UI_NationalFlagIconNode;
+		Desc_Icon.UI_NationalFlagIconNode node = listItem as Desc_Icon.UI_NationalFlagIconNode;
 		Dictionary<string, object> item = _flagList[index].toDictionary();
 		string name = item.stringValue("name");
 		string url = item.stringValue("url");
@@ -408,8 +408,7 @@ public class UserSetNameMainWindow : PopupWindow
 		switch(keyCode)
 		{
 		case KeyCode.Return:
-			string longUserName = _mainNode.m_userNode.m_inputLabel.text;
-			CheckUserName(longUserName);
+			CheckUserName(_mainNode.m_userNode.m_inputLabel.text);
 			break;
 		default:
 			break;
@@ -421,8 +420,7 @@ public class UserSetNameMainWindow : PopupWindow
 
 	private void InputFocusOut()
 	{
-		string longUserName = _mainNode.m_userNode.m_inputLabel.text;
-		CheckUserName(longUserName);
+		CheckUserName(_mainNode.m_userNode.m_inputLabel.text);
 	}
 
 	/// <summary>
