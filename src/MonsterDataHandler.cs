@@ -116,7 +116,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
             // Any monster placed in a team of any mode is left out of the count, because it cannot
             // be used as rank-up material.
             int teamIndex = BattlePrepareDataHandler.Instance.CheckInAllModelTeam("monsters", monster.instanceId);
-            if (monster.grade == grade && teamIndex == -1)
+            if (monster.grade == grade && teamIndex == IC.NotFound)
             {
                 count++;
                 if (count >= requiredCount)
@@ -320,7 +320,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
             bool isFosterage = FosterageDataHandler.Instance.IsFosteredMonster(item.instanceId);
             int teamIndex = BattlePrepareDataHandler.Instance.CheckInBattleTeam(modelType, "monsters", item.instanceId);
             // A fostered monster goes to the spare list even when it sits in a team.
-            if (teamIndex != -1 && isFosterage == false)
+            if (teamIndex != IC.NotFound && isFosterage == false)
             {
                 teamList.Add(item);
             }
@@ -392,14 +392,14 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
                 {
                     // currentMonster is null when instanceId is unknown, and it is read here
                     // without a check.
-                    if (item.monsterId == currentMonster.monsterId && teamIndex == -1 && !isFosterage)
+                    if (item.monsterId == currentMonster.monsterId && teamIndex == IC.NotFound && !isFosterage)
                     {
                         retList.Add(item);
                     }
                 }
                 else 
                 {
-                    if (teamIndex == -1 && !isFosterage)
+                    if (teamIndex == IC.NotFound && !isFosterage)
                     {
                         retList.Add(item);
                     }
@@ -429,7 +429,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
             {
                 int teamIndex = BattlePrepareDataHandler.Instance.CheckInAllModelTeam("monsters", item.instanceId);
                 bool isFosterage = FosterageDataHandler.Instance.IsFosteredMonster(item.instanceId);
-                if (teamIndex == -1 && !isFosterage)
+                if (teamIndex == IC.NotFound && !isFosterage)
                 {
                     retList.Add(item);
                 }
@@ -463,7 +463,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
             {
                 int teamIndex = BattlePrepareDataHandler.Instance.CheckInAllModelTeam("monsters", item.instanceId);
                 bool isFosterage = FosterageDataHandler.Instance.IsFosteredMonster(item.instanceId);
-                if (teamIndex == -1 && !isFosterage)
+                if (teamIndex == IC.NotFound && !isFosterage)
                 {
                     retList.Add(item);
                 }
@@ -641,7 +641,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
 
     private void WebHandlerUpgradeExp(HTTPRequest request, HTTPMessage response) {
         // Any nonzero error code leaves the local state unchanged.
-        if (response.ErrorCode != 0) {
+        if (response.ErrorCode != ServerErrorCode.NoError) {
             return;
         }
         Dictionary<string, object> responseData = ObjectConvert.toDictionary(response.Data, null);
@@ -665,7 +665,7 @@ internal sealed class MonsterDataHandler : DataHandler<MonsterDataHandler, Dicti
     /// Same steps as the exp upgrade, but it posts the grade-upgrade end notice.
     /// </summary>
     private void WebHandlerUpgradeGrade(HTTPRequest request, HTTPMessage response) {
-        if (response.ErrorCode != 0) {
+        if (response.ErrorCode != ServerErrorCode.NoError) {
             return;
         }
         Dictionary<string, object> responseData = ObjectConvert.toDictionary(response.Data, null);

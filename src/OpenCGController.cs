@@ -414,7 +414,7 @@ public class OpenCGController : MonoBehaviour
     void SaveEnd()
     {
         // The scene load is requested before the completion is reported.
-        GlobalController.Instance.LoadNewScene(1);
+        GlobalController.Instance.LoadNewScene((int)SceneManagerName.EduMain);
         Dictionary<string, object> parameters = new Dictionary<string, object>()
         {
             { "finishOpenCG", true }
