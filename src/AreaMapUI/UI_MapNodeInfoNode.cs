@@ -58,9 +58,9 @@ namespace AreaMapUI
 			}
 
 			m_bossList.numItems = _robotIndexs.Count ;
-			GradeNode tempView = m_gradeNode as GradeNode;
+			GradeNode gradeNode = m_gradeNode as GradeNode;
 			// The grade count is the area's ship id. For example, ship 4 sets Count to 4.
-			tempView.Count = _unlcokData.SpaceShipId ;
+			gradeNode.Count = _unlcokData.SpaceShipId ;
 
 			// The panel hides itself when the area has no bosses, whether the list is null or
 			// empty.

@@ -345,11 +345,11 @@ namespace AttackUI
 			}
 			
 			int							lastDeadCounter		= 0;
-			List<BuffObject>			tempList			= null;
+			List<BuffObject>			candidates			= null;
 			do
 			{
-				tempList		= _objs.FindAll(x => x.used == false && x.evadeCount == 0);
-				if(tempList.Count > 0)
+				candidates		= _objs.FindAll(x => x.used == false && x.evadeCount == 0);
+				if(candidates.Count > 0)
 					break;
 				
 				// Limits the decrement passes to about _objs.Count + 1; when every object is used,
@@ -369,14 +369,14 @@ namespace AttackUI
 				
 			} while(true);
 			
-			if(tempList == null || tempList.Count == 0)
+			if(candidates == null || candidates.Count == 0)
 			{
 				//重填失败
 				box.buffObj		= null;
 				return;
 			}
 			
-			box.buffObj			= tempList[IntConvert.toWDRandomIndex(tempList.Count)];
+			box.buffObj			= candidates[IntConvert.toWDRandomIndex(candidates.Count)];
 			box.canUseSkill		= box.buffObj.data.energy <= _currentEnergy;
 		}
 		
@@ -393,10 +393,10 @@ namespace AttackUI
 			Debug.Log("start receive message --------------");
 			switch(eventCode)
 			{
-			case 3:
+			case PhotonUtils.EventCodeBuff:
 				receiveMessageBuff(eventData);
 				break;
-			case 4:
+			case PhotonUtils.EventCodeTimestamp:
 				receiveMessageTimestamp(eventData);
 				break;
 			default:
@@ -427,9 +427,9 @@ namespace AttackUI
 			BuffData	   		targetData	= BuffDataHandler.Instance.getBuffData(protocol.key);
 			// The config is copied so that setting "point" does not alter the shared BuffData
 			// config.
-			Dictionary<string, object>	tempDict	= targetData.config.copy();
-			tempDict["point"]				= protocol.position;
-			_buffHero.triggerSkillInterval(targetData.className, CommonDefine.Display, false, tempDict);
+			Dictionary<string, object>	skillConfig	= targetData.config.copy();
+			skillConfig["point"]				= protocol.position;
+			_buffHero.triggerSkillInterval(targetData.className, CommonDefine.Display, false, skillConfig);
 			
 			if(targetData.position)
 			{
@@ -441,7 +441,7 @@ namespace AttackUI
 				warningEffect.rotation					= 90.0f;
 				warningEffect.setAnimationForTrack(0, "warning1", true, 0.0f);
 				
-				INodeAction.runRemoveAction(warningEffect, tempDict.floatValue("prepareTime", 1.0f));
+				INodeAction.runRemoveAction(warningEffect, skillConfig.floatValue("prepareTime", 1.0f));
 			}
 		}
 		
@@ -449,12 +449,12 @@ namespace AttackUI
 		private void			autoBuff()
 		{
 			// Reads x.buffObj.data, so every box needs a buffObj whenever this auto-cast runs.
-			List<BuffSkillBoxSprite>		list		= _boxes.FindAll(x => { return _currentEnergy >= x.buffObj.data.energy; });
-			if(list.Count == 0)
+			List<BuffSkillBoxSprite>		affordableBoxes		= _boxes.FindAll(x => { return _currentEnergy >= x.buffObj.data.energy; });
+			if(affordableBoxes.Count == 0)
 				return;
 
-			int								index		= IntConvert.toWDRandomIndex(list.Count);
-			BuffSkillBoxSprite				box			= list[index];
+			int								index		= IntConvert.toWDRandomIndex(affordableBoxes.Count);
+			BuffSkillBoxSprite				box			= affordableBoxes[index];
 			box.updateCooldown(null, null);
 		}
 	}

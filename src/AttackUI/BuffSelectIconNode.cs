@@ -83,9 +83,9 @@ namespace AttackUI
 			position				= new Vector3(x, pt.y);
 		}
 		
-		public void         runMoveOverAction(float time, Vector3 vector)
+		public void         runMoveOverAction(float time, Vector3 offset)
 		{
-			TweenMove(position + vector, time).SetEase(Ease.OutSine);
+			TweenMove(position + offset, time).SetEase(Ease.OutSine);
 		}
 		
 		public float		runSelectAction()

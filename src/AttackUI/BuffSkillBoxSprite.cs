@@ -264,13 +264,13 @@ namespace AttackUI
             _tapNode.visible = false;
 
             // The overlay covers the whole view, converted from screen corners into its parent's
-            // space; the y coordinates are swapped between the corners, so v2 - v1 is the full
+            // space; the y coordinates are swapped between the corners, so bottomRight - topLeft is the full
             // view size in node space.
-            Vector2 v1 = _tapNode.parent.convertToNodeSpace(new Vector2(0,SingletonData<Director>.Instance.viewSize.y));
+            Vector2 topLeft = _tapNode.parent.convertToNodeSpace(new Vector2(0,SingletonData<Director>.Instance.viewSize.y));
 
-            Vector2 v2 = _tapNode.parent.convertToNodeSpace(new Vector2(SingletonData<Director>.Instance.viewSize.x,0));
+            Vector2 bottomRight = _tapNode.parent.convertToNodeSpace(new Vector2(SingletonData<Director>.Instance.viewSize.x,0));
 
-            _tapNode.size = v2 - v1;
+            _tapNode.size = bottomRight - topLeft;
 
             _tapNode.opaque = true;
         }
@@ -301,9 +301,9 @@ namespace AttackUI
             {
                 _currentDelay = _currentDelay + dt;
 
-                float v = Mathf.Clamp01(_currentDelay / _delay) * 100;
+                float percent = Mathf.Clamp01(_currentDelay / _delay) * 100;
 
-                listener.BuffBoxSpriteUpdateCooldown(v);
+                listener.BuffBoxSpriteUpdateCooldown(percent);
 
                 if (_currentDelay >= _delay)
                 {
@@ -343,7 +343,7 @@ namespace AttackUI
             singleTap(context, _tapNode);
         }
 
-        private void singleTap(EventContext context,GObject obj)
+        private void singleTap(EventContext context,GObject tapTarget)
         {
             if (_status == BuffBoxSpriteStatus.Stay)
             {
@@ -355,33 +355,33 @@ namespace AttackUI
                 }
                 else
                 {
-                    updateCooldown(context, obj);
+                    updateCooldown(context, tapTarget);
                 }
             }
             else if (_status == BuffBoxSpriteStatus.Tap1)
             {
-                updateCooldown(context, obj);
+                updateCooldown(context, tapTarget);
             }
         }
 
-        public void updateCooldown(EventContext context, GObject obj)
+        public void updateCooldown(EventContext context, GObject tapTarget)
         {
             // With no input event, the buff is aimed at the battle space centre.
             if (context != null)
             {
-                // The touch point is taken relative to obj and turned into baseNode space, which
+                // The touch point is taken relative to tapTarget and turned into baseNode space, which
                 // is where the protocol stores positions.
-                Vector2 v1 = obj.convertToWorldSpace(context.inputEvent.position);
+                Vector2 touchPoint = tapTarget.convertToWorldSpace(context.inputEvent.position);
 
-                v1 = baseNode.convertToNodeSpace(v1);
+                touchPoint = baseNode.convertToNodeSpace(touchPoint);
 
-                _buffObj.protocol.position = v1;
+                _buffObj.protocol.position = touchPoint;
             }
             else
             {
-                BattleData data1 = (BattleData)this.baseNode.baseData;
+                BattleData battleData = (BattleData)this.baseNode.baseData;
 
-                _buffObj.protocol.position = data1.spaceCenter;
+                _buffObj.protocol.position = battleData.spaceCenter;
             }
 
             status = BuffBoxSpriteStatus.Cooldown;

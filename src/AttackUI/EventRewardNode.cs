@@ -125,35 +125,35 @@ namespace AttackUI{
             // a BattleScene; baseNode must be set before this call.
             BattleScene battleScene = (BattleScene)(baseNode.baseScene);
             BattleUINode battleUINode = (BattleUINode)(parent);
-            foreach(BattleRewardRewardObject temp in objs.ToArray){
-                EventRewardObject obj = new EventRewardObject();
-                obj.count = temp.count;
-                obj.id = temp.id;
+            foreach(BattleRewardRewardObject battleReward in objs.ToArray){
+                EventRewardObject marker = new EventRewardObject();
+                marker.count = battleReward.count;
+                marker.id = battleReward.id;
 
-                Dictionary<byte,object> objDict = eventAnimationParameters[temp.type] as Dictionary<byte,object>;
-                // temp.id picks the row inside the type's table, so ids must be 1 to 3 for the
+                Dictionary<byte,object> typeTable = eventAnimationParameters[battleReward.type] as Dictionary<byte,object>;
+                // battleReward.id picks the row inside the type's table, so ids must be 1 to 3 for the
                 // types shown.
-                Dictionary<string,object> objDict2 = ObjectConvert.toDictionary(objDict[temp.id],null);
-                obj.name = ObjectConvert.toString(objDict2["name"],null);
-                obj.stayName = ObjectConvert.toString(objDict2["stayName"],null);
-                obj.particleName = ObjectConvert.toString(objDict2["particleName"],null);
-                obj.disappearName = ObjectConvert.toString(objDict2["disappearName"],null);
+                Dictionary<string,object> markerConfig = ObjectConvert.toDictionary(typeTable[battleReward.id],null);
+                marker.name = ObjectConvert.toString(markerConfig["name"],null);
+                marker.stayName = ObjectConvert.toString(markerConfig["stayName"],null);
+                marker.particleName = ObjectConvert.toString(markerConfig["particleName"],null);
+                marker.disappearName = ObjectConvert.toString(markerConfig["disappearName"],null);
 
-                Vector2 offsetPoint = ObjectConvert.toVector2(objDict2["offsetPoint"]);
+                Vector2 offsetPoint = ObjectConvert.toVector2(markerConfig["offsetPoint"]);
 
                 // Type 2 flies to the score icon, 1 to gold and 3 to fuel; any other type leaves
                 // this null and the next line throws.
                 GObject targetGObject = null;
-                if(temp.type == 2){
+                if(battleReward.type == 2){
                     targetGObject = battleUINode.m_scoreNode.m_icon;
-                }else if(temp.type == 1){
+                }else if(battleReward.type == 1){
                     targetGObject = battleUINode.m_goldNode.m_icon;
-                }else if(temp.type == 3){
+                }else if(battleReward.type == 3){
                     targetGObject = battleUINode.m_fuleNode.m_icon;
                 }
                 // Converted through global space so the marker's target is expressed in the same
                 // local space as battleUINode.
-                obj.targetPoint = battleUINode.GlobalToLocal(targetGObject.parent.LocalToGlobal(targetGObject.position));
+                marker.targetPoint = battleUINode.GlobalToLocal(targetGObject.parent.LocalToGlobal(targetGObject.position));
 
                 SkeletonAnimation sa = battleScene.cacheMgr.getSkeletonAnimationGGraph("eft_ui_129");
 
@@ -162,12 +162,12 @@ namespace AttackUI{
                 sa.graph.scale = CacheUtils.SpineScale;
                 // rate is a fraction of the bar's width. For example, with rate 0.5, a width of
                 // 400 and a bar at x 100, the marker lands at 300 plus the x offset.
-                sa.graph.position = new Vector2(position.x + width * temp.rate + offsetPoint.x,position.y + offsetPoint.y);
+                sa.graph.position = new Vector2(position.x + width * battleReward.rate + offsetPoint.x,position.y + offsetPoint.y);
 
-                obj.sa = sa;
-                obj.status = EventRewardObjectStatus.Stay;
+                marker.sa = sa;
+                marker.status = EventRewardObjectStatus.Stay;
 
-                _rewardObjs.Add(obj);
+                _rewardObjs.Add(marker);
             }
             // Set only after start runs, because start returns early once this flag is set.
             _controlByEvent = true;
@@ -194,9 +194,9 @@ namespace AttackUI{
         /// </summary>
         public void stopByEvent(){
             stop();
-            foreach(EventRewardObject temp in _rewardObjs.ToArray){
-                if(temp.status == EventRewardObjectStatus.Stay){
-                    temp.status = EventRewardObjectStatus.Over;
+            foreach(EventRewardObject marker in _rewardObjs.ToArray){
+                if(marker.status == EventRewardObjectStatus.Stay){
+                    marker.status = EventRewardObjectStatus.Over;
                 }
             }
             _rewardObjs.RemoveAll(delegate(EventRewardObject x){
@@ -221,9 +221,9 @@ namespace AttackUI{
                 return;
             }
 
-            EventRewardObject obj = _rewardObjs[index];
-            obj.count = count;
-            obj.status = EventRewardObjectStatus.Reward;
+            EventRewardObject marker = _rewardObjs[index];
+            marker.count = count;
+            marker.status = EventRewardObjectStatus.Reward;
             index = _rewardObjs.FindIndex(delegate(EventRewardObject x){
                 return x.status == EventRewardObjectStatus.Stay;
             });
@@ -244,11 +244,11 @@ namespace AttackUI{
             bool hasRemove = false;
             // Loops over a copy because a marker's update may change its status; removal waits
             // until after the loop.
-            foreach(EventRewardObject temp in _rewardObjs.ToArray){
-                if(temp.status == EventRewardObjectStatus.Over){
+            foreach(EventRewardObject marker in _rewardObjs.ToArray){
+                if(marker.status == EventRewardObjectStatus.Over){
                     hasRemove = true;
                 }else{
-                    temp.update(dt);
+                    marker.update(dt);
                 }
             }
             if(hasRemove){
@@ -282,15 +282,15 @@ namespace AttackUI{
             float percentage = change * _totalPercentage;
             float duration = 0.5f;
             float speed = percentage / duration;
-            UnitBloodProgressObject obj = new UnitBloodProgressObject();
-            obj.percentage = percentage;
-            obj.duration = duration;
-            obj.speed = speed;
+            UnitBloodProgressObject progressStep = new UnitBloodProgressObject();
+            progressStep.percentage = percentage;
+            progressStep.duration = duration;
+            progressStep.speed = speed;
             if(FloatConvert.isZero(change)){
-                obj.duration = 0f;
+                progressStep.duration = 0f;
             }
-            obj.start = true;
-            _bloodProgress.add(obj);
+            progressStep.start = true;
+            _bloodProgress.add(progressStep);
         }
     }
 }

@@ -45,9 +45,9 @@ namespace Desc_Ads
                     this.visible = true;
                     this.touchable = false;
                     this.grayed = false;
-                    TrackEntry tt = _adsSa.setAnimationForTrack(0, "ui1", false, 0f);
+                    TrackEntry enterEntry = _adsSa.setAnimationForTrack(0, "ui1", false, 0f);
                     // Enter lasts as long as "ui1"; UpdateAnimate then moves to Stay.
-                    this._delay = tt.Animation.Duration;
+                    this._delay = enterEntry.Animation.Duration;
                 } else if (this._animateStatus == AreaAdsAnimateStatus.Stay) {
                     _adsSa.setAnimationForTrack(0, "ui2", true, 0f);
                     adsAppear = true;
@@ -65,9 +65,9 @@ namespace Desc_Ads
                     this.visible = true;
                     this.touchable = false;
                     this.m_rewardCount.visible = false;
-                    TrackEntry tt = _adsSa.setAnimationForTrack(0, "ui3", false, 0f);
+                    TrackEntry leaveEntry = _adsSa.setAnimationForTrack(0, "ui3", false, 0f);
                     // Leave lasts as long as "ui3"; UpdateAnimate then moves to Init.
-                    this._delay = tt.Animation.Duration;
+                    this._delay = leaveEntry.Animation.Duration;
                 }
             }
         }
@@ -124,8 +124,8 @@ namespace Desc_Ads
                 return false;
             }
             
-            AdsStatus _status = SingletonData<AdsManager>.Instance.status;
-            if (_status != AdsStatus.Success && _status != AdsStatus.Request) {
+            AdsStatus adsStatus = SingletonData<AdsManager>.Instance.status;
+            if (adsStatus != AdsStatus.Success && adsStatus != AdsStatus.Request) {
                 return false;
             }
             
@@ -156,16 +156,16 @@ namespace Desc_Ads
                 return;
             }
             
-            AdsStatus _status = SingletonData<AdsManager>.Instance.status;
+            AdsStatus adsStatus = SingletonData<AdsManager>.Instance.status;
             // While an ad is still loading, the button keeps a grayed state if it is already
             // shown, and does not appear if hidden.
-            if (_status == AdsStatus.Request) {
+            if (adsStatus == AdsStatus.Request) {
                 if (adsAppear) {
                     this.AnimateStatus = AreaAdsAnimateStatus.Request;
                 } else {
                     this.AnimateStatus = AreaAdsAnimateStatus.Init;
                 }
-            } else if (_status == AdsStatus.Success) {
+            } else if (adsStatus == AdsStatus.Success) {
                 if (adsAppear) {
                     this.AnimateStatus = AreaAdsAnimateStatus.Stay;
                 } else {
@@ -228,15 +228,15 @@ namespace Desc_Ads
                 "config");
             Dictionary<string, object> areaAdsConfig = DictionaryConvert.dictionaryValue(resourceConfig, "areaAds");
             int rewardId = DictionaryConvert.intValue(areaAdsConfig, "rewardId");
-            Dictionary<string, object> dict = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
-            List<object> list = DictionaryConvert.listValue(dict, "list");
+            Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
+            List<object> rewardList = DictionaryConvert.listValue(rewardConfig, "list");
             Dictionary<string, object> rewards = new Dictionary<string, object>();
             rewards.Add("title", Common.LocalizedStringForKey("获得"));
-            rewards.Add("rewards", list);
+            rewards.Add("rewards", rewardList);
             List<object> datas = new List<object>(){rewards};
             
-            RewardWindow rw = new RewardWindow(datas);
-            DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(rw);
+            RewardWindow rewardWindow = new RewardWindow(datas);
+            DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(rewardWindow);
         }
 
         public static UI_AreaAdsButton CreateInstance()

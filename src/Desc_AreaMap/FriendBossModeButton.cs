@@ -161,24 +161,24 @@ namespace Desc_AreaMap
 			// Six parallel tweens, all targeted at this button so stopAllChildActions can cancel
 			// them together. The icon shakes, then grows and fades out by about 0.57s; the label
 			// switches at 0.43s; the top bounce ends at about 0.97s, resets the state and reloads.
-			Sequence obj = DOTween.Sequence().Append(m_timeIcon.TweenRotate(25f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_timeIcon.TweenRotate(-25f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_timeIcon.TweenRotate(25f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_timeIcon.TweenRotate(0f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).SetTarget(this);
-			Sequence obj2 = DOTween.Sequence().AppendInterval(0.23333333f).Append(m_timeIcon.TweenScale(new Vector2(0.9f, 0.9f), 0.16666667f).setCurveEase(0.385f, 0.6f, 0.75f, 1f)).Append(m_timeIcon.TweenScale(new Vector2(2f, 2f), 0.16666667f).setCurveEase(0.1f, 0.4f, 0.46f, 1f)).SetTarget(this);
-			Sequence obj3 = DOTween.Sequence().AppendInterval(0.4f).Append(m_timeIcon.TweenFade(0f, 0.16666667f)).AppendCallback(delegate
+			Sequence iconShake = DOTween.Sequence().Append(m_timeIcon.TweenRotate(25f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_timeIcon.TweenRotate(-25f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_timeIcon.TweenRotate(25f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_timeIcon.TweenRotate(0f, 0.06666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).SetTarget(this);
+			Sequence iconGrow = DOTween.Sequence().AppendInterval(0.23333333f).Append(m_timeIcon.TweenScale(new Vector2(0.9f, 0.9f), 0.16666667f).setCurveEase(0.385f, 0.6f, 0.75f, 1f)).Append(m_timeIcon.TweenScale(new Vector2(2f, 2f), 0.16666667f).setCurveEase(0.1f, 0.4f, 0.46f, 1f)).SetTarget(this);
+			Sequence iconFade = DOTween.Sequence().AppendInterval(0.4f).Append(m_timeIcon.TweenFade(0f, 0.16666667f)).AppendCallback(delegate
 			{
 				m_timeIcon.visible = false;
 				m_timeIcon.alpha = 1f;
 			}).SetTarget(this);
-			Sequence obj4 = DOTween.Sequence().AppendInterval(0.23333333f).Append(m_top.TweenMoveY(10f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(-26f, 0.16666667f).setCurveEase(0.25f, 0.57f, 0.31f, 1f)).Append(m_top.TweenMoveY(0f, 0.16666667f).setCurveEase(0.54f, 0f, 0.85f, 0.7f)).Append(m_top.TweenMoveY(-9f, 0.13333334f).setCurveEase(0.07f, 0.18f, 0.46f, 1f)).Append(m_top.TweenMoveY(0f, 0.13333334f).setCurveEase(0.44f, 0f, 0.75f, 1f)).AppendCallback(delegate
+			Sequence topBounce = DOTween.Sequence().AppendInterval(0.23333333f).Append(m_top.TweenMoveY(10f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(-26f, 0.16666667f).setCurveEase(0.25f, 0.57f, 0.31f, 1f)).Append(m_top.TweenMoveY(0f, 0.16666667f).setCurveEase(0.54f, 0f, 0.85f, 0.7f)).Append(m_top.TweenMoveY(-9f, 0.13333334f).setCurveEase(0.07f, 0.18f, 0.46f, 1f)).Append(m_top.TweenMoveY(0f, 0.13333334f).setCurveEase(0.44f, 0f, 0.75f, 1f)).AppendCallback(delegate
 			{
 				AnimationStatus = ModeButtonAnimationStatus.None;
 				Reload();
 			}).SetTarget(this);
-			Sequence obj5 = DOTween.Sequence().AppendInterval(0.4f).Append(m_cover.TweenFade(0f, 0.16666667f)).AppendCallback(delegate
+			Sequence coverFade = DOTween.Sequence().AppendInterval(0.4f).Append(m_cover.TweenFade(0f, 0.16666667f)).AppendCallback(delegate
 			{
 				m_cover.visible = false;
 				m_cover.alpha = 1f;
 			}).SetTarget(this);
-			Sequence obj6 = DOTween.Sequence().AppendInterval(0.43333334f).AppendCallback(delegate
+			Sequence labelSwitch = DOTween.Sequence().AppendInterval(0.43333334f).AppendCallback(delegate
 			{
 				m_timeLabel.text = Common.LocalizedStringForKey("可开启", true);
 				m_timeBg.url = UIPackage.NormalizeURL("ui://Resource_AreaMap/ModeStatusCanOpen");
@@ -189,11 +189,11 @@ namespace Desc_AreaMap
 		{
 			this.stopAllChildActions(false);
 			// Endless bounce loop; it keeps running until the next stopAllChildActions.
-			Sequence obj = DOTween.Sequence().Append(m_top.TweenMoveY(-10f, 0.5f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(0f, 0.5f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(10f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(-26f, 0.16666667f).setCurveEase(0.25f, 0.57f, 0.31f, 1f)).Append(m_top.TweenMoveY(0f, 0.16666667f).setCurveEase(0.54f, 0f, 0.85f, 0.7f)).Append(m_top.TweenMoveY(-9f, 0.13333334f).setCurveEase(0.07f, 0.18f, 0.46f, 1f)).Append(m_top.TweenMoveY(0f, 0.13333334f).setCurveEase(0.44f, 0f, 0.75f, 1f)).SetLoops(-1).SetTarget(this);
+			Sequence bounceLoop = DOTween.Sequence().Append(m_top.TweenMoveY(-10f, 0.5f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(0f, 0.5f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(10f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(-26f, 0.16666667f).setCurveEase(0.25f, 0.57f, 0.31f, 1f)).Append(m_top.TweenMoveY(0f, 0.16666667f).setCurveEase(0.54f, 0f, 0.85f, 0.7f)).Append(m_top.TweenMoveY(-9f, 0.13333334f).setCurveEase(0.07f, 0.18f, 0.46f, 1f)).Append(m_top.TweenMoveY(0f, 0.13333334f).setCurveEase(0.44f, 0f, 0.75f, 1f)).SetLoops(-1).SetTarget(this);
 			if (m_status.selectedPage.Equals("Opened"))
 			{
-				SkeletonAnimation skeletonAnimationGGraph = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_ui_111", 2f, _bottom.m_graph);
-				skeletonAnimationGGraph.setAnimationForTrack(0, "ui1", true, 0f);
+				SkeletonAnimation openedEffect = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_ui_111", 2f, _bottom.m_graph);
+				openedEffect.setAnimationForTrack(0, "ui1", true, 0f);
 			}
 		}
 
@@ -223,7 +223,7 @@ namespace Desc_AreaMap
 			this.TweenScale(new Vector2(1f, 1f), 0.4f).setCurveEase(0.25f, 0f, 0.75f, 1f);
 
 			// Reload runs on completion so the button lands in its proper status after unlocking.
-			Sequence obj = DOTween.Sequence().Append(m_top.TweenMoveY(40f, 0.2f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(0f, 0.2f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(20f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(0f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).OnComplete<Sequence>(new TweenCallback(Reload)).SetTarget(this);
+			Sequence topBounce = DOTween.Sequence().Append(m_top.TweenMoveY(40f, 0.2f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(0f, 0.2f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(20f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).Append(m_top.TweenMoveY(0f, 0.16666667f).setCurveEase(0.25f, 0f, 0.75f, 1f)).OnComplete<Sequence>(new TweenCallback(Reload)).SetTarget(this);
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace Desc_AreaMap
 
 			// Bottom pops in (1.1 then 1.0) over about 0.33s, then after a 0.17s pause the
 			// button's own unlock animation starts.
-			Sequence obj = DOTween.Sequence().Append(m_bottom.TweenScale(new Vector2(1.1f, 1.1f), 0.16666667f)).Append(m_bottom.TweenScale(new Vector2(1f, 1f), 0.16666667f)).AppendInterval(0.16666667f).AppendCallback(delegate
+			Sequence popIn = DOTween.Sequence().Append(m_bottom.TweenScale(new Vector2(1.1f, 1.1f), 0.16666667f)).Append(m_bottom.TweenScale(new Vector2(1f, 1f), 0.16666667f)).AppendInterval(0.16666667f).AppendCallback(delegate
 			{
 				FriendBossModeButton friendBossModeButton = m_top as FriendBossModeButton;
 				friendBossModeButton.PlayUnlockAnimation();
@@ -48,12 +48,12 @@ namespace Desc_AreaMap
 
 		public void PlayStarAnimation()
 		{
-			SkeletonAnimation skeletonAnimationGGraph = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_impact_106", 2f, null);
-			AddChild(skeletonAnimationGGraph.graph);
-			skeletonAnimationGGraph.graph.xy = this.bottomCenter;
-			TrackEntry trackEntry = skeletonAnimationGGraph.setAnimationForTrack(0, "impact1", false, 0f);
+			SkeletonAnimation starEffect = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_impact_106", 2f, null);
+			AddChild(starEffect.graph);
+			starEffect.graph.xy = this.bottomCenter;
+			TrackEntry trackEntry = starEffect.setAnimationForTrack(0, "impact1", false, 0f);
 			// Removes the effect once its single non-looping run has finished.
-			skeletonAnimationGGraph.graph.runRemoveAction(trackEntry.Animation.Duration);
+			starEffect.graph.runRemoveAction(trackEntry.Animation.Duration);
 		}
 	}
 }

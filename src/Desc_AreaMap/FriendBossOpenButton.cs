@@ -83,9 +83,9 @@ namespace Desc_AreaMap
 		{
 			FriendBossModeData friendBossModeData = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.FriendBossModeData;
 			// An open boss takes priority: Free or Opened is chosen whatever CanOpen says.
-			bool flag = !friendBossModeData.Closed;
+			bool bossOpen = !friendBossModeData.Closed;
 			bool canOpen = friendBossModeData.CanOpen;
-			if (flag)
+			if (bossOpen)
 			{
 				if (friendBossModeData.IsFree)
 				{

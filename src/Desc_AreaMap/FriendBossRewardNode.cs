@@ -48,14 +48,14 @@ namespace Desc_AreaMap
 		{
 			m_rewards.RemoveChildrenToPool();
 
-			List<object> list = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.FriendBossModeData.FriendBossMateBonusRewards;
-			if (list != null)
+			List<object> mateBonusRewards = DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.FriendBossModeData.FriendBossMateBonusRewards;
+			if (mateBonusRewards != null)
 			{
-				foreach (object obj in list)
+				foreach (object reward in mateBonusRewards)
 				{
 					var rewardNode = m_rewards.AddItemFromPool() as Desc_Reward.RewardGetNode;
 					// Each reward entry is converted to a dictionary config for its cell.
-					rewardNode.RewardConfig = ObjectConvert.toDictionary(obj, null);
+					rewardNode.RewardConfig = ObjectConvert.toDictionary(reward, null);
 				}
 			}
 		}

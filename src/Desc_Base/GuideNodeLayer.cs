@@ -134,18 +134,16 @@ namespace Desc_Base
 
             // 文本替换
             var txt = Common.LocalizedStringForKey(text, true);
-            var dictionary = GuideDataHandler.Instance.IconDictionary;
             // Replacements happen one after another on the changing text. If a value contains a
             // later key, that key gets replaced too, so the enumeration order of IconDictionary
             // matters.
-            foreach (var data in dictionary)
+            foreach (var data in GuideDataHandler.Instance.IconDictionary)
             {
                 var key = data.Key;
                 int index = txt.IndexOf(key);
-                if (index > -1)
+                if (index > IC.NotFound)
                 {
-                    var value = data.Value;
-                    txt = txt.Replace(key, value);
+                    txt = txt.Replace(key, data.Value);
                 }
             }
 

@@ -49,14 +49,14 @@ namespace Desc_BattlePrepare
             for (int index = 0; index < rewards.Count; index++)
             {
                 //过滤经验
-                Dictionary<string, object> _ = ObjectConvert.toDictionary(rewards[index]);
-                string key = DictionaryConvert.stringValue<string, object>(_, "key");
+                Dictionary<string, object> reward = ObjectConvert.toDictionary(rewards[index]);
+                string key = DictionaryConvert.stringValue<string, object>(reward, "key");
                 // Hero and monster experience rewards are dropped from the displayed list.
                 if (key.Equals("resourceHeroExp") || key.Equals("resourceMonsterExp"))
                 {
                     continue;
                 }
-                _rewardList.Add(_);
+                _rewardList.Add(reward);
 
             }
             UpdateRewardListData();
@@ -97,11 +97,11 @@ namespace Desc_BattlePrepare
         void RewardItemRenderer(int index, GObject obj)
         {
             RewardIconNode node = obj as RewardIconNode;
-            Dictionary<string, object> _data = ObjectConvert.toDictionary(_rewardList[index]);
+            Dictionary<string, object> rewardData = ObjectConvert.toDictionary(_rewardList[index]);
             // ModelType must be set before ReloadData, because ReloadData reads it to pick the
             // font size.
             node.ModelType = "friendBoss";
-            node.ReloadData(_data);
+            node.ReloadData(rewardData);
         }
     }
 }

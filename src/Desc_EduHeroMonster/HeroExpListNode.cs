@@ -151,7 +151,7 @@ namespace Desc_EduHeroMonster
 			// Selection is keyed by cell index, so two units of the same item can be picked
 			// separately.
 			int i = _selectList.FindIndex((s) => DictionaryConvert.intValue(s, "index") == index);
-			return (i != -1);
+			return (i != IC.NotFound);
 		}
 		
 		private void RenderHeroExpListItem(int index, GObject obj)
@@ -196,7 +196,7 @@ namespace Desc_EduHeroMonster
 			int index = DictionaryConvert.intValue(itemData, "index");
 			
 			int i = _selectList.FindIndex((s) => DictionaryConvert.intValue(s, "index") == index);
-			if (i != -1)
+			if (i != IC.NotFound)
 			{
 				_selectList.RemoveAt(i);
 				ShowErrorTips = false;
@@ -292,7 +292,7 @@ namespace Desc_EduHeroMonster
 				// Selected units are grouped per item id into one entry with a count, for example
 				// two units of one item become count 2.
 				int index = heroInfo.FindIndex((s) => DictionaryConvert.intValue(s, "itemId") == itemData.ItemId);
-                if (index == -1)
+                if (index == IC.NotFound)
                 {
                 	heroInfo.Add(new Dictionary<string, object>()
                 		{

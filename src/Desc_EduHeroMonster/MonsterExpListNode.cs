@@ -127,7 +127,7 @@ namespace Desc_EduHeroMonster
                         return DictionaryConvert.intValue(s, "instanceId") == instanceData.instanceId;
                     });
 
-                bool itemSelected = !(monsterItemIndex == -1);
+                bool itemSelected = !(monsterItemIndex == IC.NotFound);
                 // Once the selection is full, or further feeding would be wasted, every unselected
                 // item is greyed out.
                 if (_showErrorTips && !itemSelected)
@@ -169,7 +169,7 @@ namespace Desc_EduHeroMonster
                 return DictionaryConvert.intValue(s, "instanceId") == expMonsterData.instanceId;
             });
 
-            if (index != -1)
+            if (index != IC.NotFound)
             {
                 // After a removal, skill-up flags are reassigned in selection order. Earlier
                 // same-kind pets claim the remaining skill levels first. For example, with skill 4
@@ -218,13 +218,13 @@ namespace Desc_EduHeroMonster
                 // count limit first.
                 if (_selectList.Count >= _selectExpItemCount)
                 {
-                    string str = Common.LocalizedStringForKey("一次只能吃{0}个");
-                    string tipsString = string.Format(str, _selectExpItemCount);
+                    string tipsFormat = Common.LocalizedStringForKey("一次只能吃{0}个");
+                    string tipsString = string.Format(tipsFormat, _selectExpItemCount);
 
                     if (_status.Equals(MonsterUpgradeWindow.GradeType))
                     {
-                        str = Common.LocalizedStringForKey("只需要{0}个宠物");
-                        tipsString = string.Format(str, _selectExpItemCount);
+                        tipsFormat = Common.LocalizedStringForKey("只需要{0}个宠物");
+                        tipsString = string.Format(tipsFormat, _selectExpItemCount);
                     }
                     ShowErrorTips = true;
 
@@ -423,8 +423,8 @@ namespace Desc_EduHeroMonster
                 {
                     m_tipsBackground.visible = true;
                     m_tipsText.visible = true;
-                    string str = Common.LocalizedStringForKey("宠物需要到{0}级才能提升星级！");
-                    m_tipsText.text = string.Format(str, _monsterData.maxLevel);
+                    string tipsFormat = Common.LocalizedStringForKey("宠物需要到{0}级才能提升星级！");
+                    m_tipsText.text = string.Format(tipsFormat, _monsterData.maxLevel);
                     _upgradeButton.enabled = false;
                 }
                 else if (_monsterData.isMaxGrade)
@@ -530,10 +530,10 @@ namespace Desc_EduHeroMonster
 
                 if (_selectList.Count < _selectExpItemCount)
                 {
-                    string str = Common.LocalizedStringForKey("需要{0}个{1}星宠物");
+                    string tipsFormat = Common.LocalizedStringForKey("需要{0}个{1}星宠物");
                     // Both placeholders take the same number because the required count equals the
                     // current star grade. For example, grade 3 needs three 3-star pets.
-                    string tipsString = string.Format(str, _selectExpItemCount, _selectExpItemCount);
+                    string tipsString = string.Format(tipsFormat, _selectExpItemCount, _selectExpItemCount);
 
                     MonsterFeatureNode parentNode = this.parent as MonsterFeatureNode;
                     parentNode.ShowErrorTips(tipsString);
@@ -624,12 +624,12 @@ namespace Desc_EduHeroMonster
 
             // Assumes 4 items per row and a row gap of -18. Item 9 is in row 3, so the list
             // scrolls to 2 item heights minus 36, the top of that row.
-            float _temp1 = (index + 1) / (float)4;
-            int _temp2 = Mathf.CeilToInt(_temp1);
+            float rowFraction = (index + 1) / (float)4;
+            int rowNumber = Mathf.CeilToInt(rowFraction);
             // Uses child 0 for its height, so the list must already have at least one rendered
             // child.
             UI_MonsterItemNode itemNode = m_itemListNode.GetChildAt(0) as UI_MonsterItemNode;
-            float posY = itemNode.actualHeight * _temp2 + (_temp2 - 1) * -18 - itemNode.actualHeight;
+            float posY = itemNode.actualHeight * rowNumber + (rowNumber - 1) * -18 - itemNode.actualHeight;
             m_itemListNode.scrollPane.SetPosY(posY, false, true);
             // Forces the virtual list to create the children for the new scroll position before
             // they are searched.

@@ -173,8 +173,8 @@ namespace Desc_EduHeroMonster
             string labelString = Common.LocalizedStringForKey("技能：");
             string skillNameString = Common.LocalizedStringForKey(String.Format("宠物技能名称:{0}", _monsterData.monsterId));
             string skillColor = String.Format("[color=#FFEB26]{0}[/color]", skillNameString);
-            string string1 = String.Format(Common.LocalizedStringForKey("{0}{1}"), labelString, skillColor);
-            m_infoNode.m_skillNameLabel.text = string1;
+            string skillNameText = String.Format(Common.LocalizedStringForKey("{0}{1}"), labelString, skillColor);
+            m_infoNode.m_skillNameLabel.text = skillNameText;
         }
 
         private void UpdateUpgradeView()
@@ -219,24 +219,24 @@ namespace Desc_EduHeroMonster
                 m_upgradeInfoNode.m_gradeText.x = curGradeNode.x - curGradeNode.actualWidth / 2f - 14f - m_upgradeInfoNode.m_gradeText.actualWidth / 2f;
 
                 string labelString = Common.LocalizedStringForKey("最大等级：");
-                string string1 = String.Format(Common.LocalizedStringForKey("{0}{1}"), labelString, _monsterData.maxLevel);
-                object obj = new Dictionary<string, object>()
+                string maxLevelTitle = String.Format(Common.LocalizedStringForKey("{0}{1}"), labelString, _monsterData.maxLevel);
+                object maxLevelRow = new Dictionary<string, object>()
                 {
                     {"key","maxLevel"},
-                    {"title",string1},
+                    {"title",maxLevelTitle},
                     { "value", _monsterData.maxLevel}
                 };
-                _attrubuteList.Add(obj);
+                _attrubuteList.Add(maxLevelRow);
 
-                string labelString1 = Common.LocalizedStringForKey("等级：");
-                string string2 = String.Format(Common.LocalizedStringForKey("{0}{1}"), labelString1, _monsterData.level);
-                object obj1 = new Dictionary<string, object>()
+                string levelLabelString = Common.LocalizedStringForKey("等级：");
+                string levelTitle = String.Format(Common.LocalizedStringForKey("{0}{1}"), levelLabelString, _monsterData.level);
+                object levelRow = new Dictionary<string, object>()
                 {
                     {"key","level"},
-                    {"title",string2},
+                    {"title",levelTitle},
                     { "value", _monsterData.level}
                 };
-                _attrubuteList.Add(obj1);
+                _attrubuteList.Add(levelRow);
             }
             else
             {
@@ -251,30 +251,30 @@ namespace Desc_EduHeroMonster
                 int maxLevel = _monsterData.GetMaxLevel(nextGrade);
 
                 string levelString = Common.LocalizedStringForKey("最大等级：");
-                string levelString1 = String.Format(Common.LocalizedStringForKey("{0}{1}"), levelString, _monsterData.maxLevel);
-                object object1 = new Dictionary<string, object>()
+                string maxLevelTitle = String.Format(Common.LocalizedStringForKey("{0}{1}"), levelString, _monsterData.maxLevel);
+                object maxLevelRow = new Dictionary<string, object>()
                 {
                     {"key","maxLevel"},
-                    {"title",levelString1},
+                    {"title",maxLevelTitle},
                     {"color",new UnityEngine.Color(176f/255f, 221f/255f, 60f/255f)},
                     {"value",maxLevel}
                 };
                 // Inserted at 0, then the next row too, so the current level row ends up above the
                 // max level row.
-                _attrubuteList.Insert(0, object1);
+                _attrubuteList.Insert(0, maxLevelRow);
 
                 string curLevelString = Common.LocalizedStringForKey("等级：");
-                string curLevelString1 = String.Format(Common.LocalizedStringForKey("{0}{1}"), curLevelString, _monsterData.level);
+                string curLevelTitle = String.Format(Common.LocalizedStringForKey("{0}{1}"), curLevelString, _monsterData.level);
                 // Key "maxLevel" here differs from "level" in the max grade branch; the upgrade
                 // renderer ignores key, so only the info view would notice.
-                object object2 = new Dictionary<string, object>()
+                object curLevelRow = new Dictionary<string, object>()
                 {
                     {"key","maxLevel"},
-                    {"title",curLevelString1},
+                    {"title",curLevelTitle},
                     {"color",new UnityEngine.Color(255f/255f, 62f/255f, 25f/255f)},
                     {"value","1"}
                 };
-                _attrubuteList.Insert(0, object2);
+                _attrubuteList.Insert(0, curLevelRow);
             }
         }
 

@@ -129,14 +129,14 @@ namespace Desc_Friend
             // Clamped at zero so a server clock behind the login time never yields a negative
             // span.
             int seconds = Mathf.Max(0, NTPManger.Instance.time - lastLoginTime);
-            string str = Common.RemainingTimeWDH(seconds, 3);
+            string elapsedText = Common.RemainingTimeWDH(seconds, 3);
             // When the span has no week, day or hour part to show, it falls back to hours, minutes
             // and seconds.
-            if (str.Length == 0)
+            if (elapsedText.Length == 0)
             {
-                str = Common.RemainingTimeHMS(seconds, 3);
+                elapsedText = Common.RemainingTimeHMS(seconds, 3);
             }
-            this.m_latestLoginLabel.text = string.Format(Common.LocalizedStringForKey("最近登录（{0}前）", true), str);
+            this.m_latestLoginLabel.text = string.Format(Common.LocalizedStringForKey("最近登录（{0}前）", true), elapsedText);
         }
 
         /// <summary>
@@ -144,20 +144,20 @@ namespace Desc_Friend
         /// </summary>
         private void Reload()
         {
-            UI_UserHeadInfoNode node = this.m_headInfo as UI_UserHeadInfoNode;
-            node.m_nameLabel.autoSize = AutoSizeType.Both;
-            node.m_nameLabel.text = this._friendData.UserName;
-            AvatarNode node2 = node.m_avatar as AvatarNode;
-            bool flag = this._friendData.HadVIP;
-            node2.Reload(this._friendData.UserId, ObjectConvert.toString(this._friendData.Avatar, null), flag, true);
+            UI_UserHeadInfoNode headInfo = this.m_headInfo as UI_UserHeadInfoNode;
+            headInfo.m_nameLabel.autoSize = AutoSizeType.Both;
+            headInfo.m_nameLabel.text = this._friendData.UserName;
+            AvatarNode avatarNode = headInfo.m_avatar as AvatarNode;
+            bool hadVIP = this._friendData.HadVIP;
+            avatarNode.Reload(this._friendData.UserId, ObjectConvert.toString(this._friendData.Avatar, null), hadVIP, true);
             // The gift amount shown on both buttons is the count of the first entry in reward
             // config 0x3f2; if it is missing the label reads "+0".
             Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(0x3f2);
-            List<object> list = DictionaryConvert.listValue<string, object>(rewardConfig, "list", null);
-            Dictionary<string, object> dictionary2 = ObjectConvert.toDictionary(ListConvert.objectValue<object>(list, 0), null);
-            int num = DictionaryConvert.intValue<string, object>(dictionary2, "count", 0);
-            this.m_donateButton.m_n7.text = "+" + num;
-            this.m_claimButton.m_n7.text = "+" + num;
+            List<object> rewardList = DictionaryConvert.listValue<string, object>(rewardConfig, "list", null);
+            Dictionary<string, object> firstReward = ObjectConvert.toDictionary(ListConvert.objectValue<object>(rewardList, 0), null);
+            int giftCount = DictionaryConvert.intValue<string, object>(firstReward, "count", 0);
+            this.m_donateButton.m_n7.text = "+" + giftCount;
+            this.m_claimButton.m_n7.text = "+" + giftCount;
             if (this._friendData.AcceptStatus == FriendDataDonateStatus.Donated)
             {
                 this.m_canAccept.selectedPage = "YES";
@@ -178,16 +178,15 @@ namespace Desc_Friend
             // Each call adds the per-frame update again, so the row relies on Timers ignoring a
             // callback it already holds.
             Timers.inst.AddUpdate(new TimerCallback(this.OnUpdating));
-            bool canFoster = this._friendData.CanFoster;
             // Overwrites the plain name set above; friends who can be fostered get an AVAILABLE
             // tag.
-            if (canFoster)
+            if (this._friendData.CanFoster)
             {
-                node.m_nameLabel.text = string.Format(Common.LocalizedStringForKey("{0} [color=#9595d5](AVAILABLE)[/color]", true), this._friendData.UserName);
+                headInfo.m_nameLabel.text = string.Format(Common.LocalizedStringForKey("{0} [color=#9595d5](AVAILABLE)[/color]", true), this._friendData.UserName);
             }
             else
             {
-                node.m_nameLabel.text = this._friendData.UserName;
+                headInfo.m_nameLabel.text = this._friendData.UserName;
             }
         }
 

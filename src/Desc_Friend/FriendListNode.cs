@@ -56,8 +56,8 @@ namespace Desc_Friend
             Dictionary<string, FriendData> friendDatas = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.FriendDatas;
             Dictionary<string, object> config = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.GetConfig();
             // The maximum comes from config.config.max and shows as 0 when absent.
-            int num = DictionaryConvert.intValue<string, object>(DictionaryConvert.dictionaryValue<string, object>(config, "config", null), "max", 0);
-            this.m_countLabel.text = string.Format(Common.LocalizedStringForKey("好友数：{0}/{1}", true), friendDatas.Count, num);
+            int maxFriends = DictionaryConvert.intValue<string, object>(DictionaryConvert.dictionaryValue<string, object>(config, "config", null), "max", 0);
+            this.m_countLabel.text = string.Format(Common.LocalizedStringForKey("好友数：{0}/{1}", true), friendDatas.Count, maxFriends);
             // Rows go back to the pool and are refilled, so each row's FriendData setter runs
             // again.
             this.m_list.m_list.RemoveChildrenToPool();

@@ -58,12 +58,12 @@ namespace Desc_Friend
         private void Reload()
         {
             this.m_nameLabel.text = this._friendData.UserName;
-            AvatarNode node = this.m_avatar as AvatarNode;
-            bool flag = this._friendData.HadVIP;
-            node.Reload(this._friendData.UserId, ObjectConvert.toString(this._friendData.Avatar, null), flag, true);
+            AvatarNode avatarNode = this.m_avatar as AvatarNode;
+            bool hadVIP = this._friendData.HadVIP;
+            avatarNode.Reload(this._friendData.UserId, ObjectConvert.toString(this._friendData.Avatar, null), hadVIP, true);
             // A request with no message record, or no viewed flag, counts as new.
-            bool flag2 = DictionaryConvert.boolValue<string, object>(DataHandler<MessageDataHandler, Dictionary<string, object>>.Instance.GetMessageData("friendMessage", ObjectConvert.toString(this._friendData.UserId, null), false), "viewed", false);
-            this.m_hasNew.selectedPage = !flag2 ? "YES" : "NO";
+            bool viewed = DictionaryConvert.boolValue<string, object>(DataHandler<MessageDataHandler, Dictionary<string, object>>.Instance.GetMessageData("friendMessage", ObjectConvert.toString(this._friendData.UserId, null), false), "viewed", false);
+            this.m_hasNew.selectedPage = !viewed ? "YES" : "NO";
             this.PlayAnimation();
         }
 
@@ -103,8 +103,8 @@ namespace Desc_Friend
             {
                 return;
             }
-            NewLabelIconNode node = this.m_newIcon as NewLabelIconNode;
-            node.PlayUI1();
+            NewLabelIconNode newIconNode = this.m_newIcon as NewLabelIconNode;
+            newIconNode.PlayUI1();
         }
     }
 }

@@ -60,9 +60,9 @@ namespace Desc_Friend
         private void Reload()
         {
             this.m_nameLabel.text = this._friendData.UserName;
-            AvatarNode node = this.m_avatar as AvatarNode;
-            bool flag = this._friendData.HadVIP;
-            node.Reload(this._friendData.UserId, ObjectConvert.toString(this._friendData.Avatar, null), flag, true);
+            AvatarNode avatarNode = this.m_avatar as AvatarNode;
+            bool hadVIP = this._friendData.HadVIP;
+            avatarNode.Reload(this._friendData.UserId, ObjectConvert.toString(this._friendData.Avatar, null), hadVIP, true);
         }
 
         /// <summary>
@@ -87,8 +87,8 @@ namespace Desc_Friend
                 // The id is copied so the confirm callback sends to the player shown when it was
                 // opened, even if the row is reused.
                 int userId = this._friendData.UserId;
-                string text = string.Format(Common.LocalizedStringForKey("是否添加 {0} 为好友？", true), this._friendData.UserName);
-                AlertWindow popup = new AlertWindow(Common.LocalizedStringForKey("添加好友", true), text, AlertWindowStatus.Confirm, delegate {
+                string confirmText = string.Format(Common.LocalizedStringForKey("是否添加 {0} 为好友？", true), this._friendData.UserName);
+                AlertWindow popup = new AlertWindow(Common.LocalizedStringForKey("添加好友", true), confirmText, AlertWindowStatus.Confirm, delegate {
                     DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.AddFriend(userId);
                     this.m_requestButton.touchable = false;
                 }, null);

@@ -49,8 +49,8 @@ namespace Desc_Friend
         {
             this.m_requestList.RemoveChildrenToPool();
             Dictionary<string, FriendData> pendingDatas = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.PendingDatas;
-            int num = pendingDatas.Count;
-            if (num > 0)
+            int pendingCount = pendingDatas.Count;
+            if (pendingCount > 0)
             {
                 foreach (KeyValuePair<string, FriendData> pair in pendingDatas)
                 {
@@ -58,7 +58,7 @@ namespace Desc_Friend
                     node.FriendData = pair.Value;
                     node.HasRequest = true;
                 }
-                this.m_requestList.ResizeToFit(num);
+                this.m_requestList.ResizeToFit(pendingCount);
                 this.m_hasRequest.selectedPage = "YES";
             }
             else
@@ -75,26 +75,26 @@ namespace Desc_Friend
         public void ReloadRecommendList()
         {
             this.m_recommendList.RemoveChildrenToPool();
-            Dictionary<string, FriendData> view = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.RecommendDatas;
+            Dictionary<string, FriendData> shownDatas = DataHandler<FriendDataHandler, Dictionary<string, object>>.Instance.RecommendDatas;
             // Any stored search results take the place of the recommendations until SearchDatas is
             // set to an empty dictionary.
             if (this._searchDatas.Count > 0)
             {
-                view = this._searchDatas;
+                shownDatas = this._searchDatas;
                 this.m_recommendLabel.text = Common.LocalizedStringForKey("搜索结果", true);
             }
             else
             {
                 this.m_recommendLabel.text = Common.LocalizedStringForKey("系统推荐", true);
             }
-            this.m_hasRecommend.selectedPage = (view.Count <= 0) ? "NO" : "YES";
-            foreach (KeyValuePair<string, FriendData> pair in view)
+            this.m_hasRecommend.selectedPage = (shownDatas.Count <= 0) ? "NO" : "YES";
+            foreach (KeyValuePair<string, FriendData> pair in shownDatas)
             {
                 FriendSearchCellNode node = this.m_recommendList.AddItemFromPool() as FriendSearchCellNode;
                 node.FriendData = pair.Value;
                 node.HasRequest = false;
             }
-            this.m_recommendList.ResizeToFit(view.Count);
+            this.m_recommendList.ResizeToFit(shownDatas.Count);
             this.ReloadSize();
         }
 

@@ -72,18 +72,18 @@ namespace Desc_FriendBoss
             UI_DashRewardCellNode node = obj as UI_DashRewardCellNode;
             Dictionary<string, object> data = ListConvert.dictionaryValue<object>(this._rewardList, index);
             string iconKey = DictionaryConvert.stringValue<string, object>(data, "key", null);
-            int num = DictionaryConvert.intValue<string, object>(data, "count", 0);
-            Dictionary<string, object> dictionary2 = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig(iconKey);
-            string str2 = DictionaryConvert.stringValue<string, object>(dictionary2, "url", null);
-            node.m_icon.url = str2;
+            int count = DictionaryConvert.intValue<string, object>(data, "count", 0);
+            Dictionary<string, object> objectUIConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig(iconKey);
+            string iconUrl = DictionaryConvert.stringValue<string, object>(objectUIConfig, "url", null);
+            node.m_icon.url = iconUrl;
             // Positive counts get a leading "+"; zero or negative counts are shown as they are.
-            if (num > 0)
+            if (count > 0)
             {
-                node.m_countLabel.text = "+" + num;
+                node.m_countLabel.text = "+" + count;
             }
             else
             {
-                node.m_countLabel.text = string.Empty + num;
+                node.m_countLabel.text = string.Empty + count;
             }
         }
 
@@ -97,13 +97,13 @@ namespace Desc_FriendBoss
             this._data = data;
             this._index = index;
             this.m_status.selectedPage = !isEnd ? "middle" : "right";
-            int num = DictionaryConvert.intValue<string, object>(this._data, "rewardId", 0);
-            Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(num);
-            List<object> collection = DictionaryConvert.listValue<string, object>(rewardConfig, "list", null);
+            int rewardId = DictionaryConvert.intValue<string, object>(this._data, "rewardId", 0);
+            Dictionary<string, object> rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(rewardId);
+            List<object> rewards = DictionaryConvert.listValue<string, object>(rewardConfig, "list", null);
             this._rewardList.Clear();
-            if (collection != null)
+            if (rewards != null)
             {
-                this._rewardList.AddRange(collection);
+                this._rewardList.AddRange(rewards);
             }
             this._rewardNode.m_rewardList.numItems = this._rewardList.Count;
         }

@@ -130,9 +130,9 @@ namespace Desc_FriendBoss
 				
 				UI_BossRewardItemCell cell =  obj as UI_BossRewardItemCell;
 				
-				Dictionary<string,object> temp = this._rewardList.dictionaryValue(index);
+				Dictionary<string,object> rewardData = this._rewardList.dictionaryValue(index);
 				
-				cell.UpdateData(temp,index,isEnd);
+				cell.UpdateData(rewardData,index,isEnd);
 				
 			}
 		}

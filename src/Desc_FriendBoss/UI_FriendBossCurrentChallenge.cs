@@ -105,9 +105,9 @@ namespace Desc_FriendBoss
 			// order.
 			cellNode.m_crewStatus.selectedIndex = index;
 			
-			Dictionary<string,object> temp = this._friendBossData.TeamList.dictionaryValue(index);
+			Dictionary<string,object> crewData = this._friendBossData.TeamList.dictionaryValue(index);
 			
-			if(temp == null){
+			if(crewData == null){
 				cellNode.m_status.selectedPage = "null";
 			}else{
 				
@@ -116,15 +116,15 @@ namespace Desc_FriendBoss
 				// The crew avatar is drawn on the leader avatar node, not on the cell.
 				AvatarNode commomNode = this.m_leaderAvatar as AvatarNode;
 			
-				string name = DictionaryConvert.stringValue(temp, "userName", null);
+				string name = DictionaryConvert.stringValue(crewData, "userName", null);
 				
-				bool hadVIP =DictionaryConvert.boolValue(temp, "hadVIP");
+				bool hadVIP =DictionaryConvert.boolValue(crewData, "hadVIP");
 				
-				string avatar = DictionaryConvert.stringValue(temp, "avatar", null);
+				string avatar = DictionaryConvert.stringValue(crewData, "avatar", null);
 				
-				int userId = DictionaryConvert.intValue(temp, "userId");
+				int userId = DictionaryConvert.intValue(crewData, "userId");
 				
-				int score =DictionaryConvert.intValue(temp, "score");
+				int score =DictionaryConvert.intValue(crewData, "score");
 				
 				commomNode.Reload(userId,avatar,hadVIP,true);
 				

@@ -87,8 +87,8 @@ namespace Desc_FriendBoss
 			
 			foreach(FriendBossData friendBossData in DataHandler<FriendDataHandler,Dictionary<string,object>>.Instance.FriendBossOfMyFriendList)
 			{
-				List<FriendBossMessageData> list = friendBossData.GetFriendMessageData();
-				foreach(FriendBossMessageData messageData in list )
+				List<FriendBossMessageData> messages = friendBossData.GetFriendMessageData();
+				foreach(FriendBossMessageData messageData in messages )
 				{
 					// Keeps only messages whose boss is still open by server time; those without
 					// boss data are dropped.

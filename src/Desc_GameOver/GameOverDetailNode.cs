@@ -150,13 +150,13 @@ public  class GameOverDetailNode : UI_GameOverDetailNode
 		// when positive; the other four are always added, even at zero, so at most five entries
 		// are made, one per label.
 		_transformDetailList.Clear();
-		var tmpCount = DictionaryConvert.intValue<String, Object>(_detail, "stealGold");
-		if (tmpCount > 0)
+		var stealGold = DictionaryConvert.intValue<String, Object>(_detail, "stealGold");
+		if (stealGold > 0)
 		{
-			var tmpDic = new Dictionary<String, Object>();
-			tmpDic.Add("key", "stealGold");
-			tmpDic.Add("count", tmpCount);
-			_transformDetailList.Add(tmpDic);
+			var stealGoldDic = new Dictionary<String, Object>();
+			stealGoldDic.Add("key", "stealGold");
+			stealGoldDic.Add("count", stealGold);
+			_transformDetailList.Add(stealGoldDic);
 		}
 		int scoreToGold = DictionaryConvert.intValue<String, Object>(_detail, "scoreToGold");
 		var scoreToGoldDic = new Dictionary<String, Object>();
@@ -290,16 +290,16 @@ public  class GameOverDetailNode : UI_GameOverDetailNode
 			}
 		});
 	}
-	private void MoveCoinAnimation(GObject gameObject, float delay, int count)
+	private void MoveCoinAnimation(GObject goldLabel, float delay, int count)
 	{
 		var seq = DOTween.Sequence ();
 		seq.SetTarget(this);
-		seq.AppendInterval(delay).Append (gameObject.TweenScale(new Vector2(1.1f, 1.1f), 0.1f).SetEase(Ease.InOutSine))
-			.Append (gameObject.TweenScale(new Vector2(1, 1), 0.1f).SetEase(Ease.InOutSine))
+		seq.AppendInterval(delay).Append (goldLabel.TweenScale(new Vector2(1.1f, 1.1f), 0.1f).SetEase(Ease.InOutSine))
+			.Append (goldLabel.TweenScale(new Vector2(1, 1), 0.1f).SetEase(Ease.InOutSine))
 				.AppendInterval(0.16666667f)
-		.Append (gameObject.TweenMove(new Vector2(m_transformNode.m_tempNode.x + m_transformNode.m_tempNode.actualWidth / 2, m_transformNode.m_tempNode.y + m_transformNode.m_tempNode.actualHeight / 2), 0.26666668f).SetEase (Ease.InExpo));
+		.Append (goldLabel.TweenMove(new Vector2(m_transformNode.m_tempNode.x + m_transformNode.m_tempNode.actualWidth / 2, m_transformNode.m_tempNode.y + m_transformNode.m_tempNode.actualHeight / 2), 0.26666668f).SetEase (Ease.InExpo));
 		seq.OnComplete(delegate {
-			gameObject.visible = false;
+			goldLabel.visible = false;
 			this.CoinCountAnimation(count);
 		});
 	}
@@ -344,9 +344,9 @@ public  class GameOverDetailNode : UI_GameOverDetailNode
 			{
 				_goldEffectSa.visible = true;
 			}
-			var count2 = 5;
+			var clipCount = 5;
 			// Picks a random clip "ui1" to "ui5", assuming the random index runs from 0 to 4.
-			var emotionIndex = IntConvert.toCCRandomIndex(count2);
+			var emotionIndex = IntConvert.toCCRandomIndex(clipCount);
 			emotionIndex = emotionIndex + 1;
 			var emotionResId = string.Format("ui{0}", emotionIndex);
 			_goldEffectSa.clearTrack(0);

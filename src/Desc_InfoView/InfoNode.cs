@@ -60,56 +60,56 @@ namespace Desc_InfoView
 
         }
 
-        public void Reload(EduHeroData _heroData, MonsterInstanceData _monsterData )
+        public void Reload(EduHeroData heroData, MonsterInstanceData monsterData )
         {
             
 
-            if (_heroData != null)
+            if (heroData != null)
             {
                 Debug.LogWarning("英雄Info");
 
 
                 //燃料
-                m_heroFuel.m_infoCount.text = Common.FuelTOIntValue(_heroData.fuel).ToString();
+                m_heroFuel.m_infoCount.text = Common.FuelTOIntValue(heroData.fuel).ToString();
 
                 //攻击
-                m_heroAttack.m_infoCount.text = _heroData.attack.ToString();
+                m_heroAttack.m_infoCount.text = heroData.attack.ToString();
 
                 //技能名称
-                string name = Common.LocalizedStringForKey(string.Format("英雄技能名称:{0}", _heroData.heroId));
+                string name = Common.LocalizedStringForKey(string.Format("英雄技能名称:{0}", heroData.heroId));
                 m_skillNameLabel.text = name;
 
                 //技能冷却时间
-                float coodTimes = DataHandler<HeroDataHandler, Dictionary<string, object>>.Instance.GetHeroSkillCoolDown(_heroData.heroId, _heroData.skillLevel);
+                float coodTimes = DataHandler<HeroDataHandler, Dictionary<string, object>>.Instance.GetHeroSkillCoolDown(heroData.heroId, heroData.skillLevel);
                 m_cdInfoItem.m_cdCount.text = string.Format("{0}S", coodTimes);
 
                 //技能描述
-                string desc = Common.LocalizedStringForKey(string.Format("英雄技能描述:{0}", _heroData.heroId));
+                string desc = Common.LocalizedStringForKey(string.Format("英雄技能描述:{0}", heroData.heroId));
                 m_descText.text = desc;
 
 
             }
-            else if (_monsterData != null)
+            else if (monsterData != null)
             {
                 Debug.LogWarning("宠物Info");
 
                 //属性更新
-                _attrubuteList = _monsterData.GetAttributeList();
+                _attrubuteList = monsterData.GetAttributeList();
                 // The list copy must be replaced before numItems is set, because setting it
                 // renders rows from _attrubuteList.
                 m_attrList.numItems = _attrubuteList.Count;
 
 
                 //技能名称
-                string name = Common.LocalizedStringForKey(string.Format("宠物技能名称:{0}", _monsterData.monsterId));
+                string name = Common.LocalizedStringForKey(string.Format("宠物技能名称:{0}", monsterData.monsterId));
                 m_skillNameLabel.text = name;
 
                 //技能冷却时间
-                float coodTimes = DataHandler<MonsterDataHandler, Dictionary<string, object>>.Instance.GetMonsterSkillCoolDown(_monsterData.monsterData.skillId, _monsterData.skillLevel);
+                float coodTimes = DataHandler<MonsterDataHandler, Dictionary<string, object>>.Instance.GetMonsterSkillCoolDown(monsterData.monsterData.skillId, monsterData.skillLevel);
                 m_cdInfoItem.m_cdCount.text = string.Format("{0}S", coodTimes);
 
                 //技能描述
-                string desc = Common.LocalizedStringForKey(string.Format("宠物技能描述:{0}", _monsterData.monsterId));
+                string desc = Common.LocalizedStringForKey(string.Format("宠物技能描述:{0}", monsterData.monsterId));
                 m_descText.text = desc;
             }
         }
@@ -137,8 +137,8 @@ namespace Desc_InfoView
                     string changecolor = ColorUtility.ToHtmlStringRGB(color);
                     // The color becomes rich text, for example title "Atk" with red value "5"
                     // gives "Atk[color=#FF0000]5[/color]".
-                    string str = string.Format("{0}[color={1}{2}]{3}[/color]", title, "#", changecolor, value);
-                    node.m_infoCount.text = str;
+                    string infoText = string.Format("{0}[color={1}{2}]{3}[/color]", title, "#", changecolor, value);
+                    node.m_infoCount.text = infoText;
                 }
             }
             else

@@ -127,14 +127,14 @@ namespace Desc_ShipDash
             // The four sequences run in parallel and all target this item, so they can be killed
             // together by target. Each pops up for 0.1 s and settles back for 0.1 s; the mask fade
             // waits 0.1 s first, so the whole effect lasts 0.2 s.
-            var mySequence = DOTween.Sequence();
-            mySequence.SetTarget(this).Append(m_rewardNode.TweenScale(new Vector2(0.876f, 0.876f),0.1f).SetEase(DG.Tweening.Ease.InSine)).Append(m_rewardNode.TweenScale(new Vector2(0.73f, 0.73f),0.1f).SetEase(DG.Tweening.Ease.InSine));
-            var mySequence2 = DOTween.Sequence();
-            mySequence2.SetTarget(this).Append(m_scoreNode.TweenScale(new Vector2(1.2f, 1.2f), 0.1f).SetEase(DG.Tweening.Ease.InSine)).Append(m_scoreNode.TweenScale(new Vector2(1f, 1f), 0.1f).SetEase(DG.Tweening.Ease.InSine));
-            var mySequence3 = DOTween.Sequence();
-            mySequence3.SetTarget(this).Append(_rewardNode.m_reachedIcon.TweenScale(new Vector2(1.08f, 1.08f), 0.1f).SetEase(DG.Tweening.Ease.InSine)).Append(_rewardNode.m_reachedIcon.TweenScale(new Vector2(1f, 1f), 0.1f).SetEase(DG.Tweening.Ease.InSine));
-            var mySequence4 = DOTween.Sequence();
-            mySequence4.SetTarget(this).AppendInterval(0.1f).Append(_rewardNode.m_mask.TweenFade(1f, 0.1f).SetEase(DG.Tweening.Ease.InSine));
+            var rewardNodePulse = DOTween.Sequence();
+            rewardNodePulse.SetTarget(this).Append(m_rewardNode.TweenScale(new Vector2(0.876f, 0.876f),0.1f).SetEase(DG.Tweening.Ease.InSine)).Append(m_rewardNode.TweenScale(new Vector2(0.73f, 0.73f),0.1f).SetEase(DG.Tweening.Ease.InSine));
+            var scorePulse = DOTween.Sequence();
+            scorePulse.SetTarget(this).Append(m_scoreNode.TweenScale(new Vector2(1.2f, 1.2f), 0.1f).SetEase(DG.Tweening.Ease.InSine)).Append(m_scoreNode.TweenScale(new Vector2(1f, 1f), 0.1f).SetEase(DG.Tweening.Ease.InSine));
+            var reachedIconPulse = DOTween.Sequence();
+            reachedIconPulse.SetTarget(this).Append(_rewardNode.m_reachedIcon.TweenScale(new Vector2(1.08f, 1.08f), 0.1f).SetEase(DG.Tweening.Ease.InSine)).Append(_rewardNode.m_reachedIcon.TweenScale(new Vector2(1f, 1f), 0.1f).SetEase(DG.Tweening.Ease.InSine));
+            var maskFade = DOTween.Sequence();
+            maskFade.SetTarget(this).AppendInterval(0.1f).Append(_rewardNode.m_mask.TweenFade(1f, 0.1f).SetEase(DG.Tweening.Ease.InSine));
         }
 	}
 }

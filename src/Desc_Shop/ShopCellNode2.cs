@@ -228,8 +228,8 @@ namespace Desc_Shop
             // on the next reload.
             m_purchaseButton.touchable = true;
             _rewardConfig = DataHandler<RewardDataHandler, Dictionary<string, object>>.Instance.GetRewardConfig(productData.RewardId);
-            var list = DictionaryConvert.listValue<string, object>(_rewardConfig, "list");
-            Dictionary<string, object> rewardDic = ListConvert.dictionaryValue<object>(list, 0);
+            var rewardList = DictionaryConvert.listValue<string, object>(_rewardConfig, "list");
+            Dictionary<string, object> rewardDic = ListConvert.dictionaryValue<object>(rewardList, 0);
             string key = DictionaryConvert.stringValue<string, object>(rewardDic, "key");
             int count = DictionaryConvert.intValue<string, object>(rewardDic, "count");
             Dictionary<string, object> objectUIConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig(key);
@@ -525,8 +525,8 @@ namespace Desc_Shop
             // by ReloadView.
             if (_shopName.Equals("onlyShop"))
             {
-                var list = DictionaryConvert.listValue<string, object>(rewardConfig, "list");
-                Dictionary<string, object> rewardDic = ListConvert.dictionaryValue<object>(list, 0);
+                var rewardList = DictionaryConvert.listValue<string, object>(rewardConfig, "list");
+                Dictionary<string, object> rewardDic = ListConvert.dictionaryValue<object>(rewardList, 0);
                 string key = DictionaryConvert.stringValue<string, object>(rewardDic, "key");
 
                 Dictionary<string, object> objectUIConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig(key);
@@ -607,8 +607,8 @@ namespace Desc_Shop
                                 }
                                 else
                                 {
-                                    string str = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.GetUnlockString("ff431e", temporaryProductData.UnlockConfig, false);
-                                    unlockString = string.Format(Common.LocalizedStringForKey("需要{0}解锁"), str);
+                                    string unlockCondition = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.GetUnlockString("ff431e", temporaryProductData.UnlockConfig, false);
+                                    unlockString = string.Format(Common.LocalizedStringForKey("需要{0}解锁"), unlockCondition);
                                 }
               
                                 InfoViewMainWindow infoViewMainWindow = new InfoViewMainWindow(heroData, unlockString);
@@ -633,8 +633,8 @@ namespace Desc_Shop
             //统计点击商品信息
             if (this._shopData.ShopId == ShopId.Normal)
             {
-                var tempDict = new Dictionary<string, object>() { { "productId", _productData.ProductId } };
-                DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.WebStatisticAdd("Statistic_ShopProductInfoClickCount", tempDict);
+                var statisticData = new Dictionary<string, object>() { { "productId", _productData.ProductId } };
+                DataHandler<UserDataHandler, Dictionary<string, object>>.Instance.WebStatisticAdd("Statistic_ShopProductInfoClickCount", statisticData);
             }
 
             this.RemoveNew();
@@ -711,8 +711,8 @@ namespace Desc_Shop
                     }
                     else
                     {
-                        string str = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.GetUnlockString("ff431e", temporaryProductData.UnlockConfig, false);
-                        unlockString = string.Format(Common.LocalizedStringForKey("需要{0}解锁"), str);
+                        string unlockCondition = DataHandler<UnlockSystemDataHandler, Dictionary<string, object>>.Instance.GetUnlockString("ff431e", temporaryProductData.UnlockConfig, false);
+                        unlockString = string.Format(Common.LocalizedStringForKey("需要{0}解锁"), unlockCondition);
                     }
 
                     AlertWindow alertWindow = new AlertWindow(Common.LocalizedStringForKey("UNLOCK NEED"), unlockString, AlertWindowStatus.OkTitle, null, null);

@@ -201,8 +201,8 @@ namespace Desc_SpaceShip
 			}
 			// A reward config with no "list" shows no reward items.
 			m_rewardNode.m_rewardList.numItems = _rewardList == null ? 0 : _rewardList.Count;
-			Desc_Icon.GradeNode _gradeNode = m_gradeNode as Desc_Icon.GradeNode;
-			_gradeNode.Count = _rewardData.spaceShipId;
+			Desc_Icon.GradeNode gradeNode = m_gradeNode as Desc_Icon.GradeNode;
+			gradeNode.Count = _rewardData.spaceShipId;
 			//飞船解锁文案
 			if (_rewardData.unlockConfig == null)
 			{
@@ -277,12 +277,12 @@ namespace Desc_SpaceShip
 			if (type.Equals("item"))
 			{
 				ItemData itemData = null;
-				if (ObjectConvert.toInt(fid) == 20)
+				if (ObjectConvert.toInt(fid) == (int)ItemId.GoldBuff)
 				{
 					//收刀的buff
 					itemData = DataHandler<ItemDataHandler, Dictionary<String, System.Object>>.Instance.GetItemData(ItemId.GoldBuff);
 				}
-				else if (ObjectConvert.toInt(fid) == 22)
+				else if (ObjectConvert.toInt(fid) == (int)ItemId.GoldFifthBuff)
 				{
 					itemData = DataHandler<ItemDataHandler, Dictionary<String, System.Object>>.Instance.GetItemData(ItemId.GoldFifthBuff);
 				}
@@ -317,8 +317,8 @@ namespace Desc_SpaceShip
 				MonsterData monsterData = DataHandler<MonsterDataHandler, Dictionary<String, System.Object>>.Instance.GetMonsterData(ObjectConvert.toInt(fid));
 
 				rewardNode.m_monsterIcon.url = SingletonData<FileUtils>.Instance.GetFullPath (String.Format("MonsterBigIcon{0}.png",monsterData.skinId));
-				Desc_Icon.GradeNode _gradeNode = rewardNode.m_gradeNode as Desc_Icon.GradeNode;
-				_gradeNode.Count = monsterData.defaultGrade;
+				Desc_Icon.GradeNode gradeNode = rewardNode.m_gradeNode as Desc_Icon.GradeNode;
+				gradeNode.Count = monsterData.defaultGrade;
 			}
 			else
 			{
@@ -537,8 +537,8 @@ namespace Desc_SpaceShip
 			_spaceShipSa2.clearTracks();
 			// "ui3" plays once, and "ui2" is queued with a delay of ui3's length so the idle loop
 			// resumes right after it.
-			TrackEntry t = _spaceShipSa2.setAnimationForTrack(0, "ui3", false);
-			_spaceShipSa2.state.AddAnimation(0, "ui2", true , t.Animation.Duration);
+			TrackEntry ui3Entry = _spaceShipSa2.setAnimationForTrack(0, "ui3", false);
+			_spaceShipSa2.state.AddAnimation(0, "ui2", true , ui3Entry.Animation.Duration);
 		}
 	}
 }

@@ -303,7 +303,7 @@ namespace Desc_UpgradeShipStory
 			foreach (KeyValuePair<string, string> keyAndValue in DataHandler<GuideDataHandler, Dictionary<string, object>>.Instance.IconDictionary)
 			{
 				int open = localClientString.IndexOf(keyAndValue.Key);
-				if (open > -1)
+				if (open > IC.NotFound)
 				{
 					localClientString = localClientString.Replace(keyAndValue.Key, keyAndValue.Value);
 					break;
@@ -408,27 +408,27 @@ namespace Desc_UpgradeShipStory
 		{
 			// On the left, the NPC bounces 50 toward -1066 and exits there. On the right, it exits
 			// toward 2866. The box overshoots its parked x by 50 and comes back, all within 1/3 s.
-			float oY = -1066;
-			float tY = oY + 50;
-			float dY = this.m_npcDialogBoxNode1.x;
-			float d2y = dY + 50f;
+			float npcExitX = -1066;
+			float npcBounceX = npcExitX + 50;
+			float boxParkX = this.m_npcDialogBoxNode1.x;
+			float boxBounceX = boxParkX + 50f;
 			if (location.Equals(NPCLocation.NPCLocationRight) || location.Equals(NPCLocation.NPCLocationRightShort))
 			{
-				oY = 2866;
-				tY = oY - 50;
-				dY = m_npcDialogBoxNode2.x;
-				d2y = dY - 50f;
+				npcExitX = 2866;
+				npcBounceX = npcExitX - 50;
+				boxParkX = m_npcDialogBoxNode2.x;
+				boxBounceX = boxParkX - 50f;
 			}
 			
 			DOTween.Sequence()
 				.SetTarget(this)
-				.Append(_npcNode.TweenMoveX(tY, 0.5f/3f))
-				.Append(_npcNode.TweenMoveX(oY, 0.5f/3f));
+				.Append(_npcNode.TweenMoveX(npcBounceX, 0.5f/3f))
+				.Append(_npcNode.TweenMoveX(npcExitX, 0.5f/3f));
 			
 			DOTween.Sequence()
 				.SetTarget(this)
-				.Append(_npcDialogBoxNode.TweenMoveX(d2y,0.5f/3))
-				.Append(_npcDialogBoxNode.TweenMoveX(dY, 0.5f/3))
+				.Append(_npcDialogBoxNode.TweenMoveX(boxBounceX,0.5f/3))
+				.Append(_npcDialogBoxNode.TweenMoveX(boxParkX, 0.5f/3))
 				.OnUpdate(() =>
 				{
 					InvalidateBatchingState();
@@ -502,8 +502,8 @@ namespace Desc_UpgradeShipStory
 
 		private void NPCTextTouchFinish()
 		{
-			int p = PlayTextIndex + 1;
-			Dictionary<string, object> nextTextData = GetTextData(p);
+			int nextTextIndex = PlayTextIndex + 1;
+			Dictionary<string, object> nextTextData = GetTextData(nextTextIndex);
 			string location = DictionaryConvert.stringValue(nextTextData, "location");
 
 			Dictionary<string, object> textData = GetTextData(PlayTextIndex);

@@ -21,12 +21,12 @@ namespace FairyGUI
 		/// as a boxed object, so an int tag never matches a long or float id.
 		/// </summary>
 		public static Tween getActionByTag<T>(this GObject node, T tag){
-			var list = DOTween.TweensByTarget (node);
-			if (list == null) {
+			var tweens = DOTween.TweensByTarget (node);
+			if (tweens == null) {
 				return null;
 			}
-			var enumerable = list.Where (t => t != null && t.id != null && t.id.Equals (tag));
-			foreach (var t in enumerable) {
+			var matches = tweens.Where (t => t != null && t.id != null && t.id.Equals (tag));
+			foreach (var t in matches) {
 				return t;
 			}
 			return null;
@@ -36,12 +36,12 @@ namespace FairyGUI
 		/// Kills every matching tween. With complete set, each jumps to its end state first.
 		/// </summary>
 		public static void stopActionByTag<T>(this GObject node, T tag, bool complete = false){
-			var list = DOTween.TweensByTarget (node);
-			if (list == null) {
+			var tweens = DOTween.TweensByTarget (node);
+			if (tweens == null) {
 				return;
 			}
-			var enumerable = list.Where (t => t != null && t.id != null && t.id.Equals (tag));
-			foreach (var t in enumerable) {
+			var matches = tweens.Where (t => t != null && t.id != null && t.id.Equals (tag));
+			foreach (var t in matches) {
 				t.Kill (complete);
 			}
 		}

@@ -119,19 +119,19 @@ namespace QuavoLin.DataBase
             }
 
             // Stays null when the key has no row; callers use that to fall back to defaults.
-            String str = null;
+            String value = null;
             using (SqliteDataReader reader = _db.SelectWhere("game", new string[] { "value" }, new string[] { "key" }, new string[] { "=" }, new string[] { key }))
             {
                 while (reader.Read())
                 {
                     // Values are stored encrypted and decrypted on read with the same key that
                     // SetValue uses.
-                    str = XXTEA.Decrypt(reader.GetString(reader.GetOrdinal("value")), "YOUR_DB_ENCRYPTION_KEY");
+                    value = XXTEA.Decrypt(reader.GetString(reader.GetOrdinal("value")), "YOUR_DB_ENCRYPTION_KEY");
                 }
 
                 reader.Dispose();
             }
-            return str;
+            return value;
         }
 
         //设置值，序列化

@@ -39,13 +39,13 @@ namespace QuavoLin.NotificationCenter
 
         public void Register(string name, object observer, NotificationDelegate callback)
         {
-            List<Observer> list;
-            if (!_observers.TryGetValue(name, out list))
+            List<Observer> observers;
+            if (!_observers.TryGetValue(name, out observers))
             {
-                list = new List<Observer>();
-                _observers[name] = list;
+                observers = new List<Observer>();
+                _observers[name] = observers;
             }
-            list.Add(new Observer { name = name, target = observer, callback = callback });
+            observers.Add(new Observer { name = name, target = observer, callback = callback });
         }
 
         /// <summary>
@@ -59,13 +59,13 @@ namespace QuavoLin.NotificationCenter
             {
                 Debug.Log("NotificationCenter.Post " + item);
             }
-            List<Observer> list;
-            if (item == null || !_observers.TryGetValue(item, out list) || list.Count == 0)
+            List<Observer> observers;
+            if (item == null || !_observers.TryGetValue(item, out observers) || observers.Count == 0)
             {
                 return;
             }
             NotificationMessage msg = new NotificationMessage(item, sender, data);
-            foreach (Observer observer in list.ToArray())
+            foreach (Observer observer in observers.ToArray())
             {
                 if (!observer.removed && observer.callback != null)
                 {
@@ -79,9 +79,9 @@ namespace QuavoLin.NotificationCenter
         /// </summary>
         public void RemoveRegister(object observer)
         {
-            foreach (List<Observer> list in _observers.Values)
+            foreach (List<Observer> observers in _observers.Values)
             {
-                list.RemoveAll(o => remove(o, o.target == observer));
+                observers.RemoveAll(o => remove(o, o.target == observer));
             }
         }
 
@@ -91,19 +91,19 @@ namespace QuavoLin.NotificationCenter
         /// </summary>
         public void RemoveRegister(string name, object observer, NotificationDelegate callback = null)
         {
-            List<Observer> list;
-            if (name == null || !_observers.TryGetValue(name, out list))
+            List<Observer> observers;
+            if (name == null || !_observers.TryGetValue(name, out observers))
             {
                 return;
             }
-            list.RemoveAll(o => remove(o, (observer == null || o.target == observer) && (callback == null || o.callback == callback)));
+            observers.RemoveAll(o => remove(o, (observer == null || o.target == observer) && (callback == null || o.callback == callback)));
         }
 
         public void Clear()
         {
-            foreach (List<Observer> list in _observers.Values)
+            foreach (List<Observer> observers in _observers.Values)
             {
-                foreach (Observer o in list)
+                foreach (Observer o in observers)
                 {
                     o.removed = true;
                 }

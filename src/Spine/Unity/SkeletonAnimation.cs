@@ -72,8 +72,8 @@ namespace Spine.Unity {
 
 		#region NodeAction
 
-		public void runSeriesAnimation(params string[] list) {
-			runSeriesAnimation(list, 0, false);
+		public void runSeriesAnimation(params string[] names) {
+			runSeriesAnimation(names, 0, false);
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace Spine.Unity {
 		/// its own duration; the last one loops. For example, ["a","b","c"] with durations 0.5 and
 		/// 1.0 plays a, waits 0.5, plays b, waits 1.0, then loops c.
 		/// </summary>
-		public void runSeriesAnimation(string[] list, float delay, bool show) {
+		public void runSeriesAnimation(string[] names, float delay, bool show) {
 			INodeAction.stopActionByTag(this, CommonDefine.Animate);
 			var sequence = DOTween.Sequence();
 			sequence.target = this;
@@ -97,8 +97,8 @@ namespace Spine.Unity {
 				sequence.AppendCallback(INodeAction.showCallBack(this));
 			}
 			var i = 0;
-			foreach (var name in list) {
-				var loop = i == list.Length - 1;
+			foreach (var name in names) {
+				var loop = i == names.Length - 1;
 				// Each callback captures its own name and loop value from this iteration, so later
 				// iterations do not change what it plays.
 				sequence.AppendCallback(() => {
@@ -162,10 +162,10 @@ namespace Spine.Unity {
 			sequence.OnComplete(INodeAction.removeCallBack(this));
 		}
 
-		public void runRemoveActionBySeriesAnimation(string[] list) {
+		public void runRemoveActionBySeriesAnimation(string[] names) {
 			var sequence = DOTween.Sequence();
 			sequence.SetTarget(this);
-			foreach (var name in list) {
+			foreach (var name in names) {
 				sequence.AppendCallback(() => {
 					setAnimationForTrack(0, name, false);
 				});
@@ -272,21 +272,21 @@ namespace Spine.Unity {
 
 		public Vector3 getMeshAttachmentPosition(Slot slot) {
 			var attachment = (MeshAttachment)slot.attachment;
-			float x1 = float.MaxValue;
-			float x2 = float.MaxValue;
-			float y1 =  float.MinValue;
-			float y2 =  float.MinValue;
+			float minX = float.MaxValue;
+			float minY = float.MaxValue;
+			float maxX =  float.MinValue;
+			float maxY =  float.MinValue;
 			var worldVertices = new float[attachment.WorldVerticesLength + 1];
 			attachment.ComputeWorldVertices(slot, worldVertices);
 			for (int i = 0, n = attachment.WorldVerticesLength; i < n; i += 2) {
 				 float x = worldVertices[i];
 				 float y = worldVertices[i + 1];
-				x1 = Mathf.Min(x1, x);
-				x2 = Mathf.Min(x2, y);
-				y1 = Mathf.Max(y1, x);
-				y2 = Mathf.Max(y2, y);
+				minX = Mathf.Min(minX, x);
+				minY = Mathf.Min(minY, y);
+				maxX = Mathf.Max(maxX, x);
+				maxY = Mathf.Max(maxY, y);
 			}
-			return new Vector3((y1 + x1) * 0.5f, (y2 + x2) * 0.5f);
+			return new Vector3((maxX + minX) * 0.5f, (maxY + minY) * 0.5f);
 		}
 		#endregion INodeSetter
 		#endregion Editor Fold
@@ -1024,16 +1024,16 @@ namespace Spine.Unity {
 			return convertToNodeSpace(new Vector3(x, y));
 		}
 
-		public Vector3 convertToNodeSpace(Vector3 vector) {
-			return tf.convertToNodeSpace(vector);
+		public Vector3 convertToNodeSpace(Vector3 point) {
+			return tf.convertToNodeSpace(point);
 		}
 
 		public Vector3 convertToWorldSpace(float x, float y) {
 			return convertToWorldSpace(new Vector3(x, y));
 		}
 		
-		public Vector3 convertToWorldSpace(Vector3 vector) {
-			return tf.convertToWorldSpace(vector);
+		public Vector3 convertToWorldSpace(Vector3 point) {
+			return tf.convertToWorldSpace(point);
 		}
 		#region INodeZOrder
 		
