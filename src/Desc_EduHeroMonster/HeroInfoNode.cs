@@ -200,12 +200,12 @@ namespace Desc_EduHeroMonster
             var curGrade = m_upgradeInfoNode.m_curGradeNode as Desc_Icon.GradeNode;
             var nextGrade = m_upgradeInfoNode.m_nextGradeNode as Desc_Icon.GradeNode;
 
-            int nextGradeNumber = _heroData.grade;
+            int currentGradeNumber = _heroData.grade;
             // The next grade is capped at maxGrade. At max grade both star nodes show the same
             // count.
-            int grade = Math.Min(_heroData.maxGrade, nextGradeNumber + 1);
-            curGrade.Count = nextGradeNumber;
-            nextGrade.Count = grade;
+            int nextGradeNumber = Math.Min(_heroData.maxGrade, currentGradeNumber + 1);
+            curGrade.Count = currentGradeNumber;
+            nextGrade.Count = nextGradeNumber;
 
             // Cleared on every call, so reloading a hero replaces its rows instead of adding to
             // them.
@@ -254,7 +254,7 @@ namespace Desc_EduHeroMonster
                 m_upgradeInfoNode.m_gradeText.x = curGrade.x - (curGrade.actualWidth / 2) - 14 - (m_upgradeInfoNode.m_gradeText.actualWidth / 2);
                 nextGrade.x = m_upgradeInfoNode.m_growthArrow.x + (m_upgradeInfoNode.m_growthArrow.actualWidth / 2) + 40 + (nextGrade.actualWidth / 2);
 
-                int maxLevel = _heroData.GetMaxLevel(grade);
+                int maxLevel = _heroData.GetMaxLevel(nextGradeNumber);
                 if (maxLevel > _heroData.maxLevel)
                 {
                     changeColor = upColor;
@@ -276,7 +276,7 @@ namespace Desc_EduHeroMonster
 
                 // The new fuel and attack are read at level 1 of the next grade, which matches the
                 // level reset above.
-                float fuelNew = ObjectConvert.toFloat(_heroData.GetLevelAndGradeAddition(1, grade, "addFuel", "float"), 0);
+                float fuelNew = ObjectConvert.toFloat(_heroData.GetLevelAndGradeAddition(1, nextGradeNumber, "addFuel", "float"), 0);
                 if (fuelNew > _heroData.fuel)
                 {
                     changeColor = upColor;
@@ -288,7 +288,7 @@ namespace Desc_EduHeroMonster
                 string fuelOld = ObjectConvert.toString(Common.FuelTOIntValue(_heroData.fuel));
                 _attrubuteList.Add(new Dictionary<string, object>() { { "key", "fuel" }, { "title", fuelOld }, { "color", changeColor }, { "value", Common.FuelTOIntValue(fuelNew) }, { "icon", UIPackage.NormalizeURL("ui://Resource_Base/FuelIcon") } });
 
-                int attackNew = ObjectConvert.toInt(_heroData.GetLevelAndGradeAddition(1, grade, "attack", "int"), 0);
+                int attackNew = ObjectConvert.toInt(_heroData.GetLevelAndGradeAddition(1, nextGradeNumber, "attack", "int"), 0);
                 if (attackNew > _heroData.attack)
                 {
                     changeColor = upColor;
