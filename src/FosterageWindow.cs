@@ -91,7 +91,7 @@ public class FosterageWindow : PopupWindow
 			{
 				return;
 			}
-			if(message.ErrorCode == 0)
+			if(message.ErrorCode == ServerErrorCode.NoError)
 			{
 				Dictionary<string, object> data = ObjectConvert.toDictionary(message.Data);
 				if(data != null)

@@ -324,7 +324,7 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
     {
         // On any error code the handler returns early, so no state change, timestamp or
         // notification happens.
-        if(response.ErrorCode != 0)
+        if(response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }
@@ -369,7 +369,7 @@ public class GiftPackDataHandler : DataHandler<GiftPackDataHandler, Dictionary<s
 
     void WebHandlerUpdatePopupCount(HTTPRequest request, HTTPMessage response)
     {
-        if (response.ErrorCode != 0)
+        if (response.ErrorCode != ServerErrorCode.NoError)
         {
             return;
         }

@@ -811,9 +811,9 @@ public class LoadController : MonoBehaviour
 		{
 				bool _Result = DataHandler<CustomizeDataHandler, Dictionary<string, object>>.Instance.GetFinishOpenCG ();
 				if (_Result) {
-						GlobalController.Instance.LoadNewScene (1);
+						GlobalController.Instance.LoadNewScene ((int)SceneManagerName.EduMain);
 				} else {
-						GlobalController.Instance.LoadNewScene (3);
+						GlobalController.Instance.LoadNewScene ((int)SceneManagerName.OpenCG);
 				}
 		}
 

@@ -158,7 +158,7 @@ public class LoadingWindow : PopupWindow
 		base.OnShown();
 		// Loads build index 5 first, which this flow treats as the transition scene; OnSceneLoaded
 		// then chains to the real target.
-		GlobalController.Instance.LoadNewScene(5);
+		GlobalController.Instance.LoadNewScene((int)SceneManagerName.Transition);
 	}
 
 	protected override void DoShowAnimation()

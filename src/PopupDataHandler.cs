@@ -448,7 +448,7 @@ sealed class PopupDataHandler : DataHandler<PopupDataHandler, Dictionary<string,
 	{
 		HideAllWindow();
 		WebSocketManager.Instance.Clean();
-		GlobalController.Instance.LoadNewScene(0);
+		GlobalController.Instance.LoadNewScene((int)SceneManagerName.Null);
 	}
 
 	public void ReloadTransitionScene(SceneManagerName sceneName)

@@ -138,7 +138,7 @@ public class SpaceShipWindow : PopupWindow
         MiviZo.HTTPMessage response = DictionaryConvert.objectValue(userInfo, "response", null) as MiviZo.HTTPMessage;
         // Any nonzero error code drops the result and gives back the input the part's cost button
         // took away.
-        if (response.ErrorCode != 0) { _mainNode.touchable = true; return; }
+        if (response.ErrorCode != ServerErrorCode.NoError) { _mainNode.touchable = true; return; }
         Dictionary<string, System.Object> parms = request.Params;
 
         int partId = DictionaryConvert.intValue(parms, "partId", 0);
@@ -211,7 +211,7 @@ public class SpaceShipWindow : PopupWindow
 
         MiviZo.HTTPRequest request = DictionaryConvert.objectValue(userInfo, "request", null) as MiviZo.HTTPRequest;
         MiviZo.HTTPMessage response = DictionaryConvert.objectValue(userInfo, "response", null) as MiviZo.HTTPMessage;
-        if (response.ErrorCode != 0) { return; }
+        if (response.ErrorCode != ServerErrorCode.NoError) { return; }
 
         Dictionary<string, System.Object> parms = request.Params;
         int partId = DictionaryConvert.intValue(parms, "partId", 0);

@@ -103,7 +103,7 @@ public class TestCopyDataWindow : PopupWindow
 
 	void TestCopyDataHandler (HTTPRequest request, HTTPMessage response)
 	{
-		if (response.ErrorCode == 0) {
+		if (response.ErrorCode == ServerErrorCode.NoError) {
 			ShowInformation (Common.LocalizedStringForKey ("success", true), 80, true);
 		} else {
 			// A nonzero error code is turned into text and used as a localisation key for the

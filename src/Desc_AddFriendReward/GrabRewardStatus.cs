@@ -99,7 +99,7 @@ namespace Desc_AddFriendReward
             // Re-enabled on any result; the tile reloads only when ErrorCode is 0.
             m_grabReward.touchable = true;
             HTTPMessage message = (msg.UserInfo as HTTPMessage);
-            if (message.ErrorCode == 0) {
+            if (message.ErrorCode == ServerErrorCode.NoError) {
                 this.Reload();
             }
         }
