@@ -37,7 +37,7 @@ public class BoxInfoMianWindow : PopupWindow
 		// Every "<ENERGY>" tag in the text is replaced by an inline 80x80 icon. A null content
 		// here throws before the popup is built.
 		int i = _contentString.IndexOf("<ENERGY>"); 
-		if (i > -1)
+		if (i > IC.NotFound)
 		{
 			this._contentString = this._contentString.Replace("<ENERGY>", "<img width=\"80\" height =\"80\" src='ui://n3jjzvw1745im'/>");
 		}

@@ -159,7 +159,7 @@ public class FosterageSelectWindow : PopupWindow
             // A non-negative index means the crew member is in a battle team, so the player must
             // confirm its removal before fostering goes ahead.
             int index = DataHandler<BattlePrepareDataHandler, Dictionary<string, object>>.Instance.CheckInAllModelTeam("monsters", instanceData.instanceId);
-            if (index != -1)
+            if (index != IC.NotFound)
             {
                 AlertWindow alert = new AlertWindow(Common.LocalizedStringForKey("CREW FOSTERAGE"), Common.LocalizedStringForKey("THIS CREW IS IN YOUR BATTLE TEAM. FOSTERING CREW WILL REMOVE IT FROM BATTLE TEAM, ARE YOU SURE?"), AlertWindowStatus.Confirm, () =>
                 {

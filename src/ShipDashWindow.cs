@@ -58,7 +58,7 @@ public class ShipDashWindow : PopupWindow
         // The fuel icon is only substituted when the localized text keeps the placeholder, so a
         // translation without it shows plain text.
         int index = message.IndexOf("<FUEL>");
-        if (index > -1)
+        if (index > IC.NotFound)
         {
             message = message.Replace("<FUEL>", "<img width=\"110\" height =\"110\" src='ui://xmomsnm7glq6u'/>");
         }

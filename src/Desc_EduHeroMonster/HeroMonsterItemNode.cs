@@ -261,7 +261,7 @@ namespace Desc_EduHeroMonster
 					// CheckInBattleTeam returns a zero-based team or -1 when not in a team.
 					// TeamIndex and the team-number pages are one-based, for example team 0 shows
 					// page "1".
-					if (teamNumber != -1)
+					if (teamNumber != IC.NotFound)
 					{
 						this.m_normalNode.m_multifunctionButton.m_teamNumber.selectedPage   = (teamNumber + 1).ToString();
 						this.m_normalNode.m_multifunctionButton.m_text.visible             	= false;
@@ -353,7 +353,7 @@ namespace Desc_EduHeroMonster
 				this.m_normalNode.m_upgradeButton.visible    						= true;
 				int teamNumber														= DataHandler<BattlePrepareDataHandler,Dictionary<string,object>>.Instance.
 					                                                             CheckInBattleTeam(this.ModelType, "monsters", this._monsterData.instanceId);
-				if (teamNumber != -1)
+				if (teamNumber != IC.NotFound)
 				{
 					this.m_normalNode.m_multifunctionButton.m_teamNumber.selectedPage   = (teamNumber + 1).ToString();
 					this.m_normalNode.m_multifunctionButton.m_text.visible             	= false;
@@ -509,7 +509,7 @@ namespace Desc_EduHeroMonster
  				int teamIndex				= DataHandler<BattlePrepareDataHandler,Dictionary<string,object>>.Instance.
 					                           CheckInBattleTeam("main", "heros", this._heroData.heroId);
  				// Tapping a card already in this team does nothing.
- 				if (teamIndex != -1 && (teamIndex + 1) == this.TeamIndex)
+ 				if (teamIndex != IC.NotFound && (teamIndex + 1) == this.TeamIndex)
  				{
  					return;
  				}
@@ -533,7 +533,7 @@ namespace Desc_EduHeroMonster
 			{
  				int teamIndex				= DataHandler<BattlePrepareDataHandler,Dictionary<string,object>>.Instance.
 					                           CheckInBattleTeam("main", "monsters", this._monsterData.instanceId);
- 				if (teamIndex != -1 && (teamIndex + 1) == this.TeamIndex)
+ 				if (teamIndex != IC.NotFound && (teamIndex + 1) == this.TeamIndex)
  				{
  					return;
  				}

@@ -79,7 +79,7 @@ namespace Desc_Reward
         /// </summary>
         public RewardIconNode GotoMonsterEggNode(int eggId)
         {
-            int index = -1;
+            int index = IC.NotFound;
             RewardIconNode goIconNode = null;
             // The children of the list are assumed to line up one-to-one with _rewardConfigs, as
             // Reload builds them.
@@ -102,7 +102,7 @@ namespace Desc_Reward
                     goIconNode = node;
                 }
             }
-            if(index > -1)
+            if(index > IC.NotFound)
             {
                 float value = index / 3.0f;
                 int page = Mathf.FloorToInt(value);
@@ -117,7 +117,7 @@ namespace Desc_Reward
         /// </summary>
         public RewardIconNode GotoHadHonourNode()
         {
-            int index = -1;
+            int index = IC.NotFound;
             RewardIconNode goIconNode = null;
             for (int i = 0; i < _rewardConfigs.Count; i++)
             {
@@ -137,7 +137,7 @@ namespace Desc_Reward
                     goIconNode = node;
                 }
             }
-            if (index > -1)
+            if (index > IC.NotFound)
             {
                 float value = index / 3.0f;
                 int page = Mathf.FloorToInt(value);
