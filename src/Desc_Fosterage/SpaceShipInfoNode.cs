@@ -80,7 +80,7 @@ namespace Desc_Fosterage
 				ItemId itemId = (ItemId)DictionaryConvert.intValue<string,object>(slogan,"itemId",0);
 				// The emotion stays hidden when there is no slogan item id (0) or when it is
 				// marked NotFound.
-				if(itemId==0 || itemId==ItemId.NotFound)
+				if(itemId==ItemId.None || itemId==ItemId.NotFound)
 				{
 					this.m_emotionNode.visible = false ;
 				}else{

@@ -61,7 +61,7 @@ namespace Desc_Icon
                 _itemData = value;
                 // Items 20 and 22 get a looping Spine glow, and a new effect is added on every
                 // such assignment, without removing earlier ones.
-                if (_itemData != null && (_itemData.ItemId == 20 || _itemData.ItemId == 22))
+                if (_itemData != null && (_itemData.ItemId == (int)ItemId.GoldBuff || _itemData.ItemId == (int)ItemId.GoldFifthBuff))
                 {
                     Spine.Unity.SkeletonAnimation sa = Spine.Unity.SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_ui_151", 2f, null);
                     AddChild(sa.graph);
@@ -158,7 +158,7 @@ namespace Desc_Icon
                 Dictionary<string, object> uiConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig("item", _itemData.ItemId.ToString());
                 m_icon.url = DictionaryConvert.stringValue(uiConfig, "url");
 
-                if (_itemData.ItemId == 20 || _itemData.ItemId == 22)
+                if (_itemData.ItemId == (int)ItemId.GoldBuff || _itemData.ItemId == (int)ItemId.GoldFifthBuff)
                 {
                     m_background.url = UIPackage.NormalizeURL("ui://Resource_Icon/ItemUseBg1");
                 }
@@ -214,7 +214,7 @@ namespace Desc_Icon
             // badge.
             _menu.AsRoot = true;
 
-            if (_itemData.ItemId == 20 || _itemData.ItemId == 22)
+            if (_itemData.ItemId == (int)ItemId.GoldBuff || _itemData.ItemId == (int)ItemId.GoldFifthBuff)
             {
                 UI_GoldBuffInfoNode infoNode = UI_GoldBuffInfoNode.CreateInstance();
                 // The gold rate is converted to an integer before multiplying, so a fractional
@@ -227,7 +227,7 @@ namespace Desc_Icon
                 // at mid-height.
                 _menu.AnchorPoint = new Vector2(0, 112);
             }
-            else if (_itemData.ItemId == 18 || _itemData.ItemId == 13)
+            else if (_itemData.ItemId == (int)ItemId.Stimulant_Speed || _itemData.ItemId == (int)ItemId.Stimulant)
             {
                 Dictionary<string, object> uiConfig = DataHandler<ObjectDataHandler, Dictionary<string, object>>.Instance.GetObjectUIConfig("item", _itemData.ItemId.ToString());
                 string desc = DictionaryConvert.stringValue(uiConfig, "desc");

@@ -102,11 +102,11 @@ namespace Desc_Reward
                 ItemData item = null;
                 // Item fids 20 and 22 map to the two gold buffs; the timer shows the buff's
                 // effective time times count, so a time of 3600 with count 2 gives 7200.
-                if (ObjectConvert.toInt(fid) == 20)
+                if (ObjectConvert.toInt(fid) == (int)ItemId.GoldBuff)
                 {
                     item = DataHandler<ItemDataHandler, Dictionary<string, object>>.Instance.GetItemData(ItemId.GoldBuff);
                 }
-                else if(ObjectConvert.toInt(fid) == 22)
+                else if(ObjectConvert.toInt(fid) == (int)ItemId.GoldFifthBuff)
                 {
                     item = DataHandler<ItemDataHandler, Dictionary<string, object>>.Instance.GetItemData(ItemId.GoldFifthBuff);
                 }

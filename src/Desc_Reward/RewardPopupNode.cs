@@ -208,7 +208,7 @@ namespace Desc_Reward
                 if (type.Equals("item"))
                 {
                     int fid = DictionaryConvert.intValue(uiConfig, "fid");
-                    if (fid == 20 || fid == 22)
+                    if (fid == (int)ItemId.GoldBuff || fid == (int)ItemId.GoldFifthBuff)
                     {
                         return true;
                     }

@@ -25,11 +25,11 @@ namespace FairyGUI
 			GImage image = UIObjectFactory.NewObject("image").asImage;
             // Only ids 22 and 20 have an icon. Any other id, including the default 0, returns
             // before the effect or tweens start, so reloadCallback never runs.
-            if (buffItemId == 22)
+            if (buffItemId == (int)ItemId.GoldFifthBuff)
             {
                 image.texture = UIPackage.GetItemAsset("Resource_Base", "FifthIcon") as NTexture;
             }
-            else if (buffItemId == 20) 
+            else if (buffItemId == (int)ItemId.GoldBuff) 
             {
                 image.texture = UIPackage.GetItemAsset("Resource_Base", "DoubleIcon") as NTexture;
             }
