@@ -71,7 +71,7 @@ public class SpaceShipTests
 
 	static int Bar(SpaceShipPartNode part)
 	{
-		return ((GComponent)part.m_progress).GetChildren().OfType<GLoader>().Count(segment => segment.visible);
+		return part.m_progress.GetChildren().OfType<GLoader>().Count(segment => segment.visible);
 	}
 
 	/// <summary>
