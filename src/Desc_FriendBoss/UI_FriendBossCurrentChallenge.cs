@@ -113,8 +113,7 @@ namespace Desc_FriendBoss
 				
 				cellNode.m_status.selectedPage = "haveCrew";
 				
-				// The crew avatar is drawn on the leader avatar node, not on the cell.
-				AvatarNode commomNode = this.m_leaderAvatar as AvatarNode;
+				AvatarNode commomNode = cellNode.m_crewAvatar as AvatarNode;
 			
 				string name = DictionaryConvert.stringValue(crewData, "userName", null);
 				
