@@ -44,9 +44,9 @@ namespace Desc_EduHeroMonster
 			{
 				this._count								= value;
 				this.m_countLabel.text	       			= Common.simplifyNumber(this._count);
-				// Status is not set yet on the first ReloadData, so this check can be skipped. The
-				// status setter does not re-run it, so the colour waits for the next resource
-				// reload.
+				// ReloadData sets Status first, so this check sees the new status. The status
+				// setter does not re-run it, so a status set on its own waits for the next Count or
+				// resource reload.
 				this.UpdateStatusView(this._resourceType);
 			}
 			get
@@ -105,8 +105,8 @@ namespace Desc_EduHeroMonster
 		public void ReloadData(string resourceType, int count, string status)
 		{
 			this.ResourceType			= resourceType;
-			this.Count					= count;
 			this.Status					= status;
+			this.Count					= count;
 		}
 		
 		private void UpdateStatusView(string key)
