@@ -463,7 +463,7 @@ public class GuideDataHandler : DataHandler<GuideDataHandler, Dictionary<string,
 
 		MiviZo.WebSocketRequest request = new MiviZo.WebSocketRequest(WebSocketModuleGuide, "update", WebHandlerUpdateGuide);
 		request.IndicatorType = MiviZo.ActivityIndicatorType.None;
-		// No spinner or error popup; on failure records stay marked uploaded locally.
+		// No spinner or error popup; on failure the records are marked not uploaded again.
 		request.PopupType = MiviZo.ErrorPopupType.None;
 		request.SetParams ("data", dataJson);
 		request.RequestStart();
@@ -471,9 +471,11 @@ public class GuideDataHandler : DataHandler<GuideDataHandler, Dictionary<string,
 
 	void WebHandlerUpdateGuide(MiviZo.HTTPRequest request, MiviZo.HTTPMessage response)
 	{
-		// On failure the flag is cleared but isUpload stays true, so these guides are not retried
-		// until changed again.
+		// On failure the sent guides are marked not uploaded again, so the next check resends them.
 		if (response.ErrorCode != ServerErrorCode.NoError) {
+			foreach (string guideId in JsonParse.DeserializeObject<Dictionary<string, object>> (DictionaryConvert.stringValue (request.Params, "data")).Keys) {
+				DictionaryConvert.dictionaryValue (_userData, guideId) ["isUpload"] = false;
+			}
 			_isUploading = false;
 			return;
 		}
