@@ -245,9 +245,9 @@ public class SpaceShipData{
                     }
                 }
                 else{
-                    // The first part's nested dictionary is stored by reference and later sums
-                    // write into it, so that part's config object is changed.
-                    dictShip.Add(dictPair.Key, dictPair.Value);
+                    // The first part's nested dictionary is copied, so later sums leave that
+                    // part's config object as it is.
+                    dictShip.Add(dictPair.Key, dictPair.Value is Dictionary<string, object> ? new Dictionary<string, object>(dictPair.Value.toDictionary()) : dictPair.Value);
                 }
             }
         }
@@ -282,7 +282,7 @@ public class SpaceShipData{
                     }
                 }
                 else{
-                    dictShip.Add(dictPair.Key, dictPair.Value);
+                    dictShip.Add(dictPair.Key, dictPair.Value is Dictionary<string, object> ? new Dictionary<string, object>(dictPair.Value.toDictionary()) : dictPair.Value);
                 }
             }
         }
