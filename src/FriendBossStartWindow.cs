@@ -55,8 +55,8 @@ public class FriendBossStartWindow : PopupWindow {
 
     private void GoBattleEvent() {
         NotificationCenter.Default.Post("GuideStepInTouchGoButtonNotification");
-        // Locked until the start result arrives; on an immediate error it returns with the button
-        // still locked.
+        // Locked until the start result arrives; an immediate error or a stage type that sends
+        // nothing unlocks it again.
         _mainNode.m_squadNode.m_goBtn.touchable = false;
         // stageType picks the owner: own user id for "friendBoss", the stored friend id for
         // "assistFriendBoss"; any other value sends nothing.
@@ -65,6 +65,7 @@ public class FriendBossStartWindow : PopupWindow {
             if (errorCode != ServerErrorCode.NoError) {
                 AlertWindow alert = new AlertWindow(null, Common.LocalizedStringForKey(errorCode.toString()), AlertWindowStatus.OkTitle, null, null);
                 DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(alert);
+                _mainNode.m_squadNode.m_goBtn.touchable = true;
                 return;
             }
         } else if (DataHandler<BattleDataHandler, Dictionary<string, object>>.Instance.stageType.Equals("assistFriendBoss")) {
@@ -73,8 +74,11 @@ public class FriendBossStartWindow : PopupWindow {
             if (errorCode != ServerErrorCode.NoError) {
                 AlertWindow alert = new AlertWindow(null, Common.LocalizedStringForKey(errorCode.toString()), AlertWindowStatus.OkTitle, null, null);
                 DataHandler<PopupDataHandler, Dictionary<string, object>>.Instance.ShowWindow(alert);
+                _mainNode.m_squadNode.m_goBtn.touchable = true;
                 return;
             }
+        } else {
+            _mainNode.m_squadNode.m_goBtn.touchable = true;
         }
     }
 
