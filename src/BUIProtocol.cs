@@ -217,6 +217,24 @@ public class EventRewardStartByEventProtocol : BUIProtocol
     }
 }
 
+public class EventRewardRewardProtocol : BUIProtocol
+{
+    public byte rewardId;
+    public float count;
+
+    protected override void write(BinaryWriter writer)
+    {
+        writer.Write(rewardId);
+        writer.Write(count);
+    }
+
+    protected override void read(BinaryReader reader)
+    {
+        rewardId = reader.ReadByte();
+        count = reader.ReadSingle();
+    }
+}
+
 /// <summary>
 /// A health bar of the observer's battle UI: operatorType 1 shows or updates the bar of kind
 /// nameId (ProgressNodeObject.NameId*), 2 removes it. The body repeats the id, which tells the

@@ -245,7 +245,7 @@ public class ProtocolUtils: SingletonData<ProtocolUtils>
         Dictionary<string, byte[]> protocols = new Dictionary<string, byte[]>() {
             {"BUI", new byte[]{ProtocolUtils.ShipStartAnimation, ProtocolUtils.ShipStopAnimation, ProtocolUtils.HeroStartAnimation, ProtocolUtils.PickupGoldAnimation, ProtocolUtils.FullFuelAnimation, ProtocolUtils.ResetEvent, ProtocolUtils.HeroAttackedEffect, ProtocolUtils.EventRewardStopByEvent, ProtocolUtils.EventRewardStart, ProtocolUtils.EventRewardStop} },
             {"BUIBool",new byte[]{ProtocolUtils.FriendNodeShowAnimation}},
-            {"BUIByte",new byte[]{ProtocolUtils.HeroNodeUpdateAnimation, ProtocolUtils.EventStartAnimation, ProtocolUtils.EventRewardReward, ProtocolUtils.ShipBgEnd, ProtocolUtils.BattleState}},
+            {"BUIByte",new byte[]{ProtocolUtils.HeroNodeUpdateAnimation, ProtocolUtils.EventStartAnimation, ProtocolUtils.ShipBgEnd, ProtocolUtils.BattleState}},
             {"BUIShort", new byte[]{ProtocolUtils.FriendNodeUpdatePercentage}},
             {"BUIInt", new byte[]{}},
             {"BUIFloat", new byte[]{ProtocolUtils.EventRewardChangeByEvent, ProtocolUtils.EventRewardChange}},
@@ -254,6 +254,7 @@ public class ProtocolUtils: SingletonData<ProtocolUtils>
             {"UpdateFuel", new byte[]{ProtocolUtils.UpdateFuel}},
             {"InitEvent", new byte[]{ProtocolUtils.InitEvent}},
             {"EventRewardStartByEvent", new byte[]{ProtocolUtils.EventRewardStartByEvent}},
+            {"EventRewardReward", new byte[]{ProtocolUtils.EventRewardReward}},
             {"LivesDisplay", new byte[]{ProtocolUtils.LivesDisplay}},
             {"FriendNodeUpdateStage", new byte[]{ProtocolUtils.FriendNodeUpdateStage}},
         };
@@ -352,6 +353,16 @@ public class ProtocolUtils: SingletonData<ProtocolUtils>
         EventRewardStartByEventProtocol protocol = (EventRewardStartByEventProtocol)getBUIProtocolByOperatorId(ProtocolUtils.EventRewardStartByEvent);
         protocol.eventType = eventType;
         protocol.objs = objs;
+    }
+
+    public void addUIOperatorEventRewardReward(byte rewardId, float count)
+    {
+        if(!checkOperator()){
+            return;
+        }
+        EventRewardRewardProtocol protocol = (EventRewardRewardProtocol)getBUIProtocolByOperatorId(ProtocolUtils.EventRewardReward);
+        protocol.rewardId = rewardId;
+        protocol.count = count;
     }
 
     public void addUIOperatorFriendNodeUpdateStage(int prevStage, int stage, bool reward)

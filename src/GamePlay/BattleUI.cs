@@ -126,7 +126,7 @@ namespace GamePlay
 
 		public void eventRewardReward(byte id, float count = 0)
 		{
-			ProtocolUtils.Instance.addUIOperatorByte(17, id);
+			ProtocolUtils.Instance.addUIOperatorEventRewardReward(id, count);
 			AttackUI.EventRewardNode rewardNode = (AttackUI.EventRewardNode)uiNode.m_eventRewardNode;
 			rewardNode.reward(id, count);
 		}

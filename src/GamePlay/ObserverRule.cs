@@ -304,8 +304,8 @@ namespace GamePlay
                     break;
                 case 17:
                     {
-                        BUIByteProtocol bb = (BUIByteProtocol)protocol;
-                        battleUI.eventRewardReward(bb.byteObject);
+                        EventRewardRewardProtocol bb = (EventRewardRewardProtocol)protocol;
+                        battleUI.eventRewardReward(bb.rewardId, bb.count);
                     }
                     break;
                 case 18:
