@@ -165,10 +165,8 @@ namespace GamePlay
                 }
 
                 if (target) {
-                    // Only the private onePunchType is compared here; it is never assigned in
-                    // these files, while the protected _onePunchType is a separate field.
-                    if ((unit.group == UnitGroup.Hero && onePunchType == BulletOnePunchType.Hero) || 
-                        (unit.group == UnitGroup.Boss && onePunchType == BulletOnePunchType.Boss)) {
+                    if ((unit.group == UnitGroup.Hero && _onePunchType == BulletOnePunchType.Hero) || 
+                        (unit.group == UnitGroup.Boss && _onePunchType == BulletOnePunchType.Boss)) {
                         hurtObj.onePunch = true;
                     }
                 }
