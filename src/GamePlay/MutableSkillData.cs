@@ -43,12 +43,12 @@ namespace GamePlay
             MutableSkillData data = base.copy() as MutableSkillData;
             data.skillId = this.skillId;
             data.skillName = this.skillName;
-            data.limit = this.limit;
             data.current = this.current;
             data.currentSecondary = this.currentSecondary;
             // The timers are rebuilt from config rather than copied, so a copy starts with no
             // cooldown running.
             data.loadData(this.config);
+            data.limit = this.limit;
             return data;
         }
 
