@@ -192,11 +192,11 @@ namespace GamePlay
 			if (_updateTargetVec)
 			{
 				bool canFollow = true;
-				if (target.group == UnitGroup.Boss)
+				if (target == null || target.group == UnitGroup.Boss)
 				{
 					Boss boss = (Boss)(object)target;
-					// The null check comes after target.group has already been read, so a null
-					// target still fails on that read.
+					// With no target (no hero either), the point is kept like that of an
+					// unassailable boss.
 					canFollow = ((target != null) && boss.getAssailable());
 				}
 				if (canFollow)

@@ -106,9 +106,9 @@ namespace GamePlay
             if (this._updateTargetVec)
             {
                 bool canToTarget = true;
-                // targetUnit is dereferenced here before the null test below, so that test only
-                // guards the Boss cast.
-                if (targetUnit.group == UnitGroup.Boss)
+                // A target that is gone (deleted in flight) keeps the last point, as an
+                // unassailable boss does.
+                if (targetUnit == null || targetUnit.group == UnitGroup.Boss)
                 {
                     canToTarget = targetUnit != null && ((Boss)targetUnit).getAssailable();
                 }
