@@ -24,7 +24,7 @@ namespace GamePlay
 			base.stop();
 		}
 		
-		private void updateLocus(float dt)
+		protected override void updateLocus(float dt)
 		{
 			_currentDelay += dt;
 			if (_currentDelay >= _delay)

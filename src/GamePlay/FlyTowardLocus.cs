@@ -85,7 +85,7 @@ namespace GamePlay
             this.updateLocus(dt);
         }
 
-        private void updateLocus(float dt)
+        protected virtual void updateLocus(float dt)
         {
             // Moves toward the target point every frame; the meaning of the 10 lies in the base
             // method.
