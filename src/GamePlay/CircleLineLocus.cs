@@ -68,9 +68,7 @@ namespace GamePlay
 			// Starting phase is the unit's angle from the center, so the orbit begins at the
 			// current position without a jump.
 			_currentRadian = _center.radian (unitbody);
-			// Angular speed always comes from the initial config, even when resetElapsed passes
-			// new parameters.
-			_radianSpeed = _config.floatValue ("angleSpeed", 0).toRadian ();
+			_radianSpeed = parameters.floatValue ("angleSpeed", 0).toRadian ();
 			_radius = Vector3.Distance (_center, unitbody);
 			unit.fixAngle (radian);
 		}

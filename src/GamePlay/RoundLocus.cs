@@ -60,9 +60,7 @@ namespace GamePlay
 			float y = parameters.dictionaryValue("center").floatValue("y", 0);
 			_center = new Vector3(x, y);
 			_currentRadian = _center.radian(curVec);
-			// Angular speed is always read from the starting config, even when resetElapsed gives
-			// a new centre.
-			_radianSpeed = _config.floatValue("angleSpeed", 0).toRadian();
+			_radianSpeed = parameters.floatValue("angleSpeed", 0).toRadian();
 			_radius = Vector3.Distance(_center, curVec);
 		}
 	}
