@@ -120,6 +120,17 @@ namespace GamePlay
 				parentNode.addChild(spriteNode, zOrder);
 				eftNode = spriteNode;
 			}
+			else if (_type.equals(SmokeDisplayTypeParticle))
+			{
+				var parent = _config.stringValue("parent", ShowTag.BattleForeAnimateNode);
+				_particleNode = CCParticleSystem.paticle(_config.stringValue("spineKey"));
+				unit.baseNode.getChild(parent).addChild(_particleNode, zOrder);
+				_particleNode.position = unit.position;
+				// The particle is kept on the named bone by updateParticle.
+				_sa = _config.objectValue("skeletonAnimation") as SkeletonAnimation;
+				var boneName = _config.stringValue("boneName");
+				if (boneName != null && _sa)	{ _particleBone = _sa.Skeleton.FindBone(boneName); }
+			}
 			if (eftNode != null)
 			{
 				var point = unit.position;
