@@ -50,14 +50,14 @@ namespace GamePlay
 		public override void initialize(Dictionary<string, object> parameters)
 		{
 			base.initialize(parameters);
+			// A missing stop.effectTime gives 0, an unlimited lifetime.
+			this._effectTime = parameters.dictionaryValue("stop").floatValue("effectTime");
 		}
 
 		public override void startWithUnit(Unit unit)
 		{
 			base.startWithUnit(unit);
-			// Reset before the first switch to Effect, so the lifetime is always unlimited as
-			// shown; the status setter itself can end the skill by forcing deactivation.
-			this._effectTime = 0f;
+			// The status setter itself can end the skill by forcing deactivation.
 			status = MonsterLifeTimeStatus.Effect;
 		}
 
