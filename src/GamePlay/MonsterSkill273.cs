@@ -52,7 +52,7 @@ namespace GamePlay
                         _bullet = null;
                     }
 
-                    if (monster.status == MonsterStatus.Normal)
+                    if (monster.status == MonsterStatus.Combiner)
                     {
                         if (attackBox.enable)
                         {

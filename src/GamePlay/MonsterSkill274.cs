@@ -57,7 +57,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill274Status.AttackOver)
                 {
-                    if (monster.status == MonsterStatus.Normal)
+                    if (monster.status == MonsterStatus.Combiner)
                     {
                         if (attackBox.enable)
                         {

@@ -47,7 +47,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill291Status.AttackOver)
                 {
-                    if (monster.status == MonsterStatus.Normal)
+                    if (monster.status == MonsterStatus.Combiner)
                     {
                         if (!attackBox.enable)
                         {

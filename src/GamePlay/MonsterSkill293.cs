@@ -68,7 +68,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill293Status.AttackOver)
                 {
-                    if (monster.status == MonsterStatus.Normal)
+                    if (monster.status == MonsterStatus.Combiner)
                     {
                         if (attackBox.enable)
                         {

@@ -26,7 +26,7 @@ namespace GamePlay
                 var monster = (Monster)unit;
                 if (_status == MonsterSkill321Status.Prepare)
                 {
-                    if (monster.status == MonsterStatus.Normal)
+                    if (monster.status == MonsterStatus.Combiner)
                     {
                         monster.setTrack(MonsterTrack.PetCombineFloat,false,false);
                     }
@@ -40,7 +40,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill321Status.Stay)
                 {
-                    if (monster.status == MonsterStatus.Normal)
+                    if (monster.status == MonsterStatus.Combiner)
                     {
                         monster.track = MonsterTrack.PetAttack;
                     }
@@ -62,7 +62,7 @@ namespace GamePlay
                 }
                 else if (_status == MonsterSkill321Status.Over)
                 {
-                    if (monster.status == MonsterStatus.Normal)
+                    if (monster.status == MonsterStatus.Combiner)
                     {
                         _delay = monster.setTrack(MonsterTrack.PetAttackOver);
                     }
@@ -97,10 +97,10 @@ namespace GamePlay
             else if (_status == MonsterSkill321Status.Stay)
             {
                 var monster = (Monster)unit;
-                if (monster.status == MonsterStatus.Normal)
+                if (monster.status == MonsterStatus.Combiner)
                 {
                     monster.track = MonsterTrack.PetAttack;
-                    // Effect time and the round object advance only while the monster is Normal,
+                    // Effect time and the round object advance only while the monster is Combiner,
                     // which pauses the sweep otherwise.
                     _currentEffectTime += dt;
                     _roundObject.update(dt);
