@@ -35,8 +35,8 @@ namespace GamePlay
 				else if (_status == ShadowDragonSecondSkillStatus.Prepare) {
 					_originDirection = boss.fixDirection;
 					boss.fixDirection = Lowercase.Right;
-					// Counter is incremented here and decremented in Appear; the two must stay
-					// paired.
+					// Counter is incremented here and decremented in Appear, or in stop when the
+					// skill ends before Appear; the two must stay paired.
 					boss.presolveContactEnemyCount ++;
 					// Prepare passes straight into the first attack.
 					status = ShadowDragonSecondSkillStatus.AttackPrepare;
@@ -138,6 +138,11 @@ namespace GamePlay
 			Boss boss = (Boss)unit;
 			// 打开自动隐身
 			boss.updateOption(BossOption.StDi);
+			// Stopped between Prepare and Appear: undo what Prepare did, as Appear would.
+			if (_status > ShadowDragonSecondSkillStatus.DisAppear && _status < ShadowDragonSecondSkillStatus.Appear) {
+				boss.presolveContactEnemyCount --;
+				boss.fixDirection = _originDirection;
+			}
 			base.stop();
 		}
 		
