@@ -199,10 +199,10 @@ namespace GamePlay
                 {
                     SkillStop ss = SkillStop.getSkillStop(condition);
                     ss.listener = this;
-                    ss.loadConfig(stopConfig);
-                    // The unit is set after loadConfig here, which is the opposite order from the
-                    // triggers above.
+                    // The unit is set before loadConfig, as for the triggers above, since a stop
+                    // registers its notice on the unit there.
                     ss.unit = unit;
+                    ss.loadConfig(stopConfig);
                     _stops.Add(ss);
                 }
             }

@@ -202,6 +202,9 @@ namespace GamePlay
         public override void loadConfig(Dictionary<string, object> config)
         {
             base.loadConfig(config);
+
+            // register enemy die notice
+            unit.noticeCenter.Register(GamePlayNoticeDefine.PrepareDeleteUnitNotification, this, eventStop);
         }
 
         void eventStop(QuavoLin.NotificationCenter.NotificationMessage msg)
