@@ -243,10 +243,11 @@ public class GuideDataHandler : DataHandler<GuideDataHandler, Dictionary<string,
 			Dictionary<string,object> userRelevanceIdData = DictionaryConvert.dictionaryValue (_userData, relevanceId.toString());
 			bool setComplete = DictionaryConvert.boolValue (userRelevanceIdData, "complete");
 			if (!setComplete) {
-				// Returns null if the relevance guide is discarded in config, and
-				// SaveCompleteGuideData then fails.
+				// A relevance guide discarded in config has no instance, and nothing to complete.
 				GuideData tempData = GetGuideInstanceData (relevanceId);
-				SaveCompleteGuideData (tempData, 0);
+				if (tempData != null) {
+					SaveCompleteGuideData (tempData, 0);
+				}
 			}
 		}
 	}
